@@ -1,0 +1,24 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using time.track.Attributes;
+
+namespace time.track.logic.Dtos
+{
+    /// <summary>
+    /// Link row between an access zone and an employee in AccessZonesEmployees.
+    /// </summary>
+    [TableName("AccessZonesEmployees")]
+    public class AccessZoneEmployeeDto
+    {
+        [Key]
+        public Guid IdAccessZonesEmployees { get; set; } = Guid.NewGuid();
+        /// <summary>
+        /// Both ids start empty and must be set before the row links anything.
+        /// </summary>
+        public Guid IdAccessZones { get; set; } = Guid.Empty;
+        public Guid IdEmployees { get; set; } = Guid.Empty;
+        public DateTime? CreatedAt { get; set; } = DateTime.Now;
+        public DateTime? UpdatedAt { get; set; }
+        public DateTime? DeletedAt { get; set; }
+    }
+}

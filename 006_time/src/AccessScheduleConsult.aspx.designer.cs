@@ -1,0 +1,9 @@
+public partial class AccessScheduleConsult
+{
+    protected global::System.Web.UI.UpdatePanel UpdatePanel1;
+    protected global::DevExpress.Web.ASPxImage PageHeaderImage;
+    protected global::DevExpress.Web.ASPxLabel PageHeaderLabel;
+    protected global::DevExpress.Web.ASPxRadioButtonList ASPxRadioButtonList;
+    protected global::DevExpress.Web.ASPxGridView ASPxGridView1;
+    protected global::GenericExport btnExport;
+}

@@ -1,0 +1,8 @@
+public partial class MailBox
+{
+    protected global::System.Web.UI.UpdatePanel UpdatePanel1;
+    protected global::DevExpress.Web.ASPxImage PageHeaderImage;
+    protected global::DevExpress.Web.ASPxLabel PageHeaderLabel;
+    protected global::DevExpress.Web.ASPxCheckBox ASPxCheckBoxShowReaded;
+    protected global::DevExpress.Web.ASPxGridView ASPxGridView1;
+}

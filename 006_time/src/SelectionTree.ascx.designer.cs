@@ -1,0 +1,4 @@
+public partial class SelectionTree
+{
+    protected global::DevExpress.Web.ASPxDropDownEdit ddNodes;
+}

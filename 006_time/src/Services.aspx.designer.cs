@@ -1,0 +1,18 @@
+public partial class ServiceScales_Services
+{
+    protected global::System.Web.UI.UpdatePanel UpdatePanel1;
+
+    protected global::DevExpress.Web.ASPxImage PageHeaderImage;
+
+    protected global::DevExpress.Web.ASPxLabel PageHeaderLabel;
+
+    protected global::DevExpress.Web.ASPxButton ASPxButtonNew;
+
+    protected global::DevExpress.Web.ASPxGridView ASPxGridView1;
+
+    protected global::DevExpress.Web.GridViewCommandColumnCustomButton editButton;
+
+    protected global::DevExpress.Web.GridViewCommandColumnCustomButton deleteButton;
+
+    protected GenericExport btnExport;
+}

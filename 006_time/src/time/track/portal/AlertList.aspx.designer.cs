@@ -1,0 +1,15 @@
+namespace time.track.portal
+{
+    public partial class AlertList
+    {
+        protected global::System.Web.UI.UpdatePanel UpdatePanel1;
+        protected global::DevExpress.Web.ASPxImage PageHeaderImage;
+        protected global::DevExpress.Web.ASPxLabel PageHeaderLabel;
+        protected global::DevExpress.Web.ASPxButton ButtonNew;
+        protected global::DevExpress.Web.ASPxButton ButtonExportAlertsEmails;
+        protected global::DevExpress.Web.ASPxGridView ASPxGridView1;
+        protected global::DevExpress.Web.GridViewCommandColumnCustomButton editButton;
+        protected global::DevExpress.Web.GridViewCommandColumnCustomButton deleteButton;
+        protected GenericExport btnExport;
+    }
+}

@@ -1,0 +1,45 @@
+namespace time.track_portal.ImportExport
+{
+    public partial class IntegrationTOConlineExport
+    {
+        protected global::System.Web.UI.UpdatePanel UpdatePanel1;
+
+        protected global::DevExpress.Web.ASPxImage PageHeaderImage;
+
+        protected global::DevExpress.Web.ASPxLabel PageHeaderLabel;
+
+        protected global::DevExpress.Web.ASPxButton ASPxButtonHideConsult;
+
+        protected global::DevExpress.Web.ASPxButton ButtonImport;
+
+        protected global::DevExpress.Web.ASPxButton ASPxButtonConsult;
+
+        protected global::DevExpress.Web.ASPxButton ASPxButtonExport;
+
+        protected global::DevExpress.Web.ASPxLabel ASPxLabel2;
+
+        protected SelectionTree SelectionTree;
+
+        protected global::DevExpress.Web.ASPxLabel ASPxLabel5;
+
+        protected global::DevExpress.Web.ASPxDateEdit ASPxDateEdit1;
+
+        protected global::DevExpress.Web.ASPxLabel ASPxLabel1;
+
+        protected global::DevExpress.Web.ASPxDateEdit ASPxDateEdit2;
+
+        protected global::DevExpress.Web.ASPxUploadControl UploadControl;
+
+        protected global::DevExpress.Web.ASPxLabel ASPxLabelFile;
+
+        protected global::DevExpress.Web.ASPxTextBox ASPxTextBoxFile;
+
+        protected global::DevExpress.Web.ASPxLabel ASPxLabel3;
+
+        protected global::DevExpress.Web.ASPxRadioButtonList ASPxRadioButtonList1;
+
+        protected global::DevExpress.Web.ASPxCheckBox ASPxCheckBoxVacationsOnDays;
+
+        protected global::DevExpress.Web.ASPxGridView ASPxGridView1;
+    }
+}

@@ -1,0 +1,167 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Web.UI;
+using time.track.logic;
+using time.track.logic.Dtos;
+using time.track.logic.Resources.Localization;
+using time.track.utils.Shared;
+using time.track_framework.Extensions;
+using System.Web.UI.WebControls;
+using DevExpress.Web;
+using System.Data.OleDb;
+using Framework;
+namespace time.track_portal.ImportExport
+{
+    public partial class SAPExportMoviments : BasePageExtended
+    {
+        SAP sap;
+        public System.Data.DataTable _finalresult31
+        {
+            get { return (System.Data.DataTable)Session["_finalresult31"]; }
+            set { Session.Add("_finalresult31", value); }
+        }
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            bool moduleAccess = (TimeTrackLogic?.IsCloud() ?? false) || (TimeTrackLogic?.fLicence?.ModuleExportation ?? false);
+            if (!ValidateUserAccess(null, moduleAccess))
+                return;
+            loadLanguageResources();
+            sap = new SAP(TimeTrackLogic.Logic);
+            if (!IsCallback && !IsPostBack)
+            {
+                LoadInitialData();
+                ASPxDateEdit1.Date = TimeTrackLogic.Logic.EmployeeDetails.StartDateFilters;
+                ASPxDateEdit2.Date = TimeTrackLogic.Logic.EmployeeDetails.EndDateFilters;
+            }
+            else
+            {
+                if (_finalresult31 != null)
+                {
+                    ASPxGridView1.DataSource = _finalresult31;
+                    ASPxGridView1.DataBind();
+                }
+            }
+
+        }
+
+        private void loadLanguageResources()
+        {
+            UpdateBreadcrumbText(Resx.ImportExport, "");
+            SetActiveMenuItems("ParentImportExport", "");
+            PageHeaderLabel.Text = Resx.SAPExportMoviments;
+            ASPxLabel2.Text = Resx.Employees + ":";
+            ASPxLabel5.Text = Resx.StartDate + ":";
+            ASPxLabel1.Text = Resx.EndDate + ":";
+            ButtonImport.Text = Resx.Consult;
+            ButtonCreate.Text = Resx.CreateFile;
+            ConfigureGridResources(ASPxGridView1);
+
+        }
+        private void LoadInitialData()
+        {
+        }
+
+        protected void ButtonImport_Click(object sender, EventArgs e)
+        {
+            if (ASPxDateEdit2.Date < ASPxDateEdit1.Date)
+            {
+                ShowAlertBox(Resx.TheStartDateMayNotExceedTheEndDate, "Error");
+                return;
+            }
+
+            if (_finalresult31 != null)
+                _finalresult31.Rows.Clear();
+            loadData();
+
+            ASPxGridView1.DataSource = _finalresult31;
+            ASPxGridView1.DataBind();
+
+        }
+        void loadData()
+        {
+            foreach (var selectedNode in SelectionTree.GetSelectedNodesReport())
+            {
+                doSomething(selectedNode.IdEmployees.ToString());
+            }
+
+        }
+        void doSomething(string idEmployee)
+        {
+            DateTime startDate = new DateTime(ASPxDateEdit1.Date.Year, ASPxDateEdit1.Date.Month, ASPxDateEdit1.Date.Day, 0, 0, 0);
+            DateTime endDate = new DateTime(ASPxDateEdit2.Date.Year, ASPxDateEdit2.Date.Month, ASPxDateEdit2.Date.Day, 23, 59, 59);
+            DataTable result = sap.getMoviments(idEmployee, startDate, endDate);
+
+            if (result != null)
+            {
+                if (result.Rows.Count > 0)
+                {
+                    if (_finalresult31 == null || _finalresult31.Rows.Count == 0)
+                    {
+                        _finalresult31 = result.Copy();
+                    }
+                    else
+                    {
+                        for (int i = 0; i < result.Rows.Count; i++)
+                        {
+                            _finalresult31.Rows.Add(result.Rows[i].ItemArray);
+                        }
+                    }
+                }
+            }
+        }
+
+        protected void ButtonCreate_Click(object sender, EventArgs e)
+        {
+            if (_finalresult31 == null || _finalresult31.Rows.Count == 0)
+            {
+                ShowAlertBox(Resx.TheTableHasNoData, "Error");
+                return;
+            }
+
+            BuildConfFile1();
+        }
+
+        private void BuildConfFile1()
+        {
+            try
+            {
+                string sPath = Server.MapPath("~");
+                if (!sPath.EndsWith(@"\"))
+                {
+                    sPath = sPath + @"\";
+                }
+                string filePathNet = sPath + @"Downloads\";
+
+                try
+                {
+
+                    if (!Directory.Exists(filePathNet))
+                    {
+                        Directory.CreateDirectory(filePathNet);
+                    }
+                }
+                catch (Exception e)
+                {
+                    Log.Error("", e);
+                }
+                var fileName = "8_marcacoes.txt";
+                sap.generateFileMoviments(filePathNet + fileName, _finalresult31);
+                var file = new FileInfo(filePathNet + fileName);
+                if (file.Exists)
+                {
+                    string url = TimeTrackLogic.PortalUrl + "Downloads/" + file.Name;
+                    ScriptManager.RegisterStartupScript(this, this.GetType(), "OpenWindow", "window.open('" + url + "','_blank');", true);
+                }
+                ShowAlertBox(Resx.FileCreatedSuccess, "Success");
+            }
+            catch (Exception e)
+            {
+                Log.Error("Error exporting absences to SAP!", e);
+
+                ShowAlertBox(Resx.ErrorCreatingFile + "!", "Error");
+            }
+        }
+    }
+}

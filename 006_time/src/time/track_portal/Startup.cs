@@ -1,0 +1,14 @@
+using Owin;
+using Microsoft.Owin;
+
+namespace time.track_portal
+{
+    
+    public class Startup
+    {
+        public void Configuration(IAppBuilder app)
+        {
+            app.MapSignalR();
+        }
+    }
+}
