@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
 using time.track.logic.Dtos;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using time.track.logic;
 using track.Dtos;
 

@@ -8,7 +8,7 @@ using DevExpress.Web;
 using DevExpress.Web.ASPxTreeList;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 public partial class Warnings_AddWarning : BasePageExtended
 {

@@ -9,7 +9,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using DevExpress.Web;
 using log4net;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using time.track.utils;
 using time.track.logic.Dtos;
 using time.track.portal.logic;

@@ -9,7 +9,7 @@ using System.Web;
 using DevExpress.Web.Data;
 using time.track.logic.Resources.Localization;
 using log4net;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 public class ApproveEmployeesDataChanged : BasePageExtended
 {

@@ -14,7 +14,7 @@ using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using time.track.portal.logic;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using TimeTrackLogic.Logic;
 using static DataLayer.DataLayer;
 using static System.Collections.Specialized.BitVector32;

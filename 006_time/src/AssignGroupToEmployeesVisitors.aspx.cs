@@ -5,7 +5,7 @@ using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using time.track.utils.Exceptions;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 public partial class AssignGroupToEmployeesVisitors : BasePageExtended
 {

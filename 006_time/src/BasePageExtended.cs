@@ -16,13 +16,12 @@ using DevExpress.Web.Data;
 using time.track.framework;
 using time.track.logic;
 using time.track.logic.Dtos;
-using time.track.logic.Enuns;
+using time.track.utils.Enums;
 using time.track.utils;
 using TimeLogic;
 using static time.track.logic.Utils;
 using static time.track.logic.Parameters;
 using static time.track.logic.Resources.Localization.Resx;
-using static time.track.utils.Enums;
 using Shared = time.track.logic.Shared;
 
 public class BasePageExtended : BasePage
@@ -52,7 +51,7 @@ public class BasePageExtended : BasePage
     /// session. The function and module checks run only on the first GET, so callbacks and
     /// postbacks are not checked again here.
     /// </summary>
-    protected bool ValidateUserAccess(Guid? requiredOid = null, bool? module = null)
+    protected internal bool ValidateUserAccess(Guid? requiredOid = null, bool? module = null)
     {
         if (TimeTrackLogic == null || TimeTrackLogic.Logic == null || TimeTrackLogic.Logic.EmployeeDetails == null ||
             Session == null || Session.IsNewSession)
@@ -144,7 +143,7 @@ public class BasePageExtended : BasePage
 
     #region GridView
 
-    protected void ConfigureGridResources(ASPxGridView gridView, Guid? editOid = null, Guid? deleteOid = null,
+    protected internal void ConfigureGridResources(ASPxGridView gridView, Guid? editOid = null, Guid? deleteOid = null,
         Guid? addOid = null, Guid? approveOid = null)
     {
         gridView.SettingsText.GroupPanel = GroupColumns;
@@ -615,12 +614,12 @@ public class BasePageExtended : BasePage
 
     #region Tree
 
-    public List<TreeDto> GetSelectedItems(ASPxTreeList treeList, TreeChildType type = TreeChildType.Default)
+    public List<TreeDto> GetSelectedItems(ASPxTreeList treeList, TreeChildType type = TreeChildType.All)
     {
-        // Nodes whose DataItem is not a TreeDto are dropped. Default means every type.
+        // Nodes whose DataItem is not a TreeDto are dropped. All means every type.
         return treeList.GetSelectedNodes()
             .Select(node => node.DataItem as TreeDto)
-            .Where(dto => dto != null && (type == TreeChildType.Default || dto.Type == type))
+            .Where(dto => dto != null && (type == TreeChildType.All || dto.Type == type))
             .ToList();
     }
 
@@ -743,7 +742,7 @@ public class BasePageExtended : BasePage
     }
 
 
-    protected void UpdateBreadcrumbText(string textParent, string textChild)
+    protected internal void UpdateBreadcrumbText(string textParent, string textChild)
     {
         if (Master is Site masterPage)
         {
@@ -752,10 +751,10 @@ public class BasePageExtended : BasePage
         }
     }
 
-    public void SetActiveMenuItems(string parentMenuItemId, string childMenuItemId)
+    public void SetActiveMenuItems(string parentMenu, string childMenu)
     {
-        Session["ActiveParentMenuItemId"] = parentMenuItemId;
-        Session["ActiveChildMenuItemId"] = childMenuItemId;
+        Session["ActiveParentMenuItemId"] = parentMenu;
+        Session["ActiveChildMenuItemId"] = childMenu;
     }
 
     public void ShowAlertBox(string message, string type, string location = "")

@@ -6,7 +6,7 @@ using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using time.track.portal.Controls;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 public partial class Schedules_ChangeWorkPlane : BasePageExtended
 {

@@ -3,7 +3,7 @@ using System;
 using System.Web.UI.HtmlControls;
 using time.track.logic;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 /// <summary>
 /// Telework dashboard showing the date in the configured time zone and a count of users online.

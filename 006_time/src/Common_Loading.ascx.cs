@@ -1,4 +1,4 @@
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 /// <summary>
 /// User control that hosts the shared UpdateProgress indicator. It has no code-behind logic.

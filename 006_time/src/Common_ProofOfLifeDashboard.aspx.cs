@@ -4,7 +4,7 @@ using time.track.logic;
 using time.track.logic.Dashboards;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 public class Common_ProofOfLifeDashboard : BasePageExtended
 {

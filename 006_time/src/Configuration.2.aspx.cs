@@ -9,7 +9,7 @@ using time.track.framework.Session;
 using time.track.logic;
 using time.track.logic.Dtos;
 
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
     
 public partial class Configuration : BasePageExtended
 {

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Web.UI.WebControls;
 using time.track.logic;
 using time.track.logic.Dtos;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using TimeTrackLogic;
 using DevExpress.Web;
 using DevExpress.Utils.Localization;

@@ -6,7 +6,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using time.track.logic;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using DevExpress.Web;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;

@@ -1,9 +1,7 @@
 using System;
 using System.Data;
 using DevExpress.Web;
-using TimeTrackLogic.Logic;
 using time.track.logic.Resources.Localization;
-using time.track_portal.utils;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;

@@ -12,7 +12,7 @@ using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using time.track.logic.Services;
 using time.track.logic.Shared;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 public partial class DepartmentList : BasePageExtended
 {

@@ -1,4 +1,3 @@
-using time.track.portal.logic;
 using DevExpress.Web;
 using DevExpress.Web.ASPxTreeList;
 using DevExpress.Web.Data;

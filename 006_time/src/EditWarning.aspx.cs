@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using DevExpress.Web;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 public partial class EditWarning : BasePageExtended
 {

@@ -10,7 +10,7 @@ using Reporting;
 using time.track.logic.Dtos;
 using TimeTrackLogic;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using time.track.logic;
 using System.Web.UI;
 using System.Web.UI.WebControls;

@@ -5,7 +5,7 @@ using System.Data;
 using System.Globalization;
 using System.Threading;
 using System.Web.UI;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using time.track.logic.Resources.Localization;
 using System.Web.UI.WebControls;
 using System.Text.RegularExpressions;

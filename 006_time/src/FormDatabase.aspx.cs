@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Web;
 using System.IO;
 using time.track.logic;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using time.track.utils;
 using Resources = time.track.logic.Resources;
 

@@ -10,7 +10,7 @@ using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using time.track.logic.Services;
 using time.track.logic.Shared;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 public class HolidayList : BasePageExtended
 {

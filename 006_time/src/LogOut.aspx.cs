@@ -4,9 +4,7 @@ using System.Web;
 using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using time.track.utils.Shared;
-using time.track.utils.Objects;
-using time.track.utils.Environment;
+using static time.track.utils.Shared;
 
 public class LogOut : BasePageExtended
 {

@@ -7,7 +7,7 @@ using time.track.utils.ViewModels;
 using time.track.logic;
 using System.Linq;
 using DevExpress.Data;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 public partial class MaterialRequestList : BasePageExtended
 {

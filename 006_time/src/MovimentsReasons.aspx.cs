@@ -10,7 +10,7 @@ using time.track.logic.Dtos;
 using time.track.logic.Repo;
 using time.track.logic.Resources.Localization;
 using time.track.portal.logic.Pages;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using time.track.portal.logic;
 
 public partial class AuxiliaryTables_MovimentsReasons : BasePageExtended

@@ -1,5 +1,5 @@
 using System;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using time.track.logic;
 using time.track.logic.Resources.Localization;
 

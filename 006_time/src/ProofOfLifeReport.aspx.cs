@@ -4,7 +4,7 @@ using DevExpress.Web.ASPxTreeList;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using Logic = time.track.logic.Logic;
 using time.track;
 

@@ -8,7 +8,7 @@ using DevExpress.XtraReports.Web;
 using time.track;
 using time.track.logic;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 #endregion
 

@@ -8,7 +8,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using time.track;
 using time.track.logic;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 public partial class ReportCanteenMenuReservationCheckIn : BasePageExtended
 {

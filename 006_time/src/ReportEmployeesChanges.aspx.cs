@@ -11,7 +11,7 @@ using time.track;
 using time.track.logic;
 using TimeTrackLogic;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 public partial class ReportEmployeesChanges : BasePageExtended
 {

@@ -9,7 +9,7 @@ using TimeTrackLogic;
 using time.track.logic.Resources.Localization;
 using time.track.logic;
 using time.track.logic.Dtos;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 public partial class ReportEmployeesDetail : BasePageExtended
 {

@@ -9,7 +9,7 @@ using time.track;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using time.track.utils;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using Reporting;
 
 /// <summary>

@@ -5,7 +5,7 @@ using System.Data;
 using System.Linq;
 using time.track.logic;
 using time.track.logic.Dtos;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using DevExpress.Export;
 using Resources = time.track.logic.Resources;
 

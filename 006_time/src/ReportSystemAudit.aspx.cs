@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Linq;
 using time.track.logic;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using Resources = time.track.logic.Resources;
 
 public partial class ReportSystemAudit : BasePageExtended

@@ -9,7 +9,7 @@ using System.Data;
 using System.Web.UI;
 using Reporting;
 using time.track;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using DataLayer;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;

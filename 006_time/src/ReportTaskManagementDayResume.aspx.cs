@@ -9,7 +9,7 @@ using Reporting;
 using time.track;
 using time.track.logic;
 using time.track.logic.Dtos;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using time.track.logic.Resources.Localization;
 
 public partial class ReportTaskManagementDayResume : BasePageExtended

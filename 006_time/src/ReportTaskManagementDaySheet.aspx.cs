@@ -6,7 +6,7 @@ using System.Data;
 using System.Web.UI;
 using Reporting;
 using time.track;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using time.track.logic;
 using time.track.logic.Resources.Localization;
 using time.track.logic.Dtos;

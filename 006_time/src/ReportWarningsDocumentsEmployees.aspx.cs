@@ -5,7 +5,7 @@ using System.Data;
 using System.Diagnostics;
 using System.Web.UI.WebControls;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 public partial class ReportWarningsDocumentsEmployees : BasePageExtended
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using time.track.logic.Resources;
 using time.track.logic.Dtos;
 using time.track.utils.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using DevExpress.Web;
 using System.Data;
 using DevExpress.Web.ASPxTreeList;

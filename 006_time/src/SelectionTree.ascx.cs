@@ -1,4 +1,3 @@
-using DevExpress.Data.Linq.Helpers;
 using DevExpress.Web.ASPxTreeList;
 using RestSharp;
 using System;

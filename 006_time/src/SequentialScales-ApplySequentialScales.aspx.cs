@@ -4,7 +4,7 @@ using System.Collections;
 using DevExpress.Web;
 using System.Linq;
 using System.Web.UI.WebControls;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;

@@ -15,7 +15,7 @@ using time.track.logic.Parameters;
 using time.track.logic.Resources.Localization;
 using time.track.portal.logic;
 using time.track.utils;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 public partial class ServiceScales_Scales : BasePageExtended
 {

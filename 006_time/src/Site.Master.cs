@@ -11,11 +11,8 @@ using System.Web.Services;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using time.track.framework.Infrastructure.Data.Models;
-using time.track.framework.Services;
 using time.track.logic;
 using TimeLogic;
-using static time.track.logic.Utilities;
 
 public partial class Site : System.Web.UI.MasterPage
 {    

@@ -14,7 +14,7 @@ using time.track.framework;
 using DevExpress.XtraReports.Parameters;
 using System.Drawing;
 using System.Windows.Forms;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using time.track.logic;
 using DevExpress.Web;
 using time.track.logic.Resources.Localization;

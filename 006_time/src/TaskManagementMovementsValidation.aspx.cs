@@ -9,7 +9,7 @@ using System.Web.UI.WebControls;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 public partial class TaskManagementMovementsValidation : BasePageExtended
 {

@@ -8,7 +8,7 @@ using System.Web.SessionState;
 using time.track.portal.logic;
 using time.track.logic;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using System.Data;
 using System.Web.Script.Serialization;
 using Microsoft.AspNet.SignalR;

@@ -10,7 +10,7 @@ using time.track.logic;
 using time.track.portal.logic;
 using DataTable = System.Data.DataTable;
 using System.Drawing.Printing;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using Microsoft.AspNet.SignalR;
 using System.Threading.Tasks;
 using System.Web.Script.Serialization;

@@ -6,7 +6,7 @@ using System.Linq;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 /// <summary>
 /// Admin list of task measurement units, kept in the in-memory AuxiliarTables collection and in the

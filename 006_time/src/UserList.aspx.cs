@@ -11,7 +11,7 @@ using time.track.logic.Resources.Localization;
 using time.track.logic.Utils;
 using time.track.portal.logic;
 using time.track.utils;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using time.track.utils.ViewModels;
 
 public partial class UserList : BasePageExtended

@@ -10,7 +10,7 @@ using System.Web.UI;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 public partial class ZoneDetails : BasePageExtended
 {

@@ -1,4 +1,4 @@
-namespace AccessLogic.Resources.Localization
+namespace time.track.logic.Resources.Localization
 {
     using System;
 

@@ -1,4 +1,4 @@
-namespace AccessLogic.Resources.Localization {
+namespace time.track.logic.Resources.Localization {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>
@@ -23,7 +23,13 @@ namespace AccessLogic.Resources.Localization {
         /// </summary>
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
         public static global::System.Resources.ResourceManager ResourceManager {
-            get { return null; }
+            get {
+                if (object.ReferenceEquals(resourceMan, null)) {
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("time.track.logic.Resources.Localization.Resx", typeof(Resx).Assembly);
+                    resourceMan = temp;
+                }
+                return resourceMan;
+            }
         }
         
         /// <summary>
@@ -32,218 +38,218 @@ namespace AccessLogic.Resources.Localization {
         /// </summary>
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
         public static global::System.Globalization.CultureInfo Culture {
-            get { return null; }
-            set { }
+            get { return resourceCulture; }
+            set { resourceCulture = value; }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to '{0}' przyjmuje wartość spoza dopuszczalnego zakresu..
         /// </summary>
         public static string _0_IsInvalid {
-            get { return null; }
+            get { return ResourceManager.GetString("_0_IsInvalid", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to '{0}' jest wymagane..
         /// </summary>
         public static string _0_IsRequired {
-            get { return null; }
+            get { return ResourceManager.GetString("_0_IsRequired", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to '{0}' cannot be removed..
         /// </summary>
         public static string _0_UserCannotBeDeleted {
-            get { return null; }
+            get { return ResourceManager.GetString("_0_UserCannotBeDeleted", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Lista czytników można eksportować tylko w jednym formacie naraz..
         /// </summary>
         public static string LocalizedText208 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText208", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Uprawnienia nie mogą być puste..
         /// </summary>
         public static string LocalizedText209 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText209", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Etykieta musi być unikalna..
         /// </summary>
         public static string LocalizedText210 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText210", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Baza danych nie mogła zostać odczytana..
         /// </summary>
         public static string LocalizedText211 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText211", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Importowana konfiguracja posiada niezgodną wersję programu..
         /// </summary>
         public static string LocalizedText212 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText212", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Ustawienia nie mogły być odczytane..
         /// </summary>
         public static string LocalizedText213 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText213", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Przypisane uprawnienia nie istnieją w bazie danych..
         /// </summary>
         public static string LocalizedText214 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText214", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Ścieżka dostępu do plików importu nie została wskazana..
         /// </summary>
         public static string LocalizedText215 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText215", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Nie można usunąć urządzenia, które jest wybrane jako wejście..
         /// </summary>
         public static string LocalizedText217 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText217", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Nie można usunąć urządzenia, które jest wybrane jako wyjście..
         /// </summary>
         public static string LocalizedText218 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText218", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Podana ścieżka do plików importu nie istnieje..
         /// </summary>
         public static string LocalizedText219 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText219", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Na podanym dysku nie ma katalogów bazy danych oraz nie ma co która mogłaby być importowana..
         /// </summary>
         public static string LocalizedText220 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText220", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Na podanym dysku nie ma katalogów, które mogłyby być importowane..
         /// </summary>
         public static string LocalizedText221 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText221", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Na podanym dysku nie ma żadnych kopii bazy danych..
         /// </summary>
         public static string LocalizedText222 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText222", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Podany dysk nie zawiera pliku konfiguracji bazy danych..
         /// </summary>
         public static string LocalizedText223 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText223", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Dysk nie mogł zostać odczytany. Czy został włożony w napęd?..
         /// </summary>
         public static string LocalizedText224 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText224", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Na podanym dysku nie ma baz danych z szatniami..
         /// </summary>
         public static string LocalizedText225 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText225", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Na podanym dysku nie ma baz danych z szatniami, które mogłyby być importowane..
         /// </summary>
         public static string LocalizedText226 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText226", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Na podanym dysku nie ma żadnych baz danych z szatniami..
         /// </summary>
         public static string LocalizedText227 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText227", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Format urządzenia jest niezgodny z bazą danych..
         /// </summary>
         public static string LocalizedText228 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText228", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Plik jest uszkodzony..
         /// </summary>
         public static string LocalizedText229 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText229", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Podany plik jest niepoprawny..
         /// </summary>
         public static string LocalizedText230 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText230", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Hasło jest niepoprawne. Spróbuj ponownie..
         /// </summary>
         public static string LocalizedText231 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText231", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Wersja pliku konfiguracji bazy danych jest nieobsługiwane przez wersję programu. Wymagana aktualizacja programu..
         /// </summary>
         public static string LocalizedText232 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText232", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Miejsce kopii zapasowej nie zostało wskazane..
         /// </summary>
         public static string LocalizedText233 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText233", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to W trakcie tworzenia kopii zapasowej wystąpił bład..
         /// </summary>
         public static string LocalizedText235 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText235", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Operacja została wykonana pomyślnie..
         /// </summary>
         public static string LocalizedText237 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText237", resourceCulture); }
         }
         
         /// <summary>
@@ -251,273 +257,273 @@ namespace AccessLogic.Resources.Localization {
         ///Sprawdź czy baza do importowania nie jest uszkodzona i spróbuj ponownie..
         /// </summary>
         public static string LocalizedText238 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText238", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Import bazy danych został zakończony..
         /// </summary>
         public static string LocalizedText239 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText239", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Błąd wykonania..
         /// </summary>
         public static string LocalizedText240 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText240", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Ustawienia adresu IP..
         /// </summary>
         public static string LocalizedText241 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText241", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Połączenie z programem systemu zostało przerwane..
         /// </summary>
         public static string LocalizedText242 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText242", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Wystąpił błąd wewnętrzny w programie serwera Access..
         /// </summary>
         public static string LocalizedText243 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText243", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Brak połączenia z serwerem odczytów biometrycznych..
         /// </summary>
         public static string LocalizedText244 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText244", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Problem z uruchomieniem pobierania zdjęcia..
         /// </summary>
         public static string LocalizedText245 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText245", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Problem z dostępem do wskazanego urządzenia..
         /// </summary>
         public static string LocalizedText246 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText246", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Urządzenia systemowe nie RoIP..
         /// </summary>
         public static string LocalizedText247 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText247", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Nie można ustanowić połączenia z serwerem RTP do dostarczania dźwięku..
         /// </summary>
         public static string LocalizedText248 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText248", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Nie można ustanowić połączenia z serwerem SIP..
         /// </summary>
         public static string LocalizedText249 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText249", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Nie zainicjalizowano poprawnie bramy SIP..
         /// </summary>
         public static string LocalizedText250 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText250", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Operacja usunięcia dotyczy wielu uprawnień jednocześnie..Czy chcesz wykonać tę operację?.
         /// </summary>
         public static string LocalizedText252 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText252", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Nr fizyczny [0-65535] lub globalny [XXX-XXXXXXXX]. Wprowadzony numer musi być unikalny..
         /// </summary>
         public static string LocalizedText253 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText253", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Nr fizyczny musi być unikalny..
         /// </summary>
         public static string LocalizedText254 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText254", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Nr globalny musi być unikalny..
         /// </summary>
         public static string LocalizedText255 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText255", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Przypisano nową wartość do adresu..
         /// </summary>
         public static string LocalizedText256 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText256", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Wybrany adres jest nieprawidłowy..
         /// </summary>
         public static string LocalizedText257 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText257", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Wybrane urządzenie jest nieprawidłowe..
         /// </summary>
         public static string LocalizedText258 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText258", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Przekroczono limit liczby wyjść dla wybranego urządzenia..
         /// </summary>
         public static string LocalizedText259 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText259", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Znaleziono urządzenie w innej odmianie..
         /// </summary>
         public static string LocalizedText260 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText260", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Nie zdefiniowano adresu dla dodawanego urządzenia..
         /// </summary>
         public static string LocalizedText261 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText261", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Odmiana dodawanego urządzenia nie została zdefiniowana..
         /// </summary>
         public static string LocalizedText262 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText262", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Nie zdefiniowano nazwy dodawanego urządzenia..
         /// </summary>
         public static string LocalizedText263 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText263", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Nieznany typ urządzenia..
         /// </summary>
         public static string LocalizedText264 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText264", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Nie zdefiniowano odmiany urządzenia dla typu &apos;{0}&apos;..
         /// </summary>
         public static string LocalizedText265 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText265", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Urządzenie jest przypisane do istniejącej wcześniej bazdy danych..
         /// </summary>
         public static string LocalizedText266 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText266", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Nieprawidłowy adres urządzenia..
         /// </summary>
         public static string LocalizedText267 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText267", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Adres urządzenia w wybranym systemie RoIP nie został zdefiniowany..
         /// </summary>
         public static string LocalizedText268 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText268", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Podany adres wejścia wykracza poza maksymalną liczbę portów wejść dedykowanych w bazie dla danego typu urządzenia..
         /// </summary>
         public static string LocalizedText269 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText269", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Urządzenie o podanym adresie jest już w bazie..
         /// </summary>
         public static string LocalizedText270 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText270", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Operacja usunięcia urządzenia zakończona pomyślnie..
         /// </summary>
         public static string LocalizedText271 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText271", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Operacja usuwania czytników zakończona..Niestety wystąpiły problemy przy usuwaniu wszystkich czytników. Spróbuj ponownie..
         /// </summary>
         public static string LocalizedText272 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText272", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Operacja usuwania cyfraków zakończona..Niestety wystąpiły problemy przy usuwaniu wszystkich cyfraków. Spróbuj ponownie..
         /// </summary>
         public static string LocalizedText273 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText273", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Operacja usuwania wejść i wyjść zakończona..Niestety wystąpiły problemy przy usuwaniu wszystkich wejść i wyjść. Spróbuj ponownie..
         /// </summary>
         public static string LocalizedText274 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText274", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Operacja usuwania opcji wejść [bramek] zakończona..Niestety wystąpiły problemy przy usuwaniu wszystkich opcji. Spróbuj ponownie..
         /// </summary>
         public static string LocalizedText275 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText275", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Operacja usuwania zasileń zakończona..Niestety wystąpiły problemy przy usuwaniu wszystkich zasileń. Spróbuj ponownie..
         /// </summary>
         public static string LocalizedText276 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText276", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Operacja usuwania wszystkich urządzeń zakończona..Niestety wystąpiły problemy przy usuwaniu urządzeń. Spróbuj ponownie..
         /// </summary>
         public static string LocalizedText277 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText277", resourceCulture); }
         }
         
         /// <summary>
@@ -525,336 +531,336 @@ namespace AccessLogic.Resources.Localization {
         ///Szatnie na liście: {0}, z czego skopiowano: {1}..
         /// </summary>
         public static string LocalizedText278 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText278", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Szatnia o podanym numerze już istnieje..
         /// </summary>
         public static string LocalizedText279 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText279", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Nazwa grupy nie może być pusta..
         /// </summary>
         public static string LocalizedText280 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText280", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Grupa o podanej nazwie jest już zdefiniowana..
         /// </summary>
         public static string LocalizedText281 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText281", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Grupa o podanym numerze jest już zdefiniowana..
         /// </summary>
         public static string LocalizedText282 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText282", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Grupa zawiera użytkowników..Czy chcesz usunąć grupę??.
         /// </summary>
         public static string LocalizedText283 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText283", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Przywrócono wartość domyślną..
         /// </summary>
         public static string LocalizedText284 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText284", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Nie wprowadzono symbolu szatni..
         /// </summary>
         public static string LocalizedText285 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText285", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Nie wprowadzono nazwy szatni..
         /// </summary>
         public static string LocalizedText286 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText286", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Wprowadzony symbol szatni już istnieje..
         /// </summary>
         public static string LocalizedText287 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText287", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Wprowadzona nazwa szatni już istnieje..
         /// </summary>
         public static string LocalizedText288 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText288", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to [Uwaga] Operacja spowoduje usunięcie tylko tych zdarzeń, dla których nie istnieją szatnie..Czy chcesz, aby usunięto zdarzenia przypisane do nieistniejących szatni?.
         /// </summary>
         public static string LocalizedText289 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText289", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to [Uwaga] Wszystkie zdarzenia zostaną utracone..Czy chcesz usunąć wszystkie zdarzenia?.
         /// </summary>
         public static string LocalizedText290 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText290", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to [Uwaga] Wszystkie zdarzenia typu alarm zostaną utracone..Czy chcesz usunąć wszystkie alarmy?.
         /// </summary>
         public static string LocalizedText291 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText291", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to [Uwaga] Wszystkie zdarzenia wejść i wyjść zostaną utracone..Czy chcesz usunąć wszystkie IO?.
         /// </summary>
         public static string LocalizedText292 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText292", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Ustawiono wartość domyślną..
         /// </summary>
         public static string LocalizedText293 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText293", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Operacja eksportu została wykonana pomyślnie..
         /// </summary>
         public static string LocalizedText294 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText294", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Występił bład w trakcie eksportu czytników..
         /// </summary>
         public static string LocalizedText295 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText295", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Operacja importu została wykonana pomyślnie..
         /// </summary>
         public static string LocalizedText296 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText296", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Występił bład w trakcie importu czytników..
         /// </summary>
         public static string LocalizedText297 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText297", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Nie skonfigurowano drzwi elektromagnetycznych..
         /// </summary>
         public static string LocalizedText298 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText298", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Urządzenie nie ma przypisanych uprawnień..
         /// </summary>
         public static string LocalizedText299 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText299", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Operacja zakończona..Pobrano {0}/{1} zdarzeń..
         /// </summary>
         public static string LocalizedText300 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText300", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Wystąpił błąd podczas nadpisywania zmiennych w pliku docelowym..
         /// </summary>
         public static string LocalizedText301 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText301", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Wczytany plik nie zawiera odpowiedniej sekcji konfiguracji Access. Wczytanie konfiguracji nie powiodło się. Spróbuj ponownie lub wybierz inny plik..
         /// </summary>
         public static string LocalizedText302 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText302", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Wprowadzona skrócona nazwa zdarzenia składa się z nie dopuszczalnych znaków. Skrócona nazwa musi być unikalna..
         /// </summary>
         public static string LocalizedText303 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText303", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Pole nie może być puste..
         /// </summary>
         public static string LocalizedText304 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText304", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Pole nie ma dopuszczalnego zakresu..
         /// </summary>
         public static string LocalizedText305 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText305", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Pole jest niedopuszczalne..
         /// </summary>
         public static string LocalizedText306 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText306", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Przekroczono limit liczby końcówek na wyjściu {0}..
         /// </summary>
         public static string LocalizedText307 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText307", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to serwer ACCESS aż tyle nie obsłuży&apos;..
         /// </summary>
         public static string LocalizedText308 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText308", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Usunięcie systemu RoIP dla wybranego projektu niesie za sobą usunięcie wszystkich kont, które do niego zostały przypisane. Czy chcesz aby dane te zostały usunięte..
         /// </summary>
         public static string LocalizedText309 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText309", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Nie wybrano żadnego projektu RoIP..
         /// </summary>
         public static string LocalizedText310 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText310", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Nie wybrano nazwy drzwi..
         /// </summary>
         public static string LocalizedText311 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText311", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Nie wybrano szatni..
         /// </summary>
         public static string LocalizedText312 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText312", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Wskazane pierwszorzędne drzwi [{0}] nie mają przyporządkowanej szatni..
         /// </summary>
         public static string LocalizedText313 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText313", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Wskazane drugorzędne drzwi [{0}] nie mają przyporządkowanej szatni..
         /// </summary>
         public static string LocalizedText314 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText314", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Wskazane przyciski wyjścia na powierzchni [{0}] nie mają przyporządkowanej szatni..
         /// </summary>
         public static string LocalizedText315 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText315", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Wybrane szatnie nie mogą być puste..
         /// </summary>
         public static string LocalizedText317 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText317", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Operacja została wykonana z błędem..Przechwycony wyjątek: {0}.
         /// </summary>
         public static string LocalizedText346 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText346", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Nie ma od czego odzyskać uprawnień..Operacja zakończona..
         /// </summary>
         public static string LocalizedText347 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText347", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Nie udało się odzyskać żadnych uprawnień..Operacja zakończona..
         /// </summary>
         public static string LocalizedText348 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText348", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Błąd odczytu ustawień serwera..
         /// </summary>
         public static string LocalizedText349 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText349", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Korekta baz danych..Sprawdzanie przypisania struktury organizacyjnej do grup oraz przypisanie tych nie należących..
         /// </summary>
         public static string LocalizedText350 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText350", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Korekta baz danych..Sprawdzanie przypisania struktury organizacyjnej do kont oraz przypisanie tych nie należących..
         /// </summary>
         public static string LocalizedText351 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText351", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Korekta baz danych..Sprawdzanie przypisania struktury organizacyjnej do uprawnień personalnych oraz przypisanie tych nie należących..
         /// </summary>
         public static string LocalizedText352 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText352", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Synchronizacja haseł w Active Directory. Minimalny i maksymalny wiek odnosi się do kont, z którymi są powiązane strefy czasowe..Odczyt ustawień..
         /// </summary>
         public static string LocalizedText353 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText353", resourceCulture); }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Błąd podczas ustawiania karty do przeprowadzenia aktualizacji oprogramowania..
         /// </summary>
         public static string LocalizedText354 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText354", resourceCulture); }
         }
         
         /// <summary>
@@ -862,7 +868,7 @@ namespace AccessLogic.Resources.Localization {
         ///zewnętrzny i obecnie nie można go skonfigurować..
         /// </summary>
         public static string LocalizedText355 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText355", resourceCulture); }
         }
         
         /// <summary>
@@ -870,7 +876,7 @@ namespace AccessLogic.Resources.Localization {
         ///Zajęte jest {1} z {2} portów..
         /// </summary>
         public static string LocalizedText356 {
-            get { return null; }
+            get { return ResourceManager.GetString("LocalizedText356", resourceCulture); }
         }
     }
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using time.track.logic;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace Reporting
 {

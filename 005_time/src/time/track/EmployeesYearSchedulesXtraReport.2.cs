@@ -4,7 +4,7 @@ using System.Drawing;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace time.track
 {

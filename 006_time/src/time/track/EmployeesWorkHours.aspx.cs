@@ -6,7 +6,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using DevExpress.Web.ASPxTreeList;
 using time.track.logic;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace time.track
 {

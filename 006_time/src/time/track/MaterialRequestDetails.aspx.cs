@@ -7,7 +7,7 @@ using System.Web.UI.WebControls;
 using time.track.logic.Dtos;
 using time.track.logic;
 using time.track.utils;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using Page = System.Web.UI.Page;
 using TimeTrackLogic = time.track.logic.TimeTrackLogic;
 

@@ -3,7 +3,7 @@ using DevExpress.XtraReports.Web;
 using System;
 using time.track.logic;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace time.track
 {

@@ -8,7 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using time.track.logic.Resources.Localization;
 using time.track.logic;
 using time.track.logic.Dtos;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using System.Diagnostics.Eventing.Reader;
 
 namespace time.track

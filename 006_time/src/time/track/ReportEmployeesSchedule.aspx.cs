@@ -8,7 +8,7 @@ using time.track.DataLayer;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace time.track {
     public partial class ReportEmployeesSchedule : BasePageExtended {

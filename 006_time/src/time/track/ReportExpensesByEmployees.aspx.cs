@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web.UI;
 using time.track.logic;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using TimeTrackLogic = time.track.logic.TimeTrackLogic;
 using DevExpress.XtraReports.Web;
 using System.Web;

@@ -6,7 +6,7 @@ using System.Web.UI.WebControls.WebParts;
 using time.track.logic;
 using time.track.logic.Resources.Localization;
 using time.track.logic.Dtos;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using DevExpress.XtraReports.Web;
 using DevExpress.Web.ASPxTreeList;
 using time.track.logic.Structs.ClocksCommunications.FaceRec;

@@ -8,8 +8,6 @@ using time.track.utils;
 using time.track.utils.Dtos;
 using DataLayer;
 using log4net;
-using Utils = time.track.utils.Utils;
-using Microsoft.ApplicationBlocks.Data;
 
 namespace time.track.logic
 {

@@ -11,9 +11,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Web;
 using time.track.logic.Dtos;
-using time.track.logic.DtosIntegrationAPI;
 using time.track.utils.Enums;
-using static time.track.logic.Delegates;
 
 namespace time.track.logic
 {

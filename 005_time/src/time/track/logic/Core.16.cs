@@ -1,11 +1,9 @@
 using DataLayer;
-using Microsoft.ApplicationBlocks.Data;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using time.track.logic.Dtos;
-using time.track.logic.ReportsData;
 using time.track.utils;
 using static time.track.utils.Shared;
 

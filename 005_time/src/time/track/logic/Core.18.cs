@@ -11,13 +11,6 @@ using System.Net.Mail;
 using System.Runtime.InteropServices;
 using System.Web;
 using time.track.logic.Dtos;
-using time.track.logic.DtosType;
-using time.track.logic.Integrations.Jasmin;
-using time.track.logic.Integrations.LAB;
-using time.track.logic.Integrations.Scormed;
-using time.track.logic.Integrations.TeamSystem;
-using time.track.logic.Integrations.Xpand;
-using time.track.logic.Models;
 using time.track.utils;
 
 namespace time.track.logic

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reflection;
 using time.track.logic.Dtos;
 using time.track.utils;
-using Microsoft.ApplicationBlocks.Data;
 using DataLayer;
 
 namespace time.track.logic

@@ -4,7 +4,7 @@ using System.Data;
 using System.Linq;
 using System.Threading.Tasks;
 using time.track.logic.Dtos;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using static time.track.logic.Enums;
 using Newtonsoft.Json;
 

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Linq;
 using log4net;
 using time.track.utils;
-using MigraDoc.DocumentObjectModel.Tables;
 using System.Collections.Generic;
 using time.track.logic.Dtos;
 using System.Windows.Forms;

@@ -4,11 +4,9 @@ using System.ComponentModel.DataAnnotations;
 using System.Data;
 using System.Linq;
 using time.track.logic.Dtos;
-using time.track.logic.Enumerations;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using DataLayer;
 using Newtonsoft.Json;
-using time.track.logic.Export;
 
 namespace time.track.logic
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using time.track.logic.Dtos;
 using time.track.utils;
-using Microsoft.ApplicationBlocks.Data;
 using System.Data.SqlClient;
 using System.Data;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Data;
-using Microsoft.ApplicationBlocks.Data;
 using System;
 using System.Linq;
 using time.track.logic.Dtos;

@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using time.track.logic.Dtos;
 using time.track.utils.Dtos;
-using time.track.utils.Filters;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace time.track.logic
 {

@@ -1,7 +1,6 @@
 using DevExpress.XtraEditors;
 using DevExpress.XtraExport.Helpers;
 using log4net;
-using Microsoft.ApplicationBlocks.Data;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Design;

@@ -1,10 +1,8 @@
-using DataLayer.Services;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using time.track.logic.Dtos;
-using time.track.utils.Enums.Admin;
 using System.Data;
 using time.track.utils;
 using System.Net.Sockets;

@@ -1,8 +1,5 @@
 using DataLayer;
-using DataLayer.Oid;
-using ICSharpCode.SharpZipLib.Zip;
 using log4net.Repository.Hierarchy;
-using Microsoft.ApplicationBlocks.Data;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -20,15 +17,8 @@ using time.track.logic.Dtos;
 using time.track.utils;
 using time.track.utils.Dtos.Helpers;
 using time.track.utils.Enums;
-using time.track.utils.Helpers;
-using time.track.utils.Interfaces;
-using time.track.utils.Math;
-using time.track.utils.Notifications;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement;
-using time.track.logic.Exceptions;
-using time.track.logic.Exceptions.Dtos;
-using time.track.utils.Dtos.Request;
 using static time.track.logic.Core;
 
 namespace time.track.logic
@@ -208,7 +198,7 @@ namespace time.track.logic
                     {
                         isApproved = false;
                     }
-                    else if (movement.MovimentType == DataLayer.Oid.Oids.idMovimentsTypeEntryAfterBreak || movement.MovimentType == DataLayer.Oid.Oids.idMovimentsTypeExitForBreak)
+                    else if (movement.MovimentType == Oids.idMovimentsTypeEntryAfterBreak || movement.MovimentType == Oids.idMovimentsTypeExitForBreak)
                     {
                         bool isInBreak = false;
 

@@ -8,9 +8,8 @@ using System.Reflection;
 using System.Threading.Tasks;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.utils.DTO;
 using time.track.utils.Enums;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace time.track.logic
 {

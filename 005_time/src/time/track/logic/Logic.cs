@@ -7,7 +7,7 @@ using System.Linq;
 using time.track.logic.Dtos;
 using time.track.utils.Dtos.Helpers;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using System.ComponentModel;
 using System.Xml.Linq;
 

@@ -10,7 +10,7 @@ using DevExpress.Web;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace time.track.portal {
     public partial class CanteenMenuBuild : BasePageExtended {

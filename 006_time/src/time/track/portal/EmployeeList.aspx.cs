@@ -4,7 +4,7 @@ using time.track.logic.Manager;
 using time.track.logic.Resources.Localization;
 using time.track.utils.Comparer;
 using time.track.utils;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using System;
 using System.Collections.Generic;
 using System.Linq;

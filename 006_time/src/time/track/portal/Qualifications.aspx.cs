@@ -4,7 +4,7 @@ using System.Linq;
 
 using time.track.logic;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace time.track.portal {
     public partial class AuxiliaryTables_Qualifications : BasePageExtended {

@@ -6,7 +6,7 @@ using System.Web.UI.WebControls;
 using time.track.logic;
 using time.track.logic.Resources;
 using time.track.utils;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace time.track.portal
 {

@@ -7,7 +7,7 @@ using time.track.logic;
 using time.track.logic.Dtos;
 using Localization = time.track.logic.Resources.Localization.Resx;
 using time.track.utils.Dtos;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace time.track_portal.ImportExport
 {

@@ -12,7 +12,7 @@ using time.track.utils.Utils;
 using System.DirectoryServices.AccountManagement;
 using System.Data.SqlClient;
 using time.track.portal.logic;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using DevExpress.Utils.Extensions;
 
 namespace time.track_portal.ImportExport

@@ -11,7 +11,7 @@ using System.Web.UI.HtmlControls;
 using DevExpress.Web;
 using RestSharp;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -4,7 +4,7 @@ using System.Data;
 using System.Web.UI;
 using time.track.logic.Resources;
 using time.track.logic;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using System.IO;
 
 namespace time.track_portal.ImportExport

@@ -9,7 +9,7 @@ using System.Web.UI;
 using DevExpress.Web;
 using time.track.logic;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 #endregion
 

@@ -13,7 +13,7 @@ using System.Web.UI.WebControls;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using TimeTrackLogic;
 using TimeTrackLogic.Logic;
 

@@ -10,7 +10,7 @@ using System.Linq;
 using System.Web.UI.HtmlControls;
 using time.track.logic;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using TimeTrackLogic.Logic;
 
 namespace time.track_portal.ImportExport

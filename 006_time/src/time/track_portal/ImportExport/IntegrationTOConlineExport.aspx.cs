@@ -11,7 +11,7 @@ using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using time.track.portal.logic.Objects;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using static time.track.logic.Utils;
 using DevExpress.Web;
 

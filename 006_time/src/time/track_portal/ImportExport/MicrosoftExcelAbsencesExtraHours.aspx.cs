@@ -20,7 +20,7 @@ using ClosedXML.Excel;
 using DataLayer;
 using time.track.logic;
 using time.track.logic.Dtos;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace time.track_portal.ImportExport
 {

@@ -11,7 +11,7 @@ using System.Xml.Linq;
 using DataLayer;
 using DevExpress.Web;
 using time.track.logic;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace time.track_portal.ImportExport
 {

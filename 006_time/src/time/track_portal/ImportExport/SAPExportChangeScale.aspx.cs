@@ -3,7 +3,7 @@ using System.Data;
 using System.IO;
 using System.Web.UI;
 using time.track.logic;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace time.track_portal.ImportExport
 {

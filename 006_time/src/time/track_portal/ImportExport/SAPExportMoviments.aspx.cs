@@ -5,7 +5,7 @@ using System.Web.UI;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using time.track_framework.Extensions;
 using System.Web.UI.WebControls;
 using DevExpress.Web;

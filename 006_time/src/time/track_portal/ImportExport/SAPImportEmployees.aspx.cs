@@ -4,7 +4,7 @@ using System.Data;
 using System.IO;
 using System.Text;
 using time.track.logic;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace time.track_portal.ImportExport
 {

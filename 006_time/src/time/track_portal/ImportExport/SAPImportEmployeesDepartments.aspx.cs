@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using time.track.logic;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace time.track_portal.ImportExport
 {

@@ -9,7 +9,7 @@ using System.Web.Configuration;
 using System.Data;
 using DevExpress.Web;
 using time.track.logic;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace time.track_portal.ImportExport
 {

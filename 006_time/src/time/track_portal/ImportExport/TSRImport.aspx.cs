@@ -13,7 +13,7 @@ using Time.Track.Logic;
 using time.track.logic.Resources.Localization;
 using time.track.logic;
 using time.track.portal.logic;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace time.track_portal.ImportExport
 {

@@ -5,7 +5,7 @@ using System.Net;
 using System.Web.UI;
 using time.track.logic;
 using time.track.logic.Dtos;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using System.Reflection.Emit;
 using DevExpress.Utils;
 using DevExpress.Data.Helpers;

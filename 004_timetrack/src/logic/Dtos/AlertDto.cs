@@ -1,0 +1,43 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using time.track.Attributes;
+
+namespace time.track.logic.Dtos
+{
+    [TableName("Alerts")]
+    public class AlertDto
+    {
+        [Key]
+        public Guid IdAlerts { get; set; } = Guid.NewGuid();
+        public int Active { get; set; }
+        public string AssociateWithNewEmployees { get; set; } = string.Empty;
+        public DateTime Date { get; set; }
+        public int DayOfMonth { get; set; }
+        public string DaysToRepeat { get; set; } = string.Empty;
+        public string EmployeesBodyTemplate { get; set; } = string.Empty;
+        public string EmployeesSubjectTemplate { get; set; } = string.Empty;
+        public Guid IdAlertType { get; set; }
+        [NotMapped]
+        public bool IsNew { get; set; }
+        public string MergeEmailsIntoOne { get; set; } = string.Empty;
+        public string Name { get; set; } = string.Empty;
+        public string OneTimePerMonth { get; set; } = string.Empty;
+        public bool OnlySendIfEmployeeHasFingerPrint { get; set; }
+        public bool OnlySendOnScheduledTime { get; set; }
+        public string Properties { get; set; } = string.Empty;
+        public int Repeat { get; set; }
+        public bool SendToEmployees { get; set; }
+        public bool SendToEmployeesSMS { get; set; }
+        public bool SendToSpecificEmail { get; set; }
+        public bool SendToSpecificSMS { get; set; }
+        public bool SendToSuperior { get; set; }
+        public bool SendToSuperiorSMS { get; set; }
+        public string SuperiorBodyTemplate { get; set; } = string.Empty;
+        public string SuperiorSubjectTemplate { get; set; } = string.Empty;
+        public string Time { get; set; } = string.Empty;
+        public DateTime? CreatedAt { get; set; } = DateTime.Now;
+        public DateTime? UpdatedAt { get; set; }
+        public DateTime? DeletedAt { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using time.track.Attributes;
+
+namespace time.track.logic.Dtos
+{
+    [TableName("AlertsEmailTemplate")]
+    public class AlertsEmailTemplateDto
+    {
+        [Key]
+        public Guid IdAlertsEmailTemplate { get; set; } = Guid.NewGuid();
+        public string Name { get; set; } = string.Empty;
+        public string Value { get; set; } = string.Empty;
+        public DateTime? CreatedAt { get; set; } = DateTime.Now;
+        public DateTime? UpdatedAt { get; set; }
+        public DateTime? DeletedAt { get; set; }
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using time.track.Attributes;
+
+namespace time.track.logic.Dtos
+{
+    [TableName("ChatConversations")]
+    public class ChatConversationDto
+    {
+        [Key]
+        public Guid Id { get; set; } = Guid.NewGuid();
+        public Guid IdEmployeeWhoCreated { get; set; }
+        public bool IsGroup { get; set; }
+        public DateTime? LastMessageAt { get; set; }
+        public string Name { get; set; } = string.Empty;
+        public int UnreadCount { get; set; }
+        public DateTime? CreatedAt { get; set; } = DateTime.Now;
+        public DateTime? UpdatedAt { get; set; }
+        public DateTime? DeletedAt { get; set; }
+    }
+}

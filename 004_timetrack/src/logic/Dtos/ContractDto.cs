@@ -1,0 +1,18 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using time.track.Attributes;
+
+namespace time.track.logic.Dtos
+{
+    [TableName("Contracts")]
+    public class ContractDto
+    {
+        [Key]
+        public Guid IdContracts { get; set; } = Guid.NewGuid();
+        public Guid IdContract { get; set; }
+        public string Name { get; set; } = string.Empty;
+        public DateTime? CreatedAt { get; set; } = DateTime.Now;
+        public DateTime? UpdatedAt { get; set; }
+        public DateTime? DeletedAt { get; set; }
+    }
+}

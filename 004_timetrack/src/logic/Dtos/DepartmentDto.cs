@@ -1,0 +1,21 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using time.track.Attributes;
+
+namespace time.track.logic.Dtos
+{
+    [TableName("Department")]
+    public class DepartmentDto
+    {
+        [Key]
+        public Guid IdDepartment { get; set; } = Guid.NewGuid();
+        public string Code { get; set; } = string.Empty;
+        public string Css { get; set; } = string.Empty;
+        public string Description { get; set; } = string.Empty;
+        public Guid? IdFather { get; set; }
+        public string Name { get; set; } = string.Empty;
+        public DateTime? CreatedAt { get; set; } = DateTime.Now;
+        public DateTime? UpdatedAt { get; set; }
+        public DateTime? DeletedAt { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using time.track.Attributes;
+
+namespace time.track.logic.Dtos
+{
+    [TableName("DevicesInbioConfiguration")]
+    public class DeviceInbioConfigurationDto
+    {
+        [Key]
+        public Guid IdDevicesInbioConfiguration { get; set; } = Guid.NewGuid();
+        public Guid IdDevices { get; set; }
+        public DateTime? CreatedAt { get; set; } = DateTime.Now;
+        public DateTime? UpdatedAt { get; set; }
+        public DateTime? DeletedAt { get; set; }
+    }
+}

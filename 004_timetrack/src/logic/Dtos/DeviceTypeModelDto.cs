@@ -1,0 +1,19 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using time.track.Attributes;
+
+namespace time.track.logic.Dtos
+{
+    [TableName("DevicesTypeModel")]
+    public class DeviceTypeModelDto
+    {
+        [Key]
+        public Guid IdDevicesTypeModel { get; set; } = Guid.NewGuid();
+        public bool DeviceType { get; set; }
+        public Guid IdDevicesTypeBrand { get; set; }
+        public string ImageUrl { get; set; } = string.Empty;
+        public DateTime? CreatedAt { get; set; } = DateTime.Now;
+        public DateTime? UpdatedAt { get; set; }
+        public DateTime? DeletedAt { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using time.track.Attributes;
+
+namespace time.track.logic.Dtos
+{
+    [TableName("FunctionsRoles")]
+    public class FunctionRoleDto
+    {
+        [Key]
+        public Guid IdFunctionsRoles { get; set; } = Guid.NewGuid();
+        public DateTime? CreatedAt { get; set; } = DateTime.Now;
+        public DateTime? UpdatedAt { get; set; }
+        public DateTime? DeletedAt { get; set; }
+    }
+}

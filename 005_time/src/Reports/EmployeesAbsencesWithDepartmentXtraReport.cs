@@ -1,0 +1,19 @@
+using System;
+using System.Data;
+using time.track.logic;
+using time.track.logic.Resources.Localization;
+
+namespace time.track
+{
+    public class EmployeesAbsencesWithDepartmentXtraReport : TableXtraReport
+    {
+        public EmployeesAbsencesWithDepartmentXtraReport(Logic logic) : base(logic, Resx.Faults)
+        {
+        }
+
+        public void addData(DataTable data, DateTime start, DateTime stop, string title, bool brandConfig)
+        {
+            Layout(title, data, Period(start, stop));
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Data;
+using time.track.logic;
+using time.track.logic.Resources.Localization;
+
+namespace time.track
+{
+    public class XtraReportEmployeesSchedules : TableXtraReport
+    {
+        public XtraReportEmployeesSchedules(Logic logic) : base(logic, Resx.ReportSummaryEmployees)
+        {
+        }
+
+        public void addReportData(DataTable data, string period, string title, bool brandConfig)
+        {
+            Layout(title, data, period);
+        }
+    }
+}

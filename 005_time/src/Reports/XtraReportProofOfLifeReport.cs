@@ -1,0 +1,19 @@
+using System;
+using System.Data;
+using time.track.logic;
+using time.track.logic.Resources.Localization;
+
+namespace time.track
+{
+    public class XtraReportProofOfLifeReport : TableXtraReport
+    {
+        public XtraReportProofOfLifeReport(Logic logic) : base(logic, Resx.LifeProofReport)
+        {
+        }
+
+        public void addData(DataTable data, DateTime start, DateTime stop, bool brandConfig)
+        {
+            Layout("", data, Period(start, stop));
+        }
+    }
+}

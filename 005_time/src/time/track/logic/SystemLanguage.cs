@@ -1,0 +1,13 @@
+namespace time.track.logic
+{
+    /// <summary>
+    /// The language codes Shared.Rm_GetString takes.
+    /// </summary>
+    public static class SystemLanguage
+    {
+        public const string PT = "PT";
+        public const string EN = "EN";
+        public const string FR = "FR";
+        public const string ES = "ES";
+    }
+}

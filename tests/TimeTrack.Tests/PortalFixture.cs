@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace TimeTrack.Tests
+{
+    /// <summary>Starts the portal once with the README's start command, on a fresh copy of site/.</summary>
+    public class PortalFixture : IDisposable
+    {
+        public const int Port = 18080;
+        public static readonly string Root = FindRoot();
+        public readonly string Site = Path.Combine(Path.GetTempPath(), "timetrack-test-" + Guid.NewGuid().ToString("N"));
+        public readonly string BaseUrl = "http://127.0.0.1:" + Port + "/";
+        readonly Process process;
+
+        public PortalFixture()
+        {
+            Directory.CreateDirectory(Site);
+            var psi = new ProcessStartInfo("bash", Path.Combine(Root, "start.sh")) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            psi.EnvironmentVariables["TIMETRACK_PORT"] = Port.ToString();
+            psi.EnvironmentVariables["TIMETRACK_SITE"] = Site;
+            process = Process.Start(psi);
+            var log = new System.Text.StringBuilder();
+            process.ErrorDataReceived += (s, e) => { lock (log) log.AppendLine(e.Data); };
+            process.BeginErrorReadLine();
+            string line;
+            while ((line = process.StandardOutput.ReadLine()) != null && !line.StartsWith("TimeTrack portal:")) lock (log) log.AppendLine(line);
+            if (line == null) { process.WaitForExit(); throw new InvalidOperationException("the portal did not start:\n" + log); }
+            process.StandardOutput.ReadToEndAsync();
+        }
+
+        static string FindRoot()
+        {
+            var dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "start.sh"))) dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+            return dir;
+        }
+
+        public void Dispose()
+        {
+            try { Process.Start("kill", "-TERM " + process.Id).WaitForExit(); process.WaitForExit(10000); } catch { }
+        }
+    }
+
+    /// <summary>A browser session: cookies, and forms posted back with the page's own hidden fields.</summary>
+    public class Browser
+    {
+        readonly HttpClient client;
+        public string Url { get; private set; }
+        public string Html { get; private set; }
+
+        public Browser(string baseUrl)
+        {
+            client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = true }) { BaseAddress = new Uri(baseUrl), Timeout = TimeSpan.FromMinutes(5) };
+        }
+
+        public string Get(string url)
+        {
+            var r = client.GetAsync(url).Result;
+            Url = r.RequestMessage.RequestUri.ToString();
+            return Html = r.Content.ReadAsStringAsync().Result;
+        }
+
+        /// <summary>Posts the current page's form: its inputs as they stand, the fields given (matched on the end of their names), and the event target.</summary>
+        public string Post(IDictionary<string, string> fields, string eventTarget = "")
+        {
+            var values = new Dictionary<string, string>();
+            foreach (Match m in Regex.Matches(Html, @"<input[^>]*>", RegexOptions.IgnoreCase))
+            {
+                var name = Attr(m.Value, "name");
+                if (name == null) continue;
+                var type = (Attr(m.Value, "type") ?? "text").ToLowerInvariant();
+                if ((type == "checkbox" || type == "radio") && !Regex.IsMatch(m.Value, @"\schecked", RegexOptions.IgnoreCase)) continue;
+                if (type == "submit" || type == "button" || type == "image") continue;
+                values[name] = WebUtility.HtmlDecode(Attr(m.Value, "value") ?? "");
+            }
+            foreach (var f in fields)
+            {
+                var name = values.Keys.FirstOrDefault(k => k == f.Key || k.EndsWith("$" + f.Key)) ?? f.Key;
+                values[name] = f.Value;
+            }
+            if (eventTarget != "")
+                values["__EVENTTARGET"] = Regex.Match(Html, @"__doPostBack\(&#39;([^&]*" + Regex.Escape(eventTarget) + @")&#39;|__doPostBack\('([^']*" + Regex.Escape(eventTarget) + @")'") is var t && t.Success ? (t.Groups[1].Value + t.Groups[2].Value) : eventTarget;
+            var action = WebUtility.HtmlDecode(Attr(Regex.Match(Html, @"<form[^>]*>", RegexOptions.IgnoreCase).Value, "action") ?? "");
+            var r = client.PostAsync(new Uri(new Uri(Url), action), new FormUrlEncodedContent(values)).Result;
+            Url = r.RequestMessage.RequestUri.ToString();
+            return Html = r.Content.ReadAsStringAsync().Result;
+        }
+
+        static string Attr(string tag, string name)
+        {
+            var m = Regex.Match(tag, @"\s" + name + @"\s*=\s*(""([^""]*)""|'([^']*)')", RegexOptions.IgnoreCase);
+            return m.Success ? m.Groups[2].Value + m.Groups[3].Value : null;
+        }
+    }
+
+    [CollectionDefinition("portal")]
+    public class PortalCollection : ICollectionFixture<PortalFixture> { }
+}
