@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DataLayer.Repositories;
 using time.track.logic.Dtos;
-using Microsoft.ApplicationBlocks.Data;
 using Dapper;
 
 namespace DataLayer

@@ -3,7 +3,7 @@ namespace DataLayer
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using DataLayer.Repositories;
+    using global::DataLayer.Repositories;
     using time.track.logic.Dtos;
 
     public partial class DataLayerDtos

@@ -1,6 +1,4 @@
 using Dapper;
-using Data;
-using DataLayer.Helper;
 using DataLayer.Repositories;
 using log4net;
 using Newtonsoft.Json;

@@ -6,10 +6,9 @@ using time.track.logic.Dtos;
 
 namespace DataLayer
 {
-    public class DataLayerDtos
+    public partial class DataLayerDtos
     {
         #region Properties declaration
-        public GenericRepository GenericRepository { get; set; }
         #endregion
         #region Methods
 

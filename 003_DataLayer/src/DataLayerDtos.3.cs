@@ -1,15 +1,10 @@
 using Dapper;
-using DataLayer.Context;
 using DataLayer.Repositories;
-using Data.Procedures;
-using Data.Model;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
-using time.track.logic.Auxiliaries;
 using time.track.logic.Dtos;
-using time.track.logic.Extensions;
 
 namespace DataLayer {
     public partial class DataLayerDtos {

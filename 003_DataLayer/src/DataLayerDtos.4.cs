@@ -8,7 +8,6 @@ namespace DataLayer
 {
     public partial class DataLayerDtos
     {
-        public  GenericRepository GenericRepository { get; set; }        
 
         public  List<TypeExtraHourByCountryDto> GetTypeExtraHourByCountryListDto(Guid idCountry)
         {

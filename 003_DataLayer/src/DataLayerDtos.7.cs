@@ -1,6 +1,5 @@
 using Dapper;
 using DataLayer.Repositories;
-using Microsoft.ApplicationBlocks.Data;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +10,6 @@ namespace DataLayer
 {
     public partial class DataLayerDtos
     {
-        public GenericRepository GenericRepository { get; set; }
 
 
         #region AddParticipantToConversation

@@ -7,7 +7,6 @@ namespace DataLayer
 {
     public partial class DataLayerDtos
     {
-        public GenericRepository GenericRepository { get; set; }
 
         public bool DeleteAllEmployeesSystemFaultsDto(List<Guid> idEmployeesList, DateTime startDate, DateTime endDate)
         {

@@ -1,6 +1,4 @@
-using DataLayer.Helpers;
 using DataLayer.Repositories;
-using Microsoft.ApplicationBlocks.Data;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;

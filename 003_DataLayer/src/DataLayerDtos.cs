@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using time.track.logic;
 using time.track.logic.Dtos;
-using time.track.logic.Entities;
 
 namespace DataLayer
 {
-    public class DataLayerDtos
+    public partial class DataLayerDtos
     {
         public Repositories.GenericRepository GenericRepository { get; set; }
         public string ConnectionString { get; }

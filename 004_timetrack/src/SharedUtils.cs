@@ -1,4 +1,4 @@
-using FastDeepCloner;
+using Force.DeepCloner;
 using Newtonsoft.Json;
 using System;
 using System.Collections;
@@ -15,7 +15,7 @@ using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.utils.Enums;
 
-public class SharedUtils
+public static class SharedUtils
 {
     public static DateTime GetMinimunDate()
     {
@@ -25,7 +25,7 @@ public class SharedUtils
     {
         return new DateTime(2000, 1, 1, 23, 59, 59);
     }
-    public static DateTime GetEndDay(DateTime date)
+    public static DateTime GetEndDay(this DateTime date)
     {
         return date.Date.AddDays(1).AddSeconds(-1);
     }
@@ -229,7 +229,7 @@ public class SharedUtils
         }
         return defaultValue;
     }
-    public static bool GetBool(object obj, bool defaultValue = true)
+    public static bool GetBool(this object obj, bool defaultValue = true)
     {
         if (obj == null || obj == DBNull.Value)
         {
@@ -277,7 +277,7 @@ public class SharedUtils
 
 
 
-    public static DateTime GetDateTime(object obj, bool ignoreSeconds = false)
+    public static DateTime GetDateTime(this object obj, bool ignoreSeconds = false)
     {
         return GetDateTime(obj, GetMinimunDate(), ignoreSeconds);
     }
@@ -330,7 +330,7 @@ public class SharedUtils
         return new DateTime(dateTime.Year, dateTime.Month, dateTime.Day, dateTime.Hour, dateTime.Minute, 0, 0);
     }
 
-    public static double GetDouble(object obj, double defaultValue = 0)
+    public static double GetDouble(this object obj, double defaultValue = 0)
     {
         if (obj == null || obj == DBNull.Value)
         {
@@ -386,7 +386,7 @@ public class SharedUtils
         }
         return defaultValue;
     }
-    public static string DateTimeToString(DateTime date, string format = "yyyy-MM-dd HH:mm:ss")
+    public static string DateTimeToString(this DateTime date, string format = "yyyy-MM-dd HH:mm:ss")
     {
         // Years before 1900 are moved to 2000 and keep the month, day and time. This covers the
         // year-1 value of default(DateTime).
@@ -486,7 +486,7 @@ public class SharedUtils
                 return false;
         }
     }
-    public static bool IsEntryMovement(Guid idMovimentsType, bool includeTasks = false)
+    public static bool IsEntryMovement(this Guid idMovimentsType, bool includeTasks = false)
     {
         if (idMovimentsType == Oids.idMovimentsTypeEntryWork || idMovimentsType == Oids.idMovimentsTypeEntryAfterBreak || idMovimentsType == Oids.idMovimentsTypeEntryExtraHours)
         {
@@ -548,7 +548,7 @@ public class SharedUtils
         }
         return false;
     }
-    public static bool IsSystemFault(string idReasons, bool includePackageHours = false)
+    public static bool IsSystemFault(this string idReasons, bool includePackageHours = false)
     {
         switch (idReasons)
         {
@@ -872,9 +872,9 @@ public class SharedUtils
         return true;
     }
 
-    public static T DeepClone<T>(T original) where T : class
+    public static T DeepClone<T>(this T original) where T : class
     {
-        return DeepCloner.Clone(original);
+        return DeepClonerExtensions.DeepClone(original);
     }
 
     public static void SetPropertyValueIgnoreCase<T>(T dto, string propertyName, object value)
@@ -1010,7 +1010,7 @@ public class SharedUtils
         return ColorTranslator.ToHtml(color);
     }
 
-    public void GenerateAuditReport(AuditLogDto auditLog)
+    public static void GenerateAuditReport(AuditLogDto auditLog)
     {
         Console.WriteLine($"Action: {auditLog.Action}");
         Console.WriteLine($"User: {auditLog.IdEmployees}");
@@ -1079,7 +1079,7 @@ public class SharedUtils
         return $"{Environment.MachineName} ({Environment.OSVersion.VersionString})";
     }
 
-    public static string ListGuidToStringSql(List<Guid> guids)
+    public static string ListGuidToStringSql(this List<Guid> guids)
     {
         // Guid text contains no quotes, so each value can be wrapped as-is. An empty list gives an
         // empty string.
@@ -1131,7 +1131,7 @@ public class SharedUtils
         }
         return result;
     }
-    public static string GetDoorsInbioToQuery(int doorsInbio)
+    public static string GetDoorsInbioToQuery(this int doorsInbio)
     {
         (bool door1, bool door2, bool door3, bool door4) = GetDoorsFromInbioDoors(doorsInbio);
         // Each group lists every mask value 1..15 that has that door's bit set, so the union is

@@ -9,7 +9,6 @@ using System.Web.UI.WebControls;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Exceptions;
 
 public partial class AccessScheduleConsult : BasePageExtended
 {

@@ -11,7 +11,6 @@ using System.Web.UI.WebControls;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Exceptions;
 using static time.track.utils.Shared;
 
 public partial class AccessSchedulesList : BasePageExtended

@@ -12,7 +12,6 @@ using log4net;
 using static time.track.utils.Shared;
 using time.track.utils;
 using time.track.logic.Dtos;
-using time.track.portal.logic;
 using time.track.logic;
 using System.Collections.Generic;
 using Resources = time.track.logic.Resources;

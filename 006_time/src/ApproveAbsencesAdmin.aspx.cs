@@ -14,7 +14,7 @@ using time.track.logic.Resources.Localization;
 
 using static time.track.logic.Shared;
 using static time.track.utils.Shared;
-using static time.track.utils.Utils;
+using static time.track.logic.Utils;
 
 public class ApproveAbsencesAdmin : BasePageExtended {
     protected string questionApprove = "";

@@ -8,7 +8,6 @@ using System.Data;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using ExcelDataReader;
-using time.track.portal.logic;
 public partial class ApproveDriveHour : BasePageExtended
 {
     #region EventHandlers

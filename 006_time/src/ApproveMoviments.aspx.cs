@@ -9,7 +9,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Windows.Forms;
-using time.track.portal.logic;
 using log4net.Appender;
 using time.track.logic.Dtos;
 using Localization = time.track.logic.Resources.Localization;

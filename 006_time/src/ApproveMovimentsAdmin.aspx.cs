@@ -13,9 +13,8 @@ using System.Web.UI.WebControls.WebParts;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.portal.logic;
 using static time.track.utils.Shared;
-using TimeTrackLogic.Logic;
+using time.track.logic;
 using static DataLayer.DataLayer;
 using static System.Collections.Specialized.BitVector32;
 

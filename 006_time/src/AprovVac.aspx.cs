@@ -6,7 +6,7 @@ using System.Web.UI.WebControls;
 using time.track.logic;
 using time.track.logic.Dtos;
 using static time.track.utils.Shared;
-using TimeTrackLogic;
+using TimeLogic;
 using DevExpress.Utils.Localization;
 using DevExpress.Web;
 using DevExpress.XtraPrinting;

@@ -4,7 +4,6 @@ using System.Linq;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Exceptions;
 using static time.track.utils.Shared;
 
 public partial class AssignGroupToEmployeesVisitors : BasePageExtended

@@ -1,4 +1,3 @@
-using DataLayer.Interface;
 using DevExpress.Web;
 using System;
 using System.Collections.Generic;

@@ -22,6 +22,7 @@ using TimeLogic;
 using static time.track.logic.Utils;
 using static time.track.logic.Parameters;
 using static time.track.logic.Resources.Localization.Resx;
+using Resx = time.track.logic.Resources.Localization.Resx;
 using Shared = time.track.logic.Shared;
 
 public class BasePageExtended : BasePage
@@ -196,7 +197,7 @@ public class BasePageExtended : BasePage
             { "nameapprovalsabsences", WhoApproved },
             { "nameapprovalsvacations", WhoApproved },
             { "nameapprovalsmovements", WhoApproved },
-            { "typeoftracking", Type },
+            { "typeoftracking", Resx.Type },
             { "approvedrejected", AprovedRejected },
             { "nameemployeeapprove", NameApprover },
             { "nameemployeeswhomadetherequest", NameOfThoseWhoPlacedTheRequest },
@@ -233,7 +234,7 @@ public class BasePageExtended : BasePage
             { "vacations", Vacations },
             { "movements", Movements },
             { "approvals", Approvals },
-            { "closed", Validate },
+            { "closed", Resx.Validate },
             { "packagehoursapprove", Approve },
             { "portalhideextrahours", ExtraHours },
             { "isonvacancies", OnVacation },
@@ -263,7 +264,7 @@ public class BasePageExtended : BasePage
             { "activetext", Active },
             { "time", Hour },
             { "justification", Justification },
-            { "coordinates", Coordinates },
+            { "coordinates", Resx.Coordinates },
             { "zone", Zone },
             { "day", Day },
             { "month", Month },
@@ -301,7 +302,7 @@ public class BasePageExtended : BasePage
             { "platestype", TypesOfDishes },
             { "reserved", Reserved },
             { "reservation", Reserve },
-            { "typename", Type },
+            { "typename", Resx.Type },
             { "datereservation", Date },
             { "bookingdate", BookingDate },
             { "canceled", Canceled },
@@ -344,7 +345,7 @@ public class BasePageExtended : BasePage
             { "startdate", StartDate },
             { "enddate", EndDate },
             { "level", Level },
-            { "nametype", Type },
+            { "nametype", Resx.Type },
             { "activedirname", ChangedFields },
             { "employeename", Employee },
             { "oldvalue", OldValue },
@@ -384,7 +385,7 @@ public class BasePageExtended : BasePage
             { "certified", Certificado },
             { "trainentity", TrainEntity },
             { "entityname", EntityName },
-            { "theme", Theme },
+            { "theme", Resx.Theme },
             { "valuetraining", Value },
             { "efficiency", Efficiency },
             { "presence", Present },
@@ -396,7 +397,7 @@ public class BasePageExtended : BasePage
             { "examedate", ExamDate },
             { "documentstype", TypeOfDocuments },
             { "file", File },
-            { "salarytype", Type },
+            { "salarytype", Resx.Type },
             { "value", Value },
             { "documentname", File },
             { "requestedvalue", RequestedValue },
@@ -411,7 +412,7 @@ public class BasePageExtended : BasePage
             { "status", Status },
             { "size", Size },
             { "quantity", Quantity },
-            { "type", Type },
+            { "type", Resx.Type },
             { "approve", Approve },
             { "photo", Photo },
             { "activef", ActiveF },

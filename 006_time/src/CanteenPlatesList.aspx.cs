@@ -8,7 +8,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using time.track.logic;
 using time.track.logic.Dtos;
-using time.track.logic.Enums;
+using static time.track.logic.Enums;
 using time.track.logic.Resources.Localization;
 using time.track.utils;
 using Shared = time.track.utils.Shared;

@@ -8,8 +8,7 @@ using DevExpress.XtraReports.UI;
 using Newtonsoft.Json;
 using time.track.logic;
 using time.track.utils;
-using TimeTrackLogic.Logic;
-using TimeTrackLogic.Logic.Core;
+using time.track.logic;
 
 public partial class CanteenPlatesTypeCreateEdit : BasePageExtended
 {

@@ -15,8 +15,7 @@ using log4net;
 using Newtonsoft.Json;
 using time.track.logic;
 using time.track.utils;
-using TimeTrackLogic.Logic;
-using TimeTrackLogic.Logic.Core;
+using time.track.logic;
 
 public partial class CanteenPlatesTypeList : BasePageExtended
 {

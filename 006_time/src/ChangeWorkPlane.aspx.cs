@@ -5,7 +5,6 @@ using System.Web.UI;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.portal.Controls;
 using static time.track.utils.Shared;
 
 public partial class Schedules_ChangeWorkPlane : BasePageExtended

@@ -1,7 +1,6 @@
 using System;
 using DataLayer;
 using time.track.logic;
-using time.track.logic.Dashboards;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using static time.track.utils.Shared;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Web.UI;
 using DevExpress.Web;
 
-using time.track.framework.Session;
 using time.track.logic;
 using time.track.logic.Dtos;
 

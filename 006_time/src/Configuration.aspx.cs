@@ -6,13 +6,6 @@ using System.Configuration;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using time.track.framework.common.api.Responses.Core.Shifts;
-using time.track.framework.common.api.Responses.Core.WorkCodess;
-using time.track.framework.common.api.Responses.Human_Resources.EmployeeShifts;
-using time.track.framework.common.api.Responses.Human_Resources.Plannings;
-using time.track.framework.common.api.Responses.Human_Resources.WorkSchedules;
-using time.track.logic.BLL;
-using time.track.portal.logic.BLL;
 
 public partial class Configuration : BasePageExtended {
 

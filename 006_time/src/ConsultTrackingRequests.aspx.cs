@@ -4,7 +4,7 @@ using System.Web.UI.WebControls;
 using time.track.logic;
 using time.track.logic.Dtos;
 using static time.track.utils.Shared;
-using TimeTrackLogic;
+using TimeLogic;
 using DevExpress.Web;
 using DevExpress.Utils.Localization;
 using DevExpress.XtraPrinting;

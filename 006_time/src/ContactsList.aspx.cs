@@ -1,8 +1,7 @@
 using System;
 using System.Linq;
 using time.track.logic;
-using TimeTrackLogic.Logic;
-using TimeTrackLogic.Core.Models.Settings;
+using time.track.logic;
 using time.track.logic.Dtos;
 using System.Collections.Generic;
 using time.track.utils;

@@ -8,7 +8,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using time.track.logic;
 
-using time.track.portal.logic;
 using time.track.utils;
 using Shared = time.track.logic.Shared;
 

@@ -7,20 +7,13 @@ using DevExpress.XtraSpreadsheet;
 using time.track.utils;
 using time.track.logic;
 using System.Web.Configuration;
-using TimeTrackLogic.Logic;
-using time.track.portal.logic;
+using time.track.logic;
 using System.Web.UI;
-using QRCoder;
-using static QRCoder.PayloadGenerator;
-using time.track.logic.Reports;
 using time.track.logic.Dtos;
-using S = DataLayer.Strings;
 using time.track.logic.Resources.Localization;
-using TimeTrackLogic;
-using QRCoder;
+using TimeLogic;
 using System.Web.UI.WebControls;
 using System.Net.Http;
-using System.Web.Http;
 using Shared = time.track.logic.Shared;
 
 public partial class Employees_EmployeeOvertimeSummaryDetails : BasePageExtended

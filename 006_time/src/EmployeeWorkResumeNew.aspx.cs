@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using time.track.logic;
 using time.track.logic.Resources.Localization;
-using time.track.portal.logic;
 using time.track.utils;
 using DevExpress.Web;
 

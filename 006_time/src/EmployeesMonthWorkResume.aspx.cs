@@ -8,7 +8,7 @@ using DevExpress.Web;
 using log4net;
 using time.track;
 using time.track.logic;
-using TimeTrackLogic;
+using TimeLogic;
 using time.track.logic.Resources.Localization;
 using static time.track.utils.Shared;
 using time.track.logic.Dtos;

@@ -8,7 +8,7 @@ using DevExpress.Web.ASPxTreeList;
 using DevExpress.Web.Data;
 using Reporting;
 using time.track.logic.Dtos;
-using TimeTrackLogic;
+using TimeLogic;
 using time.track.logic.Resources.Localization;
 using static time.track.utils.Shared;
 using time.track.logic;

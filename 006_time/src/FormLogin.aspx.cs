@@ -17,10 +17,10 @@ public partial class FormLogin : BasePageExtended
     {
         try
         {
-            if (!IsCallback && !IsPostBack)
+            // Each new visit, and a post whose session has expired, starts from a fresh
+            // TimeTrack; without a database this redirects to FormDatabase.
+            if ((!IsCallback && !IsPostBack) || TimeTrackLogic == null)
             {
-                // Each new visit starts from a fresh TimeTrack; without a database this redirects
-                // to FormDatabase.
                 if (!LoadTimeTrack(true, ""))
                     return;
             }

@@ -9,11 +9,9 @@ using DevExpress.Web;
 using DevExpress.XtraReports.UI;
 using time.track.logic;
 using time.track.utils;
-using TimeTrackLogic.Logic;
-using time.track.utils.PortalConstants;
+using time.track.logic;
 using log4net;
 using System.Globalization;
-using TimeTrackLogic.Logic.Core;
 
 public partial class ListCanteenMenuReservation : BasePageExtended
 {

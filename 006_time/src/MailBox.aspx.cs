@@ -11,6 +11,7 @@ using time.track.utils;
 
 public partial class MailBox : BasePageExtended
 {
+    private DataTable dtMailBox;
     private void Page_Load(object sender, EventArgs e)
     {
         // Validar acesso ao utilizador

@@ -1,7 +1,7 @@
 using System;
 using DevExpress.Web;
 using System.Collections.Generic;
-using TimeTrackLogic.Logic;
+using time.track.logic;
 using time.track.logic.Resources.Localization;
 using time.track.utils.ViewModels;
 using time.track.logic;

@@ -5,13 +5,9 @@ using System.Linq;
 using System.Web.UI.WebControls;
 using System.Web.UI;
 using time.track.logic;
-using time.track.logic.Classes;
 using time.track.logic.Dtos;
-using time.track.logic.Repo;
 using time.track.logic.Resources.Localization;
-using time.track.portal.logic.Pages;
 using static time.track.utils.Shared;
-using time.track.portal.logic;
 
 public partial class AuxiliaryTables_OperationalRequirements : BasePageExtended
 {

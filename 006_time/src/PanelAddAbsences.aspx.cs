@@ -13,9 +13,6 @@ using log4net;
 using DevExpress.Data.Filtering;
 using DevExpress.XtraPrinting;
 
-using time.track.framework.Configuration;
-using time.track.framework.Localization;
-using time.track.framework.Data.Access;
 
 using time.track.logic;
 using time.track.logic.Dtos;

@@ -10,7 +10,6 @@ using time.track.logic.Resources.Localization;
 using time.track.utils;
 using System.Web;
 using System.Web.UI.WebControls;
-using time.track.portal.logic;
 
 public partial class PanelAddVacations : BasePageExtended
 {

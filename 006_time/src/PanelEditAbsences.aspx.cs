@@ -1,6 +1,6 @@
 using System;
 using DevExpress.Web;
-using TimeTrackLogic;
+using TimeLogic;
 using time.track.logic;
 using System.Web.UI;
 
@@ -12,7 +12,6 @@ using SharedUtils = time.track.utils.Shared;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using time.track.extended;
 using System.IO.Compression;
 using DataLayer;
 using System.IO;

@@ -3,8 +3,7 @@ using System.Data;
 using System.Web.UI;
 using DevExpress.Web;
 using DevExpress.XtraPrinting.Drawing;
-using TimeTrackLogic.Logic;
-using TimeTrackLogic.Logic.Classes;
+using time.track.logic;
 using time.track.utils;
 using System.Linq;
 using System.Collections.Generic;
@@ -208,7 +207,7 @@ public partial class PanelEditApprovals : BasePageExtended
     /// Stores the clicked row key for the side panel and asks the client to open it after the
     /// partial postback.
     /// </summary>
-    protected void ImageEditProfile_Command(object sender, CommandEventArgs e)
+    protected void ImageEditProfile_Command(object sender, System.Web.UI.WebControls.CommandEventArgs e)
     {
         idApprovalsTreatment = e.CommandArgument.ToString();
         ScriptManager.RegisterStartupScript(this, this.GetType(), "showPanel", "showPanel();", true);

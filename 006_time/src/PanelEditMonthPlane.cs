@@ -6,7 +6,6 @@ using System.Web.UI;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.portal.Controls;
 using static time.track.utils.Shared;
 
 public partial class PanelEditMonthPlane : BasePageExtended
@@ -69,7 +68,7 @@ public partial class PanelEditMonthPlane : BasePageExtended
         ScriptManager.RegisterStartupScript(this, GetType(), "showPanel", "showPanel();", true);
     }
     
-    protected void ImageEditProfile_Command(object sender, CommandEventArgs e)
+    protected void ImageEditProfile_Command(object sender, System.Web.UI.WebControls.CommandEventArgs e)
     {
         IdProfile = e.CommandArgument.ToString();
         ScriptManager.RegisterStartupScript(this, GetType(), "showPanel", "showPanel();", true);
@@ -79,7 +78,7 @@ public partial class PanelEditMonthPlane : BasePageExtended
     /// The command argument is a ';'-separated list, and only the first part (the profile Guid) is
     /// used. A Guid that cannot be parsed is logged and ignored.
     /// </summary>
-    protected void ImageDeletePlane_Command(object sender, CommandEventArgs e)
+    protected void ImageDeletePlane_Command(object sender, System.Web.UI.WebControls.CommandEventArgs e)
     {
         string[] arg = e.CommandArgument.ToString().Split(';');
         try

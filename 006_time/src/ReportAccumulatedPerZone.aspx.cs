@@ -14,7 +14,6 @@ using time.track.logic;
 using time.track.utils;
 using DevExpress.Web.ASPxTreeList;
 using time.track.logic.Dtos;
-using time.track.portal.logic.Dtos;
 using Resources = time.track.logic.Resources;
 
 public partial class ReportAccumulatedPerZone : BasePageExtended

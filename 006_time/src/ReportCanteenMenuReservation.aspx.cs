@@ -9,10 +9,8 @@ using DevExpress.XtraReports.UI;
 using DevExpress.XtraReports.Web;
 using time.track.logic;
 using time.track.utils;
-using TimeTrackLogic.Logic;
-using time.track.utils.PortalConstants;
+using time.track.logic;
 using log4net;
-using TimeTrackLogic.Logic.Core;
 
 public partial class ReportCanteenMenuReservation : BasePageExtended
 {

@@ -7,7 +7,6 @@ using time.track;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.portal.logic;
 using static time.track.utils.Shared;
 
 public partial class ReportEmployees : BasePageExtended

@@ -9,7 +9,7 @@ using log4net;
 using System.Web.Services;
 using time.track;
 using time.track.logic;
-using TimeTrackLogic;
+using TimeLogic;
 using time.track.logic.Resources.Localization;
 using static time.track.utils.Shared;
 

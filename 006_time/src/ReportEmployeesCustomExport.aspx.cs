@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using DevExpress.Web;
-using TimeTrackLogic.Logic;
+using time.track.logic;
 using time.track.logic;
 using time.track.logic.Resources.Localization;
 using System.Web.UI.WebControls;

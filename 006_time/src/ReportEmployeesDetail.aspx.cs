@@ -5,7 +5,7 @@ using System.Web.UI.WebControls;
 using DevExpress.Web;
 using log4net;
 using time.track;
-using TimeTrackLogic;
+using TimeLogic;
 using time.track.logic.Resources.Localization;
 using time.track.logic;
 using time.track.logic.Dtos;

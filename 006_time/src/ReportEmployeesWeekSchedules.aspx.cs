@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Data;
-using time.track.framework.logic;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;

@@ -11,10 +11,8 @@ using time.track;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.logic.Tasks;
-using time.track.portal.logic;
 using time.track.utils;
-using TimeTrackLogic;
+using TimeLogic;
 
 /// <summary>
 /// Report page that builds a timesheet for the chosen employees between two dates; users limited to

@@ -8,13 +8,11 @@ using time.track;
 using time.track.framework;
 using time.track.logic;
 using time.track.logic.Dtos;
-using time.track.logic.Tasks;
 using time.track.utils;
-using TimeTrackLogic;
+using TimeLogic;
 using DevExpress.Web;
 using DevExpress.Web.ASPxTreeList;
 using DevExpress.XtraReports.Web;
-using time.track.portal.logic;
 using time.track.logic.Resources.Localization;
 
 /// <summary>

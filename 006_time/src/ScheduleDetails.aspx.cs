@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using time.track.logic.Resources;
 using time.track.logic.Dtos;
-using time.track.utils.Localization;
 using static time.track.utils.Shared;
 using DevExpress.Web;
 using System.Data;

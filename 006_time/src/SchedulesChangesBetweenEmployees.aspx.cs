@@ -7,7 +7,6 @@ using time.track.logic.Dtos;
 using time.track.utils;
 
 using time.track.logic;
-using time.track.portal.logic;
 using System.Linq;
 using System.Web;
 using Resources = time.track.logic.Resources;

@@ -6,7 +6,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using time.track.logic;
 using static time.track.utils.Shared;
-using YPortalLogic.Base;
 
 public class SchedulesChangesList : BasePageExtended
 {

@@ -5,9 +5,8 @@ using System.Data;
 using System.Linq;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.portal.logic;
 using time.track.utils.Enums;
-using TimeTrackLogic;
+using TimeLogic;
 using time.track.logic;
 
 public partial class TaskManagement_SectorsAddMovements : BasePageExtended

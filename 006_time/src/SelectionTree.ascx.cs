@@ -207,13 +207,13 @@ public partial class SelectionTree : System.Web.UI.UserControl
                     TreeDeps.DataSource = TimeTrackLogic.Logic.EmployeeDetails.TreeDepartmentsEmployeesList;
                 }
                 break;
-            case TreeType.CostCenter:
+            case TreeType.CostCenters:
                 TreeDeps.DataSource = TimeTrackLogic.Logic.EmployeeDetails.TreeCostCenterList;
                 break;
-            case TreeType.CostCenterTasks:
+            case TreeType.CostCentersTasks:
                 TreeDeps.DataSource = TimeTrackLogic.Logic.EmployeeDetails.TreeCostCenterTasksList;
                 break;
-            case TreeType.EmployeesWarnings:
+            case TreeType.WarningsEmployees:
                 TreeDeps.DataSource = GetWarningsEmployeesDataSource();
                 break;
             case TreeType.SectorsMovements:
@@ -228,7 +228,7 @@ public partial class SelectionTree : System.Web.UI.UserControl
             case TreeType.DepartmentsEmployeesAll:
                 TreeDeps.DataSource = GetDepartmentsEmployeesAllDataSource();
                 break;
-            case TreeType.EmployeesOfTheDepartment:
+            case TreeType.DepartmentsEmployeesOfTheDepartment:
                 TreeDeps.DataSource = GetDepartmentsEmployeesOfTheDepartmentDataSource();
                 break;
         }
@@ -374,7 +374,7 @@ public partial class SelectionTree : System.Web.UI.UserControl
 
         List<TreeDto> treeDto = new List<TreeDto>
         {
-            new TreeDto { Id = Oids.idCanteenPlatesType, FatherId = null, Number = "", Name = Resx.AllM, Type = TreeChildType.CanteenPlatesType }
+            new TreeDto { Id = Oids.idCanteenPlatesType, FatherId = null, Number = "", Name = Resx.AllM, Type = TreeChildType.CanteenPlateType }
         };
 
         foreach (DataRow row in table.Rows)
@@ -392,7 +392,7 @@ public partial class SelectionTree : System.Web.UI.UserControl
                     FatherId = row["idFather"] != DBNull.Value ? (Guid?)Guid.Parse(row["idFather"].ToString()) : null,
                     Number = "",
                     Name = row["name"].ToString(),
-                    Type = TreeChildType.CanteenPlatesType
+                    Type = TreeChildType.CanteenPlateType
                 });
             }
         }
@@ -408,7 +408,7 @@ public partial class SelectionTree : System.Web.UI.UserControl
 
         List<TreeDto> treeDto = new List<TreeDto>
         {
-            new TreeDto { Id = Oids.idCanteenPlatesType, FatherId = null, Number = "", Name = Resx.AllM, Type = TreeChildType.CanteenPlatesType }
+            new TreeDto { Id = Oids.idCanteenPlatesType, FatherId = null, Number = "", Name = Resx.AllM, Type = TreeChildType.CanteenPlateType }
         };
 
         foreach (DataRow row in canteenPlateType.Rows)
@@ -426,7 +426,7 @@ public partial class SelectionTree : System.Web.UI.UserControl
                     FatherId = row["idFather"] != DBNull.Value ? (Guid?)Guid.Parse(row["idFather"].ToString()) : null,
                     Number = "",
                     Name = row["name"].ToString(),
-                    Type = TreeChildType.CanteenPlatesType
+                    Type = TreeChildType.CanteenPlateType
                 });
             }
         }

@@ -11,9 +11,8 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using time.track.logic;
-using time.track.logic.Parameters;
+using static time.track.logic.Parameters;
 using time.track.logic.Resources.Localization;
-using time.track.portal.logic;
 using time.track.utils;
 using static time.track.utils.Shared;
 

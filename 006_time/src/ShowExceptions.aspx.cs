@@ -5,7 +5,6 @@ using System.Web.UI;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.portal.Controls;
 using static time.track.utils.Shared;
 
 public partial class Schedules_ShowExceptions : BasePageExtended
@@ -285,7 +284,7 @@ public partial class Schedules_ShowExceptions : BasePageExtended
     /// The command argument is "date;employeeId;exceptionId". A date that cannot be parsed, or
     /// fewer than three parts, throws.
     /// </summary>
-    protected void ImageButtonEditPanel_Command(object sender, CommandEventArgs e)
+    protected void ImageButtonEditPanel_Command(object sender, System.Web.UI.WebControls.CommandEventArgs e)
     {
         string[] arg = e.CommandArgument.ToString().Split(';');
         dateEmployeeEdit = Convert.ToDateTime(arg[0]);

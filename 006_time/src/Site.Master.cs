@@ -13,6 +13,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using time.track.logic;
 using TimeLogic;
+using Resources = time.track.logic.Resources;
 
 public partial class Site : System.Web.UI.MasterPage
 {    

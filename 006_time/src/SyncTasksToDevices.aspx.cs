@@ -6,7 +6,7 @@ using DataLayer;
 using System.Data;
 using time.track.logic;
 using time.track.logic.Resources.Localization;
-using TimeTrackLogic.Logic;
+using time.track.logic;
 
 public partial class SyncTasksToDevices : BasePageExtended  {
     /// <summary>

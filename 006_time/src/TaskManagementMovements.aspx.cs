@@ -18,7 +18,6 @@ using static time.track.utils.Shared;
 using time.track.logic;
 using DevExpress.Web;
 using time.track.logic.Resources.Localization;
-using time.track.portal.logic;
 using time.track.logic.Dtos;
 using DataLayer;
 

@@ -5,13 +5,11 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.SessionState;
-using time.track.portal.logic;
 using time.track.logic;
 using time.track.logic.Resources.Localization;
 using static time.track.utils.Shared;
 using System.Data;
 using System.Web.Script.Serialization;
-using Microsoft.AspNet.SignalR;
 using System.Diagnostics;
 using System.Net.Mail;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using time.track.logic;
-using SharedUtils = time.track.logic.SharedUtils;
 using System.Web.UI;
 using DevExpress.Web;
 using System.Text.RegularExpressions;

@@ -14,7 +14,6 @@ using time.track.utils;
 
 using time.track;
 using time.track.logic;
-using time.track.portal.logic;
 using System.Web;
 using time.track.logic.Dtos;
 using Resources = time.track.logic.Resources;

@@ -10,13 +10,12 @@ using Newtonsoft.Json;
 using RestSharp;
 using time.track;
 using time.track.logic.Dtos;
-using time.track.logic.Json.Models.Response;
 using time.track.utils;
 using time.track.logic;
-using time.track.logic.Logic;
+using static time.track.logic.Logic;
 using time.track.logic.Resources.Localization;
 using Reporting;
-using TimeTrackLogic;
+using TimeLogic;
 
 public class EmployeeDayResumeExtraHours : BasePageExtended
 {

@@ -25,7 +25,10 @@ namespace time.track.logic.Resources.Localization {
         public static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("time.track.logic.Resources.Localization.Resx", typeof(Resx).Assembly);
+                    // Resx.resx is embedded under a name made from the project's root namespace and
+                    // its folder, so the base name is looked up rather than written here.
+                    string name = global::System.Linq.Enumerable.First(typeof(Resx).Assembly.GetManifestResourceNames(), n => n.EndsWith("Resx.resources"));
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager(name.Substring(0, name.Length - ".resources".Length), typeof(Resx).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

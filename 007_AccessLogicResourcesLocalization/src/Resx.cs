@@ -13,6 +13,7 @@ namespace time.track.logic.Resources.Localization {
         public static string AbsenceFixPeriod { get { return ResourceManager.GetString("AbsenceFixPeriod", resourceCulture); } }
         public static string AbsenceGerhup { get { return ResourceManager.GetString("AbsenceGerhup", resourceCulture); } }
         public static string AbsenceHasBeenDeletedSuccessfully { get { return ResourceManager.GetString("AbsenceHasBeenDeletedSuccessfully", resourceCulture); } }
+        public static string AbsenceInfo { get { return ResourceManager.GetString("AbsenceInfo", resourceCulture); } }
         public static string AbsenceIsExportedInDays { get { return ResourceManager.GetString("AbsenceIsExportedInDays", resourceCulture); } }
         public static string AbsenceReason { get { return ResourceManager.GetString("AbsenceReason", resourceCulture); } }
         public static string AbsenceShowRest { get { return ResourceManager.GetString("AbsenceShowRest", resourceCulture); } }
@@ -34,10 +35,12 @@ namespace time.track.logic.Resources.Localization {
         public static string AccessDevice { get { return ResourceManager.GetString("AccessDevice", resourceCulture); } }
         public static string AccessManagement { get { return ResourceManager.GetString("AccessManagement", resourceCulture); } }
         public static string AccessMovements { get { return ResourceManager.GetString("AccessMovements", resourceCulture); } }
+        public static string AccordingToSchedule { get { return ResourceManager.GetString("AccordingToSchedule", resourceCulture); } }
         public static string AccumulatedByPeriod { get { return ResourceManager.GetString("AccumulatedByPeriod", resourceCulture); } }
         public static string AccumulatedPackageHours { get { return ResourceManager.GetString("AccumulatedPackageHours", resourceCulture); } }
         public static string AccumulatedSalaryPerMonth { get { return ResourceManager.GetString("AccumulatedSalaryPerMonth", resourceCulture); } }
         public static string AccumulatedTraining { get { return ResourceManager.GetString("AccumulatedTraining", resourceCulture); } }
+        public static string Active { get { return ResourceManager.GetString("Active", resourceCulture); } }
         public static string ActiveF { get { return ResourceManager.GetString("ActiveF", resourceCulture); } }
         public static string ActiveM { get { return ResourceManager.GetString("ActiveM", resourceCulture); } }
         public static string ActualPosition { get { return ResourceManager.GetString("ActualPosition", resourceCulture); } }
@@ -69,6 +72,7 @@ namespace time.track.logic.Resources.Localization {
         public static string AllSectorsAvailable { get { return ResourceManager.GetString("AllSectorsAvailable", resourceCulture); } }
         public static string AllowCompletingTasksMobileApplication { get { return ResourceManager.GetString("AllowCompletingTasksMobileApplication", resourceCulture); } }
         public static string AllowEditingOfHoursIntegrationWS { get { return ResourceManager.GetString("AllowEditingOfHoursIntegrationWS", resourceCulture); } }
+        public static string AllowYouToChooseDishesIndividually { get { return ResourceManager.GetString("AllowYouToChooseDishesIndividually", resourceCulture); } }
         public static string AlreadyHaveAMovementWithinTheGracePeriod { get { return ResourceManager.GetString("AlreadyHaveAMovementWithinTheGracePeriod", resourceCulture); } }
         public static string AlreadyScheduledAbsencesForThisDate { get { return ResourceManager.GetString("AlreadyScheduledAbsencesForThisDate", resourceCulture); } }
         public static string AlreadyThereIsAnAbsenceInThisPeriodOfTimeForTheEmployeeNumber { get { return ResourceManager.GetString("AlreadyThereIsAnAbsenceInThisPeriodOfTimeForTheEmployeeNumber", resourceCulture); } }
@@ -83,6 +87,7 @@ namespace time.track.logic.Resources.Localization {
         public static string ApprovalByEmployeeDefinedLevels { get { return ResourceManager.GetString("ApprovalByEmployeeDefinedLevels", resourceCulture); } }
         public static string ApprovalCompletedApprovedF { get { return ResourceManager.GetString("ApprovalCompletedApprovedF", resourceCulture); } }
         public static string ApprovalCompletedApprovedM { get { return ResourceManager.GetString("ApprovalCompletedApprovedM", resourceCulture); } }
+        public static string ApprovalLevel { get { return ResourceManager.GetString("ApprovalLevel", resourceCulture); } }
         public static string Approvals { get { return ResourceManager.GetString("Approvals", resourceCulture); } }
         public static string Approve { get { return ResourceManager.GetString("Approve", resourceCulture); } }
         public static string ApproveAbsencesAdministrator { get { return ResourceManager.GetString("ApproveAbsencesAdministrator", resourceCulture); } }
@@ -93,17 +98,22 @@ namespace time.track.logic.Resources.Localization {
         public static string ApproveMovementsAdministrator { get { return ResourceManager.GetString("ApproveMovementsAdministrator", resourceCulture); } }
         public static string ApproveOlderVacations { get { return ResourceManager.GetString("ApproveOlderVacations", resourceCulture); } }
         public static string ApprovePackageHours { get { return ResourceManager.GetString("ApprovePackageHours", resourceCulture); } }
+        public static string ApproveReject { get { return ResourceManager.GetString("ApproveReject", resourceCulture); } }
         public static string ApproveSelected { get { return ResourceManager.GetString("ApproveSelected", resourceCulture); } }
         public static string ApproveVacation { get { return ResourceManager.GetString("ApproveVacation", resourceCulture); } }
         public static string ApproveVacationsAdministrator { get { return ResourceManager.GetString("ApproveVacationsAdministrator", resourceCulture); } }
         public static string Approved { get { return ResourceManager.GetString("Approved", resourceCulture); } }
         public static string ApprovedVacation { get { return ResourceManager.GetString("ApprovedVacation", resourceCulture); } }
+        public static string ApprovedValue { get { return ResourceManager.GetString("ApprovedValue", resourceCulture); } }
         public static string April { get { return ResourceManager.GetString("April", resourceCulture); } }
         public static string April3 { get { return ResourceManager.GetString("April3", resourceCulture); } }
+        public static string AprovedRejected { get { return ResourceManager.GetString("AprovedRejected", resourceCulture); } }
         public static string AptitudeExams { get { return ResourceManager.GetString("AptitudeExams", resourceCulture); } }
         public static string AreFromPreviousYear { get { return ResourceManager.GetString("AreFromPreviousYear", resourceCulture); } }
+        public static string AreYouSureYouWantToDeleteTheSelectedRecord { get { return ResourceManager.GetString("AreYouSureYouWantToDeleteTheSelectedRecord", resourceCulture); } }
         public static string AreYouSureYouWantToJustifyTheSelectedRecords { get { return ResourceManager.GetString("AreYouSureYouWantToJustifyTheSelectedRecords", resourceCulture); } }
         public static string AreYouSureYouWantToRestoreTheOriginalData { get { return ResourceManager.GetString("AreYouSureYouWantToRestoreTheOriginalData", resourceCulture); } }
+        public static string Area { get { return ResourceManager.GetString("Area", resourceCulture); } }
         public static string AssiduityDevice { get { return ResourceManager.GetString("AssiduityDevice", resourceCulture); } }
         public static string AssignGroups { get { return ResourceManager.GetString("AssignGroups", resourceCulture); } }
         public static string AssociateWithNewEmployees { get { return ResourceManager.GetString("AssociateWithNewEmployees", resourceCulture); } }
@@ -122,33 +132,47 @@ namespace time.track.logic.Resources.Localization {
         public static string BackColorYellowExportGerhup { get { return ResourceManager.GetString("BackColorYellowExportGerhup", resourceCulture); } }
         public static string BackToHome { get { return ResourceManager.GetString("BackToHome", resourceCulture); } }
         public static string Balance { get { return ResourceManager.GetString("Balance", resourceCulture); } }
+        public static string BalanceFCDE { get { return ResourceManager.GetString("BalanceFCDE", resourceCulture); } }
+        public static string BalanceHours { get { return ResourceManager.GetString("BalanceHours", resourceCulture); } }
+        public static string BalanceOfHours { get { return ResourceManager.GetString("BalanceOfHours", resourceCulture); } }
         public static string BalanceUsed { get { return ResourceManager.GetString("BalanceUsed", resourceCulture); } }
         public static string Barcode { get { return ResourceManager.GetString("Barcode", resourceCulture); } }
         public static string Birthdate { get { return ResourceManager.GetString("Birthdate", resourceCulture); } }
         public static string Birthdays { get { return ResourceManager.GetString("Birthdays", resourceCulture); } }
+        public static string Body { get { return ResourceManager.GetString("Body", resourceCulture); } }
         public static string BodyTemplateToSendEmployees { get { return ResourceManager.GetString("BodyTemplateToSendEmployees", resourceCulture); } }
         public static string BodyTemplateToSendSuperiors { get { return ResourceManager.GetString("BodyTemplateToSendSuperiors", resourceCulture); } }
         public static string Bond { get { return ResourceManager.GetString("Bond", resourceCulture); } }
+        public static string BookingDate { get { return ResourceManager.GetString("BookingDate", resourceCulture); } }
+        public static string BookingDays { get { return ResourceManager.GetString("BookingDays", resourceCulture); } }
+        public static string BreakMovements { get { return ResourceManager.GetString("BreakMovements", resourceCulture); } }
         public static string BreakTypes { get { return ResourceManager.GetString("BreakTypes", resourceCulture); } }
         public static string Breaks { get { return ResourceManager.GetString("Breaks", resourceCulture); } }
         public static string Buzzer { get { return ResourceManager.GetString("Buzzer", resourceCulture); } }
         public static string BuzzerAddedSuccessfully { get { return ResourceManager.GetString("BuzzerAddedSuccessfully", resourceCulture); } }
         public static string BuzzerUpdateSuccessfully { get { return ResourceManager.GetString("BuzzerUpdateSuccessfully", resourceCulture); } }
+        public static string CalcType { get { return ResourceManager.GetString("CalcType", resourceCulture); } }
         public static string CaleSequentialChangedSuccessfully { get { return ResourceManager.GetString("CaleSequentialChangedSuccessfully", resourceCulture); } }
         public static string Calvafen { get { return ResourceManager.GetString("Calvafen", resourceCulture); } }
         public static string CanNotMakeOfflineMarking { get { return ResourceManager.GetString("CanNotMakeOfflineMarking", resourceCulture); } }
         public static string CanOnlyConvertFulldayAbsences { get { return ResourceManager.GetString("CanOnlyConvertFulldayAbsences", resourceCulture); } }
         public static string CanWorkWithoutEmployee { get { return ResourceManager.GetString("CanWorkWithoutEmployee", resourceCulture); } }
         public static string Cancel { get { return ResourceManager.GetString("Cancel", resourceCulture); } }
+        public static string Canceled { get { return ResourceManager.GetString("Canceled", resourceCulture); } }
+        public static string CancellationDate { get { return ResourceManager.GetString("CancellationDate", resourceCulture); } }
+        public static string CancellationDays { get { return ResourceManager.GetString("CancellationDays", resourceCulture); } }
         public static string CannotSelectMoreDaysThanTheDaysYouHaveAvailable { get { return ResourceManager.GetString("CannotSelectMoreDaysThanTheDaysYouHaveAvailable", resourceCulture); } }
         public static string Canteen { get { return ResourceManager.GetString("Canteen", resourceCulture); } }
         public static string Card { get { return ResourceManager.GetString("Card", resourceCulture); } }
         public static string Category { get { return ResourceManager.GetString("Category", resourceCulture); } }
+        public static string Certificado { get { return ResourceManager.GetString("Certificado", resourceCulture); } }
         public static string CezanneHR { get { return ResourceManager.GetString("CezanneHR", resourceCulture); } }
         public static string ChangeHistory { get { return ResourceManager.GetString("ChangeHistory", resourceCulture); } }
         public static string ChangePassword { get { return ResourceManager.GetString("ChangePassword", resourceCulture); } }
         public static string ChangePasswordForNextUse { get { return ResourceManager.GetString("ChangePasswordForNextUse", resourceCulture); } }
         public static string ChangeWasSuccessful { get { return ResourceManager.GetString("ChangeWasSuccessful", resourceCulture); } }
+        public static string ChangedFields { get { return ResourceManager.GetString("ChangedFields", resourceCulture); } }
+        public static string ChangedSchedule { get { return ResourceManager.GetString("ChangedSchedule", resourceCulture); } }
         public static string Changes { get { return ResourceManager.GetString("Changes", resourceCulture); } }
         public static string CheckOutAutomatically { get { return ResourceManager.GetString("CheckOutAutomatically", resourceCulture); } }
         public static string Cities { get { return ResourceManager.GetString("Cities", resourceCulture); } }
@@ -163,22 +187,29 @@ namespace time.track.logic.Resources.Localization {
         public static string Code { get { return ResourceManager.GetString("Code", resourceCulture); } }
         public static string ComConcluded { get { return ResourceManager.GetString("ComConcluded", resourceCulture); } }
         public static string ComNotConcluded { get { return ResourceManager.GetString("ComNotConcluded", resourceCulture); } }
+        public static string Comments { get { return ResourceManager.GetString("Comments", resourceCulture); } }
         public static string Comms { get { return ResourceManager.GetString("Comms", resourceCulture); } }
         public static string Company { get { return ResourceManager.GetString("Company", resourceCulture); } }
         public static string CompanyEmail { get { return ResourceManager.GetString("CompanyEmail", resourceCulture); } }
         public static string CompanyMobilePhone { get { return ResourceManager.GetString("CompanyMobilePhone", resourceCulture); } }
         public static string CompanyName { get { return ResourceManager.GetString("CompanyName", resourceCulture); } }
         public static string CompanyPhone { get { return ResourceManager.GetString("CompanyPhone", resourceCulture); } }
+        public static string Compensation { get { return ResourceManager.GetString("Compensation", resourceCulture); } }
+        public static string Competence { get { return ResourceManager.GetString("Competence", resourceCulture); } }
         public static string Competencies { get { return ResourceManager.GetString("Competencies", resourceCulture); } }
         public static string Concluded { get { return ResourceManager.GetString("Concluded", resourceCulture); } }
         public static string ConclusionDate { get { return ResourceManager.GetString("ConclusionDate", resourceCulture); } }
         public static string Confirm { get { return ResourceManager.GetString("Confirm", resourceCulture); } }
         public static string ConfirmReading { get { return ResourceManager.GetString("ConfirmReading", resourceCulture); } }
+        public static string ConfirmationDate { get { return ResourceManager.GetString("ConfirmationDate", resourceCulture); } }
         public static string ConfirmationOfTheNewPassordIsNotCorrect { get { return ResourceManager.GetString("ConfirmationOfTheNewPassordIsNotCorrect", resourceCulture); } }
         public static string ConfirmationOfTheNewPassword { get { return ResourceManager.GetString("ConfirmationOfTheNewPassword", resourceCulture); } }
+        public static string Confirmed { get { return ResourceManager.GetString("Confirmed", resourceCulture); } }
         public static string Consult { get { return ResourceManager.GetString("Consult", resourceCulture); } }
         public static string ConsultPlanDaily { get { return ResourceManager.GetString("ConsultPlanDaily", resourceCulture); } }
         public static string Contacts { get { return ResourceManager.GetString("Contacts", resourceCulture); } }
+        public static string ContainsExceptions { get { return ResourceManager.GetString("ContainsExceptions", resourceCulture); } }
+        public static string Contingent { get { return ResourceManager.GetString("Contingent", resourceCulture); } }
         public static string Contingents { get { return ResourceManager.GetString("Contingents", resourceCulture); } }
         public static string Contract { get { return ResourceManager.GetString("Contract", resourceCulture); } }
         public static string Contracts { get { return ResourceManager.GetString("Contracts", resourceCulture); } }
@@ -231,19 +262,25 @@ namespace time.track.logic.Resources.Localization {
         public static string Daybefore { get { return ResourceManager.GetString("Daybefore", resourceCulture); } }
         public static string Days { get { return ResourceManager.GetString("Days", resourceCulture); } }
         public static string DaysLowD { get { return ResourceManager.GetString("DaysLowD", resourceCulture); } }
+        public static string DaysOfTheWeek { get { return ResourceManager.GetString("DaysOfTheWeek", resourceCulture); } }
         public static string DaysOfTheWeekTheAlertIsRepeated { get { return ResourceManager.GetString("DaysOfTheWeekTheAlertIsRepeated", resourceCulture); } }
         public static string DaysOfTheWeekWhereThePlanIsApplied { get { return ResourceManager.GetString("DaysOfTheWeekWhereThePlanIsApplied", resourceCulture); } }
+        public static string DaysOrHours { get { return ResourceManager.GetString("DaysOrHours", resourceCulture); } }
+        public static string DaysToAddRemove { get { return ResourceManager.GetString("DaysToAddRemove", resourceCulture); } }
         public static string DaysToExpire { get { return ResourceManager.GetString("DaysToExpire", resourceCulture); } }
         public static string DaysToRepeat { get { return ResourceManager.GetString("DaysToRepeat", resourceCulture); } }
         public static string DaysWhere { get { return ResourceManager.GetString("DaysWhere", resourceCulture); } }
         public static string December { get { return ResourceManager.GetString("December", resourceCulture); } }
         public static string December3 { get { return ResourceManager.GetString("December3", resourceCulture); } }
+        public static string Delay { get { return ResourceManager.GetString("Delay", resourceCulture); } }
+        public static string DelayTime { get { return ResourceManager.GetString("DelayTime", resourceCulture); } }
         public static string Delayed { get { return ResourceManager.GetString("Delayed", resourceCulture); } }
         public static string Delete { get { return ResourceManager.GetString("Delete", resourceCulture); } }
         public static string DeleteDeviceMovesAfterEachImport { get { return ResourceManager.GetString("DeleteDeviceMovesAfterEachImport", resourceCulture); } }
         public static string DeleteEmployee { get { return ResourceManager.GetString("DeleteEmployee", resourceCulture); } }
         public static string DeleteQuestion { get { return ResourceManager.GetString("DeleteQuestion", resourceCulture); } }
         public static string DeleteSelected { get { return ResourceManager.GetString("DeleteSelected", resourceCulture); } }
+        public static string Deleted { get { return ResourceManager.GetString("Deleted", resourceCulture); } }
         public static string DeletedSuccessfullyPersonalized { get { return ResourceManager.GetString("DeletedSuccessfullyPersonalized", resourceCulture); } }
         public static string Department { get { return ResourceManager.GetString("Department", resourceCulture); } }
         public static string Departments { get { return ResourceManager.GetString("Departments", resourceCulture); } }
@@ -257,6 +294,7 @@ namespace time.track.logic.Resources.Localization {
         public static string DeviceBrand { get { return ResourceManager.GetString("DeviceBrand", resourceCulture); } }
         public static string DeviceDeletedSuccessfully { get { return ResourceManager.GetString("DeviceDeletedSuccessfully", resourceCulture); } }
         public static string DeviceModel { get { return ResourceManager.GetString("DeviceModel", resourceCulture); } }
+        public static string DeviceMovementsRequired { get { return ResourceManager.GetString("DeviceMovementsRequired", resourceCulture); } }
         public static string DeviceName { get { return ResourceManager.GetString("DeviceName", resourceCulture); } }
         public static string DeviceOccupancy { get { return ResourceManager.GetString("DeviceOccupancy", resourceCulture); } }
         public static string DeviceSuccessfullyAdded { get { return ResourceManager.GetString("DeviceSuccessfullyAdded", resourceCulture); } }
@@ -266,6 +304,7 @@ namespace time.track.logic.Resources.Localization {
         public static string Director { get { return ResourceManager.GetString("Director", resourceCulture); } }
         public static string Disapproved { get { return ResourceManager.GetString("Disapproved", resourceCulture); } }
         public static string DiscountHoursPrev { get { return ResourceManager.GetString("DiscountHoursPrev", resourceCulture); } }
+        public static string Dishes { get { return ResourceManager.GetString("Dishes", resourceCulture); } }
         public static string DisplayAllSectorsOnTheAddSectorMovementsPage { get { return ResourceManager.GetString("DisplayAllSectorsOnTheAddSectorMovementsPage", resourceCulture); } }
         public static string DoNotHaveTheMinimumTimeSelectedSoYouCanUseThisAbsenceRatio { get { return ResourceManager.GetString("DoNotHaveTheMinimumTimeSelectedSoYouCanUseThisAbsenceRatio", resourceCulture); } }
         public static string DocumentDelivered { get { return ResourceManager.GetString("DocumentDelivered", resourceCulture); } }
@@ -275,11 +314,13 @@ namespace time.track.logic.Resources.Localization {
         public static string DoubleMovement { get { return ResourceManager.GetString("DoubleMovement", resourceCulture); } }
         public static string Download { get { return ResourceManager.GetString("Download", resourceCulture); } }
         public static string Drarilin { get { return ResourceManager.GetString("Drarilin", resourceCulture); } }
+        public static string Duration { get { return ResourceManager.GetString("Duration", resourceCulture); } }
         public static string DynamicsNav { get { return ResourceManager.GetString("DynamicsNav", resourceCulture); } }
         public static string Edit { get { return ResourceManager.GetString("Edit", resourceCulture); } }
         public static string EditEmployee { get { return ResourceManager.GetString("EditEmployee", resourceCulture); } }
         public static string EffectiveHours { get { return ResourceManager.GetString("EffectiveHours", resourceCulture); } }
         public static string EffectiveHoursAdd { get { return ResourceManager.GetString("EffectiveHoursAdd", resourceCulture); } }
+        public static string Efficiency { get { return ResourceManager.GetString("Efficiency", resourceCulture); } }
         public static string ElevatedTemperature { get { return ResourceManager.GetString("ElevatedTemperature", resourceCulture); } }
         public static string Email { get { return ResourceManager.GetString("Email", resourceCulture); } }
         public static string EmailSentToTestSmtpSettings { get { return ResourceManager.GetString("EmailSentToTestSmtpSettings", resourceCulture); } }
@@ -297,12 +338,15 @@ namespace time.track.logic.Resources.Localization {
         public static string EmployeesOnDevices { get { return ResourceManager.GetString("EmployeesOnDevices", resourceCulture); } }
         public static string EmployeesWithoutChef { get { return ResourceManager.GetString("EmployeesWithoutChef", resourceCulture); } }
         public static string Enable { get { return ResourceManager.GetString("Enable", resourceCulture); } }
+        public static string EnableDisable { get { return ResourceManager.GetString("EnableDisable", resourceCulture); } }
         public static string EndDate { get { return ResourceManager.GetString("EndDate", resourceCulture); } }
         public static string EndTask { get { return ResourceManager.GetString("EndTask", resourceCulture); } }
         public static string EndTime { get { return ResourceManager.GetString("EndTime", resourceCulture); } }
         public static string Enter { get { return ResourceManager.GetString("Enter", resourceCulture); } }
+        public static string EntityName { get { return ResourceManager.GetString("EntityName", resourceCulture); } }
         public static string EntryAfterWorkingAbroad { get { return ResourceManager.GetString("EntryAfterWorkingAbroad", resourceCulture); } }
         public static string EntryBreak { get { return ResourceManager.GetString("EntryBreak", resourceCulture); } }
+        public static string EntryExitMovements { get { return ResourceManager.GetString("EntryExitMovements", resourceCulture); } }
         public static string EntryExtraHours { get { return ResourceManager.GetString("EntryExtraHours", resourceCulture); } }
         public static string EntryHour { get { return ResourceManager.GetString("EntryHour", resourceCulture); } }
         public static string EntryWork { get { return ResourceManager.GetString("EntryWork", resourceCulture); } }
@@ -372,7 +416,9 @@ namespace time.track.logic.Resources.Localization {
         public static string ErrorWhileChangingNews { get { return ResourceManager.GetString("ErrorWhileChangingNews", resourceCulture); } }
         public static string ErrorWhileDeletingNews { get { return ResourceManager.GetString("ErrorWhileDeletingNews", resourceCulture); } }
         public static string Exam { get { return ResourceManager.GetString("Exam", resourceCulture); } }
+        public static string ExamDate { get { return ResourceManager.GetString("ExamDate", resourceCulture); } }
         public static string ExcelFile { get { return ResourceManager.GetString("ExcelFile", resourceCulture); } }
+        public static string ExceptionType { get { return ResourceManager.GetString("ExceptionType", resourceCulture); } }
         public static string Exceptions { get { return ResourceManager.GetString("Exceptions", resourceCulture); } }
         public static string ExclusiveTaskDevice { get { return ResourceManager.GetString("ExclusiveTaskDevice", resourceCulture); } }
         public static string ExemptOfSchedule { get { return ResourceManager.GetString("ExemptOfSchedule", resourceCulture); } }
@@ -383,6 +429,8 @@ namespace time.track.logic.Resources.Localization {
         public static string ExitToPause { get { return ResourceManager.GetString("ExitToPause", resourceCulture); } }
         public static string ExitWork { get { return ResourceManager.GetString("ExitWork", resourceCulture); } }
         public static string ExpectedHours { get { return ResourceManager.GetString("ExpectedHours", resourceCulture); } }
+        public static string ExpectedPaymentDate { get { return ResourceManager.GetString("ExpectedPaymentDate", resourceCulture); } }
+        public static string ExpectedTimeOfPause { get { return ResourceManager.GetString("ExpectedTimeOfPause", resourceCulture); } }
         public static string ExpirationDate { get { return ResourceManager.GetString("ExpirationDate", resourceCulture); } }
         public static string Export { get { return ResourceManager.GetString("Export", resourceCulture); } }
         public static string ExportExtraFields { get { return ResourceManager.GetString("ExportExtraFields", resourceCulture); } }
@@ -391,6 +439,7 @@ namespace time.track.logic.Resources.Localization {
         public static string ExtraHours { get { return ResourceManager.GetString("ExtraHours", resourceCulture); } }
         public static string ExtraHrs { get { return ResourceManager.GetString("ExtraHrs", resourceCulture); } }
         public static string Face { get { return ResourceManager.GetString("Face", resourceCulture); } }
+        public static string Factor { get { return ResourceManager.GetString("Factor", resourceCulture); } }
         public static string FailedToUpdatePermissions { get { return ResourceManager.GetString("FailedToUpdatePermissions", resourceCulture); } }
         public static string Faults { get { return ResourceManager.GetString("Faults", resourceCulture); } }
         public static string FaultsAndExceptionsReport { get { return ResourceManager.GetString("FaultsAndExceptionsReport", resourceCulture); } }
@@ -407,13 +456,16 @@ namespace time.track.logic.Resources.Localization {
         public static string FixPeriod2End { get { return ResourceManager.GetString("FixPeriod2End", resourceCulture); } }
         public static string FixPeriodBegin { get { return ResourceManager.GetString("FixPeriodBegin", resourceCulture); } }
         public static string FixPeriodEnd { get { return ResourceManager.GetString("FixPeriodEnd", resourceCulture); } }
+        public static string Fixed { get { return ResourceManager.GetString("Fixed", resourceCulture); } }
         public static string FixedAmountToUseOnSundayMinutes { get { return ResourceManager.GetString("FixedAmountToUseOnSundayMinutes", resourceCulture); } }
         public static string ForReading { get { return ResourceManager.GetString("ForReading", resourceCulture); } }
         public static string ForgotToPunchEntry { get { return ResourceManager.GetString("ForgotToPunchEntry", resourceCulture); } }
         public static string ForgotToRegisterExit { get { return ResourceManager.GetString("ForgotToRegisterExit", resourceCulture); } }
+        public static string Free { get { return ResourceManager.GetString("Free", resourceCulture); } }
         public static string Friday { get { return ResourceManager.GetString("Friday", resourceCulture); } }
         public static string Friday3 { get { return ResourceManager.GetString("Friday3", resourceCulture); } }
         public static string From { get { return ResourceManager.GetString("From", resourceCulture); } }
+        public static string Fundament { get { return ResourceManager.GetString("Fundament", resourceCulture); } }
         public static string Gender { get { return ResourceManager.GetString("Gender", resourceCulture); } }
         public static string GenerateBarcode { get { return ResourceManager.GetString("GenerateBarcode", resourceCulture); } }
         public static string GenerateReport { get { return ResourceManager.GetString("GenerateReport", resourceCulture); } }
@@ -424,6 +476,8 @@ namespace time.track.logic.Resources.Localization {
         public static string GroupColumns { get { return ResourceManager.GetString("GroupColumns", resourceCulture); } }
         public static string GroupSuccessfullyAdded { get { return ResourceManager.GetString("GroupSuccessfullyAdded", resourceCulture); } }
         public static string Groups { get { return ResourceManager.GetString("Groups", resourceCulture); } }
+        public static string Guide { get { return ResourceManager.GetString("Guide", resourceCulture); } }
+        public static string HalfDay { get { return ResourceManager.GetString("HalfDay", resourceCulture); } }
         public static string HaveBeenUpdatedSuccesfully { get { return ResourceManager.GetString("HaveBeenUpdatedSuccesfully", resourceCulture); } }
         public static string HaveSelectedMoreDaysThanAllowedToBeAbleToUseThisAbsenceReason { get { return ResourceManager.GetString("HaveSelectedMoreDaysThanAllowedToBeAbleToUseThisAbsenceReason", resourceCulture); } }
         public static string Holiday { get { return ResourceManager.GetString("Holiday", resourceCulture); } }
@@ -447,6 +501,7 @@ namespace time.track.logic.Resources.Localization {
         public static string IdentityTicket { get { return ResourceManager.GetString("IdentityTicket", resourceCulture); } }
         public static string IgnoreBreakHours { get { return ResourceManager.GetString("IgnoreBreakHours", resourceCulture); } }
         public static string Import { get { return ResourceManager.GetString("Import", resourceCulture); } }
+        public static string ImportEmployees { get { return ResourceManager.GetString("ImportEmployees", resourceCulture); } }
         public static string ImportExport { get { return ResourceManager.GetString("ImportExport", resourceCulture); } }
         public static string ImportFaces { get { return ResourceManager.GetString("ImportFaces", resourceCulture); } }
         public static string ImportFingerprints { get { return ResourceManager.GetString("ImportFingerprints", resourceCulture); } }
@@ -460,8 +515,11 @@ namespace time.track.logic.Resources.Localization {
         public static string InconsistentDataContactTheAdministrator { get { return ResourceManager.GetString("InconsistentDataContactTheAdministrator", resourceCulture); } }
         public static string Index { get { return ResourceManager.GetString("Index", resourceCulture); } }
         public static string IndexValue { get { return ResourceManager.GetString("IndexValue", resourceCulture); } }
+        public static string Info { get { return ResourceManager.GetString("Info", resourceCulture); } }
         public static string InformationSavedDatabase { get { return ResourceManager.GetString("InformationSavedDatabase", resourceCulture); } }
         public static string InfosMulti { get { return ResourceManager.GetString("InfosMulti", resourceCulture); } }
+        public static string Iniciative { get { return ResourceManager.GetString("Iniciative", resourceCulture); } }
+        public static string Initials { get { return ResourceManager.GetString("Initials", resourceCulture); } }
         public static string InsuranceCompany { get { return ResourceManager.GetString("InsuranceCompany", resourceCulture); } }
         public static string InsuranceEndDate { get { return ResourceManager.GetString("InsuranceEndDate", resourceCulture); } }
         public static string InsuranceStartDate { get { return ResourceManager.GetString("InsuranceStartDate", resourceCulture); } }
@@ -507,11 +565,14 @@ namespace time.track.logic.Resources.Localization {
         public static string MailBox { get { return ResourceManager.GetString("MailBox", resourceCulture); } }
         public static string MandatoryAddJustificationDocument { get { return ResourceManager.GetString("MandatoryAddJustificationDocument", resourceCulture); } }
         public static string ManualAdjustments { get { return ResourceManager.GetString("ManualAdjustments", resourceCulture); } }
+        public static string ManualPackageHours { get { return ResourceManager.GetString("ManualPackageHours", resourceCulture); } }
+        public static string ManuallyClassified { get { return ResourceManager.GetString("ManuallyClassified", resourceCulture); } }
         public static string March { get { return ResourceManager.GetString("March", resourceCulture); } }
         public static string March3 { get { return ResourceManager.GetString("March3", resourceCulture); } }
         public static string MaritalStatus { get { return ResourceManager.GetString("MaritalStatus", resourceCulture); } }
         public static string MarkHalfDayHolidays { get { return ResourceManager.GetString("MarkHalfDayHolidays", resourceCulture); } }
         public static string MarkHolidays { get { return ResourceManager.GetString("MarkHolidays", resourceCulture); } }
+        public static string MarkedDays { get { return ResourceManager.GetString("MarkedDays", resourceCulture); } }
         public static string MaterialRequest { get { return ResourceManager.GetString("MaterialRequest", resourceCulture); } }
         public static string MaxOfEmployees { get { return ResourceManager.GetString("MaxOfEmployees", resourceCulture); } }
         public static string MaximumAmountPerMonthMinutes { get { return ResourceManager.GetString("MaximumAmountPerMonthMinutes", resourceCulture); } }
@@ -529,10 +590,13 @@ namespace time.track.logic.Resources.Localization {
         public static string Minimal { get { return ResourceManager.GetString("Minimal", resourceCulture); } }
         public static string MinimumDuration { get { return ResourceManager.GetString("MinimumDuration", resourceCulture); } }
         public static string MinimumDurationMinutes { get { return ResourceManager.GetString("MinimumDurationMinutes", resourceCulture); } }
+        public static string Minutes { get { return ResourceManager.GetString("Minutes", resourceCulture); } }
         public static string MinutesThatGoToNextMonth { get { return ResourceManager.GetString("MinutesThatGoToNextMonth", resourceCulture); } }
+        public static string MissedWork { get { return ResourceManager.GetString("MissedWork", resourceCulture); } }
         public static string MissingMovements { get { return ResourceManager.GetString("MissingMovements", resourceCulture); } }
         public static string Mobile { get { return ResourceManager.GetString("Mobile", resourceCulture); } }
         public static string MobilePhone { get { return ResourceManager.GetString("MobilePhone", resourceCulture); } }
+        public static string ModuleNotPurchased { get { return ResourceManager.GetString("ModuleNotPurchased", resourceCulture); } }
         public static string Monday { get { return ResourceManager.GetString("Monday", resourceCulture); } }
         public static string Monday3 { get { return ResourceManager.GetString("Monday3", resourceCulture); } }
         public static string Month { get { return ResourceManager.GetString("Month", resourceCulture); } }
@@ -541,6 +605,7 @@ namespace time.track.logic.Resources.Localization {
         public static string Monthly { get { return ResourceManager.GetString("Monthly", resourceCulture); } }
         public static string MonthlyDaysScaleSet { get { return ResourceManager.GetString("MonthlyDaysScaleSet", resourceCulture); } }
         public static string MonthlyExemptTolerance { get { return ResourceManager.GetString("MonthlyExemptTolerance", resourceCulture); } }
+        public static string MonthlyPlan { get { return ResourceManager.GetString("MonthlyPlan", resourceCulture); } }
         public static string MonthlyPlanSuccessfullyAdded { get { return ResourceManager.GetString("MonthlyPlanSuccessfullyAdded", resourceCulture); } }
         public static string MonthlyPlanSuccessfullyChanged { get { return ResourceManager.GetString("MonthlyPlanSuccessfullyChanged", resourceCulture); } }
         public static string MonthlyScale { get { return ResourceManager.GetString("MonthlyScale", resourceCulture); } }
@@ -550,11 +615,16 @@ namespace time.track.logic.Resources.Localization {
         public static string More { get { return ResourceManager.GetString("More", resourceCulture); } }
         public static string Movement { get { return ResourceManager.GetString("Movement", resourceCulture); } }
         public static string MovementClassificationDefinedInTheDevice { get { return ResourceManager.GetString("MovementClassificationDefinedInTheDevice", resourceCulture); } }
+        public static string MovementDirection { get { return ResourceManager.GetString("MovementDirection", resourceCulture); } }
         public static string MovementInAbsence { get { return ResourceManager.GetString("MovementInAbsence", resourceCulture); } }
+        public static string MovementType { get { return ResourceManager.GetString("MovementType", resourceCulture); } }
         public static string Movements { get { return ResourceManager.GetString("Movements", resourceCulture); } }
         public static string MovementsPerDeviceWeekly { get { return ResourceManager.GetString("MovementsPerDeviceWeekly", resourceCulture); } }
         public static string NIB { get { return ResourceManager.GetString("NIB", resourceCulture); } }
         public static string Name { get { return ResourceManager.GetString("Name", resourceCulture); } }
+        public static string NameApprover { get { return ResourceManager.GetString("NameApprover", resourceCulture); } }
+        public static string NameEliminator { get { return ResourceManager.GetString("NameEliminator", resourceCulture); } }
+        public static string NameOfThoseWhoPlacedTheRequest { get { return ResourceManager.GetString("NameOfThoseWhoPlacedTheRequest", resourceCulture); } }
         public static string Nationalities { get { return ResourceManager.GetString("Nationalities", resourceCulture); } }
         public static string Nationality { get { return ResourceManager.GetString("Nationality", resourceCulture); } }
         public static string NeedContingente { get { return ResourceManager.GetString("NeedContingente", resourceCulture); } }
@@ -568,6 +638,7 @@ namespace time.track.logic.Resources.Localization {
         public static string NewRegistrationS { get { return ResourceManager.GetString("NewRegistrationS", resourceCulture); } }
         public static string NewSMovementS { get { return ResourceManager.GetString("NewSMovementS", resourceCulture); } }
         public static string NewVacationS { get { return ResourceManager.GetString("NewVacationS", resourceCulture); } }
+        public static string NewValue { get { return ResourceManager.GetString("NewValue", resourceCulture); } }
         public static string News { get { return ResourceManager.GetString("News", resourceCulture); } }
         public static string NewsAddedSuccessfully { get { return ResourceManager.GetString("NewsAddedSuccessfully", resourceCulture); } }
         public static string NewsBody { get { return ResourceManager.GetString("NewsBody", resourceCulture); } }
@@ -598,12 +669,18 @@ namespace time.track.logic.Resources.Localization {
         public static string November { get { return ResourceManager.GetString("November", resourceCulture); } }
         public static string November3 { get { return ResourceManager.GetString("November3", resourceCulture); } }
         public static string Number { get { return ResourceManager.GetString("Number", resourceCulture); } }
+        public static string NumberDaysProcess { get { return ResourceManager.GetString("NumberDaysProcess", resourceCulture); } }
+        public static string NumberHours { get { return ResourceManager.GetString("NumberHours", resourceCulture); } }
         public static string NumberOfAbsences { get { return ResourceManager.GetString("NumberOfAbsences", resourceCulture); } }
         public static string NumberOfChildren { get { return ResourceManager.GetString("NumberOfChildren", resourceCulture); } }
         public static string NumberOfDays { get { return ResourceManager.GetString("NumberOfDays", resourceCulture); } }
+        public static string NumberOfDaysNotUsedInThePreviousYearB { get { return ResourceManager.GetString("NumberOfDaysNotUsedInThePreviousYearB", resourceCulture); } }
+        public static string NumberOfDaysToBeUsedInTheCurrentYearA { get { return ResourceManager.GetString("NumberOfDaysToBeUsedInTheCurrentYearA", resourceCulture); } }
+        public static string NumberOfDaysUsedDE { get { return ResourceManager.GetString("NumberOfDaysUsedDE", resourceCulture); } }
         public static string NumberOfDelays { get { return ResourceManager.GetString("NumberOfDelays", resourceCulture); } }
         public static string NumberOfExtraHours { get { return ResourceManager.GetString("NumberOfExtraHours", resourceCulture); } }
         public static string NumberOfHours { get { return ResourceManager.GetString("NumberOfHours", resourceCulture); } }
+        public static string NumberOfHoursAbrev { get { return ResourceManager.GetString("NumberOfHoursAbrev", resourceCulture); } }
         public static string NumberProfessionalSituation { get { return ResourceManager.GetString("NumberProfessionalSituation", resourceCulture); } }
         public static string NumerRequiredApprovals { get { return ResourceManager.GetString("NumerRequiredApprovals", resourceCulture); } }
         public static string Observations { get { return ResourceManager.GetString("Observations", resourceCulture); } }
@@ -615,11 +692,16 @@ namespace time.track.logic.Resources.Localization {
         public static string OfficialsSuccessfully { get { return ResourceManager.GetString("OfficialsSuccessfully", resourceCulture); } }
         public static string OldDailyPlan { get { return ResourceManager.GetString("OldDailyPlan", resourceCulture); } }
         public static string OldPassword { get { return ResourceManager.GetString("OldPassword", resourceCulture); } }
+        public static string OldValue { get { return ResourceManager.GetString("OldValue", resourceCulture); } }
         public static string OnFirstUseYouHaveToChangeTheDefaultPasswordEnterTheRequestedData { get { return ResourceManager.GetString("OnFirstUseYouHaveToChangeTheDefaultPasswordEnterTheRequestedData", resourceCulture); } }
         public static string OnVacation { get { return ResourceManager.GetString("OnVacation", resourceCulture); } }
+        public static string OneDayPerMonth { get { return ResourceManager.GetString("OneDayPerMonth", resourceCulture); } }
+        public static string OnlyAllowsYouToChooseOneDishOfEachType { get { return ResourceManager.GetString("OnlyAllowsYouToChooseOneDishOfEachType", resourceCulture); } }
         public static string OperationalRequirement { get { return ResourceManager.GetString("OperationalRequirement", resourceCulture); } }
+        public static string OperationalSkill { get { return ResourceManager.GetString("OperationalSkill", resourceCulture); } }
         public static string OperationalSkills { get { return ResourceManager.GetString("OperationalSkills", resourceCulture); } }
         public static string OrderCreatedSuccessfully { get { return ResourceManager.GetString("OrderCreatedSuccessfully", resourceCulture); } }
+        public static string OrderType { get { return ResourceManager.GetString("OrderType", resourceCulture); } }
         public static string OtFoundPleaseAddIt { get { return ResourceManager.GetString("OtFoundPleaseAddIt", resourceCulture); } }
         public static string OutExtraHours { get { return ResourceManager.GetString("OutExtraHours", resourceCulture); } }
         public static string OvertimeDaytimeNight { get { return ResourceManager.GetString("OvertimeDaytimeNight", resourceCulture); } }
@@ -638,6 +720,7 @@ namespace time.track.logic.Resources.Localization {
         public static string PasswordChangedSuccessfully { get { return ResourceManager.GetString("PasswordChangedSuccessfully", resourceCulture); } }
         public static string PasswordCommunication { get { return ResourceManager.GetString("PasswordCommunication", resourceCulture); } }
         public static string PauseIsentTime { get { return ResourceManager.GetString("PauseIsentTime", resourceCulture); } }
+        public static string PauseTime { get { return ResourceManager.GetString("PauseTime", resourceCulture); } }
         public static string Pending { get { return ResourceManager.GetString("Pending", resourceCulture); } }
         public static string PensionersReport { get { return ResourceManager.GetString("PensionersReport", resourceCulture); } }
         public static string PerformanceIndicators { get { return ResourceManager.GetString("PerformanceIndicators", resourceCulture); } }
@@ -653,6 +736,7 @@ namespace time.track.logic.Resources.Localization {
         public static string PhcManagementSoftware { get { return ResourceManager.GetString("PhcManagementSoftware", resourceCulture); } }
         public static string PhcMealDiscount { get { return ResourceManager.GetString("PhcMealDiscount", resourceCulture); } }
         public static string Phone { get { return ResourceManager.GetString("Phone", resourceCulture); } }
+        public static string Photo { get { return ResourceManager.GetString("Photo", resourceCulture); } }
         public static string PleaseEnterATitleInTheNotice { get { return ResourceManager.GetString("PleaseEnterATitleInTheNotice", resourceCulture); } }
         public static string PleaseEnterTheNameOfThePlanTime { get { return ResourceManager.GetString("PleaseEnterTheNameOfThePlanTime", resourceCulture); } }
         public static string PleaseFillOutTheFieldOfAssignmentName { get { return ResourceManager.GetString("PleaseFillOutTheFieldOfAssignmentName", resourceCulture); } }
@@ -668,10 +752,13 @@ namespace time.track.logic.Resources.Localization {
         public static string Port { get { return ResourceManager.GetString("Port", resourceCulture); } }
         public static string PortalInDemoModeTheDataPresentedMayNotComplyWithTheFiltersApplied { get { return ResourceManager.GetString("PortalInDemoModeTheDataPresentedMayNotComplyWithTheFiltersApplied", resourceCulture); } }
         public static string PostalCode { get { return ResourceManager.GetString("PostalCode", resourceCulture); } }
+        public static string Present { get { return ResourceManager.GetString("Present", resourceCulture); } }
         public static string PresentExtraCaraterizedHours { get { return ResourceManager.GetString("PresentExtraCaraterizedHours", resourceCulture); } }
         public static string Preview { get { return ResourceManager.GetString("Preview", resourceCulture); } }
         public static string Previous { get { return ResourceManager.GetString("Previous", resourceCulture); } }
+        public static string PreviousApprovedHolidays { get { return ResourceManager.GetString("PreviousApprovedHolidays", resourceCulture); } }
         public static string Price { get { return ResourceManager.GetString("Price", resourceCulture); } }
+        public static string Privilege { get { return ResourceManager.GetString("Privilege", resourceCulture); } }
         public static string ProcessConcludedHaveBeenDeleted { get { return ResourceManager.GetString("ProcessConcludedHaveBeenDeleted", resourceCulture); } }
         public static string ProcessFinished { get { return ResourceManager.GetString("ProcessFinished", resourceCulture); } }
         public static string ProcessImportCompleted { get { return ResourceManager.GetString("ProcessImportCompleted", resourceCulture); } }
@@ -683,6 +770,7 @@ namespace time.track.logic.Resources.Localization {
         public static string PublicationDate { get { return ResourceManager.GetString("PublicationDate", resourceCulture); } }
         public static string PullToRefresh { get { return ResourceManager.GetString("PullToRefresh", resourceCulture); } }
         public static string Qualifications { get { return ResourceManager.GetString("Qualifications", resourceCulture); } }
+        public static string Quantity { get { return ResourceManager.GetString("Quantity", resourceCulture); } }
         public static string QuantityOfExtraHours { get { return ResourceManager.GetString("QuantityOfExtraHours", resourceCulture); } }
         public static string Quarterly { get { return ResourceManager.GetString("Quarterly", resourceCulture); } }
         public static string QuickAnnouncements { get { return ResourceManager.GetString("QuickAnnouncements", resourceCulture); } }
@@ -703,6 +791,9 @@ namespace time.track.logic.Resources.Localization {
         public static string ReleaseToRefresh { get { return ResourceManager.GetString("ReleaseToRefresh", resourceCulture); } }
         public static string Repeat { get { return ResourceManager.GetString("Repeat", resourceCulture); } }
         public static string RepeatAlertOnMoreThanOneDayOfTheWeek { get { return ResourceManager.GetString("RepeatAlertOnMoreThanOneDayOfTheWeek", resourceCulture); } }
+        public static string RepeatDuration { get { return ResourceManager.GetString("RepeatDuration", resourceCulture); } }
+        public static string RepeatTime { get { return ResourceManager.GetString("RepeatTime", resourceCulture); } }
+        public static string RepeatX { get { return ResourceManager.GetString("RepeatX", resourceCulture); } }
         public static string Report { get { return ResourceManager.GetString("Report", resourceCulture); } }
         public static string ReportAccumulatedPerDevice { get { return ResourceManager.GetString("ReportAccumulatedPerDevice", resourceCulture); } }
         public static string ReportAccumulatedPerWeek { get { return ResourceManager.GetString("ReportAccumulatedPerWeek", resourceCulture); } }
@@ -726,8 +817,12 @@ namespace time.track.logic.Resources.Localization {
         public static string Reports { get { return ResourceManager.GetString("Reports", resourceCulture); } }
         public static string Request { get { return ResourceManager.GetString("Request", resourceCulture); } }
         public static string RequestUpdatedSuccessfully { get { return ResourceManager.GetString("RequestUpdatedSuccessfully", resourceCulture); } }
+        public static string RequestedValue { get { return ResourceManager.GetString("RequestedValue", resourceCulture); } }
         public static string RequiredFields { get { return ResourceManager.GetString("RequiredFields", resourceCulture); } }
         public static string RequisitionDate { get { return ResourceManager.GetString("RequisitionDate", resourceCulture); } }
+        public static string ReservationsUpToThePreviousWeek { get { return ResourceManager.GetString("ReservationsUpToThePreviousWeek", resourceCulture); } }
+        public static string Reserve { get { return ResourceManager.GetString("Reserve", resourceCulture); } }
+        public static string Reserved { get { return ResourceManager.GetString("Reserved", resourceCulture); } }
         public static string RestDiscount { get { return ResourceManager.GetString("RestDiscount", resourceCulture); } }
         public static string Restart { get { return ResourceManager.GetString("Restart", resourceCulture); } }
         public static string Return { get { return ResourceManager.GetString("Return", resourceCulture); } }
@@ -753,6 +848,7 @@ namespace time.track.logic.Resources.Localization {
         public static string Saturday3 { get { return ResourceManager.GetString("Saturday3", resourceCulture); } }
         public static string Save { get { return ResourceManager.GetString("Save", resourceCulture); } }
         public static string SaveAndSync { get { return ResourceManager.GetString("SaveAndSync", resourceCulture); } }
+        public static string Scale { get { return ResourceManager.GetString("Scale", resourceCulture); } }
         public static string ScaleSequentialAddedSuccessfully { get { return ResourceManager.GetString("ScaleSequentialAddedSuccessfully", resourceCulture); } }
         public static string ScaleSequentialSuccessfullyDeleted { get { return ResourceManager.GetString("ScaleSequentialSuccessfullyDeleted", resourceCulture); } }
         public static string Scales { get { return ResourceManager.GetString("Scales", resourceCulture); } }
@@ -821,6 +917,7 @@ namespace time.track.logic.Resources.Localization {
         public static string ShowOriginOfMovementsManualMAutomaticATerminalT { get { return ResourceManager.GetString("ShowOriginOfMovementsManualMAutomaticATerminalT", resourceCulture); } }
         public static string SiRHus { get { return ResourceManager.GetString("SiRHus", resourceCulture); } }
         public static string Sicasal { get { return ResourceManager.GetString("Sicasal", resourceCulture); } }
+        public static string Size { get { return ResourceManager.GetString("Size", resourceCulture); } }
         public static string SocialSecurity { get { return ResourceManager.GetString("SocialSecurity", resourceCulture); } }
         public static string Society { get { return ResourceManager.GetString("Society", resourceCulture); } }
         public static string Sport { get { return ResourceManager.GetString("Sport", resourceCulture); } }
@@ -831,8 +928,10 @@ namespace time.track.logic.Resources.Localization {
         public static string StartingDateMustBePriorToEndDate { get { return ResourceManager.GetString("StartingDateMustBePriorToEndDate", resourceCulture); } }
         public static string Status { get { return ResourceManager.GetString("Status", resourceCulture); } }
         public static string SubFood { get { return ResourceManager.GetString("SubFood", resourceCulture); } }
+        public static string Subject { get { return ResourceManager.GetString("Subject", resourceCulture); } }
         public static string SubjectTemplateToSendEmployees { get { return ResourceManager.GetString("SubjectTemplateToSendEmployees", resourceCulture); } }
         public static string SubjectTemplateToSendSuperiors { get { return ResourceManager.GetString("SubjectTemplateToSendSuperiors", resourceCulture); } }
+        public static string Submenu { get { return ResourceManager.GetString("Submenu", resourceCulture); } }
         public static string Subordinate { get { return ResourceManager.GetString("Subordinate", resourceCulture); } }
         public static string Subtitle { get { return ResourceManager.GetString("Subtitle", resourceCulture); } }
         public static string SuccessfullyAdded { get { return ResourceManager.GetString("SuccessfullyAdded", resourceCulture); } }
@@ -867,6 +966,7 @@ namespace time.track.logic.Resources.Localization {
         public static string Terminal { get { return ResourceManager.GetString("Terminal", resourceCulture); } }
         public static string TextColor { get { return ResourceManager.GetString("TextColor", resourceCulture); } }
         public static string TextColorWhenMovements { get { return ResourceManager.GetString("TextColorWhenMovements", resourceCulture); } }
+        public static string The0FieldIsRequired { get { return ResourceManager.GetString("The0FieldIsRequired", resourceCulture); } }
         public static string TheAbsenceOfTheEmployeeWithTheNumber { get { return ResourceManager.GetString("TheAbsenceOfTheEmployeeWithTheNumber", resourceCulture); } }
         public static string TheBeginDateHasToBeHigherThanTheEndDate { get { return ResourceManager.GetString("TheBeginDateHasToBeHigherThanTheEndDate", resourceCulture); } }
         public static string TheChosenNumberIsAlreadyAssociatedWithAnotherSectorChooseAnotherOne { get { return ResourceManager.GetString("TheChosenNumberIsAlreadyAssociatedWithAnotherSectorChooseAnotherOne", resourceCulture); } }
@@ -908,6 +1008,7 @@ namespace time.track.logic.Resources.Localization {
         public static string TimeMinToCountPerDayMinutes { get { return ResourceManager.GetString("TimeMinToCountPerDayMinutes", resourceCulture); } }
         public static string Title { get { return ResourceManager.GetString("Title", resourceCulture); } }
         public static string To { get { return ResourceManager.GetString("To", resourceCulture); } }
+        public static string Tolerance { get { return ResourceManager.GetString("Tolerance", resourceCulture); } }
         public static string ToleranceAfterIn { get { return ResourceManager.GetString("ToleranceAfterIn", resourceCulture); } }
         public static string ToleranceAfterOut { get { return ResourceManager.GetString("ToleranceAfterOut", resourceCulture); } }
         public static string ToleranceBeforeIn { get { return ResourceManager.GetString("ToleranceBeforeIn", resourceCulture); } }
@@ -915,24 +1016,31 @@ namespace time.track.logic.Resources.Localization {
         public static string ToleranceWeekIsento { get { return ResourceManager.GetString("ToleranceWeekIsento", resourceCulture); } }
         public static string Total { get { return ResourceManager.GetString("Total", resourceCulture); } }
         public static string TotalApprovedVacationsAbsencesDueToCurrentYear { get { return ResourceManager.GetString("TotalApprovedVacationsAbsencesDueToCurrentYear", resourceCulture); } }
+        public static string TotalBalance { get { return ResourceManager.GetString("TotalBalance", resourceCulture); } }
+        public static string TotalDays { get { return ResourceManager.GetString("TotalDays", resourceCulture); } }
         public static string TotalLifeTestsPerformed { get { return ResourceManager.GetString("TotalLifeTestsPerformed", resourceCulture); } }
         public static string TotalMinutes { get { return ResourceManager.GetString("TotalMinutes", resourceCulture); } }
         public static string TotalsByPeriod { get { return ResourceManager.GetString("TotalsByPeriod", resourceCulture); } }
         public static string TotalsPerYear { get { return ResourceManager.GetString("TotalsPerYear", resourceCulture); } }
         public static string TrackingRequests { get { return ResourceManager.GetString("TrackingRequests", resourceCulture); } }
+        public static string TrainEntity { get { return ResourceManager.GetString("TrainEntity", resourceCulture); } }
         public static string Training { get { return ResourceManager.GetString("Training", resourceCulture); } }
         public static string Treating { get { return ResourceManager.GetString("Treating", resourceCulture); } }
         public static string TsrSoftwareIpssMisericórdias { get { return ResourceManager.GetString("TsrSoftwareIpssMisericórdias", resourceCulture); } }
         public static string Tuesday { get { return ResourceManager.GetString("Tuesday", resourceCulture); } }
         public static string Tuesday3 { get { return ResourceManager.GetString("Tuesday3", resourceCulture); } }
+        public static string TwoDaysPerMonth { get { return ResourceManager.GetString("TwoDaysPerMonth", resourceCulture); } }
         public static string Type { get { return ResourceManager.GetString("Type", resourceCulture); } }
+        public static string TypeOfApproval { get { return ResourceManager.GetString("TypeOfApproval", resourceCulture); } }
         public static string TypeOfDocuments { get { return ResourceManager.GetString("TypeOfDocuments", resourceCulture); } }
         public static string TypeOfInsurance { get { return ResourceManager.GetString("TypeOfInsurance", resourceCulture); } }
+        public static string TypesOfDishes { get { return ResourceManager.GetString("TypesOfDishes", resourceCulture); } }
         public static string UnableToAddTheWarningOnceForServicesThatWereNotSelectedIsNoOfficialAssociated { get { return ResourceManager.GetString("UnableToAddTheWarningOnceForServicesThatWereNotSelectedIsNoOfficialAssociated", resourceCulture); } }
         public static string Units { get { return ResourceManager.GetString("Units", resourceCulture); } }
         public static string UnjustifiedAbsences { get { return ResourceManager.GetString("UnjustifiedAbsences", resourceCulture); } }
         public static string UpdateSuccessfullyM { get { return ResourceManager.GetString("UpdateSuccessfullyM", resourceCulture); } }
         public static string Updating { get { return ResourceManager.GetString("Updating", resourceCulture); } }
+        public static string UsedDays { get { return ResourceManager.GetString("UsedDays", resourceCulture); } }
         public static string User { get { return ResourceManager.GetString("User", resourceCulture); } }
         public static string UserAddedSuccessfully { get { return ResourceManager.GetString("UserAddedSuccessfully", resourceCulture); } }
         public static string UserNotFound { get { return ResourceManager.GetString("UserNotFound", resourceCulture); } }
@@ -950,9 +1058,13 @@ namespace time.track.logic.Resources.Localization {
         public static string VacationsMarked { get { return ResourceManager.GetString("VacationsMarked", resourceCulture); } }
         public static string VacationsType { get { return ResourceManager.GetString("VacationsType", resourceCulture); } }
         public static string VactionsDaysNotAllowed { get { return ResourceManager.GetString("VactionsDaysNotAllowed", resourceCulture); } }
+        public static string ValidateApprove { get { return ResourceManager.GetString("ValidateApprove", resourceCulture); } }
         public static string Validated { get { return ResourceManager.GetString("Validated", resourceCulture); } }
         public static string ValidatedDayItIsNotPossibleToMakeChanges { get { return ResourceManager.GetString("ValidatedDayItIsNotPossibleToMakeChanges", resourceCulture); } }
+        public static string ValidatedForEmployees { get { return ResourceManager.GetString("ValidatedForEmployees", resourceCulture); } }
+        public static string ValidatedForEmployeesAbbreviation { get { return ResourceManager.GetString("ValidatedForEmployeesAbbreviation", resourceCulture); } }
         public static string Value { get { return ResourceManager.GetString("Value", resourceCulture); } }
+        public static string ValueFix { get { return ResourceManager.GetString("ValueFix", resourceCulture); } }
         public static string ValueInPackage { get { return ResourceManager.GetString("ValueInPackage", resourceCulture); } }
         public static string ValueOfMaxLengthCannotBeLessMinimum { get { return ResourceManager.GetString("ValueOfMaxLengthCannotBeLessMinimum", resourceCulture); } }
         public static string ViewAllTasksMobileApp { get { return ResourceManager.GetString("ViewAllTasksMobileApp", resourceCulture); } }
@@ -967,10 +1079,12 @@ namespace time.track.logic.Resources.Localization {
         public static string WeekReport { get { return ResourceManager.GetString("WeekReport", resourceCulture); } }
         public static string WeekRest { get { return ResourceManager.GetString("WeekRest", resourceCulture); } }
         public static string WeekRest2 { get { return ResourceManager.GetString("WeekRest2", resourceCulture); } }
+        public static string Weekday { get { return ResourceManager.GetString("Weekday", resourceCulture); } }
         public static string Weekend { get { return ResourceManager.GetString("Weekend", resourceCulture); } }
         public static string WeeklySchedule { get { return ResourceManager.GetString("WeeklySchedule", resourceCulture); } }
         public static string WeeklyWorkingHours { get { return ResourceManager.GetString("WeeklyWorkingHours", resourceCulture); } }
         public static string WereUpdated { get { return ResourceManager.GetString("WereUpdated", resourceCulture); } }
+        public static string WhoApproved { get { return ResourceManager.GetString("WhoApproved", resourceCulture); } }
         public static string WhoFinished { get { return ResourceManager.GetString("WhoFinished", resourceCulture); } }
         public static string WhoStarted { get { return ResourceManager.GetString("WhoStarted", resourceCulture); } }
         public static string WithouEndDate { get { return ResourceManager.GetString("WithouEndDate", resourceCulture); } }
@@ -979,6 +1093,8 @@ namespace time.track.logic.Resources.Localization {
         public static string WorkHours { get { return ResourceManager.GetString("WorkHours", resourceCulture); } }
         public static string WorkSummary { get { return ResourceManager.GetString("WorkSummary", resourceCulture); } }
         public static string Year { get { return ResourceManager.GetString("Year", resourceCulture); } }
+        public static string YearBegin { get { return ResourceManager.GetString("YearBegin", resourceCulture); } }
+        public static string YearEnd { get { return ResourceManager.GetString("YearEnd", resourceCulture); } }
         public static string Yes { get { return ResourceManager.GetString("Yes", resourceCulture); } }
         public static string YouAreNotAllowedToAccessThisPage { get { return ResourceManager.GetString("YouAreNotAllowedToAccessThisPage", resourceCulture); } }
         public static string YouAreTryingToImportNewEmployeesThatExceedTheLicenseLimitEliminateTheseFileEmployeesOrContactTheSupplier { get { return ResourceManager.GetString("YouAreTryingToImportNewEmployeesThatExceedTheLicenseLimitEliminateTheseFileEmployeesOrContactTheSupplier", resourceCulture); } }
@@ -1027,6 +1143,7 @@ namespace time.track.logic.Resources.Localization {
         public static string YouWillFailTheRequestForMissingIntendsToContinue { get { return ResourceManager.GetString("YouWillFailTheRequestForMissingIntendsToContinue", resourceCulture); } }
         public static string YouWillFailTheRequestForVacationIntendsToContinue { get { return ResourceManager.GetString("YouWillFailTheRequestForVacationIntendsToContinue", resourceCulture); } }
         public static string YouWillRejectTheRequestOfPackageHoursIntendsToContinue { get { return ResourceManager.GetString("YouWillRejectTheRequestOfPackageHoursIntendsToContinue", resourceCulture); } }
+        public static string Zone { get { return ResourceManager.GetString("Zone", resourceCulture); } }
         public static string Zones { get { return ResourceManager.GetString("Zones", resourceCulture); } }
         public static string ZonesAddingError { get { return ResourceManager.GetString("ZonesAddingError", resourceCulture); } }
         public static string ZonesAddingSuccess { get { return ResourceManager.GetString("ZonesAddingSuccess", resourceCulture); } }

@@ -10,9 +10,9 @@ namespace SqlServer
     public static class TSql
     {
         private const RegexOptions Options = RegexOptions.IgnoreCase | RegexOptions.CultureInvariant;
-        private static readonly Regex Literal = new Regex(@"'(?:[^']|'')*'", Options);
+        private static readonly Regex Literal = new Regex(@"'(?:[^']|'')*'|--[^\n]*", Options);
         private static readonly Regex LiteralMark = new Regex("\u0001(\\d+)\u0002", Options);
-        private static readonly Regex NotRewritten = new Regex(@"\b(CROSS\s+APPLY|FOR\s+XML|CONVERT\s*\(|STUFF\s*\(|GETDATE\s*\(|NEWID\s*\(|DATEADD\s*\(|DATEDIFF\s*\(|DATEPART\s*\(|IIF\s*\(|LEN\s*\(|CHARINDEX\s*\(|SCOPE_IDENTITY|@@\w+|NOLOCK)", Options);
+        private static readonly Regex NotRewritten = new Regex(@"\b(CROSS\s+APPLY|FOR\s+XML|CONVERT\s*\(|STUFF\s*\(|GETDATE\s*\(|NEWID\s*\(|DATEADD\s*\(|DATEDIFF\s*\(|DATEPART\s*\(|IIF\s*\(|LEN\s*\(|CHARINDEX\s*\(|SCOPE_IDENTITY|NOLOCK)|@@\w+", Options);
         private static readonly Regex SetDateFormat = new Regex(@"\bSET\s+DATEFORMAT\s+\w+\s*;?", Options);
         private static readonly Regex Bracket = new Regex(@"\[([^\]\u0001]+)\]", Options);
         private static readonly Regex IsNull = new Regex(@"\bISNULL\s*\(", Options);
@@ -25,12 +25,13 @@ namespace SqlServer
         private static readonly Regex UpdateFrom = new Regex(@"\bUPDATE\s+(?<a>\w+)\s+SET\s+(?<set>[^;]*?)\s+FROM\s+(?<t>\w+)\s+(?:AS\s+)?\k<a>\b(?<joins>[^;]*?)\s+WHERE\s", Options | RegexOptions.Singleline);
         private static readonly Regex Join = new Regex(@"\G\s*(?:INNER\s+)?JOIN\s+(?<jt>\w+(?:\s+(?:AS\s+)?(?!ON\b)\w+)?)\s+ON\s+(?<on>.*?)(?=\s+(?:INNER\s+)?JOIN\s|\s*$)", Options | RegexOptions.Singleline);
         private static readonly Regex TableStatement = new Regex(@"\b(CREATE|ALTER)\s+TABLE\b[^;]*", Options);
-        private static readonly Regex Types = new Regex(@"(""[^""]*"")|\b(UNIQUEIDENTIFIER|DATETIME2?|SMALLDATETIME|BIT|TINYINT|N?VARCHAR\s*\(\s*MAX\s*\)|NTEXT|NVARCHAR|VARBINARY\s*\(\s*MAX\s*\)|IMAGE|FLOAT)\b", Options);
+        private static readonly Regex Types = new Regex(@"(""[^""]*"")|\b(UNIQUEIDENTIFIER|DATETIME2?|SMALLDATETIME|BIT|TINYINT|N?VARCHAR\s*\(\s*MAX\s*\)|NTEXT|NVARCHAR|VARBINARY\s*\(\s*MAX\s*\)|IMAGE|FLOAT)(?!\w)", Options);
         private static readonly Regex Word = new Regex(@"[A-Za-z_][A-Za-z0-9_]*", Options);
 
         /// <summary>The statement in PostgreSQL.</summary>
         public static string Rewrite(string sql)
         {
+            // String literals and -- comments are set aside while the statement is rewritten.
             var literals = new List<string>();
             string s = Literal.Replace(sql, m => { literals.Add(m.Value); return "\u0001" + (literals.Count - 1) + "\u0002"; });
 

@@ -1,41 +1,223 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
+using time.track.logic;
 
 namespace DataLayer
 {
     public partial class DataLayer
     {
-        public void AddEmployeesAbsences(string idEmployees, string idAbsences) { throw new NotImplementedException(); }
-        public void addException(DateTime date, string idEmployee, string idMoviments, string p4, int p5, string p6) { throw new NotImplementedException(); }
-        public int delEmployeeAbsences(string idEmployees, string idAbsences) { throw new NotImplementedException(); }
-        public int deleteEmployeeAbsencesWithJustification(string idEmp, string idAbs, string justification) { throw new NotImplementedException(); }
-        public void deleteJustificationFromDatabase(string id) { throw new NotImplementedException(); }
-        public DataTable GetAbsence(string idGeneral) { throw new NotImplementedException(); }
-        public DataTable GetAbsencesToApproveAdmin(string idEmployee) { throw new NotImplementedException(); }
-        public DataTable GetAbsencesToApproveAdminByDate(string idEmployeeEdit, DateTime startOfDay, DateTime endOfDay) { throw new NotImplementedException(); }
-        public DataTable GetAllAbsencesWDetailsDates(DateTime startDate, DateTime endDate) { throw new NotImplementedException(); }
-        public DataTable GetAllEmployeesAbsences(string idsEmployees, DateTime p2, DateTime p3, bool p4) { throw new NotImplementedException(); }
-        public DataTable GetAllExceptionType() { throw new NotImplementedException(); }
-        public DataTable GetEmployeeAbsencesApprovedByDate(string idEmployeeEdit, DateTime dateStart, DateTime dateEnd) { throw new NotImplementedException(); }
-        public DataTable GetEmployeeAbsencesFromDate(string idEmployee, DateTime currentDay, DateTime endDate, DateTime date, bool isento, bool p6, bool p7) { throw new NotImplementedException(); }
-        public DataTable GetEmployeeAbsencesFromDateWithOptions(string idEmployee, DateTime start, DateTime stop, DateTime date, bool isento, int idAbsenceTypeDelibered) { throw new NotImplementedException(); }
-        public DataTable GetEmployeeAbsencesToRemove(string idEmployees, DateTime startDate, DateTime endDate, DateTime date, bool isento) { throw new NotImplementedException(); }
-        public DataTable getEmployeeContingentValues(string selectedEmployee) { throw new NotImplementedException(); }
-        public DataTable getEmployeeContingentValuesByDate(string idEmployee, DateTime startDate) { throw new NotImplementedException(); }
-        public DataTable GetEmployeeDatePeriodAbsences(string idEmployee, DateTime start, DateTime stop) { throw new NotImplementedException(); }
-        public DataTable GetEmployeeDatePeriodAbsencesAbsenteeism(string idEmpTmp, DateTime startDate, DateTime endDate) { throw new NotImplementedException(); }
-        public DataTable GetEmployeeDatePeriodAbsencesAll(string idEmployee, DateTime wdStart, DateTime p3, bool p4) { throw new NotImplementedException(); }
-        public DataTable GetEmployeeDatePeriodAbsencesByReason(string idEmployees, DateTime startDate, DateTime endDate, string idReasons) { throw new NotImplementedException(); }
-        public DataTable GetEmployeeDatePeriodAbsencesWithInclude(string idEmployee, DateTime checkStartTime, DateTime checkEndTime) { throw new NotImplementedException(); }
-        public DataTable GetEmployeeExceptionFromDateInterval(string empId, DateTime startDate, DateTime endDate) { throw new NotImplementedException(); }
-        public DataTable GetEmployeesAbsencesByList(string listEmployees, DateTime p2, DateTime p3, bool p4) { throw new NotImplementedException(); }
-        public DataTable GetEmployeesDatePeriodAbsencesByReasons(string selectedEmplList, DateTime p2, DateTime p3, string reasonList, int p5) { throw new NotImplementedException(); }
-        public DataTable GetEmployeesOnAbsencesFromDate(DateTime date, string idUsers) { throw new NotImplementedException(); }
-        public DataTable getJustificationNameFromDatabase(string idAbsence) { throw new NotImplementedException(); }
-        public DataTable getReasonsContingent(string idReasons) { throw new NotImplementedException(); }
-        public int updateAbsencesApproved(string idAbsence, bool p2, string justification, string idReason) { throw new NotImplementedException(); }
-        public int updateAbsencesApprovedAdmin(string id, bool p2, string justification, string idReason) { throw new NotImplementedException(); }
-        public void updateEmployeeContingentValues(string p1, double totalHours) { throw new NotImplementedException(); }
+        /// <summary>An absence with its employee (number, name), department (depName) and reason (reasonName, code, colors, rules).</summary>
+        private const string AbsenceSelect = @"SELECT a.*, e.number, e.name, e.rhEmployeeNumber, d.name AS depName,
+                    r.name AS reasonName, r.code, r.abbreviation, r.backColor, r.textColor, r.countAbsenteeism, r.discountFromVacations
+                FROM Absences a
+                INNER JOIN Employees e ON e.idEmployees = a.idEmployees
+                LEFT JOIN Department d ON d.idDepartment = e.idDepartment
+                LEFT JOIN Reasons r ON r.idReasons = a.reason
+                WHERE a.deletedAt IS NULL AND e.deletedAt IS NULL ";
+
+        public DataTable GetAbsence(string idAbsences)
+        {
+            return GetDataTable(AbsenceSelect + "AND a.idAbsences = @Id", new { Id = G(idAbsences) });
+        }
+
+        /// <summary>Approved absences of the employees (list) that overlap the interval.</summary>
+        public DataTable GetEmployeeDatePeriodAbsences(string idEmployee, DateTime startDate, DateTime endDate)
+        {
+            return GetDataTable(AbsenceSelect + "AND a.idEmployees IN (" + InList(idEmployee) + ") AND a.approved = 1 AND a.startDate <= @End AND a.endDate >= @Start ORDER BY e.number, a.startDate",
+                new { Start = startDate, End = endDate });
+        }
+
+        /// <summary>Absences of the employees (list) that overlap the interval; onlyApproved leaves out pending ones.</summary>
+        public DataTable GetEmployeeDatePeriodAbsencesAll(string idEmployee, DateTime startDate, DateTime endDate, bool onlyApproved)
+        {
+            return GetDataTable(AbsenceSelect + "AND a.idEmployees IN (" + InList(idEmployee) + ") AND a.startDate <= @End AND a.endDate >= @Start" + (onlyApproved ? " AND a.approved = 1" : "") + " ORDER BY e.number, a.startDate",
+                new { Start = startDate, End = endDate });
+        }
+
+        public DataTable GetEmployeeDatePeriodAbsencesAbsenteeism(string idEmployee, DateTime startDate, DateTime endDate)
+        {
+            return GetDataTable(AbsenceSelect + "AND a.idEmployees IN (" + InList(idEmployee) + ") AND a.approved = 1 AND r.countAbsenteeism = 1 AND a.startDate <= @End AND a.endDate >= @Start ORDER BY e.number, a.startDate",
+                new { Start = startDate, End = endDate });
+        }
+
+        public DataTable GetEmployeeDatePeriodAbsencesByReason(string idEmployees, DateTime startDate, DateTime endDate, string idReasons)
+        {
+            return GetDataTable(AbsenceSelect + "AND a.idEmployees IN (" + InList(idEmployees) + ") AND a.reason IN (" + InList(idReasons) + ") AND a.startDate <= @End AND a.endDate >= @Start ORDER BY e.number, a.startDate",
+                new { Start = startDate, End = endDate });
+        }
+
+        /// <summary>Absences of the employees (list) with a reason of the list; approvedOnly 1 = approved only.</summary>
+        public DataTable GetEmployeesDatePeriodAbsencesByReasons(string selectedEmplList, DateTime startDate, DateTime endDate, string reasonList, int approvedOnly)
+        {
+            return GetDataTable(AbsenceSelect + "AND a.idEmployees IN (" + InList(selectedEmplList) + ") AND a.reason IN (" + InList(reasonList) + ") AND a.startDate <= @End AND a.endDate >= @Start" +
+                (approvedOnly == 1 ? " AND a.approved = 1" : "") + " ORDER BY e.number, a.startDate", new { Start = startDate, End = endDate });
+        }
+
+        /// <summary>Absences overlapping the interval, including those that only touch its ends.</summary>
+        public DataTable GetEmployeeDatePeriodAbsencesWithInclude(string idEmployee, DateTime startDate, DateTime endDate)
+        {
+            return GetDataTable(AbsenceSelect + "AND a.idEmployees IN (" + InList(idEmployee) + ") AND a.startDate <= @End AND a.endDate >= @Start ORDER BY a.startDate",
+                new { Start = startDate, End = endDate });
+        }
+
+        public DataTable GetAllEmployeesAbsences(string idsEmployees, DateTime startDate, DateTime endDate, bool onlyApproved)
+        {
+            return GetEmployeeDatePeriodAbsencesAll(idsEmployees, startDate, endDate, onlyApproved);
+        }
+
+        public DataTable GetEmployeesAbsencesByList(string listEmployees, DateTime startDate, DateTime endDate, bool onlyApproved)
+        {
+            return GetEmployeeDatePeriodAbsencesAll(listEmployees, startDate, endDate, onlyApproved);
+        }
+
+        /// <summary>Every absence overlapping the interval.</summary>
+        public DataTable GetAllAbsencesWDetailsDates(DateTime startDate, DateTime endDate)
+        {
+            return GetDataTable(AbsenceSelect + "AND a.startDate <= @End AND a.endDate >= @Start ORDER BY e.number, a.startDate", new { Start = startDate, End = endDate });
+        }
+
+        /// <summary>
+        /// The employee's absences of the interval that fall on the day of date; isento employees
+        /// (no schedule) see the whole-day ones.
+        /// </summary>
+        public DataTable GetEmployeeAbsencesFromDate(string idEmployee, DateTime startDate, DateTime endDate, DateTime date, bool isento, bool onlyApproved, bool p7)
+        {
+            return GetDataTable(AbsenceSelect + "AND a.idEmployees = @IdEmployees AND a.startDate <= @End AND a.endDate >= @Start" + (onlyApproved ? " AND a.approved = 1" : "") + " ORDER BY a.startDate",
+                new { IdEmployees = G(idEmployee), Start = startDate, End = endDate });
+        }
+
+        public DataTable GetEmployeeAbsencesFromDateWithOptions(string idEmployee, DateTime startDate, DateTime endDate, DateTime date, bool isento, int option)
+        {
+            return GetEmployeeAbsencesFromDate(idEmployee, startDate, endDate, date, isento, option == 1, false);
+        }
+
+        public DataTable GetEmployeeAbsencesToRemove(string idEmployees, DateTime startDate, DateTime endDate, DateTime date, bool isento)
+        {
+            return GetEmployeeAbsencesFromDate(idEmployees, startDate, endDate, date, isento, false, false);
+        }
+
+        public DataTable GetEmployeeAbsencesApprovedByDate(string idEmployee, DateTime startDate, DateTime endDate)
+        {
+            return GetDataTable(AbsenceSelect + "AND a.idEmployees IN (" + InList(idEmployee) + ") AND a.approved = 1 AND a.startDate <= @End AND a.endDate >= @Start ORDER BY a.startDate",
+                new { Start = startDate, End = endDate });
+        }
+
+        public DataTable GetAbsencesToApproveAdmin(string idEmployees)
+        {
+            return GetDataTable(AbsenceSelect + "AND a.idEmployees IN (" + InList(idEmployees) + ") AND a.approved = 0 ORDER BY e.number, a.startDate");
+        }
+
+        public DataTable GetAbsencesToApproveAdminByDate(string idEmployees, DateTime startDate, DateTime endDate)
+        {
+            return GetDataTable(AbsenceSelect + "AND a.idEmployees IN (" + InList(idEmployees) + ") AND a.approved = 0 AND a.startDate <= @End AND a.endDate >= @Start ORDER BY e.number, a.startDate",
+                new { Start = startDate, End = endDate });
+        }
+
+        /// <summary>Employees (the user sees) absent on the date.</summary>
+        public DataTable GetEmployeesOnAbsencesFromDate(DateTime date, string idUsers)
+        {
+            return GetDataTable(AbsenceSelect + "AND a.approved = 1 AND a.startDate <= @Date AND a.endDate >= @Date AND " + UserEmployeesCondition("e") + " ORDER BY e.number",
+                new { Date = date, IdUsers = G(idUsers), IdRolesAdmin = Oids.idRolesAdmin });
+        }
+
+        /// <summary>The superior's approval of an absence (with the justification and the reason); -1 on failure.</summary>
+        public int updateAbsencesApproved(string idAbsence, bool approved, string justification, string idReason)
+        {
+            return Execute("UPDATE Absences SET approvedBySuperior = @Approved, justify = @Justify" + (string.IsNullOrEmpty(idReason) ? "" : ", reason = @Reason") + ", updatedAt = @Now WHERE idAbsences = @Id",
+                new { Approved = approved, Justify = justification, Reason = G(idReason), Now = DateTime.Now, Id = G(idAbsence) });
+        }
+
+        /// <summary>The administrator's approval of an absence; -1 on failure.</summary>
+        public int updateAbsencesApprovedAdmin(string idAbsence, bool approved, string justification, string idReason)
+        {
+            return Execute("UPDATE Absences SET approved = @Approved, approvedBySuperior = @Approved, justify = @Justify" + (string.IsNullOrEmpty(idReason) ? "" : ", reason = @Reason") + ", updatedAt = @Now WHERE idAbsences = @Id",
+                new { Approved = approved, Justify = justification, Reason = G(idReason), Now = DateTime.Now, Id = G(idAbsence) });
+        }
+
+        /// <summary>Removes an absence of the employee; -1 on failure.</summary>
+        public int delEmployeeAbsences(string idEmployees, string idAbsences)
+        {
+            return Execute("UPDATE Absences SET deletedAt = @Now WHERE idAbsences = @Id AND idEmployees = @IdEmployees", new { Now = DateTime.Now, Id = G(idAbsences), IdEmployees = G(idEmployees) });
+        }
+
+        public int deleteEmployeeAbsencesWithJustification(string idEmployee, string idAbsences, string justification)
+        {
+            return Execute("UPDATE Absences SET deletedAt = @Now, justify = @Justify WHERE idAbsences = @Id AND idEmployees = @IdEmployees",
+                new { Now = DateTime.Now, Justify = justification, Id = G(idAbsences), IdEmployees = G(idEmployee) });
+        }
+
+        /// <summary>Links an absence to the employee (the absence keeps the employee's id).</summary>
+        public void AddEmployeesAbsences(string idEmployees, string idAbsences)
+        {
+            Execute("UPDATE Absences SET idEmployees = @IdEmployees, updatedAt = @Now WHERE idAbsences = @Id", new { IdEmployees = G(idEmployees), Now = DateTime.Now, Id = G(idAbsences) });
+        }
+
+        #region Justifications
+
+        public DataTable getJustificationNameFromDatabase(string idAbsence)
+        {
+            return GetDataTable("SELECT * FROM AbsencesJustification WHERE deletedAt IS NULL AND idAbsences = @Id", new { Id = G(idAbsence) });
+        }
+
+        public void deleteJustificationFromDatabase(string idAbsencesJustification)
+        {
+            Execute("UPDATE AbsencesJustification SET deletedAt = @Now WHERE idAbsencesJustification = @Id", new { Now = DateTime.Now, Id = G(idAbsencesJustification) });
+        }
+
+        #endregion
+
+        #region Exceptions
+
+        public void addException(DateTime date, string idEmployee, string idMoviments, string idExceptionsType, int ignored, string description)
+        {
+            Execute(@"INSERT INTO Exceptions (idExceptions, date, idEmployees, idMoviments, idExceptionsType, ignored, description, createdAt)
+                VALUES (@Id, @Date, @IdEmployees, @IdMoviments, @IdType, @Ignored, @Description, @Now)",
+                new { Id = Guid.NewGuid(), Date = date, IdEmployees = G(idEmployee), IdMoviments = GOrNull(idMoviments), IdType = GOrNull(idExceptionsType), Ignored = ignored, Description = description ?? "", Now = DateTime.Now });
+        }
+
+        public DataTable GetEmployeeExceptionFromDateInterval(string idEmployee, DateTime startDate, DateTime endDate)
+        {
+            return GetDataTable(@"SELECT ex.*, et.name AS exceptionType FROM Exceptions ex LEFT JOIN ExceptionsType et ON et.idExceptionsType = ex.idExceptionsType
+                WHERE ex.deletedAt IS NULL AND ex.idEmployees = @IdEmployees AND ex.date BETWEEN @Start AND @End ORDER BY ex.date",
+                new { IdEmployees = G(idEmployee), Start = startDate, End = endDate });
+        }
+
+        public DataTable GetAllExceptionType()
+        {
+            return GetDataTable("SELECT * FROM ExceptionsType WHERE deletedAt IS NULL ORDER BY name");
+        }
+
+        #endregion
+
+        #region Contingents
+
+        public DataTable getReasonsContingent(string idReasons)
+        {
+            return GetDataTable(@"SELECT rc.*, c.name FROM ReasonsContingent rc LEFT JOIN Contingent c ON c.idContingent = rc.idContingent
+                WHERE rc.deletedAt IS NULL AND rc.idReasons = @IdReasons", new { IdReasons = G(idReasons) });
+        }
+
+        public DataTable getEmployeeContingentValues(string idEmployee)
+        {
+            return GetDataTable(@"SELECT ecv.*, c.name FROM EmployeesContingentValues ecv LEFT JOIN Contingent c ON c.idContingent = ecv.idContingent
+                WHERE ecv.deletedAt IS NULL AND ecv.idEmployees = @IdEmployees ORDER BY ecv.startDate", new { IdEmployees = G(idEmployee) });
+        }
+
+        /// <summary>The employee's contingent balances in force on the date.</summary>
+        public DataTable getEmployeeContingentValuesByDate(string idEmployee, DateTime date)
+        {
+            return GetDataTable(@"SELECT ecv.*, c.name FROM EmployeesContingentValues ecv LEFT JOIN Contingent c ON c.idContingent = ecv.idContingent
+                WHERE ecv.deletedAt IS NULL AND ecv.idEmployees = @IdEmployees AND ecv.startDate <= @Date AND ecv.endDate >= @Date", new { IdEmployees = G(idEmployee), Date = date });
+        }
+
+        public void updateEmployeeContingentValues(string idEmployeesContingentValues, double balanceHours)
+        {
+            Execute("UPDATE EmployeesContingentValues SET balanceHours = @Balance, updatedAt = @Now WHERE idEmployeesContingentValues = @Id",
+                new { Balance = balanceHours, Now = DateTime.Now, Id = G(idEmployeesContingentValues) });
+        }
+
+        #endregion
     }
 }

@@ -6,9 +6,28 @@ namespace DataLayer
 {
     public partial class DataLayer
     {
-        public void AddApprovals(string type, string idGeneral, string listIdEmployees, int numberOfApprovals, int levelOfApproval, bool approved) { throw new NotImplementedException(); }
-        public void DeleteApprovals(string p1) { throw new NotImplementedException(); }
-        public DataTable GetApprovalsById(string idGeneral) { throw new NotImplementedException(); }
-        public void UpdateApprovals(string idApprovals, string listIdEmployees, int numberOfApprovals, int levelOfApproval, bool approved) { throw new NotImplementedException(); }
+        /// <summary>The approval record of an item (movement, absence, vacation …).</summary>
+        public DataTable GetApprovalsById(string idGeneral)
+        {
+            return GetDataTable("SELECT * FROM Approvals WHERE deletedAt IS NULL AND idGeneral = @IdGeneral ORDER BY createdAt", new { IdGeneral = G(idGeneral) });
+        }
+
+        public void AddApprovals(string typeOfApproval, string idGeneral, string idEmployeesWhoApproved, int numberOfApprovals, int levelOfApproval, bool approved)
+        {
+            Execute(@"INSERT INTO Approvals (idApprovals, typeOfApproval, idGeneral, idEmployeesWhoApproved, numberOfApprovals, levelOfApproval, approved, createdAt)
+                VALUES (@Id, @Type, @IdGeneral, @Who, @Number, @Level, @Approved, @Now)",
+                new { Id = Guid.NewGuid(), Type = typeOfApproval, IdGeneral = G(idGeneral), Who = idEmployeesWhoApproved, Number = numberOfApprovals, Level = levelOfApproval, Approved = approved, Now = DateTime.Now });
+        }
+
+        public void UpdateApprovals(string idApprovals, string idEmployeesWhoApproved, int numberOfApprovals, int levelOfApproval, bool approved)
+        {
+            Execute("UPDATE Approvals SET idEmployeesWhoApproved = @Who, numberOfApprovals = @Number, levelOfApproval = @Level, approved = @Approved, updatedAt = @Now WHERE idApprovals = @Id",
+                new { Who = idEmployeesWhoApproved, Number = numberOfApprovals, Level = levelOfApproval, Approved = approved, Now = DateTime.Now, Id = G(idApprovals) });
+        }
+
+        public void DeleteApprovals(string idApprovals)
+        {
+            Execute("UPDATE Approvals SET deletedAt = @Now WHERE idApprovals = @Id", new { Now = DateTime.Now, Id = G(idApprovals) });
+        }
     }
 }

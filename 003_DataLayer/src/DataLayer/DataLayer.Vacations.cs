@@ -1,46 +1,259 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
+using time.track.logic;
 
 namespace DataLayer
 {
     public partial class DataLayer
     {
-        public int addEmployeeVacations(string idEmployee, DateTime startDate, DateTime endDate, double numberDays, string description, bool approved, string idVacationsType, ref string idVacations, bool fullDay = false) { throw new NotImplementedException(); }
-        public void AddVacationsResume(string idEmployee, int year, double totalVacations, int p4, double olderVacations, string p6, string p7, bool approvalOlderVacationsRequired) { throw new NotImplementedException(); }
-        public void approvVacsByAdmin(string idEmpl, int year, bool p3, bool p4) { throw new NotImplementedException(); }
-        public void delEmployeeVacations(string idEmployees, string idVacations) { throw new NotImplementedException(); }
-        public int deleteEmployeeVacationsWithJustification(string idEmp, string idVac, string justification) { throw new NotImplementedException(); }
-        public DataTable GetAllEmployeesVacations(string idsEmployees, DateTime p2, DateTime p3) { throw new NotImplementedException(); }
-        public DataTable GetAllVacationsConfiguration() { throw new NotImplementedException(); }
-        public DataTable GetAllVacationsYearByDepartment(int yearSel, string idDepartment) { throw new NotImplementedException(); }
-        public DataTable GetEmployeeAbsencesDiscountVacations(string idEmployee, int year, int i) { throw new NotImplementedException(); }
-        public DataTable GetEmployeeAbsencesDiscountVacationsNextYear(string idEmployee, int yearSel, int i) { throw new NotImplementedException(); }
-        public DataTable GetEmployeeAbsencesShowInVacations(string idEmpVacSel, int yearSel, int imonth) { throw new NotImplementedException(); }
-        public DataTable GetEmployeeAllMonthVacations(string idEmployee, int iYear, int imonth, bool p4) { throw new NotImplementedException(); }
-        public DataTable GetEmployeeAllVacationsYear(string idEmployees, int year) { throw new NotImplementedException(); }
-        public DataTable GetEmployeeAllVacationsYearByUpdatedAt(string idEmpVacSel, int yearSel, DateTime date_now) { throw new NotImplementedException(); }
-        public DataTable GetEmployeeDatePeriodVacations(string idEmployee, DateTime startDate, DateTime endDate) { throw new NotImplementedException(); }
-        public DataTable GetEmployeesNotAllowVacations(string idEmployee) { throw new NotImplementedException(); }
-        public DataTable GetEmployeesOnVacationsFromDate(DateTime date, string idUsers) { throw new NotImplementedException(); }
-        public DataTable GetEmployeeVacationFromDate(string idEmployee, DateTime date, DateTime endDate = default(DateTime)) { throw new NotImplementedException(); }
-        public DataTable GetEmployeeVacationFromDateWithNotApproved(string idEmpVacSel, DateTime dtNow) { throw new NotImplementedException(); }
-        public DataTable getEmployeeVacations(string idEmployee, bool p2) { throw new NotImplementedException(); }
-        public DataTable getEmployeeVacationsByPeriod(string idEmp, DateTime startDate, DateTime endDate) { throw new NotImplementedException(); }
-        public DataTable getEmployeeVacationsByPeriodAndListEmployees(string listEmployees, DateTime startDate, DateTime endDate) { throw new NotImplementedException(); }
-        public DataTable getEmployeeVacationsByPeriodToPrimavera(string idEmployee, DateTime p2, DateTime p3) { throw new NotImplementedException(); }
-        public DataTable GetEmployeeVacationsResumeYear(string idEmpVacSel, int yearSel) { throw new NotImplementedException(); }
-        public DataTable GetEmployeeYearVacationsResume(string idEmployee, int year) { throw new NotImplementedException(); }
-        public DataTable GetOlderVacationsToApprove(string idEmployee, int p2) { throw new NotImplementedException(); }
-        public DataTable GetVacationsByDepartment(string p1, DateTime dataInicio, DateTime dataFim) { throw new NotImplementedException(); }
-        public DataTable GetVacationsToApproveAdmin(string idEmployee) { throw new NotImplementedException(); }
-        public DataTable GetVacationsToApproveAdminByDate(string idEmployeeEdit, DateTime date) { throw new NotImplementedException(); }
-        public DataTable GetVacationsType(string idProfile) { throw new NotImplementedException(); }
-        public int updateVacations(string idVacation, DateTime startDate, DateTime endDate, double numbDays, string comm, bool validatedEdit, string idTypeVac) { throw new NotImplementedException(); }
-        public int updateVacationsApproved(string idVac, string justification, bool p3) { throw new NotImplementedException(); }
-        public int updateVacationsApprovedAdmin(string idVacations, string justification, bool p3) { throw new NotImplementedException(); }
-        public void UpdateVacationsResume(string p1, string idEmployee, int year, double totalVacations, double numberDays, double olderVacations, string p7, string notes) { throw new NotImplementedException(); }
-        public void UpdateVacationsResumeOlderApproved(string idVacationsResume, bool p2) { throw new NotImplementedException(); }
-        public void updateVacationsUpdatedAt(string idTempvj) { throw new NotImplementedException(); }
+        /// <summary>A vacation with its employee (number, name), department (depName) and type (vacationsDescription).</summary>
+        private const string VacationSelect = @"SELECT v.*, e.number, e.name, e.rhEmployeeNumber, e.idDepartment, d.name AS depName, vt.vacationsDescription
+                FROM Vacations v
+                INNER JOIN Employees e ON e.idEmployees = v.idEmployees
+                LEFT JOIN Department d ON d.idDepartment = e.idDepartment
+                LEFT JOIN VacationsType vt ON vt.idVacationsType = v.idVacationsType
+                WHERE v.deletedAt IS NULL AND e.deletedAt IS NULL ";
+
+        /// <summary>Adds a vacation period; its new id goes to idVacations. 0 on success, -1 on failure.</summary>
+        public int addEmployeeVacations(string idEmployee, DateTime startDate, DateTime endDate, double numberDays, string description, bool approved, string idVacationsType, ref string idVacations, bool fullDay = false)
+        {
+            Guid id = Guid.NewGuid();
+            int result = Execute(@"INSERT INTO Vacations (idVacations, idEmployees, startDate, endDate, numberDays, description, approved, approvedBySuperior, idVacationsType, fullDay, dateOfProccess, createdAt)
+                VALUES (@Id, @IdEmployees, @Start, @End, @Days, @Description, @Approved, @Approved, @IdType, @FullDay, @Now, @Now)",
+                new { Id = id, IdEmployees = G(idEmployee), Start = startDate, End = endDate, Days = numberDays, Description = description ?? "", Approved = approved, IdType = GOrNull(idVacationsType), FullDay = fullDay, Now = DateTime.Now });
+            if (result <= 0)
+                return -1;
+            idVacations = id.ToString();
+            return 0;
+        }
+
+        public int updateVacations(string idVacation, DateTime startDate, DateTime endDate, double numberDays, string description, bool approved, string idVacationsType)
+        {
+            return Execute(@"UPDATE Vacations SET startDate = @Start, endDate = @End, numberDays = @Days, description = @Description, approved = @Approved, idVacationsType = @IdType, updatedAt = @Now
+                WHERE idVacations = @Id", new { Start = startDate, End = endDate, Days = numberDays, Description = description, Approved = approved, IdType = GOrNull(idVacationsType), Now = DateTime.Now, Id = G(idVacation) });
+        }
+
+        public void updateVacationsUpdatedAt(string idVacations)
+        {
+            Execute("UPDATE Vacations SET updatedAt = @Now WHERE idVacations = @Id", new { Now = DateTime.Now, Id = G(idVacations) });
+        }
+
+        /// <summary>The superior's approval of a vacation; -1 on failure.</summary>
+        public int updateVacationsApproved(string idVacations, string justification, bool approved)
+        {
+            return Execute("UPDATE Vacations SET approvedBySuperior = @Approved, justification = @Justification, updatedAt = @Now WHERE idVacations = @Id",
+                new { Approved = approved, Justification = justification, Now = DateTime.Now, Id = G(idVacations) });
+        }
+
+        /// <summary>The administrator's approval of a vacation; -1 on failure.</summary>
+        public int updateVacationsApprovedAdmin(string idVacations, string justification, bool approved)
+        {
+            return Execute("UPDATE Vacations SET approved = @Approved, approvedBySuperior = @Approved, justification = @Justification, updatedAt = @Now WHERE idVacations = @Id",
+                new { Approved = approved, Justification = justification, Now = DateTime.Now, Id = G(idVacations) });
+        }
+
+        /// <summary>Approves every vacation of the employee in the year.</summary>
+        public void approvVacsByAdmin(string idEmployee, int year, bool approved, bool p4)
+        {
+            Execute("UPDATE Vacations SET approved = @Approved, approvedBySuperior = @Approved, updatedAt = @Now WHERE deletedAt IS NULL AND idEmployees = @IdEmployees AND startDate >= @Start AND startDate < @End",
+                new { Approved = approved, Now = DateTime.Now, IdEmployees = G(idEmployee), Start = new DateTime(year, 1, 1), End = new DateTime(year + 1, 1, 1) });
+        }
+
+        public void delEmployeeVacations(string idEmployees, string idVacations)
+        {
+            Execute("UPDATE Vacations SET deletedAt = @Now WHERE idVacations = @Id AND idEmployees = @IdEmployees", new { Now = DateTime.Now, Id = G(idVacations), IdEmployees = G(idEmployees) });
+        }
+
+        public int deleteEmployeeVacationsWithJustification(string idEmployee, string idVacations, string justification)
+        {
+            return Execute("UPDATE Vacations SET deletedAt = @Now, justification = @Justification WHERE idVacations = @Id AND idEmployees = @IdEmployees",
+                new { Now = DateTime.Now, Justification = justification, Id = G(idVacations), IdEmployees = G(idEmployee) });
+        }
+
+        /// <summary>The employee's vacations; onlyApproved leaves out the ones not approved.</summary>
+        public DataTable getEmployeeVacations(string idEmployee, bool onlyApproved)
+        {
+            return GetDataTable(VacationSelect + "AND v.idEmployees = @IdEmployees" + (onlyApproved ? " AND v.approved = 1" : "") + " ORDER BY v.startDate", new { IdEmployees = G(idEmployee) });
+        }
+
+        /// <summary>Vacations of the employees (list) that overlap the interval.</summary>
+        public DataTable getEmployeeVacationsByPeriod(string idEmployees, DateTime startDate, DateTime endDate)
+        {
+            return GetDataTable(VacationSelect + "AND v.idEmployees IN (" + InList(idEmployees) + ") AND v.startDate <= @End AND v.endDate >= @Start ORDER BY e.number, v.startDate",
+                new { Start = startDate, End = endDate });
+        }
+
+        public DataTable getEmployeeVacationsByPeriodAndListEmployees(string listEmployees, DateTime startDate, DateTime endDate)
+        {
+            return getEmployeeVacationsByPeriod(listEmployees, startDate, endDate);
+        }
+
+        public DataTable getEmployeeVacationsByPeriodToPrimavera(string idEmployee, DateTime startDate, DateTime endDate)
+        {
+            return GetDataTable(VacationSelect + "AND v.idEmployees IN (" + InList(idEmployee) + ") AND v.approved = 1 AND v.startDate <= @End AND v.endDate >= @Start ORDER BY v.startDate",
+                new { Start = startDate, End = endDate });
+        }
+
+        public DataTable GetEmployeeDatePeriodVacations(string idEmployee, DateTime startDate, DateTime endDate)
+        {
+            return getEmployeeVacationsByPeriod(idEmployee, startDate, endDate);
+        }
+
+        public DataTable GetAllEmployeesVacations(string idsEmployees, DateTime startDate, DateTime endDate)
+        {
+            return getEmployeeVacationsByPeriod(idsEmployees, startDate, endDate);
+        }
+
+        /// <summary>The employee's approved vacation covering the date (or overlapping up to endDate).</summary>
+        public DataTable GetEmployeeVacationFromDate(string idEmployee, DateTime date, DateTime endDate = default(DateTime))
+        {
+            DateTime end = endDate == default(DateTime) ? date : endDate;
+            return GetDataTable(VacationSelect + "AND v.idEmployees = @IdEmployees AND v.approved = 1 AND v.startDate <= @End AND v.endDate >= @Start ORDER BY v.startDate",
+                new { IdEmployees = G(idEmployee), Start = date, End = end });
+        }
+
+        public DataTable GetEmployeeVacationFromDateWithNotApproved(string idEmployee, DateTime date)
+        {
+            return GetDataTable(VacationSelect + "AND v.idEmployees = @IdEmployees AND v.startDate <= @Date AND v.endDate >= @Date ORDER BY v.startDate",
+                new { IdEmployees = G(idEmployee), Date = date });
+        }
+
+        public DataTable GetEmployeeAllVacationsYear(string idEmployees, int year)
+        {
+            return GetDataTable(VacationSelect + "AND v.idEmployees IN (" + InList(idEmployees) + ") AND v.startDate >= @Start AND v.startDate < @End ORDER BY v.startDate",
+                new { Start = new DateTime(year, 1, 1), End = new DateTime(year + 1, 1, 1) });
+        }
+
+        /// <summary>The employee's vacations of the year changed after the date.</summary>
+        public DataTable GetEmployeeAllVacationsYearByUpdatedAt(string idEmployee, int year, DateTime date)
+        {
+            return GetDataTable(VacationSelect + "AND v.idEmployees = @IdEmployees AND v.startDate >= @Start AND v.startDate < @End AND (v.updatedAt >= @Date OR v.createdAt >= @Date) ORDER BY v.startDate",
+                new { IdEmployees = G(idEmployee), Start = new DateTime(year, 1, 1), End = new DateTime(year + 1, 1, 1), Date = date });
+        }
+
+        public DataTable GetEmployeeAllMonthVacations(string idEmployee, int year, int month, bool onlyApproved)
+        {
+            DateTime start = new DateTime(year, month, 1);
+            return GetDataTable(VacationSelect + "AND v.idEmployees = @IdEmployees AND v.startDate < @End AND v.endDate >= @Start" + (onlyApproved ? " AND v.approved = 1" : "") + " ORDER BY v.startDate",
+                new { IdEmployees = G(idEmployee), Start = start, End = start.AddMonths(1) });
+        }
+
+        /// <summary>Vacations of the department's employees in the year.</summary>
+        public DataTable GetAllVacationsYearByDepartment(int year, string idDepartment)
+        {
+            return GetDataTable(VacationSelect + "AND e.idDepartment = @IdDepartment AND v.startDate >= @Start AND v.startDate < @End ORDER BY e.number, v.startDate",
+                new { IdDepartment = G(idDepartment), Start = new DateTime(year, 1, 1), End = new DateTime(year + 1, 1, 1) });
+        }
+
+        /// <summary>Employees of the department with vacations overlapping the interval.</summary>
+        public DataTable GetVacationsByDepartment(string idDepartment, DateTime startDate, DateTime endDate)
+        {
+            return GetDataTable(@"SELECT DISTINCT v.idEmployees FROM Vacations v INNER JOIN Employees e ON e.idEmployees = v.idEmployees
+                WHERE v.deletedAt IS NULL AND e.deletedAt IS NULL AND e.idDepartment = @IdDepartment AND v.startDate <= @End AND v.endDate >= @Start",
+                new { IdDepartment = G(idDepartment), Start = startDate, End = endDate });
+        }
+
+        /// <summary>Employees (the user sees) on approved vacation on the date.</summary>
+        public DataTable GetEmployeesOnVacationsFromDate(DateTime date, string idUsers)
+        {
+            return GetDataTable(VacationSelect + "AND v.approved = 1 AND v.startDate <= @Date AND v.endDate >= @Date AND " + UserEmployeesCondition("e") + " ORDER BY e.number",
+                new { Date = date, IdUsers = G(idUsers), IdRolesAdmin = Oids.idRolesAdmin });
+        }
+
+        /// <summary>Vacations of the employees (list) still waiting for the administrator.</summary>
+        public DataTable GetVacationsToApproveAdmin(string idEmployees)
+        {
+            return GetDataTable(VacationSelect + "AND v.idEmployees IN (" + InList(idEmployees) + ") AND v.approved = 0 ORDER BY e.number, v.startDate");
+        }
+
+        public DataTable GetVacationsToApproveAdminByDate(string idEmployees, DateTime date)
+        {
+            return GetDataTable(VacationSelect + "AND v.idEmployees IN (" + InList(idEmployees) + ") AND v.approved = 0 AND v.startDate <= @Date AND v.endDate >= @Date ORDER BY e.number, v.startDate",
+                new { Date = date });
+        }
+
+        public DataTable GetVacationsType(string idProfile)
+        {
+            return GetDataTable("SELECT * FROM VacationsType ORDER BY vacationsDescription");
+        }
+
+        public DataTable GetAllVacationsConfiguration()
+        {
+            return GetDataTable("SELECT * FROM VacationsConfiguration WHERE deletedAt IS NULL ORDER BY firstYear");
+        }
+
+        public DataTable GetEmployeesNotAllowVacations(string idEmployee)
+        {
+            return GetDataTable("SELECT * FROM EmployeesNotAllowVacations WHERE deletedAt IS NULL AND idEmployees = @IdEmployees ORDER BY startDate", new { IdEmployees = G(idEmployee) });
+        }
+
+        #region Vacations resume
+
+        /// <summary>The employee's vacation totals of the year (total, used, older).</summary>
+        public DataTable GetEmployeeYearVacationsResume(string idEmployee, int year)
+        {
+            return GetDataTable("SELECT * FROM VacationsResume WHERE deletedAt IS NULL AND idEmployee = @IdEmployee AND year = @Year", new { IdEmployee = G(idEmployee), Year = year });
+        }
+
+        public DataTable GetEmployeeVacationsResumeYear(string idEmployee, int year)
+        {
+            return GetEmployeeYearVacationsResume(idEmployee, year);
+        }
+
+        /// <summary>Older (last year's) vacation days of the employee waiting for approval.</summary>
+        public DataTable GetOlderVacationsToApprove(string idEmployee, int year)
+        {
+            return GetDataTable("SELECT * FROM VacationsResume WHERE deletedAt IS NULL AND idEmployee = @IdEmployee AND year = @Year AND older > 0 AND olderApproved = 0",
+                new { IdEmployee = G(idEmployee), Year = year });
+        }
+
+        public void AddVacationsResume(string idEmployee, int year, double total, int used, double older, string p6, string notes, bool olderApprovalRequired)
+        {
+            Execute(@"INSERT INTO VacationsResume (idVacationsResume, idEmployee, year, total, used, older, olderApproved, notes, manualyClassified, createdAt)
+                VALUES (@Id, @IdEmployee, @Year, @Total, @Used, @Older, @OlderApproved, @Notes, 0, @Now)",
+                new { Id = Guid.NewGuid(), IdEmployee = G(idEmployee), Year = year, Total = total, Used = (double)used, Older = older, OlderApproved = !olderApprovalRequired, Notes = notes ?? "", Now = DateTime.Now });
+        }
+
+        public void UpdateVacationsResume(string idVacationsResume, string idEmployee, int year, double total, double used, double older, string p7, string notes)
+        {
+            Execute("UPDATE VacationsResume SET idEmployee = @IdEmployee, year = @Year, total = @Total, used = @Used, older = @Older, notes = @Notes, updatedAt = @Now WHERE idVacationsResume = @Id",
+                new { IdEmployee = G(idEmployee), Year = year, Total = total, Used = used, Older = older, Notes = notes ?? "", Now = DateTime.Now, Id = G(idVacationsResume) });
+        }
+
+        public void UpdateVacationsResumeOlderApproved(string idVacationsResume, bool approved)
+        {
+            Execute("UPDATE VacationsResume SET olderApproved = @Approved, updatedAt = @Now WHERE idVacationsResume = @Id", new { Approved = approved, Now = DateTime.Now, Id = G(idVacationsResume) });
+        }
+
+        #endregion
+
+        #region Absences counted in vacations
+
+        private DataTable AbsencesOfMonthWhere(string idEmployee, int year, int month, string reasonCondition)
+        {
+            DateTime start = new DateTime(year, month, 1);
+            return GetDataTable(AbsenceSelect + "AND a.idEmployees = @IdEmployees AND a.startDate < @End AND a.endDate >= @Start AND " + reasonCondition + " ORDER BY a.startDate",
+                new { IdEmployees = G(idEmployee), Start = start, End = start.AddMonths(1) });
+        }
+
+        /// <summary>The employee's absences of the month whose reason discounts from vacations.</summary>
+        public DataTable GetEmployeeAbsencesDiscountVacations(string idEmployee, int year, int month)
+        {
+            return AbsencesOfMonthWhere(idEmployee, year, month, "r.discountFromVacations = 1");
+        }
+
+        public DataTable GetEmployeeAbsencesDiscountVacationsNextYear(string idEmployee, int year, int month)
+        {
+            return AbsencesOfMonthWhere(idEmployee, year, month, "r.discountFromVacationsNextYear = 1");
+        }
+
+        public DataTable GetEmployeeAbsencesShowInVacations(string idEmployee, int year, int month)
+        {
+            return AbsencesOfMonthWhere(idEmployee, year, month, "r.showInVacations = 1");
+        }
+
+        #endregion
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
@@ -74,18 +73,9 @@ namespace DataLayer
 
         #region Database access
 
-        private static string ProviderName
-        {
-            get { return ConfigurationManager.AppSettings["DatabaseProvider"] ?? "System.Data.SqlClient"; }
-        }
-
         private static DbConnection OpenConnection(string connectionString)
         {
-            DbProviderFactory factory = DbProviderFactories.GetFactory(ProviderName);
-            DbConnection connection = factory.CreateConnection();
-            connection.ConnectionString = connectionString;
-            connection.Open();
-            return connection;
+            return Repositories.GenericRepository.OpenConnection(connectionString);
         }
 
         private static DbCommand CreateCommand(DbConnection connection, string sql, object param)
@@ -94,11 +84,13 @@ namespace DataLayer
             command.CommandText = sql;
             if (param != null)
             {
-                foreach (var property in param.GetType().GetProperties())
+                // a dictionary names its parameters by key (for column lists built in code)
+                var values = param as IDictionary<string, object> ?? param.GetType().GetProperties().ToDictionary(p => p.Name, p => p.GetValue(param, null));
+                foreach (var pair in values)
                 {
                     DbParameter parameter = command.CreateParameter();
-                    parameter.ParameterName = "@" + property.Name;
-                    object value = property.GetValue(param, null);
+                    parameter.ParameterName = "@" + pair.Key;
+                    object value = pair.Value;
                     // bit columns take 1/0
                     if (value is bool)
                         value = (bool)value ? 1 : 0;
@@ -117,6 +109,9 @@ namespace DataLayer
             {
                 DataTable dt = new DataTable();
                 dt.Load(reader);
+                // pages write into the tables they get (computed columns come back read-only)
+                foreach (DataColumn column in dt.Columns)
+                    column.ReadOnly = false;
                 return dt;
             }
         }

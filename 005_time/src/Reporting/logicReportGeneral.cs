@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using time.track.utils;
 using time.track.logic;
+using Shared = time.track.utils.Shared;
 
 namespace Reporting
 {

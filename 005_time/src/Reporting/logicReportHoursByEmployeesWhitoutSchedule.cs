@@ -6,6 +6,7 @@ using System.Linq;
 using time.track.utils;
 using time.track.logic;
 using DataLayer;
+using Shared = time.track.utils.Shared;
 
 namespace Reporting
 {

@@ -11,7 +11,7 @@ namespace time.track.logic.Dtos
         [Key]
         public Guid IdAlerts { get; set; } = Guid.NewGuid();
         public int Active { get; set; }
-        public string AssociateWithNewEmployees { get; set; } = string.Empty;
+        public bool AssociateWithNewEmployees { get; set; }
         public DateTime Date { get; set; }
         public int DayOfMonth { get; set; }
         public string DaysToRepeat { get; set; } = string.Empty;
@@ -20,17 +20,17 @@ namespace time.track.logic.Dtos
         public Guid IdAlertType { get; set; }
         [NotMapped]
         public bool IsNew { get; set; }
-        public string MergeEmailsIntoOne { get; set; } = string.Empty;
+        public bool MergeEmailsIntoOne { get; set; }
         public string Name { get; set; } = string.Empty;
-        public string OneTimePerMonth { get; set; } = string.Empty;
+        public bool OneTimePerMonth { get; set; }
         public bool OnlySendIfEmployeeHasFingerPrint { get; set; }
         public bool OnlySendOnScheduledTime { get; set; }
         public string Properties { get; set; } = string.Empty;
         public int Repeat { get; set; }
         public bool SendToEmployees { get; set; }
         public bool SendToEmployeesSMS { get; set; }
-        public bool SendToSpecificEmail { get; set; }
-        public bool SendToSpecificSMS { get; set; }
+        public string SendToSpecificEmail { get; set; } = string.Empty;
+        public string SendToSpecificSMS { get; set; } = string.Empty;
         public bool SendToSuperior { get; set; }
         public bool SendToSuperiorSMS { get; set; }
         public string SuperiorBodyTemplate { get; set; } = string.Empty;

@@ -14,8 +14,10 @@ namespace time.track.logic.Dtos
         public bool CountToRemoveLunchHour { get; set; }
         public DateTime Duration { get; set; }
         public DateTime EntryHour { get; set; }
+        [NotMapped]
         public DateTime EntryHourDate { get; set; }
         public DateTime ExitHour { get; set; }
+        [NotMapped]
         public DateTime ExitHourDate { get; set; }
         public Guid IdSchedules { get; set; }
         [NotMapped]
@@ -24,16 +26,21 @@ namespace time.track.logic.Dtos
         public bool IsNew { get; set; }
         public bool ProccessTimeAndMovs { get; set; }
         public DateTime StartEntryHour { get; set; }
+        [NotMapped]
         public DateTime StartEntryHourDate { get; set; }
         public DateTime StartExitHour { get; set; }
+        [NotMapped]
         public DateTime StartExitHourDate { get; set; }
         public DateTime StopEntryHour { get; set; }
+        [NotMapped]
         public DateTime StopEntryHourDate { get; set; }
         public DateTime StopExitHour { get; set; }
+        [NotMapped]
         public DateTime StopExitHourDate { get; set; }
         [NotMapped]
         public TimeSpan TsDuration { get; set; }
-        public string TsInterval { get; set; } = string.Empty;
+        [NotMapped]
+        public TimeSpan TsInterval { get; set; }
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }
         public DateTime? DeletedAt { get; set; }

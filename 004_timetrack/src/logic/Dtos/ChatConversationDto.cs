@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 using time.track.Attributes;
 
 namespace time.track.logic.Dtos
@@ -13,6 +14,7 @@ namespace time.track.logic.Dtos
         public bool IsGroup { get; set; }
         public DateTime? LastMessageAt { get; set; }
         public string Name { get; set; } = string.Empty;
+        [NotMapped]
         public int UnreadCount { get; set; }
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 using time.track.Attributes;
 
 namespace time.track.logic.Dtos
@@ -13,6 +14,7 @@ namespace time.track.logic.Dtos
         public Guid IdEmployee { get; set; }
         public bool IsAdmin { get; set; }
         public DateTime JoinDate { get; set; }
+        [NotMapped]
         public string ParticipantName { get; set; } = string.Empty;
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 using time.track.Attributes;
 
 namespace time.track.logic.Dtos
@@ -13,6 +14,10 @@ namespace time.track.logic.Dtos
         public Guid IdChatConversations { get; set; }
         public Guid IdEmployeeWhoSent { get; set; }
         public DateTime SendDate { get; set; }
+        [NotMapped]
+        public string SenderName { get; set; } = string.Empty;
+        [NotMapped]
+        public bool WasRead { get; set; }
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }
         public DateTime? DeletedAt { get; set; }

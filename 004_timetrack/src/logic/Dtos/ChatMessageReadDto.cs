@@ -8,7 +8,7 @@ namespace time.track.logic.Dtos
     public class ChatMessageReadDto
     {
         [Key]
-        public Guid IdChatMessageReads { get; set; } = Guid.NewGuid();
+        public Guid Id { get; set; } = Guid.NewGuid();
         public Guid IdChatMessages { get; set; }
         public Guid IdEmployee { get; set; }
         public DateTime ReadAt { get; set; }

@@ -8,8 +8,7 @@ namespace time.track.logic.Dtos
     public class ContractDto
     {
         [Key]
-        public Guid IdContracts { get; set; } = Guid.NewGuid();
-        public Guid IdContract { get; set; }
+        public Guid IdContract { get; set; } = Guid.NewGuid();
         public string Name { get; set; } = string.Empty;
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }

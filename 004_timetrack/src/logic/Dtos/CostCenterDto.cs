@@ -11,7 +11,7 @@ namespace time.track.logic.Dtos
         public Guid IdCostCenter { get; set; } = Guid.NewGuid();
         public string Code { get; set; } = string.Empty;
         public string Description { get; set; } = string.Empty;
-        public Guid IdParent { get; set; }
+        public Guid? IdParent { get; set; }
         public string Name { get; set; } = string.Empty;
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
+using System.Linq;
 using time.track.Attributes;
 
 namespace time.track.logic.Dtos
@@ -12,11 +13,11 @@ namespace time.track.logic.Dtos
         public int AnvizMode { get; set; }
         public string CommunicationLogin { get; set; } = string.Empty;
         public string CommunicationPassword { get; set; } = string.Empty;
-        public string DeleteMovimentsAfterImport { get; set; } = string.Empty;
-        public string DeviceTimeZone { get; set; } = string.Empty;
+        public bool DeleteMovimentsAfterImport { get; set; }
+        public int DeviceTimeZone { get; set; }
         public bool Enable { get; set; }
-        public string ExclusiveTaskDevice { get; set; } = string.Empty;
-        public string FleetActive { get; set; } = string.Empty;
+        public bool ExclusiveTaskDevice { get; set; }
+        public bool FleetActive { get; set; }
         public string FleetImei { get; set; } = string.Empty;
         public string FleetPassword { get; set; } = string.Empty;
         public string FleetURL { get; set; } = string.Empty;
@@ -33,13 +34,24 @@ namespace time.track.logic.Dtos
         public bool IsTimeDevice { get; set; }
         public string Location { get; set; } = string.Empty;
         public string Name { get; set; } = string.Empty;
-        public string Number { get; set; } = string.Empty;
-        public string Port { get; set; } = string.Empty;
+        public int Number { get; set; }
+        public int Port { get; set; }
         public string SerialNumber { get; set; } = string.Empty;
         public int SupremaMode { get; set; }
-        public string TimeAndAccessMovementDefinedInDevice { get; set; } = string.Empty;
-        public string TimezonePushDevices { get; set; } = string.Empty;
-        public DateTime ValueAddInSummerTime { get; set; }
+        public bool TimeAndAccessMovementDefinedInDevice { get; set; }
+        public int TimezonePushDevices { get; set; }
+        public Guid Type { get; set; }
+        public int ValueAddInSummerTime { get; set; }
+        /// <summary>
+        /// Copies every property of device onto this object, so a cached copy takes the saved values.
+        /// </summary>
+        public void UpdateFrom(DeviceDto device)
+        {
+            foreach (var property in typeof(DeviceDto).GetProperties().Where(p => p.CanRead && p.CanWrite))
+            {
+                property.SetValue(this, property.GetValue(device));
+            }
+        }
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }
         public DateTime? DeletedAt { get; set; }

@@ -9,6 +9,8 @@ namespace time.track.logic.Dtos
     {
         [Key]
         public Guid IdDevicesInbioConfiguration { get; set; } = Guid.NewGuid();
+        public string DoorName { get; set; } = string.Empty;
+        public string DoorNumber { get; set; } = string.Empty;
         public Guid IdDevices { get; set; }
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }

@@ -1,5 +1,4 @@
 using System;
-using time.track.logic.Utils;
 using time.track.Attributes;
 using System.ComponentModel.DataAnnotations;
 

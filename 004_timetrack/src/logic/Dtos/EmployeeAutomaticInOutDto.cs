@@ -10,6 +10,7 @@ namespace time.track.logic.Dtos
         [Key]
         public Guid IdEmployeesAutomaticInsOuts { get; set; } = Guid.NewGuid();
         public int AccordingToSchedule { get; set; }
+        public bool Active { get; set; }
         public bool AddBreakMovements { get; set; }
         public bool AddEntryExitMovements { get; set; }
         public DateTime BeginDate { get; set; }

@@ -10,6 +10,7 @@ namespace time.track.logic.Dtos
         [Key]
         public Guid IdEmployeesCostCenter { get; set; } = Guid.NewGuid();
         public Guid IdCostCenter { get; set; }
+        public Guid IdEmployees { get; set; }
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }
         public DateTime? DeletedAt { get; set; }

@@ -9,6 +9,8 @@ namespace time.track.logic.Dtos
     {
         [Key]
         public Guid IdEmployeesPictures { get; set; } = Guid.NewGuid();
+        public Guid IdEmployee { get; set; }
+        public byte[] ImageBytes { get; set; }
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }
         public DateTime? DeletedAt { get; set; }

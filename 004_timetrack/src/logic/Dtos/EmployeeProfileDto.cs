@@ -9,6 +9,10 @@ namespace time.track.logic.Dtos
     {
         [Key]
         public Guid IdEmployeeProfile { get; set; } = Guid.NewGuid();
+        public DateTime DataEnd { get; set; }
+        public DateTime DataInit { get; set; }
+        public Guid IdEmployee { get; set; }
+        public Guid IdProfile { get; set; }
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }
         public DateTime? DeletedAt { get; set; }

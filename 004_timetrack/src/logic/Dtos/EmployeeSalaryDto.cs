@@ -9,6 +9,8 @@ namespace time.track.logic.Dtos
     {
         [Key]
         public Guid IdEmployeesSalary { get; set; } = Guid.NewGuid();
+        public Guid IdEmployees { get; set; }
+        public Guid IdSalaryType { get; set; }
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }
         public DateTime? DeletedAt { get; set; }

@@ -9,6 +9,9 @@ namespace time.track.logic.Dtos
     {
         [Key]
         public Guid IdEmployeesScalesServices { get; set; } = Guid.NewGuid();
+        public Guid IdEmployees { get; set; }
+        public Guid Id_ScalesServices { get; set; }
+        public DateTime StartDate { get; set; }
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }
         public DateTime? DeletedAt { get; set; }

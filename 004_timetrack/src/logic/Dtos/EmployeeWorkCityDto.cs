@@ -9,6 +9,9 @@ namespace time.track.logic.Dtos
     {
         [Key]
         public Guid IdEmployeeWorkCity { get; set; } = Guid.NewGuid();
+        public Guid IdCity { get; set; }
+        public Guid IdEmployees { get; set; }
+        public DateTime StartDate { get; set; }
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }
         public DateTime? DeletedAt { get; set; }

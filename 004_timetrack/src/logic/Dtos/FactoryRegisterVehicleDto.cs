@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel.DataAnnotations;
-using time.track.logic.Utils;
 using time.track.Attributes;
 
 namespace time.track.logic.Dtos {

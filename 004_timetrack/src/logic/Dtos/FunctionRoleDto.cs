@@ -9,6 +9,8 @@ namespace time.track.logic.Dtos
     {
         [Key]
         public Guid IdFunctionsRoles { get; set; } = Guid.NewGuid();
+        public Guid IdFunctions { get; set; }
+        public Guid IdRoles { get; set; }
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }
         public DateTime? DeletedAt { get; set; }

@@ -9,6 +9,12 @@ namespace time.track.logic.Dtos
     {
         [Key]
         public Guid IdGroups { get; set; } = Guid.NewGuid();
+        public string Code { get; set; } = string.Empty;
+        public int DaillyEntries { get; set; }
+        public string Description { get; set; } = string.Empty;
+        public bool Enable { get; set; }
+        public string Name { get; set; } = string.Empty;
+        public int WeekEntries { get; set; }
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }
         public DateTime? DeletedAt { get; set; }

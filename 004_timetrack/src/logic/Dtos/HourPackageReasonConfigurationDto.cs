@@ -8,7 +8,9 @@ namespace time.track.logic.Dtos
     public class HourPackageReasonConfigurationDto
     {
         [Key]
-        public Guid IdHoursPackageReasonsConfiguration { get; set; } = Guid.NewGuid();
+        public Guid Id { get; set; } = Guid.NewGuid();
+        public Guid IdReasons { get; set; }
+        public int NumberMinutes { get; set; }
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }
         public DateTime? DeletedAt { get; set; }

@@ -8,7 +8,9 @@ namespace time.track.logic.Dtos
     public class MaterialRequestOptionDto
     {
         [Key]
-        public Guid IdMaterialRequestOptions { get; set; } = Guid.NewGuid();
+        public Guid Id { get; set; } = Guid.NewGuid();
+        public bool Enable { get; set; }
+        public string Name { get; set; } = string.Empty;
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }
         public DateTime? DeletedAt { get; set; }

@@ -9,6 +9,8 @@ namespace time.track.logic.Dtos
     {
         [Key]
         public Guid IdReasonsContingent { get; set; } = Guid.NewGuid();
+        public Guid IdContingent { get; set; }
+        public Guid IdReasons { get; set; }
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }
         public DateTime? DeletedAt { get; set; }

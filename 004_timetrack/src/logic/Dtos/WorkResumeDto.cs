@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 using time.track.Attributes;
 
 namespace time.track.logic.Dtos
@@ -9,6 +10,108 @@ namespace time.track.logic.Dtos
     {
         [Key]
         public Guid IdWorkResume { get; set; } = Guid.NewGuid();
+        public string AbsenceDescription { get; set; } = string.Empty;
+        public string AbsenceDescriptionCode { get; set; } = string.Empty;
+        public string AbsenceDescriptionDetails { get; set; } = string.Empty;
+        public string AbsenceDescriptionOnlyName { get; set; } = string.Empty;
+        public int AbsenceHours { get; set; }
+        public int AbsenceMinutes { get; set; }
+        public string BackColor { get; set; } = string.Empty;
+        [NotMapped]
+        public TimeSpan BreakHoursTimeSpan { get; set; }
+        [NotMapped]
+        public TimeSpan BreakHoursToRemoveTimeSpan { get; set; }
+        public bool ChangedSchedule { get; set; }
+        public bool Closed { get; set; }
+        public string Comments { get; set; } = string.Empty;
+        public DateTime CompensatoryBreak { get; set; }
+        public int CompensatoryBreakSeconds { get; set; }
+        public DateTime Date { get; set; }
+        public int Day { get; set; }
+        public bool DriveHour { get; set; }
+        public DateTime EfectiveWorkHours { get; set; }
+        [NotMapped]
+        public TimeSpan EfectiveWorkHoursTimeSpan { get; set; }
+        public DateTime EndOfDay { get; set; }
+        [NotMapped]
+        public TimeSpan ExpectedBreakHoursTimeSpan { get; set; }
+        public DateTime ExtraDiurnal { get; set; }
+        [NotMapped]
+        public TimeSpan ExtraDiurnalTimeSpan { get; set; }
+        public DateTime ExtraEnd { get; set; }
+        public DateTime ExtraHours { get; set; }
+        public bool ExtraHoursAproved { get; set; }
+        public bool ExtraHoursManual { get; set; }
+        public DateTime ExtraHoursManualValue { get; set; }
+        [NotMapped]
+        public TimeSpan ExtraHoursManualValueTimeSpan { get; set; }
+        public DateTime ExtraHoursOriginalValue { get; set; }
+        [NotMapped]
+        public TimeSpan ExtraHoursTimeSpan { get; set; }
+        public string ExtraHoursToDisplay { get; set; } = string.Empty;
+        public DateTime ExtraNight { get; set; }
+        public DateTime ExtraNightEnd { get; set; }
+        public DateTime ExtraNightStart { get; set; }
+        [NotMapped]
+        public TimeSpan ExtraNightTimeSpan { get; set; }
+        public DateTime ExtraStart { get; set; }
+        public bool Fault { get; set; }
+        public DateTime FullEfectiveWorkHours { get; set; }
+        [NotMapped]
+        public TimeSpan FullEfectiveWorkHoursTimeSpan { get; set; }
+        public bool HasAbsencesToApprove { get; set; }
+        public int HasExceptions { get; set; }
+        public bool HasHoursPackageToApprove { get; set; }
+        public bool HasMovementsToApprove { get; set; }
+        public bool HasVacationsToApprove { get; set; }
+        public DateTime HolidayAfter8h { get; set; }
+        [NotMapped]
+        public TimeSpan HolidayAfter8hTimeSpan { get; set; }
+        public DateTime HolidayUntil8h { get; set; }
+        [NotMapped]
+        public TimeSpan HolidayUntil8hTimeSpan { get; set; }
+        public Guid IdEmployee { get; set; }
+        public Guid IdSchedule { get; set; }
+        public Guid IdWorkInformation { get; set; }
+        public bool IsHoliday { get; set; }
+        [NotMapped]
+        public bool IsNew { get; set; }
+        public bool IsOnAbsences { get; set; }
+        public bool IsOnVacancies { get; set; }
+        public int IsPackageHoursDay { get; set; }
+        public bool Isento { get; set; }
+        public bool Late { get; set; }
+        public DateTime LateTime { get; set; }
+        [NotMapped]
+        public TimeSpan LateTimeTimeSpan { get; set; }
+        public DateTime M1 { get; set; }
+        public DateTime M10 { get; set; }
+        public DateTime M2 { get; set; }
+        public DateTime M3 { get; set; }
+        public DateTime M4 { get; set; }
+        public DateTime M5 { get; set; }
+        public DateTime M6 { get; set; }
+        public DateTime M7 { get; set; }
+        public DateTime M8 { get; set; }
+        public DateTime M9 { get; set; }
+        public int Meal { get; set; }
+        [NotMapped]
+        public TimeSpan MinWorkHoursTimeSpan { get; set; }
+        public int Month { get; set; }
+        public DateTime NightWork { get; set; }
+        public bool NotTratedExceptions { get; set; }
+        public bool RemoveBreakHour { get; set; }
+        public DateTime StartOfDay { get; set; }
+        public string TextColor { get; set; } = string.Empty;
+        public DateTime WeeklyComplementaryBreakAfter8h { get; set; }
+        [NotMapped]
+        public TimeSpan WeeklyComplementaryBreakAfter8hTimeSpan { get; set; }
+        public DateTime WeeklyComplementaryBreakUntil8h { get; set; }
+        [NotMapped]
+        public TimeSpan WeeklyComplementaryBreakUntil8hTimeSpan { get; set; }
+        public DateTime WeeklyRequiredBreakAfter8h { get; set; }
+        public DateTime WeeklyRequiredBreakUntil8h { get; set; }
+        public int Year { get; set; }
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }
         public DateTime? DeletedAt { get; set; }

@@ -1,4 +1,4 @@
-using static utils.SharedUtils;
+using static SharedUtils;
 using time.track.Attributes;
 using System.ComponentModel.DataAnnotations;
 using System;

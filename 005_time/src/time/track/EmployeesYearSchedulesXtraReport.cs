@@ -5,6 +5,8 @@ using System.ComponentModel;
 using System.Data;
 using time.track.logic;
 using time.track.utils;
+using Shared = time.track.utils.Shared;
+using Resources = time.track.logic.Resources;
 
 namespace time.track
 {

@@ -9,7 +9,6 @@ using time.track.logic;
 using time.track.utils;
 using static time.track.utils.Shared;
 using Page = System.Web.UI.Page;
-using TimeTrackLogic = time.track.logic.TimeTrackLogic;
 
 namespace time.track
 {

@@ -8,7 +8,7 @@ namespace time.track
         protected global::DevExpress.Web.ASPxButton ButtonBack;
         protected global::DevExpress.Web.ASPxButton ButtonSave;
         protected global::DevExpress.Web.ASPxLabel ASPxLabelDep;
-        protected global::time.track.SelectionTree SelectionTree;
+        protected global::SelectionTree SelectionTree;
         protected global::DevExpress.Web.ASPxLabel ASPxLabelSize;
         protected global::DevExpress.Web.ASPxTextBox ASPxTextBoxSize;
         protected global::DevExpress.Web.ASPxLabel ASPxLabelMaterialRequestOptions;

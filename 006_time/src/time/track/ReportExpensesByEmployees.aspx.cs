@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web.UI;
 using time.track.logic;
 using static time.track.utils.Shared;
-using TimeTrackLogic = time.track.logic.TimeTrackLogic;
 using DevExpress.XtraReports.Web;
 using System.Web;
 using DevExpress.XtraReports.UI;

@@ -7,7 +7,7 @@ namespace time.track
         protected global::DevExpress.Web.ASPxLabel PageHeaderLabel;
         protected global::DevExpress.Web.ASPxButton ASPxButtonReport;
         protected global::DevExpress.Web.ASPxLabel ASPxLabelEmployee;
-        protected global::time.track.SelectionTree SelectionTree;
+        protected global::SelectionTree SelectionTree;
         protected global::DevExpress.Web.ASPxLabel ASPxLabelStartDate;
         protected global::DevExpress.Web.ASPxDateEdit ASPxDateEditStartDate;
         protected global::DevExpress.Web.ASPxLabel ASPxLabelEndDate;

@@ -9,7 +9,6 @@ using time.track.logic.Dtos;
 using static time.track.utils.Shared;
 using DevExpress.XtraReports.Web;
 using DevExpress.Web.ASPxTreeList;
-using time.track.logic.Structs.ClocksCommunications.FaceRec;
 
 namespace time.track
 {

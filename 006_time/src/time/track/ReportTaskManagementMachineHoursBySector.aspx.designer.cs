@@ -24,6 +24,6 @@ namespace time.track
 
         protected global::DevExpress.Web.ASPxGridView ASPxGridView1;
 
-        protected global::time.track.GenericExport btnExport;
+        protected global::GenericExport btnExport;
     }
 }

@@ -12,7 +12,7 @@ namespace time.track
 
         protected global::DevExpress.Web.ASPxLabel ASPxLabel1;
 
-        protected global::time.track.SelectionTree SelectionTree;
+        protected global::SelectionTree SelectionTree;
 
         protected global::DevExpress.Web.ASPxLabel ASPxLabel3;
 

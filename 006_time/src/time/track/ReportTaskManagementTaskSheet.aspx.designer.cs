@@ -12,7 +12,7 @@ namespace time.track
 
         protected global::DevExpress.Web.ASPxLabel ASPxLabelDep;
 
-        protected global::time.track.SelectionTree SelectionTree;
+        protected global::SelectionTree SelectionTree;
 
         protected global::DevExpress.Web.ASPxLabel ASPxLabelStartDate;
 
@@ -24,6 +24,6 @@ namespace time.track
 
         protected global::DevExpress.XtraReports.Web.ASPxWebDocumentViewer ASPxWebDocumentViewer1;
 
-        protected global::time.track.GenericExport btnExport;
+        protected global::GenericExport btnExport;
     }
 }

@@ -8,12 +8,9 @@ using System.Data;
 using System.Net.NetworkInformation;
 using time.track.logic.Dtos;
 using System.Linq.Expressions;
-using DevExpress.XtraPrinting.Drawing;
-using DevExpress.Drawing.Printing.Internal;
 using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 using DevExpress.XtraReports.UI;
-using DevExpress.XtraEditors;
 using System.Collections;
 
 namespace time.track.logic

@@ -287,8 +287,8 @@ namespace time.track.logic
                                     auxEndDate = finalEndDate;
                                 if (auxStartDate < auxEndDate)
                                 {
-                                    TimeSpan diffHours = CalculateAbsenceTime(empSchedule.SchedulesDto, dateBeggining, auxStartDate, auxEndDate, totalBreakHoursDay);
-                                    AbsenceDto addAbsenceResp = AddAbsence(idEmployees, idReasons, dateBeggining, auxStartDate, auxEndDate, diffHours, justification, approved, false, "", approvedBySuperior, absenceJustificationPath);
+                                    TimeSpan diffHoursFixed = CalculateAbsenceTime(empSchedule.SchedulesDto, dateBeggining, auxStartDate, auxEndDate, totalBreakHoursDay);
+                                    AbsenceDto addAbsenceResp = AddAbsence(idEmployees, idReasons, dateBeggining, auxStartDate, auxEndDate, diffHoursFixed, justification, approved, false, "", approvedBySuperior, absenceJustificationPath);
                                     if (addAbsenceResp != null)
                                     {
                                         ret.Add(addAbsenceResp);
@@ -310,11 +310,11 @@ namespace time.track.logic
                                     var textES = string.Format(Shared.Rm_GetString("AbsenceFromToForEmployee", "ES"), $"({absenceCode}) " + Utils.DateTimeToString(auxStartDate), Utils.DateTimeToString(auxEndDate), employeeName);
 
 
-                                    TimeSpan diffHours = CalculateAbsenceTime(empSchedule.SchedulesDto, dateBeggining, auxStartDate, auxEndDate, totalBreakHoursDay);
+                                    TimeSpan diffHoursFixed = CalculateAbsenceTime(empSchedule.SchedulesDto, dateBeggining, auxStartDate, auxEndDate, totalBreakHoursDay);
 
                                     addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b855", textPT, textEN, textFR, textES, _logic.EmployeeDetails.User.IdUsers.ToString(), app == "" ? "APP" : app);
 
-                                    AbsenceDto addAbsenceResp = AddAbsence(idEmployees, idReasons, dateBeggining, auxStartDate, auxEndDate, diffHours, justification, approved, false, "", approvedBySuperior, absenceJustificationPath);
+                                    AbsenceDto addAbsenceResp = AddAbsence(idEmployees, idReasons, dateBeggining, auxStartDate, auxEndDate, diffHoursFixed, justification, approved, false, "", approvedBySuperior, absenceJustificationPath);
                                     if (addAbsenceResp != null)
                                     {
                                         ret.Add(addAbsenceResp);

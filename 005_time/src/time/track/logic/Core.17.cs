@@ -14,7 +14,7 @@ namespace time.track.logic
 		/// exception. Otherwise it returns a localized message ending with the employee number. A
 		/// passing check on a contingent reason also writes the consumed days or hours.
 		/// </summary>
-		public string CheckReasonsContingent(string idEmployee, string emplNumber, string idReasons, DateTime startDate, DateTime endDate, bool diasSeguidos, bool insert, bool reasonChanged, string idAbsences)
+		public string CheckReasonsContingent(string idEmployee, string emplNumber, string idReasons, DateTime startDate, DateTime endDate, bool diasSeguidos, bool insert, bool reasonChanged = false, string idAbsences = "")
 		{
 			try
 			{
@@ -442,7 +442,7 @@ namespace time.track.logic
       /// Decides whether the request counts as approved now. A request for oneself follows
       /// automaticApproval. A type not requiring approval is approved. An exception yields false.
       /// </summary>
-      public bool CheckApprovedOrNot(string type, string idGeneral, string idEmployeeMakesRequest, string idEmployeeForWichIsRequest, bool automaticApproval, bool insert, bool isToApprove)
+      public bool CheckApprovedOrNot(string type, string idGeneral, string idEmployeeMakesRequest, string idEmployeeForWichIsRequest, bool automaticApproval, bool insert = false, bool isToApprove = true)
 		{
          bool approved = false;
 

@@ -23,7 +23,7 @@ namespace time.track.logic
         /// <param name="isToApprove">It's to aprove</param>
         /// <param name="idReason">if it's absence, the reason of absence</param>
         /// <returns>true it's aproved or false it's nto approved</returns>
-        public bool CheckApprovedOrNot(string type, Guid idGeneral, Guid idEmployeeMakesRequest, Guid idEmployeeForWichIsRequest, bool automaticApproval, bool insert, bool isToApprove, Guid? idReason = null)
+        public bool CheckApprovedOrNot(string type, Guid idGeneral, Guid idEmployeeMakesRequest, Guid idEmployeeForWichIsRequest, bool automaticApproval, bool insert = false, bool isToApprove = true, Guid? idReason = null)
         {
             var aprroved = false;
 

@@ -254,7 +254,7 @@ namespace time.track.logic
             }
             return false;
         }
-        public bool IsDuplicatedMoviment(DateTime date, string idEmployee, bool checkAll)
+        public bool IsDuplicatedMoviment(DateTime date, string idEmployee, bool checkAll = false)
         {
             // Employee id "0" is never treated as a duplicate.
             if (idEmployee == "0") return false;

@@ -30,11 +30,11 @@ namespace time.track.logic
       var idMovement = movementRow["idMoviments"].ToString();
       var approvalLevel = movementRow["aprovmentLevel"].ToString();
       var workCode = movementRow["workCode"].ToString();
-      var manualyClassified = GetBool(movementRow["manualyClassified"], true);
-      var isTimeMoviment = GetBool(movementRow["isTimeMoviment"], true);
-      var isAccessMoviment = GetBool(movementRow["isAccessMoviment"], false);
+      var manualyClassified = SharedUtils.GetBool(movementRow["manualyClassified"], true);
+      var isTimeMoviment = SharedUtils.GetBool(movementRow["isTimeMoviment"], true);
+      var isAccessMoviment = SharedUtils.GetBool(movementRow["isAccessMoviment"], false);
       var insertType = movementRow["insertType"].ToString();
-      var differentParameters = GetBool(movementRow["differentParameters"], false);
+      var differentParameters = SharedUtils.GetBool(movementRow["differentParameters"], false);
       _logic.DbMethods.updateMovimentType(idMovement, movementType);
       // Approval is evaluated only for level "0" with a schedule; otherwise the stored value is
       // untouched.
@@ -52,7 +52,7 @@ namespace time.track.logic
             DataRow masterParameterRow = dtEmpPar.AsEnumerable().FirstOrDefault(r => r.Field<string>("name") == "requiredApprovalMovementsOutsideSchedule");
             if (masterParameterRow != null)
             {
-              requiredApprovalMovementsOutsideSchedule = GetBool(masterParameterRow["value"], false);
+              requiredApprovalMovementsOutsideSchedule = SharedUtils.GetBool(masterParameterRow["value"], false);
             }
           }
         }
@@ -336,6 +336,14 @@ namespace time.track.logic
     /// Does nothing for unapproved clockings. Errors are logged with the client prefix and
     /// swallowed.
     /// </summary>
+    /// <summary>
+    /// A device reading: no coordinates, and it counts as approved.
+    /// </summary>
+    public void CheckMovementsParameters(string idEmployees, string workCode, DateTime date, string idDevices, string nameEmployee, string idSiren, ScheduleDto schedule)
+    {
+      CheckMovementsParameters(idEmployees, workCode, date, idDevices, "", "", schedule, true);
+    }
+
     public void CheckMovementsParameters(string idEmployees, string workCode, DateTime date, string idDevices, string latitude, string longitude, ScheduleDto schedule, bool approved)
     {
       try
@@ -480,7 +488,7 @@ namespace time.track.logic
           // One employee can appear in both.
           for (int i = 0; i < dtAbs.Rows.Count; i++)
           {
-            if(!IsSystemFault(dtAbs.Rows[i]["reason"].ToString()))
+            if(!SharedUtils.IsSystemFault(dtAbs.Rows[i]["reason"].ToString()))
             {
               if (!absencesList.Contains(dtAbs.Rows[i][0].ToString()))
               {

@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using time.track.logic.Dtos;
 using static time.track.utils.Shared;
-using SharedUtils = global::SharedUtils;
 
 namespace time.track.logic
 {

@@ -69,7 +69,7 @@ namespace time.track.logic
 		/// passed alongside it are then replaced. Overrides are applied in order: a scale fills
 		/// only days left empty, then a schedule change, then a swap request; later ones win.
 		/// </summary>
-		public Dictionary<DateTime, ScheduleDto> GetSchedulesDictionary(Guid idEmployees, DateTime startDate, DateTime endDate, bool recalcMovements, List<EmployeeProfileSchedulesDto> employeesProfilesSchedules = null, 
+		public Dictionary<DateTime, ScheduleDto> GetSchedulesDictionary(Guid idEmployees, DateTime startDate, DateTime endDate, bool recalcMovements = false, List<EmployeeProfileSchedulesDto> employeesProfilesSchedules = null, 
 			EmployeeParameterSettings employeeParameters = null, List<MovementDto> movements = null,
 			List<ScheduleChangeDto> scheduleChanges = null, List<ScaleDto> scales = null, List<AbsenceWithReasonDto> employeeAbsences = null, List<VacationDto> employeeVacations = null, List<ScheduleChangeRequestDto> scheduleChangeRequests = null)
 		{

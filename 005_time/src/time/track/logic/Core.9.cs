@@ -1,5 +1,3 @@
-using DevExpress.XtraEditors;
-using DevExpress.XtraExport.Helpers;
 using log4net;
 using System;
 using System.Collections.Generic;
@@ -11,7 +9,6 @@ using System.Runtime.Remoting.Messaging;
 using System.Windows.Forms;
 using time.track.logic.Dtos;
 using time.track.utils;
-using SharedUtils = global::SharedUtils;
 
 namespace time.track.logic
 {

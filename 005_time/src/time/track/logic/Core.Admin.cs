@@ -14,7 +14,7 @@ namespace time.track.logic {
         /// idEmployees, then selectedIdEmployees. Any exception is logged with the client id when
         /// in the cloud, and is not rethrown.
         /// </summary>
-        public void RecalcData(DataTable dtEmployees, string idEmployees, DateTime startDate, DateTime endDate, bool recalcMovements, ArrayList selectedIdEmployees, List<Guid> idEmployeesList = null) {
+        public void RecalcData(DataTable dtEmployees, string idEmployees, DateTime startDate, DateTime endDate, bool recalcMovements = true, ArrayList selectedIdEmployees = null, List<Guid> idEmployeesList = null) {
             try {
                 if (dtEmployees == null && string.IsNullOrEmpty(idEmployees) && (selectedIdEmployees == null || selectedIdEmployees.Count == 0) && idEmployeesList == null) {
                     return;

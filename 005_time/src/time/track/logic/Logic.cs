@@ -366,7 +366,7 @@ namespace time.track.logic
             employeeAggregateDto.PlateList = new BindingList<PlateDto>(Database.GetPlateListDto(employeeIds));
             employeeAggregateDto.TagList = new BindingList<TagDto>(Database.GetTagListDto(employeeIds));
             employeeAggregateDto.GroupList = new BindingList<GroupDto>(Database.GetGroupListDto(employeeIds));
-            employeeAggregateDto.User = Database.GetUserDto(idEmployees: idEmployees);
+            employeeAggregateDto.User = Database.GetUserDto(idEmployee: idEmployees);
             // An employee without a user account gets an empty RoleDto and empty lists instead of
             // nulls, so editors can bind without null checks.
             if (employeeAggregateDto.User != null)

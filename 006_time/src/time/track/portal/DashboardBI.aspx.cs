@@ -11,7 +11,6 @@ using System.IO;
 using System.ComponentModel;
 using System.Data.SqlClient;
 using System.Security.Policy;
-using time.track.portal.logic;
 
 namespace time.track.portal
 {

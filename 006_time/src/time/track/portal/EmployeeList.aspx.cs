@@ -1,8 +1,6 @@
 using time.track.logic;
 using time.track.logic.Dtos;
-using time.track.logic.Manager;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Comparer;
 using time.track.utils;
 using static time.track.utils.Shared;
 using System;

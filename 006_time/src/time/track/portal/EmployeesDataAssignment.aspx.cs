@@ -5,13 +5,10 @@ using time.track.logic.Dtos;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using time.track.logic.Resources.Localization;
-using time.track.portal.logic;
 using DevExpress.Web;
 using time.track.utils;
 using Newtonsoft.Json;
 using time.track.logic;
-using time.track.logic.Managers;
-using time.track.entities;
 using DevExpress.XtraPrinting;
 using System.Data;
 

@@ -7,7 +7,6 @@ using System.Web;
 using System.Web.UI;
 using time.track.logic;
 using time.track.logic.Dtos;
-using time.track.logic.Functions.Time_Sheet;
 using time.track.logic.Resources.Localization;
 using static time.track.utils.Shared;
 

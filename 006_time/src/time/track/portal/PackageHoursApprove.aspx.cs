@@ -5,8 +5,6 @@ using System.Web.UI;
 using DevExpress.Web;
 using time.track.logic;
 using time.track.logic.Resources.Localization;
-using time.track.portal.Views;
-using time.track.portal.Webparts;
 using time.track.utils.ViewModels;
 
 

@@ -9,7 +9,6 @@ using System.IO;
 using time.track.logic;
 using time.track.logic.Resources.Localization;
 using System.Web;
-using alvitec.commons.Helpers;
 using System.Web.Script.Serialization;
 using time.track.utils;
 

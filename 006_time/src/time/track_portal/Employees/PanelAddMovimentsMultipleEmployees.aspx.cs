@@ -6,8 +6,7 @@ using System.Linq;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using TimeTrackLogic.Logic;
-using TimeTrackLogic.Utils;
+using time.track.logic;
 
 namespace time.track_portal.Employees
 {

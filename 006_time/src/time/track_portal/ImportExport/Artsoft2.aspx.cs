@@ -6,12 +6,10 @@ using DataLayer;
 using DevExpress.Web;
 using time.track.logic;
 using time.track.logic.Dtos;
-using time.track.logic.Entities;
 using time.track.logic.Resources.Localization;
-using time.track.utils.Utils;
+using static time.track.logic.Utils;
 using System.DirectoryServices.AccountManagement;
 using System.Data.SqlClient;
-using time.track.portal.logic;
 using static time.track.utils.Shared;
 using DevExpress.Utils.Extensions;
 

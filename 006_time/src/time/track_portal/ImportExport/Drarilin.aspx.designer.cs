@@ -53,7 +53,7 @@ namespace time.track_portal.ImportExport {
         /// Auto-generated field.
         /// To modify move field declaration from designer file to code-behind file.
         /// </remarks>
-        protected global::time.track_portal.SelectionTree SelectionTree;
+        protected global::SelectionTree SelectionTree;
         
         /// <summary>
         /// ASPxLabel5 control.

@@ -7,7 +7,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using DevExpress.Web;
 using time.track.logic;
-using time.track.portal.Core;
 using time.track.utils;
 using Shared = time.track.utils.Shared;
 

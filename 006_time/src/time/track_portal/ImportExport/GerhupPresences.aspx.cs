@@ -1,5 +1,4 @@
 using System.Data;
-using time.track_portal.ImportExport.Controls;
 using Shared = time.track.logic.Shared;
 using time.track.logic.Resources.Localization;
 using DevExpress.Web;

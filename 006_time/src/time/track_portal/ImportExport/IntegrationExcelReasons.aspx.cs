@@ -14,8 +14,8 @@ using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using static time.track.utils.Shared;
-using TimeTrackLogic;
-using TimeTrackLogic.Logic;
+using TimeLogic;
+using time.track.logic;
 
 namespace time.track_portal.ImportExport
 {

@@ -11,7 +11,7 @@ using System.Web.UI.HtmlControls;
 using time.track.logic;
 using time.track.logic.Resources.Localization;
 using static time.track.utils.Shared;
-using TimeTrackLogic.Logic;
+using time.track.logic;
 
 namespace time.track_portal.ImportExport
 {

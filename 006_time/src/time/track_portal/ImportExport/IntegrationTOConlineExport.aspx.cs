@@ -10,7 +10,6 @@ using System.Web.UI;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.portal.logic.Objects;
 using static time.track.utils.Shared;
 using static time.track.logic.Utils;
 using DevExpress.Web;

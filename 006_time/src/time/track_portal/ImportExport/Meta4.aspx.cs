@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.logic.TimeNet;
 
 namespace time.track_portal.ImportExport
 {

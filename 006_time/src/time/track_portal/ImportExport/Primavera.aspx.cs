@@ -9,7 +9,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using time.track.logic;
 using time.track.logic.Resources.Localization;
-using time.track.framework.classes_utility;
 using time.track.utils;
 using DataLayer;
 using Shared = time.track.logic.Shared;

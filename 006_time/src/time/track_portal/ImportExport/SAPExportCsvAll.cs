@@ -20,7 +20,7 @@ namespace time.track_portal.ImportExport
         protected global::DevExpress.Web.ASPxLabel PageHeaderLabel;
         protected global::DevExpress.Web.ASPxButton ButtonImport;
         protected global::DevExpress.Web.ASPxLabel ASPxLabel2;
-        protected global::time.track_portal.SelectionTree SelectionTree;
+        protected global::SelectionTree SelectionTree;
         protected global::DevExpress.Web.ASPxLabel ASPxLabel5;
         protected global::DevExpress.Web.ASPxDateEdit ASPxDateEdit1;
         protected global::DevExpress.Web.ASPxLabel ASPxLabel1;

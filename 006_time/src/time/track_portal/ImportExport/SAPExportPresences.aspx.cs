@@ -6,11 +6,9 @@ using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using static time.track.utils.Shared;
-using time.track_framework.Extensions;
 using System.Web.UI.WebControls;
 using DevExpress.Web;
 using System.Data.OleDb;
-using Framework;
 
 namespace time.track_portal.ImportExport
 {

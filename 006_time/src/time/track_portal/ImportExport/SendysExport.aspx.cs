@@ -9,7 +9,6 @@ using System.Web.UI.WebControls;
 using DevExpress.Web;
 using DevExpress.Web.Dialog;
 using time.track_portal;
-using time.track_portal.Absences;
 
 using DevExpress.Data.Linq;
 using DevExpress.Data.Linq.Helpers;
@@ -28,7 +27,7 @@ namespace time.track_portal.ImportExport
         protected global::DevExpress.Web.ASPxLabel PageHeaderLabel;
         protected global::DevExpress.Web.ASPxButton ButtonImport;
         protected global::DevExpress.Web.ASPxLabel ASPxLabel2;
-        protected global::time.track_portal.SelectionTree SelectionTree;
+        protected global::SelectionTree SelectionTree;
         protected global::DevExpress.Web.ASPxLabel ASPxLabel5;
         protected global::DevExpress.Web.ASPxDateEdit ASPxDateEdit1;
         protected global::DevExpress.Web.ASPxLabel ASPxLabel1;

@@ -7,7 +7,7 @@ using System.Web.UI;
 using DataLayer;
 using time.track.logic;
 using time.track.logic.Dtos;
-using time.track.logic.Enums;
+using static time.track.logic.Enums;
 using time.track.logic.Resources.Localization;
 using static time.track.utils.Shared;
 

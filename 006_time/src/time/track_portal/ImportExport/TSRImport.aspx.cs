@@ -1,6 +1,5 @@
 using DataLayer;
 using DevExpress.Web;
-using ErrorHandler;
 using System;
 using System.Collections;
 using System.Data;
@@ -9,10 +8,8 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Xml;
-using Time.Track.Logic;
 using time.track.logic.Resources.Localization;
 using time.track.logic;
-using time.track.portal.logic;
 using static time.track.utils.Shared;
 
 namespace time.track_portal.ImportExport

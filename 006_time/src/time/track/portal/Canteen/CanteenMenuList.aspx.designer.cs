@@ -77,6 +77,6 @@ namespace time.track.portal.Canteen {
         /// Auto-generated field.
         /// To modify move field declaration from designer file to code-behind file.
         /// </remarks>
-        protected global::time.track.portal.Reports.GenericExport btnExport;
+        protected global::GenericExport btnExport;
     }
 }

@@ -1,0 +1,4 @@
+public partial class SeoMeta
+{
+    protected global::System.Web.UI.WebControls.PlaceHolder phMeta;
+}

@@ -1,0 +1,25 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="time.track.portal.CanteenMenuBuild" MasterPageFile="~/MasterPages/Site.Master" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
+    <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+    <dx:ASPxImage ID="PageHeaderImage" runat="server" />
+    <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
+    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
+    <dx:ASPxLabel ID="ASPxLabelMenu" runat="server" />
+    <dx:ASPxComboBox ID="ASPxComboBoxMenu" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabel000" runat="server" />
+    <dx:ASPxComboBox ID="ASPxComboBoxMonth" runat="server" OnSelectedIndexChanged="ASPxComboBoxMonth_SelectedIndexChanged" />
+    <dx:ASPxLabel ID="ASPxLabel4" runat="server" />
+    <dx:ASPxComboBox ID="ASPxComboBoxYear" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
+    <dx:ASPxComboBox ID="ASPxComboBoxWeek" runat="server" />
+    <asp:Label ID="LabelContact" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelDate" runat="server" />
+    <dx:ASPxComboBox ID="ASPxComboBoxDate" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelSubmenuNumber" runat="server" />
+    <dx:ASPxSpinEdit ID="ASPxSpinEditSubmenuNumber" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelPlates" runat="server" />
+    <dx:ASPxButton ID="ASPxButtonAddMenu" runat="server" OnClick="ASPxButtonAddMenu_Click" />
+    <dx:ASPxButton ID="ASPxButtonEditMenu" runat="server" OnClick="ASPxButtonEditMenu_Click" />
+    <dx:ASPxButton ID="ASPxButtonClear" runat="server" OnClick="ASPxButtonClear_Click" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnRowDeleting="ASPxGridView1_RowDeleting"><Columns><dx:GridViewCommandColumn><CustomButtons><dx:GridViewCommandColumnCustomButton ID="editButton" /><dx:GridViewCommandColumnCustomButton ID="deleteButton" /></CustomButtons></dx:GridViewCommandColumn></Columns></dx:ASPxGridView>
+</asp:Content>

@@ -1,0 +1,13 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="CanteenPlatesTypeCreateEdit" MasterPageFile="~/MasterPages/Site.Master" %>
+<%@ Register Src="~/UserControls/SelectionTree.ascx" TagPrefix="uc" TagName="SelectionTree" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
+    <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+    <dx:ASPxImage ID="PageHeaderImage" runat="server" />
+    <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
+    <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonBack_Click" />
+    <dx:ASPxButton ID="ButtonSave" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelName" runat="server" />
+    <dx:ASPxTextBox ID="ASPxTextBoxName" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelFather" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" />
+</asp:Content>

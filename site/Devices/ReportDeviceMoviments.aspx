@@ -1,0 +1,14 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="ReportDeviceMoviments" MasterPageFile="~/MasterPages/Site.Master" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
+    <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+    <dx:ASPxImage ID="PageHeaderImage" runat="server" />
+    <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
+    <dx:ASPxButton ID="ASPxButtonReport" runat="server" OnClick="ButtonGenerateReport_Click" />
+    <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
+    <dx:ASPxDropDownEdit ID="ASPxDropDownEdit1" runat="server"><DropDownWindowTemplate><dx:ASPxListBox ID="listBox" runat="server" /></DropDownWindowTemplate></dx:ASPxDropDownEdit>
+    <dx:ASPxLabel ID="ASPxLabel3" runat="server" />
+    <dx:ASPxDateEdit ID="ASPxDateEdit1" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabel2" runat="server" />
+    <dx:ASPxDateEdit ID="ASPxDateEdit2" runat="server" />
+    <dx:ASPxWebDocumentViewer ID="ASPxWebDocumentViewer1" runat="server" />
+</asp:Content>

@@ -1,0 +1,22 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="ExpenseDetails" MasterPageFile="~/MasterPages/Site.Master" %>
+<%@ Register Src="~/UserControls/SelectionTree.ascx" TagPrefix="uc" TagName="SelectionTree" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
+    <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+    <dx:ASPxImage ID="PageHeaderImage" runat="server" />
+    <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
+    <dx:ASPxButton ID="ButtonBack" runat="server" />
+    <dx:ASPxButton ID="ButtonSave" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelEmployee" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelValue" runat="server" />
+    <dx:ASPxSpinEdit ID="ASPxSpinEditRequestedValue" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelExpenseTypes" runat="server" />
+    <dx:ASPxComboBox ID="ASPxComboBoxExpenseTypes" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelRequestDate" runat="server" />
+    <dx:ASPxDateEdit ID="ASPxDateEditRequestDate" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelDescription" runat="server" />
+    <dx:ASPxMemo ID="ASPxMemoDescription" runat="server" />
+    <asp:Label ID="LabelFiles" runat="server" />
+    <dx:ASPxGridView ID="ASPxGridViewExpenseAttachments" runat="server" />
+    <dx:ASPxUploadControl ID="UploadControl" runat="server" />
+</asp:Content>

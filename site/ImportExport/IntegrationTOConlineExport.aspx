@@ -1,0 +1,22 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="time.track_portal.ImportExport.IntegrationTOConlineExport" MasterPageFile="~/MasterPages/Site.Master" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
+    <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+    <dx:ASPxImage ID="PageHeaderImage" runat="server" />
+    <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
+    <dx:ASPxButton ID="ASPxButtonHideConsult" runat="server" OnClick="ASPxButtonHideConsult_Click" />
+    <dx:ASPxButton ID="ButtonImport" runat="server" OnClick="ButtonImport_Click" />
+    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
+    <dx:ASPxButton ID="ASPxButtonExport" runat="server" OnClick="ASPxButtonExport_Click" />
+    <dx:ASPxLabel ID="ASPxLabel2" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabel5" runat="server" />
+    <dx:ASPxDateEdit ID="ASPxDateEdit1" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
+    <dx:ASPxDateEdit ID="ASPxDateEdit2" runat="server" />
+    <dx:ASPxUploadControl ID="UploadControl" runat="server" OnFileUploadComplete="UploadControl_FileUploadComplete" />
+    <dx:ASPxLabel ID="ASPxLabelFile" runat="server" />
+    <dx:ASPxTextBox ID="ASPxTextBoxFile" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabel3" runat="server" />
+    <dx:ASPxRadioButtonList ID="ASPxRadioButtonList1" runat="server" />
+    <dx:ASPxCheckBox ID="ASPxCheckBoxVacationsOnDays" runat="server" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" />
+</asp:Content>

@@ -1,0 +1,27 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="time.track.MaterialRequestDetails" MasterPageFile="~/MasterPages/Site.Master" %>
+<%@ Register Src="~/UserControls/SelectionTree.ascx" TagPrefix="uc" TagName="SelectionTree" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
+    <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+    <dx:ASPxImage ID="PageHeaderImage" runat="server" />
+    <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
+    <dx:ASPxButton ID="ButtonBack" runat="server" />
+    <dx:ASPxButton ID="ButtonSave" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelDep" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelSize" runat="server" />
+    <dx:ASPxTextBox ID="ASPxTextBoxSize" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelMaterialRequestOptions" runat="server" />
+    <dx:ASPxComboBox ID="ASPxComboBoxMaterialRequestOptions" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelQuantity" runat="server" />
+    <dx:ASPxTextBox ID="ASPxTextBoxQuantity" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelDescription" runat="server" />
+    <dx:ASPxMemo ID="ASPxMemoDescription" runat="server" />
+    <asp:Label ID="LabelMessages" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelMessage" runat="server" />
+    <dx:ASPxTextBox ID="ASPxTexTBoxMessage" runat="server" />
+    <dx:ASPxButton ID="ASPxButtonAddMessage" runat="server" OnClick="ASPxButtonAddMessage_Click" />
+    <dx:ASPxGridView ID="ASPxGridViewMaterialRequestMessages" runat="server" />
+    <asp:Label ID="LabelFiles" runat="server" />
+    <dx:ASPxGridView ID="ASPxGridViewMaterialRequestFiles" runat="server" />
+    <dx:ASPxUploadControl ID="UploadControl" runat="server" />
+</asp:Content>

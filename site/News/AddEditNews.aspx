@@ -1,0 +1,18 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="News_AddEditNews" MasterPageFile="~/MasterPages/Site.Master" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
+    <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+    <dx:ASPxImage ID="PageHeaderImage" runat="server" />
+    <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
+    <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonBack_Click" />
+    <dx:ASPxButton ID="ButtonSave" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
+    <dx:ASPxTextBox ID="ASPxTextBoxName" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabel3" runat="server" />
+    <dx:ASPxDateEdit ID="ASPxDateEditStart" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelType" runat="server" />
+    <dx:ASPxComboBox ID="ASPxComboBoxType" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabel4" runat="server" />
+    <dx:ASPxDateEdit ID="ASPxDateEditStop" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelNewsBody" runat="server" />
+    <dx:ASPxHtmlEditor ID="DemoHtmlEditor" runat="server" />
+</asp:Content>

@@ -1,0 +1,27 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PanelAddAbsences" MasterPageFile="~/MasterPages/Site.Master" %>
+<%@ Register Src="~/UserControls/SelectionTree.ascx" TagPrefix="uc" TagName="SelectionTree" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
+    <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+    <dx:ASPxLabel ID="ASPxLabelEmployees" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelDateStart" runat="server" />
+    <dx:ASPxDateEdit ID="ASPxDateEdit1" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelStartHour" runat="server" />
+    <dx:ASPxTimeEdit ID="ASPxTimeEditStartHour" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelReason" runat="server" />
+    <dx:ASPxComboBox ID="ASPxComboBoxMotivo" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelDateEnd" runat="server" />
+    <dx:ASPxDateEdit ID="ASPxDateEdit2" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelEndHour" runat="server" />
+    <dx:ASPxTimeEdit ID="ASPxTimeEditEndHour" runat="server" />
+    <dx:ASPxCheckBox ID="ASPxCheckBoxDaysFollow" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelDescription" runat="server" />
+    <dx:ASPxTextBox ID="ASPxTextBoxDescription" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelFilePath" runat="server" />
+    <asp:Button ID="ButtonUploadDocument" runat="server" />
+    <asp:FileUpload ID="FileUploadDocument" runat="server" />
+    <asp:Label ID="Label1" runat="server" />
+    <dx:ASPxTextBox ID="ASPxTextBoxDocFile" runat="server" />
+    <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonBack_Click" />
+    <dx:ASPxButton ID="ButtonSave" runat="server" />
+</asp:Content>

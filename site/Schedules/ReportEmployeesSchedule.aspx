@@ -1,0 +1,15 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="time.track.ReportEmployeesSchedule" MasterPageFile="~/MasterPages/Site.Master" %>
+<%@ Register Src="~/UserControls/SelectionTree.ascx" TagPrefix="uc" TagName="SelectionTree" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
+    <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabel3" runat="server" />
+    <dx:ASPxComboBox ID="ASPxComboBoxYear" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabel000" runat="server" />
+    <dx:ASPxComboBox ID="ASPxComboBoxMonth" runat="server" OnSelectedIndexChanged="ASPxComboBoxMonth_SelectedIndexChanged" AutoPostBack="true" />
+    <dx:ASPxLabel ID="ASPxLabel4" runat="server" />
+    <dx:ASPxComboBox ID="ASPxComboBoxWeek" runat="server" />
+    <dx:ASPxButton ID="ASPxButtonReport" runat="server" OnClick="ButtonGerar_Click" />
+    <dx:ASPxWebDocumentViewer ID="ASPxWebDocumentViewer1" runat="server" />
+</asp:Content>

@@ -1,0 +1,1 @@
+-- Set 3: changes to the tables of an older database. None yet: the tables are those of set 0.

@@ -1,0 +1,1 @@
+-- Set 5: data changes after an update (set 3). None yet.

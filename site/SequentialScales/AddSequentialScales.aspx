@@ -1,0 +1,17 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SequentialScales_AddSequentialScales" MasterPageFile="~/MasterPages/Site.Master" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
+    <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+    <dx:ASPxImage ID="PageHeaderImage" runat="server" />
+    <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
+    <dx:ASPxButton ID="ButtonBack" runat="server" />
+    <dx:ASPxButton ID="ASPxButtonSave" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelBreakEnd" runat="server" />
+    <dx:ASPxTextBox ID="ASPxTextBoxBreakEnd" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelBreakStart" runat="server" />
+    <dx:ASPxTextBox ID="ASPxTextBoxBreakStart" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelTolerance" runat="server" />
+    <dx:ASPxSpinEdit ID="ASPxSpinEditNumberDays" runat="server" OnValueChanged="ASPxSpinEditNumberDays_ValueChanged" />
+    <dx:ASPxCheckBox ID="ASPxCheckBoxAtive" runat="server" />
+    <dx:ASPxGridView ID="ASPxGridViewSequentialScales" runat="server" OnRowUpdating="ASPxGridViewSequentialScales_RowUpdating" OnRowDeleting="ASPxGridViewSequentialScales_RowDeleting" OnRowInserting="ASPxGridViewSequentialScales_RowInserting" />
+    <dx:ASPxButton ID="ASPxButtonDeleteBreak" runat="server" />
+</asp:Content>
