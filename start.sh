@@ -11,7 +11,6 @@ scratch="$(mktemp -d /tmp/timetrack.XXXXXX)"
 
 if [ "${TIMETRACK_NOBUILD:-}" != "1" ]; then
   dotnet build "$root/TimeTrack.csproj" -v q -nologo -clp:NoSummary
-  [ ! -f "$root/stubs/SqlServer/SqlServer.csproj" ] || dotnet build "$root/stubs/SqlServer/SqlServer.csproj" -v q -nologo -clp:NoSummary -o "$root/site/bin"
 fi
 
 # A site folder other than site/ (a test's fresh copy) gets site/'s current files.

@@ -1,5 +1,4 @@
 using DevExpress.Data;
-using DevExpress.Data.Linq;
 using DevExpress.Web;
 using System;
 using System.Collections.Generic;

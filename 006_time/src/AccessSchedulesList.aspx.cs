@@ -1,6 +1,4 @@
 using DevExpress.Data;
-using DevExpress.Data.Linq;
-using DevExpress.Data.Linq.Helpers;
 using DevExpress.Web;
 using System;
 using System.Collections.Generic;

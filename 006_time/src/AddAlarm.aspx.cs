@@ -1,6 +1,7 @@
 using time.track.logic;
 using time.track.logic.Resources.Localization;
 using static time.track.utils.Shared;
+using DevExpress.Web;
 using System;
 using System.Data;
 using System.Linq;

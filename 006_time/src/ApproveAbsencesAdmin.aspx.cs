@@ -13,7 +13,6 @@ using time.track.logic;
 using time.track.logic.Resources.Localization;
 
 using static time.track.logic.Shared;
-using static time.track.utils.Shared;
 using static time.track.logic.Utils;
 
 public class ApproveAbsencesAdmin : BasePageExtended {

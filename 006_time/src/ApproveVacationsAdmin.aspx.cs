@@ -1,5 +1,4 @@
 using DevExpress.Web;
-using DevExpress.Web.Internal.XmlProcessor;
 using DevExpress.XtraReports.UI;
 using System;
 using System.Collections.Generic;

@@ -7,7 +7,6 @@ using time.track.logic;
 using time.track.logic.Dtos;
 using static time.track.utils.Shared;
 using TimeLogic;
-using DevExpress.Utils.Localization;
 using DevExpress.Web;
 using DevExpress.XtraPrinting;
 using Image = System.Web.UI.WebControls.Image;

@@ -1,4 +1,3 @@
-using DevExpress.Data.Filtering;
 using DevExpress.Web;
 using log4net;
 using System;
@@ -13,7 +12,6 @@ using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using time.track.utils;
-using static DevExpress.Data.Filtering.CriteriaOperator;
 using Shared = time.track.utils.Shared;
 
 public partial class CanteenMenuReservation : BasePageExtended

@@ -1,5 +1,3 @@
-using DevExpress.Export;
-using DevExpress.Export.Xl;
 using DevExpress.Web;
 using log4net;
 using System;

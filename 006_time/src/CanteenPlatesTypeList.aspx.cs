@@ -10,7 +10,6 @@ using System.Web.UI.WebControls;
 using DevExpress.Web;
 using DevExpress.Web.ASPxTreeList;
 using DevExpress.Web.Data;
-using DevExpress.Web.Internal;
 using log4net;
 using Newtonsoft.Json;
 using time.track.logic;

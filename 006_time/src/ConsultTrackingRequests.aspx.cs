@@ -6,7 +6,6 @@ using time.track.logic.Dtos;
 using static time.track.utils.Shared;
 using TimeLogic;
 using DevExpress.Web;
-using DevExpress.Utils.Localization;
 using DevExpress.XtraPrinting;
 using Image = System.Web.UI.WebControls.Image;
 using Shared = time.track.logic.Shared;

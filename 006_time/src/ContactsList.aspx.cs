@@ -5,6 +5,7 @@ using time.track.logic;
 using time.track.logic.Dtos;
 using System.Collections.Generic;
 using time.track.utils;
+using Shared = time.track.logic.Shared;
 
 public partial class ContactsList : BasePageExtended
 {

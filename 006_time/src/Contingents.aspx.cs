@@ -1,10 +1,13 @@
 using DevExpress.Web;
+using DevExpress.Web.Data;
 using System;
 using System.Linq;
 using time.track.framework;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.utils;
+using Resources = time.track.logic.Resources;
+using Shared = time.track.logic.Shared;
 
 public partial class AuxiliaryTables_Contingents : BasePageExtended
 {

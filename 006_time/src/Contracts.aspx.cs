@@ -5,7 +5,10 @@ using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.utils;
 using DevExpress.Web;
+using DevExpress.Web.Data;
 using time.track.framework;
+using Resources = time.track.logic.Resources;
+using Shared = time.track.logic.Shared;
 
 public partial class AuxiliaryTables_Contracts : BasePageExtended
 {

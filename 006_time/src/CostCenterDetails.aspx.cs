@@ -5,6 +5,8 @@ using time.track.framework;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.utils;
+using Resources = time.track.logic.Resources;
+using Shared = time.track.logic.Shared;
 
 public partial class AuxiliaryTables_CostCenterDetails : BasePageExtended
 {

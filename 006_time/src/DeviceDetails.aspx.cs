@@ -6,6 +6,7 @@ using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using time.track.utils;
+using Shared = time.track.logic.Shared;
 
 public partial class DeviceDetails : BasePageExtended
 {

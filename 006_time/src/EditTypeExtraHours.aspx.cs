@@ -10,6 +10,7 @@ using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using time.track.utils;
 using time.track.utils.Dtos.Helpers;
+using Shared = time.track.logic.Shared;
 
 /// <summary>
 /// Edits overtime types either as the shared defaults or as per-country copies; edits stay in

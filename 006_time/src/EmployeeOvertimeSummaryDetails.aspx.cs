@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using DevExpress.Web.ASPxSpreadsheet;
-using DevExpress.XtraSpreadsheet;
 using time.track.utils;
 using time.track.logic;
 using System.Web.Configuration;

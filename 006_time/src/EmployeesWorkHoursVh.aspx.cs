@@ -11,6 +11,7 @@ using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using time.track.utils;
 using static time.track.utils.Shared;
+using Shared = time.track.logic.Shared;
 
 public partial class EmployeesWorkHoursVh : BasePageExtended {
   /// <summary>

@@ -6,21 +6,17 @@ using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using time.track.utils;
 using static time.track.utils.Shared;
-using DevExpress.Export;
 using DevExpress.Web.Data;
 using DevExpress.XtraPrinting;
 using DevExpress.Web;
-using DevExpress.XtraPrinting.Export.Pdf;
 using Newtonsoft.Json;
 using Calendar = System.Web.UI.WebControls.Calendar;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Globalization;
-using DevExpress.Web.Internal;
 using System.Web.UI;
 using DevExpress.XtraReports.UI;
 using DevExpress.XtraReports.Web;
-using DevExpress.Export.Xl;
 using System.Web.UI.WebControls.Expressions;
 
 public partial class GroupList : BasePageExtended

@@ -8,7 +8,6 @@ using time.track.framework;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using static time.track.logic.Shared;
 using static time.track.utils.Shared;
 
 public class HolidayList : BasePageExtended

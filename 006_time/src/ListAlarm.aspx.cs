@@ -9,6 +9,7 @@ using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using time.track.utils;
+using Shared = time.track.logic.Shared;
 
 /// <summary>
 /// Lists buzzer alarms; creating and editing happen on AddAlarm.aspx, and deleting happens here.

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using time.track.logic;
+using Resources = time.track.logic.Resources;
 
 public partial class TaskManagement_MachinesDetails : BasePageExtended
 {

@@ -3,6 +3,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using DevExpress.Web;
 using time.track.logic;
+using Resources = time.track.logic.Resources;
 public partial class TaskManagement_MachinesList : BasePageExtended
 {
     public string delete;

@@ -7,10 +7,8 @@ using System.Web.UI;
 using System.Linq;
 using System.Web.UI.WebControls;
 using DevExpress.Web;
-using DevExpress.Web.Internal;
 using DevExpress.XtraReports.UI;
 using log4net;
-using DevExpress.Data.Filtering;
 using DevExpress.XtraPrinting;
 
 
@@ -18,6 +16,7 @@ using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using time.track.utils;
+using Shared = time.track.logic.Shared;
 
 public partial class PanelAddAbsences : BasePageExtended {
     protected void Page_Load(object sender, EventArgs e) {

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Web.UI;
 using DevExpress.Web;
-using DevExpress.XtraPrinting.Drawing;
 using time.track.logic;
 using time.track.utils;
 using System.Linq;
@@ -11,6 +10,7 @@ using time.track.logic.Resources.Localization;
 using System.Runtime.CompilerServices;
 using System.Data.OleDb;
 using LogicShared = time.track.logic.Shared;
+using Shared = time.track.logic.Shared;
 
 public partial class PanelEditApprovals : BasePageExtended
 {

@@ -6,6 +6,7 @@ using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using time.track.utils;
 using System.Drawing;
+using Shared = time.track.logic.Shared;
 
 
 /// <summary>

@@ -1,7 +1,6 @@
 using DevExpress.Web;
 using DevExpress.XtraReports.Web;
 using DevExpress.XtraReports.UI;
-using DevExpress.Data.Utils;
 using System;
 using System.Data;
 using System.Web;

@@ -18,9 +18,7 @@ using DevExpress.Web.ASPxTreeList;
 using DevExpress.XtraPrinting;
 using System.Data.Odbc;
 using DevExpress.Utils;
-using DevExpress.Utils.Menu;
 using time.track.logic.Dtos;
-using DevExpress.Web.Internal;
 using time.track.logic.Resources.Localization;
 using Resources = time.track.logic.Resources;
 

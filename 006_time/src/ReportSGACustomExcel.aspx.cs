@@ -6,7 +6,6 @@ using System.Linq;
 using time.track.logic;
 using time.track.logic.Dtos;
 using static time.track.utils.Shared;
-using DevExpress.Export;
 using Resources = time.track.logic.Resources;
 
 public partial class ReportSGACustomExcel : BasePageExtended

@@ -5,6 +5,7 @@ using time.track.logic.Resources.Localization;
 using time.track.utils;
 
 using DevExpress.Web;
+using Shared = time.track.logic.Shared;
 
 public partial class ReportTaskManagementHoursPerSectors : BasePageExtended
 {

@@ -13,6 +13,7 @@ using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using time.track.utils;
 using TimeLogic;
+using Shared = time.track.logic.Shared;
 
 /// <summary>
 /// Report page that builds a timesheet for the chosen employees between two dates; users limited to

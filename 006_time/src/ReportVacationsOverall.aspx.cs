@@ -14,6 +14,7 @@ using DevExpress.Web;
 using DevExpress.Web.ASPxTreeList;
 using DevExpress.XtraReports.Web;
 using time.track.logic.Resources.Localization;
+using Shared = time.track.logic.Shared;
 
 /// <summary>
 /// Report page that summarises vacation per employee group for a month, quarter, half-year or year.

@@ -4,6 +4,7 @@ using DevExpress.Web;
 using time.track.logic.Resources.Localization;
 using time.track.utils;
 using time.track.logic;
+using Shared = time.track.logic.Shared;
 
 /// <summary>
 /// Lists scheduled services; access needs cloud mode or the service module licence instead of a

@@ -7,6 +7,7 @@ using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.utils;
 using logic = time.track.logic;
+using Shared = time.track.logic.Shared;
 
 public class ZoneList : BasePageExtended
 {

@@ -10,6 +10,7 @@ using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources;
 using static time.track.utils.Shared;
+using Localization = time.track.logic.Resources.Localization;
 
 public partial class TaskManagementMovementsValidation : BasePageExtended
 {

@@ -10,6 +10,7 @@ using System.Web.UI.WebControls;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources;
+using Localization = time.track.logic.Resources.Localization;
 
 public partial class TaskManagementMovementsWeekView : BasePageExtended
 {

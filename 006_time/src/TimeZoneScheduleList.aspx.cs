@@ -7,6 +7,7 @@ using time.track.utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Shared = time.track.logic.Shared;
 
 /// <summary>
 /// Lists the weekly schedules in a grid that supports inline editing of the name and active flag,

@@ -7,6 +7,7 @@ using time.track.logic;
 using System.Web.UI;
 using DevExpress.Web;
 using System.Text.RegularExpressions;
+using Resources = time.track.logic.Resources;
 
 public partial class UserDetails : BasePageExtended
 {

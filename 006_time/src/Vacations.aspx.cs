@@ -1,6 +1,4 @@
-using DevExpress.Utils.Extensions;
 using DevExpress.Web;
-using DevExpress.Web.Internal;
 using DevExpress.XtraReports.Web;
 using System;
 using System.Collections.Generic;
@@ -555,9 +553,9 @@ public partial class WorkFlow_Vacations : BasePageExtended
 
             if (dtCalcOldVacations != null && dtCalcOldVacations.Rows.Count > 0)
             { 
-                var vacationsTotalVacationsBefore = time.track.utils.SharedUtils.GetDouble(dtCalcOldVacations.Rows[0]["total"], 0);
-                var vacationsUsedVacationsBefore = time.track.utils.SharedUtils.GetDouble(dtCalcOldVacations.Rows[0]["used"], 0);
-                var vacationsOlderBefore = time.track.utils.SharedUtils.GetDouble(dtCalcOldVacations.Rows[0]["older"], 0);
+                var vacationsTotalVacationsBefore = SharedUtils.GetDouble(dtCalcOldVacations.Rows[0]["total"], 0);
+                var vacationsUsedVacationsBefore = SharedUtils.GetDouble(dtCalcOldVacations.Rows[0]["used"], 0);
+                var vacationsOlderBefore = SharedUtils.GetDouble(dtCalcOldVacations.Rows[0]["older"], 0);
                 if (!Convert.ToBoolean(dtCalcOldVacations.Rows[0]["olderApproved"]))
                 {
                     vacationsOlderBefore = 0;
@@ -567,15 +565,15 @@ public partial class WorkFlow_Vacations : BasePageExtended
                 time.track.utils.Shared.Log.Debug("vacationsOlder: " + vacationsOlder.ToString());
 
                 TimeTrackLogic.Logic.DbMethods.UpdateVacationsResume(dtTemp.Rows[0]["idVacationsResume"].ToString(), idEmpVacSel, yearSel,
-                    time.track.utils.SharedUtils.GetDouble(dtTemp.Rows[0]["total"], 0),
-                    time.track.utils.SharedUtils.GetDouble(dtTemp.Rows[0]["used"], 0), vacationsOlder, dtTemp.Rows[0]["code"].ToString(), dtTemp.Rows[0]["notes"].ToString());
+                    SharedUtils.GetDouble(dtTemp.Rows[0]["total"], 0),
+                    SharedUtils.GetDouble(dtTemp.Rows[0]["used"], 0), vacationsOlder, dtTemp.Rows[0]["code"].ToString(), dtTemp.Rows[0]["notes"].ToString());
 
                 dtTemp = TimeTrackLogic.Logic.DbMethods.GetEmployeeYearVacationsResume(idEmpVacSel, yearSel);
             }
         }
 
-        var vacationsTotal = time.track.utils.SharedUtils.GetDouble(dtTemp.Rows[0]["total"].ToString(), 0);
-        var vacationsOlderBool = time.track.utils.SharedUtils.GetDouble(dtTemp.Rows[0]["older"].ToString(), 0);
+        var vacationsTotal = SharedUtils.GetDouble(dtTemp.Rows[0]["total"].ToString(), 0);
+        var vacationsOlderBool = SharedUtils.GetDouble(dtTemp.Rows[0]["older"].ToString(), 0);
 
         if (!Convert.ToBoolean(dtTemp.Rows[0]["olderApproved"]))
         {
@@ -587,7 +585,7 @@ public partial class WorkFlow_Vacations : BasePageExtended
         ASPxLabelTotalVacations.Text = vacationsTotalAndOlders.ToString();
         ASPxLabelOlder.Text = vacationsOlderBool.ToString();
 
-        var vacationsUsed = time.track.utils.SharedUtils.GetDouble(dtTemp.Rows[0]["used"].ToString(), 0);
+        var vacationsUsed = SharedUtils.GetDouble(dtTemp.Rows[0]["used"].ToString(), 0);
         ASPxLabelVacationsAvailable.Text = (vacationsTotalAndOlders - vacationsUsed).ToString();
 
         ASPxMemoNotes.Text = dtTemp.Rows[0]["notes"].ToString();
@@ -728,7 +726,7 @@ public partial class WorkFlow_Vacations : BasePageExtended
                 {
                     DateTime startD = Convert.ToDateTime(dt.Rows[j]["startDate"].ToString());
                     bool approved = Convert.ToBoolean(dt.Rows[j]["approved"].ToString());
-                    double numberDay = time.track.utils.SharedUtils.GetDouble(dt.Rows[j]["numberDays"].ToString(), 0);
+                    double numberDay = SharedUtils.GetDouble(dt.Rows[j]["numberDays"].ToString(), 0);
                     bool alreadyApproved = Convert.ToBoolean(dt.Rows[j]["alreadyApproved"].ToString());
                     bool alreadyApprovedByLower = Convert.ToBoolean(dt.Rows[j]["alreadyApprovedByLower"].ToString());
                     string nameApprovals = dt.Rows[j]["nameApprovals"].ToString();
@@ -1073,7 +1071,7 @@ public partial class WorkFlow_Vacations : BasePageExtended
                 dt = TimeTrackLogic.Logic.DbMethods.GetEmployeeVacationsResumeYear(idEmpVacSel, yearSel);
             }
 
-            double Ferias1 = time.track.utils.SharedUtils.GetDouble(dt.Rows[0]["total"], 0);
+            double Ferias1 = SharedUtils.GetDouble(dt.Rows[0]["total"], 0);
 
             //Pega numa string o mapa de marcações a guardar separado por mês
             List<String> l = new List<string>{       ASPxTextBoxMonth1Vacations.Text.ToString(),
@@ -1131,8 +1129,8 @@ public partial class WorkFlow_Vacations : BasePageExtended
             }
             dt.Rows[0]["idVacationsResume"].ToString();
             int yyrs = Convert.ToInt32(dt.Rows[0]["year"]);
-            var vacationsTotal = time.track.utils.SharedUtils.GetDouble(dt.Rows[0]["total"], 0);
-            var vacationsOlder = time.track.utils.SharedUtils.GetDouble(dt.Rows[0]["older"], 0);
+            var vacationsTotal = SharedUtils.GetDouble(dt.Rows[0]["total"], 0);
+            var vacationsOlder = SharedUtils.GetDouble(dt.Rows[0]["older"], 0);
             var vacationsOlderBool = Convert.ToBoolean(dt.Rows[0]["olderApproved"]);
 
             String pdfATrataPT = "";

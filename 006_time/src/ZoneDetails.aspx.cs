@@ -1,5 +1,3 @@
-using DevExpress.Utils.Extensions;
-using DevExpress.Web.ASPxTreeList.Nodes;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,4 +1,3 @@
-using DevExpress.Printing;
 using DevExpress.Web;
 using DevExpress.XtraReports.UI;
 using DevExpress.XtraReports.Web;
@@ -17,6 +16,7 @@ using time.track.logic;
 using System.Web;
 using time.track.logic.Dtos;
 using Resources = time.track.logic.Resources;
+using Shared = time.track.logic.Shared;
 
 
 public partial class ReportVacationsResume : BasePageExtended

@@ -16,6 +16,7 @@ using static time.track.logic.Logic;
 using time.track.logic.Resources.Localization;
 using Reporting;
 using TimeLogic;
+using Shared = time.track.logic.Shared;
 
 public class EmployeeDayResumeExtraHours : BasePageExtended
 {

@@ -1,4 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="time.track_portal.ImportExport.TalentiaApiExportMovements" MasterPageFile="~/MasterPages/Site.Master" %>
+<%@ Register Src="~/UserControls/SelectionTree.ascx" TagPrefix="uc" TagName="SelectionTree" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
     <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
@@ -6,6 +7,7 @@
     <dx:ASPxButton ID="ButtonImport" runat="server" OnClick="ButtonImport_Click" />
     <dx:ASPxButton ID="ButtonCreate" runat="server" OnClick="ButtonCreate_Click" />
     <dx:ASPxLabel ID="ASPxLabel2" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel5" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit1" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel1" runat="server" />

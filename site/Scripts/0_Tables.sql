@@ -59,7 +59,8 @@ CREATE TABLE [AccessZones] (
     [IdAccessZones] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [name] NVARCHAR(MAX) NULL
 );
 
 CREATE TABLE [AccessZonesCapacityLog] (
@@ -104,7 +105,17 @@ CREATE TABLE [Alarms] (
     [IdAlarms] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [name] NVARCHAR(200) NULL,
+    [time] NVARCHAR(10) NULL,
+    [date] DATETIME NULL,
+    [active] BIT NULL,
+    [repeat] BIT NULL,
+    [daysToRepeat] NVARCHAR(50) NULL,
+    [secondsToPlay] INT NULL,
+    [allDevices] BIT NULL,
+    [devices] NVARCHAR(MAX) NULL,
+    [relay] INT NULL
 );
 
 CREATE TABLE [Alerts] (
@@ -142,7 +153,16 @@ CREATE TABLE [AlertsEmail] (
     [IdAlertsEmail] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [idEmployeesAlerts] UNIQUEIDENTIFIER NULL,
+    [sendTo] NVARCHAR(MAX) NULL,
+    [subject] NVARCHAR(500) NULL,
+    [body] NVARCHAR(MAX) NULL,
+    [attachment] NVARCHAR(500) NULL,
+    [sended] BIT NULL,
+    [error] BIT NULL,
+    [mergeEmailsIntoOne] BIT NULL,
+    [date] DATETIME NULL
 );
 
 CREATE TABLE [AlertsEmailTemplate] (
@@ -158,7 +178,12 @@ CREATE TABLE [AlertsSMS] (
     [IdAlertsSMS] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [sended] BIT NULL,
+    [idEmployeesAlerts] UNIQUEIDENTIFIER NULL,
+    [sendTo] NVARCHAR(50) NULL,
+    [message] NVARCHAR(MAX) NULL,
+    [date] DATETIME NULL
 );
 
 CREATE TABLE [AlertsType] (
@@ -184,6 +209,17 @@ CREATE TABLE [Approvals] (
     [DeletedAt] DATETIME NULL
 );
 
+CREATE TABLE [AppsVersion] (
+    [idAppsVersion] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    [app] NVARCHAR(100) NULL,
+    [version] NVARCHAR(50) NULL,
+    [hardwareId] NVARCHAR(200) NULL,
+    [url] NVARCHAR(500) NULL,
+    [createdAt] DATETIME NULL,
+    [updatedAt] DATETIME NULL,
+    [deletedAt] DATETIME NULL
+);
+
 CREATE TABLE [AptitudeExams] (
     [IdAptitudeExams] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [Name] NVARCHAR(MAX) NULL,
@@ -196,7 +232,12 @@ CREATE TABLE [AptitudeExamsEmployee] (
     [IdAptitudeExamsEmployee] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [exameDate] DATETIME NULL,
+    [idAptitudeExam] UNIQUEIDENTIFIER NULL,
+    [idEmployee] UNIQUEIDENTIFIER NULL,
+    [idEmployees] UNIQUEIDENTIFIER NULL,
+    [date] DATETIME NULL
 );
 
 CREATE TABLE [Articles] (
@@ -350,14 +391,16 @@ CREATE TABLE [CanteenPlates] (
     [IdCanteenPlates] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [name] NVARCHAR(MAX) NULL
 );
 
 CREATE TABLE [CanteenPlatesType] (
     [IdCanteenPlatesType] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [name] NVARCHAR(MAX) NULL
 );
 
 CREATE TABLE [CardsProfile] (
@@ -401,7 +444,6 @@ CREATE TABLE [ChatConversationParticipants] (
     [IdEmployee] UNIQUEIDENTIFIER NULL,
     [IsAdmin] BIT NULL,
     [JoinDate] DATETIME NULL,
-    [ParticipantName] NVARCHAR(MAX) NULL,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
     [DeletedAt] DATETIME NULL
@@ -413,7 +455,6 @@ CREATE TABLE [ChatConversations] (
     [IsGroup] BIT NULL,
     [LastMessageAt] DATETIME NULL,
     [Name] NVARCHAR(MAX) NULL,
-    [UnreadCount] INT NULL,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
     [DeletedAt] DATETIME NULL
@@ -435,8 +476,6 @@ CREATE TABLE [ChatMessages] (
     [IdChatConversations] UNIQUEIDENTIFIER NULL,
     [IdEmployeeWhoSent] UNIQUEIDENTIFIER NULL,
     [SendDate] DATETIME NULL,
-    [SenderName] NVARCHAR(MAX) NULL,
-    [WasRead] BIT NULL,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
     [DeletedAt] DATETIME NULL
@@ -454,7 +493,12 @@ CREATE TABLE [CloudServices] (
     [IdCloudServices] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [name] NVARCHAR(200) NULL,
+    [daysToRepeat] NVARCHAR(50) NULL,
+    [active] BIT NULL,
+    [repeat] BIT NULL,
+    [repeatTime] BIT NULL
 );
 
 CREATE TABLE [CloudServicesEmployees] (
@@ -468,7 +512,8 @@ CREATE TABLE [CloudServicesType] (
     [IdCloudServicesType] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [name] NVARCHAR(MAX) NULL
 );
 
 CREATE TABLE [CommandsDevices] (
@@ -480,14 +525,19 @@ CREATE TABLE [CommandsDevices] (
     [IdUsers] UNIQUEIDENTIFIER NULL,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [type] INT NULL,
+    [done] BIT NULL,
+    [requestDate] DATETIME NULL,
+    [conclusionDate] DATETIME NULL
 );
 
 CREATE TABLE [CommandsDevicesType] (
     [IdCommandsDevicesType] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [name] NVARCHAR(MAX) NULL
 );
 
 CREATE TABLE [CompensatoryBreakManualAdjustments] (
@@ -501,7 +551,8 @@ CREATE TABLE [Constructions] (
     [IdConstructions] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [name] NVARCHAR(MAX) NULL
 );
 
 CREATE TABLE [ConstructionsCostCenter] (
@@ -753,7 +804,8 @@ CREATE TABLE [DevicesType] (
     [IdDevicesType] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [name] NVARCHAR(MAX) NULL
 );
 
 CREATE TABLE [DevicesTypeBrand] (
@@ -761,7 +813,8 @@ CREATE TABLE [DevicesTypeBrand] (
     [ImageUrl] NVARCHAR(MAX) NULL,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [name] NVARCHAR(MAX) NULL
 );
 
 CREATE TABLE [DevicesTypeModel] (
@@ -771,7 +824,8 @@ CREATE TABLE [DevicesTypeModel] (
     [ImageUrl] NVARCHAR(MAX) NULL,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [name] NVARCHAR(MAX) NULL
 );
 
 CREATE TABLE [DiscountsResume] (
@@ -791,7 +845,10 @@ CREATE TABLE [Documents] (
     [IdDocuments] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [expirationDate] DATETIME NULL,
+    [idDocumentsType] UNIQUEIDENTIFIER NULL,
+    [idEmployee] UNIQUEIDENTIFIER NULL
 );
 
 CREATE TABLE [DocumentsType] (
@@ -844,7 +901,9 @@ CREATE TABLE [EmployeeCareerFunction] (
     [StartDate] DATETIME NULL,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [idEmployees] UNIQUEIDENTIFIER NULL,
+    [endDate] DATETIME NULL
 );
 
 CREATE TABLE [EmployeeContract] (
@@ -854,14 +913,20 @@ CREATE TABLE [EmployeeContract] (
     [StartDate] DATETIME NULL,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [idEmployees] UNIQUEIDENTIFIER NULL,
+    [idContracts] UNIQUEIDENTIFIER NULL,
+    [endDate] DATETIME NULL
 );
 
 CREATE TABLE [EmployeeOperationalSkill] (
     [IdEmployeeOperationalSkill] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [dateEnd] DATETIME NULL,
+    [idEmployees] UNIQUEIDENTIFIER NULL,
+    [idOperationalRequirements] UNIQUEIDENTIFIER NULL
 );
 
 CREATE TABLE [EmployeeProfile] (
@@ -1048,7 +1113,8 @@ CREATE TABLE [EmployeesBioPhoto] (
     [IdEmployeesBioPhoto] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [idEmployees] UNIQUEIDENTIFIER NULL
 );
 
 CREATE TABLE [EmployeesContingent] (
@@ -1086,14 +1152,22 @@ CREATE TABLE [EmployeesCostCenter] (
     [IdEmployees] UNIQUEIDENTIFIER NULL,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [total] FLOAT NULL,
+    [older] FLOAT NULL,
+    [used] FLOAT NULL
 );
 
 CREATE TABLE [EmployeesCostCenterAllocation] (
     [IdEmployeesCostCenterAllocation] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [idEmployees] UNIQUEIDENTIFIER NULL,
+    [idCostCenter] UNIQUEIDENTIFIER NULL,
+    [startDate] DATETIME NULL,
+    [endDate] DATETIME NULL,
+    [changedByEmployee] BIT NULL
 );
 
 CREATE TABLE [EmployeesDataChanged] (
@@ -1105,7 +1179,8 @@ CREATE TABLE [EmployeesDataChanged] (
     [Value] NVARCHAR(MAX) NULL,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [nameType] NVARCHAR(200) NULL
 );
 
 CREATE TABLE [EmployeesDependencies] (
@@ -1122,7 +1197,9 @@ CREATE TABLE [EmployeesDocumentsType] (
     [IdEmployeesDocumentsType] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [idDocumentsType] UNIQUEIDENTIFIER NULL,
+    [idEmployees] UNIQUEIDENTIFIER NULL
 );
 
 CREATE TABLE [EmployeesDoors] (
@@ -1138,21 +1215,24 @@ CREATE TABLE [EmployeesFace] (
     [IdEmployeesFace] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [idEmployees] UNIQUEIDENTIFIER NULL
 );
 
 CREATE TABLE [EmployeesFaceVisibleLight] (
     [IdEmployeesFaceVisibleLight] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [idEmployees] UNIQUEIDENTIFIER NULL
 );
 
 CREATE TABLE [EmployeesFingerPrint] (
     [IdEmployeesFingerPrint] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [idEmployees] UNIQUEIDENTIFIER NULL
 );
 
 CREATE TABLE [EmployeeSkill] (
@@ -1208,14 +1288,19 @@ CREATE TABLE [EmployeesPicture] (
     [ImageBytes] VARBINARY(MAX) NULL,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [idEmployees] UNIQUEIDENTIFIER NULL,
+    [name] NVARCHAR(200) NULL,
+    [picture] VARBINARY(MAX) NULL
 );
 
 CREATE TABLE [EmployeesProofOfLife] (
     [IdEmployeesProofOfLife] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [idEmployees] UNIQUEIDENTIFIER NULL,
+    [date] DATETIME NULL
 );
 
 CREATE TABLE [EmployeesQRCode] (
@@ -1227,7 +1312,8 @@ CREATE TABLE [EmployeesQRCode] (
     [Used] BIT NULL,
     [UpdatedAt] DATETIME NULL,
     [CreatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [qrCode] NVARCHAR(200) NULL
 );
 
 CREATE TABLE [EmployeesRfidCards] (
@@ -1245,7 +1331,9 @@ CREATE TABLE [EmployeesSalary] (
     [IdSalaryType] UNIQUEIDENTIFIER NULL,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [year] INT NULL,
+    [month] INT NULL
 );
 
 CREATE TABLE [EmployeesScalesServices] (
@@ -1255,14 +1343,17 @@ CREATE TABLE [EmployeesScalesServices] (
     [StartDate] DATETIME NULL,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [endDate] DATETIME NULL
 );
 
 CREATE TABLE [EmployeesTaskManagement] (
     [IdEmployeesTaskManagement] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [idEmployees] UNIQUEIDENTIFIER NULL,
+    [idTaskManagement] UNIQUEIDENTIFIER NULL
 );
 
 CREATE TABLE [EmployeesToDelete] (
@@ -1303,7 +1394,11 @@ CREATE TABLE [EmployeesWarnings] (
     [IdEmployeesWarnings] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [idWarnings] UNIQUEIDENTIFIER NULL,
+    [idEmployees] UNIQUEIDENTIFIER NULL,
+    [readed] BIT NULL,
+    [readDate] DATETIME NULL
 );
 
 CREATE TABLE [EmployeesZones] (
@@ -1329,14 +1424,22 @@ CREATE TABLE [Exceptions] (
     [IdExceptions] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [date] DATETIME NULL,
+    [idEmployee] UNIQUEIDENTIFIER NULL,
+    [ignored] BIT NULL,
+    [idEmployees] UNIQUEIDENTIFIER NULL,
+    [idMoviments] UNIQUEIDENTIFIER NULL,
+    [idExceptionsType] UNIQUEIDENTIFIER NULL,
+    [description] NVARCHAR(500) NULL
 );
 
 CREATE TABLE [ExceptionsType] (
     [IdExceptionsType] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [name] NVARCHAR(MAX) NULL
 );
 
 CREATE TABLE [ExpenseApprovals] (
@@ -1709,14 +1812,21 @@ CREATE TABLE [Machines] (
     [IdMachines] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [name] NVARCHAR(MAX) NULL
 );
 
 CREATE TABLE [MailBox] (
     [IdMailBox] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [idEmployees] UNIQUEIDENTIFIER NULL,
+    [idAlertsType] UNIQUEIDENTIFIER NULL,
+    [occurrenceDate] DATETIME NULL,
+    [message] NVARCHAR(MAX) NULL,
+    [readed] BIT NULL,
+    [sendEmail] BIT NULL
 );
 
 CREATE TABLE [ManualOpenRegister] (
@@ -1772,7 +1882,38 @@ CREATE TABLE [MonthSchedules] (
     [IdMonthSchedules] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [day1] UNIQUEIDENTIFIER NULL,
+    [day2] UNIQUEIDENTIFIER NULL,
+    [day3] UNIQUEIDENTIFIER NULL,
+    [day4] UNIQUEIDENTIFIER NULL,
+    [day5] UNIQUEIDENTIFIER NULL,
+    [day6] UNIQUEIDENTIFIER NULL,
+    [day7] UNIQUEIDENTIFIER NULL,
+    [day8] UNIQUEIDENTIFIER NULL,
+    [day9] UNIQUEIDENTIFIER NULL,
+    [day10] UNIQUEIDENTIFIER NULL,
+    [day11] UNIQUEIDENTIFIER NULL,
+    [day12] UNIQUEIDENTIFIER NULL,
+    [day13] UNIQUEIDENTIFIER NULL,
+    [day14] UNIQUEIDENTIFIER NULL,
+    [day15] UNIQUEIDENTIFIER NULL,
+    [day16] UNIQUEIDENTIFIER NULL,
+    [day17] UNIQUEIDENTIFIER NULL,
+    [day18] UNIQUEIDENTIFIER NULL,
+    [day19] UNIQUEIDENTIFIER NULL,
+    [day20] UNIQUEIDENTIFIER NULL,
+    [day21] UNIQUEIDENTIFIER NULL,
+    [day22] UNIQUEIDENTIFIER NULL,
+    [day23] UNIQUEIDENTIFIER NULL,
+    [day24] UNIQUEIDENTIFIER NULL,
+    [day25] UNIQUEIDENTIFIER NULL,
+    [day26] UNIQUEIDENTIFIER NULL,
+    [day27] UNIQUEIDENTIFIER NULL,
+    [day28] UNIQUEIDENTIFIER NULL,
+    [day29] UNIQUEIDENTIFIER NULL,
+    [day30] UNIQUEIDENTIFIER NULL,
+    [day31] UNIQUEIDENTIFIER NULL
 );
 
 CREATE TABLE [Moviments] (
@@ -1814,6 +1955,7 @@ CREATE TABLE [Moviments] (
     [Longitude] FLOAT NULL,
     [ManualyClassified] BIT NULL,
     [Month] INT NULL,
+    [MovementSource] INT NULL,
     [MovimentType] UNIQUEIDENTIFIER NULL,
     [Photo] NVARCHAR(MAX) NULL,
     [SentToEticadata] BIT NULL,
@@ -1822,7 +1964,9 @@ CREATE TABLE [Moviments] (
     [Year] INT NULL,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [temperature] DECIMAL(5,2) NULL,
+    [temperatureAlarm] BIT NULL
 );
 
 CREATE TABLE [MovimentsDirection] (
@@ -1846,6 +1990,20 @@ CREATE TABLE [MovimentsLog] (
     [DeletedAt] DATETIME NULL
 );
 
+CREATE TABLE [MovimentsLogs] (
+    [idMovimentsLogs] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    [idEmployees] UNIQUEIDENTIFIER NULL,
+    [date] DATETIME NULL,
+    [inOutMode] INT NULL,
+    [eventType] INT NULL,
+    [workCode] INT NULL,
+    [verifyMethod] INT NULL,
+    [idDevices] UNIQUEIDENTIFIER NULL,
+    [createdAt] DATETIME NULL,
+    [updatedAt] DATETIME NULL,
+    [deletedAt] DATETIME NULL
+);
+
 CREATE TABLE [MovimentsReasons] (
     [IdMovimentsReasons] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [Name] NVARCHAR(MAX) NULL,
@@ -1865,7 +2023,8 @@ CREATE TABLE [MovimentsType] (
     [IdMovimentsType] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [name] NVARCHAR(MAX) NULL
 );
 
 CREATE TABLE [MovimentsVisitors] (
@@ -1894,14 +2053,20 @@ CREATE TABLE [News] (
     [IdNews] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [name] NVARCHAR(200) NULL,
+    [description] NVARCHAR(MAX) NULL,
+    [idNewsType] UNIQUEIDENTIFIER NULL,
+    [start] DATETIME NULL,
+    [stop] DATETIME NULL
 );
 
 CREATE TABLE [NewsType] (
     [IdNewsType] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [name] NVARCHAR(200) NULL
 );
 
 CREATE TABLE [NGDispensers] (
@@ -1937,7 +2102,8 @@ CREATE TABLE [Palm] (
     [IdPalm] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [idEmployees] UNIQUEIDENTIFIER NULL
 );
 
 CREATE TABLE [Parameters] (
@@ -1985,7 +2151,11 @@ CREATE TABLE [ProfileMonthSchedules] (
     [IdProfileMonthSchedules] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [idProfile] UNIQUEIDENTIFIER NULL,
+    [year] INT NULL,
+    [month] INT NULL,
+    [idMonthSchedules] UNIQUEIDENTIFIER NULL
 );
 
 CREATE TABLE [Readers] (
@@ -2820,7 +2990,9 @@ CREATE TABLE [Training] (
     [Efficiency] BIT NULL,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [idEmployees] UNIQUEIDENTIFIER NULL,
+    [startDate] DATETIME NULL
 );
 
 CREATE TABLE [TypeExtraHours] (
@@ -2831,7 +3003,8 @@ CREATE TABLE [TypeExtraHours] (
     [Factor] DECIMAL(18,4) NULL,
     [UpdatedAt] DATETIME NULL,
     [CreatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [name] NVARCHAR(200) NULL
 );
 
 CREATE TABLE [TypeExtraHoursByCountry] (
@@ -2926,7 +3099,9 @@ CREATE TABLE [UsersPasswordRequestChange] (
     [IdUsersPasswordRequestChange] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [idUsers] UNIQUEIDENTIFIER NULL,
+    [passwordChanged] BIT NULL
 );
 
 CREATE TABLE [UsersReasons] (
@@ -2983,7 +3158,11 @@ CREATE TABLE [Vacations] (
     [StartDate] DATETIME NULL,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [description] NVARCHAR(500) NULL,
+    [idVacationsType] UNIQUEIDENTIFIER NULL,
+    [fullDay] BIT NULL,
+    [justification] NVARCHAR(500) NULL
 );
 
 CREATE TABLE [VacationsConfiguration] (
@@ -3303,7 +3482,11 @@ CREATE TABLE [Warnings] (
     [IdWarnings] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [title] NVARCHAR(500) NULL,
+    [description] NVARCHAR(MAX) NULL,
+    [publishDate] DATETIME NULL,
+    [idEmployees] UNIQUEIDENTIFIER NULL
 );
 
 CREATE TABLE [WarningsDepartments] (
@@ -3317,14 +3500,23 @@ CREATE TABLE [WarningsDocuments] (
     [IdWarningsDocuments] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [idWarnings] UNIQUEIDENTIFIER NULL,
+    [documentBytes] VARBINARY(MAX) NULL,
+    [documentName] NVARCHAR(500) NULL
 );
 
 CREATE TABLE [WarningsDocumentsEmployees] (
     [IdWarningsDocumentsEmployees] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [idWarningsDocuments] UNIQUEIDENTIFIER NULL,
+    [idEmployees] UNIQUEIDENTIFIER NULL,
+    [readed] BIT NULL,
+    [readDate] DATETIME NULL,
+    [downloaded] BIT NULL,
+    [downloadDate] DATETIME NULL
 );
 
 CREATE TABLE [WorkInformation] (
@@ -3408,7 +3600,15 @@ CREATE TABLE [WorkResume] (
     [Year] INT NULL,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [closedToEmployees] BIT NULL,
+    [earlyLeave] BIT NULL,
+    [efectiveWorkHoursManual] BIT NULL,
+    [efectiveWorkHoursManualValue] DATETIME NULL,
+    [validatedForExport] BIT NULL,
+    [validationObs] NVARCHAR(MAX) NULL,
+    [compensation] NVARCHAR(200) NULL,
+    [fundament] NVARCHAR(MAX) NULL
 );
 
 CREATE TABLE [WorkResumeExtraHours] (

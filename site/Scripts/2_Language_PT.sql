@@ -5,6 +5,17 @@ UPDATE [Department] SET [Name] = 'Geral' WHERE [IdDepartment] = '623e6c22-5f51-4
 UPDATE [Profile] SET [Name] = 'Geral' WHERE [IdProfile] = 'f48782f5-94d3-40c3-b701-2d3d3286f649';
 UPDATE [Schedules] SET [Name] = 'Horário geral' WHERE [IdSchedules] = '0c4ee874-5dfc-4f9d-8b8f-be71e65fb8af';
 UPDATE [CostCenter] SET [Name] = 'Geral' WHERE [IdCostCenter] = '623e6c22-5f51-469d-851e-818b95d5bf32';
+UPDATE [MovimentsType] SET [name] = 'Entrada' WHERE [IdMovimentsType] = '47dbbf47-5a16-4c7b-85eb-f85f88e83cce';
+UPDATE [MovimentsType] SET [name] = 'Saída' WHERE [IdMovimentsType] = '15fdeb65-f005-4af2-bce3-b65007b2044a';
+UPDATE [MovimentsType] SET [name] = 'Saída para intervalo' WHERE [IdMovimentsType] = '0570cc01-35b1-4060-a64b-dc047fcb5276';
+UPDATE [MovimentsType] SET [name] = 'Entrada após intervalo' WHERE [IdMovimentsType] = 'e1129b5a-e175-4e50-8a4c-01a4f89d5a53';
+UPDATE [MovimentsType] SET [name] = 'Entrada horas extra' WHERE [IdMovimentsType] = 'efbee471-0088-4938-b963-2d3ef7b63a55';
+UPDATE [MovimentsType] SET [name] = 'Saída horas extra' WHERE [IdMovimentsType] = '537680e4-965b-4464-a75d-9571fca36bb5';
+UPDATE [MovimentsType] SET [name] = 'Saída para serviço externo' WHERE [IdMovimentsType] = '9143b070-d77b-4109-9998-0f3fa0d3e3f6';
+UPDATE [MovimentsType] SET [name] = 'Entrada após serviço externo' WHERE [IdMovimentsType] = '85c61383-cda8-4aed-a743-0a4c2c2eb03b';
+UPDATE [MovimentsType] SET [name] = 'Início de tarefa' WHERE [IdMovimentsType] = '84d060d0-e5a8-45f9-b867-5f3553d9418c';
+UPDATE [MovimentsType] SET [name] = 'Fim de tarefa' WHERE [IdMovimentsType] = '414bd01e-d4f4-4873-a2f2-30b748b36440';
+UPDATE [MovimentsType] SET [name] = 'Acesso permitido' WHERE [IdMovimentsType] = 'f1061e7b-a31e-4488-9eef-e4672f9da46f';
 UPDATE [Reasons] SET [Name] = 'Falta' WHERE [IdReasons] = '64696ecc-4ffd-4e76-b646-67b947444cbb';
 UPDATE [Reasons] SET [Name] = 'Atraso' WHERE [IdReasons] = '64696ecc-4ffd-4e76-b646-67b947444cbd';
 UPDATE [Reasons] SET [Name] = 'Saída antecipada' WHERE [IdReasons] = '64696ecc-4ffd-4e76-b646-67b947444cbe';

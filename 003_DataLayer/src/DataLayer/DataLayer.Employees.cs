@@ -625,12 +625,16 @@ namespace DataLayer
                 new { Password = SharedUtils.GetMd5Hash(password), Now = DateTime.Now, IdUsers = G(idUsers) });
         }
 
-        /// <summary>Users with their employee's number and name.</summary>
+        /// <summary>
+        /// The users idUsers may see (all for an administrator; itself and the users without an
+        /// employee always), with their employee's number and name.
+        /// </summary>
         public DataTable getAllUsers(string idUsers)
         {
             return GetDataTable(@"SELECT u.*, e.number, e.name AS employeeName
                 FROM Users u LEFT JOIN Employees e ON e.idEmployees = u.idEmployees
-                WHERE u.deletedAt IS NULL ORDER BY u.username");
+                WHERE u.deletedAt IS NULL AND (u.idUsers = @IdUsers OR e.idEmployees IS NULL OR " + UserEmployeesCondition("e") + @")
+                ORDER BY u.username", new { IdUsers = G(idUsers), IdRolesAdmin = Oids.idRolesAdmin });
         }
 
         public DataTable GetAllUsersEnable()

@@ -331,7 +331,8 @@ namespace DataLayer
 
         /// <summary>
         /// Commands sent to the devices in the interval, with the device's name. showAll also lists
-        /// the finished ones; devices is a quoted id list ("" = all); order ASC/DESC by request date.
+        /// the finished ones; devices is a quoted id list ("" = all); filter is text the description holds,
+        /// filterEnd text it ends with; order ASC/DESC by request date.
         /// </summary>
         public DataTable GetCommands(int type, DateTime startDate, DateTime endDate, string filter = "", string filterEnd = "", bool showAll = false, string devices = "", string order = "")
         {
@@ -344,8 +345,10 @@ namespace DataLayer
                 sql += " AND cd.idDevices IN (" + InList(devices) + ")";
             if (!string.IsNullOrEmpty(filter))
                 sql += " AND cd.description LIKE @Filter";
+            if (!string.IsNullOrEmpty(filterEnd))
+                sql += " AND cd.description LIKE @FilterEnd";
             sql += " ORDER BY cd.requestDate " + (order == "DESC" ? "DESC" : "ASC");
-            return GetDataTable(sql, new { Type = type, Start = startDate, End = endDate, Filter = "%" + filter + "%" });
+            return GetDataTable(sql, new { Type = type, Start = startDate, End = endDate, Filter = "%" + filter + "%", FilterEnd = "%" + filterEnd });
         }
 
         public void DeleteCommand(string id, int type, string p3, string p4)

@@ -244,7 +244,7 @@ namespace DataLayer.Repositories
         }
 
         /// <summary>The public read/write properties of simple types that are not [NotMapped].</summary>
-        public static List<PropertyInfo> Columns(Type type)
+        private static List<PropertyInfo> Columns(Type type)
         {
             return type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
                 .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0

@@ -62,6 +62,8 @@ namespace DevExpress.Web
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public ASPxGridViewTextSettings SettingsText { get; } = new ASPxGridViewTextSettings();
         [PersistenceMode(PersistenceMode.InnerProperty)]
+        public ASPxGridViewBehaviorSettings SettingsBehavior { get; } = new ASPxGridViewBehaviorSettings();
+        [PersistenceMode(PersistenceMode.InnerProperty)]
         public SettingsLoadingPanel SettingsLoadingPanel { get; } = new SettingsLoadingPanel();
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public ASPxGridViewCommandButtonSettings SettingsCommandButton { get; } = new ASPxGridViewCommandButtonSettings();
@@ -75,9 +77,9 @@ namespace DevExpress.Web
         public string KeyFieldName { get => (string)ViewState["KeyFieldName"] ?? ""; set => ViewState["KeyFieldName"] = value; }
         public int FocusedRowIndex { get => (int?)ViewState["FocusedRowIndex"] ?? -1; set => ViewState["FocusedRowIndex"] = value; }
         public int VisibleRowCount => rows.Count;
-        public bool IsEditing => EditingRowVisibleIndex >= 0 || IsNewRowEditing;
-        public bool IsNewRowEditing { get => (bool?)ViewState["NewRow"] ?? false; private set => ViewState["NewRow"] = value; }
-        public int EditingRowVisibleIndex { get => (int?)ViewState["EditIndex"] ?? -1; private set => ViewState["EditIndex"] = value; }
+        private bool IsEditing => EditingRowVisibleIndex >= 0 || IsNewRowEditing;
+        private bool IsNewRowEditing { get => (bool?)ViewState["NewRow"] ?? false; set => ViewState["NewRow"] = value; }
+        private int EditingRowVisibleIndex { get => (int?)ViewState["EditIndex"] ?? -1; set => ViewState["EditIndex"] = value; }
         private List<string> SelectedIds { get => (List<string>)(ViewState["Selected"] ?? (ViewState["Selected"] = new List<string>())); }
         private string SortField { get => (string)ViewState["SortField"]; set => ViewState["SortField"] = value; }
         private ColumnSortOrder SortOrder { get => (ColumnSortOrder?)ViewState["SortOrder"] ?? ColumnSortOrder.None; set => ViewState["SortOrder"] = value; }
@@ -160,7 +162,7 @@ namespace DevExpress.Web
         public object GetRowValuesByKeyValue(object keyValue, params string[] fieldNames) =>
             GetRowValues(FindVisibleIndexByKeyValue(keyValue), fieldNames);
 
-        public int FindVisibleIndexByKeyValue(object keyValue)
+        private int FindVisibleIndexByKeyValue(object keyValue)
         {
             for (var i = 0; i < rows.Count; i++) if (ListEditItemCollection.SameValue(KeyOf(i), keyValue)) return i;
             return -1;
@@ -208,14 +210,14 @@ namespace DevExpress.Web
             RebuildControls(false);
         }
 
-        public void StartEdit(int visibleIndex)
+        private void StartEdit(int visibleIndex)
         {
             EditingRowVisibleIndex = visibleIndex;
             IsNewRowEditing = false;
             RebuildControls(false);
         }
 
-        public void AddNewRow()
+        private void AddNewRow()
         {
             EditingRowVisibleIndex = -1;
             IsNewRowEditing = true;
@@ -253,13 +255,6 @@ namespace DevExpress.Web
 
         internal bool IsRowSelected(int visibleIndex) => SelectedIds.Contains(RowId(visibleIndex));
         internal int SelectedCount => Enumerable.Range(0, rows.Count).Count(IsRowSelected);
-        internal void SetSelected(int visibleIndex, bool selected)
-        {
-            var id = RowId(visibleIndex);
-            SelectedIds.Remove(id);
-            if (selected) SelectedIds.Add(id);
-            ViewState.SetItemDirty("Selected", true);
-        }
         internal void ClearSelection() { SelectedIds.Clear(); ViewState.SetItemDirty("Selected", true); }
 
         // ---- view state ----
@@ -330,7 +325,14 @@ namespace DevExpress.Web
             {
                 if (i == EditingRowVisibleIndex) { AddRow(table, EditRow(visible, i, dataBinding), GridViewRowType.InlineEdit, i); continue; }
                 var row = new TableRow();
+                row.Attributes["data-key"] = RowId(i);
                 foreach (var column in visible) row.Cells.Add(DataCell(column, i, dataBinding));
+                if (SettingsBehavior.AllowFocusedRow && row.Cells.Count > 0)
+                {
+                    var first = row.Cells[0];
+                    if (!first.HasControls()) { first.Controls.Add(new LiteralControl(first.Text)); first.Text = ""; }
+                    first.Controls.AddAt(0, new FocusRadio(this, i));
+                }
                 AddRow(table, row, GridViewRowType.Data, i);
             }
             if (rows.Count == 0 && !IsNewRowEditing)
@@ -526,6 +528,7 @@ namespace DevExpress.Web
 
         bool IPostBackDataHandler.LoadPostData(string postDataKey, NameValueCollection postCollection)
         {
+            if (SettingsBehavior.AllowFocusedRow && int.TryParse(postCollection[UniqueID + "$F"], out var focused)) FocusedRowIndex = focused;
             if (!columns.OfType<GridViewCommandColumn>().Any(c => c.ShowSelectCheckbox && c.Visible)) return false;
             var posted = new HashSet<string>(postCollection.GetValues(UniqueID + "$S") ?? new string[0]);
             ClearSelection();
@@ -568,7 +571,7 @@ namespace DevExpress.Web
             }
         }
 
-        public void UpdateEdit()
+        private void UpdateEdit()
         {
             if (!IsEditing) return;
             var isNew = IsNewRowEditing;
@@ -606,6 +609,14 @@ namespace DevExpress.Web
         }
 
         // ---- rendering ----
+
+        // JSProperties go to the page as data- attributes of the grid (cpEditRedirectUrl -> data-cp-edit-redirect-url).
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            base.AddAttributesToRender(writer);
+            foreach (var p in JSProperties)
+                writer.AddAttribute("data-" + System.Text.RegularExpressions.Regex.Replace(p.Key, "([a-z])([A-Z])", "$1-$2").ToLowerInvariant(), Convert.ToString(p.Value));
+        }
 
         protected override void OnPreRender(EventArgs e)
         {
@@ -645,6 +656,17 @@ namespace DevExpress.Web
         }
     }
 
+    // The row's focus radio button (SettingsBehavior.AllowFocusedRow), checked on the focused row.
+    internal class FocusRadio : Control
+    {
+        private readonly ASPxGridView grid;
+        private readonly int visibleIndex;
+        public FocusRadio(ASPxGridView grid, int visibleIndex) { this.grid = grid; this.visibleIndex = visibleIndex; }
+
+        protected override void Render(HtmlTextWriter writer) =>
+            writer.Write("<input type=\"radio\" name=\"{0}$F\" value=\"{1}\"{2} />", grid.UniqueID, visibleIndex, grid.FocusedRowIndex == visibleIndex ? " checked=\"checked\"" : "");
+    }
+
     // The row's select check box, checked as the selection stands when the page renders.
     internal class SelectCheckBox : Control
     {
@@ -663,10 +685,6 @@ namespace DevExpress.Web
 
         public int Count => grid.SelectedCount;
         public bool IsRowSelected(int visibleIndex) => grid.IsRowSelected(visibleIndex);
-        public void SelectRow(int visibleIndex) => grid.SetSelected(visibleIndex, true);
-        public void UnselectRow(int visibleIndex) => grid.SetSelected(visibleIndex, false);
-        public void SelectAll() { for (var i = 0; i < grid.VisibleRowCount; i++) grid.SetSelected(i, true); }
-        public void UnselectAll() => grid.ClearSelection();
     }
 
     public class GridViewDataItemTemplateContainer : Control, INamingContainer, IDataItemContainer

@@ -96,10 +96,9 @@ namespace DevExpress.Web.ASPxTreeList
         public TreeListNode ParentNode { get; internal set; }
         public TreeListNodeCollection ChildNodes { get; } = new TreeListNodeCollection();
         public bool HasChildren => ChildNodes.Count > 0;
-        public int Level => ParentNode == null ? 1 : ParentNode.Level + 1;
-        public bool Expanded { get; set; }
+        internal int Level => ParentNode == null ? 1 : ParentNode.Level + 1;
         public bool Selected { get => owner.IsSelected(this); set => owner.SetSelected(this, value); }
-        public bool Focused => owner.FocusedNode == this;
+        internal bool Focused => owner.FocusedNode == this;
 
         public void Focus() => owner.FocusedNodeKey = Key;
 
@@ -236,7 +235,8 @@ namespace DevExpress.Web.ASPxTreeList
 
         public void UnselectAll() { SelectedKeys.Clear(); ViewState.SetItemDirty("Selected", true); }
         public void UnselectAll(bool visibleOnly) => UnselectAll();
-        public void ExpandAll() { EnsureNodes(); foreach (var n in allNodes) n.Expanded = true; }
+        // every node is always shown, so there is nothing to expand
+        public void ExpandAll() { }
         public void CancelEdit() => EditingKey = null;
 
         protected override object SaveViewState()

@@ -45,7 +45,6 @@ namespace DevExpress.Web
 
         public string NullText { get => (string)ViewState["NullText"] ?? ""; set => ViewState["NullText"] = value; }
         public bool ReadOnly { get => (bool?)ViewState["ReadOnly"] ?? false; set => ViewState["ReadOnly"] = value; }
-        public string DisplayFormatString { get => (string)ViewState["DisplayFormatString"] ?? ""; set => ViewState["DisplayFormatString"] = value; }
 
         protected override void OnPreRender(EventArgs e)
         {

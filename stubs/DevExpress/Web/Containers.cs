@@ -105,8 +105,8 @@ namespace DevExpress.Web
         public event FileUploadCompleteEventHandler FileUploadComplete;
 
         public bool ShowUploadButton { get => (bool?)ViewState["ShowUploadButton"] ?? false; set => ViewState["ShowUploadButton"] = value; }
-        public UploadedFile[] UploadedFiles { get; private set; } = new UploadedFile[0];
-        public bool HasFile => UploadedFiles.Any(f => f.IsValid);
+        private UploadedFile[] UploadedFiles = new UploadedFile[0];
+        private bool HasFile => UploadedFiles.Any(f => f.IsValid);
 
         protected override void OnPreRender(EventArgs e)
         {
@@ -275,7 +275,6 @@ namespace DevExpress.Web
         public string Name { get; set; } = "";
         public bool Checked { get; set; }
         public bool Expanded { get; set; }
-        public object DataItem { get; set; }
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public TreeViewNodeCollection Nodes { get; } = new TreeViewNodeCollection();
     }

@@ -65,7 +65,6 @@ namespace DevExpress.Web
 
         public bool Checked { get => (bool?)ViewState["Checked"] ?? false; set => ViewState["Checked"] = value; }
         public string Text { get => (string)ViewState["Text"] ?? ""; set => ViewState["Text"] = value; }
-        public object Value { get => Checked; set => Checked = value != null && Convert.ToBoolean(value); }
 
         protected override void RenderContents(HtmlTextWriter writer)
         {
@@ -131,10 +130,7 @@ namespace DevExpress.Web
         }
     }
 
-    public class ASPxTextBox : ASPxTextBoxBase
-    {
-        public object Value { get => Text == "" ? null : Text; set => Text = value?.ToString(); }
-    }
+    public class ASPxTextBox : ASPxTextBoxBase { }
 
     public class ASPxMemo : ASPxTextBoxBase
     {
@@ -161,9 +157,6 @@ namespace DevExpress.Web
         public event EventHandler DateChanged;
 
         public DateTime Date { get => (DateTime?)ViewState["Date"] ?? DateTime.MinValue; set => ViewState["Date"] = value; }
-        public object Value { get => Date == DateTime.MinValue ? (object)null : Date; set => Date = value == null || value is DBNull ? DateTime.MinValue : Convert.ToDateTime(value); }
-        public DateTime MinDate { get => (DateTime?)ViewState["MinDate"] ?? DateTime.MinValue; set => ViewState["MinDate"] = value; }
-        public DateTime MaxDate { get => (DateTime?)ViewState["MaxDate"] ?? DateTime.MinValue; set => ViewState["MaxDate"] = value; }
         public string EditFormatString { get => (string)ViewState["EditFormatString"] ?? ""; set => ViewState["EditFormatString"] = value; }
 
         public string Text

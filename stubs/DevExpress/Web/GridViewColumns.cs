@@ -178,6 +178,8 @@ namespace DevExpress.Web
         public string ConfirmDelete { get; set; } = "";
     }
 
+    public class ASPxGridViewBehaviorSettings { public bool AllowFocusedRow { get; set; } }
+
     public class SettingsLoadingPanel { public string Text { get; set; } = ""; }
 
     [ParseChildren(true)]

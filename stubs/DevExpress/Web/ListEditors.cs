@@ -50,7 +50,6 @@ namespace DevExpress.Web
         public int IndexOfValue(object value) { for (var i = 0; i < Count; i++) if (SameValue(this[i].Value, value)) return i; return -1; }
         public int IndexOfText(string text) { for (var i = 0; i < Count; i++) if (this[i].Text == text) return i; return -1; }
         public ListEditItem FindByValue(object value) { var i = IndexOfValue(value); return i < 0 ? null : this[i]; }
-        public ListEditItem FindByText(string text) { var i = IndexOfText(text); return i < 0 ? null : this[i]; }
     }
 
     public class ListBoxColumn

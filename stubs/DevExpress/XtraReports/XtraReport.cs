@@ -85,7 +85,6 @@ namespace DevExpress.XtraReports.UI
         public DXFont Font { get; set; } = new DXFont("Arial", 9.75f);
         public TextAlignment TextAlignment { get; set; } = TextAlignment.TopLeft;
         public bool Visible { get; set; } = true;
-        public string StyleName { get; set; } = "";
         public XRControlCollection Controls { get; } = new XRControlCollection();
         public XRBindingCollection DataBindings { get; } = new XRBindingCollection();
 
@@ -222,8 +221,6 @@ namespace DevExpress.XtraReports.UI
 
     public class Band : XRControl
     {
-        public float HeightF { get; set; }
-
         internal override void WriteHtml(ReportContext context, StringBuilder html)
         {
             html.Append("<div class=\"").Append(GetType().Name).Append("\">");
@@ -364,7 +361,6 @@ namespace DevExpress.XtraReports.UI
         public BandCollection Bands { get; } = new BandCollection();
         public object DataSource { get; set; }
         public string DataMember { get; set; } = "";
-        public string DisplayName { get; set; } = "";
 
         public event DataSourceRowEventHandler DataSourceRowChanged;
 
@@ -376,8 +372,6 @@ namespace DevExpress.XtraReports.UI
 
         // The row being laid out (a DataRowView for a table), or null outside the layout.
         public object GetCurrentRow() => current?.CurrentRow;
-
-        public object GetCurrentColumnValue(string columnName) => current != null && current.TryGetValue(columnName, out var v) ? v : null;
 
         // The report as one HTML document.
         public string CreateHtml()

@@ -7,6 +7,7 @@ using System.Web.UI.WebControls;
 using DevExpress.Web.ASPxTreeList;
 using time.track.logic;
 using static time.track.utils.Shared;
+using Resources = time.track.logic.Resources;
 
 namespace time.track
 {

@@ -1,5 +1,4 @@
 using DevExpress.Web;
-using DevExpress.XtraReports.Parameters;
 using DevExpress.XtraReports.Web;
 using System;
 using System.Data;

@@ -2,6 +2,7 @@ using DevExpress.Web;
 using System;
 using System.Data;
 using time.track.logic;
+using Resources = time.track.logic.Resources;
 
 namespace time.track
 {

@@ -5,7 +5,6 @@ using DevExpress.XtraReports.UI;
 using SharedUtils = time.track.utils.Shared;
 using SharedValues = time.track.logic.Oids;
 using DataLayer;
-using DevExpress.Printing;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.Web;
 using ValuesResx = time.track.logic.Resources.Localization.Resx;

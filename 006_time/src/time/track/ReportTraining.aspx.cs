@@ -1,4 +1,3 @@
-using DevExpress.XtraReports.Parameters;
 using DevExpress.XtraReports.Web;
 using System;
 using System.Web;

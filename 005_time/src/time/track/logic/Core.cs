@@ -52,7 +52,7 @@ namespace time.track.logic
     public ResultDto<ZoneDto> GetZoneDtoByCoordinates(EmployeeDto employee, string latitude, string longitude, bool checkHour)
     {
       if (string.IsNullOrEmpty(latitude) || string.IsNullOrEmpty(longitude) || latitude == "0" || longitude == "0") {
-        return new ResultDto<ZoneDto> { Success = false, ErrorType = ErrorType.CoordinateNotValid, ErrorMessage = Resx.CoordinatesNotValid };
+        return new ResultDto<ZoneDto> { Success = false, ErrorType = ErrorType.InvalidCoordinates, ErrorMessage = Resx.CoordinatesNotValid };
       }
 
       Log.Debug((_logic.UseCloud ? _logic.ClientId + " " : "") + "Check actual employee zone: " + latitude + " " + longitude);
@@ -118,7 +118,7 @@ namespace time.track.logic
       }
 
       if (zoneFinal == null) {
-        return new ResultDto<ZoneDto> { Success = false, ErrorType = ErrorType.ActualLocationNotInZone, ErrorMessage = Resx.ItIsNotAllowedToMakeMovementsInThisAreaAtThisTime };
+        return new ResultDto<ZoneDto> { Success = false, ErrorType = ErrorType.NeedToBeInZoneForMovimentsBeAccepted, ErrorMessage = Resx.ItIsNotAllowedToMakeMovementsInThisAreaAtThisTime };
       }
 
       if (checkHour) {
@@ -133,7 +133,7 @@ namespace time.track.logic
         }
 
         if (DateTime.Now < zoneStartTime || DateTime.Now > zoneEndTime) {
-          return new ResultDto<ZoneDto> { Success = false, ErrorType = ErrorType.ActualLocationNotInZoneHour, ErrorMessage = Resx.ItIsNotPermittedToMoveInThisAreaAtThisTime };
+          return new ResultDto<ZoneDto> { Success = false, ErrorType = ErrorType.InvalidZoneSchedule, ErrorMessage = Resx.ItIsNotPermittedToMoveInThisAreaAtThisTime };
         }
       }
 
@@ -147,7 +147,7 @@ namespace time.track.logic
       EmployeeDto employeeToCheck = _logic.Database.GetEmployeeDto(idEmployees);
       if(employeeToCheck == null)
       {
-        return new ResultDto<MovementDto>{Success = false, ErrorType = ErrorType.EmployeeNotExists, ErrorMessage = Resx.EmployeeNotFound };
+        return new ResultDto<MovementDto>{Success = false, ErrorType = ErrorType.EmployeeNotFound, ErrorMessage = Resx.EmployeeNotFound };
       }
 
       if (!idUser.HasValue)
@@ -165,7 +165,7 @@ namespace time.track.logic
             automaticApproval = user.AutomaticApproval;
           }
           else
-            return new ResultDto<MovementDto>{Success = false, ErrorType = ErrorType.UserNotExists, ErrorMessage = Resx.UserNotFound };
+            return new ResultDto<MovementDto>{Success = false, ErrorType = ErrorType.UserNotFound, ErrorMessage = Resx.UserNotFound };
         }
         else
         {
@@ -212,7 +212,7 @@ namespace time.track.logic
       if (movementsListLast != null && movementsListLast.Count > 0)
       {
         Log.Info((_logic.UseCloud ? _logic.ClientId + " " : "") + "already exists movements on parameter timebetweenmovs ");
-        return new ResultDto<MovementDto> { Success = false, ErrorType = ErrorType.MovementWithinGracePeriod, ErrorMessage = Resx.AlreadyHaveAMovementWithinTheGracePeriod };
+        return new ResultDto<MovementDto> { Success = false, ErrorType = ErrorType.TimeBetweenMovs, ErrorMessage = Resx.AlreadyHaveAMovementWithinTheGracePeriod };
       }
 
       if (movementSource != MovementSource.WebServices)
@@ -285,8 +285,8 @@ namespace time.track.logic
 
           if (employeeParametersDto.NeedToBeInZoneForMovimentsBeAccepted && !idZones.HasValue)
           {
-            if(zoneResultDto.ErrorType == ErrorType.ActualLocationNotInZoneHour) {
-              return new ResultDto<MovementDto> { Success = false, ErrorType = ErrorType.ActualLocationNotInZoneHour, ErrorMessage = Resx.ItIsNotPermittedToMoveInThisAreaAtThisTime };
+            if(zoneResultDto.ErrorType == ErrorType.InvalidZoneSchedule) {
+              return new ResultDto<MovementDto> { Success = false, ErrorType = ErrorType.InvalidZoneSchedule, ErrorMessage = Resx.ItIsNotPermittedToMoveInThisAreaAtThisTime };
             }
             
             Log.Info((_logic.UseCloud ? _logic.ClientId + " " : "") + "Error getting zone: " + zoneResultDto.ErrorMessage);
@@ -308,7 +308,7 @@ namespace time.track.logic
             }
 
             if (!codigoTrabalhoValido)
-              return new ResultDto<MovementDto> { Success = false, ErrorType = ErrorType.ActualLocationNotForThisTask, ErrorMessage = Resx.TaskNotInZone };
+              return new ResultDto<MovementDto> { Success = false, ErrorType = ErrorType.TaskNotInZone, ErrorMessage = Resx.TaskNotInZone };
           }
 
           if (employeeParametersDto.RequiredApprovalMovementsOutsideSchedule && approved)
@@ -345,7 +345,7 @@ namespace time.track.logic
 
           if (SharedUtils.IsOfflineMovement(movementSource) && !employeeParametersDto.AllowOfflineMovements)
           {
-            return new ResultDto<MovementDto> { Success = false, ErrorType = ErrorType.NotAllowOfflineMovements, ErrorMessage = Resx.CanNotMakeOfflineMarking };
+            return new ResultDto<MovementDto> { Success = false, ErrorType = ErrorType.OfflineMovementNotAllowed, ErrorMessage = Resx.CanNotMakeOfflineMarking };
           }
 
           if (!_logic.Parameters.ParametersDto.UseLocalTime && !SharedUtils.IsOfflineMovement(movementSource) && !SharedUtils.IsManualMovement(movementSource))
@@ -432,12 +432,12 @@ namespace time.track.logic
         };
 
         if (!_logic.Database.AddMovementDto(movementDto))
-          return new ResultDto<MovementDto> { Success = false, ErrorType = ErrorType.ErrorSavingMovementDto, ErrorMessage = Resx.ErrorSavingToDatabase };
+          return new ResultDto<MovementDto> { Success = false, ErrorType = ErrorType.SaveToDatabase, ErrorMessage = Resx.ErrorSavingToDatabase };
 
         return new ResultDto<MovementDto> { Success = true, Data = movementDto };
       }
 
-      return new ResultDto<MovementDto> { Success = false, ErrorType = ErrorType.DoubleMovement, ErrorMessage = Resx.DoubleMovement };
+      return new ResultDto<MovementDto> { Success = false, ErrorType = ErrorType.DuplicatedMovement, ErrorMessage = Resx.DoubleMovement };
     }
 
     public AbsenceDto AddAbsence(Guid idEmployees, Guid idReasons, DateTime date, DateTime startDate, DateTime endDate, TimeSpan ts, string comments = "", bool approved = true, bool setBySoftware = false, string justify = "", bool approvedBySuperior = true, string absenceJustificationPath = "")

@@ -7,6 +7,7 @@ using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using static time.track.utils.Shared;
+using Resources = time.track.logic.Resources;
 
 namespace time.track.portal
 {

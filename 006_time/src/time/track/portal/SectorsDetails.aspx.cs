@@ -7,6 +7,8 @@ using time.track.logic;
 using time.track.logic.Resources;
 using time.track.utils;
 using static time.track.utils.Shared;
+using Localization = time.track.logic.Resources.Localization;
+using Shared = time.track.logic.Shared;
 
 namespace time.track.portal
 {

@@ -8,6 +8,8 @@ using System.Web.UI.WebControls;
 using time.track.logic;
 using time.track.logic.Resources;
 using time.track.utils;
+using Localization = time.track.logic.Resources.Localization;
+using Shared = time.track.logic.Shared;
 
 namespace time.track.portal
 {

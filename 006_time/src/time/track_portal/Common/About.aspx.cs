@@ -1,7 +1,6 @@
 using System;
 using System.Web;
 using System.Web.UI;
-using DevExpress.Data.Helpers;
 using DevExpress.Web;
 using time.track.framework;
 

@@ -11,7 +11,7 @@ using static time.track.logic.Utils;
 using System.DirectoryServices.AccountManagement;
 using System.Data.SqlClient;
 using static time.track.utils.Shared;
-using DevExpress.Utils.Extensions;
+using Shared = time.track.logic.Shared;
 
 namespace time.track_portal.ImportExport
 {

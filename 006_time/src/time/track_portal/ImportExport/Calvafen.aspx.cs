@@ -1,5 +1,4 @@
 using DevExpress.Web.ASPxTreeList;
-using DevExpress.XtraPrinting.Native;
 using ExcelDataReader;
 using System;
 using System.Data;

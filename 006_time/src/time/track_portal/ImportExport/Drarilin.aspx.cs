@@ -12,6 +12,7 @@ using time.track.logic.Dtos;
 using time.track.utils;
 using Shared = time.track.logic.Shared;
 using Utils = time.track.logic.Utils;
+using Resources = time.track.logic.Resources;
 
 namespace time.track_portal.ImportExport
 {

@@ -19,6 +19,9 @@ namespace time.track_portal.ImportExport
 {
     public partial class EticadataApiImportEmployees : BasePageExtended
     {
+        public DataTable finalresult { get { return (DataTable)Session["EticadataApiImportEmployees_finalresult"]; } set { Session.Add("EticadataApiImportEmployees_finalresult", value); } }
+        private DataTable result => finalresult;
+
         protected void Page_Load(object sender, EventArgs e)
         {
             // In the cloud edition access is always allowed. Otherwise it needs the licence's

@@ -8,9 +8,6 @@ using DevExpress.Data;
 using System.Web.UI;
 using System.IO;
 using DevExpress.XtraReports.UI;
-using DevExpress.Data.Async.Helpers;
-using DevExpress.Data.Filtering;
-using DevExpress.Data.Linq.Helpers;
 
 
 namespace time.track_portal.ImportExport

@@ -4,12 +4,14 @@ using System.Data;
 using System.IO;
 using System.Web.UI;
 using time.track.logic;
-using time.track.logic.Resources;
+using Localization = time.track.logic.Resources.Localization;
 
 namespace time.track_portal.ImportExport
 {
     public class GiafImportEmployees : BasePageExtended
     {
+        public DataTable dtExcel7 { get { return (DataTable)Session["GiafImportEmployees_dtExcel7"]; } set { Session.Add("GiafImportEmployees_dtExcel7", value); } }
+
         protected UpdatePanel UpdatePanel1;
         protected ASPxImage PageHeaderImage;
         protected ASPxLabel PageHeaderLabel;

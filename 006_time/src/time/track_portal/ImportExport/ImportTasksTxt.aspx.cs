@@ -2,7 +2,7 @@ using DevExpress.Web;
 using System;
 using System.Data;
 using System.Web.UI;
-using time.track.logic.Resources;
+using Localization = time.track.logic.Resources.Localization;
 using time.track.logic;
 using static time.track.utils.Shared;
 using System.IO;
@@ -11,6 +11,8 @@ namespace time.track_portal.ImportExport
 {
     public class ImportTasksTxt : BasePageExtended
     {
+        public DataTable dtExcel { get { return (DataTable)Session["ImportTasksTxt_dtExcel"]; } set { Session.Add("ImportTasksTxt_dtExcel", value); } }
+
         protected UpdatePanel UpdatePanel1;
         protected ASPxImage PageHeaderImage;
         protected ASPxLabel PageHeaderLabel;

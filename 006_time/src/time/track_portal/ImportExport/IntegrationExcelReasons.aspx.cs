@@ -21,6 +21,8 @@ namespace time.track_portal.ImportExport
 {
     public partial class IntegrationExcelReasons : BasePageExtended
     {
+        public DataTable dtExcel { get { return (DataTable)Session["IntegrationExcelReasons_dtExcel"]; } set { Session.Add("IntegrationExcelReasons_dtExcel", value); } }
+
         public String IntegrationExcelReasonsFileName
         {
             // Stored in session so the path saved by the upload callback is still known when the

@@ -15,6 +15,8 @@ namespace time.track_portal.ImportExport
 {
     public partial class IntegrationMovementsExcel : BasePageExtended
     {
+        public DataTable dtExcel { get { return (DataTable)Session["IntegrationMovementsExcel_dtExcel"]; } set { Session.Add("IntegrationMovementsExcel_dtExcel", value); } }
+
         public String IntegrationMovementsExcelFileName
         {
             // Kept in session between the upload callback and the consult postback, like the

@@ -17,6 +17,8 @@ namespace time.track_portal.ImportExport
 {
     public partial class IntegrationScalesExcel : BasePageExtended
     {
+        public DataTable dtExcel2 { get { return (DataTable)Session["dtExcel2"]; } set { Session.Add("dtExcel2", value); } }
+
         public string IntegrationScalesExcelFileName
         {
             get { return (string)Session["IntegrationScalesExcelFileName"]; }

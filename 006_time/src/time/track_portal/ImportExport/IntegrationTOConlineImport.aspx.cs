@@ -14,6 +14,8 @@ namespace time.track_portal.ImportExport
 {
     public partial class IntegrationTOConlineImport : BasePageExtended
     {
+        public DataTable dtTOConline { get { return (DataTable)Session["IntegrationTOConlineImport_dtTOConline"]; } set { Session.Add("IntegrationTOConlineImport_dtTOConline", value); } }
+
         public string IntegrationTOConlineImportFileName
         {
             get

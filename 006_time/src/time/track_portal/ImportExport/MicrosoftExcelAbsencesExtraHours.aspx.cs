@@ -10,7 +10,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.IO;
 using DevExpress.Web;
-using DevExpress.Data.Filtering;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 

@@ -23,6 +23,8 @@ namespace time.track_portal.ImportExport
     /// </summary>
     public class Minimal : BasePageExtended
     {
+        public DataTable dtExcel8 { get { return (DataTable)Session["dtExcel8"]; } set { Session.Add("dtExcel8", value); } }
+
         protected System.Web.UI.UpdatePanel UpdatePanel1;
         protected DevExpress.Web.ASPxImage PageHeaderImage;
         protected DevExpress.Web.ASPxLabel PageHeaderLabel;

@@ -6,6 +6,7 @@ using System.Web.UI;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources;
+using Localization = time.track.logic.Resources.Localization;
 
 namespace time.track_portal.ImportExport
 {

@@ -4,6 +4,7 @@ using System.IO;
 using System.Web.UI;
 using time.track.logic;
 using static time.track.utils.Shared;
+using Resources = time.track.logic.Resources;
 
 namespace time.track_portal.ImportExport
 {

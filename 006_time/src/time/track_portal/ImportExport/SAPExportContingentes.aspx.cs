@@ -5,6 +5,7 @@ using System.Web.UI;
 using time.track.logic;
 using time.track.logic.Dtos;
 using static time.track.utils.Shared;
+using Resources = time.track.logic.Resources;
 
 namespace time.track_portal.ImportExport
 {

@@ -5,6 +5,7 @@ using System.IO;
 using System.Text;
 using time.track.logic;
 using static time.track.utils.Shared;
+using Resources = time.track.logic.Resources;
 
 namespace time.track_portal.ImportExport
 {

@@ -3,6 +3,7 @@ using System.Data;
 using System.IO;
 using time.track.logic;
 using static time.track.utils.Shared;
+using Resources = time.track.logic.Resources;
 
 namespace time.track_portal.ImportExport
 {

@@ -11,6 +11,7 @@ using System.Data;
 using DevExpress.Web;
 using time.track.logic;
 using static time.track.utils.Shared;
+using Resources = time.track.logic.Resources;
 
 namespace time.track_portal.ImportExport
 {

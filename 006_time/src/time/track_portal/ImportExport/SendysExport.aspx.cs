@@ -7,11 +7,8 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 
 using DevExpress.Web;
-using DevExpress.Web.Dialog;
 using time.track_portal;
 
-using DevExpress.Data.Linq;
-using DevExpress.Data.Linq.Helpers;
 
 namespace time.track_portal.ImportExport
 {

@@ -9,7 +9,6 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using DevExpress.Web;
-using DevExpress.Web.Export;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
@@ -26,6 +25,8 @@ namespace time.track_portal.ImportExport;
 /// </summary>
 public class SendysImport : BasePageExtended
 {
+    public DataTable dtExcel7 { get { return (DataTable)Session["SendysImport_dtExcel7"]; } set { Session.Add("SendysImport_dtExcel7", value); } }
+
     protected UpdatePanel UpdatePanel1;
     protected ASPxImage PageHeaderImage;
     protected ASPxLabel PageHeaderLabel;

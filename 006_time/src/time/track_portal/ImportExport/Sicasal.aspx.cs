@@ -8,7 +8,6 @@ using System.Text;
 using System.Web;
 using System.Web.UI;
 using DevExpress.Web;
-using DevExpress.Web.Export;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;

@@ -16,6 +16,9 @@ namespace time.track_portal.ImportExport
 {
     public partial class TSRImport : BasePageExtended
     {
+        public DataTable dtExcel5 { get { return (DataTable)Session["dtExcel5"]; } set { Session.Add("dtExcel5", value); } }
+        public DataTable dtExcel6 { get { return (DataTable)Session["dtExcel6"]; } set { Session.Add("dtExcel6", value); } }
+
         //VARS
 
         public string TSRImportFileName

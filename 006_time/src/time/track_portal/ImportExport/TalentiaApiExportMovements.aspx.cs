@@ -8,13 +8,14 @@ using time.track.logic.Dtos;
 using static time.track.utils.Shared;
 using System.Reflection.Emit;
 using DevExpress.Utils;
-using DevExpress.Data.Helpers;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
 using DevExpress.Web;
 
 namespace time.track_portal.ImportExport
 {
+    using Resources = time.track.logic.Resources;
+
     /// <summary>
     /// Página de exportação de movimentos para a plataforma Talentia via API.
     /// Permite consultar as entradas e saídas no período e enviá-las para o sistema externo.

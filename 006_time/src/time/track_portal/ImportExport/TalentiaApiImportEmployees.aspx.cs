@@ -9,13 +9,14 @@ using time.track.logic;
 using static time.track.utils.Shared;
 using System.Reflection.Emit;
 using DevExpress.Utils;
-using DevExpress.Data.Helpers;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
 using DevExpress.Web;
 
 namespace time.track_portal.ImportExport
 {
+    using Resources = time.track.logic.Resources;
+
     /// <summary>
     /// Página de importação de colaboradores vindos da plataforma Talentia por API.
     /// Permite consultar os dados, mostrar o preview e criar/atualizar colaboradores no Time.Track.
