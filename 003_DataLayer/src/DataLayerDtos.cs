@@ -107,7 +107,7 @@ namespace DataLayer
             return null;
         }
 
-        public List<MovementDto> GetMovementListDto(List<Guid> idEmployeesList, DateTime startDate, DateTime endDate, bool onlyTimeMovements = true, bool onlyAccessMovements = false)
+        public List<MovementDto> GetMovementListDto(List<Guid> idEmployeesList, DateTime startDate, DateTime endDate, bool onlyTimeMovements = true, bool onlyAccessMovements = false, bool getIgnored = false)
         {
             if (idEmployeesList == null || !idEmployeesList.Any())
             {
@@ -127,7 +127,7 @@ namespace DataLayer
                 WHERE m.deletedAt IS NULL
                     " + conditionMoviments + @"
                     AND m.idEmployee IN (" + SharedUtils.ListGuidToStringSql(idEmployeesList) + @")
-                    AND m.ignored = 0
+                    " + (getIgnored ? "" : "AND m.ignored = 0") + @"
                     AND m.date BETWEEN '" + SharedUtils.DateTimeToString(startDate, "yyyy-MM-dd HH:mm:ss") + "' AND '" + SharedUtils.DateTimeToString(endDate, "yyyy-MM-dd HH:mm:ss") + @"'
                     AND (m.approved IS NULL OR m.approved = 'True')
                     AND m.approvedBySuperior = 1

@@ -116,7 +116,7 @@ public partial class AssignGroupToEmployeesVisitors : BasePageExtended
             // Starts from all enabled employees; with no department selected, every one of them is
             // shown.
             List<EmployeeAggregateDto> filteredEmployees = TimeTrackLogic.Logic.EmployeeDetails.EmployeeEnabledList;
-            List<TreeDto> selectedDepartments_ = GetSelectedItems(SelectionTree.TreeDeps, time.track.utils.Enums.TreeChildType.Departments);
+            List<TreeDto> selectedDepartments_ = GetSelectedItems(SelectionTree.TreeDeps, time.track.utils.Enums.TreeChildType.Department);
             if (selectedDepartments_.Count > 0)
             {
                 // A HashSet keeps the department lookup constant-time for each employee.

@@ -154,7 +154,7 @@ public partial class AssignScheduleToEmployeesGroupsVisitors : BasePageExtended
         {
             var employeeGridData = TimeTrackLogic.Logic.EmployeeDetails.EmployeeEnabledList;
 
-            var selectedDepartments = GetSelectedItems(SelectionTree.TreeDeps, Utils.Enums.TreeChildType.department);
+            var selectedDepartments = GetSelectedItems(SelectionTree.TreeDeps, time.track.utils.Enums.TreeChildType.Department);
 
             // With no department ticked in the tree, every enabled employee is listed rather than
             // none.

@@ -9,6 +9,8 @@ using static time.track.utils.Shared;
 
 public partial class ExportMovementsCsv : BasePageExtended
 {
+    public DataTable _finalresult22 { get { return (DataTable)Session["_finalresult22"]; } set { Session.Add("_finalresult22", value); } }
+    public string listEmployees { get { return (string)Session["listEmployees"]; } set { Session.Add("listEmployees", value); } }
     protected UpdatePanel UpdatePanel1;
     protected ASPxImage PageHeaderImage;
     protected ASPxLabel PageHeaderLabel;

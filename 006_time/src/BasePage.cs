@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Linq;
 using System.Web.UI;
 using DevExpress.Web;
@@ -36,6 +37,26 @@ public class BasePage : Page
         set { Session["tempPath"] = value; }
     }
 
+    // The report pages fill these on one request and read them on the later postbacks (export,
+    // grid callbacks).
+    public DataTable result
+    {
+        get { return (DataTable)Session["result"]; }
+        set { Session["result"] = value; }
+    }
+
+    public DataTable selectedEmployees
+    {
+        get { return (DataTable)Session["selectedEmployees"]; }
+        set { Session["selectedEmployees"] = value; }
+    }
+
+    public DataTable employeesReport
+    {
+        get { return (DataTable)Session["employeesReport"]; }
+        set { Session["employeesReport"] = value; }
+    }
+
     #endregion
 
     #region Logic shortcuts
@@ -46,6 +67,7 @@ public class BasePage : Page
     protected Parameters Parameters => TimeTrackLogic.Logic.Parameters;
     protected AuxiliarTablesDto AuxiliarTables => TimeTrackLogic.Logic.AuxiliarTables;
     protected time.track.framework.Licence fLicence => TimeTrackLogic.fLicence;
+    protected bool BrandConfig => TimeTrackLogic.BrandConfig;
 
     #endregion
 

@@ -7,7 +7,7 @@ using time.track.logic.Resources.Localization;
 /// <summary>
 /// Summary description for EmployeesDeviceComms
 /// </summary>
-public class EmployeesDeviceComms : BasePageExtended
+public partial class EmployeesDeviceComms : BasePageExtended
 {
     /// <summary>
     /// Public texts for the delete confirmation dialog in the markup.

@@ -12,7 +12,7 @@ using time.track.utils;
 /// <summary>
 /// Summary description for EmployeesDeviceSync
 /// </summary>
-public class EmployeesDeviceSync : BasePageExtended
+public partial class EmployeesDeviceSync : BasePageExtended
 {
     protected System.Web.UI.UpdatePanel UpdatePanel1;
     protected ASPxImage PageHeaderImage;

@@ -12,6 +12,8 @@ using time.track.logic.Resources.Localization;
 
 public partial class MedidataVacations : BasePageExtended
 {
+    public DataTable _finalresultForm { get { return (DataTable)Session["_finalresultForm"]; } set { Session.Add("_finalresultForm", value); } }
+    public string listEmployees { get { return (string)Session["listEmployees"]; } set { Session.Add("listEmployees", value); } }
     #region Events
 
     /// <summary>

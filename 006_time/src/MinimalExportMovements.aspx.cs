@@ -10,6 +10,9 @@ using time.track.logic.Resources.Localization;
 
 public partial class MinimalExportMovements : BasePageExtended
 {
+    public DataTable _finalresult { get { return (DataTable)Session["_finalresult"]; } set { Session.Add("_finalresult", value); } }
+    public DataTable _testingMovements { get { return (DataTable)Session["_testingMovements"]; } set { Session.Add("_testingMovements", value); } }
+    public string listEmployees { get { return (string)Session["listEmployees"]; } set { Session.Add("listEmployees", value); } }
     #region Properties
     /// <summary>
     /// The device list lives in Session, so it outlasts the request and is shared by every page in

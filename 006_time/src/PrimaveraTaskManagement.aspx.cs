@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Web.UI;
 using time.track.logic;
@@ -7,6 +8,8 @@ using time.track.logic.Resources.Localization;
 
 public partial class PrimaveraTaskManagement : BasePageExtended
 {
+    public DataTable _finalresult22 { get { return (DataTable)Session["_finalresult22"]; } set { Session.Add("_finalresult22", value); } }
+    public string listEmployees { get { return (string)Session["listEmployees"]; } set { Session.Add("listEmployees", value); } }
     #region Events
 
     protected void Page_Load(object sender, EventArgs e)

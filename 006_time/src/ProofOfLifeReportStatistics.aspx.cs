@@ -16,7 +16,7 @@ using static time.track.utils.Shared;
 /// Page showing proof-of-life check statistics for the user's departments over a date range,
 /// optionally grouped per day, rendered as a report.
 /// </summary>
-public class ProofOfLifeReportStatistics : BasePageExtended
+public partial class ProofOfLifeReportStatistics : BasePageExtended
 {
     protected UpdatePanel UpdatePanel1;
     protected ASPxImage PageHeaderImage;

@@ -14,7 +14,7 @@ using time.track.logic.Dtos;
 /// Report page listing the access movements of the signed-in employee or of the employees picked in
 /// the selection tree, over the chosen date range.
 /// </summary>
-public class ReportAccessMoviments : BasePageExtended
+public partial class ReportAccessMoviments : BasePageExtended
 {
     protected System.Web.UI.UpdatePanel UpdatePanel1;
     protected DevExpress.Web.ASPxImage PageHeaderImage;

@@ -11,7 +11,7 @@ using time.track.utils;
 /// <summary>
 /// Report page showing hours accumulated per selected device over a date range, sorted by date.
 /// </summary>
-public class ReportAccumulatedPerDevice : BasePageExtended
+public partial class ReportAccumulatedPerDevice : BasePageExtended
 {
     protected System.Web.UI.UpdatePanel UpdatePanel1;
     protected DevExpress.Web.ASPxImage PageHeaderImage;

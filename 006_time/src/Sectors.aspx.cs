@@ -71,7 +71,7 @@ public partial class TaskManagement_Sectors : BasePageExtended
 
 	private void LoadInitData()
 	{
-		dtSectors = TimeTrackLogic.DbMethods.GetSectors("", -1);
+		dtSectors = TimeTrackLogic.Logic.DbMethods.GetSectors("", -1);
 		// activeText is a display-only column derived from "active"; only the exact string "True"
 		// counts as active, anything else, including DBNull, shows as inactive.
 		dtSectors.Columns.Add("activeText", typeof(string));
@@ -111,7 +111,7 @@ public partial class TaskManagement_Sectors : BasePageExtended
 
 		try
 		{
-			int status = TimeTrackLogic.DbMethods.UpdateSectorsActiveState(idSector, false);
+			int status = TimeTrackLogic.Logic.DbMethods.UpdateSectorsActiveState(idSector, false);
 			if (status >= 0)
 			{
 				LoadInitData();
@@ -141,7 +141,7 @@ public partial class TaskManagement_Sectors : BasePageExtended
 
 		try
 		{
-			int status = TimeTrackLogic.DbMethods.UpdateSectorsActiveState(idSector, true);
+			int status = TimeTrackLogic.Logic.DbMethods.UpdateSectorsActiveState(idSector, true);
 			if (status >= 0)
 			{
 				LoadInitData();
@@ -151,7 +151,7 @@ public partial class TaskManagement_Sectors : BasePageExtended
 				var description_en = string.Format(Shared.Rm_GetString("Sector", "EN") + " {0} {1}", arguments[1], Shared.Rm_GetString("ActiveM", "EN"));
 				var description_fr = string.Format(Shared.Rm_GetString("Sector", "FR") + " {0} {1}", arguments[1], Shared.Rm_GetString("ActiveM", "FR"));
 				var description_es = string.Format(Shared.Rm_GetString("Sector", "ES") + " {0} {1}", arguments[1], Shared.Rm_GetString("ActiveM", "ES"));
-				TimeTrackLogic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b857", description_pt, description_en, description_fr, description_es, TimeTrackLogic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
+				TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b857", description_pt, description_en, description_fr, description_es, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
 			}
 			else
 			{
@@ -172,7 +172,7 @@ public partial class TaskManagement_Sectors : BasePageExtended
 
 		try
 		{
-			int status = TimeTrackLogic.DbMethods.UpdateSectorsActiveState(idSector, false);
+			int status = TimeTrackLogic.Logic.DbMethods.UpdateSectorsActiveState(idSector, false);
 			if (status >= 0)
 			{
 				LoadInitData();
@@ -182,7 +182,7 @@ public partial class TaskManagement_Sectors : BasePageExtended
 				var description_es = string.Format(Shared.Rm_GetString("Sectors", "ES") + " {0}", nameSector);
 				// The disable audit uses a different audit id from the enable one, so the two
 				// actions can be told apart in the audit log.
-				TimeTrackLogic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b858", description_pt, description_en, description_fr, description_es, TimeTrackLogic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
+				TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b858", description_pt, description_en, description_fr, description_es, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
 			}
 			else
 			{

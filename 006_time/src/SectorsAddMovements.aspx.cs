@@ -42,13 +42,13 @@ public partial class TaskManagement_SectorsAddMovements : BasePageExtended
 			DataTable sectors;
             // Users with all-sectors access, or the page-specific flag, see every sector; others
             // only the sectors linked to their user.
-            if (TimeTrackLogic.EmployeeDetails.User.AllSectorsAvailable || TimeTrackLogic.EmployeeDetails.User.ShowAllSectorOnSectorsAddMovements)
+            if (TimeTrackLogic.Logic.EmployeeDetails.User.AllSectorsAvailable || TimeTrackLogic.Logic.EmployeeDetails.User.ShowAllSectorOnSectorsAddMovements)
 			{
-                sectors = TimeTrackLogic.DbMethods.GetSectors("", -1);
+                sectors = TimeTrackLogic.Logic.DbMethods.GetSectors("", -1);
 			}
 			else
 			{
-                sectors = TimeTrackLogic.DbMethods.GetUsersSectors(EmployeeDetails.User.IdUsers.ToString());
+                sectors = TimeTrackLogic.Logic.DbMethods.GetUsersSectors(EmployeeDetails.User.IdUsers.ToString());
 			}
 
 			ASPxComboBoxSector.TextField = "name";
@@ -74,10 +74,10 @@ public partial class TaskManagement_SectorsAddMovements : BasePageExtended
 			// attached under it so selecting the root selects the whole sector.
 			EmployeeDetails.TreeEmployeesSectorsAddMovementsList = new List<TreeDto>()
 			{
-				new TreeDto{ Id = Guid.Parse("623e6c22-5f51-469d-851e-818b95d5bf33"), FatherId = null, Number = "", Name = Resx.AllM, Type = TreeChildType.Departments }
+				new TreeDto{ Id = Guid.Parse("623e6c22-5f51-469d-851e-818b95d5bf33"), FatherId = null, Number = "", Name = Resx.AllM, Type = TreeChildType.Department }
 			};
 
-			foreach (DataRow dr in TimeTrackLogic.DbMethods.GetAllEmployeesByUserAndSector(EmployeeDetails.User.IdUsers.ToString(), ASPxComboBoxSector.Value.ToString(), true).Rows)
+			foreach (DataRow dr in TimeTrackLogic.Logic.DbMethods.GetAllEmployeesByUserAndSector(EmployeeDetails.User.IdUsers.ToString(), ASPxComboBoxSector.Value.ToString(), true).Rows)
 			{
 				Guid item = Guid.Parse(dr["idEmployees"].ToString());
 
@@ -91,7 +91,7 @@ public partial class TaskManagement_SectorsAddMovements : BasePageExtended
 						FatherId = Guid.Parse("623e6c22-5f51-469d-851e-818b95d5bf33"),
 						Number = dr["number"].ToString(),
 						Name = dr["name"].ToString(),
-						Type = TreeChildType.Employees
+						Type = TreeChildType.Employee
 					});
 				}
 			}
@@ -110,7 +110,7 @@ public partial class TaskManagement_SectorsAddMovements : BasePageExtended
 
 	protected void ASPxComboBoxSector_SelectedIndexChanged(object sender, EventArgs e)
 	{
-		var tasksData = TimeTrackLogic.DbMethods.GetTasksInSector(ASPxComboBoxSector.Value.ToString());
+		var tasksData = TimeTrackLogic.Logic.DbMethods.GetTasksInSector(ASPxComboBoxSector.Value.ToString());
 		// Changing sector clears the chosen task, because the task list is reloaded for the new
 		// sector and the old selection may not belong to it.
 		ASPxComboBoxTasks.SelectedItem = null;
@@ -124,7 +124,7 @@ public partial class TaskManagement_SectorsAddMovements : BasePageExtended
         // by id; it is cleared before rebinding so machines from the previous sector do not
         // remain.
         ASPxListBox listBox = (ASPxListBox)ASPxDropDownEditDaysToRepeat.FindControl("listBox");
-		DataTable dataMachine = TimeTrackLogic.DbMethods.GetMachinesBySectorAvailable(ASPxComboBoxSector.Value.ToString());
+		DataTable dataMachine = TimeTrackLogic.Logic.DbMethods.GetMachinesBySectorAvailable(ASPxComboBoxSector.Value.ToString());
 		listBox.Items.Clear();
 		listBox.DataSource = dataMachine;
 		listBox.ValueField = "idMachines";
@@ -163,7 +163,7 @@ public partial class TaskManagement_SectorsAddMovements : BasePageExtended
 		// same date range and hours.
 		foreach (ListEditItem item in listBox.SelectedItems)
 		{
-			TimeTrackLogic.DbMethods.InsertTaskManagementEmployeesOrMachinesMovements(ASPxComboBoxTasks.Value.ToString(),
+			TimeTrackLogic.Logic.DbMethods.InsertTaskManagementEmployeesOrMachinesMovements(ASPxComboBoxTasks.Value.ToString(),
 																						"",
 																						item.Value.ToString(),
 																						ASPxComboBoxSector.Value.ToString(),
@@ -185,7 +185,7 @@ public partial class TaskManagement_SectorsAddMovements : BasePageExtended
 			// when inserting.
 			if (((TreeDto)node.DataItem).Id.ToString() != "623e6c22-5f51-469d-851e-818b95d5bf33")
 			{
-				TimeTrackLogic.DbMethods.InsertTaskManagementEmployeesOrMachinesMovements(ASPxComboBoxTasks.Value.ToString(),
+				TimeTrackLogic.Logic.DbMethods.InsertTaskManagementEmployeesOrMachinesMovements(ASPxComboBoxTasks.Value.ToString(),
 																									((TreeDto)node.DataItem).Id.ToString(),
 																									"",
 																									ASPxComboBoxSector.Value.ToString(),

@@ -1,3 +1,4 @@
+using time.track.logic.Dtos;
 using DevExpress.Web;
 using DevExpress.Web.Data;
 using System;

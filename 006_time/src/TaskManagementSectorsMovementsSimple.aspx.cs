@@ -13,7 +13,7 @@ using System.Web.Script.Serialization;
 using System.Diagnostics;
 using System.Net.Mail;
 
-public class TaskManagement_TaskManagementSectorsMovementsSimple : BasePageExtended
+public partial class TaskManagement_TaskManagementSectorsMovementsSimple : BasePageExtended
 {
     protected System.Web.UI.UpdatePanel UpdatePanel1;
     protected ASPxImage PageHeaderImage;

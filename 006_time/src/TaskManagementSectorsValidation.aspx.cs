@@ -14,7 +14,7 @@ using System.Threading.Tasks;
 using System.Web.Script.Serialization;
 using time.track.logic.Resources.Localization;
 
-public class TaskManagement_TaskManagementSectorsValidation : BasePageExtended
+public partial class TaskManagement_TaskManagementSectorsValidation : BasePageExtended
 {
     public string delete;
     public string yes;

@@ -14,7 +14,7 @@ using static time.track.utils.Shared;
 /// Supervisor page for one sector's task movements: filter by date range, edit hours inline, and
 /// approve or delete rows one by one or in bulk.
 /// </summary>
-public class TaskManagementSectorsValidationEdit : BasePageExtended
+public partial class TaskManagementSectorsValidationEdit : BasePageExtended
 {
     public string delete;
     public string yes;
@@ -318,7 +318,7 @@ public class TaskManagementSectorsValidationEdit : BasePageExtended
     /// </summary>
     private void ApproveOrDelete(bool delete)
     {
-        string requiredFunction = delete
+        Guid requiredFunction = delete
             ? Oids.idFunctionstimetrackPortalTaskManagementTaskManagementSectorsValidationEditDelete
             : Oids.idFunctionstimetrackPortalTaskManagementTaskManagementSectorsValidationEditEdit;
 

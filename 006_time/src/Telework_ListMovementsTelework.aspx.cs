@@ -14,7 +14,7 @@ using static time.track.utils.Shared;
 /// Lists telework clock movements for the employee's own record or the selected department tree
 /// over a date range.
 /// </summary>
-public class Telework_ListMovementsTelework : BasePageExtended
+public partial class Telework_ListMovementsTelework : BasePageExtended
 {
     protected UpdatePanel UpdatePanel1;
     protected ASPxImage PageHeaderImage;

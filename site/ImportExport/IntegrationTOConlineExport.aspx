@@ -1,4 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="time.track_portal.ImportExport.IntegrationTOConlineExport" MasterPageFile="~/MasterPages/Site.Master" %>
+<%@ Register TagPrefix="uc" TagName="SelectionTree" Src="~/UserControls/SelectionTree.ascx" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
     <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
@@ -8,6 +9,7 @@
     <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
     <dx:ASPxButton ID="ASPxButtonExport" runat="server" OnClick="ASPxButtonExport_Click" />
     <dx:ASPxLabel ID="ASPxLabel2" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel5" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit1" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
@@ -16,7 +18,7 @@
     <dx:ASPxLabel ID="ASPxLabelFile" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxFile" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel3" runat="server" />
-    <dx:ASPxRadioButtonList ID="ASPxRadioButtonList1" runat="server" />
+    <dx:ASPxRadioButtonList ID="ASPxRadioButtonList1" runat="server"><Items><dx:ListEditItem Value="0" /><dx:ListEditItem Value="1" /><dx:ListEditItem Value="2" /><dx:ListEditItem Value="3" /></Items></dx:ASPxRadioButtonList>
     <dx:ASPxCheckBox ID="ASPxCheckBoxVacationsOnDays" runat="server" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" />
 </asp:Content>

@@ -4,7 +4,7 @@
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ButtonImport" runat="server" OnClick="ButtonImport_Click" />
-    <asp:Button ID="ButtonUploadDocument" runat="server" />
+    <asp:Button ID="ButtonUploadDocument" runat="server" OnClick="UploadFile" />
     <asp:FileUpload ID="FileUploadDocument" runat="server" />
     <asp:Label ID="Label1" runat="server" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" />

@@ -1,5 +1,4 @@
 using Owin;
-using Microsoft.Owin;
 
 namespace time.track_portal
 {

@@ -239,7 +239,7 @@ namespace time.track.logic
                                                 DateTime dateStopLastTask = movement.Date.AddSeconds(-1);
                                                 if (!_logic.Parameters.ParametersDto.AllowMultipleTasksSimultaneously)
                                                 {
-                                                    var newMovement = AddMovementDto(dateStopLastTask, movement.IdEmployee, IdMovimentSource: time.track.utils.Enums.MovementSource.Sistema, IdMovimentsType: Oids.idMovimentsTypeTaskStop,
+                                                    var newMovement = AddMovementDto(dateStopLastTask, movement.IdEmployee, movementSource: time.track.utils.Enums.MovementSource.Sistema, movimentType: Oids.idMovimentsTypeTaskStop,
                                                         workCode: lastTaskMovement.WorkCode);
 
                                                     if (newMovement.Success)

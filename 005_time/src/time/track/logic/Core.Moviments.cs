@@ -66,7 +66,7 @@ namespace time.track.logic
                                         // nothing is added.
                                         AddMovementDto(movement.Date.AddSeconds(-1), movement.IdEmployee, MovementSource.Backoffice, null,
                                             null, "", false, true, "Inicio de assiduidade automático", null, "0", 1,
-                                            null, "", 0, movement.Latitude.Value, movement.Longitude.Value, Convert.ToDecimal(0),
+                                            null, "", 0, movement.Latitude.Value, movement.Longitude.Value, 0,
                                             true, "", null, null, -1, true, false, true, -1, "", "", "", "", "");
                                     }
                                 }
@@ -91,7 +91,7 @@ namespace time.track.logic
                                         {
                                             AddMovementDto(movement.Date.AddSeconds(-1), movement.IdEmployee, MovementSource.Backoffice, null,
                                                 null, "", false, true, "Inicio de assiduidade automático", null, "0", 1,
-                                                null, "", 0, movement.Latitude.Value, movement.Longitude.Value, Convert.ToDecimal(0),
+                                                null, "", 0, movement.Latitude.Value, movement.Longitude.Value, 0,
                                                 true, "", null, null, -1, true, false, true, -1, "", "", "", "", "");
                                         }
                                     }
@@ -120,7 +120,7 @@ namespace time.track.logic
 
                                 AddMovementDto(movement.Date.AddSeconds(-1), movement.IdEmployee, MovementSource.Backoffice, Oids.idMovimentsTypeTaskStop,
                                     null, "", false, true, "Fecho de tarefa automático com movimento de assiduidade", null, previousMovementDto.WorkCode, 1,
-                                    null, "", 0, movement.Latitude.Value, movement.Longitude.Value, Convert.ToDecimal(0),
+                                    null, "", 0, movement.Latitude.Value, movement.Longitude.Value, 0,
                                     true, "", null, null, -1, true, false, true, -1, "", "", "", "", "");
                             }
 

@@ -290,7 +290,7 @@ namespace time.track.logic
         public string VacationsBackColorWhenMovements { get; set; } = "";
         public string VacationsCode { get; set; } = "";
         public int VacationsDays { get; set; }
-        public string VacationsDifferentColorsWhenMovements { get; set; } = "";
+        public bool VacationsDifferentColorsWhenMovements { get; set; }
         public string VacationsTextColor { get; set; } = "";
         public string VacationsTextColorWhenMovements { get; set; } = "";
         public bool VacationsWithoutSchedule { get; set; }

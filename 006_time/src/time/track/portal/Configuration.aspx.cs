@@ -11,8 +11,6 @@ using time.track.logic.Dtos;
 using time.track.framework;
 using time.track.logic;
 
-namespace time.track.portal
-{
     public partial class Configuration : BasePageExtended
     {
         /// <summary>
@@ -628,4 +626,3 @@ namespace time.track.portal
             ShowAlertBox(Resx.DataSavedSuccessfully, "Success", "");
         }
     }
-}

@@ -78,7 +78,7 @@ namespace time.track.portal
 
 
             // Register the connection string for the Dashboard Designer's data wizard.
-            ASPxDashboard1.SetConnectionStringsProvider(new CustomConnectionStringsProvider(time.track.portal.logic.TimeTrackLogic.Logic.Database.ConnectionString));
+            ASPxDashboard1.SetConnectionStringsProvider(new CustomConnectionStringsProvider(TimeTrackLogic.Logic.Database.ConnectionString));
             // A storage that holds predefined queries for all the dashboard data sources.
             var dataSourceInMemoryStorage = new DataSourceInMemoryStorage();
             var dashboardMovementsSqlDataSource = new DashboardSqlDataSource("Movimentos", "timeConnectionString");

@@ -261,7 +261,7 @@ namespace time.track.portal
 
                         // The two audit ids differ only in their final digit. This call uses the
                         // id ending in 5; the update branch uses the one ending in 7.
-                        TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b855", x1, x2, x3, x4, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString());
+                        TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b855", x1, x2, x3, x4, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
                         ShowAlertBox("Setor adicionado com sucesso!", "Success");
                     }
                     else
@@ -271,7 +271,7 @@ namespace time.track.portal
                         var x3 = string.Format(Shared.Rm_GetString("SectorArgs", "FR"), Sector);
                         var x4 = string.Format(Shared.Rm_GetString("SectorArgs", "ES"), Sector);
 
-                        TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b857", x1, x2, x3, x4, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString());
+                        TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b857", x1, x2, x3, x4, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
                         ShowAlertBox("Setor atualizado com sucesso!", "Success");
                     }
                 }

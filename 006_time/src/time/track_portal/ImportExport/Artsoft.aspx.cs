@@ -13,6 +13,7 @@ namespace time.track_portal.ImportExport
 {
     public class Artsoft : BasePageExtended
     {
+        public DataTable _finalresultArtsoft { get { return (DataTable)Session["_finalresultArtsoft"]; } set { Session.Add("_finalresultArtsoft", value); } }
         protected UpdatePanel UpdatePanel1;
         protected ASPxImage PageHeaderImage;
         protected ASPxLabel PageHeaderLabel;

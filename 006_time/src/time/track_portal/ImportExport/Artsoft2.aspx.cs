@@ -17,6 +17,7 @@ namespace time.track_portal.ImportExport
 {
     public partial class Artsoft2 : BasePageExtended
     {
+        public DataTable _finalresultArtsoft { get { return (DataTable)Session["_finalresultArtsoft"]; } set { Session.Add("_finalresultArtsoft", value); } }
         protected void Page_Load(object sender, EventArgs e)
         {
             // The page is available only when the installation is cloud-hosted or the licence

@@ -15,6 +15,8 @@ namespace time.track_portal.ImportExport
 {
     public partial class CASO : BasePageExtended
     {
+        public DataTable _finalresult5 { get { return (DataTable)Session["_finalresult5"]; } set { Session.Add("_finalresult5", value); } }
+        public DataTable _finalresultForm3 { get { return (DataTable)Session["_finalresultForm3"]; } set { Session.Add("_finalresultForm3", value); } }
         /// <summary>
         /// Runs on every request, first load and postback alike; access is checked before anything
         /// else so a user without the export module never reaches the grid or the audit trail.

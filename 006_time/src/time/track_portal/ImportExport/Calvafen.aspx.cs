@@ -17,6 +17,7 @@ namespace time.track_portal.ImportExport
 {
     public partial class Calvafen : BasePageExtended
     {
+        public DataTable _finalresult17 { get { return (DataTable)Session["_finalresult17"]; } set { Session.Add("_finalresult17", value); } }
         protected void Page_Load(object sender, EventArgs e)
         {
             // Check user access

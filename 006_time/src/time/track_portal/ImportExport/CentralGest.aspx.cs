@@ -9,6 +9,7 @@ namespace time.track_portal.ImportExport
 {
     public partial class CentralGest : BasePageExtended
     {
+        public DataTable DtIntegrationCentralGest { get { return (DataTable)Session["DtIntegrationCentralGest"]; } set { Session.Add("DtIntegrationCentralGest", value); } }
         /// <summary>
         /// Same access check, first-load audit and postback rebind as the other export pages.
         /// </summary>

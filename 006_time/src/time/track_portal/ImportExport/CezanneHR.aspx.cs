@@ -12,6 +12,8 @@ namespace time.track_portal.ImportExport
 
     public partial class CezanneHR : BasePageExtended
     {
+        public DataTable _finalresult22 { get { return (DataTable)Session["_finalresult22"]; } set { Session.Add("_finalresult22", value); } }
+        public string listEmployees { get { return (string)Session["listEmployees"]; } set { Session.Add("listEmployees", value); } }
         protected void Page_Load(object sender, EventArgs e)
         {
             // Cloud installs always pass. Otherwise the export module licence decides, and a

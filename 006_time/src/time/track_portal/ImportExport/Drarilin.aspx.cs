@@ -18,6 +18,7 @@ namespace time.track_portal.ImportExport
 {
     public partial class Drarilin : BasePageExtended
     {
+        public DataTable _finalresult16 { get { return (DataTable)Session["_finalresult16"]; } set { Session.Add("_finalresult16", value); } }
 
         protected void Page_Load(object sender, EventArgs e)
         {

@@ -10,10 +10,11 @@ namespace time.track_portal.ImportExport
     using time.track.logic.Dtos;
     using time.track.logic.Resources.Localization;
     using time.track.utils;
-    using static time.track.logic.AttachmentsUploadLogic;
+    using Shared = time.track.logic.Shared;
 
     public partial class DynamicsNav : BasePageExtended
     {
+        public DataTable _finalresult15 { get { return (DataTable)Session["_finalresult15"]; } set { Session.Add("_finalresult15", value); } }
 
         protected void Page_Load(object sender, EventArgs e)
         {

@@ -14,6 +14,7 @@ namespace time.track_portal.ImportExport
 {
     public class Eticadata : BasePageExtended
     {
+        public DataTable _finalresult3 { get { return (DataTable)Session["_finalresult3"]; } set { Session.Add("_finalresult3", value); } }
         protected UpdatePanel UpdatePanel1;
         protected ASPxImage PageHeaderImage;
         protected ASPxLabel PageHeaderLabel;

@@ -12,6 +12,8 @@ namespace time.track_portal.ImportExport
 {
     public partial class GerhupAbsences : BasePageExtended
     {
+        public DataTable _finalresult33 { get { return (DataTable)Session["_finalresult33"]; } set { Session.Add("_finalresult33", value); } }
+        public string listEmployees { get { return (string)Session["listEmployees"]; } set { Session.Add("listEmployees", value); } }
         protected void Page_Load(object sender, EventArgs e)
         {
             // Access requires the export module in the licence, except on cloud installs where it

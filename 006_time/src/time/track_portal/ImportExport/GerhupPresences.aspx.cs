@@ -14,6 +14,8 @@ namespace time.track_portal.ImportExport
 {
     public class GerhupPresences : BasePageExtended
     {
+        public DataTable _finalresult34 { get { return (DataTable)Session["_finalresult34"]; } set { Session.Add("_finalresult34", value); } }
+        public string listEmployees { get { return (string)Session["listEmployees"]; } set { Session.Add("listEmployees", value); } }
         protected UpdatePanel UpdatePanel1;
         protected ASPxImage PageHeaderImage;
         protected ASPxLabel PageHeaderLabel;

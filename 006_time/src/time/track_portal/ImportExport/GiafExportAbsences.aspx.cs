@@ -13,6 +13,8 @@ namespace time.track_portal.ImportExport
 {
     public class GiafExportAbsences : BasePageExtended
     {
+        public DataTable _finalresult { get { return (DataTable)Session["_finalresult"]; } set { Session.Add("_finalresult", value); } }
+        public DataTable _finalresultForm { get { return (DataTable)Session["_finalresultForm"]; } set { Session.Add("_finalresultForm", value); } }
         protected UpdatePanel UpdatePanel1;
         protected ASPxImage PageHeaderImage;
         protected ASPxLabel PageHeaderLabel;

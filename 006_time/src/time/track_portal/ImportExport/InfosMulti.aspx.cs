@@ -17,6 +17,9 @@ namespace time.track_portal.ImportExport
 {
     public partial class InfosMulti : BasePageExtended
     {
+        public List<string> _emplIds { get { return (List<string>)Session["_emplIds"]; } set { Session.Add("_emplIds", value); } }
+        public DataTable _finalresult11 { get { return (DataTable)Session["_finalresult11"]; } set { Session.Add("_finalresult11", value); } }
+        public DataTable _finalresultForm8 { get { return (DataTable)Session["_finalresultForm8"]; } set { Session.Add("_finalresultForm8", value); } }
         protected void Page_Load(object sender, EventArgs e) {
             // Stops the page when the user has no access. Access needs either cloud mode or the
             // exportation module in the licence.

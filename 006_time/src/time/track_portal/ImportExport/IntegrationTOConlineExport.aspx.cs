@@ -18,6 +18,9 @@ namespace time.track_portal.ImportExport
 {
     public partial class IntegrationTOConlineExport : BasePageExtended
     {
+        public DataTable dtTOConline { get { return (DataTable)Session["dtTOConline"]; } set { Session.Add("dtTOConline", value); } }
+        public string filenameTocExport { get { return (string)Session["filenameTocExport"]; } set { Session.Add("filenameTocExport", value); } }
+        public string fullPathTocExport { get { return (string)Session["fullPathTocExport"]; } set { Session.Add("fullPathTocExport", value); } }
         protected void Page_Load(object sender, EventArgs e)
         {
             // In the cloud, access is always allowed; otherwise it requires the exportation module
@@ -82,7 +85,6 @@ namespace time.track_portal.ImportExport
             try
             {
                 FileInfo existingFile = new FileInfo(fullPathTocExport);
-                ExcelPackage.LicenseContext = LicenseContext.Commercial;
                 using (ExcelPackage package = new ExcelPackage(existingFile))
                 {
                     foreach (ExcelWorksheet workSheet in package.Workbook.Worksheets)
@@ -520,7 +522,6 @@ namespace time.track_portal.ImportExport
                 File.Copy(fullPathTocExport, fullPath);
 
                 FileInfo existingFile = new FileInfo(fullPath);
-                ExcelPackage.LicenseContext = LicenseContext.Commercial;
                 using (ExcelPackage package = new ExcelPackage(existingFile))
                 {
                     ExcelWorkbook workBook = package.Workbook;

@@ -11,6 +11,8 @@ namespace time.track_portal.ImportExport
 {
     public partial class MEDIDATA : BasePageExtended
     {
+        public DataTable _finalresult10 { get { return (DataTable)Session["_finalresult10"]; } set { Session.Add("_finalresult10", value); } }
+        public DataTable _finalresultForm7 { get { return (DataTable)Session["_finalresultForm7"]; } set { Session.Add("_finalresultForm7", value); } }
         #region Events
 
         protected void Page_Load(object sender, EventArgs e)

@@ -13,6 +13,8 @@ namespace time.track_portal.ImportExport
 {
     public class Meta4 : BasePageExtended
     {
+        public DataTable _finalresult9 { get { return (DataTable)Session["_finalresult9"]; } set { Session.Add("_finalresult9", value); } }
+        public DataTable _finalresultForm6 { get { return (DataTable)Session["_finalresultForm6"]; } set { Session.Add("_finalresultForm6", value); } }
         protected UpdatePanel UpdatePanel1;
         protected ASPxImage PageHeaderImage;
         protected ASPxLabel PageHeaderLabel;

@@ -31,6 +31,7 @@ namespace time.track_portal.ImportExport
     /// </summary>
     public class MicrosoftExcelAbsencesExtraHours : BasePageExtended
     {
+        public DataTable _finalresult3 { get { return (DataTable)Session["_finalresult3"]; } set { Session.Add("_finalresult3", value); } }
         protected System.Web.UI.UpdatePanel UpdatePanel1;
         protected DevExpress.Web.ASPxImage PageHeaderImage;
         protected DevExpress.Web.ASPxLabel PageHeaderLabel;

@@ -16,6 +16,7 @@ namespace time.track_portal.ImportExport
     /// </summary>
     public class Phc : BasePageExtended
     {
+        public DataTable _finalresult2 { get { return (DataTable)Session["_finalresult2"]; } set { Session.Add("_finalresult2", value); } }
         protected UpdatePanel UpdatePanel1;
         protected DevExpress.Web.ASPxImage PageHeaderImage;
         protected DevExpress.Web.ASPxLabel PageHeaderLabel;

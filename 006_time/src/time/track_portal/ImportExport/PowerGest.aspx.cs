@@ -9,6 +9,7 @@ namespace time.track_portal.ImportExport
 {
     public partial class PowerGest : BasePageExtended
     {
+        public DataTable DtIntegrationPowerGest { get { return (DataTable)Session["DtIntegrationPowerGest"]; } set { Session.Add("DtIntegrationPowerGest", value); } }
         private LogicImportExport logicImportExport;
 
         protected void Page_Load(object sender, EventArgs e)

@@ -17,6 +17,8 @@ namespace time.track_portal.ImportExport
 {
     public partial class Primavera : BasePageExtended
     {
+        public DataTable _finalresult { get { return (DataTable)Session["_finalresult"]; } set { Session.Add("_finalresult", value); } }
+        public DataTable _finalresultForm { get { return (DataTable)Session["_finalresultForm"]; } set { Session.Add("_finalresultForm", value); } }
         private time.track.logic.Primavera primavera;
 
         protected void Page_Load(object sender, EventArgs e)

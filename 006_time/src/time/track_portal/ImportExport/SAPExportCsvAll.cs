@@ -14,6 +14,7 @@ namespace time.track_portal.ImportExport
     /// </summary>
     public class SAPExportCsvAll : BasePageExtended
     {
+        public DataTable _finalresult17 { get { return (DataTable)Session["_finalresult17"]; } set { Session.Add("_finalresult17", value); } }
         protected global::System.Web.UI.UpdatePanel UpdatePanel1;
         protected global::DevExpress.Web.ASPxImage PageHeaderImage;
         protected global::DevExpress.Web.ASPxLabel PageHeaderLabel;

@@ -11,6 +11,7 @@ namespace time.track_portal.ImportExport
 {
     public partial class SageForAccountants : BasePageExtended
     {
+        public DataTable _finalresult3 { get { return (DataTable)Session["_finalresult3"]; } set { Session.Add("_finalresult3", value); } }
         /// <summary>
         /// The page is shown in the cloud edition, or when the licence includes the export module.
         /// Otherwise loading stops here.

@@ -19,6 +19,8 @@ namespace time.track_portal.ImportExport
     /// </summary>
     public class SendysExport : BasePageExtended
     {
+        public DataTable _finalresult13 { get { return (DataTable)Session["_finalresult13"]; } set { Session.Add("_finalresult13", value); } }
+        public DataTable _finalresultForm10 { get { return (DataTable)Session["_finalresultForm10"]; } set { Session.Add("_finalresultForm10", value); } }
         protected global::System.Web.UI.UpdatePanel UpdatePanel1;
         protected global::DevExpress.Web.ASPxImage PageHeaderImage;
         protected global::DevExpress.Web.ASPxLabel PageHeaderLabel;

@@ -23,6 +23,7 @@ namespace time.track_portal.ImportExport;
 /// </summary>
 public class Sicasal : BasePageExtended
 {
+    public DataTable _finalresult18 { get { return (DataTable)Session["_finalresult18"]; } set { Session.Add("_finalresult18", value); } }
     protected UpdatePanel UpdatePanel1;
     protected ASPxImage PageHeaderImage;
     protected ASPxLabel PageHeaderLabel;

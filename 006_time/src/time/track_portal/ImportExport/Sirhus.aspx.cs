@@ -11,6 +11,8 @@ namespace time.track_portal.ImportExport
 {
     public partial class Sirhus : BasePageExtended
     {
+        public DataTable _finalresult8 { get { return (DataTable)Session["_finalresult8"]; } set { Session.Add("_finalresult8", value); } }
+        public DataTable _finalresultForm5 { get { return (DataTable)Session["_finalresultForm5"]; } set { Session.Add("_finalresultForm5", value); } }
         protected void Page_Load(object sender, EventArgs e)
         {
             // Cloud installs always pass the module check; other installs need the export module

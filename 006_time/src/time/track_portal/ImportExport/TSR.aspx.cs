@@ -15,6 +15,7 @@ namespace time.track_portal.ImportExport
 {
     public partial class TSR : BasePageExtended
     {
+        public DataTable _finalresult6 { get { return (DataTable)Session["_finalresult6"]; } set { Session.Add("_finalresult6", value); } }
         protected void Page_Load(object sender, EventArgs e)
         {
             // Access requires either a cloud deployment or a licence that includes the exportation

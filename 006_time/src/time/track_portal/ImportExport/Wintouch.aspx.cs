@@ -10,7 +10,9 @@ namespace time.track_portal.ImportExport
 {
     public class Wintouch : BasePageExtended
     {
-        private Primavera primavera;
+        public DataTable _finalresult { get { return (DataTable)Session["_finalresult"]; } set { Session.Add("_finalresult", value); } }
+        public DataTable _finalresultForm { get { return (DataTable)Session["_finalresultForm"]; } set { Session.Add("_finalresultForm", value); } }
+        private time.track.logic.Primavera primavera;
         protected System.Web.UI.UpdatePanel UpdatePanel1;
         protected ASPxImage PageHeaderImage;
         protected ASPxLabel PageHeaderLabel;
@@ -54,7 +56,7 @@ namespace time.track_portal.ImportExport
                 LoadInitialData();
                 // This instance is not the one used to write the file, because BuildConfFile1
                 // creates its own.
-                primavera = new Primavera();
+                primavera = new time.track.logic.Primavera();
             }
             else
             {
@@ -775,7 +777,7 @@ namespace time.track_portal.ImportExport
                 DataTable dtschedule = new DataTable();
                 // The fallback day length is 8:00. Only the time part matters.
                 var startOfTodayTime = new DateTime(2001, 01, 01, 8, 0, 0);
-                if (TimeTrackLogic.Logic.Parameters.ParametersDto.VacationsWithoutSchedule || TimeTrackLogic.Logic.Core.HasEmployeeSchedule(idEmployee, startVacationsDate, out dtschedule, out var noWorkTimeInAllDay, out noWorkTimeInAllDay))
+                if (TimeTrackLogic.Logic.Parameters.ParametersDto.VacationsWithoutSchedule || TimeTrackLogic.Logic.Core.HasEmployeeSchedule(idEmployee, startVacationsDate, out dtschedule, out var noWorkTimeInAllDay, out _))
                 {
 
                     _finalresult.Rows.Add();
@@ -1010,7 +1012,7 @@ namespace time.track_portal.ImportExport
                     }
                     string path = System.IO.Path.Combine(TimeTrackLogic.DownloadsPath, namefile);
                     Utils.EnsureDirectoryExists(path);
-                    primavera = new Primavera();
+                    primavera = new time.track.logic.Primavera();
                     // The file is written from _finalresult, the table with codes 0/1, not from
                     // the grid table with Sim/Não and Dias/Horas.
                     primavera.generateFile(_finalresult, path, "", true);//neste caso o service não atraso e o export é de exportação pontual

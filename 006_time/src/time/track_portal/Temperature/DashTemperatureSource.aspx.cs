@@ -5,7 +5,7 @@ using time.track.utils;
 
 namespace time.track_portal.Temperature
 {
-    public class DashTemperatureSource : BasePageExtended
+    public partial class DashTemperatureSource : BasePageExtended
     {
         protected string _result;
         protected string dataSourceMoviments;

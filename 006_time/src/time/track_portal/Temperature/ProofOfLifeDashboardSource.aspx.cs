@@ -8,7 +8,7 @@ using logic = time.track.logic;
 
 namespace time.track_portal.Temperature
 {
-    public class ProofOfLifeDashboardSource : BasePageExtended
+    public partial class ProofOfLifeDashboardSource : BasePageExtended
     {
         protected string _result;
         protected string dataSourceProofOfLife;

@@ -13,6 +13,7 @@ namespace time.track.portal.Devices {
     using time.track.logic.Dtos;
     using time.track.logic.Resources.Localization;
     using time.track.utils;
+    using Shared = time.track.logic.Shared;
 
     public partial class AuthenticationPathDetails : BasePageExtended {
         

@@ -1,0 +1,10 @@
+using System;
+using System.Collections;
+using System.Data;
+
+public partial class ReportEmployeesByDevice
+{
+    private DataTable result;
+    private DataTable selectedDevices;
+    private int totalFinal;
+}

@@ -1,0 +1,8 @@
+using System;
+using System.Collections;
+using System.Data;
+
+public partial class TemperatureReport
+{
+    private DataTable dtReportTemperature;
+}
