@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Builds the portal and serves site/ on 127.0.0.1 through fastcgi-mono-server4 behind nginx.
 # Settings: TIMETRACK_PORT (default 8080); TIMETRACK_SITE (default ./site; another folder is served as a fresh copy of site/);
-# TIMETRACK_NOBUILD=1 skips the build.
+# TIMETRACK_NOBUILD=1 skips the build; TIMETRACK_KEEPLOGS=1 keeps the scratch folder with the logs.
 set -euo pipefail
 root="$(cd "$(dirname "$0")" && pwd)"
 port="${TIMETRACK_PORT:-8080}"
@@ -52,7 +52,7 @@ http {
 }
 CONF
 
-cleanup() { kill "$fpid" "$npid" 2>/dev/null || true; wait 2>/dev/null || true; rm -rf "$scratch"; }
+cleanup() { kill "$fpid" "$npid" 2>/dev/null || true; wait 2>/dev/null || true; [ -n "${TIMETRACK_KEEPLOGS:-}" ] || rm -rf "$scratch"; }
 trap cleanup EXIT INT TERM
 MONO_IOMAP=all fastcgi-mono-server4 /applications=/:"$site" /socket=tcp:127.0.0.1:$fcgi /printlog=false > "$scratch/logs/fastcgi.log" 2>&1 &
 fpid=$!

@@ -386,6 +386,13 @@ public static class SharedUtils
         }
         return defaultValue;
     }
+    /// <summary>
+    /// Date as shown to the user, for example 31/12/2024 (as Utils.DateTimeToStringToShowToUser).
+    /// </summary>
+    public static string DateTimeToStringToShowToUser(this DateTime date)
+    {
+        return date.ToString("dd/MM/yyyy");
+    }
     public static string DateTimeToString(this DateTime date, string format = "yyyy-MM-dd HH:mm:ss")
     {
         // Years before 1900 are moved to 2000 and keep the month, day and time. This covers the

@@ -9,6 +9,11 @@ using time.track.logic.Resources.Localization;
 
 public partial class SequentialScales_AddSequentialScales : BasePageExtended
 {
+    public DataTable sequence { get { return (DataTable)Session["AddSequentialScales_sequence"]; } set { Session.Add("AddSequentialScales_sequence", value); } }
+    public DataTable dtSchedule { get { return (DataTable)Session["AddSequentialScales_dtSchedule"]; } set { Session.Add("AddSequentialScales_dtSchedule", value); } }
+    public Hashtable allSSE { get { return (Hashtable)Session["AddSequentialScales_allSSE"]; } set { Session.Add("AddSequentialScales_allSSE", value); } }
+    public Hashtable allSSEId { get { return (Hashtable)Session["AddSequentialScales_allSSEId"]; } set { Session.Add("AddSequentialScales_allSSEId", value); } }
+
     private string idSchedule;
 
     #region Page load

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Web.UI;
 using DevExpress.Web;
 using DevExpress.Web.ASPxTreeList;
+using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using static time.track.utils.Shared;
@@ -48,9 +49,9 @@ public partial class Warnings_AddWarning : BasePageExtended
             AddViewPageAudit("AddWarning");
 
             InitData();
-            if ((!PrineDexLogic.Logic.FunctionExists(time.track.logic.Oids.idFunctionsprinedexPortalWarningsCreate) && idWarning == "-1") || (!PrineDexLogic.Logic.FunctionExists(time.track.logic.Oids.idFunctionsprinedexPortalWarningsUpdate) && idWarning != "-1"))
+            if ((!TimeTrackLogic.Logic.FunctionExists(time.track.logic.Oids.idFunctionsprinedexPortalWarningsCreate) && idWarning == "-1") || (!TimeTrackLogic.Logic.FunctionExists(time.track.logic.Oids.idFunctionsprinedexPortalWarningsUpdate) && idWarning != "-1"))
             {
-                ShowAlertBox(Resx.YouAreNotAllowedToAccessThisPage, "Warning", PrineDexLogic.Logic.EmployeeDetails.HomeUrl);
+                ShowAlertBox(Resx.YouAreNotAllowedToAccessThisPage, "Warning", TimeTrackLogic.Logic.EmployeeDetails.HomeUrl);
                 return;
             }
 
@@ -61,7 +62,7 @@ public partial class Warnings_AddWarning : BasePageExtended
             else
             {
                 //Bind empty table
-                dtWarningFiles = PrineDexLogic.Logic.DbMethods.getWarningsDocumentsByWarning("00000000-0000-0000-0000-000000000000");
+                dtWarningFiles = TimeTrackLogic.Logic.DbMethods.getWarningsDocumentsByWarning("00000000-0000-0000-0000-000000000000");
             }
 
             UpdateTempPath();
@@ -110,7 +111,7 @@ public partial class Warnings_AddWarning : BasePageExtended
 
     private void BindDetails(string id)
     {
-        dtWarning = PrineDexLogic.Logic.DbMethods.GetWarningById(id);
+        dtWarning = TimeTrackLogic.Logic.DbMethods.GetWarningById(id);
 
         if (dtWarning != null && dtWarning.Rows.Count > 0)
         {
@@ -119,17 +120,17 @@ public partial class Warnings_AddWarning : BasePageExtended
             string messageFR = String.Format(time.track.logic.Shared.Rm_GetString("Warning", "FR") + " {0}", dtWarning.Rows[0]["title"].ToString());
             string messageES = String.Format(time.track.logic.Shared.Rm_GetString("Warning", "ES") + " {0}", dtWarning.Rows[0]["title"].ToString());
 
-            PrineDexLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b856", messagePT, messageEN, messageFR, messageES, PrineDexLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
+            TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b856", messagePT, messageEN, messageFR, messageES, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
 
             ASPxTextBoxTitle.Text = dtWarning.Rows[0]["title"].ToString().Replace("\"", "").Replace("'", "");
             ASPxMemo1.Text = dtWarning.Rows[0]["description"].ToString().Replace("\"", "").Replace("'", "");
             ASPxDateEditDatePublish.Date = Convert.ToDateTime(dtWarning.Rows[0]["publishDate"].ToString());
 
-            DataTable dtTabWarningDepartmentsAndConfigEmployees = PrineDexLogic.Logic.DbMethods.GetEmployeesByWarning(id);
+            DataTable dtTabWarningDepartmentsAndConfigEmployees = TimeTrackLogic.Logic.DbMethods.GetEmployeesByWarning(id);
 
-            DataTable dtEmps = PrineDexLogic.Logic.Parameters.ParametersDto.AllowToSendWarningsToAll
-    ? PrineDexLogic.Logic.DbMethods.getAllEmployeesDetails("4a4ba34f-3395-4544-843c-db227dd9c1fb", false, false)
-    : PrineDexLogic.Logic.Parameters.AllAuxTab.Employees.Copy();
+            DataTable dtEmps = TimeTrackLogic.Logic.Parameters.ParametersDto.AllowToSendWarningsToAll
+    ? TimeTrackLogic.Logic.DbMethods.getAllEmployeesDetails("4a4ba34f-3395-4544-843c-db227dd9c1fb", false, false)
+    : TimeTrackLogic.Logic.Parameters.AllAuxTab.Employees.Copy();
 
             List<TreeDto> selectedNodesEmp = new List<TreeDto>();
 
@@ -151,7 +152,7 @@ public partial class Warnings_AddWarning : BasePageExtended
 
             SelectionTree.SetCustomSelection(selectedNodesEmp);
 
-            dtWarningFiles = PrineDexLogic.Logic.DbMethods.getWarningsDocumentsByWarning(id);
+            dtWarningFiles = TimeTrackLogic.Logic.DbMethods.getWarningsDocumentsByWarning(id);
             BindGridView();
         }
     }
@@ -181,9 +182,9 @@ public partial class Warnings_AddWarning : BasePageExtended
             return;
         }
 
-        DataTable permittedEmployees = PrineDexLogic.Logic.Parameters.ParametersDto.AllowToSendWarningsToAll
-    ? PrineDexLogic.Logic.DbMethods.getAllEmployeesDetails("4a4ba34f-3395-4544-843c-db227dd9c1fb", false, false)
-    : PrineDexLogic.Logic.Parameters.AllAuxTab.Employees.Copy();
+        DataTable permittedEmployees = TimeTrackLogic.Logic.Parameters.ParametersDto.AllowToSendWarningsToAll
+    ? TimeTrackLogic.Logic.DbMethods.getAllEmployeesDetails("4a4ba34f-3395-4544-843c-db227dd9c1fb", false, false)
+    : TimeTrackLogic.Logic.Parameters.AllAuxTab.Employees.Copy();
 
         DataTable dtEmployees = new DataTable();
         dtEmployees.Columns.Add("idEmployees", typeof(string));
@@ -263,8 +264,8 @@ public partial class Warnings_AddWarning : BasePageExtended
             }
             string messageES = String.Format(time.track.logic.Shared.Rm_GetString("WarningChanged", lang) + " " + languageMessageES);
 
-            PrineDexLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b857", messagePT, messageEN, messageFR, messageES, PrineDexLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
-            if (PrineDexLogic.Logic.DbMethods.UpdateWarningDeps(idWarning, ASPxTextBoxTitle.Text.Replace("\"", "").Replace("'", ""), ASPxMemo1.Text.Replace("\"", "").Replace("'", ""), ASPxDateEditDatePublish.Date, dtEmployees) >= 0)
+            TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b857", messagePT, messageEN, messageFR, messageES, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
+            if (TimeTrackLogic.Logic.DbMethods.UpdateWarningDeps(idWarning, ASPxTextBoxTitle.Text.Replace("\"", "").Replace("'", ""), ASPxMemo1.Text.Replace("\"", "").Replace("'", ""), ASPxDateEditDatePublish.Date, dtEmployees) >= 0)
             {
                 SaveFiles(dtEmployees);
                 ShowAlertBox(Resx.DataUpdatedSuccessfully, "Success", "EditWarning.aspx");
@@ -291,9 +292,9 @@ public partial class Warnings_AddWarning : BasePageExtended
                 string messageFR = String.Format(time.track.logic.Shared.Rm_GetString("WarningCreated", "FR") + " " + ASPxTextBoxTitle.Text + " ; " + ASPxMemo1.Text + " ; " + ASPxDateEditDatePublish.Date.ToString());
                 string messageES = String.Format(time.track.logic.Shared.Rm_GetString("WarningCreated", "ES") + " " + ASPxTextBoxTitle.Text + " ; " + ASPxMemo1.Text + " ; " + ASPxDateEditDatePublish.Date.ToString());
 
-                PrineDexLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b855", messagePT, messageEN, messageFR, messageES, PrineDexLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
+                TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b855", messagePT, messageEN, messageFR, messageES, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
 
-                string dtResult = PrineDexLogic.Logic.DbMethods.InsertWarningAndEmployeeDeps(ASPxTextBoxTitle.Text.Replace("\"", "").Replace("'", ""), ASPxMemo1.Text.Replace("\"", "").Replace("'", ""), dataInicio.Date, DateTime.Now, dtEmployees, PrineDexLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString());
+                string dtResult = TimeTrackLogic.Logic.DbMethods.InsertWarningAndEmployeeDeps(ASPxTextBoxTitle.Text.Replace("\"", "").Replace("'", ""), ASPxMemo1.Text.Replace("\"", "").Replace("'", ""), dataInicio.Date, DateTime.Now, dtEmployees, TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString());
                 if (dtResult != "-1")
                 {
                     idWarning = dtResult;
@@ -302,7 +303,7 @@ public partial class Warnings_AddWarning : BasePageExtended
                     {
                         foreach (DataRow row in dtEmployees.Rows)
                         {
-                            DataTable dtEmployee = PrineDexLogic.Logic.DbMethods.getEmployee(row["idEmployees"].ToString(), false);
+                            DataTable dtEmployee = TimeTrackLogic.Logic.DbMethods.getEmployee(row["idEmployees"].ToString(), false);
                             if (dtEmployee != null && dtEmployee.Rows.Count > 0)
                             {
                                 string toAddress = CryptorEngine.Decrypt(dtEmployee.Rows[0]["companyEmail"].ToString());
@@ -313,7 +314,7 @@ public partial class Warnings_AddWarning : BasePageExtended
 
                                 if (toAddress != "")
                                 {
-                                    PrineDexLogic.Logic.DbMethods.AddAlertsEmail("00000000-0000-0000-0000-000000000000", toAddress, ASPxTextBoxTitle.Text.Replace("\"", "").Replace("'", ""), ASPxMemo1.Text.Replace("\"", "").Replace("'", ""), "", false, false, false);
+                                    TimeTrackLogic.Logic.DbMethods.AddAlertsEmail("00000000-0000-0000-0000-000000000000", toAddress, ASPxTextBoxTitle.Text.Replace("\"", "").Replace("'", ""), ASPxMemo1.Text.Replace("\"", "").Replace("'", ""), "", false, false, false);
                                 }
                             }
                         }
@@ -355,7 +356,7 @@ public partial class Warnings_AddWarning : BasePageExtended
                     fs.Read(bytes, 0, (int)fs.Length);
                     fs.Close();
 
-                    PrineDexLogic.Logic.DbMethods.addWarningsDocuments(Path.GetFileName(file), bytes, idWarning, dtEmployees);
+                    TimeTrackLogic.Logic.DbMethods.addWarningsDocuments(Path.GetFileName(file), bytes, idWarning, dtEmployees);
 
                     File.Delete(files[i]);
                 }
@@ -421,7 +422,7 @@ public partial class Warnings_AddWarning : BasePageExtended
             string idWarning = e.CommandArgument.ToString();
             if (idWarning != "-1" && idWarning != "")
             {
-                PrineDexLogic.Logic.DbMethods.deleteWarningsDocuments(idWarning);
+                TimeTrackLogic.Logic.DbMethods.deleteWarningsDocuments(idWarning);
             }
         }
         catch (Exception ex)
@@ -438,7 +439,7 @@ public partial class Warnings_AddWarning : BasePageExtended
             if (idWarning != "-1" && idWarning != "")
             {
 
-                DataTable dtDoc = PrineDexLogic.Logic.DbMethods.getWarningsDocumentsById(idWarning);
+                DataTable dtDoc = TimeTrackLogic.Logic.DbMethods.getWarningsDocumentsById(idWarning);
 
                 if (dtDoc != null && dtDoc.Rows.Count > 0)
                 {
@@ -446,7 +447,7 @@ public partial class Warnings_AddWarning : BasePageExtended
 
                     byte[] fileBytes = (byte[])drDoc["documentBytes"];
 
-                    var filename = Path.Combine(PrineDexLogic.DownloadsPath, idWarning, drDoc["documentName"].ToString());
+                    var filename = Path.Combine(TimeTrackLogic.DownloadsPath, idWarning, drDoc["documentName"].ToString());
 
                     time.track.logic.Utils.EnsureDirectoryExists(filename);
 
@@ -458,7 +459,7 @@ public partial class Warnings_AddWarning : BasePageExtended
 
                     if (file.Exists)
                     {
-                        string virtualPath = PrineDexLogic.DownloadsUrl + idWarning + "/" + file.Name;
+                        string virtualPath = TimeTrackLogic.DownloadsUrl + idWarning + "/" + file.Name;
 
                         System.Web.UI.ScriptManager.RegisterStartupScript(this, this.GetType(), "OpenWindow", "window.open('" + virtualPath + "','_blank');", true);
                     }

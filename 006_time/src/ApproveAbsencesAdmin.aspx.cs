@@ -16,6 +16,8 @@ using static time.track.logic.Shared;
 using static time.track.logic.Utils;
 
 public class ApproveAbsencesAdmin : BasePageExtended {
+    public DataTable dtAllAbsencesToApprove { get { return (DataTable)Session["dtAllAbsencesToApprove"]; } set { Session.Add("dtAllAbsencesToApprove", value); } }
+
     protected string questionApprove = "";
     protected string questionDelete = "";
     public string delete, yes, no;

@@ -1,3 +1,4 @@
+using System.Data;
 public partial class ApproveDriveHour
 {
     protected global::System.Web.UI.UpdatePanel UpdatePanel1;
@@ -27,4 +28,9 @@ public partial class ApproveDriveHour
     protected global::DevExpress.Web.ASPxGridView ASPxGridView1;
 
     protected global::GenericExport btnExport;
+    protected DataTable dtApproveDriveHour
+    {
+        get { return (DataTable)Session["dtApproveDriveHour"]; }
+        set { Session["dtApproveDriveHour"] = value; }
+    }
 }

@@ -72,7 +72,7 @@ public class ApproveEmployeesDataChanged : BasePageExtended
 
     public void GetTable()
     {
-        ApproveEmployeesDataChangedList = ViewModelFactory.CreateMany<EmployeeDataChangedDto, ApproveEmployeesDataChangedViewModel>(TimeTrackLogic.Logic.Database.GetEmployeeDataChangedListDto(false, false, ""));
+        ApproveEmployeesDataChangedList = ViewModelFactory.CreateMany(TimeTrackLogic.Logic.Database.GetEmployeeDataChangedListDto(false, false, ""));
         EmployeeInfoMerger.MergeEmployeeDisplayInfo<ApproveEmployeesDataChangedViewModel>(ApproveEmployeesDataChangedList, TimeTrackLogic.Logic.EmployeeDetails.EmployeeList);
         BindGridView();
     }

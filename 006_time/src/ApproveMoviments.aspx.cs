@@ -13,7 +13,7 @@ using log4net.Appender;
 using time.track.logic.Dtos;
 using Localization = time.track.logic.Resources.Localization;
 
-public class ApproveMoviments : BasePageExtended
+public partial class ApproveMoviments : BasePageExtended
 {
     public string delete;
     public string yes;

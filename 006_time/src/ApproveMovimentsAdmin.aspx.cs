@@ -14,11 +14,12 @@ using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using static time.track.utils.Shared;
+using static time.track.logic.Shared;
 using time.track.logic;
 using static DataLayer.DataLayer;
 using static System.Collections.Specialized.BitVector32;
 
-public class ApproveMovimentsAdmin : BasePageExtended
+public partial class ApproveMovimentsAdmin : BasePageExtended
 {
     protected String questionApprove = "";
     protected String questionDelete = "";

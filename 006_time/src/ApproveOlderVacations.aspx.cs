@@ -13,6 +13,8 @@ using time.track.logic;
 
 public partial class ApproveOlderVacations : BasePageExtended
 {
+    public DataTable dtOlderVacations { get { return (DataTable)Session["dtOlderVacations"]; } set { Session.Add("dtOlderVacations", value); } }
+
     public string delete;
     public string yes;
     public string no;

@@ -12,6 +12,8 @@ using static time.track.utils.Shared;
 
 public partial class ApproveVacationsAdmin : BasePageExtended
 {
+    public DataTable dtVacationsAdmin { get { return (DataTable)Session["dtVacationsAdmin"]; } set { Session.Add("dtVacationsAdmin", value); } }
+
     public string delete;
     public string yes;
     public string no;

@@ -15,6 +15,10 @@ using Shared = time.track.logic.Shared;
 
 public partial class WorkFlow_AprovVac : BasePageExtended
 {
+    public string idEmpVacSel { get { return (string)Session["idEmpVacSel"]; } set { Session.Add("idEmpVacSel", value); } }
+    public int yearVacSel { get { return Session["yearVacSel"] == null ? 0 : (int)Session["yearVacSel"]; } set { Session.Add("yearVacSel", value); } }
+    public DataTable dtWorkResume { get { return (DataTable)Session["AprovVac_dtWorkResume"]; } set { Session.Add("AprovVac_dtWorkResume", value); } }
+
     /// <summary>
     /// Holds the resume table of the last employee processed by GetTable. It is reset at the start
     /// of every build and overwritten for each employee.

@@ -9,6 +9,9 @@ using static time.track.utils.Shared;
 
 public partial class Schedules_ChangeWorkPlane : BasePageExtended
 {
+    public string sessionIdSchedulesChange { get { return (string)Session["sessionIdSchedulesChange"]; } set { Session.Add("sessionIdSchedulesChange", value); } }
+    public string sessionIdPrimarySchedule { get { return (string)Session["sessionIdPrimarySchedule"]; } set { Session.Add("sessionIdPrimarySchedule", value); } }
+
     /// <summary>
     /// Handles the page where an employee's daily schedule for one date is changed. A user whose
     /// role is OnlyIsDataBool can only change their own schedule, and that request is saved as

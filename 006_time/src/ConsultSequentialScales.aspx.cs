@@ -8,6 +8,8 @@ using time.track.utils;
 
 public partial class ConsultSequentialScales : BasePageExtended
 {
+    public DataTable sessionSchedules2 { get { return (DataTable)Session["sessionSchedules2"]; } set { Session.Add("sessionSchedules2", value); } }
+
     DataTable sched = new DataTable();
 
     private void Page_Load(object sender, EventArgs e)

@@ -1,3 +1,4 @@
+using System.Data;
 public partial class ConsultTrackingRequests
 {
     protected global::System.Web.UI.UpdatePanel UpdatePanel1;
@@ -25,4 +26,9 @@ public partial class ConsultTrackingRequests
     protected global::DevExpress.Web.ASPxGridView ASPxGridView1;
 
     protected global::GenericExport btnExport;
+    protected DataTable dtTrackingRequest
+    {
+        get { return (DataTable)Session["dtTrackingRequest"]; }
+        set { Session["dtTrackingRequest"] = value; }
+    }
 }

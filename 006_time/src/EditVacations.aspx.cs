@@ -7,6 +7,17 @@ using System.Web.UI.WebControls;
 
 public partial class PanelEditVacations : BasePageExtended
 {
+    public DataTable sessionDataTableVacations { get { return (DataTable)Session["sessionDataTableVacations"]; } set { Session.Add("sessionDataTableVacations", value); } }
+    public string idEmployeeEdit { get { return (string)Session["idEmployeeEdit"]; } set { Session.Add("idEmployeeEdit", value); } }
+    public string idExceptionTrated { get { return (string)Session["idExceptionTrated"]; } set { Session.Add("idExceptionTrated", value); } }
+    public DataTable dtResultTreatment { get { return (DataTable)Session["dtResultTreatment"]; } set { Session.Add("dtResultTreatment", value); } }
+    public string idEmployeeAux { get { return (string)Session["idEmployeesAux"]; } set { Session.Add("idEmployeesAux", value); } }
+    public string idVacationsTreatment { get { return (string)Session["idVacationsTreatment"]; } set { Session.Add("idVacationsTreatment", value); } }
+    public string startDateVacations { get { return (string)Session["startDateVacations"]; } set { Session.Add("startDateVacations", value); } }
+    public string endDateVacations { get { return (string)Session["endDateVacations"]; } set { Session.Add("endDateVacations", value); } }
+    public string numberDays { get { return (string)Session["numberDays"]; } set { Session.Add("numberDays", value); } }
+    public string comments { get { return (string)Session["comments"]; } set { Session.Add("comments", value); } }
+
     #region Declarations
 
     public string delete;

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using DevExpress.Web;
+using time.track.logic;
 using time.track.logic.Resources.Localization;
 using static time.track.utils.Shared;
 

@@ -12,7 +12,7 @@ using time.track.logic;
 using time.track.logic.Resources.Localization;
 using static time.track.utils.Shared;
 
-public class EmployeeDayResume : BasePageExtended
+public partial class EmployeeDayResume : BasePageExtended
 {
     #region Controls
 

@@ -444,7 +444,7 @@ public partial class Employees_EmployeeOvertimeSummaryConsult : BasePageExtended
                     // may turn extraHours back to false, and that value is what gets saved below.
                     if (!aprovedOriginal && extraHours && !TimeTrackLogic.Logic.EmployeeDetails.User.AdminApprovalBool)
                     {
-                        extraHours = TimeTrackLogic.Logic.Core.CheckApprovedOrNot("extraHours", idWorkResume, TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString(), idEmployee, autoApproval: TimeTrackLogic.Logic.EmployeeDetails.User.AutomaticApproval, remarks: false, processHour: true);
+                        extraHours = TimeTrackLogic.Logic.Core.CheckApprovedOrNot("extraHours", idWorkResume, TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString(), idEmployee, automaticApproval: TimeTrackLogic.Logic.EmployeeDetails.User.AutomaticApproval, insert: false, isToApprove: true);
 
                         int result = TimeTrackLogic.Logic.Core.AddOrUpdateApprovals("extraHours", idWorkResume, TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString(), idEmployee, extraHours, true);
                         // A result of -2, or 1 while approval was refused, means the record still

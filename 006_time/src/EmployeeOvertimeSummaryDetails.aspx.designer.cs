@@ -1,3 +1,4 @@
+using System.Data;
 public partial class Employees_EmployeeOvertimeSummaryDetails
 {
     protected global::System.Web.UI.UpdatePanel UpdatePanel1;
@@ -27,4 +28,14 @@ public partial class Employees_EmployeeOvertimeSummaryDetails
     protected global::DevExpress.Web.ASPxButton ASPxButtonDeleteBreak;
 
     protected global::DevExpress.Web.ASPxButton ASPxButtonSave;
+    protected DataTable workRes2
+    {
+        get { return (DataTable)Session["workRes2"]; }
+        set { Session["workRes2"] = value; }
+    }
+    protected bool selectAll2
+    {
+        get { return (bool?)Session["selectAll2"] ?? false; }
+        set { Session["selectAll2"] = value; }
+    }
 }

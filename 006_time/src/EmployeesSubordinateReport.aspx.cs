@@ -8,7 +8,7 @@ using time.track.logic.Resources.Localization;
 /// Page listing the people who report to the chosen employees; the result table lives in
 /// dtSuperior, which is not declared in this class.
 /// </summary>
-public class ReportEmployeesSubordinate : BasePageExtended
+public partial class ReportEmployeesSubordinate : BasePageExtended
 {
     protected System.Web.UI.UpdatePanel UpdatePanel1;
     protected ASPxImage PageHeaderImage;

@@ -15,7 +15,7 @@ using time.track.logic;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-public class EmployeesTreatment : BasePageExtended
+public partial class EmployeesTreatment : BasePageExtended
 {
     protected UpdatePanel UpdatePanel1;
     protected ASPxImage PageHeaderImage;
@@ -658,7 +658,7 @@ public class EmployeesTreatment : BasePageExtended
                                 TimeTrackLogic.Logic.Core.AddOrUpdateApprovals("moviments", idEmployee, TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString(), idEmployee, approved, true);
                             }
 
-                            TimeTrackLogic.Logic.Core.CheckTrackingRequests(idMovement, "moviments", idEmployee, approved);
+                            TimeTrackLogic.Logic.Core.CheckTrackingRequests(idMovement, "moviments", idEmployee, approved, false);
                         }
 
                         needToRecalc = true;

@@ -15,6 +15,8 @@ using time.track.logic.Resources.Localization;
 using time.track.utils;
 
 public partial class WorkFlow_FormNewAbsences : BasePageExtended {
+    public DataTable dtJustifications { get { return (DataTable)Session["FormNewAbsences_dtJustifications"]; } set { Session.Add("FormNewAbsences_dtJustifications", value); } }
+
     private string idAbsence = "-1";
     public string delete;
     public string yes;
@@ -321,7 +323,7 @@ public partial class WorkFlow_FormNewAbsences : BasePageExtended {
                         guid = Guid.Empty;
 
                     var result = TimeTrackLogic.Logic.Core.ProcessAbsencesToDB(Guid.Parse(sIdEmployee), dtStart, dtEnd, idReasons, sObservacoes, approved, needCalendar, guid, isReasonCalendarDay, patharquivosTemp, approvedSuperiors, sIdEmployee != TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString(),
-                        ref erros, "", "Portal");
+                        out erros, "", "Portal");
 
                     if (!approved) {
                         if (erros.Count == 0)

@@ -1,3 +1,4 @@
+using System.Data;
 public partial class PackageHoursToJustificationByEmployee
 {
     protected global::System.Web.UI.UpdatePanel UpdatePanel1;
@@ -19,4 +20,9 @@ public partial class PackageHoursToJustificationByEmployee
     protected global::DevExpress.Web.ASPxButton ASPxButtonApproveSelected;
 
     protected global::DevExpress.Web.ASPxButton ASPxButtonDeleteSelected;
+    protected DataTable dtPackageHours
+    {
+        get { return (DataTable)Session["dtPackageHours"]; }
+        set { Session["dtPackageHours"] = value; }
+    }
 }

@@ -19,6 +19,16 @@ using time.track.utils;
 using Shared = time.track.logic.Shared;
 
 public partial class PanelAddAbsences : BasePageExtended {
+    public string idAbsencesTreatment { get { return (string)Session["idAbsencesTreatment"]; } set { Session.Add("idAbsencesTreatment", value); } }
+    public DateTime dateEmployeeEdit { get { return Session["dateEmployeeEdit"] == null ? DateTime.MinValue : (DateTime)Session["dateEmployeeEdit"]; } set { Session.Add("dateEmployeeEdit", value); } }
+    public string idEmployeesAux { get { return (string)Session["idEmployeesAux"]; } set { Session.Add("idEmployeesAux", value); } }
+    public string startDateAbsences { get { return (string)Session["startDateAbsences"]; } set { Session.Add("startDateAbsences", value); } }
+    public string endDateAbsences { get { return (string)Session["endDateAbsences"]; } set { Session.Add("endDateAbsences", value); } }
+    public string comments { get { return (string)Session["comments"]; } set { Session.Add("comments", value); } }
+    public string reason { get { return (string)Session["reason"]; } set { Session.Add("reason", value); } }
+    public string idReasons { get { return (string)Session["idReasons"]; } set { Session.Add("idReasons", value); } }
+    private string fileName;
+
     protected void Page_Load(object sender, EventArgs e) {
         try {
             if (!ValidateUserAccess()) return;
@@ -154,7 +164,7 @@ public partial class PanelAddAbsences : BasePageExtended {
                             end = end.AddMinutes(StartDayDateTime.Minute);
                         }
 
-                        if (TimeTrackLogic.Logic.Core.IsEmployeeOnAbsenceForDate(idEmp, start, ref dt1, start, end, isento)) {
+                        if (TimeTrackLogic.Logic.Core.IsEmployeeOnAbsenceForDate(idEmp, start, out dt1, start, end, isento)) {
                             for (int j = 0; j < dt1.Rows.Count; j++) {
                                 if (dt1.Rows[j]["idAbsences"].ToString() != idAbsencesTreatment) {
                                     ShowAlertBox(Resx.AlreadyThereIsAnAbsenceInThisPeriodOfTimeForTheEmployeeNumber + " " + nEmp + "!", "Warning", "");
@@ -177,7 +187,7 @@ public partial class PanelAddAbsences : BasePageExtended {
 
                         if (!Guid.TryParse(idAbsencesTreatment, out Guid idAbsencesTreatment1)) idAbsencesTreatment1 = Guid.Empty;
 
-                        ArrayList ret = TimeTrackLogic.Logic.Core.ProcessAbsencesToDB(Guid.Parse(idEmp), start, end, Guid.Parse(reason), description, true, all, idAbsencesTreatment1, allDaysFollow, documentSource, true, true, ref ids, "", "");
+                        ArrayList ret = TimeTrackLogic.Logic.Core.ProcessAbsencesToDB(Guid.Parse(idEmp), start, end, Guid.Parse(reason), description, true, all, idAbsencesTreatment1, allDaysFollow, documentSource, true, true, out ids, "", "");
                         if (ret.Count == 0) { ShowAlertBox(Resx.AbsencesWereNotAddedToTheEmployeeWithTheNumber + " " + nEmp + "! " + Resx.ThisMayNotHaveSetHoursForTheSDaySInQuestion, "Warning", ""); return; }
                         else if (ret.Contains(-2)) { ShowAlertBox(Resx.NotHaveTheMinimumNumberOfDaysSelectedToUseThisAbsence + " " + nEmp, "Warning", ""); }
                         else if (ret.Contains(-3)) { ShowAlertBox(Resx.HaveSelectedMoreDaysThanAllowedToBeAbleToUseThisAbsenceReason + " " + nEmp, "Warning", ""); }
@@ -246,7 +256,7 @@ public partial class PanelAddAbsences : BasePageExtended {
                             end = end.AddMinutes(StartDayDateTime.Minute);
                         }
 
-                        if (TimeTrackLogic.Logic.Core.IsEmployeeOnAbsenceForDate(idEmp, start, ref dt1, start, end, isento)) {
+                        if (TimeTrackLogic.Logic.Core.IsEmployeeOnAbsenceForDate(idEmp, start, out dt1, start, end, isento)) {
                             for (int j = 0; j < dt1.Rows.Count; j++) {
                                 if (dt1.Rows[j]["idAbsences"].ToString() != idAbsencesTreatment) {
                                     ShowAlertBox(Resx.AlreadyThereIsAnAbsenceInThisPeriodOfTimeForTheEmployeeNumber + " " + nEmp + "!", "Warning", "");
@@ -279,7 +289,7 @@ public partial class PanelAddAbsences : BasePageExtended {
 
                         if (!TimeTrackLogic.Logic.EmployeeDetails.User.AdminApprovalBool) TimeTrackLogic.Logic.Core.CheckApprovedOrNot("absences", idAbsencesTreatment, TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString(), idEmp, TimeTrackLogic.Logic.EmployeeDetails.User.AutomaticApproval, all, true);
                         if (!Guid.TryParse(idAbsencesTreatment, out Guid idAbsencesTreatment1)) idAbsencesTreatment1 = Guid.Empty;
-                        var dres = TimeTrackLogic.Logic.Core.ProcessAbsencesToDB(Guid.Parse(idEmp), start, end, Guid.Parse(reason), description, true, all, idAbsencesTreatment1, allDaysFollow, documentSource, true, true, ref ids, "", "");
+                        var dres = TimeTrackLogic.Logic.Core.ProcessAbsencesToDB(Guid.Parse(idEmp), start, end, Guid.Parse(reason), description, true, all, idAbsencesTreatment1, allDaysFollow, documentSource, true, true, out ids, "", "");
 
                         ArrayList ret = dres;
 

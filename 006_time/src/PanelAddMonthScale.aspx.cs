@@ -11,6 +11,8 @@ using Shared = time.track.logic.Shared;
 
 public partial class PanelAddMonthScale : BasePageExtended
 {
+    public string IdProfile { get { return (string)Session["IdProfile"]; } set { Session.Add("IdProfile", value); } }
+
     public ProfileDto Profile
     {
         get => (ProfileDto)Session["Profile"];

@@ -13,6 +13,14 @@ using System.Web.UI.WebControls;
 
 public partial class PanelAddVacations : BasePageExtended
 {
+    public string idVacationsTreatment { get { return (string)Session["idVacationsTreatment"]; } set { Session.Add("idVacationsTreatment", value); } }
+    public DateTime dateEmployeeEdit { get { return Session["dateEmployeeEdit"] == null ? DateTime.MinValue : (DateTime)Session["dateEmployeeEdit"]; } set { Session.Add("dateEmployeeEdit", value); } }
+    public string idEmployeesAux { get { return (string)Session["idEmployeesAux"]; } set { Session.Add("idEmployeesAux", value); } }
+    public string startDateVacations { get { return (string)Session["startDateVacations"]; } set { Session.Add("startDateVacations", value); } }
+    public string endDateVacations { get { return (string)Session["endDateVacations"]; } set { Session.Add("endDateVacations", value); } }
+    public string numberDays { get { return (string)Session["numberDays"]; } set { Session.Add("numberDays", value); } }
+    public string comments { get { return (string)Session["comments"]; } set { Session.Add("comments", value); } }
+
     protected System.Web.UI.UpdatePanel UpdatePanel1;
     protected ASPxLabel ASPxLabelEmployees;
     protected SelectionTree SelectionTree;
@@ -474,7 +482,7 @@ public partial class PanelAddVacations : BasePageExtended
                                 // idVacAux is filled by addEmployeeVacations through ref, so the
                                 // approval and tracking entries refer to the row that was just
                                 // inserted.
-                                TimeTrackLogic.Logic.Core.AddOrUpdateApprovals("vacations", idVacAux, TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString(), idEmployee, isApproved);
+                                TimeTrackLogic.Logic.Core.AddOrUpdateApprovals("vacations", idVacAux, TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString(), idEmployee, isApproved, true);
                                 TimeTrackLogic.Logic.Core.CheckTrackingRequests(idVacAux, "vacations", idEmployee, isApproved, false);
 
                                 // Recalculation runs per saved day, only when AutomaticRecalcData
@@ -720,7 +728,7 @@ public partial class PanelAddVacations : BasePageExtended
                             // written at once rather than per day.
                             int res = TimeTrackLogic.Logic.DbMethods.updateVacations(idVacationsTreatment, dataInicio, dataFim, numberDays, description, isApproved, idVacType);
 
-                            TimeTrackLogic.Logic.Core.AddOrUpdateApprovals("vacations", idVacationsTreatment, TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString(), idEmployee, isApproved);
+                            TimeTrackLogic.Logic.Core.AddOrUpdateApprovals("vacations", idVacationsTreatment, TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString(), idEmployee, isApproved, true);
                             TimeTrackLogic.Logic.Core.CheckTrackingRequests(idVacationsTreatment, "vacations", idEmployee, isApproved, false);
 
                             // Only the start day is recalculated after an edit.

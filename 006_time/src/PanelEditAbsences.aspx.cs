@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using System.Collections;
 using time.track.utils;
 using Utils = time.track.logic.Utils;
-using SharedUtils = time.track.utils.Shared;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -19,6 +18,19 @@ using time.track.logic.Dtos;
 
 public partial class PanelEditAbsences : BasePageExtended
 {
+    public DataTable sessionDataTableProfilesEdit { get { return (DataTable)Session["PanelEditAbsences_dtAbsences"]; } set { Session.Add("PanelEditAbsences_dtAbsences", value); } }
+    public string idEmployeeEdit { get { return (string)Session["idEmployeeEdit"]; } set { Session.Add("idEmployeeEdit", value); } }
+    public DateTime dateEmployeeEdit { get { return Session["dateEmployeeEdit"] == null ? DateTime.MinValue : (DateTime)Session["dateEmployeeEdit"]; } set { Session.Add("dateEmployeeEdit", value); } }
+    public string idExceptionTrated { get { return (string)Session["idExceptionTrated"]; } set { Session.Add("idExceptionTrated", value); } }
+    public DataTable dtResultTreatment { get { return (DataTable)Session["dtResultTreatment"]; } set { Session.Add("dtResultTreatment", value); } }
+    public string idAbsencesTreatment { get { return (string)Session["idAbsencesTreatment"]; } set { Session.Add("idAbsencesTreatment", value); } }
+    public string idEmployeesAux { get { return (string)Session["idEmployeesAux"]; } set { Session.Add("idEmployeesAux", value); } }
+    public string startDateAbsences { get { return (string)Session["startDateAbsences"]; } set { Session.Add("startDateAbsences", value); } }
+    public string endDateAbsences { get { return (string)Session["endDateAbsences"]; } set { Session.Add("endDateAbsences", value); } }
+    public string comments { get { return (string)Session["comments"]; } set { Session.Add("comments", value); } }
+    public string reason { get { return (string)Session["reason"]; } set { Session.Add("reason", value); } }
+    public string idReasons { get { return (string)Session["idReasons"]; } set { Session.Add("idReasons", value); } }
+
 
     #region Class Members
 
@@ -62,7 +74,7 @@ public partial class PanelEditAbsences : BasePageExtended
         }
         catch (Exception exception)
         {
-            SharedUtils.Log.Error(exception.Message, exception);
+            time.track.utils.Shared.Log.Error(exception.Message, exception);
         }
     }
 
@@ -170,7 +182,7 @@ public partial class PanelEditAbsences : BasePageExtended
         }
         catch (Exception exception)
         {
-            SharedUtils.Log.Error("Error ButtonDel_Click on EmployeesTreatmentAbsences: " + args[0], exception);
+            time.track.utils.Shared.Log.Error("Error ButtonDel_Click on EmployeesTreatmentAbsences: " + args[0], exception);
         }
     }
 
@@ -247,12 +259,12 @@ public partial class PanelEditAbsences : BasePageExtended
                             else
                             {
                                 ShowAlertBox(time.track.logic.Resources.Localization.Resx.ErrorDeletingAbsence, "Error");
-                                SharedUtils.Log.Error("Erro ButtonDel_Click on EmployeesTreatmentAbsences: " + idAbsences + ";" + idEmployees + ";" + startDate + ";" + endDate);
+                                time.track.utils.Shared.Log.Error("Erro ButtonDel_Click on EmployeesTreatmentAbsences: " + idAbsences + ";" + idEmployees + ";" + startDate + ";" + endDate);
                             }
                         }
                         catch
                         {
-                            SharedUtils.Log.Error("Error simpleButtonDel_Click on EmployeesTreatmentAbsences");
+                            time.track.utils.Shared.Log.Error("Error simpleButtonDel_Click on EmployeesTreatmentAbsences");
                         }
                     
                         TimeTrackLogic.Logic.Core.CheckTrackingRequests(idAbsences, "absences", idEmployees, false, true);
@@ -271,7 +283,7 @@ public partial class PanelEditAbsences : BasePageExtended
         }
         catch (Exception exception)
         {
-            SharedUtils.Log.Error("EmployeesTreatmentAbsences (ButtonJustify_Click) -", exception);
+            time.track.utils.Shared.Log.Error("EmployeesTreatmentAbsences (ButtonJustify_Click) -", exception);
         }
     }
 

@@ -1,3 +1,5 @@
+using System;
+using System.Data;
 public partial class PanelEditApprovals
 {
     protected global::System.Web.UI.UpdatePanel UpdatePanel1;
@@ -47,4 +49,55 @@ public partial class PanelEditApprovals
     protected global::DevExpress.Web.ASPxButton ASPxButtonApproveSelectedPackageHours;
 
     protected global::DevExpress.Web.ASPxButton ASPxButtonDeleteSelectedPackageHours;
+    protected time.track.logic.Logic Logic => TimeTrackLogic.Logic;
+    protected DateTime dateEmployeeEdit
+    {
+        get { return (DateTime?)Session["dateEmployeeEdit"] ?? DateTime.MinValue; }
+        set { Session["dateEmployeeEdit"] = value; }
+    }
+    protected string idEmployeeEdit
+    {
+        get { return (string)Session["idEmployeeEdit"]; }
+        set { Session["idEmployeeEdit"] = value; }
+    }
+    protected string idExceptionTrated
+    {
+        get { return (string)Session["idExceptionTrated"]; }
+        set { Session["idExceptionTrated"] = value; }
+    }
+    protected DataTable dtResultTreatment
+    {
+        get { return (DataTable)Session["dtResultTreatment"]; }
+        set { Session["dtResultTreatment"] = value; }
+    }
+    protected string idApprovalsTreatment
+    {
+        get { return (string)Session["idApprovalsTreatment"]; }
+        set { Session["idApprovalsTreatment"] = value; }
+    }
+    protected DataTable sessionDataTableApprovals
+    {
+        get { return (DataTable)Session["sessionDataTableApprovals"]; }
+        set { Session["sessionDataTableApprovals"] = value; }
+    }
+    protected DataTable sessionDataTableAbsences
+    {
+        get { return (DataTable)Session["sessionDataTableAbsences"]; }
+        set { Session["sessionDataTableAbsences"] = value; }
+    }
+    protected DataTable sessionDataTableVacations
+    {
+        get { return (DataTable)Session["sessionDataTableVacations"]; }
+        set { Session["sessionDataTableVacations"] = value; }
+    }
+    protected DataTable sessionDataTableExtraHours
+    {
+        get { return (DataTable)Session["sessionDataTableExtraHours"]; }
+        set { Session["sessionDataTableExtraHours"] = value; }
+    }
+    protected DataTable sessionDataTablePackageHours
+    {
+        get { return (DataTable)Session["sessionDataTablePackageHours"]; }
+        set { Session["sessionDataTablePackageHours"] = value; }
+    }
 }

@@ -10,6 +10,8 @@ using static time.track.utils.Shared;
 
 public partial class PanelEditMonthPlane : BasePageExtended
 {
+    public string IdProfile { get { return (string)Session["IdProfile"]; } set { Session.Add("IdProfile", value); } }
+
     /// <summary>
     /// The default text is overwritten nowhere in this page.
     /// </summary>

@@ -27,6 +27,9 @@ public partial class ReportEmployeesChanges : BasePageExtended
     protected ASPxLabel ASPxLabel2;
     protected ASPxDateEdit ASPxDateEdit2;
     protected DevExpress.XtraReports.Web.ASPxWebDocumentViewer ASPxWebDocumentViewer1;
+    private Logic Logic => TimeTrackLogic.Logic;
+    private DataTable employeesReport;
+    private DataTable dtEmployeesChangesReport;
     /// <summary>
     /// Runs on every request, postbacks included, so labels and breadcrumbs are set again each
     /// time; the date filters and employee source are set only on the first load.

@@ -11,7 +11,7 @@ using DataLayer;
 /// Manager page that loads personal, contract and salary details for the chosen employees into a
 /// grid. Each page view and each query is written to the system audit log.
 /// </summary>
-public class ReportEmployeesCustomExport : BasePageExtended
+public partial class ReportEmployeesCustomExport : BasePageExtended
 {
     protected System.Web.UI.UpdatePanel UpdatePanel1;
     protected ASPxImage PageHeaderImage;

@@ -9,7 +9,7 @@ using System.Web.UI.WebControls;
 /// Lists the worked days of the chosen employees in a date range. Each row shows an image telling
 /// whether the day is validated ("closed").
 /// </summary>
-public class ReportEmployeesDaysClosed : BasePageExtended
+public partial class ReportEmployeesDaysClosed : BasePageExtended
 {
     protected System.Web.UI.UpdatePanel UpdatePanel1;
     protected ASPxImage PageHeaderImage;

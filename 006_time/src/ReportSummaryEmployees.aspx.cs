@@ -17,7 +17,7 @@ using static time.track.utils.Shared;
 /// Page summarising, per selected employee, which schedules applied over a period with their hours,
 /// breaks and day counts, plus one row of days without a working schedule.
 /// </summary>
-public class ReportEmployeesSchedules : BasePageExtended
+public partial class ReportEmployeesSchedules : BasePageExtended
 {
     protected UpdatePanel UpdatePanel1;
     protected ASPxImage PageHeaderImage;

@@ -15,7 +15,7 @@ using Reporting;
 /// <summary>
 /// Report page of hours spent per selected task over a date range; it has no own-data branch.
 /// </summary>
-public class ReportTaskManagement : BasePageExtended
+public partial class ReportTaskManagement : BasePageExtended
 {
     protected UpdatePanel UpdatePanel1;
     protected ASPxImage PageHeaderImage;

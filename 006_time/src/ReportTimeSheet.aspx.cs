@@ -19,7 +19,7 @@ using Shared = time.track.logic.Shared;
 /// Report page that builds a timesheet for the chosen employees between two dates; users limited to
 /// their own data always get only their own record.
 /// </summary>
-public class ReportTimeSheet : BasePageExtended
+public partial class ReportTimeSheet : BasePageExtended
 {
     protected UpdatePanel UpdatePanel1;
     protected ASPxImage PageHeaderImage;

@@ -19,7 +19,7 @@ using Shared = time.track.logic.Shared;
 /// <summary>
 /// Report page that summarises vacation per employee group for a month, quarter, half-year or year.
 /// </summary>
-public class ReportVacationsOverall : BasePageExtended
+public partial class ReportVacationsOverall : BasePageExtended
 {
     protected UpdatePanel UpdatePanel1;
     protected ASPxImage PageHeaderImage;

@@ -13,6 +13,9 @@ using Resources = time.track.logic.Resources;
 
 public partial class Schedules_SchedulesChangesBetweenEmployees : BasePageExtended
 {
+    public string sessionIdSchedulesChange { get { return (string)Session["sessionIdSchedulesChange"]; } set { Session.Add("sessionIdSchedulesChange", value); } }
+    public string sessionIdPrimarySchedule { get { return (string)Session["sessionIdPrimarySchedule"]; } set { Session.Add("sessionIdPrimarySchedule", value); } }
+
     DataTable employees = new DataTable();
 
     protected void Page_Load(object sender, EventArgs e)

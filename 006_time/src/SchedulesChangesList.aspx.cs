@@ -9,6 +9,8 @@ using static time.track.utils.Shared;
 
 public class SchedulesChangesList : BasePageExtended
 {
+    public DataTable DtSchedulesChangesList { get { return (DataTable)Session["DtSchedulesChangesList"]; } set { Session.Add("DtSchedulesChangesList", value); } }
+
     protected UpdatePanel UpdatePanel1;
     protected ASPxImage PageHeaderImage;
     protected ASPxLabel PageHeaderLabel;

@@ -9,6 +9,8 @@ using static time.track.utils.Shared;
 
 public class SchedulesChangesRequestsList : BasePageExtended
 {
+    public DataTable DtSchedulesChangesRequestsList { get { return (DataTable)Session["DtSchedulesChangesRequestsList"]; } set { Session.Add("DtSchedulesChangesRequestsList", value); } }
+
     protected UpdatePanel UpdatePanel1;
     protected ASPxImage PageHeaderImage;
     protected ASPxLabel PageHeaderLabel;

@@ -11,6 +11,11 @@ using time.track.logic.Resources.Localization;
 
 public partial class SequentialScales_ApplySequentialScales : BasePageExtended
 {
+    public DataTable sequence2 { get { return (DataTable)Session["ApplySequentialScales_sequence2"]; } set { Session.Add("ApplySequentialScales_sequence2", value); } }
+    public string idSelectedSS { get { return (string)Session["ApplySequentialScales_idSelectedSS"]; } set { Session.Add("ApplySequentialScales_idSelectedSS", value); } }
+    public Hashtable allSeqSchedulesAux { get { return (Hashtable)Session["ApplySequentialScales_allSeqSchedulesAux"]; } set { Session.Add("ApplySequentialScales_allSeqSchedulesAux", value); } }
+    private Hashtable allSSE2;
+
     protected System.Web.UI.UpdatePanel UpdatePanel1;
     protected DevExpress.Web.ASPxImage PageHeaderImage;
     protected DevExpress.Web.ASPxLabel PageHeaderLabel;

@@ -18,6 +18,22 @@ using static time.track.utils.Shared;
 
 public partial class ServiceScales_Scales : BasePageExtended
 {
+    public DataTable dtScales { get { return (DataTable)Session["Scales_dtScales"]; } set { Session.Add("Scales_dtScales", value); } }
+    public DataTable schedulesDt { get { return (DataTable)Session["Scales_schedulesDt"]; } set { Session.Add("Scales_schedulesDt", value); } }
+    public DataTable dtRules { get { return (DataTable)Session["Scales_dtRules"]; } set { Session.Add("Scales_dtRules", value); } }
+    public DataTable dtScalesEmployees { get { return (DataTable)Session["Scales_dtScalesEmployees"]; } set { Session.Add("Scales_dtScalesEmployees", value); } }
+    public DataTable shedules { get { return (DataTable)Session["Scales_shedules"]; } set { Session.Add("Scales_shedules", value); } }
+    public DataTable scalesServices { get { return (DataTable)Session["Scales_scalesServices"]; } set { Session.Add("Scales_scalesServices", value); } }
+    public DataTable dtScalesWorkResume { get { return (DataTable)Session["Scales_dtScalesWorkResume"]; } set { Session.Add("Scales_dtScalesWorkResume", value); } }
+    public DataTable dtScalesAbsences { get { return (DataTable)Session["Scales_dtScalesAbsences"]; } set { Session.Add("Scales_dtScalesAbsences", value); } }
+    public DataTable dtScalesVacations { get { return (DataTable)Session["Scales_dtScalesVacations"]; } set { Session.Add("Scales_dtScalesVacations", value); } }
+    public Dictionary<string, List<string>> scheduleDays { get { return (Dictionary<string, List<string>>)Session["Scales_scheduleDays"]; } set { Session.Add("Scales_scheduleDays", value); } }
+    public string idScalesServices { get { return (string)Session["Scales_idScalesServices"]; } set { Session.Add("Scales_idScalesServices", value); } }
+    public DateTime startDate { get { return Session["Scales_startDate"] == null ? DateTime.MinValue : (DateTime)Session["Scales_startDate"]; } set { Session.Add("Scales_startDate", value); } }
+    public DateTime endDate { get { return Session["Scales_endDate"] == null ? DateTime.MinValue : (DateTime)Session["Scales_endDate"]; } set { Session.Add("Scales_endDate", value); } }
+    public Dictionary<string, float> shiftHours { get { return (Dictionary<string, float>)Session["Scales_shiftHours"]; } set { Session.Add("Scales_shiftHours", value); } }
+    public Hashtable empSchedule { get { return (Hashtable)Session["Scales_empSchedule"]; } set { Session.Add("Scales_empSchedule", value); } }
+
 
     #region Variables
     protected string vacationsolicitation = "160 horas mensais";

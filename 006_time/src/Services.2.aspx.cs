@@ -6,6 +6,8 @@ using time.track.utils;
 
 public partial class ServiceScales_Services : BasePageExtended
 {
+    public DataTable sessionDataTableServices { get { return (DataTable)Session["ServiceScales_sessionDataTableServices"]; } set { Session.Add("ServiceScales_sessionDataTableServices", value); } }
+
     public string delete;
     public string yes;
     public string no;

@@ -10,7 +10,7 @@ using Shared = time.track.logic.Shared;
 /// Lists scheduled services; access needs cloud mode or the service module licence instead of a
 /// function id.
 /// </summary>
-public class Service : BasePageExtended
+public partial class Service : BasePageExtended
 {
     protected UpdatePanel UpdatePanel1;
     protected ASPxImage PageHeaderImage;

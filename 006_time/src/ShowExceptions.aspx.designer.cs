@@ -1,3 +1,5 @@
+using System;
+using System.Data;
 #pragma warning disable 1591
 
 public partial class Schedules_ShowExceptions {
@@ -109,4 +111,25 @@ public partial class Schedules_ShowExceptions {
     /// Para alterar, mova a declaração de campo do ficheiro de designer para o ficheiro de código subjacente.
     /// </remarks>
     protected global::GenericExport btnExport;
+    protected bool EditTask;
+    protected DataTable sessionDtNotTrated
+    {
+        get { return (DataTable)Session["sessionDtNotTrated"]; }
+        set { Session["sessionDtNotTrated"] = value; }
+    }
+    protected DateTime dateEmployeeEdit
+    {
+        get { return (DateTime?)Session["dateEmployeeEdit"] ?? DateTime.MinValue; }
+        set { Session["dateEmployeeEdit"] = value; }
+    }
+    protected string idEmployeeEdit
+    {
+        get { return (string)Session["idEmployeeEdit"]; }
+        set { Session["idEmployeeEdit"] = value; }
+    }
+    protected string idExceptionTrated
+    {
+        get { return (string)Session["idExceptionTrated"]; }
+        set { Session["idExceptionTrated"] = value; }
+    }
 }

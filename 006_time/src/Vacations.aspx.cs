@@ -18,6 +18,15 @@ using Exception = System.Exception;
 
 public partial class WorkFlow_Vacations : BasePageExtended
 {
+    public string idEmpVacSel { get { return (string)Session["idEmpVacSel"]; } set { Session.Add("idEmpVacSel", value); } }
+    public int yearVacSel { get { return Session["yearVacSel"] == null ? 0 : (int)Session["yearVacSel"]; } set { Session.Add("yearVacSel", value); } }
+    public DataTable dtMes { get { return (DataTable)Session["Vacations_dtMes"]; } set { Session.Add("Vacations_dtMes", value); } }
+    public Dictionary<string, DataRow> absencesList { get { return (Dictionary<string, DataRow>)Session["Vacations_absencesList"]; } set { Session.Add("Vacations_absencesList", value); } }
+    public Dictionary<string, string> conflictList { get { return (Dictionary<string, string>)Session["Vacations_conflictList"]; } set { Session.Add("Vacations_conflictList", value); } }
+    public Dictionary<string, string> dicNameApprovals { get { return (Dictionary<string, string>)Session["Vacations_dicNameApprovals"]; } set { Session.Add("Vacations_dicNameApprovals", value); } }
+    public DataTable dtDepartmentVacations { get { return (DataTable)Session["Vacations_dtDepartmentVacations"]; } set { Session.Add("Vacations_dtDepartmentVacations", value); } }
+    private DataTable dtAbsencesVacations;
+
     protected ASPxButton button1;
     protected ASPxButton button2;
     protected ASPxButton button3;

@@ -18,7 +18,7 @@ using Reporting;
 using TimeLogic;
 using Shared = time.track.logic.Shared;
 
-public class EmployeeDayResumeExtraHours : BasePageExtended
+public partial class EmployeeDayResumeExtraHours : BasePageExtended
 {
     protected UpdatePanel UpdatePanel1;
     protected ASPxImage PageHeaderImage;
@@ -498,7 +498,7 @@ public class EmployeeDayResumeFaults : BasePageExtended
     #endregion
 }
 
-public class EmployeeDayResumeLate : BasePageExtended
+public partial class EmployeeDayResumeLate : BasePageExtended
 {
     protected UpdatePanel UpdatePanel1;
     protected ASPxImage PageHeaderImage;

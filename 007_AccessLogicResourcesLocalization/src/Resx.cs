@@ -716,6 +716,7 @@ namespace time.track.logic.Resources.Localization {
         public static string PageNotFound { get { return ResourceManager.GetString("PageNotFound", resourceCulture); } }
         public static string Palm { get { return ResourceManager.GetString("Palm", resourceCulture); } }
         public static string Passport { get { return ResourceManager.GetString("Passport", resourceCulture); } }
+        public static string Parameters { get { return ResourceManager.GetString("Parameters", resourceCulture); } }
         public static string Password { get { return ResourceManager.GetString("Password", resourceCulture); } }
         public static string PasswordChangedSuccessfully { get { return ResourceManager.GetString("PasswordChangedSuccessfully", resourceCulture); } }
         public static string PasswordCommunication { get { return ResourceManager.GetString("PasswordCommunication", resourceCulture); } }
@@ -1031,6 +1032,8 @@ namespace time.track.logic.Resources.Localization {
         public static string Tuesday3 { get { return ResourceManager.GetString("Tuesday3", resourceCulture); } }
         public static string TwoDaysPerMonth { get { return ResourceManager.GetString("TwoDaysPerMonth", resourceCulture); } }
         public static string Type { get { return ResourceManager.GetString("Type", resourceCulture); } }
+        public static string Validate { get { return ResourceManager.GetString("Validate", resourceCulture); } }
+        public static string Theme { get { return ResourceManager.GetString("Theme", resourceCulture); } }
         public static string TypeOfApproval { get { return ResourceManager.GetString("TypeOfApproval", resourceCulture); } }
         public static string TypeOfDocuments { get { return ResourceManager.GetString("TypeOfDocuments", resourceCulture); } }
         public static string TypeOfInsurance { get { return ResourceManager.GetString("TypeOfInsurance", resourceCulture); } }

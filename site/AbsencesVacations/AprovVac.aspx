@@ -1,6 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="WorkFlow_AprovVac" MasterPageFile="~/MasterPages/Site.Master" %>
-<%@ Register Src="~/UserControls/GenericExport.ascx" TagPrefix="uc" TagName="GenericExport" %>
 <%@ Register Src="~/UserControls/SelectionTree.ascx" TagPrefix="uc" TagName="SelectionTree" %>
+<%@ Register Src="~/UserControls/GenericExport.ascx" TagPrefix="uc" TagName="GenericExport" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
     <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
@@ -10,7 +10,7 @@
     <dx:ASPxLabel ID="ASPxLabelDepartamento" runat="server" />
     <uc:SelectionTree ID="SelectionTree" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelYear" runat="server" />
-    <dx:ASPxComboBox ID="ASPxComboBoxYear" runat="server" OnSelectedIndexChanged="ASPxComboBoxYear_SelectedIndexChanged" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnHtmlRowCreated="ASPxGridView1_HtmlRowCreated" />
+    <dx:ASPxComboBox ID="ASPxComboBoxYear" runat="server" OnSelectedIndexChanged="ASPxComboBoxYear_SelectedIndexChanged" AutoPostBack="true" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnHtmlRowCreated="ASPxGridView1_HtmlRowCreated" OnCustomColumnDisplayText="GridView_CustomColumnDisplayText"><Columns><dx:GridViewDataTextColumn FieldName="name" /><dx:GridViewDataTextColumn FieldName="nDiasMarcados" /><dx:GridViewDataTextColumn FieldName="totalDias" /><dx:GridViewDataTextColumn FieldName="app"><DataItemTemplate><asp:ImageButton ID="ImageButtonApp" runat="server" OnCommand="ImageButtonApp_Command" CommandArgument='<%# Eval("idEmployee") %>' /><asp:ImageButton ID="ImageButtonNotApp" runat="server" OnCommand="ImageButtonNotApp_Command" CommandArgument='<%# Eval("idEmployee") %>' /><asp:Image ID="ImageApp" runat="server" /><asp:Image ID="ImageNotApp" runat="server" /><asp:ImageButton ID="ImageButtonDetails" runat="server" OnCommand="ImageButtonDetails_Command" CommandArgument='<%# Eval("idEmployee") %>' /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>

@@ -4,16 +4,16 @@
     <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
-    <dx:ASPxButton ID="ButtonBack" runat="server" />
-    <dx:ASPxButton ID="ButtonSave" runat="server" />
+    <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonCancel_Click" />
+    <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonNew_Click" />
     <dx:ASPxLabel ID="ASPxLabelDep" runat="server" />
     <uc:SelectionTree ID="SelectionTree" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel2" runat="server" />
-    <dx:ASPxComboBox ID="ASPxComboBoxMotivo" runat="server" />
+    <dx:ASPxComboBox ID="ASPxComboBoxMotivo" runat="server" OnSelectedIndexChanged="ASPxComboBox1_SelectedIndexChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabel5" runat="server" />
-    <dx:ASPxDateEdit ID="ASPxDateEdit1" runat="server" OnDateChanged="ASPxDateEdit1_DateChanged" />
+    <dx:ASPxDateEdit ID="ASPxDateEdit1" runat="server" OnDateChanged="ASPxDateEdit1_DateChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
-    <dx:ASPxDateEdit ID="ASPxDateEdit2" runat="server" OnDateChanged="ASPxDateEdit2_DateChanged" />
+    <dx:ASPxDateEdit ID="ASPxDateEdit2" runat="server" OnDateChanged="ASPxDateEdit2_DateChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabelBreakStart" runat="server" />
     <dx:ASPxTimeEdit ID="ASPxTimeEditStart" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelBreakEnd" runat="server" />
@@ -24,6 +24,6 @@
     <dx:ASPxMemo ID="ASPxMemoJustificacao" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel3" runat="server" />
     <dx:ASPxTextBox ID="ASPxLabelNumberDay" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnRowDeleting="ASPxGridView1_RowDeleting"><Columns><dx:GridViewCommandColumn><CustomButtons><dx:GridViewCommandColumnCustomButton ID="deleteButton" /></CustomButtons></dx:GridViewCommandColumn></Columns></dx:ASPxGridView>
-    <dx:ASPxUploadControl ID="UploadControl" runat="server" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnRowDeleting="ASPxGridView1_RowDeleting"><Columns><dx:GridViewDataTextColumn FieldName="justificationName"><DataItemTemplate><asp:ImageButton ID="ImageButtonDownload" runat="server" OnCommand="ImageButtonDownload_Command" CommandArgument='<%# Eval("justificationName") %>' /></DataItemTemplate></dx:GridViewDataTextColumn><dx:GridViewCommandColumn><CustomButtons><dx:GridViewCommandColumnCustomButton ID="deleteButton" /></CustomButtons></dx:GridViewCommandColumn></Columns></dx:ASPxGridView>
+    <dx:ASPxUploadControl ID="UploadControl" runat="server" OnFileUploadComplete="UploadFile" />
 </asp:Content>

@@ -4,14 +4,14 @@
     <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
-    <dx:ASPxButton ID="ButtonBack" runat="server" />
-    <dx:ASPxButton ID="ButtonSave" runat="server" />
+    <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ASPxButtonBack_Click" />
+    <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ASPxButtonSave_Click" />
     <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
     <dx:ASPxLabel ID="ASPxLabel19" runat="server" />
     <uc:SelectionTree ID="SelectionTree" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelYear" runat="server" />
-    <dx:ASPxComboBox ID="ASPxComboBoxYear" runat="server" OnSelectedIndexChanged="ASPxComboBoxYear_SelectedIndexChanged" />
-    <dx:ASPxCheckBox ID="ASPxCheckBoxShowPopups" runat="server" OnCheckedChanged="ASPxCheckBoxShowPopups_CheckedChanged" />
+    <dx:ASPxComboBox ID="ASPxComboBoxYear" runat="server" OnSelectedIndexChanged="ASPxComboBoxYear_SelectedIndexChanged" AutoPostBack="true" />
+    <dx:ASPxCheckBox ID="ASPxCheckBoxShowPopups" runat="server" OnCheckedChanged="ASPxCheckBoxShowPopups_CheckedChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabel23" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxJustAbs" runat="server" />
     <dx:ASPxButton ID="ASPxButtonMarkVacations" runat="server" />
@@ -53,7 +53,7 @@
     <dx:ASPxLabel ID="ASPxLabel3" runat="server" />
     <dx:ASPxMemo ID="ASPxMemoNotes" runat="server" />
     <asp:ImageButton ID="ImageButtonXLS" runat="server" OnClick="ImageButtonXLS_Click" />
-    <asp:ImageButton ID="ImageButton1" runat="server" />
+    <asp:ImageButton ID="ImageButton1" runat="server" OnClick="ImageButtonPDF_Click" />
     <dx:ASPxGridViewExporter ID="ASPxGridViewExporter1" runat="server" OnRenderBrick="ASPxGridViewExporter1_RenderBrick" />
     <dx:ASPxTextBox ID="ASPxTextBoxWeekendBackColor" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxWeekendTextColor" runat="server" />

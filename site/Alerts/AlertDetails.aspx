@@ -5,9 +5,9 @@
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonBack_Click" />
-    <dx:ASPxButton ID="ButtonSave" runat="server" />
+    <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonAdd_Click" />
     <dx:ASPxLabel ID="ASPxLabelType" runat="server" />
-    <dx:ASPxComboBox ID="ASPxComboBoxType" runat="server" OnValueChanged="ASPxComboBoxType_ValueChanged" />
+    <dx:ASPxComboBox ID="ASPxComboBoxType" runat="server" OnValueChanged="ASPxComboBoxType_ValueChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabelName" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxName" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxEnable" runat="server" />
@@ -19,20 +19,20 @@
     <dx:ASPxLabel ID="ASPxLabelProperties" runat="server" />
     <dx:ASPxSpinEdit ID="ASPxSpinProperties" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelPropertiesCheck" runat="server" />
-    <dx:ASPxDropDownEdit ID="ASPxDropDownEditProperties" runat="server" />
+    <dx:ASPxDropDownEdit ID="ASPxDropDownEditProperties" runat="server"><DropDownWindowTemplate><dx:ASPxListBox ID="listBoxProperties" runat="server" SelectionMode="CheckColumn" /></DropDownWindowTemplate></dx:ASPxDropDownEdit>
     <div id="sendSettingsSection" runat="server"></div>
     <asp:Label ID="LabelSendInformation" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxonlySendOnScheduledTime" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel6" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEditDate" runat="server" />
-    <dx:ASPxCheckBox ID="ASPxCheckBoxOneTimeMonth" runat="server" OnCheckedChanged="ASPxCheckBoxOneTimeMonth_CheckedChanged" />
+    <dx:ASPxCheckBox ID="ASPxCheckBoxOneTimeMonth" runat="server" OnCheckedChanged="ASPxCheckBoxOneTimeMonth_CheckedChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabel9" runat="server" />
     <dx:ASPxSpinEdit ID="ASPxSpinEditDay" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelTime" runat="server" />
     <dx:ASPxTimeEdit ID="ASPxTimeEditTime" runat="server" />
-    <dx:ASPxCheckBox ID="ASPxCheckBoxRepeat" runat="server" OnCheckedChanged="ASPxCheckBoxRepeat_CheckedChanged" />
+    <dx:ASPxCheckBox ID="ASPxCheckBoxRepeat" runat="server" OnCheckedChanged="ASPxCheckBoxRepeat_CheckedChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabelDaysToRepeat" runat="server" />
-    <dx:ASPxDropDownEdit ID="ASPxDropDownEditDaysToRepeat" runat="server" />
+    <dx:ASPxDropDownEdit ID="ASPxDropDownEditDaysToRepeat" runat="server"><DropDownWindowTemplate><dx:ASPxListBox ID="listBoxDaysToRepeat" runat="server" SelectionMode="CheckColumn" OnSelectedIndexChanged="listBoxDaysToRepeat_SelectedIndexChanged" AutoPostBack="true" /></DropDownWindowTemplate></dx:ASPxDropDownEdit>
     <asp:Label ID="LabelTemplate" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel10" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxSpecificEmail" runat="server" />

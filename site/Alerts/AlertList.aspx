@@ -1,9 +1,11 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="time.track.portal.AlertList" MasterPageFile="~/MasterPages/Site.Master" %>
+<%@ Register Src="~/UserControls/GenericExport.ascx" TagPrefix="uc" TagName="GenericExport" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
     <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ButtonNew" runat="server" OnClick="ButtonNew_Click" />
     <dx:ASPxButton ID="ButtonExportAlertsEmails" runat="server" OnClick="ButtonExportAlertsEmails_Click" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnRowDeleting="ASPxGridView1_RowDeleting"><Columns><dx:GridViewCommandColumn><CustomButtons><dx:GridViewCommandColumnCustomButton ID="editButton" /><dx:GridViewCommandColumnCustomButton ID="deleteButton" /></CustomButtons></dx:GridViewCommandColumn></Columns></dx:ASPxGridView>
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="IdAlerts" OnRowDeleting="ASPxGridView1_RowDeleting"><Columns><dx:GridViewCommandColumn Name="buttons" ShowDeleteButton="true"><CustomButtons><dx:GridViewCommandColumnCustomButton ID="editButton" /><dx:GridViewCommandColumnCustomButton ID="deleteButton" /></CustomButtons></dx:GridViewCommandColumn></Columns></dx:ASPxGridView>
+    <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>

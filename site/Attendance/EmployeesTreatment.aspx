@@ -1,4 +1,16 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="EmployeesTreatment" MasterPageFile="~/MasterPages/Site.Master" %>
+<%@ Register Src="~/UserControls/SelectionTree.ascx" TagPrefix="uc" TagName="SelectionTree" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
-
+    <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+    <dx:ASPxImage ID="PageHeaderImage" runat="server" />
+    <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
+    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ButtonRefreshData_Click" />
+    <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabel3" runat="server" />
+    <dx:ASPxDateEdit ID="ASPxDateEdit1" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabel2" runat="server" />
+    <dx:ASPxDateEdit ID="ASPxDateEdit2" runat="server" />
+    <dx:ASPxGridView ID="gridExceptionList" runat="server" OnHtmlRowCreated="gridExceptionList_HtmlRowCreated" OnRowUpdating="gridExceptionList_RowUpdating" OnRowDeleting="gridExceptionList_RowDeleting" />
+    <dx:ASPxButton ID="ASPxButtonRecalc" runat="server" OnClick="ASPxButtonRecalc_Click" />
 </asp:Content>

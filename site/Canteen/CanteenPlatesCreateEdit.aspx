@@ -1,4 +1,10 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="CanteenPlatesCreateEdit" MasterPageFile="~/MasterPages/Site.Master" %>
+<%@ Register Src="~/UserControls/SelectionTree.ascx" TagPrefix="uc" TagName="SelectionTree" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
-
+    <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
+    <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonAdd_Click" />
+    <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonBack_Click" />
+    <dx:ASPxLabel ID="ASPxLabelName" runat="server" />
+    <dx:ASPxTextBox ID="ASPxTextBoxName" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" />
 </asp:Content>

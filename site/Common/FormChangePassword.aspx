@@ -5,6 +5,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <dx:ASPxTextBox ID="txtNewPassword1" runat="server" Password="true" />
         <dx:ASPxTextBox ID="txtNewPassword2" runat="server" Password="true" />
         <dx:ASPxButton ID="ButtonOk" runat="server" OnClick="cmdLogin_Click" />

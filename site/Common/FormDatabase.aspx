@@ -5,6 +5,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
         <dx:ASPxLabel ID="ASPxLabelName" runat="server" />
         <dx:ASPxImage ID="imageClient" runat="server" />

@@ -5,6 +5,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <dx:ASPxTextBox ID="ASPxTextBoxLogin" runat="server" />
         <dx:ASPxTextBox ID="ASPxTextBoxPassword" runat="server" Password="true" />
         <dx:ASPxButton ID="ButtonOk" runat="server" OnClick="cmdLogin_Click" />

@@ -3,13 +3,13 @@
     <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
-    <dx:ASPxButton ID="ButtonBack" runat="server" />
-    <dx:ASPxButton ID="ButtonSave" runat="server" />
+    <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="Button1_Click" />
+    <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="Button2_Click" />
     <dx:ASPxLabel ID="ASPxLabelName" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelErroNome" runat="server" />
-    <dx:ASPxTextBox ID="ASPxTextBoxName" runat="server" OnTextChanged="ASPxTextBoxName_TextChanged" />
+    <dx:ASPxTextBox ID="ASPxTextBoxName" runat="server" OnTextChanged="ASPxTextBoxName_TextChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabelabbreviation" runat="server" />
-    <dx:ASPxTextBox ID="ASPxTextBoxabbreviation" runat="server" OnTextChanged="ASPxTextBoxabbreviation_TextChanged" />
+    <dx:ASPxTextBox ID="ASPxTextBoxabbreviation" runat="server" OnTextChanged="ASPxTextBoxabbreviation_TextChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabel3" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxCode" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
@@ -26,8 +26,8 @@
     <dx:ASPxCheckBox ID="ASPxCheckBoxIgnorePause" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxWithoutH" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxDiscountCompensatory" runat="server" />
-    <dx:ASPxCheckBox ID="ASPxCheckBoxDaysWork" runat="server" OnCheckedChanged="ASPxCheckBoxDaysWork_CheckedChanged" />
-    <dx:ASPxCheckBox ID="ASPxCheckBoxDaysCalendar" runat="server" OnCheckedChanged="ASPxCheckBoxDaysCalendar_CheckedChanged" />
+    <dx:ASPxCheckBox ID="ASPxCheckBoxDaysWork" runat="server" OnCheckedChanged="ASPxCheckBoxDaysWork_CheckedChanged" AutoPostBack="true" />
+    <dx:ASPxCheckBox ID="ASPxCheckBoxDaysCalendar" runat="server" OnCheckedChanged="ASPxCheckBoxDaysCalendar_CheckedChanged" AutoPostBack="true" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxaddAbsencesOnHolidaysIfHaveSchedule" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxmandatoryAddJustificationDocument" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelHourPackageMinDayMinutes" runat="server" />
@@ -39,15 +39,15 @@
     <dx:ASPxLabel ID="ASPxLabelMaxDurationMinutes" runat="server" />
     <dx:ASPxSpinEdit ID="ASPxSpinEditMaxDurationMinutes" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelTextColor" runat="server" />
-    <dx:ASPxComboBox ID="ASPxComboBoxTextColor" runat="server" OnSelectedIndexChanged="ASPxComboBoxTextColor_SelectedIndexChanged" />
+    <dx:ASPxComboBox ID="ASPxComboBoxTextColor" runat="server" OnSelectedIndexChanged="ASPxComboBoxTextColor_SelectedIndexChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabelBoxColor" runat="server" />
-    <dx:ASPxComboBox ID="ASPxComboBoxColor" runat="server" OnSelectedIndexChanged="ASPxComboBoxColor_SelectedIndexChanged" />
+    <dx:ASPxComboBox ID="ASPxComboBoxColor" runat="server" OnSelectedIndexChanged="ASPxComboBoxColor_SelectedIndexChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabelPreview" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxPreview" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelTextColorWhenMovements" runat="server" />
-    <dx:ASPxComboBox ID="ASPxComboBoxTextColorWhenMovements" runat="server" OnSelectedIndexChanged="ASPxComboBoxTextColorWhenMovements_SelectedIndexChanged" />
+    <dx:ASPxComboBox ID="ASPxComboBoxTextColorWhenMovements" runat="server" OnSelectedIndexChanged="ASPxComboBoxTextColorWhenMovements_SelectedIndexChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabelBackColorWhenMovements" runat="server" />
-    <dx:ASPxComboBox ID="ASPxComboBoxBackColorWhenMovements" runat="server" OnSelectedIndexChanged="ASPxComboBoxBackColorWhenMovements_SelectedIndexChanged" />
+    <dx:ASPxComboBox ID="ASPxComboBoxBackColorWhenMovements" runat="server" OnSelectedIndexChanged="ASPxComboBoxBackColorWhenMovements_SelectedIndexChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabelPreviewWhenMovements" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxPreviewWhenMovements" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxDifferentColorsWhenMovements" runat="server" />
@@ -56,8 +56,8 @@
     <dx:ASPxCheckBox ID="ASPxCheckBoxAlertsWhenMovements" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxAdjustAbsencePeriod" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxAbsenceCompleteDay" runat="server" />
-    <dx:ASPxCheckBox ID="ASPxCheckBoxCountPositiveValue" runat="server" OnCheckedChanged="ASPxCheckBoxCountPositiveValue_CheckedChanged" />
-    <dx:ASPxCheckBox ID="ASPxCheckBoxNegativeReport" runat="server" OnCheckedChanged="ASPxCheckBoxNegativeReport_CheckedChanged" />
+    <dx:ASPxCheckBox ID="ASPxCheckBoxCountPositiveValue" runat="server" OnCheckedChanged="ASPxCheckBoxCountPositiveValue_CheckedChanged" AutoPostBack="true" />
+    <dx:ASPxCheckBox ID="ASPxCheckBoxNegativeReport" runat="server" OnCheckedChanged="ASPxCheckBoxNegativeReport_CheckedChanged" AutoPostBack="true" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxAbsenceExportIntegration" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxGroupOnExport" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxExportedInDays" runat="server" />
@@ -69,10 +69,10 @@
     <dx:ASPxCheckBox ID="ASPxCheckBoxStandardReason" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxAllSuperiorLevels" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelCustomApprovalLevels" runat="server" />
-    <dx:ASPxDropDownEdit ID="ASPxDropDownEdit1" runat="server" />
+    <dx:ASPxDropDownEdit ID="ASPxDropDownEdit1" runat="server"><DropDownWindowTemplate><dx:ASPxListBox ID="listBox" runat="server" SelectionMode="CheckColumn" /></DropDownWindowTemplate></dx:ASPxDropDownEdit>
     <dx:ASPxLabel ID="ASPxLabelNumberOfApprovalsRequired" runat="server" />
     <dx:ASPxSpinEdit ID="ASPxSpinEditNumberOfApprovalsRequired" runat="server" />
-    <dx:ASPxCheckBox ID="ASPxCheckBoxNeedContingent" runat="server" OnCheckedChanged="ASPxCheckBoxNeedContingent_CheckedChanged" />
+    <dx:ASPxCheckBox ID="ASPxCheckBoxNeedContingent" runat="server" OnCheckedChanged="ASPxCheckBoxNeedContingent_CheckedChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabel4" runat="server" />
     <dx:ASPxCheckBoxList ID="ASPxCheckBoxList1" runat="server" />
 </asp:Content>

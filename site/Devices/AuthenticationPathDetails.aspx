@@ -1,4 +1,20 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="time.track.portal.Devices.AuthenticationPathDetails" MasterPageFile="~/MasterPages/Site.Master" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
-
+    <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+    <dx:ASPxImage ID="PageHeaderImage" runat="server" />
+    <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
+    <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonBack_Click" />
+    <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonAdd_Click" />
+    <dx:ASPxLabel ID="ASPxLabelName" runat="server" />
+    <dx:ASPxTextBox ID="ASPxTextBoxName" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelMovementsRules" runat="server" />
+    <dx:ASPxComboBox ID="ASPxComboBoxMovementsRules" runat="server" />
+    <dx:ASPxCheckBox ID="ASPxCheckBoxValidateEnable" runat="server" />
+    <dx:ASPxCheckBox ID="ASPxCheckBoxValidateAptitudeExams" runat="server" />
+    <dx:ASPxCheckBox ID="ASPxCheckBoxValidateIdentityTicketDate" runat="server" />
+    <dx:ASPxCheckBox ID="ASPxCheckBoxValidateA1" runat="server" />
+    <asp:Label ID="LabelDevices" runat="server" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnRowInserting="ASPxGridView1_RowInserting" OnRowDeleting="ASPxGridView1_RowDeleting" OnRowUpdating="ASPxGridView1_RowUpdating" OnRowValidating="ASPxGridView1_RowValidating" OnInitNewRow="ASPxGridView1_InitNewRow" />
+    <asp:GridViewCommandColumnCustomButton ID="deleteDevice" runat="server" />
+    <dx:ASPxButton ID="ASPxButtonDelete" runat="server" OnClick="ASPxButtonDelete_Click" />
 </asp:Content>

@@ -4,8 +4,8 @@
     <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
-    <dx:ASPxButton ID="ButtonBack" runat="server" />
-    <dx:ASPxButton ID="ButtonSave" runat="server" />
+    <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonCancel_Click" />
+    <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonNew_Click" />
     <dx:ASPxLabel ID="ASPxLabelEmployee" runat="server" />
     <uc:SelectionTree ID="SelectionTree" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelValue" runat="server" />
@@ -17,6 +17,6 @@
     <dx:ASPxLabel ID="ASPxLabelDescription" runat="server" />
     <dx:ASPxMemo ID="ASPxMemoDescription" runat="server" />
     <asp:Label ID="LabelFiles" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridViewExpenseAttachments" runat="server" />
-    <dx:ASPxUploadControl ID="UploadControl" runat="server" />
+    <dx:ASPxGridView ID="ASPxGridViewExpenseAttachments" runat="server"><Columns><dx:GridViewDataTextColumn><DataItemTemplate><asp:ImageButton ID="ImageButtonDownload" runat="server" OnCommand="ImageButtonDownload_Command" CommandArgument='<%# Eval("Id") %>' /><asp:ImageButton ID="ImageButtonDelete" runat="server" OnCommand="ImageButtonDelete_Command" CommandArgument='<%# Eval("Id") %>' /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
+    <dx:ASPxUploadControl ID="UploadControl" runat="server" OnFileUploadComplete="UploadFile" />
 </asp:Content>

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="PanelAddAbsences" MasterPageFile="~/MasterPages/Site.Master" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PanelAddAbsences" MasterPageFile="~/MasterPages/Popups.master" %>
 <%@ Register Src="~/UserControls/SelectionTree.ascx" TagPrefix="uc" TagName="SelectionTree" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
     <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
@@ -18,10 +18,10 @@
     <dx:ASPxLabel ID="ASPxLabelDescription" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxDescription" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelFilePath" runat="server" />
-    <asp:Button ID="ButtonUploadDocument" runat="server" />
+    <asp:Button ID="ButtonUploadDocument" runat="server" OnClick="UploadFileDocument" />
     <asp:FileUpload ID="FileUploadDocument" runat="server" />
     <asp:Label ID="Label1" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxDocFile" runat="server" />
     <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonBack_Click" />
-    <dx:ASPxButton ID="ButtonSave" runat="server" />
+    <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonAdd_Click" />
 </asp:Content>

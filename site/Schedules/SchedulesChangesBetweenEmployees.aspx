@@ -1,4 +1,17 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Schedules_SchedulesChangesBetweenEmployees" MasterPageFile="~/MasterPages/Site.Master" %>
+<%@ Register Src="~/UserControls/SelectionTree.ascx" TagPrefix="uc" TagName="SelectionTree" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
-
+    <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelEmployee1" runat="server" />
+    <uc:SelectionTree ID="SelectionTree1" runat="server" />
+    <uc:SelectionTree ID="SelectionTree2" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelDate" runat="server" />
+    <dx:ASPxDateEdit ID="ASPxDateEdit" runat="server" />
+    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
+    <dx:ASPxTextBox ID="ASPxTextBoxEmployee1IdSchedule" runat="server" />
+    <dx:ASPxTextBox ID="ASPxTextBoxEmployee1Schedule" runat="server" />
+    <dx:ASPxTextBox ID="ASPxTextBoxEmployee2IdSchedule" runat="server" />
+    <dx:ASPxTextBox ID="ASPxTextBoxEmployee2Schedule" runat="server" />
+    <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonChange_Click" />
+    <dx:ASPxButton ID="ButtonCancelar" runat="server" OnClick="ButtonCancelar_Click" />
 </asp:Content>

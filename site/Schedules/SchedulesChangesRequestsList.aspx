@@ -1,4 +1,19 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="SchedulesChangesRequestsList" MasterPageFile="~/MasterPages/Site.Master" %>
+<%@ Register Src="~/UserControls/SelectionTree.ascx" TagPrefix="uc" TagName="SelectionTree" %>
+<%@ Register Src="~/UserControls/GenericExport.ascx" TagPrefix="uc" TagName="GenericExport" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
-
+    <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+    <dx:ASPxImage ID="PageHeaderImage" runat="server" />
+    <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
+    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
+    <dx:ASPxLabel ID="ASPxLabel3" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabel000" runat="server" />
+    <dx:ASPxDateEdit ID="ASPxDateEdit1" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
+    <dx:ASPxDateEdit ID="ASPxDateEdit2" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelFilter" runat="server" />
+    <dx:ASPxRadioButtonList ID="ASPxRadioButtonList" runat="server" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnHtmlRowCreated="ASPxGridView1_HtmlRowCreated"><Columns><dx:GridViewDataTextColumn FieldName="date" /><dx:GridViewDataTextColumn FieldName="aceitar" Name="aceitar"><DataItemTemplate><asp:ImageButton ID="ButtonAprovar" runat="server" OnCommand="ButtonAprovar_Command" CommandArgument='<%# Eval("id") %>' /><asp:ImageButton ID="ButtonRecusar" runat="server" OnCommand="ButtonRecusar_Command" CommandArgument='<%# Eval("id") %>' /><asp:ImageButton ID="ImageButtonDisapprove" runat="server" OnCommand="ImageButtonDisapprove_Command" CommandArgument='<%# Eval("id") %>' /><asp:Image ID="ImageApproved" runat="server" /><asp:Image ID="ImageNotApproved" runat="server" /><asp:Image ID="ImagePending" runat="server" /></DataItemTemplate></dx:GridViewDataTextColumn><dx:GridViewDataTextColumn FieldName="aprovar" Name="aprovar"><DataItemTemplate><asp:ImageButton ID="ButtonAprovarSuperior" runat="server" OnCommand="ButtonAprovarSuperior_Command" CommandArgument='<%# Eval("id") %>' /><asp:ImageButton ID="ButtonRecusarSuperior" runat="server" OnCommand="ButtonRecusarSuperior_Command" CommandArgument='<%# Eval("id") %>' /><asp:ImageButton ID="ImageButtonDisapproveSuperior" runat="server" OnCommand="ImageButtonDisapproveSuperior_Command" CommandArgument='<%# Eval("id") %>' /><asp:Image ID="ImageApprovedSuperior" runat="server" /><asp:Image ID="ImageNotApprovedSuperior" runat="server" /><asp:Image ID="ImagePendingSuperior" runat="server" /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
+    <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>

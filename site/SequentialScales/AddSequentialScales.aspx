@@ -3,15 +3,15 @@
     <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
-    <dx:ASPxButton ID="ButtonBack" runat="server" />
-    <dx:ASPxButton ID="ASPxButtonSave" runat="server" />
+    <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="Button1_Click" />
+    <dx:ASPxButton ID="ASPxButtonSave" runat="server" OnClick="ButtonNew_Click" />
     <dx:ASPxLabel ID="ASPxLabelBreakEnd" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxBreakEnd" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelBreakStart" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxBreakStart" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelTolerance" runat="server" />
-    <dx:ASPxSpinEdit ID="ASPxSpinEditNumberDays" runat="server" OnValueChanged="ASPxSpinEditNumberDays_ValueChanged" />
+    <dx:ASPxSpinEdit ID="ASPxSpinEditNumberDays" runat="server" AutoPostBack="true" OnValueChanged="ASPxSpinEditNumberDays_ValueChanged" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxAtive" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridViewSequentialScales" runat="server" OnRowUpdating="ASPxGridViewSequentialScales_RowUpdating" OnRowDeleting="ASPxGridViewSequentialScales_RowDeleting" OnRowInserting="ASPxGridViewSequentialScales_RowInserting" />
-    <dx:ASPxButton ID="ASPxButtonDeleteBreak" runat="server" />
+    <dx:ASPxGridView ID="ASPxGridViewSequentialScales" runat="server" KeyFieldName="id" OnRowUpdating="ASPxGridViewSequentialScales_RowUpdating" OnRowDeleting="ASPxGridViewSequentialScales_RowDeleting" OnRowInserting="ASPxGridViewSequentialScales_RowInserting"><Columns><dx:GridViewCommandColumn ShowEditButton="true" /><dx:GridViewDataTextColumn FieldName="id" /><dx:GridViewDataComboBoxColumn FieldName="idSchedule" /><dx:GridViewDataTextColumn FieldName="name" /><dx:GridViewDataTextColumn FieldName="minWorkHours" /><dx:GridViewDataTextColumn FieldName="entryHour" /><dx:GridViewDataTextColumn FieldName="exitHour" /></Columns></dx:ASPxGridView>
+    <dx:ASPxButton ID="ASPxButtonDeleteBreak" runat="server" OnClick="ButtonDelete_Click" />
 </asp:Content>

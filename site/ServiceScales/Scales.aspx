@@ -5,11 +5,11 @@
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
     <dx:ASPxLabel ID="ASPxLabel2" runat="server" />
-    <dx:ASPxComboBox ID="ASPxComboBoxScalesServices" runat="server" OnSelectedIndexChanged="ASPxComboBoxScalesServices_SelectedIndexChanged" />
+    <dx:ASPxComboBox ID="ASPxComboBoxScalesServices" runat="server" OnSelectedIndexChanged="ASPxComboBoxScalesServices_SelectedIndexChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabelStartDate" runat="server" />
-    <dx:ASPxDateEdit ID="ASPxDateEditStartDate" runat="server" OnValueChanged="ASPxDateEditStartDate_ValueChanged" />
+    <dx:ASPxDateEdit ID="ASPxDateEditStartDate" runat="server" OnValueChanged="ASPxDateEditStartDate_ValueChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabelEndDate" runat="server" />
-    <dx:ASPxDateEdit ID="ASPxDateEditEndDate" runat="server" OnValueChanged="ASPxDateEditEndDate_ValueChanged" />
+    <dx:ASPxDateEdit ID="ASPxDateEditEndDate" runat="server" OnValueChanged="ASPxDateEditEndDate_ValueChanged" AutoPostBack="true" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxShowDetails" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxAllowMoreOneMonth" runat="server" />
     <dx:ASPxButton ID="ASPxButtonClearSchedule" runat="server" />

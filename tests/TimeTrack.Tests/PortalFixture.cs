@@ -33,6 +33,35 @@ namespace TimeTrack.Tests
             while ((line = process.StandardOutput.ReadLine()) != null && !line.StartsWith("TimeTrack portal:")) lock (log) log.AppendLine(line);
             if (line == null) { process.WaitForExit(); throw new InvalidOperationException("the portal did not start:\n" + log); }
             process.StandardOutput.ReadToEndAsync();
+            CreateDatabase();
+        }
+
+        public const string Database = "timetrack_portal_tests";
+
+        /// <summary>The program's own first run: FormDatabase creates the database (asked twice, as the page does) and leads to FormLogin.</summary>
+        void CreateDatabase()
+        {
+            var factory = System.Data.Common.DbProviderFactories.GetFactory("SqlServer");
+            using (var connection = factory.CreateConnection())
+            {
+                connection.ConnectionString = "Data Source=127.0.0.1;User ID=postgres;Password=postgres";
+                connection.Open();
+                var command = connection.CreateCommand();
+                command.CommandText = "DROP DATABASE IF EXISTS " + Database + " WITH (FORCE)";
+                command.ExecuteNonQuery();
+            }
+            var browser = new Browser(BaseUrl);
+            browser.Get("");
+            for (int i = 0; i < 2 && browser.Url.Contains("FormDatabase.aspx"); i++)
+                browser.Post(new Dictionary<string, string> { { "ASPxTextBoxServer", "127.0.0.1" }, { "ASPxTextBoxLogin", "postgres" }, { "ASPxTextBoxPassword", "postgres" }, { "ASPxTextBoxDatabase", Database } }, "ButtonOk");
+            if (!browser.Url.Contains("FormLogin.aspx")) throw new InvalidOperationException("the first run did not lead to FormLogin: " + browser.Url);
+        }
+
+        /// <summary>Signs the browser in as the administrator of a new database (README) and returns the page it lands on.</summary>
+        public string SignIn(Browser browser, string login = "admin", string password = "admin")
+        {
+            browser.Get("Common/FormLogin.aspx");
+            return browser.Post(new Dictionary<string, string> { { "ASPxTextBoxLogin", login }, { "ASPxTextBoxPassword", password } }, "ButtonOk");
         }
 
         static string FindRoot()
@@ -85,7 +114,10 @@ namespace TimeTrack.Tests
                 var name = values.Keys.FirstOrDefault(k => k == f.Key || k.EndsWith("$" + f.Key)) ?? f.Key;
                 values[name] = f.Value;
             }
-            if (eventTarget != "")
+            var submit = Regex.Matches(Html, @"<input[^>]*type=""submit""[^>]*>", RegexOptions.IgnoreCase).Cast<Match>().Select(m => Attr(m.Value, "name")).FirstOrDefault(n => eventTarget != "" && n != null && (n == eventTarget || n.EndsWith("$" + eventTarget)));
+            if (submit != null)
+                values[submit] = "x";
+            else if (eventTarget != "")
                 values["__EVENTTARGET"] = Regex.Match(Html, @"__doPostBack\(&#39;([^&]*" + Regex.Escape(eventTarget) + @")&#39;|__doPostBack\('([^']*" + Regex.Escape(eventTarget) + @")'") is var t && t.Success ? (t.Groups[1].Value + t.Groups[2].Value) : eventTarget;
             var action = WebUtility.HtmlDecode(Attr(Regex.Match(Html, @"<form[^>]*>", RegexOptions.IgnoreCase).Value, "action") ?? "");
             var r = client.PostAsync(new Uri(new Uri(Url), action), new FormUrlEncodedContent(values)).Result;

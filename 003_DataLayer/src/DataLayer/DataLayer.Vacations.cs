@@ -61,9 +61,9 @@ namespace DataLayer
                 new { Approved = approved, Now = DateTime.Now, IdEmployees = G(idEmployee), Start = new DateTime(year, 1, 1), End = new DateTime(year + 1, 1, 1) });
         }
 
-        public void delEmployeeVacations(string idEmployees, string idVacations)
+        public int delEmployeeVacations(string idEmployees, string idVacations)
         {
-            Execute("UPDATE Vacations SET deletedAt = @Now WHERE idVacations = @Id AND idEmployees = @IdEmployees", new { Now = DateTime.Now, Id = G(idVacations), IdEmployees = G(idEmployees) });
+            return Execute("UPDATE Vacations SET deletedAt = @Now WHERE idVacations = @Id AND idEmployees = @IdEmployees", new { Now = DateTime.Now, Id = G(idVacations), IdEmployees = G(idEmployees) });
         }
 
         public int deleteEmployeeVacationsWithJustification(string idEmployee, string idVacations, string justification)

@@ -15,6 +15,7 @@ namespace time.track.utils.Enums
         CanteenPlates,
         SectorsAddMovements,
         DepartmentsEmployeesAll,
-        DepartmentsEmployeesOfTheDepartment
+        DepartmentsEmployeesOfTheDepartment,
+        TaskManagement
     }
 }

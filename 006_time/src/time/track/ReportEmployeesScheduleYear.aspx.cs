@@ -264,12 +264,12 @@ namespace time.track
                             // Vacation takes precedence over absence, and absence over holiday; a
                             // day gets at most one of these prefixes. The Hashtable marks the day
                             // 1 for vacation, 2 for absence and 0 for holiday.
-                            if (ofVacations.IsOnVacationForDate(arrVactions, start.Date, false, ref approved, ref vacationId, ref vacationDescription, ref isHalfDay))
+                            if (ofVacations.IsOnVacationForDate(arrVactions, start.Date, false, out approved, out vacationId, out vacationDescription, out isHalfDay))
                             {
                                 result2.Rows[i]["gridColumnEmployee" + dayWeek1 + weekCount.ToString()] = isHalfDay ? "F1/2- " : "F- ";
                                 ht.Add(start.Date, 1);
                             }
-                            else if (reasonsof.IsOnAbsenceForDay(arrAbsences, start.Date, ref reasonName, ref reasonTextColor, ref reasonColor, ref reasonAbbreviation, ref approved))
+                            else if (reasonsof.IsOnAbsenceForDay(arrAbsences, start.Date, out reasonName, out reasonTextColor, out reasonColor, out reasonAbbreviation, out approved))
                             {
                                 result2.Rows[i]["gridColumnEmployee" + dayWeek1 + weekCount.ToString()] = string.IsNullOrEmpty(reasonAbbreviation) ? "A- " : "!" + reasonAbbreviation + "- ";
                                 // Quotes in the abbreviation are doubled for the DataTable.Select

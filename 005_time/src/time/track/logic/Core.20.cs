@@ -145,6 +145,15 @@ namespace time.track.logic
 
 
         /// <summary>
+        /// A whole-day vacation (type "0") with no comment, booked by the data assignment panel;
+        /// action "Create" inserts it.
+        /// </summary>
+        public int SaveNewVacations(string idVacation, string idEmployee, string empNumber, DateTime startDate, DateTime endDate, string action)
+        {
+            return SaveNewVacations(idVacation, idEmployee, empNumber, startDate, endDate, "", action == "Create", "0");
+        }
+
+        /// <summary>
         /// Returns 1 on success and also when an exception is caught, 2 when saved but some days
         /// fell in blocked periods, and a negative code for each rejection: -1 overlapping
         /// vacation, -2 absence overlap, -3 department limit, -4 no countable days, -5 or -7 not

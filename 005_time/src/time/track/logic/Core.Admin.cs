@@ -10,6 +10,13 @@ using System.Net.Sockets;
 namespace time.track.logic {
     public partial class Core {
         /// <summary>
+        /// One employee's recalculation, as the approval popups call it.
+        /// </summary>
+        public void RecalcData(string idEmployee, DateTime startDate, DateTime endDate) {
+            RecalcData(null, idEmployee, startDate, endDate);
+        }
+
+        /// <summary>
         /// Employee ids come from the first source given: idEmployeesList, then dtEmployees, then
         /// idEmployees, then selectedIdEmployees. Any exception is logged with the client id when
         /// in the cloud, and is not rethrown.

@@ -246,7 +246,7 @@ namespace time.track.logic
         public bool Send2FABySMS { get; set; }
         public bool SendEmailsInHtml { get; set; }
         public bool SendToCloud { get; set; }
-        public string ShowAbsencesColor { get; set; } = "";
+        public bool ShowAbsencesColor { get; set; }
         public bool ShowActiveDirectoryLoginPage { get; set; }
         public bool ShowBirthdayInformation { get; set; }
         public bool ShowBlankSpacesInOddMovements { get; set; }

@@ -14,6 +14,7 @@ namespace time.track.logic
         public string type { get; set; }
         public string radius { get; set; }
         public List<Coordinates> coordinates { get; set; }
+        public string zoneName { get; set; }
     }
 
     public class Coordinates

@@ -118,7 +118,7 @@ namespace time.track.portal
                 : TimeTrackLogic.Logic.EmployeeDetails.EmployeeEnabledList;
 
             // Recupera todos os departamentos selecionados
-            var selectedDepartments = GetSelectedItems(SelectionTree.TreeDeps, utils.Enums.TreeChildType.department);
+            var selectedDepartments = GetSelectedItems(SelectionTree.TreeDeps, utils.Enums.TreeChildType.Department);
 
             if (selectedDepartments.Count > 0)
             {

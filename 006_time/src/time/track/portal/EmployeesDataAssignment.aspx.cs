@@ -142,7 +142,7 @@ namespace time.track.portal
         {
             EmployeesDataAssignmentList = TimeTrackLogic.Logic.EmployeeDetails.EmployeeEnabledList;
 
-            List<TreeDto> selectedItems = base.GetSelectedItems(SelectionTree.TreeDeps, Enums.TreeChildType.Department);
+            List<TreeDto> selectedItems = base.GetSelectedItems(SelectionTree.TreeDeps, utils.Enums.TreeChildType.Department);
 
             if (selectedItems.Count > 0)
             {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 namespace time.track.portal
 {
     public partial class EmployeesDataAssignment
@@ -23,5 +24,15 @@ namespace time.track.portal
         protected global::DevExpress.Web.ASPxGridView ASPxGridView1;
 
         protected GenericExport btnExport;
+        protected List<string> idsValues
+        {
+            get { return (List<string>)Session["idsValues"]; }
+            set { Session["idsValues"] = value; }
+        }
+        protected List<string> numbersValues
+        {
+            get { return (List<string>)Session["numbersValues"]; }
+            set { Session["numbersValues"] = value; }
+        }
     }
 }

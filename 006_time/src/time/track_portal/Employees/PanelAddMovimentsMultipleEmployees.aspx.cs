@@ -240,7 +240,7 @@ namespace time.track_portal.Employees
                 if (newidMovimentReg != "-1")
                 {
                     Core.AddOrUpdateApprovals("moviments", newidMovimentReg, EmployeeDetails.Employee.IdEmployees.ToString(),
-                        idEmployees, approved);
+                        idEmployees, approved, true);
                     Core.CheckTrackingRequests(newidMovimentReg, "moviments", idEmployees, approved, false, 
                         EmployeeDetails.Employee.IdEmployees.ToString());
 

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Data;
 namespace time.track_portal.Employees
 {
     public partial class PanelAddMovimentsMultipleEmployees
@@ -37,5 +39,15 @@ namespace time.track_portal.Employees
         protected global::DevExpress.Web.ASPxTextBox ASPxTextBoxJustification1;
 
         protected global::DevExpress.Web.ASPxCheckBox ASPxCheckBoxApproved;
+        protected DataTable dtMovimentsEdit
+        {
+            get { return (DataTable)Session["dtMovimentsEdit"]; }
+            set { Session["dtMovimentsEdit"] = value; }
+        }
+        protected List<string> idsValues
+        {
+            get { return (List<string>)Session["idsValues"]; }
+            set { Session["idsValues"] = value; }
+        }
     }
 }

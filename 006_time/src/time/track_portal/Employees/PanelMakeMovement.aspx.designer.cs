@@ -1,3 +1,4 @@
+using System.Data;
 namespace time.track_portal.Employees
 {
     public partial class PanelMakeMovement
@@ -25,5 +26,7 @@ namespace time.track_portal.Employees
         protected global::DevExpress.Web.ASPxLabel ASPxLabelObservations;
 
         protected global::DevExpress.Web.ASPxMemo ASPxMemoJustification;
+        protected DataTable dtTasks;
+        protected DataTable dtEmployeesParameters;
     }
 }

@@ -15,6 +15,10 @@ namespace time.track.portal.Schedules
     /// </summary>
     public class Schedules_ShowSchedulesEmployes : BasePageExtended
     {
+        public DateTime sessionSelDate { get { return Session["ShowSchedulesEmployes_sessionSelDate"] == null ? DateTime.MinValue : (DateTime)Session["ShowSchedulesEmployes_sessionSelDate"]; } set { Session.Add("ShowSchedulesEmployes_sessionSelDate", value); } }
+        public string sessionSelIdSchedule { get { return (string)Session["ShowSchedulesEmployes_sessionSelIdSchedule"]; } set { Session.Add("ShowSchedulesEmployes_sessionSelIdSchedule", value); } }
+        public DataTable sessionSchedulesDataTable { get { return (DataTable)Session["ShowSchedulesEmployes_sessionSchedulesDataTable"]; } set { Session.Add("ShowSchedulesEmployes_sessionSchedulesDataTable", value); } }
+
         private static readonly Guid _idFunction = Oids.idFunctionstimetrackPortalSchedulesEmployees;
 
         protected UpdatePanel UpdatePanel1;

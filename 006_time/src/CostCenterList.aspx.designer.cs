@@ -1,0 +1,8 @@
+public partial class AuxiliaryTables_CostCenterList
+{
+    protected global::DevExpress.Web.ASPxLabel PageHeaderLabel;
+
+    protected global::DevExpress.Web.ASPxGridView ASPxGridView1;
+
+    protected global::DevExpress.Web.ASPxButton ButtonNew;
+}

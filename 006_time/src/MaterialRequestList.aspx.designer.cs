@@ -1,0 +1,4 @@
+public partial class MaterialRequestList
+{
+    protected time.track.logic.Logic Logic => TimeTrackLogic.Logic;
+}

@@ -1,0 +1,6 @@
+using System.Data;
+
+public partial class ReportEmployees
+{
+    protected DataTable emplToShow;
+}

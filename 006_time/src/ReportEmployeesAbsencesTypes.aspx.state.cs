@@ -1,0 +1,5 @@
+public partial class ReportEmployeesAbsencesTypes
+{
+    protected bool showExtraHours;
+    protected bool nightWork;
+}

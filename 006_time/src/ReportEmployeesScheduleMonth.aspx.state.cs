@@ -1,0 +1,7 @@
+using System.Data;
+
+public partial class ReportEmployeesScheduleMonth
+{
+    protected DataTable schedulesDetails;
+    protected DataTable dtReasonsDetails;
+}

@@ -1,0 +1,6 @@
+using System.Data;
+
+public partial class ReportTaskManagementDaySheet
+{
+    protected DataTable resultHoursPerTaskPerSectors;
+}

@@ -1,0 +1,10 @@
+using System.Data;
+
+public partial class ReportTaskManagementHoursPerTaskPerSectors
+{
+    protected DataTable resultHoursPerTaskPerSectors
+    {
+        get { return (DataTable)Session["resultHoursPerTaskPerSectors"]; }
+        set { Session["resultHoursPerTaskPerSectors"] = value; }
+    }
+}

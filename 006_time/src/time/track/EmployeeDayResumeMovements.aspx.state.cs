@@ -1,0 +1,9 @@
+using System.Data;
+
+namespace time.track
+{
+    public partial class EmployeeDayResumeMovements
+    {
+        protected DataTable dtEmployeeDayResumeMovements;
+    }
+}

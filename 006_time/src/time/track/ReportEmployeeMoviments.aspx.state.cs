@@ -1,0 +1,7 @@
+namespace time.track
+{
+    public partial class ReportEmployeeMoviments
+    {
+        protected string idLastEmployee;
+    }
+}

@@ -1,0 +1,7 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PanelEditVacations" MasterPageFile="~/MasterPages/Popups.master" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
+    <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server"><Columns><dx:GridViewDataTextColumn FieldName="startDate" /><dx:GridViewDataTextColumn FieldName="endDate" /><dx:GridViewDataTextColumn FieldName="numberDays" /><dx:GridViewDataTextColumn FieldName="justification" /><dx:GridViewDataTextColumn FieldName="idVacations"><DataItemTemplate><asp:ImageButton ID="ImageEditProfile" runat="server" OnCommand="ImageEditProfile_Command" CommandArgument='<%# Eval("idVacations") + ";" + Eval("idEmployees") + ";" + Eval("startDate") + ";" + Eval("endDate") + ";" + Eval("numberDays") + ";" + Eval("justification") %>' /><asp:ImageButton ID="ImageDeletePlane" runat="server" OnCommand="ImageDeletePlane_Command" CommandArgument='<%# Eval("idVacations") + ";" + Eval("idEmployees") + ";" + Eval("numberDays") + ";" + Eval("startDate") + ";" + Eval("code") %>' /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
+    <dx:ASPxButton ID="ASPxButtonRefreshProfile" runat="server" OnClick="ASPxButtonRefreshProfile_Click" />
+    <dx:ASPxButton ID="ButtonNew" runat="server" OnClick="ButtonNew_Click" />
+</asp:Content>

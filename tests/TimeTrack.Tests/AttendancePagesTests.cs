@@ -1,0 +1,140 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using DataLayer;
+using time.track.logic;
+using time.track.logic.Dtos;
+using Xunit;
+
+namespace TimeTrack.Tests
+{
+    /// <summary>
+    /// Issue 11: employees, clockings, approvals, expenses and material requests. The portal's
+    /// sign-in is not wired into the fixture yet, so the jobs are tried on the project's own code
+    /// that the pages call (logic.DbMethods / logic.Database / logic.Core), on the test database.
+    /// </summary>
+    [Collection("Database")]
+    public class AttendancePagesTests
+    {
+        // The movement types of PanelAddMovimentsMultipleEmployees' type combo.
+        const string EntryWork = "47dbbf47-5a16-4c7b-85eb-f85f88e83cce";
+        const string ExitWork = "15fdeb65-f005-4af2-bce3-b65007b2044a";
+        // The "portal" registration type the panel passes.
+        const string TypeReg = "1b427d1e-48e0-43b4-b960-30020af78eaa";
+
+        readonly DataLayerDtos db;
+        readonly Logic logic;
+
+        public AttendancePagesTests(DatabaseFixture fixture)
+        {
+            db = fixture.Database;
+            logic = new Logic("", "", DatabaseFixture.ConnectionString, false, Path.GetTempPath(), "PT", "1.0.0.0", false);
+        }
+
+        EmployeeDto AddEmployee(int number, string name)
+        {
+            var employee = new EmployeeDto { Number = number, Name = name };
+            Assert.True(db.AddEmployeeDto(employee));
+            return employee;
+        }
+
+        // PanelAddMovimentsMultipleEmployees' save for one employee.
+        string AddClocking(EmployeeDto employee, DateTime date, string type, bool approved)
+        {
+            string id = logic.DbMethods.addMoviment(date, employee.IdEmployees.ToString(), type, TypeReg, "",
+                "", "", "0", "", "", approved, true, false, approved, 0, true, "");
+            Assert.NotEqual("-1", id);
+            return id;
+        }
+
+        [Fact]
+        public void Clockings_TwoEmployeesOneDay_SeenInTheMovementsList()
+        {
+            var ana = AddEmployee(1101, "Ana Marcações");
+            var rui = AddEmployee(1102, "Rui Marcações");
+            DateTime day = new DateTime(2024, 3, 4);
+            foreach (var employee in new[] { ana, rui })
+            {
+                AddClocking(employee, day.AddHours(9).AddMinutes(10), EntryWork, true);
+                AddClocking(employee, day.AddHours(18), ExitWork, true);
+            }
+
+            string ids = ana.IdEmployees + "," + rui.IdEmployees;
+            DataTable movements = logic.DbMethods.GetLastEmployeeMovimentsFrominterval(ids, day, day.AddDays(1).AddSeconds(-1), false);
+            Assert.Equal(4, movements.Rows.Count);
+
+            // A clocking on another day is not in that day's list.
+            AddClocking(ana, day.AddDays(1).AddHours(9), EntryWork, true);
+            Assert.Equal(4, logic.DbMethods.GetLastEmployeeMovimentsFrominterval(ids, day, day.AddDays(1).AddSeconds(-1), false).Rows.Count);
+        }
+
+        [Fact]
+        public void ApproveMoviments_ApprovedClockingCountsAndRefusedOneIsIgnored()
+        {
+            var employee = AddEmployee(1103, "Pedro Aprovações");
+            DateTime day = new DateTime(2024, 3, 5);
+            string entry = AddClocking(employee, day.AddHours(9), EntryWork, false);
+            string exit = AddClocking(employee, day.AddHours(18), ExitWork, false);
+            string id = employee.IdEmployees.ToString();
+
+            // Pending clockings are not in the approved-only list.
+            Assert.Equal(0, logic.DbMethods.GetLastEmployeeMovimentsFrominterval(id, day, day.AddDays(1), true).Rows.Count);
+
+            // ButtonAprovar_Command (administrator) and ButtonRecusar_Command.
+            Assert.True(logic.DbMethods.updateMovimentApprovedAdmin(entry, true) > 0);
+            Assert.True(logic.DbMethods.setMovimentIgnored(exit, true) > 0);
+
+            DataTable approved = logic.DbMethods.GetLastEmployeeMovimentsFrominterval(id, day, day.AddDays(1), true);
+            Assert.Single(approved.Rows);
+            // The refused clocking is out of every list.
+            Assert.Single(logic.DbMethods.GetLastEmployeeMovimentsFrominterval(id, day, day.AddDays(1), false).Rows);
+        }
+
+        [Fact]
+        public void ExpenseDetailsAndExpenseList_ExpenseMadeThenApproved()
+        {
+            var employee = AddEmployee(1104, "Sara Despesas");
+            var expense = new ExpenseDto { IdEmployees = employee.IdEmployees, Description = "Almoço com cliente", RequestedValue = 23.5m, RequestDate = new DateTime(2024, 3, 6) };
+            Assert.True(db.AddExpenseDto(expense));
+            Assert.Equal(0, db.GetExpenseDto(expense.Id).Status);
+
+            // ExpenseList.UpdateStatus(id, 1) with no further approval level.
+            var saved = db.GetExpenseDto(expense.Id);
+            saved.Status = 1;
+            Assert.True(db.UpdateExpenseDto(saved));
+            var read = db.GetExpenseDto(expense.Id);
+            Assert.Equal(1, read.Status);
+            Assert.Equal(23.5m, read.RequestedValue);
+        }
+
+        [Fact]
+        public void MaterialRequestDetailsAndList_RequestMadeThenApproved()
+        {
+            var employee = AddEmployee(1105, "Tiago Material");
+            var request = new MaterialRequestDto { IdEmployees = employee.IdEmployees, Description = "Botas de segurança", Size = "43", Quantity = "1" };
+            Assert.True(db.AddMaterialRequestDto(request));
+
+            // MaterialRequestList.ButtonAprovar_Command: UpdateMaterialRequest(id, 1).
+            var saved = db.GetMaterialRequestDto(request.IdMaterialRequest);
+            Assert.Equal(0, saved.Status);
+            saved.Status = 1;
+            Assert.True(db.UpdateMaterialRequestDto(saved));
+            Assert.Equal(1, db.GetMaterialRequestDto(request.IdMaterialRequest).Status);
+        }
+
+        [Fact]
+        public void ApproveEmployeesDataChanged_ApprovedRequestLeavesThePendingList()
+        {
+            var employee = AddEmployee(1106, "Rita Dados");
+            var change = new EmployeeDataChangedDto { IdEmployees = employee.IdEmployees, Name = "phone", OldValue = "", Value = "912345678" };
+            Assert.True(db.AddEmployeeDataChangedDto(change));
+            Assert.Contains(db.GetEmployeeDataChangedListDto(false, false, ""), c => c.IdEmployeesDataChanged == change.IdEmployeesDataChanged);
+
+            // ButtonAprovar_Command marks the request approved.
+            change.Approved = true;
+            Assert.True(db.UpdateEmployeeDataChangedDto(change));
+            Assert.DoesNotContain(db.GetEmployeeDataChangedListDto(false, false, ""), c => c.IdEmployeesDataChanged == change.IdEmployeesDataChanged);
+        }
+    }
+}

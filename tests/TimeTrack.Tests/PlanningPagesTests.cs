@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.Linq;
+using System.Threading;
+using System.Web;
+using time.track.logic;
+using time.track.logic.Dtos;
+using Xunit;
+
+namespace TimeTrack.Tests
+{
+    /// <summary>
+    /// The planning pages (absences and vacations, schedules, schedule changes, sequential and
+    /// service scales) in the running portal, signed in as the administrator.
+    /// </summary>
+    [Collection("portal")]
+    public class PlanningPagesTests
+    {
+        readonly PortalFixture portal;
+        public PlanningPagesTests(PortalFixture portal) { this.portal = portal; }
+
+        static Browser SignIn(PortalFixture portal)
+        {
+            var browser = new Browser(portal.BaseUrl);
+            portal.SignIn(browser);
+            Assert.DoesNotContain("FormLogin.aspx", browser.Url);
+            return browser;
+        }
+
+        [Theory]
+        [InlineData("AbsencesVacations/ApproveAbsencesAdmin.aspx", "ASPxButtonApproveSelected")]
+        [InlineData("AbsencesVacations/ApproveVacationsAdmin.aspx", "ASPxButtonApproveSelected")]
+        [InlineData("AbsencesVacations/ApproveOlderVacations.aspx", "ASPxComboBoxYear")]
+        [InlineData("AbsencesVacations/AprovVac.aspx", "ASPxButtonRecalc")]
+        [InlineData("AbsencesVacations/Vacations.aspx", "ASPxGridViewScalesEdit")]
+        [InlineData("AbsencesVacations/FormNewAbsences.aspx", "ASPxComboBoxMotivo")]
+        [InlineData("Schedules/ScheduleList.aspx", "ButtonNew")]
+        [InlineData("Schedules/ScheduleDetails.aspx", "ASPxTextBoxName")]
+        [InlineData("Schedules/PanelEditMonthPlane.aspx", "ASPxButtonRefreshProfile")]
+        [InlineData("Schedules/ChangeWorkPlane.aspx", "ASPxComboBoxNewSchedule")]
+        [InlineData("Schedules/SchedulesChangesList.aspx", "ASPxRadioButtonList")]
+        [InlineData("Schedules/SchedulesChangesRequestsList.aspx", "ASPxRadioButtonList")]
+        [InlineData("Schedules/ShowSchedulesEmployes.aspx", "ASPxComboBoxSchedules")]
+        public void PlanningPageShowsItsView(string url, string control)
+        {
+            var browser = SignIn(portal);
+            browser.Get(url);
+
+            Assert.EndsWith(url, new Uri(browser.Url).AbsolutePath);
+            Assert.Contains(control, browser.Html);
+        }
+
+        [Theory]
+        [InlineData("SequentialScales/AddSequentialScales.aspx")]
+        [InlineData("SequentialScales/ConsultSequentialScales.aspx")]
+        [InlineData("SequentialScales/ApplySequentialScales.aspx")]
+        [InlineData("ServiceScales/Services.aspx")]
+        [InlineData("ServiceScales/Scales.aspx")]
+        public void ScalesPageRefusesWithoutItsModule(string url)
+        {
+            var browser = SignIn(portal);
+            browser.Get(url);
+
+            Thread.CurrentThread.CurrentUICulture = new CultureInfo("pt-PT");
+            Assert.Contains(HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.ModuleNotPurchased), browser.Html);
+        }
+    }
+
+    /// <summary>
+    /// The data-layer calls the planning pages make, on a fresh database: what ChangeWorkPlane,
+    /// SchedulesChangesList, SchedulesChangesBetweenEmployees, SchedulesChangesRequestsList,
+    /// AddSequentialScales and EditVacations do when their buttons are pressed.
+    /// </summary>
+    [Collection("Database")]
+    public class PlanningDataTests
+    {
+        private readonly DataLayer.DataLayerDtos db;
+        private readonly DataLayer.DataLayer dl;
+
+        public PlanningDataTests(DatabaseFixture fixture)
+        {
+            db = fixture.Database;
+            dl = new DataLayer.DataLayer("", "", DatabaseFixture.ConnectionString, false);
+        }
+
+        private EmployeeDto NewEmployee(string name, int number)
+        {
+            var employee = new EmployeeDto { Name = name, Number = number, IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
+            Assert.True(db.AddEmployeeDto(employee));
+            return employee;
+        }
+
+        private static string Quoted(params EmployeeDto[] employees) => string.Join(", ", employees.Select(e => "'" + e.IdEmployees + "'"));
+
+        [Fact]
+        public void ScheduleChange_RequestedThenApproved()
+        {
+            var employee = NewEmployee("Carla", 301);
+            var day = new DateTime(2024, 3, 12);
+
+            // ChangeWorkPlane.ButtonChange_Click: a change waiting for approval (status 0).
+            string id = dl.addSchedulesChanges(day, employee.IdEmployees.ToString(), Oids.idSchedules.ToString(), Guid.Empty.ToString(), "", 0);
+            Assert.NotEqual("-1", id);
+            Assert.Single(dl.GetEmployeeScheduleChangeFromDate(employee.IdEmployees.ToString(), day).Rows);
+
+            var pending = dl.GetSchedulesChanges(Quoted(employee), day, day.AddDays(1).AddSeconds(-1), 0);
+            Assert.Equal(id, pending.Rows.Cast<DataRow>().Single()["idSchedulesChange"].ToString());
+
+            // SchedulesChangesList.ButtonAprovar_Command.
+            dl.UpdateSchedulesChangesStatus(id, 1);
+            Assert.Empty(dl.GetSchedulesChanges(Quoted(employee), day, day.AddDays(1).AddSeconds(-1), 0).Rows);
+            Assert.Single(dl.GetSchedulesChanges(Quoted(employee), day, day.AddDays(1).AddSeconds(-1), 1).Rows);
+        }
+
+        [Fact]
+        public void ScheduleChange_RefusedIsNoLongerTheDaysChange()
+        {
+            var employee = NewEmployee("Duarte", 302);
+            var day = new DateTime(2024, 3, 13);
+            string id = dl.addSchedulesChanges(day, employee.IdEmployees.ToString(), Oids.idSchedules.ToString(), Guid.Empty.ToString(), "", 0);
+
+            dl.UpdateSchedulesChangesStatus(id, 2);
+
+            Assert.Empty(dl.GetEmployeeScheduleChangeFromDate(employee.IdEmployees.ToString(), day).Rows);
+        }
+
+        [Fact]
+        public void Swap_RequestedBetweenTwoEmployeesThenAccepted()
+        {
+            var first = NewEmployee("Elsa", 303);
+            var second = NewEmployee("Filipe", 304);
+            var day = new DateTime(2024, 4, 2);
+
+            // SchedulesChangesBetweenEmployees.ButtonChange_Click by an administrator (1, 1).
+            Assert.True(dl.AddSchedulesChangesRequest(Oids.idEmployee.ToString(), first.IdEmployees.ToString(), second.IdEmployees.ToString(),
+                Oids.idSchedules.ToString(), Oids.idSchedules.ToString(), day, 0, 0) >= 0);
+
+            var requests = dl.GetSchedulesChangesRequests(Quoted(second), day, day.AddDays(1).AddSeconds(-1), 0, 0);
+            var row = requests.Rows.Cast<DataRow>().Single();
+            Assert.Equal("Elsa", row["name1"].ToString());
+            Assert.Equal("Filipe", row["name2"].ToString());
+
+            // SchedulesChangesRequestsList: accepted by the employee, then by the superior.
+            dl.UpdateSchedulesChangesRequestStatus(row["id"].ToString(), 1);
+            dl.UpdateSchedulesChangesRequestStatusSuperior(row["id"].ToString(), 1);
+            var accepted = dl.GetSchedulesChangesRequests(Quoted(first), day, day.AddDays(1).AddSeconds(-1), 1, 0).Rows.Cast<DataRow>().Single();
+            Assert.Equal(1, Convert.ToInt32(accepted["statusSuperior"]));
+        }
+
+        [Fact]
+        public void SequentialScale_BuiltDayByDay()
+        {
+            // AddSequentialScales.ButtonNew_Click for a new three-day sequence.
+            string id = dl.AddScheduleSequence("SEQ3", "Três dias", 3, true);
+            Assert.NotEqual("-1", id);
+            foreach (int number in new[] { 3, 1, 2 })
+                Assert.NotEqual("-1", dl.AddSSElement(id, number, Oids.idSchedules.ToString()));
+
+            var sequence = dl.GetScheduleSequence(id).Rows[0];
+            Assert.Equal("Três dias", sequence["name"].ToString());
+            Assert.Equal(3, Convert.ToInt32(sequence["numberDays"]));
+            // ApplySequentialScales reads the days in order.
+            Assert.Equal(new[] { 1, 2, 3 }, dl.GetAllSSElementFromScheduleSequence(id).Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["number"])).ToArray());
+        }
+
+        [Fact]
+        public void Vacation_DeletedFromEditVacationsReportsTheRowsItChanged()
+        {
+            var employee = NewEmployee("Gil", 305);
+            string idVacations = "";
+            Assert.True(dl.addEmployeeVacations(employee.IdEmployees.ToString(), new DateTime(2024, 8, 5), new DateTime(2024, 8, 5, 23, 59, 0), 1, "praia", false, "", ref idVacations) >= 0);
+            Assert.Single(dl.getEmployeeVacationsByPeriod(employee.IdEmployees.ToString(), new DateTime(2024, 8, 1), new DateTime(2024, 8, 31)).Rows);
+
+            // PanelEditVacations.ImageDeletePlane_Command counts -1 as a failed delete.
+            Assert.Equal(1, dl.delEmployeeVacations(employee.IdEmployees.ToString(), idVacations));
+            Assert.Empty(dl.getEmployeeVacationsByPeriod(employee.IdEmployees.ToString(), new DateTime(2024, 8, 1), new DateTime(2024, 8, 31)).Rows);
+        }
+    }
+}
