@@ -58,5 +58,6 @@ MONO_IOMAP=all fastcgi-mono-server4 /applications=/:"$site" /socket=tcp:127.0.0.
 fpid=$!
 nginx -c "$scratch/nginx.conf" &
 npid=$!
+for _ in $(seq 120); do (exec 3<>/dev/tcp/127.0.0.1/$fcgi) 2>/dev/null && break; sleep 1; done
 echo "TimeTrack portal: http://127.0.0.1:$port/"
 wait -n "$fpid" "$npid"

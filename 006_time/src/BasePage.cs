@@ -107,6 +107,20 @@ public class BasePage : Page
         Extended.ShowAlertBox(message, textTitle, "");
     }
 
+    // The toast type some pages name as an enum; its name is the type ShowAlertBox takes.
+    public enum TypeMessage { Error, Info, Success }
+    public enum AlertType { Error, Info, Success }
+
+    public void ShowAlertBox(string message, TypeMessage type)
+    {
+        ShowAlertBox(message, type.ToString());
+    }
+
+    public void ShowAlertBox(string message, AlertType type)
+    {
+        ShowAlertBox(message, type.ToString());
+    }
+
     protected void UpdateBreadcrumbText(params string[] texts)
     {
         Extended.UpdateBreadcrumbText(texts.ElementAtOrDefault(0) ?? "", texts.ElementAtOrDefault(1) ?? "");
@@ -116,6 +130,10 @@ public class BasePage : Page
     {
         Extended.SetActiveMenuItems(parentMenu, "");
     }
+
+    // Menu ids (menu.xml Item Id) some pages pass to SetActiveMenuItems by nameof.
+    public enum A_MenuItems { ParentImportExport }
+    public enum A_PageItems { WinGSL }
 
     public void RefreshEmployeesDepartmentsData(bool loadEmployees = true)
     {

@@ -126,6 +126,7 @@ namespace time.track.logic.Resources.Localization {
         public static string AutomaticApproval { get { return ResourceManager.GetString("AutomaticApproval", resourceCulture); } }
         public static string AutomaticInsAndOuts { get { return ResourceManager.GetString("AutomaticInsAndOuts", resourceCulture); } }
         public static string AuxiliaryTables { get { return ResourceManager.GetString("AuxiliaryTables", resourceCulture); } }
+        public static string AverageAttendance { get { return ResourceManager.GetString("AverageAttendance", resourceCulture); } }
         public static string Back { get { return ResourceManager.GetString("Back", resourceCulture); } }
         public static string BackColor { get { return ResourceManager.GetString("BackColor", resourceCulture); } }
         public static string BackColorWhenMovements { get { return ResourceManager.GetString("BackColorWhenMovements", resourceCulture); } }
@@ -197,6 +198,7 @@ namespace time.track.logic.Resources.Localization {
         public static string Compensation { get { return ResourceManager.GetString("Compensation", resourceCulture); } }
         public static string Competence { get { return ResourceManager.GetString("Competence", resourceCulture); } }
         public static string Competencies { get { return ResourceManager.GetString("Competencies", resourceCulture); } }
+        public static string ComplianceWithSchedule { get { return ResourceManager.GetString("ComplianceWithSchedule", resourceCulture); } }
         public static string Concluded { get { return ResourceManager.GetString("Concluded", resourceCulture); } }
         public static string ConclusionDate { get { return ResourceManager.GetString("ConclusionDate", resourceCulture); } }
         public static string Confirm { get { return ResourceManager.GetString("Confirm", resourceCulture); } }
@@ -274,6 +276,7 @@ namespace time.track.logic.Resources.Localization {
         public static string December3 { get { return ResourceManager.GetString("December3", resourceCulture); } }
         public static string Delay { get { return ResourceManager.GetString("Delay", resourceCulture); } }
         public static string DelayTime { get { return ResourceManager.GetString("DelayTime", resourceCulture); } }
+        public static string DelayTrend { get { return ResourceManager.GetString("DelayTrend", resourceCulture); } }
         public static string Delayed { get { return ResourceManager.GetString("Delayed", resourceCulture); } }
         public static string Delete { get { return ResourceManager.GetString("Delete", resourceCulture); } }
         public static string DeleteDeviceMovesAfterEachImport { get { return ResourceManager.GetString("DeleteDeviceMovesAfterEachImport", resourceCulture); } }

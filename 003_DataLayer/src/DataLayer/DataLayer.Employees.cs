@@ -170,13 +170,20 @@ namespace DataLayer
         /// Updates an imported employee's number, name, join date and work type; -1 on failure,
         /// else the rows changed.
         /// </summary>
-        public int UpdateEmployee(string number, string name, string joinDate, string workType, string idEmployee, string rhEmployeeNumber = "", int gender = 0)
+        public int UpdateEmployee(int number, string name, DateTime joinDate, string workType, string idEmployee)
         {
-            int num;
-            int.TryParse(number, out num);
-            return Execute(@"UPDATE Employees SET number = @Number, name = @Name, joinDate = @JoinDate, workType = @WorkType" +
-                (rhEmployeeNumber != "" ? ", rhEmployeeNumber = @Rh" : "") + ", gender = @Gender, updatedAt = @Now WHERE idEmployees = @IdEmployees",
-                new { Number = num, Name = name, JoinDate = joinDate, WorkType = workType, Rh = rhEmployeeNumber, Gender = gender, Now = DateTime.Now, IdEmployees = G(idEmployee) });
+            return Execute(@"UPDATE Employees SET number = @Number, name = @Name, joinDate = @JoinDate, workType = @WorkType, updatedAt = @Now WHERE idEmployees = @IdEmployees",
+                new { Number = number, Name = name, JoinDate = joinDate.ToString("yyyy-MM-dd HH:mm:ss"), WorkType = workType, Now = DateTime.Now, IdEmployees = G(idEmployee) });
+        }
+
+        /// <summary>
+        /// Updates an employee from the Talentia import: number, name, birth date, enable, HR number
+        /// and gender; -1 on failure, else the rows changed.
+        /// </summary>
+        public int UpdateEmployee(string idEmployee, int number, string name, DateTime birthdate, bool enable, string rhEmployeeNumber, int gender)
+        {
+            return Execute(@"UPDATE Employees SET number = @Number, name = @Name, dateBirth = @DateBirth, enable = @Enable, rhEmployeeNumber = @Rh, gender = @Gender, updatedAt = @Now WHERE idEmployees = @IdEmployees",
+                new { Number = number, Name = name, DateBirth = birthdate.ToString("yyyy-MM-dd HH:mm:ss"), Enable = enable, Rh = rhEmployeeNumber, Gender = gender, Now = DateTime.Now, IdEmployees = G(idEmployee) });
         }
 
         /// <summary>

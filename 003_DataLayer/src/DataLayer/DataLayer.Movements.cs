@@ -104,9 +104,9 @@ namespace DataLayer
             return GetEmployeeAllMovimentsByListIdEmployeesAndInterval(idsEmployees, startDate, endDate);
         }
 
-        public DataTable GetMovimentsFromIntervalByEmp(string idsEmployees, DateTime startDate, DateTime endDate)
+        public DataTable GetMovimentsFromIntervalByEmp(List<string> idsEmployees, DateTime startDate, DateTime endDate)
         {
-            return GetEmployeeAllMovimentsByListIdEmployeesAndInterval(idsEmployees, startDate, endDate);
+            return GetEmployeeAllMovimentsByListIdEmployeesAndInterval(string.Join(",", idsEmployees), startDate, endDate);
         }
 
         /// <summary>Movements of the list for the exports: hour, dateHour and extractionDate ready to write.</summary>

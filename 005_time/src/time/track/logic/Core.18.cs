@@ -268,7 +268,11 @@ namespace time.track.logic
                 Shared.Log.Error((_logic.UseCloud ? _logic.ClientId + " " : "") + "Error process alert: ", ex);
             }
         }
-        public void addSystemAudit(string oid, string descriptionPT, string descriptionEN, string descriptionFR, string descriptionES, string user, string app)
+        public void addSystemAudit(string oid, string descriptionPT, string descriptionEN, string descriptionFR, string descriptionES, string user, SystemAuditOrigin app)
+        {
+            addSystemAudit(oid, descriptionPT, descriptionEN, descriptionFR, descriptionES, user, app.ToString());
+        }
+        public void addSystemAudit(string oid, string descriptionPT, string descriptionEN, string descriptionFR, string descriptionES, string user, string app = "Portal")
         {
             try
             {

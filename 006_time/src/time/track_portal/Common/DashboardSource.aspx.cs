@@ -11,6 +11,7 @@ using time.track.logic.Resources.Localization;
 using System.Web;
 using System.Web.Script.Serialization;
 using time.track.utils;
+using static time.track.utils.Shared;
 
 namespace time.track_portal.Common {
     public class DashboardSource : BasePageExtended {
