@@ -20,5 +20,4 @@
     <dx:ASPxCheckBox ID="ASPxCheckBoxEnable" runat="server" />
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonAdd_Click" />
     <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonBack_Click" />
-    <asp:DataTable ID="dtAlarm" runat="server" />
 </asp:Content>

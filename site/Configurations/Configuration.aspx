@@ -6,7 +6,7 @@
     <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonBack_Click" />
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonSave_Click" />
     <dx:ASPxPageControl ID="ASPxPageControl1" runat="server" />
-    <asp:ContentControl ID="ContentControl1" runat="server" />
+    <dx:ContentControl ID="ContentControl1" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelCompanyName" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxCompanyName" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelNIF" runat="server" />
@@ -28,9 +28,9 @@
     <dx:ASPxLabel ID="ASPxLabelLogo" runat="server" />
     <dx:ASPxCallbackPanel ID="ASPxCallbackPanel1" runat="server" OnCallback="ASPxCallbackPanel1_Callback"><PanelCollection><dx:PanelContent><dx:ASPxImage ID="ASPxImagePhoto" runat="server" /></dx:PanelContent></PanelCollection></dx:ASPxCallbackPanel>
     <dx:ASPxUploadControl ID="UploadControl" runat="server" OnFileUploadComplete="UploadControl_FileUploadComplete" />
-    <asp:ContentControl ID="ContentControl5" runat="server" />
+    <dx:ContentControl ID="ContentControl5" runat="server" />
     <dx:ASPxSplitter ID="SplitterDataAnalysis" runat="server" />
-    <asp:SplitterContentControl ID="SplitterContentControl3" runat="server" />
+    <dx:SplitterContentControl ID="SplitterContentControl3" runat="server" />
     <asp:Label ID="LabelAnalysis" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxAutomaticRecalc" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxAutoAnaliseMovs" runat="server" />
@@ -47,7 +47,7 @@
     <dx:ASPxLabel ID="ASPxLabelminimumWokTimeOnDayOffToCountMeal" runat="server" />
     <dx:ASPxSpinEdit ID="ASPxSpinEditminimumWokTimeOnDayOffToCountMeal" runat="server" />
     <asp:Label ID="LabelDataAnalysis" runat="server" />
-    <asp:SplitterContentControl ID="SplitterContentControl1" runat="server" />
+    <dx:SplitterContentControl ID="SplitterContentControl1" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxroundEffectiveWork" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxroundEffectiveWorkUp" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelroundEffectiveWorkTime" runat="server" />
@@ -71,9 +71,9 @@
     <dx:ASPxCheckBox ID="ASPxCheckBoxroundTaskWorkUp" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelroundTaskWorkTime" runat="server" />
     <dx:ASPxSpinEdit ID="ASPxSpinEditroundTaskWorkTime" runat="server" />
-    <asp:ContentControl ID="ContentControl6" runat="server" />
+    <dx:ContentControl ID="ContentControl6" runat="server" />
     <dx:ASPxSplitter ID="ASPxSplitter1" runat="server" />
-    <asp:SplitterContentControl ID="SplitterContentControl2" runat="server" />
+    <dx:SplitterContentControl ID="SplitterContentControl2" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxExtraHoursDiscountTolerancePeriod" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxremoveToleranceTimeFromExtraHours" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxFullEffectiveHours" runat="server" />
@@ -113,7 +113,7 @@
     <dx:ASPxSpinEdit ID="ASPxSpinEditMinWorkTimeOnDayWithoutScheduleToRemoveTime" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxTypologyExtraHoursOnlyOnDaysWithoutSchedule" runat="server" />
     <asp:Label ID="Label1" runat="server" />
-    <asp:SplitterContentControl ID="SplitterContentControl4" runat="server" />
+    <dx:SplitterContentControl ID="SplitterContentControl4" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxExtraHoursOnSaturdayGoesNormal" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxExtraHoursOnSundayGoesNormal" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxExtraHoursOnHolidaysGoesNormal" runat="server" />
@@ -127,9 +127,9 @@
     <dx:ASPxTimeEdit ID="ASPxTimeEditDoNotCountExtraHoursBefore" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelfirstDayOfProcessingExtraHoursUntilAndAfterLimit" runat="server" />
     <dx:ASPxSpinEdit ID="ASPxSpinEditfirstDayOfProcessingExtraHoursUntilAndAfterLimit" runat="server" />
-    <asp:ContentControl ID="ContentControlPackageHours" runat="server" />
+    <dx:ContentControl ID="ContentControlPackageHours" runat="server" />
     <dx:ASPxSplitter ID="ASPxSplitter4" runat="server" />
-    <asp:SplitterContentControl ID="SplitterContentControl9" runat="server" />
+    <dx:SplitterContentControl ID="SplitterContentControl9" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxUsePackageHours" runat="server" OnCheckedChanged="ASPxCheckBoxUsePackageHours_CheckedChanged" AutoPostBack="true" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxAutomaticallyApproved" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxNegativeValues" runat="server" />
@@ -165,7 +165,7 @@
     <dx:ASPxLabel ID="ASPxLabelRoundMinutes" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxRoundMinutes" runat="server" />
     <asp:Label ID="Label5" runat="server" />
-    <asp:SplitterContentControl ID="SplitterContentControl10" runat="server" />
+    <dx:SplitterContentControl ID="SplitterContentControl10" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxHourPackageOnlyUnroundedTimeOfExtraHoursCounts" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelHourPackageNumberOfMinutesToAccumulateForEachExtraHours" runat="server" />
     <dx:ASPxSpinEdit ID="ASPxSpinEditHourPackageNumberOfMinutesToAccumulateForEachExtraHours" runat="server" />
@@ -203,9 +203,9 @@
     <asp:Label ID="LabelAbsences" runat="server" />
     <dx:ASPxGridView ID="ASPxGridViewReasons" runat="server" KeyFieldName="Id" OnRowInserting="ASPxGridViewReasons_RowInserting" OnRowDeleting="ASPxGridViewReasons_RowDeleting" OnRowUpdating="ASPxGridViewReasons_RowUpdating" OnRowValidating="ASPxGridViewReasons_RowValidating"><Columns><dx:GridViewCommandColumn Name="buttons" ShowNewButtonInHeader="true" ShowEditButton="true" ShowDeleteButton="true" ShowSelectCheckbox="true"></dx:GridViewCommandColumn><dx:GridViewDataComboBoxColumn FieldName="IdReasons"><PropertiesComboBox ValueField="IdReasons" TextField="Name" /></dx:GridViewDataComboBoxColumn><dx:GridViewDataTextColumn FieldName="NumberMinutes" /></Columns></dx:ASPxGridView>
     <dx:ASPxButton ID="ASPxButtonReasonsDelete" runat="server" OnClick="ASPxButtonReasonsDelete_Click" />
-    <asp:ContentControl ID="ContentControl7" runat="server" />
+    <dx:ContentControl ID="ContentControl7" runat="server" />
     <dx:ASPxSplitter ID="ASPxSplitter2" runat="server" />
-    <asp:SplitterContentControl ID="SplitterContentControl5" runat="server" />
+    <dx:SplitterContentControl ID="SplitterContentControl5" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxAbsenceInNotFullWork" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelToleranceAddAbsence" runat="server" />
     <dx:ASPxSpinEdit ID="ASPxSpinEditToleranceAddAbsence" runat="server" />
@@ -224,11 +224,11 @@
     <dx:ASPxLabel ID="ASPxLabelnumberDaysToJustifyAbsences" runat="server" />
     <dx:ASPxSpinEdit ID="ASPxSpinEditnumberDaysToJustifyAbsences" runat="server" />
     <asp:Label ID="Label2" runat="server" />
-    <asp:SplitterContentControl ID="SplitterContentControl6" runat="server" />
+    <dx:SplitterContentControl ID="SplitterContentControl6" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxAbsenceInNotApprove" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxAddMonthlyAbsence" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxAlwaysDiscountLateTime" runat="server" />
-    <asp:ContentControl ID="ContentControlVacations" runat="server" />
+    <dx:ContentControl ID="ContentControlVacations" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelNumberDays" runat="server" />
     <dx:ASPxSpinEdit ID="ASPxSpinEditNumberDays" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelBreakStart" runat="server" />
@@ -255,7 +255,7 @@
     <asp:Label ID="Label4" runat="server" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="IdVacationsConfiguration" OnRowInserting="ASPxGridView1_RowInserting" OnRowDeleting="ASPxGridView1_RowDeleting" OnRowUpdating="ASPxGridView1_RowUpdating" OnRowValidating="ASPxGridView1_RowValidating"><Columns><dx:GridViewCommandColumn Name="buttons" ShowNewButtonInHeader="true" ShowEditButton="true" ShowDeleteButton="true" ShowSelectCheckbox="true"></dx:GridViewCommandColumn><dx:GridViewDataTextColumn FieldName="FirstYear" /><dx:GridViewDataTextColumn FieldName="LastYear" /><dx:GridViewDataTextColumn FieldName="NumberDaysToAdd" /><dx:GridViewDataTextColumn FieldName="TwoDayForEachMonthOfWork" /><dx:GridViewDataTextColumn FieldName="OneDayForEachMonthOfWork" /></Columns></dx:ASPxGridView>
     <dx:ASPxButton ID="ASPxButtonDeleteVacations" runat="server" OnClick="ASPxButtonDeleteVacations_Click" />
-    <asp:ContentControl ID="ContentControl4" runat="server" />
+    <dx:ContentControl ID="ContentControl4" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelSendServerEmails" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxSendServerEmails" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelPortSend" runat="server" />
@@ -278,7 +278,7 @@
     <dx:ASPxLabel ID="ASPxLabelEmailTest" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxEmailTest" runat="server" />
     <dx:ASPxButton ID="ASPxButtonTestSendEmail" runat="server" OnClick="ASPxButtonTestSendEmail_Click" />
-    <asp:ContentControl ID="ContentControlMobile" runat="server" />
+    <dx:ContentControl ID="ContentControlMobile" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxNeedToBeInZoneForMovimentsBeAccepted" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxUseLocalTime" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxshowDetailedInformationInOutMobileMovements" runat="server" />
@@ -295,9 +295,9 @@
     <dx:ASPxSpinEdit ID="ASPxSpinEditminimumDistanceCheckAutomaticMovements" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelminimumTimeCheckAutomaticMovements" runat="server" />
     <dx:ASPxSpinEdit ID="ASPxSpinEditminimumTimeCheckAutomaticMovements" runat="server" />
-    <asp:ContentControl ID="ContentControl8" runat="server" />
+    <dx:ContentControl ID="ContentControl8" runat="server" />
     <dx:ASPxSplitter ID="ASPxSplitter3" runat="server" />
-    <asp:SplitterContentControl ID="SplitterContentControl7" runat="server" />
+    <dx:SplitterContentControl ID="SplitterContentControl7" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxApprovalByLevels" runat="server" OnCheckedChanged="ASPxCheckBoxApprovalByLevels_CheckedChanged" AutoPostBack="true" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxApprovalLevelUp" runat="server" OnCheckedChanged="ASPxCheckBoxApprovalLevelUp_CheckedChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabelNumberDaysToLevelUpApproval" runat="server" />
@@ -315,7 +315,7 @@
     <dx:ASPxCheckBox ID="ASPxCheckBoxApprovalExtraHoursRequired" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxApprovalByLevelsExtraHours" runat="server" />
     <asp:Label ID="Label3" runat="server" />
-    <asp:SplitterContentControl ID="SplitterContentControl8" runat="server" />
+    <dx:SplitterContentControl ID="SplitterContentControl8" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxRequiredApprovalMovementsOutsideSchedule" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxRejectedMovementsOutsideScheduleCreateMovementOnSchedule" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxNeedApprovedBySuperior" runat="server" />
@@ -327,7 +327,7 @@
     <dx:ASPxCheckBox ID="ASPxCheckBoxApprovalNewEmployeesRequired" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxApprovalEditEmployeesRequired" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxApprovalDeleteEmployeesRequired" runat="server" />
-    <asp:ContentControl ID="ContentControl2" runat="server" />
+    <dx:ContentControl ID="ContentControl2" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxUseMonitor" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelIpServer" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxIpServer" runat="server" />
@@ -384,7 +384,7 @@
     <dx:ASPxSpinEdit ID="ASPxSpinEditnumberOfMonthsToKeepInEticadataTasksIntegration" runat="server" />
     <dx:ASPxLabel ID="ASPxLabeldateOfNextProofOfLife" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEditdateOfNextProofOfLife" runat="server" />
-    <asp:ContentControl ID="ContentControl3" runat="server" />
+    <dx:ContentControl ID="ContentControl3" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelRegular" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxRegular" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxPortalDemo" runat="server" />
@@ -434,6 +434,4 @@
     <dx:ASPxCheckBox ID="ASPxCheckBoxPortalShowWidgetComms" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxPortalShowWidgetOccupationDevice" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxPortalShowWidgetExceptions" runat="server" />
-    <asp:string ID="photoFileName" runat="server" />
-    <asp:DataTable ID="dtRoundMinutes" runat="server" />
 </asp:Content>

@@ -15,6 +15,6 @@
     <dx:ASPxCheckBox ID="ASPxCheckBoxValidateA1" runat="server" />
     <asp:Label ID="LabelDevices" runat="server" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnRowInserting="ASPxGridView1_RowInserting" OnRowDeleting="ASPxGridView1_RowDeleting" OnRowUpdating="ASPxGridView1_RowUpdating" OnRowValidating="ASPxGridView1_RowValidating" OnInitNewRow="ASPxGridView1_InitNewRow" />
-    <asp:GridViewCommandColumnCustomButton ID="deleteDevice" runat="server" />
+    <dx:GridViewCommandColumnCustomButton ID="deleteDevice" runat="server" />
     <dx:ASPxButton ID="ASPxButtonDelete" runat="server" OnClick="ASPxButtonDelete_Click" />
 </asp:Content>

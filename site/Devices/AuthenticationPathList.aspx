@@ -6,7 +6,7 @@
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ButtonNew" runat="server" OnClick="ButtonNew_Click" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnRowDeleting="ASPxGridView1_RowDeleting" />
-    <asp:GridViewCommandColumnCustomButton ID="seeButton" runat="server" />
-    <asp:GridViewCommandColumnCustomButton ID="deleteButton" runat="server" />
+    <dx:GridViewCommandColumnCustomButton ID="seeButton" runat="server" />
+    <dx:GridViewCommandColumnCustomButton ID="deleteButton" runat="server" />
     <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>

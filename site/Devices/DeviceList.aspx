@@ -7,7 +7,7 @@
     <dx:ASPxButton ID="ASPxButtonImportMobileMovements" runat="server" OnClick="ASPxButtonImportMobileMovements_Click" />
     <dx:ASPxButton ID="ButtonNew" runat="server" OnClick="ButtonNew_Click" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnRowDeleting="ASPxGridView1_RowDeleting" />
-    <asp:GridViewCommandColumnCustomButton ID="editButton" runat="server" />
-    <asp:GridViewCommandColumnCustomButton ID="deleteButton" runat="server" />
+    <dx:GridViewCommandColumnCustomButton ID="editButton" runat="server" />
+    <dx:GridViewCommandColumnCustomButton ID="deleteButton" runat="server" />
     <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>
