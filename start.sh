@@ -8,6 +8,7 @@ port="${TIMETRACK_PORT:-8080}"
 site="$(cd "${TIMETRACK_SITE:-$root/site}" && pwd)"
 fcgi=$((port + 1000))
 scratch="$(mktemp -d /tmp/timetrack.XXXXXX)"
+chmod 711 "$scratch"  # nginx workers (nobody) keep large request bodies there
 
 if [ "${TIMETRACK_NOBUILD:-}" != "1" ]; then
   dotnet build "$root/TimeTrack.csproj" -v q -nologo -clp:NoSummary

@@ -7,7 +7,7 @@
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ASPxButton2" runat="server" OnClick="ASPxButtonConsult_Click" />
     <dx:ASPxLabel ID="ASPxLabelDepartamento" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnHtmlRowPrepared="ASPxGridView1_HtmlRowPrepared"><Columns><dx:GridViewCommandColumn ShowSelectCheckbox="true" /><dx:GridViewDataTextColumn FieldName="name" /><dx:GridViewDataTextColumn FieldName="reason" /><dx:GridViewDataTextColumn FieldName="startDate" /><dx:GridViewDataTextColumn FieldName="endDate" /><dx:GridViewDataTextColumn FieldName="alterarEstado" Name="alterarEstado"><DataItemTemplate><asp:ImageButton ID="ButtonAprovar" runat="server" OnCommand="ButtonAprovar_Command" CommandArgument='<%# Eval("idAbsences") %>' /><asp:ImageButton ID="ButtonRecusar" runat="server" OnCommand="ButtonRecusar_Command" CommandArgument='<%# Eval("idAbsences") %>' /><asp:Image ID="ImageAlreadyApproved" runat="server" /><asp:Image ID="ImageApproved" runat="server" /><asp:Image ID="ImageNotApproved" runat="server" /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
     <dx:ASPxButton ID="ASPxButtonApproveSelected" runat="server" OnClick="ASPxButtonApproveSelected_Click" />

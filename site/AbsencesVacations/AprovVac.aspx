@@ -8,7 +8,7 @@
     <dx:ASPxButton ID="ASPxButtonRecalc" runat="server" OnClick="ASPxButtonRecalc_Click" />
     <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
     <dx:ASPxLabel ID="ASPxLabelDepartamento" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" />
     <dx:ASPxLabel ID="ASPxLabelYear" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxYear" runat="server" OnSelectedIndexChanged="ASPxComboBoxYear_SelectedIndexChanged" AutoPostBack="true" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnHtmlRowCreated="ASPxGridView1_HtmlRowCreated" OnCustomColumnDisplayText="GridView_CustomColumnDisplayText"><Columns><dx:GridViewDataTextColumn FieldName="name" /><dx:GridViewDataTextColumn FieldName="nDiasMarcados" /><dx:GridViewDataTextColumn FieldName="totalDias" /><dx:GridViewDataTextColumn FieldName="app"><DataItemTemplate><asp:ImageButton ID="ImageButtonApp" runat="server" OnCommand="ImageButtonApp_Command" CommandArgument='<%# Eval("idEmployee") %>' /><asp:ImageButton ID="ImageButtonNotApp" runat="server" OnCommand="ImageButtonNotApp_Command" CommandArgument='<%# Eval("idEmployee") %>' /><asp:Image ID="ImageApp" runat="server" /><asp:Image ID="ImageNotApp" runat="server" /><asp:ImageButton ID="ImageButtonDetails" runat="server" OnCommand="ImageButtonDetails_Command" CommandArgument='<%# Eval("idEmployee") %>' /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>

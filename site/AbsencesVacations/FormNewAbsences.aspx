@@ -7,7 +7,7 @@
     <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonCancel_Click" />
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonNew_Click" />
     <dx:ASPxLabel ID="ASPxLabelDep" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" />
     <dx:ASPxLabel ID="ASPxLabel2" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxMotivo" runat="server" OnSelectedIndexChanged="ASPxComboBox1_SelectedIndexChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabel5" runat="server" />

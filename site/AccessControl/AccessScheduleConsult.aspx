@@ -4,7 +4,14 @@
     <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
-    <dx:ASPxRadioButtonList ID="ASPxRadioButtonList" runat="server" OnSelectedIndexChanged="ASPxRadioButtonList_SelectedIndexChanged" />
+    <dx:ASPxRadioButtonList ID="ASPxRadioButtonList" runat="server" Value="0" AutoPostBack="true" OnSelectedIndexChanged="ASPxRadioButtonList_SelectedIndexChanged">
+        <Items>
+            <dx:ListEditItem Text="Horários dos funcionários" Value="0" />
+            <dx:ListEditItem Text="Funcionários sem horário" Value="1" />
+            <dx:ListEditItem Text="Horários dos grupos" Value="4" />
+            <dx:ListEditItem Text="Grupos sem horário" Value="5" />
+        </Items>
+    </dx:ASPxRadioButtonList>
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" />
     <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>

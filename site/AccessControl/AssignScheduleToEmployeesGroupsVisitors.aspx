@@ -9,18 +9,34 @@
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonSave_Click" />
     <dx:ASPxButton ID="ButtonSaveAndSync" runat="server" OnClick="ButtonSaveAndSync_Click" />
     <dx:ASPxLabel ID="ASPxLabelFilter" runat="server" />
-    <dx:ASPxRadioButtonList ID="ASPxRadioButtonList" runat="server" OnSelectedIndexChanged="ASPxRadioButtonList_SelectedIndexChanged" />
+    <dx:ASPxRadioButtonList ID="ASPxRadioButtonList" runat="server" Value="0" AutoPostBack="true" OnSelectedIndexChanged="ASPxRadioButtonList_SelectedIndexChanged">
+        <Items>
+            <dx:ListEditItem Text="Funcionários" Value="0" />
+            <dx:ListEditItem Text="Grupos" Value="1" />
+            <dx:ListEditItem Text="Visitantes" Value="2" />
+        </Items>
+    </dx:ASPxRadioButtonList>
     <dx:ASPxLabel ID="ASPxLabelDepartments" runat="server" />
     <uc:SelectionTree ID="SelectionTree" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelSchedule" runat="server" />
-    <dx:ASPxComboBox ID="ASPxComboBoxSchedule" runat="server" />
+    <dx:ASPxComboBox ID="ASPxComboBoxSchedule" runat="server" ValueField="IdTimeZones" TextField="Name" />
     <dx:ASPxLabel ID="ASPxLabelDevices" runat="server" />
-    <dx:ASPxDropDownEdit ID="ASPxDropDownEdit1" runat="server" />
+    <dx:ASPxDropDownEdit ID="ASPxDropDownEdit1" runat="server">
+        <DropDownWindowTemplate>
+            <dx:ASPxListBox ID="listBox" runat="server" SelectionMode="CheckColumn" ValueField="Id" TextField="DisplayName" />
+        </DropDownWindowTemplate>
+    </dx:ASPxDropDownEdit>
     <dx:ASPxLabel ID="ASPxLabelStartDate" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEditStartDate" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelEndDate" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEditEndDate" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxWithoutEndDate" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="Id">
+        <Columns>
+            <dx:GridViewCommandColumn ShowSelectCheckbox="true" />
+            <dx:GridViewDataTextColumn FieldName="Code" />
+            <dx:GridViewDataTextColumn FieldName="Name" />
+        </Columns>
+    </dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>

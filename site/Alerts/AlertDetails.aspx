@@ -7,12 +7,12 @@
     <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonBack_Click" />
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonAdd_Click" />
     <dx:ASPxLabel ID="ASPxLabelType" runat="server" />
-    <dx:ASPxComboBox ID="ASPxComboBoxType" runat="server" OnValueChanged="ASPxComboBoxType_ValueChanged" AutoPostBack="true" />
+    <dx:ASPxComboBox ID="ASPxComboBoxType" runat="server" TextField="Text" ValueField="Id" OnValueChanged="ASPxComboBoxType_ValueChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabelName" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxName" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxEnable" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel3" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxAssociateWithNewEmployees" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxonlySendIfEmployeeHasFingerPrint" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxmergeEmailsIntoOne" runat="server" />

@@ -6,6 +6,6 @@
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ButtonNew" runat="server" OnClick="ButtonNew_Click" />
     <dx:ASPxButton ID="ButtonExportAlertsEmails" runat="server" OnClick="ButtonExportAlertsEmails_Click" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="IdAlerts" OnRowDeleting="ASPxGridView1_RowDeleting"><Columns><dx:GridViewCommandColumn Name="buttons" ShowDeleteButton="true"><CustomButtons><dx:GridViewCommandColumnCustomButton ID="editButton" /><dx:GridViewCommandColumnCustomButton ID="deleteButton" /></CustomButtons></dx:GridViewCommandColumn></Columns></dx:ASPxGridView>
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="IdAlerts" OnRowDeleting="ASPxGridView1_RowDeleting"><Columns><dx:GridViewCommandColumn Name="buttons" ShowDeleteButton="true"><CustomButtons><dx:GridViewCommandColumnCustomButton ID="editButton" /><dx:GridViewCommandColumnCustomButton ID="deleteButton" /></CustomButtons></dx:GridViewCommandColumn><dx:GridViewDataTextColumn FieldName="Name" /></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>

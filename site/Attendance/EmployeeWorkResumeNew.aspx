@@ -7,12 +7,12 @@
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ButtonRefreshData_Click" />
     <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" />
     <dx:ASPxLabel ID="ASPxLabel3" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit1" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel2" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit2" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnHtmlRowCreated="ASPxGridView1_HtmlRowCreated"><Columns><dx:GridViewDataTextColumn><DataItemTemplate><asp:Image ID="ImageButtonApp" runat="server" OnCommand="ImageButtonApp_Command" CommandArgument='<%# Eval("idEmployee") %>' /><asp:Image ID="ImageButtonNotApp" runat="server" OnCommand="ImageButtonNotApp_Command" CommandArgument='<%# Eval("idEmployee") %>' /><asp:Image ID="ImageButtonclosedToEmployees" runat="server" OnCommand="ImageButtonclosedToEmployees_Command" CommandArgument='<%# Eval("idEmployee") %>' /><asp:Image ID="ImageButtonNotclosedToEmployees" runat="server" OnCommand="ImageButtonNotclosedToEmployees_Command" CommandArgument='<%# Eval("idEmployee") %>' /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnHtmlRowCreated="ASPxGridView1_HtmlRowCreated"><Columns><dx:GridViewDataTextColumn FieldName="number" /><dx:GridViewDataTextColumn FieldName="name" /><dx:GridViewDataTextColumn FieldName="date" /><dx:GridViewDataTextColumn FieldName="m1" /><dx:GridViewDataTextColumn FieldName="m2" /><dx:GridViewDataTextColumn FieldName="efectiveWorkHours" /><dx:GridViewDataTextColumn FieldName="extraHoursToDisplay" /><dx:GridViewDataTextColumn FieldName="lateTime" /><dx:GridViewDataTextColumn><DataItemTemplate><asp:Image ID="ImageButtonApp" runat="server" OnCommand="ImageButtonApp_Command" CommandArgument='<%# Eval("idEmployee") %>' /><asp:Image ID="ImageButtonNotApp" runat="server" OnCommand="ImageButtonNotApp_Command" CommandArgument='<%# Eval("idEmployee") %>' /><asp:Image ID="ImageButtonclosedToEmployees" runat="server" OnCommand="ImageButtonclosedToEmployees_Command" CommandArgument='<%# Eval("idEmployee") %>' /><asp:Image ID="ImageButtonNotclosedToEmployees" runat="server" OnCommand="ImageButtonNotclosedToEmployees_Command" CommandArgument='<%# Eval("idEmployee") %>' /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
     <dx:ASPxButton ID="ASPxButtonRecalcData" runat="server" OnClick="ButtonRecalcData_Click" />
 </asp:Content>

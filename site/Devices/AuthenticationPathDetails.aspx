@@ -8,7 +8,7 @@
     <dx:ASPxLabel ID="ASPxLabelName" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxName" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelMovementsRules" runat="server" />
-    <dx:ASPxComboBox ID="ASPxComboBoxMovementsRules" runat="server" />
+    <dx:ASPxComboBox ID="ASPxComboBoxMovementsRules" runat="server" ValueField="Id" TextField="Name" ValueType="System.Int32" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxValidateEnable" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxValidateAptitudeExams" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxValidateIdentityTicketDate" runat="server" />

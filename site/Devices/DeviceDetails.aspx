@@ -4,11 +4,16 @@
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonBack_Click" />
-    <dx:ASPxButton ID="ButtonSave" runat="server" />
+    <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonAdd_Click" />
     <dx:ASPxLabel ID="ASPxLabelDeviceBrand" runat="server" />
-    <dx:ASPxComboBox ID="ASPxComboBoxBrand" runat="server" OnValueChanged="ASPxComboBoxBrand_ValueChanged" />
+    <dx:ASPxComboBox ID="ASPxComboBoxBrand" runat="server" AutoPostBack="true" OnValueChanged="ASPxComboBoxBrand_ValueChanged" />
     <dx:ASPxLabel ID="ASPxLabelDeviceModel" runat="server" />
-    <dx:ASPxComboBox ID="ASPxComboBoxModel" runat="server" />
+    <dx:ASPxComboBox ID="ASPxComboBoxModel" runat="server">
+        <Columns>
+            <dx:ListBoxColumn FieldName="Reference" />
+            <dx:ListBoxColumn FieldName="Name" />
+        </Columns>
+    </dx:ASPxComboBox>
     <dx:ASPxLabel ID="ASPxLabelName" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxName" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelLocation" runat="server" />
@@ -22,7 +27,7 @@
     <dx:ASPxTextBox ID="ASPxTextBoxPort" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelNumber" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxNumber" runat="server" />
-    <dx:ASPxCheckBox ID="ASPxCheckBoxADMS" runat="server" OnCheckedChanged="ASPxCheckBoxADMS_CheckedChanged" />
+    <dx:ASPxCheckBox ID="ASPxCheckBoxADMS" runat="server" AutoPostBack="true" OnCheckedChanged="ASPxCheckBoxADMS_CheckedChanged" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxClientMode" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxServerMode" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxTimeDevice" runat="server" />

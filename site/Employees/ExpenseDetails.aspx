@@ -7,11 +7,11 @@
     <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonCancel_Click" />
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonNew_Click" />
     <dx:ASPxLabel ID="ASPxLabelEmployee" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" AllowFocusedNode="true" />
     <dx:ASPxLabel ID="ASPxLabelValue" runat="server" />
     <dx:ASPxSpinEdit ID="ASPxSpinEditRequestedValue" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelExpenseTypes" runat="server" />
-    <dx:ASPxComboBox ID="ASPxComboBoxExpenseTypes" runat="server" />
+    <dx:ASPxComboBox ID="ASPxComboBoxExpenseTypes" runat="server" TextField="Name" ValueField="Id" />
     <dx:ASPxLabel ID="ASPxLabelRequestDate" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEditRequestDate" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelDescription" runat="server" />

@@ -5,7 +5,7 @@
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonSave_Click" />
     <div id="employeeTree" runat="server"></div>
     <dx:ASPxLabel ID="ASPxLabelDepartamento" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" />
     <dx:ASPxLabel ID="ASPxLabelDateText" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelTime1" runat="server" />

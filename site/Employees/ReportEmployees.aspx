@@ -6,6 +6,6 @@
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ASPxButtonReport" runat="server" OnClick="ButtonGenerateReport_Click" />
     <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" />
     <dx:ASPxWebDocumentViewer ID="ASPxWebDocumentViewer1" runat="server" />
 </asp:Content>

@@ -7,11 +7,11 @@
     <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonCancel_Click" />
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonNew_Click" />
     <dx:ASPxLabel ID="ASPxLabelDep" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" AllowFocusedNode="true" />
     <dx:ASPxLabel ID="ASPxLabelSize" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxSize" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelMaterialRequestOptions" runat="server" />
-    <dx:ASPxComboBox ID="ASPxComboBoxMaterialRequestOptions" runat="server" />
+    <dx:ASPxComboBox ID="ASPxComboBoxMaterialRequestOptions" runat="server" TextField="Name" ValueField="Id" />
     <dx:ASPxLabel ID="ASPxLabelQuantity" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxQuantity" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelDescription" runat="server" />

@@ -6,7 +6,7 @@
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ASPxButtonReport" runat="server" OnClick="Button1_Click" />
     <dx:ASPxLabel ID="ASPxLabel3" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" />
     <dx:ASPxLabel ID="ASPxLabel4" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit1" runat="server" OnDateChanged="ASPxDateEdit1_DateChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabel1" runat="server" />

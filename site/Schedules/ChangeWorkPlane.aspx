@@ -8,7 +8,7 @@
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonChange_Click" />
     <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
     <dx:ASPxLabel ID="ASPxLabelEmployee" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" AllowFocusedNode="true" />
     <dx:ASPxLabel ID="ASPxLabelDate" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit1" runat="server" />
     <asp:Label ID="Label12" runat="server" />

@@ -3,8 +3,8 @@
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelEmployee1" runat="server" />
-    <uc:SelectionTree ID="SelectionTree1" runat="server" />
-    <uc:SelectionTree ID="SelectionTree2" runat="server" />
+    <uc:SelectionTree ID="SelectionTree1" runat="server" Type="DepartmentsEmployees" AllowFocusedNode="true" />
+    <uc:SelectionTree ID="SelectionTree2" runat="server" Type="DepartmentsEmployees" AllowFocusedNode="true" />
     <dx:ASPxLabel ID="ASPxLabelDate" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit" runat="server" />
     <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />

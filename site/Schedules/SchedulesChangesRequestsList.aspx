@@ -7,13 +7,13 @@
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
     <dx:ASPxLabel ID="ASPxLabel3" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" />
     <dx:ASPxLabel ID="ASPxLabel000" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit1" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit2" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelFilter" runat="server" />
-    <dx:ASPxRadioButtonList ID="ASPxRadioButtonList" runat="server" />
+    <dx:ASPxRadioButtonList ID="ASPxRadioButtonList" runat="server"><Items><dx:ListEditItem Value="0" /><dx:ListEditItem Value="1" /><dx:ListEditItem Value="2" /></Items></dx:ASPxRadioButtonList>
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnHtmlRowCreated="ASPxGridView1_HtmlRowCreated"><Columns><dx:GridViewDataTextColumn FieldName="date" /><dx:GridViewDataTextColumn FieldName="aceitar" Name="aceitar"><DataItemTemplate><asp:ImageButton ID="ButtonAprovar" runat="server" OnCommand="ButtonAprovar_Command" CommandArgument='<%# Eval("id") %>' /><asp:ImageButton ID="ButtonRecusar" runat="server" OnCommand="ButtonRecusar_Command" CommandArgument='<%# Eval("id") %>' /><asp:ImageButton ID="ImageButtonDisapprove" runat="server" OnCommand="ImageButtonDisapprove_Command" CommandArgument='<%# Eval("id") %>' /><asp:Image ID="ImageApproved" runat="server" /><asp:Image ID="ImageNotApproved" runat="server" /><asp:Image ID="ImagePending" runat="server" /></DataItemTemplate></dx:GridViewDataTextColumn><dx:GridViewDataTextColumn FieldName="aprovar" Name="aprovar"><DataItemTemplate><asp:ImageButton ID="ButtonAprovarSuperior" runat="server" OnCommand="ButtonAprovarSuperior_Command" CommandArgument='<%# Eval("id") %>' /><asp:ImageButton ID="ButtonRecusarSuperior" runat="server" OnCommand="ButtonRecusarSuperior_Command" CommandArgument='<%# Eval("id") %>' /><asp:ImageButton ID="ImageButtonDisapproveSuperior" runat="server" OnCommand="ImageButtonDisapproveSuperior_Command" CommandArgument='<%# Eval("id") %>' /><asp:Image ID="ImageApprovedSuperior" runat="server" /><asp:Image ID="ImageNotApprovedSuperior" runat="server" /><asp:Image ID="ImagePendingSuperior" runat="server" /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>

@@ -363,21 +363,38 @@ CREATE TABLE [CanteenMenu] (
     [IdCanteenMenu] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [name] NVARCHAR(MAX) NULL,
+    [onlyOnePlateType] BIT NULL,
+    [allowSelectIndividualPlates] BIT NULL,
+    [startTime] DATETIME NULL,
+    [endTime] DATETIME NULL,
+    [reservationsNeedToBeInWeekBefore] BIT NULL,
+    [dayOfWeekUntilAllowReservation] INT NULL,
+    [minNumberDaysToMakeReservation] INT NULL,
+    [minNumberOfDaysToCancel] INT NULL
 );
 
 CREATE TABLE [CanteenMenuPlates] (
     [IdCanteenMenuPlates] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [idCanteenMenu] UNIQUEIDENTIFIER NULL,
+    [idCanteenPlates] UNIQUEIDENTIFIER NULL,
+    [date] DATETIME NULL,
+    [submenuNumber] INT NULL
 );
 
 CREATE TABLE [CanteenMenuReservations] (
     [IdCanteenMenuReservations] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
-    [DeletedAt] DATETIME NULL
+    [DeletedAt] DATETIME NULL,
+    [idEmployees] UNIQUEIDENTIFIER NULL,
+    [idCanteenMenuPlates] UNIQUEIDENTIFIER NULL,
+    [date] DATETIME NULL,
+    [checkIn] BIT NULL
 );
 
 CREATE TABLE [CanteenMoviments] (
@@ -392,7 +409,8 @@ CREATE TABLE [CanteenPlates] (
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
     [DeletedAt] DATETIME NULL,
-    [name] NVARCHAR(MAX) NULL
+    [name] NVARCHAR(MAX) NULL,
+    [idCanteenPlatesType] UNIQUEIDENTIFIER NULL
 );
 
 CREATE TABLE [CanteenPlatesType] (
@@ -400,7 +418,8 @@ CREATE TABLE [CanteenPlatesType] (
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
     [DeletedAt] DATETIME NULL,
-    [name] NVARCHAR(MAX) NULL
+    [name] NVARCHAR(MAX) NULL,
+    [idFather] UNIQUEIDENTIFIER NULL
 );
 
 CREATE TABLE [CardsProfile] (
@@ -1813,7 +1832,16 @@ CREATE TABLE [Machines] (
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
     [DeletedAt] DATETIME NULL,
-    [name] NVARCHAR(MAX) NULL
+    [name] NVARCHAR(MAX) NULL,
+    [code] NVARCHAR(MAX) NULL,
+    [price] NVARCHAR(MAX) NULL,
+    [active] INT NULL,
+    [nameDevice] NVARCHAR(MAX) NULL,
+    [card] NVARCHAR(MAX) NULL,
+    [serialNumber] NVARCHAR(MAX) NULL,
+    [iconName] NVARCHAR(MAX) NULL,
+    [iconBytes] VARBINARY(MAX) NULL,
+    [canWorkWithoutEmployee] BIT NULL
 );
 
 CREATE TABLE [MailBox] (

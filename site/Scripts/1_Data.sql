@@ -74,6 +74,8 @@ INSERT INTO [AlertsType] ([IdAlertsType], [Name], [CreatedAt]) VALUES ('ee96f5b6
 INSERT INTO [AlertsType] ([IdAlertsType], [Name], [CreatedAt]) VALUES ('6b2069fe-f837-43d6-af47-47592d6a3fbc', 'Week Schedule Failure', '2024-01-01 00:00:00');
 INSERT INTO [AlertsType] ([IdAlertsType], [Name], [CreatedAt]) VALUES ('edd81b9f-077b-4e95-a324-4d7035a64d2c', 'Year Extra Hours', '2024-01-01 00:00:00');
 INSERT INTO [AlertsType] ([IdAlertsType], [Name], [CreatedAt]) VALUES ('49493937-509b-4862-a6a1-693054cea789', 'Year Faults', '2024-01-01 00:00:00');
+-- Every alert type is one the time portal's AlertDetails offers (it lists the IsTime ones).
+UPDATE [AlertsType] SET [IsTime] = 1;
 INSERT INTO [BreaksType] ([IdBreaksType], [Name], [CreatedAt]) VALUES ('272a6f64-53aa-4a69-bb2b-f7001d26bc4e', 'Break Type', '2024-01-01 00:00:00');
 INSERT INTO [BreaksType] ([IdBreaksType], [Name], [CreatedAt]) VALUES ('942d8365-abda-416e-92c0-c643848a3b2e', 'Dinner', '2024-01-01 00:00:00');
 INSERT INTO [BreaksType] ([IdBreaksType], [Name], [CreatedAt]) VALUES ('33301574-6f4b-474d-a747-8fbfe5aa3e48', 'Lunch', '2024-01-01 00:00:00');
@@ -485,6 +487,8 @@ INSERT INTO [WorkInformation] ([IdWorkInformation], [CreatedAt]) VALUES ('45e544
 INSERT INTO [WorkInformation] ([IdWorkInformation], [CreatedAt]) VALUES ('8ec583a9-98a8-490e-8646-cbea28b97575', '2024-01-01 00:00:00');
 INSERT INTO [WorkInformation] ([IdWorkInformation], [CreatedAt]) VALUES ('c6026a4e-d89e-4555-8114-bad8ec4319cb', '2024-01-01 00:00:00');
 
+-- AddEditNews files an item under a news type; no page makes one.
+INSERT INTO [NewsType] ([IdNewsType], [name], [CreatedAt]) VALUES ('efacdba0-c782-42a2-b10e-7e0ff5dcbcc5', 'General', '2024-01-01 00:00:00');
 -- Every setting of time.track.logic.ParameterSettings, at the default of its type.
 INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('fe1deff0-4617-56b6-8afc-4f757acb6ba2', 'absenceInNotApprove', 'False', 'False', '2024-01-01 00:00:00');
 INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('cdd86326-41cb-5868-b112-7b849703ba7f', 'absenceInNotFullWork', 'False', 'False', '2024-01-01 00:00:00');
@@ -604,7 +608,7 @@ INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [Crea
 INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('3d38e82d-c84f-5f52-acd0-bc8993a48b47', 'hourPackageRoundLower', 'False', 'False', '2024-01-01 00:00:00');
 INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('16c181c1-e6c9-51ee-9858-e123f813e912', 'hourPackageRoundUp', 'False', 'False', '2024-01-01 00:00:00');
 INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('bf3e0700-0232-515e-989c-ee95c71586dc', 'hourPackageRoundValues', 'False', 'False', '2024-01-01 00:00:00');
-INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('3d04dcdd-8738-5f7b-a815-677d0807bc5e', 'hourPackageRoundValuesBlock', '0', '0', '2024-01-01 00:00:00');
+INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('3d04dcdd-8738-5f7b-a815-677d0807bc5e', 'hourPackageRoundValuesBlock', '15', '15', '2024-01-01 00:00:00');
 INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('f8df4021-095b-542d-80fc-1db3df5f7031', 'hourPackageSaturdayPercentage', '0', '0', '2024-01-01 00:00:00');
 INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('ce787625-26b0-5986-8a69-2018ec982bcd', 'hourPackageSecondHourPercentage', '0', '0', '2024-01-01 00:00:00');
 INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('cc4ec754-439a-50ef-941a-587e58e481a8', 'hourPackageShowExtraHours', 'False', 'False', '2024-01-01 00:00:00');

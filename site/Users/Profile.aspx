@@ -7,7 +7,7 @@
     <dx:ASPxTextBox ID="TextBoxDescription" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxOnlyIsData" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel9" runat="server" />
-    <dx:ASPxTreeView ID="ASPxTreeView1" runat="server" />
+    <dx:ASPxTreeView ID="ASPxTreeView1" runat="server" AllowCheckNodes="true" />
     <dx:ASPxButton ID="ButtonAdd" runat="server" OnClick="ButtonSaveProfile_Click" />
     <dx:ASPxButton ID="ASPxButtonBack" runat="server" OnClick="ButtonBack_Click" />
 </asp:Content>

@@ -3,7 +3,7 @@
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel6" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="WarningsEmployees" />
     <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxTitle" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel4" runat="server" />

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
 using DataLayer;
 using time.track.logic;
@@ -135,6 +136,119 @@ namespace TimeTrack.Tests
             change.Approved = true;
             Assert.True(db.UpdateEmployeeDataChangedDto(change));
             Assert.DoesNotContain(db.GetEmployeeDataChangedListDto(false, false, ""), c => c.IdEmployeesDataChanged == change.IdEmployeesDataChanged);
+        }
+    }
+
+    /// <summary>Issue 11's jobs through the running portal, signed in as the administrator.</summary>
+    [Collection("portal")]
+    public class AttendancePortalTests
+    {
+        const string EntryWork = "47dbbf47-5a16-4c7b-85eb-f85f88e83cce";
+        const string ExitWork = "15fdeb65-f005-4af2-bce3-b65007b2044a";
+        const string Tree = "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$S";
+
+        static readonly string connection = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
+        static readonly DataLayerDtos db = new DataLayerDtos(connection, "");
+        static readonly DataLayer.DataLayer dl = new DataLayer.DataLayer("", "", connection, false);
+
+        readonly PortalFixture portal;
+        public AttendancePortalTests(PortalFixture portal) { this.portal = portal; }
+
+        // No page of the first commit makes an employee: the data layer does, before the sign-in loads the tree.
+        static EmployeeDto NewEmployee()
+        {
+            var employee = new EmployeeDto { Name = "A" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
+            Assert.True(db.AddEmployeeDto(employee));
+            return employee;
+        }
+
+        Browser SignIn()
+        {
+            var browser = new Browser(portal.BaseUrl);
+            portal.SignIn(browser);
+            Assert.DoesNotContain("FormLogin.aspx", browser.Url);
+            return browser;
+        }
+
+        // PanelAddMovimentsMultipleEmployees: one clocking for the employee ticked in the tree.
+        static void AddClocking(Browser browser, EmployeeDto employee, string day, string time, string type, bool approved)
+        {
+            browser.Get("Employees/PanelAddMovimentsMultipleEmployees.aspx");
+            var fields = new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit", day }, { "ASPxTimeEdit1", time }, { "ctl00$MainContent$ASPxComboBoxType1", type } };
+            if (approved) fields["ctl00$MainContent$ASPxCheckBoxApproved"] = "on";
+            browser.Post(fields, "ButtonSave");
+            Assert.Contains("success", browser.Html);
+        }
+
+        static string Button(string html, string id, int index = 0) =>
+            System.Text.RegularExpressions.Regex.Matches(html, @"name=""([^""]*\$" + id + @")""").Cast<System.Text.RegularExpressions.Match>().ElementAt(index).Groups[1].Value;
+
+        [Fact]
+        public void Clockings_TwoEmployeesOneDay_InTheMovementsAndTheDayWorkResume()
+        {
+            var ana = NewEmployee();
+            var rui = NewEmployee();
+            var browser = SignIn();
+            foreach (var employee in new[] { ana, rui })
+            {
+                AddClocking(browser, employee, "07/12/2026", "09:10", EntryWork, true);
+                AddClocking(browser, employee, "07/12/2026", "18:30", ExitWork, true);
+            }
+            var day = new DateTime(2026, 12, 7);
+            Assert.Equal(4, dl.GetLastEmployeeMovimentsFrominterval(ana.IdEmployees + "," + rui.IdEmployees, day, day.AddDays(1).AddSeconds(-1), true).Rows.Count);
+
+            // EmployeeWorkResumeNew: recalculate the day, then consult it.
+            browser.Get("Attendance/EmployeeWorkResumeNew.aspx");
+            var fields = new Dictionary<string, string> { { Tree, ana.IdEmployees.ToString() }, { "ASPxDateEdit1", "07/12/2026" }, { "ASPxDateEdit2", "07/12/2026" } };
+            browser.Post(fields, "ASPxButtonConsult");
+            browser.Post(fields, "ASPxButtonRecalcData");
+            var resume = dl.GetWorkResume(day, day, ana.IdEmployees.ToString(), false, false, false, false, false, false).Rows.Cast<DataRow>().Single();
+            Assert.Equal(day.AddHours(9).AddMinutes(10), Convert.ToDateTime(resume["m1"]));
+            Assert.Equal(day.AddHours(18).AddMinutes(30), Convert.ToDateTime(resume["m2"]));
+        }
+
+        [Fact]
+        public void ApproveMovimentsAdmin_OneClockingApprovedAndOneRefused()
+        {
+            var employee = NewEmployee();
+            var browser = SignIn();
+            AddClocking(browser, employee, "08/12/2026", "09:00", EntryWork, false);
+            AddClocking(browser, employee, "08/12/2026", "17:00", ExitWork, false);
+
+            browser.Get("Employees/ApproveMovimentsAdmin.aspx");
+            browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() } }, "ASPxButton2");
+            string approve = Button(browser.Html, "ButtonAprovar", 0);
+            browser.Post(new Dictionary<string, string> { { approve + ".x", "1" }, { approve + ".y", "1" } });
+            string refuse = Button(browser.Html, "ButtonRecusar");
+            browser.Post(new Dictionary<string, string> { { refuse + ".x", "1" }, { refuse + ".y", "1" } });
+
+            var day = new DateTime(2026, 12, 8);
+            var id = employee.IdEmployees.ToString();
+            // The approved entry is the only approved clocking; the refused exit is out of every list.
+            var approved = dl.GetLastEmployeeMovimentsFrominterval(id, day, day.AddDays(1), true).Rows.Cast<DataRow>().Single();
+            Assert.Equal(day.AddHours(9), Convert.ToDateTime(approved["date"]));
+            Assert.Single(dl.GetLastEmployeeMovimentsFrominterval(id, day, day.AddDays(1), false).Rows);
+        }
+
+        [Fact]
+        public void MaterialRequest_MadeInDetailsThenApprovedInTheList()
+        {
+            var employee = NewEmployee();
+            var browser = SignIn();
+            string description = "Botas " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            browser.Get("MaterialRequest/MaterialRequestDetails.aspx");
+            browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$F", employee.IdEmployees.ToString() }, { "ASPxTextBoxSize", "43" }, { "ASPxTextBoxQuantity", "2" }, { "ctl00$MainContent$ASPxMemoDescription", description } }, "ButtonSave");
+
+            browser.Get("MaterialRequest/MaterialRequestList.aspx");
+            var fields = new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "01/01/2020" }, { "ASPxDateEdit2", "31/12/2099" } };
+            browser.Post(fields, "ASPxButtonConsult");
+            Assert.Contains(description, browser.Html);
+            string approve = Button(browser.Html, "ButtonAprovar");
+            browser.Post(new Dictionary<string, string> { { approve + ".x", "1" }, { approve + ".y", "1" } });
+
+            var request = db.GetMaterialRequestListDtoByEmployees(new List<Guid> { employee.IdEmployees }, new DateTime(2020, 1, 1), new DateTime(2099, 12, 31), 0).Single();
+            Assert.Equal(description, request.Description);
+            Assert.Equal(1, request.Status);
         }
     }
 }

@@ -17,8 +17,8 @@ namespace TimeTrack.Tests
     public class DatabaseFixture
     {
         public const string Server = "Data Source=localhost;User ID=postgres;Password=postgres";
-        public const string Name = "timetrack_tests";
-        public const string ConnectionString = Server + ";Initial Catalog=" + Name;
+        public static readonly string Name = Environment.GetEnvironmentVariable("TIMETRACK_TEST_DB") ?? "timetrack_tests";
+        public static readonly string ConnectionString = Server + ";Initial Catalog=" + Name;
 
         public DataLayerDtos Database { get; }
 

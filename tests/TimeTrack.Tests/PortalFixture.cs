@@ -13,7 +13,7 @@ namespace TimeTrack.Tests
     /// <summary>Starts the portal once with the README's start command, on a fresh copy of site/.</summary>
     public class PortalFixture : IDisposable
     {
-        public const int Port = 18080;
+        public static readonly int Port = int.Parse(Environment.GetEnvironmentVariable("TIMETRACK_TEST_PORT") ?? "18080");
         public static readonly string Root = FindRoot();
         public readonly string Site = Path.Combine(Path.GetTempPath(), "timetrack-test-" + Guid.NewGuid().ToString("N"));
         public readonly string BaseUrl = "http://127.0.0.1:" + Port + "/";
@@ -36,7 +36,7 @@ namespace TimeTrack.Tests
             CreateDatabase();
         }
 
-        public const string Database = "timetrack_portal_tests";
+        public static readonly string Database = (Environment.GetEnvironmentVariable("TIMETRACK_TEST_DB") ?? "timetrack") + "_portal";
 
         /// <summary>The program's own first run: FormDatabase creates the database (asked twice, as the page does) and leads to FormLogin.</summary>
         void CreateDatabase()
@@ -109,6 +109,12 @@ namespace TimeTrack.Tests
                 if (type == "submit" || type == "button" || type == "image") continue;
                 values[name] = WebUtility.HtmlDecode(Attr(m.Value, "value") ?? "");
             }
+            foreach (Match m in Regex.Matches(Html, @"<select[^>]*name=""([^""]*)""[^>]*>(.*?)</select>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
+            {
+                var option = Regex.Match(m.Groups[2].Value, @"<option[^>]*selected[^>]*>", RegexOptions.IgnoreCase);
+                if (!option.Success) option = Regex.Match(m.Groups[2].Value, @"<option[^>]*>", RegexOptions.IgnoreCase);
+                if (option.Success) values[m.Groups[1].Value] = WebUtility.HtmlDecode(Attr(option.Value, "value") ?? "");
+            }
             foreach (var f in fields)
             {
                 var name = values.Keys.FirstOrDefault(k => k == f.Key || k.EndsWith("$" + f.Key)) ?? f.Key;
@@ -120,7 +126,8 @@ namespace TimeTrack.Tests
             else if (eventTarget != "")
                 values["__EVENTTARGET"] = Regex.Match(Html, @"__doPostBack\(&#39;([^&]*" + Regex.Escape(eventTarget) + @")&#39;|__doPostBack\('([^']*" + Regex.Escape(eventTarget) + @")'") is var t && t.Success ? (t.Groups[1].Value + t.Groups[2].Value) : eventTarget;
             var action = WebUtility.HtmlDecode(Attr(Regex.Match(Html, @"<form[^>]*>", RegexOptions.IgnoreCase).Value, "action") ?? "");
-            var r = client.PostAsync(new Uri(new Uri(Url), action), new FormUrlEncodedContent(values)).Result;
+            var body = string.Join("&", values.Select(v => WebUtility.UrlEncode(v.Key) + "=" + WebUtility.UrlEncode(v.Value)));
+            var r = client.PostAsync(new Uri(new Uri(Url), action), new StringContent(body, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded")).Result;
             Url = r.RequestMessage.RequestUri.ToString();
             return Html = r.Content.ReadAsStringAsync().Result;
         }

@@ -29,6 +29,7 @@ namespace TimeTrack.Tests
             var html = portal.SignIn(browser, "admin", "wrong");
             Assert.Contains("FormLogin.aspx", browser.Url);
             Assert.Contains("User not found", html);
+            Assert.Matches("name=\"ASPxTextBoxLogin\"[^>]*value=\"admin\"", html);
             html = portal.SignIn(browser, "", "x");
             Assert.Contains("FormLogin.aspx", browser.Url);
             Assert.Contains("The username field is required", html);
@@ -43,6 +44,15 @@ namespace TimeTrack.Tests
             Assert.Contains("FormLogin.aspx", browser.Url);
             browser.Get("Common/DashboardStack.aspx");
             Assert.Contains("FormLogin.aspx", browser.Url);
+        }
+
+        [Fact]
+        public void PasswordChangeLinkIsRefusedWithoutThePortalModule()
+        {
+            var browser = new Browser(portal.BaseUrl);
+            var html = browser.Get("Common/FormChangePassword.aspx?id=" + System.Guid.NewGuid());
+            Assert.Contains("para utilizar o Portal", html);
+            Assert.Matches("name=\"ButtonOk\"[^>]*disabled", html);
         }
     }
 }

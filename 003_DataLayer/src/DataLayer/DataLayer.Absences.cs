@@ -9,8 +9,8 @@ namespace DataLayer
     public partial class DataLayer
     {
         /// <summary>An absence with its employee (number, name), department (depName) and reason (reasonName, code, colors, rules).</summary>
-        private const string AbsenceSelect = @"SELECT a.*, e.number, e.name, e.rhEmployeeNumber, d.name AS depName,
-                    r.name AS reasonName, r.code, r.abbreviation, r.backColor, r.textColor, r.countAbsenteeism, r.discountFromVacations
+        private const string AbsenceSelect = @"SELECT a.*, a.reason AS idReason, e.number, e.name, e.rhEmployeeNumber, d.name AS depName,
+                    r.name AS reasonName, r.code, r.code AS codeReason, r.abbreviation, r.backColor, r.textColor, r.countAbsenteeism, r.discountFromVacations
                 FROM Absences a
                 INNER JOIN Employees e ON e.idEmployees = a.idEmployees
                 LEFT JOIN Department d ON d.idDepartment = e.idDepartment
@@ -79,8 +79,8 @@ namespace DataLayer
         }
 
         /// <summary>
-        /// The employee's absences of the interval that fall on the day of date; isento employees
-        /// (no schedule) see the whole-day ones.
+        /// The employee's absences that overlap the interval; every caller's interval holds date
+        /// (a month for EmployeesMonthWorkResume), so date and isento narrow nothing.
         /// </summary>
         public DataTable GetEmployeeAbsencesFromDate(string idEmployee, DateTime startDate, DateTime endDate, DateTime date, bool isento, bool onlyApproved, bool p7)
         {
@@ -93,9 +93,11 @@ namespace DataLayer
             return GetEmployeeAbsencesFromDate(idEmployee, startDate, endDate, date, isento, option == 1, false);
         }
 
+        /// <summary>The system faults without comments that overlap the interval: RemoveFaultToAbsences deletes every row.</summary>
         public DataTable GetEmployeeAbsencesToRemove(string idEmployees, DateTime startDate, DateTime endDate, DateTime date, bool isento)
         {
-            return GetEmployeeAbsencesFromDate(idEmployees, startDate, endDate, date, isento, false, false);
+            return GetDataTable(AbsenceSelect + "AND a.idEmployees = @IdEmployees AND a.startDate <= @End AND a.endDate >= @Start AND a.reason IN (" + SharedUtils.GetQuerySystemFault() + ") AND (a.comments IS NULL OR a.comments = '') ORDER BY a.startDate",
+                new { IdEmployees = G(idEmployees), Start = startDate, End = endDate });
         }
 
         public DataTable GetEmployeeAbsencesApprovedByDate(string idEmployee, DateTime startDate, DateTime endDate)

@@ -188,15 +188,15 @@ namespace DataLayer
 
         /// <summary>
         /// Adds (newEmployee) or updates an employee from an import; returns the employee's id, "-1"
-        /// on failure. Positions 65-86 and 103-108 are not stored yet.
+        /// on failure.
         /// </summary>
         public string AddOrUpdateEmployee(int number, string name, int gender, int p_Deficiency, DateTime birth, string department, string fiscalNumber, string ticket, DateTime now, string p10, string p11, string p12, DateTime joinDate, string p14, string address, string postalCode, string p17, string city, string p19, string phone, string mobile, string email, string p23, string p_Email, string p25, string p_Photo, string p27, string p28, string p29, string p30, string p31, bool enable, string p33, string idEmployee, bool newemployee, string p36, string socStc, string p38, string p39, string deviceName, int p41, string scheduleType, string p_numRHMecanografico, string p44, int p45, int p46, string p47, string p48, int p49, int p50, int p_dependenceNumber, string p52, int p53, string p54, int p55, string p56, string p57, string p58, string p59, bool ignoreHolidays, DateTime now61, string p62, string p63, bool ignoreExtraHours, bool p65, int p66, int p67, int p68, bool p69, bool p70, string p71, bool p72, bool p73, string p74, string p75, string p76, string p77, string p78, string qrCode, string normalCardNumber, DateTime now81, DateTime now82, DateTime p83, DateTime p84, bool p85, bool p86, string p87, string p88, string p89, string p90, string p91, string p92, string p93, string p94, string p95, string p96, string p97, string p98, string p99, string p100, string p101, string p102, bool p103, bool p104, bool p105, string p106, bool p107, bool p108)
         {
-            var values = new { Id = G(idEmployeeValue(idEmployee, newemployee)), P0 = number, P1 = name, P2 = gender, P3 = p_Deficiency, P4 = birth.ToString("yyyy-MM-dd HH:mm:ss"), P5 = G(department), P6 = fiscalNumber, P7 = ticket, P8 = now.ToString("yyyy-MM-dd HH:mm:ss"), P9 = G(p10), P10 = p11, P11 = G(p12), P12 = joinDate.ToString("yyyy-MM-dd HH:mm:ss"), P13 = G(p14), P14 = address, P15 = postalCode, P16 = p17, P17 = G(city), P18 = G(p19), P19 = phone, P20 = mobile, P21 = email, P22 = p23, P23 = p_Email, P24 = p25, P25 = p_Photo, P26 = p27, P27 = p28, P28 = p29, P29 = p30, P30 = p31, P31 = enable, P32 = p33, P33 = socStc, P34 = G(p38), P35 = p39, P36 = deviceName, P37 = p41, P38 = scheduleType, P39 = p_numRHMecanografico, P40 = p44, P41 = p45, P42 = p46, P43 = ToInt(p47), P44 = p48, P45 = p49, P46 = p50, P47 = p_dependenceNumber, P48 = p52, P49 = p53, P50 = p54, P51 = p55, P52 = p56, P53 = p57, P54 = p58, P55 = G(p59), P56 = ignoreHolidays, P57 = now61.ToString("yyyy-MM-dd HH:mm:ss"), P58 = p62, P59 = p63, P60 = ignoreExtraHours, P61 = p87, P62 = p88, P63 = p89, P64 = p90, P65 = p91, P66 = p92, P67 = p93, P68 = p94, P69 = p95, P70 = p96, P71 = p97, P72 = p98, P73 = p99, P74 = p100, P75 = p101, P76 = p102, Now = DateTime.Now };
+            var values = new { Id = G(idEmployeeValue(idEmployee, newemployee)), P0 = number, P1 = name, P2 = gender, P3 = p_Deficiency, P4 = birth.ToString("yyyy-MM-dd HH:mm:ss"), P5 = G(department), P6 = fiscalNumber, P7 = ticket, P8 = now.ToString("yyyy-MM-dd HH:mm:ss"), P9 = G(p10), P10 = p11, P11 = G(p12), P12 = joinDate.ToString("yyyy-MM-dd HH:mm:ss"), P13 = G(p14), P14 = address, P15 = postalCode, P16 = p17, P17 = G(city), P18 = G(p19), P19 = phone, P20 = mobile, P21 = email, P22 = p23, P23 = p_Email, P24 = p25, P25 = p_Photo, P26 = p27, P27 = p28, P28 = p29, P29 = p30, P30 = p31, P31 = enable, P32 = p33, P33 = socStc, P34 = G(p38), P35 = p39, P36 = deviceName, P37 = p41, P38 = scheduleType, P39 = p_numRHMecanografico, P40 = p44, P41 = p45, P42 = p46, P43 = ToInt(p47), P44 = p48, P45 = p49, P46 = p50, P47 = p_dependenceNumber, P48 = p52, P49 = p53, P50 = p54, P51 = p55, P52 = p56, P53 = p57, P54 = p58, P55 = G(p59), P56 = ignoreHolidays, P57 = now61.ToString("yyyy-MM-dd HH:mm:ss"), P58 = p62, P59 = p63, P60 = ignoreExtraHours, P61 = p87, P62 = p88, P63 = p89, P64 = p90, P65 = p91, P66 = p92, P67 = p93, P68 = p94, P69 = p95, P70 = p96, P71 = p97, P72 = p98, P73 = p99, P74 = p100, P75 = p101, P76 = p102, P77 = G(p36), P78 = p65, P79 = p66, P80 = p67, P81 = p68, P82 = p69, P83 = p70, P84 = p71, P85 = p72, P86 = p73, P87 = p74, P88 = GOrNull(p75), P89 = p76, P90 = p77, P91 = p78, P92 = qrCode, P93 = normalCardNumber, P94 = now81.ToString("yyyy-MM-dd HH:mm:ss"), P95 = now82.ToString("yyyy-MM-dd HH:mm:ss"), P96 = p83.ToString("yyyy-MM-dd HH:mm:ss"), P97 = p84, P98 = p85, P99 = p86, P100 = p103, P101 = p104, P102 = p105, P103 = p106, P104 = p107, P105 = p108, Now = DateTime.Now };
             int result;
             if (newemployee)
-                result = Execute(@"INSERT INTO Employees (idEmployees, number, name, gender, deficiency, dateBirth, idDepartment, fiscalNumber, identityTicket, identityTicketDate, identityTicketCity, passportNumber, passportCountry, joinDate, nationality, address, postalCode, companyMobilePhone, city, country, personalHousePhone, personalMobilePhone, personalEmail, companyPhone, companyEmail, password, photo, emergencyName1, emergencyPhone1, emergencyName2, emergencyPhone2, bloodType, enable, notes, socialSecurity, idAcademicDegree, workType, deviceName, devicePrivilege, minWeekHours, rhEmployeeNumber, activeDirName, hoursPackage, maritalStatus, vigilantNumber, nib, typeID1, typeID2, dependenceNumber, initials, removeLunchHour, price, removeLunchHourWithoutMoviments, nib2, nib3, nib4, workCity, ignoreHolidays, publicFunctionJoinDate, professionalSituation, numberProfessionalSituation, ignoreExtraHours, measure, measureDescription, humanResourcesArea, humanResourcesAreaDescription, humanResourcesSubarea, humanResourcesSubareaDescription, employeeGroup, employeeGroupDescription, employeeSubgroup, employeeSubgroupDescription, processingArea, processingAreaDescription, position, positionDescription, profession, professionDescription, createdAt)
-                    VALUES (@Id, @P0, @P1, @P2, @P3, @P4, @P5, @P6, @P7, @P8, @P9, @P10, @P11, @P12, @P13, @P14, @P15, @P16, @P17, @P18, @P19, @P20, @P21, @P22, @P23, @P24, @P25, @P26, @P27, @P28, @P29, @P30, @P31, @P32, @P33, @P34, @P35, @P36, @P37, @P38, @P39, @P40, @P41, @P42, @P43, @P44, @P45, @P46, @P47, @P48, @P49, @P50, @P51, @P52, @P53, @P54, @P55, @P56, @P57, @P58, @P59, @P60, @P61, @P62, @P63, @P64, @P65, @P66, @P67, @P68, @P69, @P70, @P71, @P72, @P73, @P74, @P75, @P76, @Now)", values);
+                result = Execute(@"INSERT INTO Employees (idEmployees, number, name, gender, deficiency, dateBirth, idDepartment, fiscalNumber, identityTicket, identityTicketDate, identityTicketCity, passportNumber, passportCountry, joinDate, nationality, address, postalCode, companyMobilePhone, city, country, personalHousePhone, personalMobilePhone, personalEmail, companyPhone, companyEmail, password, photo, emergencyName1, emergencyPhone1, emergencyName2, emergencyPhone2, bloodType, enable, notes, socialSecurity, idAcademicDegree, workType, deviceName, devicePrivilege, minWeekHours, rhEmployeeNumber, activeDirName, hoursPackage, maritalStatus, vigilantNumber, nib, typeID1, typeID2, dependenceNumber, initials, removeLunchHour, price, removeLunchHourWithoutMoviments, nib2, nib3, nib4, workCity, ignoreHolidays, publicFunctionJoinDate, professionalSituation, numberProfessionalSituation, ignoreExtraHours, measure, measureDescription, humanResourcesArea, humanResourcesAreaDescription, humanResourcesSubarea, humanResourcesSubareaDescription, employeeGroup, employeeGroupDescription, employeeSubgroup, employeeSubgroupDescription, processingArea, processingAreaDescription, position, positionDescription, profession, professionDescription, idProfile, generateRandomQrcode, lunchAllowed, lunchEntryAllowed, typeOfApproval, differentPackageHoursConfigurations, differentParameters, deviceNumber, allowAllZones, allowAllTasks, companyNumber, idCostCenter, pharmaceuticalAssociationRegistrationNumber, pharmaceuticalAssociationProfessionalCard, insuranceType, insuranceCompany, insurancePolicy, insuranceStartDate, insuranceEndDate, exitDate, a1, differentTypeExtraHours, dislocated, isPensioner, isDeceased, hasAccess, companyName, allowAllDocumentsType, fixedCostCenter, createdAt)
+                    VALUES (@Id, @P0, @P1, @P2, @P3, @P4, @P5, @P6, @P7, @P8, @P9, @P10, @P11, @P12, @P13, @P14, @P15, @P16, @P17, @P18, @P19, @P20, @P21, @P22, @P23, @P24, @P25, @P26, @P27, @P28, @P29, @P30, @P31, @P32, @P33, @P34, @P35, @P36, @P37, @P38, @P39, @P40, @P41, @P42, @P43, @P44, @P45, @P46, @P47, @P48, @P49, @P50, @P51, @P52, @P53, @P54, @P55, @P56, @P57, @P58, @P59, @P60, @P61, @P62, @P63, @P64, @P65, @P66, @P67, @P68, @P69, @P70, @P71, @P72, @P73, @P74, @P75, @P76, @P77, @P78, @P79, @P80, @P81, @P82, @P83, @P84, @P85, @P86, @P87, @P88, @P89, @P90, @P91, @P92, @P93, @P94, @P95, @P96, @P97, @P98, @P99, @P100, @P101, @P102, @P103, @P104, @P105, @Now)", values);
             else
                 result = Execute(@"UPDATE Employees SET number = @P0,
                 name = @P1,
@@ -275,6 +275,35 @@ namespace DataLayer
                 positionDescription = @P74,
                 profession = @P75,
                 professionDescription = @P76,
+                idProfile = @P77,
+                generateRandomQrcode = @P78,
+                lunchAllowed = @P79,
+                lunchEntryAllowed = @P80,
+                typeOfApproval = @P81,
+                differentPackageHoursConfigurations = @P82,
+                differentParameters = @P83,
+                deviceNumber = @P84,
+                allowAllZones = @P85,
+                allowAllTasks = @P86,
+                companyNumber = @P87,
+                idCostCenter = @P88,
+                pharmaceuticalAssociationRegistrationNumber = @P89,
+                pharmaceuticalAssociationProfessionalCard = @P90,
+                insuranceType = @P91,
+                insuranceCompany = @P92,
+                insurancePolicy = @P93,
+                insuranceStartDate = @P94,
+                insuranceEndDate = @P95,
+                exitDate = @P96,
+                a1 = @P97,
+                differentTypeExtraHours = @P98,
+                dislocated = @P99,
+                isPensioner = @P100,
+                isDeceased = @P101,
+                hasAccess = @P102,
+                companyName = @P103,
+                allowAllDocumentsType = @P104,
+                fixedCostCenter = @P105,
                 updatedAt = @Now WHERE idEmployees = @Id", values);
             return result > 0 ? values.Id.ToString() : "-1";
         }
@@ -314,7 +343,7 @@ namespace DataLayer
         /// <summary>Cost center allocations of the employees (quoted list or one id) that start in the interval.</summary>
         public DataTable GetEmployeesCostCenterAllocation(string idEmployees, DateTime startDate, DateTime endDate)
         {
-            return GetDataTable(@"SELECT a.*, a.idEmployeesCostCenterAllocation AS id, e.number, e.name, cc.name AS costCenter
+            return GetDataTable(@"SELECT a.*, a.idEmployeesCostCenterAllocation AS id, a.changedByEmployee AS manualChange, e.number, e.name, cc.name AS costCenter
                 FROM EmployeesCostCenterAllocation a
                 INNER JOIN Employees e ON e.idEmployees = a.idEmployees
                 LEFT JOIN CostCenter cc ON cc.idCostCenter = a.idCostCenter

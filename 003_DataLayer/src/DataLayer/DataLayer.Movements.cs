@@ -11,12 +11,12 @@ namespace DataLayer
     {
         /// <summary>
         /// A movement with its employee (idEmployees, number, name, rhEmployeeNumber), department
-        /// (depName), type (mtName), device (deviceName, deviceNumber, codeDevice, isTimeDevice) and task
+        /// (depName), type (mtName), device (deviceName, deviceNumber, isTimeDevice) and task
         /// (taskName, code, idParent).
         /// </summary>
         private const string MovementSelect = @"SELECT m.*, m.idEmployee AS idEmployees, m.movimentType AS idMovimentType,
                     e.number, e.name, e.rhEmployeeNumber, e.companyNumber, dep.name AS depName,
-                    mt.name AS mtName, dev.name AS deviceName, dev.number AS deviceNumber, dev.number AS codeDevice, dev.isTimeDevice,
+                    mt.name AS mtName, dev.name AS deviceName, dev.number AS deviceNumber, dev.isTimeDevice,
                     tm.name AS taskName, tm.code, tm.idParent
                 FROM Moviments m
                 INNER JOIN Employees e ON e.idEmployees = m.idEmployee
@@ -338,9 +338,15 @@ namespace DataLayer
         {
             string sql = @"SELECT cd.*, d.name AS device
                 FROM CommandsDevices cd LEFT JOIN Devices d ON d.idDevices = cd.idDevices
-                WHERE cd.deletedAt IS NULL AND cd.type = @Type AND cd.requestDate BETWEEN @Start AND @End";
-            if (!showAll)
-                sql += " AND cd.done = 0";
+                WHERE cd.deletedAt IS NULL AND COALESCE(cd.requestDate, cd.createdAt) BETWEEN @Start AND @End";
+            // The comms page passes a status (5 all, 4 concluded, 7 not concluded); other callers a command type.
+            bool status = type == 4 || type == 5 || type == 7;
+            if (!status)
+                sql += " AND cd.type = @Type";
+            if (type == 4)
+                sql += " AND cd.done = 1";
+            else if (type == 7 || (!status && !showAll))
+                sql += " AND COALESCE(cd.done, 0) = 0";
             if (!string.IsNullOrEmpty(devices))
                 sql += " AND cd.idDevices IN (" + InList(devices) + ")";
             if (!string.IsNullOrEmpty(filter))

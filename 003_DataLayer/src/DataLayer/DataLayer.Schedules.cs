@@ -408,8 +408,8 @@ namespace DataLayer
         /// <summary>The breaks of a schedule, by entry hour.</summary>
         public DataTable getSchedulesBreaks(string idSchedule)
         {
-            return GetDataTable(@"SELECT b.*, sb.idSchedulesBreaks FROM SchedulesBreaks sb INNER JOIN Breaks b ON b.idBreaks = sb.idBreaks
-                WHERE sb.deletedAt IS NULL AND b.deletedAt IS NULL AND sb.idSchedules = @Id ORDER BY b.entryHour", new { Id = G(idSchedule) });
+            return GetDataTable(@"SELECT b.* FROM Breaks b
+                WHERE b.deletedAt IS NULL AND b.idSchedules = @Id ORDER BY b.entryHour", new { Id = G(idSchedule) });
         }
 
         /// <summary>

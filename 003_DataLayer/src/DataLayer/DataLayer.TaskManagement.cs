@@ -204,7 +204,7 @@ namespace DataLayer
         /// </summary>
         public DataTable getAllTaskManagement(string p1, bool p2, string idUsers, bool p4, bool p5 = false, bool p6 = false)
         {
-            string sql = @"SELECT tm.*, tmp.name AS profile, tmu.name AS unit, cc.name AS costCenter FROM TaskManagement tm
+            string sql = @"SELECT tm.*, CONCAT(tm.code, ' - ', tm.name) AS codeName, tmp.name AS profile, tmu.name AS unit, cc.name AS costCenter FROM TaskManagement tm
                 LEFT JOIN TaskManagementProfile tmp ON tmp.idTaskManagementProfile = tm.idTaskManagementProfile
                 LEFT JOIN TaskManagementUnits tmu ON tmu.idTaskManagementUnits = tm.idTaskManagementUnits
                 LEFT JOIN CostCenter cc ON cc.idCostCenter = tm.idCostCenter
@@ -251,7 +251,7 @@ namespace DataLayer
         /// <summary>The tasks the employee is given (with the task's code and name).</summary>
         public DataTable GetEmployeesTaskManagement(string idEmployees)
         {
-            return GetDataTable(@"SELECT etm.*, tm.code, tm.name, tm.barcodeNumber FROM EmployeesTaskManagement etm INNER JOIN TaskManagement tm ON tm.idTaskManagement = etm.idTaskManagement
+            return GetDataTable(@"SELECT etm.*, tm.code, tm.name, CONCAT(tm.code, ' - ', tm.name) AS codeName, tm.barcodeNumber FROM EmployeesTaskManagement etm INNER JOIN TaskManagement tm ON tm.idTaskManagement = etm.idTaskManagement
                 WHERE etm.deletedAt IS NULL AND tm.deletedAt IS NULL AND tm.active = 1 AND etm.idEmployees = @IdEmployees ORDER BY tm.code", new { IdEmployees = G(idEmployees) });
         }
 

@@ -52,7 +52,9 @@ namespace DataLayer
 
         /// <summary>
         /// Work resume days of the interval for one employee (filter) and/or a quoted list
-        /// (employeesSelected); onlyFailsDays keeps the days with faults.
+        /// (employeesSelected); onlyFailsDays keeps the days with faults (with showFaults also those
+        /// with missing movements), useContingent the days with approved extra hours, resolved the days
+        /// with extra hours, showVacationDays the closed days.
         /// </summary>
         public DataTable GetWorkResume(DateTime startDate, DateTime endDate, string filter = "", string employeesSelected = "", bool onlyFailsDays = false, bool showFaults = false, bool useContingent = false, bool resolved = false, bool date = false, bool showVacationDays = false)
         {
@@ -61,8 +63,13 @@ namespace DataLayer
             if (ids != "")
                 sql += " AND w.idEmployee IN (" + InList(ids) + ")";
             if (onlyFailsDays)
-                sql += " AND w.fault = 1";
-            return GetDataTable(sql + " ORDER BY e.number, w.date", new { Start = startDate, End = endDate });
+                sql += showFaults ? " AND (w.fault = 1 OR w.hasExceptions = 1)" : " AND w.fault = 1";
+            if (useContingent)
+                sql += " AND w.extraHoursAproved = 1";
+            if (showVacationDays)
+                sql += " AND w.closed = 1";
+            DataTable dt = GetDataTable(sql + " ORDER BY e.number, w.date", new { Start = startDate, End = endDate });
+            return resolved ? Filter(dt, row => row["extraHours"] != DBNull.Value && Convert.ToDateTime(row["extraHours"]).TimeOfDay > TimeSpan.Zero) : dt;
         }
 
         /// <summary>Work resume days of the listed employees, narrowed to the kinds of day asked for.</summary>

@@ -11,6 +11,7 @@ namespace time.track.logic.Dtos
         public Guid IdDevicesTypeModel { get; set; } = Guid.NewGuid();
         public bool DeviceType { get; set; }
         public Guid IdDevicesTypeBrand { get; set; }
+        public string Name { get; set; } = string.Empty;
         public string ImageUrl { get; set; } = string.Empty;
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }

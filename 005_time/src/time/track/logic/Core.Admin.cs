@@ -30,7 +30,7 @@ namespace time.track.logic {
                 if (idEmployeesList == null) {
                     idEmployeesList = new List<Guid>();
                     if (dtEmployees != null) {
-                        idEmployeesList = dtEmployees.AsEnumerable().Select(x => x.Field<Guid>("idEmployees")).ToList();
+                        idEmployeesList = dtEmployees.AsEnumerable().Select(x => Guid.Parse(x["idEmployees"].ToString())).ToList();
                     } else if (!string.IsNullOrEmpty(idEmployees)) {
                         idEmployeesList.Add(Guid.Parse(idEmployees));
                     } else if (selectedIdEmployees.Count > 0) {
