@@ -186,7 +186,7 @@ namespace DataLayer
         /// <summary>Processed extra hours of the employees (list) in the interval, optionally of one type.</summary>
         public DataTable GetEmployeeDatePeriodExtraHours(string idEmployee, DateTime startDate, DateTime endDate, string idTypeExtraHours = "")
         {
-            return GetDataTable(@"SELECT eh.*, e.number, e.rhEmployeeNumber, e.name AS emplName, d.name AS department, d.code AS departmentCode,
+            return GetDataTable(@"SELECT eh.*, eh.quantity AS numberHours, e.number, e.rhEmployeeNumber, e.name AS emplName, e.notes, d.name AS department, d.code AS departmentCode,
                     teh.code, teh.name AS description, teh.factor
                 FROM ExtraHours eh
                 INNER JOIN Employees e ON e.idEmployees = eh.idEmployees
