@@ -9,7 +9,7 @@
     <dx:ASPxLabel ID="ASPxLabelCode" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxCode" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelCostCenter" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="CostCenters" AllowFocusedNode="true" />
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonAdd_Click" />
     <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonBack_Click" />
 </asp:Content>

@@ -1,4 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="time.track.portal.CanteenMenuBuild" MasterPageFile="~/MasterPages/Site.Master" %>
+<%@ Register Src="~/UserControls/SelectionTree.ascx" TagPrefix="uc" TagName="SelectionTree" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
     <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
@@ -7,7 +8,7 @@
     <dx:ASPxLabel ID="ASPxLabelMenu" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxMenu" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel000" runat="server" />
-    <dx:ASPxComboBox ID="ASPxComboBoxMonth" runat="server" OnSelectedIndexChanged="ASPxComboBoxMonth_SelectedIndexChanged" />
+    <dx:ASPxComboBox ID="ASPxComboBoxMonth" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ASPxComboBoxMonth_SelectedIndexChanged" />
     <dx:ASPxLabel ID="ASPxLabel4" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxYear" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
@@ -18,8 +19,9 @@
     <dx:ASPxLabel ID="ASPxLabelSubmenuNumber" runat="server" />
     <dx:ASPxSpinEdit ID="ASPxSpinEditSubmenuNumber" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelPlates" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="CanteenPlates" />
     <dx:ASPxButton ID="ASPxButtonAddMenu" runat="server" OnClick="ASPxButtonAddMenu_Click" />
     <dx:ASPxButton ID="ASPxButtonEditMenu" runat="server" OnClick="ASPxButtonEditMenu_Click" />
     <dx:ASPxButton ID="ASPxButtonClear" runat="server" OnClick="ASPxButtonClear_Click" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnRowDeleting="ASPxGridView1_RowDeleting"><Columns><dx:GridViewCommandColumn><CustomButtons><dx:GridViewCommandColumnCustomButton ID="editButton" /><dx:GridViewCommandColumnCustomButton ID="deleteButton" /></CustomButtons></dx:GridViewCommandColumn></Columns></dx:ASPxGridView>
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="id" OnRowDeleting="ASPxGridView1_RowDeleting"><Columns><dx:GridViewCommandColumn><CustomButtons><dx:GridViewCommandColumnCustomButton ID="editButton" /><dx:GridViewCommandColumnCustomButton ID="deleteButton" /></CustomButtons></dx:GridViewCommandColumn><dx:GridViewDataDateColumn FieldName="date" /><dx:GridViewDataTextColumn FieldName="submenuNumber" /><dx:GridViewDataTextColumn FieldName="plateType" /><dx:GridViewDataTextColumn FieldName="plate" /></Columns></dx:ASPxGridView>
 </asp:Content>

@@ -5,8 +5,9 @@
     <dx:ASPxComboBox ID="ASPxComboBoxMonth" runat="server" OnSelectedIndexChanged="ASPxComboBoxMonth_SelectedIndexChanged" AutoPostBack="true" />
     <dx:ASPxComboBox ID="ASPxComboBoxWeek" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxYear" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnHtmlRowPrepared="ASPxGridView1_HtmlRowPrepared" />
+    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="id" OnHtmlRowPrepared="ASPxGridView1_HtmlRowPrepared"><Columns><dx:GridViewDataDateColumn FieldName="date" /><dx:GridViewDataTextColumn FieldName="submenuNumber" /><dx:GridViewDataTextColumn FieldName="plateType" /><dx:GridViewDataTextColumn FieldName="plate" /><dx:GridViewDataTextColumn FieldName="reservation"><DataItemTemplate><asp:Image ID="ImageNotReserved" runat="server" /><asp:Image ID="ImageReserved" runat="server" /><asp:ImageButton ID="ImageMakereservation" runat="server" OnCommand="ImageMakereservation_Command" CommandArgument='<%# Eval("id") %>' /><asp:ImageButton ID="ImageCancelReservation" runat="server" OnCommand="ImageCancelReservation_Command" CommandArgument='<%# Eval("id") + ";" + Eval("idCanteenMenuReservations") %>' /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
     <dx:ASPxLabel ID="ASPxLabelEmployees" runat="server" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" AllowFocusedNode="true" />
 </asp:Content>

@@ -6,5 +6,5 @@
     <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonBack_Click" />
     <dx:ASPxLabel ID="ASPxLabelName" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxName" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="CanteenPlatesType" AllowFocusedNode="true" />
 </asp:Content>

@@ -9,5 +9,5 @@
     <dx:ASPxLabel ID="ASPxLabelName" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxName" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelFather" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="CanteenPlatesType" AllowFocusedNode="true" />
 </asp:Content>

@@ -5,5 +5,5 @@
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ButtonNew" runat="server" OnClick="ButtonNew_Click" />
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonSave_Click" />
-    <dx:ASPxTreeList ID="ASPxTreeList1" runat="server" OnProcessDragNode="ASPxTreeList1_ProcessDragNode"><Columns><dx:TreeListCommandColumn><CustomButtons><dx:TreeListCommandColumnCustomButton ID="btnDeleteDepartment" /></CustomButtons></dx:TreeListCommandColumn></Columns></dx:ASPxTreeList>
+    <dx:ASPxTreeList ID="ASPxTreeList1" runat="server" KeyFieldName="id" ParentFieldName="idFather" OnProcessDragNode="ASPxTreeList1_ProcessDragNode" OnNodeUpdating="ASPxTreeList_NodeUpdating" OnNodeDeleting="ASPxTreeList_NodeDeleting" OnHtmlRowPrepared="tlData_HtmlRowPrepared"><Columns><dx:TreeListCommandColumn><CustomButtons><dx:TreeListCommandColumnCustomButton ID="btnDeleteDepartment" /></CustomButtons></dx:TreeListCommandColumn><dx:TreeListDataColumn FieldName="name" /></Columns></dx:ASPxTreeList>
 </asp:Content>

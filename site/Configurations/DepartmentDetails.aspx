@@ -10,7 +10,7 @@
     <dx:ASPxTextBox ID="ASPxTextBoxCode" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxCss" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelDepartment" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" AllowFocusedNode="true" />
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonAdd_Click" />
     <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonBack_Click" />
 </asp:Content>

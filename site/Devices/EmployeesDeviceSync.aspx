@@ -19,6 +19,6 @@
     <dx:ASPxCheckBox ID="ASPxCheckBoxSendVisibleLight" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxSendBioPhoto" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxSendPalm" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnRowUpdating="ASPxGridView1_RowUpdating" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnRowUpdating="ASPxGridView1_RowUpdating"><Columns><dx:GridViewCommandColumn ShowSelectCheckbox="true" ShowEditButton="true" /><dx:GridViewDataTextColumn FieldName="number" /><dx:GridViewDataTextColumn FieldName="name" /><dx:GridViewDataTextColumn FieldName="department" /><dx:GridViewDataTextColumn FieldName="privilege" /><dx:GridViewDataCheckColumn FieldName="password" /><dx:GridViewDataCheckColumn FieldName="card" /><dx:GridViewDataCheckColumn FieldName="fingerPrint" /><dx:GridViewDataCheckColumn FieldName="face" /></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>

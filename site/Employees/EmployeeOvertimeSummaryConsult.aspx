@@ -12,7 +12,7 @@
     <dx:ASPxDateEdit ID="ASPxDateEdit1" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel2" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit2" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridViewSequentialScales" runat="server" OnRowUpdating="ASPxGridViewSequentialScales_RowUpdating" OnHtmlRowPrepared="ASPxGridViewSequentialScales_HtmlRowPrepared"><Columns><dx:GridViewDataTextColumn><DataItemTemplate><dx:ASPxCheckBox ID="chk" runat="server" /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
+    <dx:ASPxGridView ID="ASPxGridViewSequentialScales" runat="server" KeyFieldName="idWorkResume" OnRowUpdating="ASPxGridViewSequentialScales_RowUpdating" OnHtmlRowPrepared="ASPxGridViewSequentialScales_HtmlRowPrepared"><Columns><dx:GridViewDataTextColumn FieldName="number" /><dx:GridViewDataTextColumn FieldName="name" /><dx:GridViewDataTextColumn FieldName="depName" /><dx:GridViewDataTextColumn FieldName="date" /><dx:GridViewDataTextColumn FieldName="extraHours" /><dx:GridViewDataTextColumn FieldName="extraHoursToDisplay" /><dx:GridViewDataTextColumn FieldName="compensation" /><dx:GridViewDataTextColumn FieldName="fundament" /><dx:GridViewDataTextColumn FieldName="validationObs" /><dx:GridViewDataTextColumn><DataItemTemplate><dx:ASPxCheckBox ID="chk" runat="server" /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
     <dx:ASPxButton ID="ASPxButtonDeleteBreak" runat="server" OnClick="ButtonDelete_Click" />
     <dx:ASPxButton ID="ASPxButtonSave" runat="server" OnClick="ASPxButtonSave_Click" />

@@ -9,7 +9,7 @@
     <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
     <dx:ASPxButton ID="ASPxButtonExport" runat="server" OnClick="ASPxButtonExport_Click" />
     <dx:ASPxLabel ID="ASPxLabel2" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" />
     <dx:ASPxLabel ID="ASPxLabel5" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit1" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel1" runat="server" />

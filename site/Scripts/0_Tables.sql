@@ -3208,6 +3208,7 @@ CREATE TABLE [VacationsConfiguration] (
 CREATE TABLE [VacationsResume] (
     [IdVacationsResume] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [IdEmployee] UNIQUEIDENTIFIER NULL,
+    [Code] NVARCHAR(MAX) NULL,
     [ManualyClassified] BIT NULL,
     [Notes] NVARCHAR(MAX) NULL,
     [Older] REAL NULL,
@@ -3563,6 +3564,7 @@ CREATE TABLE [WorkResume] (
     [AbsenceHours] INT NULL,
     [AbsenceMinutes] INT NULL,
     [BackColor] NVARCHAR(MAX) NULL,
+    [BreakHours] DATETIME NULL,
     [ChangedSchedule] BIT NULL,
     [Closed] BIT NULL,
     [Comments] NVARCHAR(MAX) NULL,

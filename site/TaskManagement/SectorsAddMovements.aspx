@@ -11,6 +11,6 @@
     <dx:ASPxTimeEdit ID="ASPxTimeEditBreakHours" runat="server" />
     <dx:ASPxTimeEdit ID="ASPxTimeEditDriveHours" runat="server" />
     <dx:ASPxTimeEdit ID="ASPxTimeEditExtraHours" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="SectorsAddMovements" />
     <dx:ASPxButton ID="ASPxButtonSave" runat="server" OnClick="ASPxButtonSave_Click" />
 </asp:Content>

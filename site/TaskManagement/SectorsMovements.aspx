@@ -7,5 +7,5 @@
     <dx:ASPxCheckBox ID="ASPxCheckBoxShowTasksDone" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxSector" runat="server" OnSelectedIndexChanged="ASPxComboBoxSector_SelectedIndexChanged" AutoPostBack="true" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnHtmlRowPrepared="ASPxGridView1_HtmlRowPrepared" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="SectorsMovements" />
 </asp:Content>

@@ -18,7 +18,7 @@
     <dx:ASPxLabel ID="ASPxLabelCostCenter" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxCostCenter" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel6" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" AllowFocusedNode="true" />
     <dx:ASPxLabel ID="ASPxLabelCard" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxCard" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelUnit" runat="server" />

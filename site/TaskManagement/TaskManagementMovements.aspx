@@ -11,5 +11,5 @@
     <dx:ASPxLabel ID="ASPxLabel6" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelMonth" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelYear" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" AllowFocusedNode="true" />
 </asp:Content>

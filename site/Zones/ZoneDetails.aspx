@@ -9,9 +9,9 @@
     <dx:ASPxLabel ID="ASPxLabelName" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxName" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelDep" runat="server" />
-    <uc:SelectionTree ID="SelectionTree" runat="server" />
+    <uc:SelectionTree ID="SelectionTree" runat="server" Type="CostCentersTasks" />
     <dx:ASPxLabel ID="ASPxLabelDirector" runat="server" />
-    <uc:SelectionTree ID="SelectionTree1" runat="server" />
+    <uc:SelectionTree ID="SelectionTree1" runat="server" Type="DepartmentsEmployees" AllowFocusedNode="true" />
     <dx:ASPxLabel ID="ASPxLabelStartHour" runat="server" />
     <dx:ASPxTimeEdit ID="ASPxTimeEditStartHour" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelEndHour" runat="server" />

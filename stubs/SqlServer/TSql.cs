@@ -27,6 +27,8 @@ namespace SqlServer
         private static readonly Regex TableStatement = new Regex(@"\b(CREATE|ALTER)\s+TABLE\b[^;]*", Options);
         private static readonly Regex Types = new Regex(@"(""[^""]*"")|\b(UNIQUEIDENTIFIER|DATETIME2?|SMALLDATETIME|BIT|TINYINT|N?VARCHAR\s*\(\s*MAX\s*\)|NTEXT|NVARCHAR|VARBINARY\s*\(\s*MAX\s*\)|IMAGE|FLOAT)(?!\w)", Options);
         private static readonly Regex Word = new Regex(@"[A-Za-z_][A-Za-z0-9_]*", Options);
+        private static readonly Regex StuffForXml = new Regex(@"\bSTUFF\s*\(\s*\(\s*SELECT\s+(?<sep>CHAR\s*\(\s*\d+\s*\)|\u0001\d+\u0002)\s*\+\s*(?<expr>.*?)\s+FROM\s+(?<from>.*?)(?:\s+ORDER\s+BY\s+(?<order>.*?))?\s+FOR\s+XML\s+PATH\s*\(\s*\u0001\d+\u0002\s*\)\s*,\s*TYPE\s*\)\s*\.value\s*\([^)]*\)\s*,\s*1\s*,\s*\d+\s*,\s*\u0001\d+\u0002\s*\)", Options | RegexOptions.Singleline);
+        private static readonly Regex ConvertStyle120 = new Regex(@"\bCONVERT\s*\(\s*N?VARCHAR\s*(?:\(\s*\d+\s*\))?\s*,\s*(?<e>[\w.]+)\s*,\s*120\s*\)", Options);
 
         /// <summary>The statement in PostgreSQL.</summary>
         public static string Rewrite(string sql)
@@ -34,6 +36,13 @@ namespace SqlServer
             // String literals and -- comments are set aside while the statement is rewritten.
             var literals = new List<string>();
             string s = Literal.Replace(sql, m => { literals.Add(m.Value); return "\u0001" + (literals.Count - 1) + "\u0002"; });
+
+            // STUFF((SELECT sep + x FROM ... ORDER BY o FOR XML PATH(''), TYPE).value(...), 1, n, '')
+            // -> (SELECT string_agg(x, sep ORDER BY o) FROM ...): the rows' x joined by sep
+            s = StuffForXml.Replace(s, m => "(SELECT string_agg(" + m.Groups["expr"].Value + ", " + Regex.Replace(m.Groups["sep"].Value, @"^CHAR\b", "CHR", Options)
+                + (m.Groups["order"].Success ? " ORDER BY " + m.Groups["order"].Value : "") + ") FROM " + m.Groups["from"].Value + ")");
+            // CONVERT(VARCHAR, d, 120) -> to_char(d, 'yyyy-mm-dd hh:mi:ss')
+            s = ConvertStyle120.Replace(s, m => { literals.Add("'YYYY-MM-DD HH24:MI:SS'"); return "to_char(" + m.Groups["e"].Value + ", \u0001" + (literals.Count - 1) + "\u0002)"; });
 
             var unknown = NotRewritten.Match(s);
             if (unknown.Success)

@@ -115,9 +115,13 @@ namespace TimeTrack.Tests
                 if (!option.Success) option = Regex.Match(m.Groups[2].Value, @"<option[^>]*>", RegexOptions.IgnoreCase);
                 if (option.Success) values[m.Groups[1].Value] = WebUtility.HtmlDecode(Attr(option.Value, "value") ?? "");
             }
+            foreach (Match m in Regex.Matches(Html, @"(<textarea[^>]*>)(.*?)</textarea>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
+                if (Attr(m.Groups[1].Value, "name") is string name) values[name] = WebUtility.HtmlDecode(m.Groups[2].Value);
+            // A field given may be an unchecked check box: matched on every control's name, as a user's click would send it.
+            var names = values.Keys.Concat(Regex.Matches(Html, @"<(?:input|select|textarea)[^>]*>", RegexOptions.IgnoreCase).Cast<Match>().Select(m => Attr(m.Value, "name")).Where(n => n != null)).ToList();
             foreach (var f in fields)
             {
-                var name = values.Keys.FirstOrDefault(k => k == f.Key || k.EndsWith("$" + f.Key)) ?? f.Key;
+                var name = names.FirstOrDefault(k => k == f.Key || k.EndsWith("$" + f.Key)) ?? f.Key;
                 values[name] = f.Value;
             }
             var submit = Regex.Matches(Html, @"<input[^>]*type=""submit""[^>]*>", RegexOptions.IgnoreCase).Cast<Match>().Select(m => Attr(m.Value, "name")).FirstOrDefault(n => eventTarget != "" && n != null && (n == eventTarget || n.EndsWith("$" + eventTarget)));

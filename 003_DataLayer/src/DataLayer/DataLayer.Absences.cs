@@ -9,8 +9,8 @@ namespace DataLayer
     public partial class DataLayer
     {
         /// <summary>An absence with its employee (number, name), department (depName) and reason (reasonName, code, colors, rules).</summary>
-        private const string AbsenceSelect = @"SELECT a.*, a.reason AS idReason, a.idEmployees AS idEmployee, e.number, e.name, e.name AS emplName, e.notes, e.numberProfessionalSituation, e.rhEmployeeNumber, d.name AS depName, d.code AS departmentCode,
-                    r.name AS reasonName, r.code, r.code AS codeReason, r.abbreviation, r.backColor, r.textColor, r.countAbsenteeism, r.countAsPresence, r.exportedInDays, r.discountFromVacations
+        private const string AbsenceSelect = @"SELECT a.*, a.reason AS idReason, a.reason AS idReasons, a.idEmployees AS idEmployee, e.number, e.name, e.name AS emplName, e.name AS nameEmployee, e.notes, e.numberProfessionalSituation, e.rhEmployeeNumber, d.name AS depName, d.code AS departmentCode,
+                    r.name AS reasonName, r.name AS nameReason, r.code, r.code AS codeReason, r.abbreviation, r.backColor, r.textColor, r.countAbsenteeism, r.countAsPresence, r.exportedInDays, r.discountFromVacations
                 FROM Absences a
                 INNER JOIN Employees e ON e.idEmployees = a.idEmployees
                 LEFT JOIN Department d ON d.idDepartment = e.idDepartment

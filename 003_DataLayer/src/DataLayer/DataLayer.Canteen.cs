@@ -167,9 +167,9 @@ namespace DataLayer
                 LEFT JOIN CanteenPlatesType cpt ON cpt.idCanteenPlatesType = cp.idCanteenPlatesType WHERE cp.deletedAt IS NULL";
             if (!string.IsNullOrEmpty(id))
                 sql += " AND cp.idCanteenPlates = @Id";
-            if (!string.IsNullOrEmpty(idDep))
-                sql += " AND cp.idCanteenPlatesType = @IdType";
-            return GetDataTable(sql + " ORDER BY cp.name", new { Id = G(id), IdType = G(idDep) });
+            DataTable dt = GetDataTable(sql + " ORDER BY cp.name", new { Id = G(id) });
+            // idDep: one plate type id, or CanteenPlatesList's list of quoted ids ('a', 'b')
+            return string.IsNullOrEmpty(idDep) ? dt : Filter(dt, row => idDep.Contains(row["idCanteenPlatesType"].ToString()) && row["idCanteenPlatesType"].ToString() != "");
         }
 
         /// <summary>Plate types (id, idFather, name): one, or all when id is "".</summary>

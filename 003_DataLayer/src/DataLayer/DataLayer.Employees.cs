@@ -93,17 +93,28 @@ namespace DataLayer
         /// <summary>The employees of the list with the names of their lookups, their age and years of service.</summary>
         public DataTable GetEmployeesCustomExport(string ids, bool onlyEnabled)
         {
-            DataTable dt = GetDataTable(@"SELECT e.*, d.name AS department, ad.name AS academicDegreeName, n.name AS nationalityName, c.name AS cityName
+            DataTable dt = GetDataTable(@"SELECT e.*, d.name AS department, ad.name AS academicDegreeName, n.name AS nationalityName, c.name AS cityName,
+                    (SELECT vr.total + COALESCE(vr.older, 0) - COALESCE(vr.used, 0) FROM VacationsResume vr WHERE vr.idEmployee = e.idEmployees AND vr.year = @Year AND vr.deletedAt IS NULL) AS vacations,
+                    (SELECT SUM(t.numberOfHours) FROM Training t WHERE t.idEmployee = e.idEmployees AND t.deletedAt IS NULL) AS training,
+                    (SELECT TOP 1 ct.name FROM EmployeeContract ec INNER JOIN Contracts ct ON ct.idContract = ec.idContract WHERE ec.idEmployee = e.idEmployees AND ec.deletedAt IS NULL ORDER BY ec.startDate DESC) AS contractName,
+                    (SELECT MAX(ec.startDate) FROM EmployeeContract ec WHERE ec.idEmployee = e.idEmployees AND ec.deletedAt IS NULL) AS contractDate,
+                    e.desc_Grupo_Profissional AS category,
+                    (SELECT TOP 1 st.name FROM EmployeesSalary es INNER JOIN SalaryType st ON st.idSalaryType = es.idSalaryType WHERE es.idEmployees = e.idEmployees AND es.deletedAt IS NULL ORDER BY es.year DESC, es.month DESC) AS salary
                 FROM Employees e
                 LEFT JOIN Department d ON d.idDepartment = e.idDepartment
                 LEFT JOIN AcademicDegree ad ON ad.idAcademicDegree = e.idAcademicDegree
                 LEFT JOIN Nationality n ON n.idNationality = e.nationality
                 LEFT JOIN City c ON c.idCity = e.city
-                WHERE e.deletedAt IS NULL" + (onlyEnabled ? " AND e.enable = 1" : "") + " AND e.idEmployees IN (" + InList(ids) + ") ORDER BY e.number");
+                WHERE e.deletedAt IS NULL" + (onlyEnabled ? " AND e.enable = 1" : "") + " AND e.idEmployees IN (" + InList(ids) + ") ORDER BY e.number", new { Year = DateTime.Today.Year });
             dt.Columns.Add("age", typeof(int));
             dt.Columns.Add("yearsService", typeof(int));
             foreach (DataRow row in dt.Rows)
             {
+                // Personal data is kept encrypted (EmployeeDto's *Decrypt accessors): the page reads it plain, dates as those accessors give them.
+                foreach (string column in new[] { "dateBirth", "joinDate", "identityTicketDate", "exitDate" })
+                    row[column] = SharedUtils.GetDateTime(CryptorEngine.Decrypt(row[column].ToString())).DateTimeToString();
+                foreach (string column in new[] { "identityTicket", "fiscalNumber", "socialSecurity", "address", "postalCode", "personalMobilePhone", "personalEmail" })
+                    row[column] = CryptorEngine.Decrypt(row[column].ToString());
                 DateTime date;
                 if (DateTime.TryParse(row["dateBirth"].ToString(), out date))
                     row["age"] = YearsBetween(date, DateTime.Today);
@@ -121,11 +132,15 @@ namespace DataLayer
             return years;
         }
 
-        /// <summary>Employees and their access data for the device synchronisation.</summary>
+        /// <summary>Employees and their access data for the device synchronisation: the device privilege and
+        /// whether each has a password, a card, a fingerprint and a face (EmployeesDeviceSync reads them as flags).</summary>
         public DataTable GetEmployeesDetailAccess()
         {
-            return GetDataTable(@"SELECT e.idEmployees, e.number, e.name, e.deviceName, e.devicePrivilege, e.password, e.enable, e.idDepartment, d.name AS department,
-                    (SELECT MIN(rc.number) FROM EmployeesRfidCards erc INNER JOIN RfidCards rc ON rc.idRfidCards = erc.idRfidCards WHERE erc.idEmployees = e.idEmployees AND erc.deletedAt IS NULL AND rc.deletedAt IS NULL) AS card
+            return GetDataTable(@"SELECT e.idEmployees, e.number, e.name, e.deviceName, COALESCE(e.devicePrivilege, 0) AS privilege, e.enable, e.idDepartment, d.name AS department,
+                    CASE WHEN COALESCE(e.password, '') <> '' THEN 1 ELSE 0 END AS password,
+                    CASE WHEN EXISTS (SELECT 1 FROM EmployeesRfidCards erc INNER JOIN RfidCards rc ON rc.idRfidCards = erc.idRfidCards WHERE erc.idEmployees = e.idEmployees AND erc.deletedAt IS NULL AND rc.deletedAt IS NULL) THEN 1 ELSE 0 END AS card,
+                    CASE WHEN EXISTS (SELECT 1 FROM EmployeesFingerPrint ef WHERE ef.idEmployees = e.idEmployees AND ef.deletedAt IS NULL) THEN 1 ELSE 0 END AS fingerPrint,
+                    CASE WHEN EXISTS (SELECT 1 FROM EmployeesFace ea WHERE ea.idEmployees = e.idEmployees AND ea.deletedAt IS NULL) THEN 1 ELSE 0 END AS face
                 FROM Employees e LEFT JOIN Department d ON d.idDepartment = e.idDepartment
                 WHERE e.deletedAt IS NULL ORDER BY e.number");
         }

@@ -250,9 +250,10 @@ namespace DataLayer
             return GetDataTable("SELECT * FROM ScalesServices WHERE deletedAt IS NULL ORDER BY name");
         }
 
+        /// <summary>The sequences, in the column order ApplySequentialScales copies them by position.</summary>
         public DataTable GetAllScheduleSequence()
         {
-            return GetDataTable("SELECT * FROM ScheduleSequence WHERE deletedAt IS NULL ORDER BY code");
+            return GetDataTable("SELECT idScheduleSequence, code, name, numberDays, enable FROM ScheduleSequence WHERE deletedAt IS NULL ORDER BY code");
         }
 
         /// <summary>The cloud services (name, daysToRepeat, active, repeat, repeatTime …).</summary>

@@ -225,7 +225,7 @@ namespace DataLayer
         /// <summary>The enabled employees (of the department, or the one employee) not working on any task now.</summary>
         public DataTable GetEmployeesBySectorAvailable(string idDepartment, string idEmployee)
         {
-            string sql = @"SELECT e.idEmployees, e.number, e.name, e.idDepartment FROM Employees e WHERE e.deletedAt IS NULL AND e.enable = 1
+            string sql = @"SELECT e.idEmployees, e.number, e.name, e.idDepartment, e.rhEmployeeNumber FROM Employees e WHERE e.deletedAt IS NULL AND e.enable = 1
                 AND e.idEmployees NOT IN (SELECT tmm.idEmployees FROM TaskManagementEmployeesOrMachinesMovements tmm WHERE tmm.deletedAt IS NULL AND tmm.done = 0 AND tmm.idEmployees IS NOT NULL)";
             if (!string.IsNullOrEmpty(idDepartment))
                 sql += " AND e.idDepartment = @IdDepartment";

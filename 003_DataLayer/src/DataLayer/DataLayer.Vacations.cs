@@ -211,15 +211,15 @@ namespace DataLayer
 
         public void AddVacationsResume(string idEmployee, int year, double total, int used, double older, string p6, string notes, bool olderApprovalRequired)
         {
-            Execute(@"INSERT INTO VacationsResume (idVacationsResume, idEmployee, year, total, used, older, olderApproved, notes, manualyClassified, createdAt)
-                VALUES (@Id, @IdEmployee, @Year, @Total, @Used, @Older, @OlderApproved, @Notes, 0, @Now)",
-                new { Id = Guid.NewGuid(), IdEmployee = G(idEmployee), Year = year, Total = total, Used = (double)used, Older = older, OlderApproved = !olderApprovalRequired, Notes = notes ?? "", Now = DateTime.Now });
+            Execute(@"INSERT INTO VacationsResume (idVacationsResume, idEmployee, year, total, used, older, olderApproved, code, notes, manualyClassified, createdAt)
+                VALUES (@Id, @IdEmployee, @Year, @Total, @Used, @Older, @OlderApproved, @Code, @Notes, 0, @Now)",
+                new { Id = Guid.NewGuid(), IdEmployee = G(idEmployee), Year = year, Total = total, Used = (double)used, Older = older, OlderApproved = !olderApprovalRequired, Code = p6 ?? "", Notes = notes ?? "", Now = DateTime.Now });
         }
 
         public void UpdateVacationsResume(string idVacationsResume, string idEmployee, int year, double total, double used, double older, string p7, string notes)
         {
-            Execute("UPDATE VacationsResume SET idEmployee = @IdEmployee, year = @Year, total = @Total, used = @Used, older = @Older, notes = @Notes, updatedAt = @Now WHERE idVacationsResume = @Id",
-                new { IdEmployee = G(idEmployee), Year = year, Total = total, Used = used, Older = older, Notes = notes ?? "", Now = DateTime.Now, Id = G(idVacationsResume) });
+            Execute("UPDATE VacationsResume SET idEmployee = @IdEmployee, year = @Year, total = @Total, used = @Used, older = @Older, code = @Code, notes = @Notes, updatedAt = @Now WHERE idVacationsResume = @Id",
+                new { IdEmployee = G(idEmployee), Year = year, Total = total, Used = used, Older = older, Code = p7 ?? "", Notes = notes ?? "", Now = DateTime.Now, Id = G(idVacationsResume) });
         }
 
         public void UpdateVacationsResumeOlderApproved(string idVacationsResume, bool approved)
@@ -231,11 +231,12 @@ namespace DataLayer
 
         #region Absences counted in vacations
 
+        /// <summary>Month -1 (as the vacation resume asks) is the whole year.</summary>
         private DataTable AbsencesOfMonthWhere(string idEmployee, int year, int month, string reasonCondition)
         {
-            DateTime start = new DateTime(year, month, 1);
+            DateTime start = new DateTime(year, month < 1 ? 1 : month, 1);
             return GetDataTable(AbsenceSelect + "AND a.idEmployees = @IdEmployees AND a.startDate < @End AND a.endDate >= @Start AND " + reasonCondition + " ORDER BY a.startDate",
-                new { IdEmployees = G(idEmployee), Start = start, End = start.AddMonths(1) });
+                new { IdEmployees = G(idEmployee), Start = start, End = month < 1 ? start.AddYears(1) : start.AddMonths(1) });
         }
 
         /// <summary>The employee's absences of the month whose reason discounts from vacations.</summary>

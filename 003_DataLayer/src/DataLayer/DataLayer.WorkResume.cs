@@ -89,7 +89,18 @@ namespace DataLayer
             DataTable dt = GetDataTable(sql + " ORDER BY e.number, w.date", new { Start = startDate, End = endDate });
             if (onlyWithExtraHours)
                 dt = Filter(dt, row => row["extraHours"] != DBNull.Value && Convert.ToDateTime(row["extraHours"]).TimeOfDay > TimeSpan.Zero);
+            AddMinutes(dt, "HoursExtra", "extraHours");
+            AddMinutes(dt, "HoursExtraOriginal", "extraHoursOriginalValue");
+            AddMinutes(dt, "HoursExtraManual", "extraHoursManualValue");
             return dt;
+        }
+
+        /// <summary>Adds column name: the minutes of column's time of day (a time kept on SharedUtils.GetMinimunDate()), 0 when null; the overtime pages read extra hours so.</summary>
+        private static void AddMinutes(DataTable dt, string name, string column)
+        {
+            dt.Columns.Add(name, typeof(int));
+            foreach (DataRow row in dt.Rows)
+                row[name] = row[column] == DBNull.Value ? 0 : (int)Convert.ToDateTime(row[column]).TimeOfDay.TotalMinutes;
         }
 
         public void ChangeWorkResumeDriveHour(string idWorkResume, bool driveHour)
@@ -131,7 +142,7 @@ namespace DataLayer
         public void changeWorkResumeExtraHoursManual(string idWorkResume, bool manual, DateTime value)
         {
             Execute("UPDATE WorkResume SET extraHoursManual = @Manual, extraHoursManualValue = @Value, updatedAt = @Now WHERE idWorkResume = @Id",
-                new { Manual = manual, Value = value.ToString("HH:mm:ss"), Now = DateTime.Now, Id = G(idWorkResume) });
+                new { Manual = manual, Value = value, Now = DateTime.Now, Id = G(idWorkResume) });
         }
 
         #endregion
@@ -167,16 +178,18 @@ namespace DataLayer
         /// </summary>
         public DataTable GetWorkResumeExtraHoursDetails(string idWorkResume, DateTime startDate = default(DateTime), DateTime endDate = default(DateTime), bool p4 = false)
         {
-            string sql = @"SELECT weh.*, weh.extraHours AS HoursExtra, w.idEmployee, w.date, w.closed, e.number, e.name AS emplName, d.name AS depName
+            string sql = @"SELECT weh.*, 1 AS toDelete, w.idEmployee, w.date, w.closed, e.number, e.name AS emplName, d.name AS depName
                 FROM WorkResumeExtraHours weh
                 INNER JOIN WorkResume w ON w.idWorkResume = weh.idWorkResume
                 INNER JOIN Employees e ON e.idEmployees = w.idEmployee
                 LEFT JOIN Department d ON d.idDepartment = e.idDepartment
                 WHERE weh.deletedAt IS NULL AND w.deletedAt IS NULL ";
-            if (startDate == default(DateTime))
-                return GetDataTable(sql + "AND weh.idWorkResume = @Id ORDER BY weh.extraStart", new { Id = G(idWorkResume) });
-            return GetDataTable(sql + "AND w.idEmployee IN (" + InList(idWorkResume) + ") AND w.date BETWEEN @Start AND @End ORDER BY e.number, weh.extraStart",
+            DataTable dt = startDate == default(DateTime)
+                ? GetDataTable(sql + "AND weh.idWorkResume = @Id ORDER BY weh.extraStart", new { Id = G(idWorkResume) })
+                : GetDataTable(sql + "AND w.idEmployee IN (" + InList(idWorkResume) + ") AND w.date BETWEEN @Start AND @End ORDER BY e.number, weh.extraStart",
                 new { Start = startDate, End = endDate });
+            AddMinutes(dt, "HoursExtra", "extraHours");
+            return dt;
         }
 
         #endregion

@@ -294,8 +294,9 @@ namespace DevExpress.Web
         {
             Controls.Clear();
             ClearChildViewState();
-            BuildTable(dataBinding);
+            // set first: HtmlRowCreated handlers look up template controls (EnsureChildControls) while the rows are built
             ChildControlsCreated = true;
+            BuildTable(dataBinding);
         }
 
         private void BuildTable(bool dataBinding)

@@ -45,15 +45,15 @@ namespace time.track.logic.Dtos
 
         public List<TreeDto> TreeDepartmentsList { get; set; } = new List<TreeDto>();
         public List<TreeDto> TreeDepartmentsEmployeesList { get; set; } = new List<TreeDto>();
-        public List<TreeDto> TreeDepartmentsEmployeesAllList { get; set; } = new List<TreeDto>();
-        public List<TreeDto> TreeDepartmentsEmployeesOfTheDepartmentList { get; set; } = new List<TreeDto>();
+        public List<TreeDto> TreeDepartmentsEmployeesAllList { get; set; }
+        public List<TreeDto> TreeDepartmentsEmployeesOfTheDepartmentList { get; set; }
         public List<TreeDto> TreeCostCenterList { get; set; } = new List<TreeDto>();
         public List<TreeDto> TreeCostCenterTasksList { get; set; } = new List<TreeDto>();
         public List<TreeDto> TreeEmployeesSectorsAddMovementsList { get; set; } = new List<TreeDto>();
         public List<TreeDto> TreeEmployeesSelectedList { get; set; } = new List<TreeDto>();
-        public List<TreeDto> TreeSectorsMovementsList { get; set; } = new List<TreeDto>();
-        public List<TreeDto> TreeCanteenPlatesList { get; set; } = new List<TreeDto>();
-        public List<TreeDto> TreeCanteenPlatesTypeList { get; set; } = new List<TreeDto>();
+        public List<TreeDto> TreeSectorsMovementsList { get; set; }
+        public List<TreeDto> TreeCanteenPlatesList { get; set; }
+        public List<TreeDto> TreeCanteenPlatesTypeList { get; set; }
 
         public List<EmployeeAggregateDto> EmployeeEnabledList => EmployeeList.Where(x => x.Employee.Enable).ToList();
         public List<EmployeeAggregateDto> EmployeeDisabledList => EmployeeList.Where(x => !x.Employee.Enable).ToList();

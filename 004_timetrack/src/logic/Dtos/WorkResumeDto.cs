@@ -5,6 +5,8 @@ using time.track.Attributes;
 
 namespace time.track.logic.Dtos
 {
+    // Each [NotMapped] ...TimeSpan beside a DateTime column is that column's time of day (stored on
+    // SharedUtils.GetMinimunDate()): the calculation works in TimeSpans, the table keeps the DateTimes.
     [TableName("WorkResume")]
     public class WorkResumeDto
     {
@@ -17,8 +19,9 @@ namespace time.track.logic.Dtos
         public int AbsenceHours { get; set; }
         public int AbsenceMinutes { get; set; }
         public string BackColor { get; set; } = string.Empty;
+        public DateTime BreakHours { get; set; }
         [NotMapped]
-        public TimeSpan BreakHoursTimeSpan { get; set; }
+        public TimeSpan BreakHoursTimeSpan { get => BreakHours.TimeOfDay; set => BreakHours = SharedUtils.GetMinimunDate().Add(value); }
         [NotMapped]
         public TimeSpan BreakHoursToRemoveTimeSpan { get; set; }
         public bool ChangedSchedule { get; set; }
@@ -31,34 +34,34 @@ namespace time.track.logic.Dtos
         public bool DriveHour { get; set; }
         public DateTime EfectiveWorkHours { get; set; }
         [NotMapped]
-        public TimeSpan EfectiveWorkHoursTimeSpan { get; set; }
+        public TimeSpan EfectiveWorkHoursTimeSpan { get => EfectiveWorkHours.TimeOfDay; set => EfectiveWorkHours = SharedUtils.GetMinimunDate().Add(value); }
         public DateTime EndOfDay { get; set; }
         [NotMapped]
         public TimeSpan ExpectedBreakHoursTimeSpan { get; set; }
         public DateTime ExtraDiurnal { get; set; }
         [NotMapped]
-        public TimeSpan ExtraDiurnalTimeSpan { get; set; }
+        public TimeSpan ExtraDiurnalTimeSpan { get => ExtraDiurnal.TimeOfDay; set => ExtraDiurnal = SharedUtils.GetMinimunDate().Add(value); }
         public DateTime ExtraEnd { get; set; }
         public DateTime ExtraHours { get; set; }
         public bool ExtraHoursAproved { get; set; }
         public bool ExtraHoursManual { get; set; }
         public DateTime ExtraHoursManualValue { get; set; }
         [NotMapped]
-        public TimeSpan ExtraHoursManualValueTimeSpan { get; set; }
+        public TimeSpan ExtraHoursManualValueTimeSpan { get => ExtraHoursManualValue.TimeOfDay; set => ExtraHoursManualValue = SharedUtils.GetMinimunDate().Add(value); }
         public DateTime ExtraHoursOriginalValue { get; set; }
         [NotMapped]
-        public TimeSpan ExtraHoursTimeSpan { get; set; }
+        public TimeSpan ExtraHoursTimeSpan { get => ExtraHours.TimeOfDay; set => ExtraHours = SharedUtils.GetMinimunDate().Add(value); }
         public string ExtraHoursToDisplay { get; set; } = string.Empty;
         public DateTime ExtraNight { get; set; }
         public DateTime ExtraNightEnd { get; set; }
         public DateTime ExtraNightStart { get; set; }
         [NotMapped]
-        public TimeSpan ExtraNightTimeSpan { get; set; }
+        public TimeSpan ExtraNightTimeSpan { get => ExtraNight.TimeOfDay; set => ExtraNight = SharedUtils.GetMinimunDate().Add(value); }
         public DateTime ExtraStart { get; set; }
         public bool Fault { get; set; }
         public DateTime FullEfectiveWorkHours { get; set; }
         [NotMapped]
-        public TimeSpan FullEfectiveWorkHoursTimeSpan { get; set; }
+        public TimeSpan FullEfectiveWorkHoursTimeSpan { get => FullEfectiveWorkHours.TimeOfDay; set => FullEfectiveWorkHours = SharedUtils.GetMinimunDate().Add(value); }
         public bool HasAbsencesToApprove { get; set; }
         public int HasExceptions { get; set; }
         public bool HasHoursPackageToApprove { get; set; }
@@ -66,10 +69,10 @@ namespace time.track.logic.Dtos
         public bool HasVacationsToApprove { get; set; }
         public DateTime HolidayAfter8h { get; set; }
         [NotMapped]
-        public TimeSpan HolidayAfter8hTimeSpan { get; set; }
+        public TimeSpan HolidayAfter8hTimeSpan { get => HolidayAfter8h.TimeOfDay; set => HolidayAfter8h = SharedUtils.GetMinimunDate().Add(value); }
         public DateTime HolidayUntil8h { get; set; }
         [NotMapped]
-        public TimeSpan HolidayUntil8hTimeSpan { get; set; }
+        public TimeSpan HolidayUntil8hTimeSpan { get => HolidayUntil8h.TimeOfDay; set => HolidayUntil8h = SharedUtils.GetMinimunDate().Add(value); }
         public Guid IdEmployee { get; set; }
         public Guid IdSchedule { get; set; }
         public Guid IdWorkInformation { get; set; }
@@ -83,7 +86,7 @@ namespace time.track.logic.Dtos
         public bool Late { get; set; }
         public DateTime LateTime { get; set; }
         [NotMapped]
-        public TimeSpan LateTimeTimeSpan { get; set; }
+        public TimeSpan LateTimeTimeSpan { get => LateTime.TimeOfDay; set => LateTime = SharedUtils.GetMinimunDate().Add(value); }
         public DateTime M1 { get; set; }
         public DateTime M10 { get; set; }
         public DateTime M2 { get; set; }
@@ -105,10 +108,10 @@ namespace time.track.logic.Dtos
         public string TextColor { get; set; } = string.Empty;
         public DateTime WeeklyComplementaryBreakAfter8h { get; set; }
         [NotMapped]
-        public TimeSpan WeeklyComplementaryBreakAfter8hTimeSpan { get; set; }
+        public TimeSpan WeeklyComplementaryBreakAfter8hTimeSpan { get => WeeklyComplementaryBreakAfter8h.TimeOfDay; set => WeeklyComplementaryBreakAfter8h = SharedUtils.GetMinimunDate().Add(value); }
         public DateTime WeeklyComplementaryBreakUntil8h { get; set; }
         [NotMapped]
-        public TimeSpan WeeklyComplementaryBreakUntil8hTimeSpan { get; set; }
+        public TimeSpan WeeklyComplementaryBreakUntil8hTimeSpan { get => WeeklyComplementaryBreakUntil8h.TimeOfDay; set => WeeklyComplementaryBreakUntil8h = SharedUtils.GetMinimunDate().Add(value); }
         public DateTime WeeklyRequiredBreakAfter8h { get; set; }
         public DateTime WeeklyRequiredBreakUntil8h { get; set; }
         public int Year { get; set; }

@@ -401,11 +401,10 @@ namespace time.track.logic
         private TimeSpan GetTotalBreaksTimeOnAbsence(DateTime absenceStart, DateTime absenceStop, List<BreakDto> breaksList, TimeSpan durationOfBreak)
         {
             //Faltas
-            DateTime absenceStartDateTimeTemp = new DateTime(1, 1, 1, absenceStart.Hour, absenceStart.Minute, 0);
-            // Both absence bounds are reduced to hour and minute on 1 January of year 1, so they
-            // compare correctly only with break times on that same date. An absence across
-            // midnight ends up here with its stop before its start.
-            DateTime absenceStopDateTimeTemp = new DateTime(1, 1, 1, absenceStop.Hour, absenceStop.Minute, 0);
+            DateTime absenceStartDateTimeTemp = absenceStart.Date.AddHours(absenceStart.Hour).AddMinutes(absenceStart.Minute);
+            // Both absence bounds are reduced to hour and minute on their own dates, so they
+            // compare with the breaks placed on the schedule's day.
+            DateTime absenceStopDateTimeTemp = absenceStop.Date.AddHours(absenceStop.Hour).AddMinutes(absenceStop.Minute);
 
             //Final Break time for break type
             TimeSpan durationOfAbsenceBreaks = TimeSpan.Zero;

@@ -54,6 +54,8 @@ namespace time.track.portal {
         #region Load components
         private void LoadInitData() {
             idsCanteenMenuPlates = "";
+            // the plates the tree offers: ASPxButtonAddMenu_Click keeps only the selected nodes found here
+            dtCanteenPlates = TimeTrackLogic.Logic.DbMethods.GetCanteenPlates();
             DataTable dt = TimeTrackLogic.Logic.DbMethods.GetCanteenMenu("");
             ASPxComboBoxMenu.ValueField = "id";
             ASPxComboBoxMenu.TextField = "name";

@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Web;
+using time.track.logic;
+using time.track.logic.Dtos;
+using time.track.logic.Resources.Localization;
+using Xunit;
+
+namespace TimeTrack.Tests
+{
+    /// <summary>
+    /// Leave jobs run through the portal as the administrator: an absence over part of a day requested
+    /// in FormNewAbsences and approved in ApproveAbsencesAdmin, and its effect on that day's work
+    /// resume; vacations booked for the year in PanelAddVacations, skipping a holiday and refusing a
+    /// locked day, and the year's resume.
+    /// </summary>
+    [Collection("portal")]
+    public class AbsenceVacationJobsTests
+    {
+        readonly PortalFixture portal;
+        public AbsenceVacationJobsTests(PortalFixture portal) { this.portal = portal; }
+
+        static readonly string cs = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
+        static readonly DataLayer.DataLayerDtos db = new DataLayer.DataLayerDtos(cs, "");
+        static readonly DataLayer.DataLayer dl = new DataLayer.DataLayer("", "", cs, false);
+        const string FullDay = "146ed7d9-3108-4b71-a3e1-7cef7698e43a";
+
+        static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        // No page of the first commit makes an employee: the data layer does, before the sign-in loads the tree.
+        static EmployeeDto NewEmployee()
+        {
+            var employee = new EmployeeDto { Name = Unique("L"), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
+            Assert.True(db.AddEmployeeDto(employee));
+            return employee;
+        }
+
+        // The employee's month plan (as ApplySequentialScales writes it): every day of the month on the schedule.
+        static void GiveMonth(EmployeeDto employee, string idSchedule, int year, int month)
+        {
+            var profile = new ProfileDto { Name = Unique("M"), Enabled = true, AvailableToAllDepartments = true };
+            Assert.True(db.AddProfileDto(profile));
+            var d = Enumerable.Repeat(idSchedule, 31).ToArray();
+            string idMonth = dl.addMonthSchedules(d[0], d[1], d[2], d[3], d[4], d[5], d[6], d[7], d[8], d[9], d[10], d[11], d[12], d[13], d[14], d[15], d[16], d[17], d[18], d[19], d[20], d[21], d[22], d[23], d[24], d[25], d[26], d[27], d[28], d[29], d[30]);
+            Assert.Equal(0, dl.addProfileMonthSchedule(year, month, profile.IdProfile.ToString(), idMonth));
+            Assert.Equal(0, dl.addEmployeeProfile(employee.IdEmployees.ToString(), profile.IdProfile.ToString(), new DateTime(year, month, 1), new DateTime(year, month, DateTime.DaysInMonth(year, month), 23, 59, 59)));
+        }
+
+        // ScheduleDetails: a 09:00-18:00 daily plan of 8 hours.
+        static string NewSchedule(Browser browser)
+        {
+            string name = Unique("S");
+            browser.Get("Schedules/ScheduleDetails.aspx");
+            browser.Post(new Dictionary<string, string> { { "ASPxTextBoxName", name }, { "ASPxTimeEditWorkHours", "08:00" }, { "ASPxTimeEditEntryHour", "09:00" }, { "ASPxTimeEditExitHour", "18:00" }, { "ASPxCheckBoxAtive", "true" }, { "ASPxCheckBoxAvailableToAll", "true" } }, "ButtonSave");
+            Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.DailyPlanSuccessfullyAdded), browser.Html);
+            return dl.GetScheduleByName(name).Rows[0]["idSchedules"].ToString();
+        }
+
+        // Sets global parameters (as the Configuration page stores them) and gives back their old values.
+        static Dictionary<string, string> SetParameters(Dictionary<string, string> values)
+        {
+            var old = new Dictionary<string, string>();
+            foreach (var p in db.GetAllParameterDto().Where(p => values.ContainsKey(p.Name)))
+            {
+                old[p.Name] = p.Value;
+                p.Value = values[p.Name];
+                Assert.True(db.UpdateParameterDto(p));
+            }
+            Assert.Equal(values.Count, old.Count);
+            return old;
+        }
+
+        static DataRow ResumeDay(EmployeeDto employee, DateTime day) =>
+            dl.GetWorkResume(day, day.AddDays(1).AddSeconds(-1), employee.IdEmployees.ToString(), false, false, false, false, false, false).Rows.Cast<DataRow>().Single();
+
+        [Fact]
+        public void Absence_OverPartOfADayRequestedThenApproved_JustifiesThatDayInTheWorkResume()
+        {
+            // Absences wait for a second approval, and every change recalculates the day.
+            var old = SetParameters(new Dictionary<string, string> { { "approvalAbsencesRequired", "True" }, { "requiredNumberOfApprovals", "True" }, { "numberOfApprovals", "2" }, { "automaticRecalcData", "True" } });
+            try
+            {
+                var employee = NewEmployee();
+                var browser = new Browser(portal.BaseUrl);
+                portal.SignIn(browser);
+                string idSchedule = NewSchedule(browser);
+                GiveMonth(employee, idSchedule, 2025, 3);
+
+                // A reason of the company's own (the system's "Falta" reasons are faults, not justifications).
+                string reasonName = Unique("Consulta ");
+                browser.Get("Configurations/ReasonDetails.aspx");
+                browser.Post(new Dictionary<string, string> { { "ASPxTextBoxName", reasonName }, { "ASPxTextBoxabbreviation", "CM" }, { "ASPxTextBoxCode", Unique("C") }, { "ASPxTextBoxDescr", reasonName } }, "ButtonSave");
+                var reason = db.GetAllReasonDto().Single(r => r.Name == reasonName);
+
+                // Sign in again: the tree and the reasons are loaded at sign-in.
+                portal.SignIn(browser);
+                browser.Get("AbsencesVacations/FormNewAbsences.aspx");
+                browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$S", employee.IdEmployees.ToString() }, { "ctl00$MainContent$ASPxComboBoxMotivo", reason.IdReasons.ToString() }, { "ASPxDateEdit1", "13/03/2025" }, { "ASPxDateEdit2", "13/03/2025" }, { "ASPxTimeEditStart", "10:00" }, { "ASPxTimeEditEnd", "12:00" }, { "ASPxMemoObservacoes", "medical" } }, "ButtonSave");
+                Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.TheEmployeesAbsenceHasBeenAdded), browser.Html);
+
+                var day = new DateTime(2025, 3, 13);
+                var absence = dl.GetEmployeeDatePeriodAbsencesAll(employee.IdEmployees.ToString(), day, day.AddDays(1), false).Rows.Cast<DataRow>().Single(r => r["reason"].ToString() == reason.IdReasons.ToString());
+                Assert.Equal(new DateTime(2025, 3, 13, 10, 0, 0), Convert.ToDateTime(absence["startDate"]));
+                Assert.Equal(2, Convert.ToInt32(absence["hours"]));
+                Assert.False(Convert.ToBoolean(absence["approved"]));
+                var before = ResumeDay(employee, day);
+                Assert.True(Convert.ToBoolean(before["fault"]));
+                Assert.True(Convert.ToBoolean(before["hasAbsencesToApprove"]));
+
+                browser.Get("AbsencesVacations/ApproveAbsencesAdmin.aspx");
+                browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$S", employee.IdEmployees.ToString() } }, "ASPxButton2");
+                var row = Regex.Matches(browser.Html, @"<tr[^>]*>(.*?)</tr>", RegexOptions.Singleline).Cast<Match>().Single(m => m.Value.Contains(reasonName));
+                string approve = Regex.Match(row.Value, @"name=""([^""]*ButtonAprovar)""").Groups[1].Value;
+                browser.Post(new Dictionary<string, string> { { approve + ".x", "1" }, { approve + ".y", "1" } });
+
+                Assert.True(Convert.ToBoolean(dl.GetAbsence(absence["idAbsences"].ToString()).Rows[0]["approved"]));
+                var after = ResumeDay(employee, day);
+                Assert.False(Convert.ToBoolean(after["fault"]));
+                Assert.True(Convert.ToBoolean(after["isOnAbsences"]));
+                Assert.False(Convert.ToBoolean(after["hasAbsencesToApprove"]));
+            }
+            finally { SetParameters(old); }
+        }
+
+        [Fact]
+        public void Vacations_BookedForTheYear_SkipAHolidayRefuseALockedDayAndCountInTheYearsResume()
+        {
+            // 22 vacation days a year; the resume of a past year is never calculated, so the year is this one.
+            var old = SetParameters(new Dictionary<string, string> { { "vacationsDays", "22" } });
+            try
+            {
+                int year = DateTime.Now.Year;
+                var employee = NewEmployee();
+                var browser = new Browser(portal.BaseUrl);
+                portal.SignIn(browser);
+                string idSchedule = NewSchedule(browser);
+                GiveMonth(employee, idSchedule, year, 6);
+
+                // A Monday-to-Friday week of June: Wednesday is a holiday, Thursday a closed (locked) day.
+                var monday = new DateTime(year, 6, 8);
+                while (monday.DayOfWeek != DayOfWeek.Monday) monday = monday.AddDays(1);
+                Assert.True(db.AddHolidayDto(new HolidayDto { Date = monday.AddDays(2), Day = monday.AddDays(2).Day, Month = 6, Year = year, Name = Unique("H"), HolidayCity = Oids.idCity }));
+                var locked = new WorkResumeDto { IdEmployee = employee.IdEmployees, IdSchedule = Guid.Parse(idSchedule), Date = monday.AddDays(3), StartOfDay = monday.AddDays(3), EndOfDay = monday.AddDays(4).AddSeconds(-1), Closed = true };
+                Assert.True(db.AddWorkResumeDto(locked));
+
+                // Sign in again: holidays and employees are loaded at sign-in. The vacations panel opens from EditVacations' New.
+                portal.SignIn(browser);
+                browser.Get("Schedules/EditVacations.aspx");
+                browser.Post(new Dictionary<string, string>(), "ButtonNew");
+                browser.Get("Schedules/PanelAddVacations.aspx");
+                browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$S", employee.IdEmployees.ToString() }, { "ASPxDateEdit1", monday.ToString("dd/MM/yyyy") }, { "ASPxDateEdit2", monday.AddDays(4).ToString("dd/MM/yyyy") }, { "ctl00$MainContent$ASPxComboBoxType", FullDay }, { "ASPxTextBoxDescription", "summer" } }, "ButtonSave");
+                Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.ValidatedDayItIsNotPossibleToMakeChanges), browser.Html);
+
+                var booked = dl.getEmployeeVacationsByPeriod(employee.IdEmployees.ToString(), monday, monday.AddDays(5)).Rows.Cast<DataRow>().Select(r => Convert.ToDateTime(r["startDate"]).Date).OrderBy(d => d).ToList();
+                Assert.Equal(new[] { monday, monday.AddDays(1), monday.AddDays(4) }, booked);
+
+                var resume = dl.GetEmployeeYearVacationsResume(employee.IdEmployees.ToString(), year).Rows.Cast<DataRow>().Single();
+                Assert.Equal(22, Convert.ToDouble(resume["total"]));
+                Assert.Equal(3, Convert.ToDouble(resume["used"]));
+            }
+            finally { SetParameters(old); }
+        }
+    }
+}

@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using ClosedXML.Excel;
+using DataLayer;
+using time.track.logic;
+using time.track.logic.Dtos;
+using Xunit;
+
+namespace TimeTrack.Tests
+{
+    /// <summary>
+    /// Issue 14, the report jobs left: a report's rows exported to a file through the running portal.
+    /// </summary>
+    [Collection("portal")]
+    public class ReportsJobsTests
+    {
+        const string Tree = "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$S";
+        readonly PortalFixture portal;
+
+        public ReportsJobsTests(PortalFixture portal)
+        {
+            this.portal = portal;
+        }
+
+        [Fact]
+        public void CustomExport_WritesTheChosenEmployeesToAWorkbook()
+        {
+            // Two employees of a department of their own, through the data layer (no page of the first commit makes one).
+            var db = new DataLayerDtos("Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database, "");
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var department = new DepartmentDto { Name = "Exportação " + tag, Code = tag, IdFather = Oids.idDepartment };
+            Assert.True(db.AddDepartmentDto(department));
+            var names = new[] { "Ana Exportação " + tag, "Bruno Exportação " + tag };
+            foreach (var name in names)
+            {
+                var employee = new EmployeeDto { Number = new Random().Next(100000, 999999), Name = name, IdDepartment = department.IdDepartment };
+                employee.DateBirthDecrypt = new DateTime(1990, 5, 1);
+                employee.JoinDateDecrypt = new DateTime(2020, 1, 1);
+                employee.FiscalNumberDecrypt = "123456789";
+                Assert.True(db.AddEmployeeDto(employee));
+            }
+
+            var browser = new Browser(portal.BaseUrl);
+            portal.SignIn(browser);
+            browser.Get("Employees/ReportEmployeesCustomExport.aspx");
+            string grid = WebUtility.HtmlDecode(browser.Post(new Dictionary<string, string> { { Tree, department.IdDepartment.ToString() } }, "ASPxButton2"));
+            Assert.Contains(names[0], grid);
+            Assert.Contains(names[1], grid);
+
+            // The Excel button of the page's GenericExport, clicked as a browser sends an image button.
+            string html = browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$btnExport$ImageButtonXLS.x", "5" }, { "ctl00$MainContent$btnExport$ImageButtonXLS.y", "5" } });
+            var opened = Regex.Match(html, @"window\.open\('([^']*\.xlsx)'");
+            Assert.True(opened.Success, "no file was opened");
+            string file = Directory.GetFiles(portal.Site, Path.GetFileName(opened.Groups[1].Value), SearchOption.AllDirectories).Single();
+
+            using (var workbook = new XLWorkbook(file))
+            {
+                var cells = workbook.Worksheet(1).CellsUsed().Select(c => c.GetString()).ToList();
+                Assert.Contains(names[0], cells);
+                Assert.Contains(names[1], cells);
+                Assert.Contains("123456789", cells);
+                Assert.Contains(cells, c => c.StartsWith("1990-05-01"));
+            }
+        }
+    }
+
+    /// <summary>
+    /// Issue 14: the task-management reports sit behind their module (never licensed), so their job
+    /// is run from behind the check: the logic the page "Hours per task" calls, then its report.
+    /// </summary>
+    [Collection("Database")]
+    public class ReportsTaskManagementTests
+    {
+        readonly DataLayerDtos db;
+
+        public ReportsTaskManagementTests(DatabaseFixture fixture)
+        {
+            db = fixture.Database;
+        }
+
+        [Fact]
+        public void HoursPerTask_ReportShowsEachTaskDayWithItsWorkedTime()
+        {
+            var logic = new Logic("", "", DatabaseFixture.ConnectionString, false, Path.GetTempPath(), "PT", "1.0.0.0", false);
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var employee = new EmployeeDto { Number = new Random().Next(100000, 999999), Name = "Tiago Tarefas " + tag };
+            Assert.True(db.AddEmployeeDto(employee));
+            var task = new TaskManagementDto { Code = tag, Name = "Montagem " + tag };
+            Assert.True(db.AddTaskManagementDto(task));
+            // 08:00-10:30 and 13:00-14:00 on the same day: 3h30 on that day.
+            foreach (var (start, stop) in new[] { (8.0, 10.5), (13.0, 14.0) })
+                Assert.True(db.AddTaskManagementEmployeeOrMachineMovementDto(new TaskManagementEmployeeOrMachineMovementDto { IdTaskManagement = task.IdTaskManagement, IdEmployees = employee.IdEmployees, StartDate = new DateTime(2024, 11, 4).AddHours(start), EndDate = new DateTime(2024, 11, 4).AddHours(stop), Done = true }));
+
+            DataTable result = null, tasks = null;
+            Reporting.logicReportTaskManagement.ConsultData(logic, new System.Collections.ArrayList { task.IdTaskManagement.ToString() }, new DateTime(2024, 11, 1), new DateTime(2024, 11, 30, 23, 59, 59), ref result, ref tasks);
+            var report = new time.track.EmplOutServiceTasksXtraReport(logic, time.track.logic.Resources.Localization.Resx.HoursPerTask);
+            report.addData(result, new DateTime(2024, 11, 1), new DateTime(2024, 11, 30), "Empresa", false, tasks);
+            string html = WebUtility.HtmlDecode(report.CreateHtml());
+
+            Assert.Contains(task.Name, html);
+            Assert.Contains("2024-11-04", html);
+            Assert.Contains("03:30", html);
+        }
+    }
+}
