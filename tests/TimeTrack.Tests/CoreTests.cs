@@ -203,6 +203,139 @@ namespace TimeTrack.Tests
             Assert.False(logic.Core.GetScheduleFromDate(employee.IdEmployees, new DateTime(2024, 4, 12)).EmployeeHasSchedule);
         }
 
+        // The administrator signed in, as the portal's pages have it.
+        static Logic SignInAdministrator()
+        {
+            var logic = SignIn();
+            logic.LoadEmployeeDetails("Portal", null, Oids.idUsers, true);
+            return logic;
+        }
+
+        // A 13:00-14:00 lunch break on the schedule, as ScheduleDetails stores it (leaves at ExitHour, back at EntryHour).
+        void AddLunchBreak(ScheduleDto schedule)
+        {
+            var day = new DateTime(2000, 1, 1);
+            Assert.True(db.AddBreakDto(new BreakDto { IdSchedules = schedule.IdSchedules, BreakType = Oids.idBreakType, ExitHour = day.AddHours(13), EntryHour = day.AddHours(14), Duration = day.AddHours(1), StartExitHour = day, StopExitHour = day, StartEntryHour = day, StopEntryHour = day, CountToRemoveLunchHour = true, ProccessTimeAndMovs = false }));
+        }
+
+        // Clockings in and out by turns, each of its type as the make-movement panel records them.
+        void Clock(Logic logic, EmployeeDto employee, params DateTime[] times)
+        {
+            for (int i = 0; i < times.Length; i++)
+                Assert.NotEqual("-1", logic.DbMethods.addMoviment(times[i], employee.IdEmployees.ToString(), (i % 2 == 0 ? Oids.idMovimentsTypeEntryWork : Oids.idMovimentsTypeExitWork).ToString(), "1b427d1e-48e0-43b4-b960-30020af78eaa", "", Oids.idUsers.ToString(), "", "0", "", "", true, true, false, true));
+        }
+
+        WorkResumeDto StoredResume(EmployeeDto employee, DateTime day)
+        {
+            return Assert.Single(db.GetWorkResumeListDto(new List<Guid> { employee.IdEmployees }, day, day.AddDays(1).AddSeconds(-1)));
+        }
+
+        // An employee on the 09:00-18:00 schedule with a 13:00-14:00 lunch that is taken off when not clocked.
+        EmployeeDto AddEmployeeOnScheduleWithLunch(Logic logic, DateTime month)
+        {
+            var employee = AddEmployee();
+            employee.RemoveLunchHour = 1;
+            Assert.True(db.UpdateEmployeeDto(employee));
+            AddLunchBreak(AddEmployeeWithSchedule(logic, employee, month));
+            return employee;
+        }
+
+        [Fact]
+        public void DaysWorkResumeFromItsMovementsHasWorkedLateAndExtraHours()
+        {
+            var logic = SignInAdministrator();
+            var day = new DateTime(2024, 3, 12);
+            var employee = AddEmployeeOnScheduleWithLunch(logic, day);
+            Clock(logic, employee, day.AddHours(9).AddMinutes(10), day.AddHours(18).AddMinutes(30));
+            logic = SignInAdministrator();
+
+            logic.Core.RecalcData(null, employee.IdEmployees.ToString(), day, day, true, null, null);
+
+            var resume = StoredResume(employee, day);
+            Assert.Equal(day.AddHours(9).AddMinutes(10), resume.M1);
+            Assert.Equal(day.AddHours(18).AddMinutes(30), resume.M2);
+            // 9h20 clocked less the unclocked lunch: 8h20 worked, 8h of them effective, 20 min extra.
+            Assert.Equal(new TimeSpan(8, 20, 0), resume.FullEfectiveWorkHoursTimeSpan);
+            Assert.Equal(TimeSpan.FromHours(8), resume.EfectiveWorkHoursTimeSpan);
+            Assert.Equal(TimeSpan.FromMinutes(20), resume.ExtraHoursTimeSpan);
+            Assert.Equal(Oids.idWorkInformationExtraHours, resume.IdWorkInformation);
+            // Late is counted from the end of the schedule's 5-minute entry tolerance (09:05).
+            Assert.True(resume.Late);
+            Assert.Equal(TimeSpan.FromMinutes(5), resume.LateTimeTimeSpan);
+            Assert.False(resume.Fault);
+        }
+
+        [Fact]
+        public void AbsenceOverPartOfADayCoversItsMissingTime()
+        {
+            var logic = SignInAdministrator();
+            var day = new DateTime(2024, 3, 13);
+            var employee = AddEmployeeOnScheduleWithLunch(logic, day);
+            var reason = new ReasonDto { Name = "Consulta " + Guid.NewGuid().ToString("N").Substring(0, 6), Code = "C" + new Random().Next(1000, 9999), DiscountFromExpectedHours = 1 };
+            Assert.True(db.AddReasonDto(reason));
+            Clock(logic, employee, day.AddHours(11), day.AddHours(18));
+            logic = SignInAdministrator();
+            logic.Core.RecalcData(null, employee.IdEmployees.ToString(), day, day, true, null, null);
+            var before = StoredResume(employee, day);
+
+            var schedule = logic.Core.GetScheduleFromDate(employee.IdEmployees, day);
+            var overLunch = logic.Core.CalculateAbsenceTime(schedule, day, day.AddHours(12), day.AddHours(15), TimeSpan.Zero);
+            var added = logic.Core.ProcessAbsencesToDB(employee.IdEmployees, day.AddHours(9), day.AddHours(11), reason.IdReasons, "", true, true, Guid.Empty, false, "", true, true, out List<Guid> ids, "", "");
+            logic.Core.RecalcData(null, employee.IdEmployees.ToString(), day, day, true, null, null);
+            var after = StoredResume(employee, day);
+
+            // Without the absence the day misses 2 hours: 6h effective (11:00-18:00 less lunch) against 8h, late from 09:05.
+            Assert.Equal(TimeSpan.FromHours(6), before.EfectiveWorkHoursTimeSpan);
+            Assert.Equal(Oids.idWorkInformationIncomplet, before.IdWorkInformation);
+            Assert.True(before.Late);
+            Assert.Equal(new TimeSpan(1, 55, 0), before.LateTimeTimeSpan);
+            // An absence's time leaves out the schedule's lunch it spans: 12:00-15:00 counts 2 hours.
+            Assert.Equal(TimeSpan.FromHours(2), overLunch);
+            var absence = Assert.IsType<AbsenceDto>(Assert.Single(added.Cast<object>()));
+            Assert.Equal(absence.IdAbsences, Assert.Single(ids));
+            Assert.Equal(2, absence.Hours);
+            Assert.Equal(0, absence.Minutes);
+            // With the 09:00-11:00 absence the 6 hours worked make the day: expected 8h less 2h, nothing late, nothing extra.
+            Assert.True(after.IsOnAbsences);
+            Assert.Equal(Oids.idWorkInformationNormal, after.IdWorkInformation);
+            Assert.Equal(TimeSpan.FromHours(6), after.EfectiveWorkHoursTimeSpan);
+            Assert.False(after.Late);
+            Assert.Equal(TimeSpan.Zero, after.ExtraHoursTimeSpan);
+            Assert.False(after.Fault);
+            Assert.Equal(reason.Name + " - 02:00", after.AbsenceDescription);
+        }
+
+        [Fact]
+        public void LockedDayRefusesChangesAndKeepsItsResume()
+        {
+            var logic = SignInAdministrator();
+            var day = new DateTime(2024, 3, 14);
+            var employee = AddEmployeeOnScheduleWithLunch(logic, day);
+            Clock(logic, employee, day.AddHours(9), day.AddHours(18));
+            logic = SignInAdministrator();
+            logic.Core.RecalcData(null, employee.IdEmployees.ToString(), day, day, true, null, null);
+            var resume = StoredResume(employee, day);
+            string id = employee.IdEmployees.ToString();
+            Assert.False(logic.DbMethods.CheckIfDayIsLocked(id, day.AddHours(10)));
+
+            // As EmployeeWorkResumeNew locks the day.
+            logic.DbMethods.changeWorkResumeClosedState(resume.IdWorkResume.ToString(), true);
+
+            Assert.True(logic.DbMethods.CheckIfDayIsLocked(id, day.AddHours(10)));
+            Assert.False(logic.DbMethods.CheckIfDayIsLocked(id, day.AddDays(1).AddHours(10)));
+            var added = logic.Core.ProcessAbsencesToDB(employee.IdEmployees, day.AddHours(9), day.AddHours(11), Oids.idReasonsFault, "", true, true, Guid.Empty, false, "", true, true, out List<Guid> ids, "", "");
+            Clock(logic, employee, day.AddHours(19), day.AddHours(20));
+            logic.Core.RecalcData(null, id, day, day, true, null, null);
+            var after = StoredResume(employee, day);
+            // The absence is refused for the locked day (-6) and nothing is written; the recalculation leaves the day as it was.
+            Assert.Equal(new object[] { -6 }, added.Cast<object>());
+            Assert.Empty(ids);
+            Assert.Empty(db.GetAbsencesWithReasonListDto(new List<Guid> { employee.IdEmployees }, day, day.AddDays(1)));
+            Assert.True(after.Closed);
+            Assert.Equal(resume.EfectiveWorkHoursTimeSpan, after.EfectiveWorkHoursTimeSpan);
+            Assert.Equal(SharedUtils.GetMinimunDate(), after.M3);
+        }
+
         [Fact]
         public void VacationsResumeOfAYearCarriesLastYearsDaysOver()
         {

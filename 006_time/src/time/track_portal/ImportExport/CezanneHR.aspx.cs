@@ -251,7 +251,7 @@ namespace time.track_portal.ImportExport
                 var filePath = Path.Combine(this.TimeTrackLogic.DownloadsPath, Filename);
 
                 var workbook = new XLWorkbook();
-                var worksheet = workbook.Worksheet(1);
+                var worksheet = workbook.Worksheets.Add();
 
                 for (var i = 0; i < this._finalresult22.Rows.Count; i++)
                 {
