@@ -8,11 +8,22 @@
     <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonSave_Click" />
     <dx:ASPxLabel ID="ASPxLabelFilter" runat="server" />
-    <dx:ASPxRadioButtonList ID="ASPxRadioButtonList" runat="server" OnSelectedIndexChanged="ASPxRadioButtonList_SelectedIndexChanged" />
+    <dx:ASPxRadioButtonList ID="ASPxRadioButtonList" runat="server" Value="0" AutoPostBack="true" OnSelectedIndexChanged="ASPxRadioButtonList_SelectedIndexChanged">
+        <Items>
+            <dx:ListEditItem Text="Funcionários" Value="0" />
+            <dx:ListEditItem Text="Visitantes" Value="2" />
+        </Items>
+    </dx:ASPxRadioButtonList>
     <dx:ASPxLabel ID="ASPxLabelDepartments" runat="server" />
     <uc:SelectionTree ID="SelectionTree" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelGroup" runat="server" />
-    <dx:ASPxComboBox ID="ASPxComboBoxGroup" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" />
+    <dx:ASPxComboBox ID="ASPxComboBoxGroup" runat="server" ValueField="IdGroups" TextField="Name" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="Id">
+        <Columns>
+            <dx:GridViewCommandColumn ShowSelectCheckbox="true" />
+            <dx:GridViewDataTextColumn FieldName="Code" />
+            <dx:GridViewDataTextColumn FieldName="Name" />
+        </Columns>
+    </dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>

@@ -5,9 +5,6 @@
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ButtonNew" runat="server" OnClick="ButtonNew_Click" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnRowDeleting="ASPxGridView1_RowDeleting" OnRowUpdating="ASPxGridView1_RowUpdating" OnRowValidating="ASPxGridView1_RowValidating" />
-    <dx:GridViewCommandColumnCustomButton ID="seeButton" runat="server" />
-    <dx:GridViewCommandColumnCustomButton ID="gridEditButton" runat="server" />
-    <dx:GridViewCommandColumnCustomButton ID="deleteButton" runat="server" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="IdTimeZones" OnRowDeleting="ASPxGridView1_RowDeleting" OnRowUpdating="ASPxGridView1_RowUpdating" OnRowValidating="ASPxGridView1_RowValidating"><Columns><dx:GridViewCommandColumn ShowEditButton="true" ShowDeleteButton="true"><CustomButtons><dx:GridViewCommandColumnCustomButton ID="seeButton" /><dx:GridViewCommandColumnCustomButton ID="gridEditButton" /><dx:GridViewCommandColumnCustomButton ID="deleteButton" /></CustomButtons></dx:GridViewCommandColumn><dx:GridViewDataTextColumn FieldName="Name" /><dx:GridViewDataCheckColumn FieldName="Active" /></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>

@@ -3635,7 +3635,7 @@ CREATE TABLE [WorkResume] (
     [earlyLeave] BIT NULL,
     [efectiveWorkHoursManual] BIT NULL,
     [efectiveWorkHoursManualValue] DATETIME NULL,
-    [validatedForExport] BIT NULL,
+    [validatedForExport] BIT NULL DEFAULT 0,
     [validationObs] NVARCHAR(MAX) NULL,
     [compensation] NVARCHAR(200) NULL,
     [fundament] NVARCHAR(MAX) NULL
