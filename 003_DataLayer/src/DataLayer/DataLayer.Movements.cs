@@ -432,7 +432,9 @@ namespace DataLayer
         /// <summary>Temperature readings of the interval; filter 1 = only high, 2 = only normal, else all.</summary>
         public DataTable GetTemperatureRecord(int filter, DateTime startDate, DateTime endDate)
         {
-            string sql = MovementSelect + "AND m.temperature IS NOT NULL AND m.date BETWEEN @Start AND @End";
+            string sql = @"SELECT m.idMoviments AS idTemperatureRecord, m.date, m.temperature, m.temperatureAlarm AS elevated, e.number, e.name, dev.name AS device
+                FROM Moviments m INNER JOIN Employees e ON e.idEmployees = m.idEmployee LEFT JOIN Devices dev ON dev.idDevices = m.device
+                WHERE m.deletedAt IS NULL AND m.temperature IS NOT NULL AND m.date BETWEEN @Start AND @End";
             if (filter == 1)
                 sql += " AND m.temperatureAlarm = 1";
             else if (filter == 2)
@@ -482,7 +484,9 @@ namespace DataLayer
         /// <summary>Proof-of-life records of the departments (list) in the interval; option 1 = only missing.</summary>
         public DataTable GetEmployeesProofOfLife(int optionSelected, DateTime startDate, DateTime endDate, string departmentIds)
         {
-            return GetDataTable(@"SELECT e.idEmployees, e.number, e.name, d.name AS department, pl.*
+            // status 1 = proof of life given in the interval; no table holds a next date or notes
+            return GetDataTable(@"SELECT e.idEmployees, e.number, e.rhEmployeeNumber, e.name, d.name AS department, pl.*, pl.date AS DateProofOfLife,
+                CASE WHEN pl.idEmployeesProofOfLife IS NULL THEN 0 ELSE 1 END AS status, NULL AS dateNextProofOfLife, NULL AS notes
                 FROM Employees e
                 LEFT JOIN Department d ON d.idDepartment = e.idDepartment
                 LEFT JOIN EmployeesProofOfLife pl ON pl.idEmployees = e.idEmployees AND pl.deletedAt IS NULL AND pl.date BETWEEN @Start AND @End
@@ -492,9 +496,16 @@ namespace DataLayer
 
         public DataTable GetEmployeesProofOfLifeByYear(string departmentIds)
         {
-            return GetDataTable(@"SELECT pl.*, e.number, e.name FROM EmployeesProofOfLife pl INNER JOIN Employees e ON e.idEmployees = pl.idEmployees
-                WHERE pl.deletedAt IS NULL AND e.idDepartment IN (" + InList(departmentIds) + ") AND pl.date >= @Start ORDER BY pl.date",
-                new { Start = new DateTime(DateTime.Today.Year, 1, 1) });
+            // This year's employees with (success) and without (suspended) a proof of life; no table holds a due date for pending ones.
+            var employees = GetEmployeesProofOfLife(0, new DateTime(DateTime.Today.Year, 1, 1), new DateTime(DateTime.Today.Year, 12, 31, 23, 59, 59), departmentIds).Rows.Cast<DataRow>()
+                .GroupBy(r => r["idEmployees"]).Select(g => g.Max(r => Convert.ToInt32(r["status"]))).ToList();
+            DataTable result = new DataTable();
+            result.Columns.Add("year", typeof(int));
+            result.Columns.Add("totalPendent", typeof(int));
+            result.Columns.Add("totalSuspended", typeof(int));
+            result.Columns.Add("totalSuccess", typeof(int));
+            result.Rows.Add(DateTime.Today.Year, 0, employees.Count(x => x == 0), employees.Count(x => x == 1));
+            return result;
         }
 
         public DataTable GetEmployeesProofOfLifeTotalByDay(DateTime startDate, DateTime endDate, string departmentIds)

@@ -20,7 +20,7 @@ namespace time.track.logic.Dtos
         public string CompanyCSS { get; set; } = string.Empty;
         public string HomeUrl { get; set; } = string.Empty;
         public string HomeUrlAccess { get; set; } = string.Empty;
-        public string DepartmentIds { get; set; } = string.Empty;
+        public string DepartmentIds => string.Join(",", DepartmentList.Select(x => x.IdDepartment));
 
         public DateTime StartDateFilters { get; set; }
         public DateTime EndDateFilters { get; set; }
