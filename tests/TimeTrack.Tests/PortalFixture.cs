@@ -100,6 +100,7 @@ namespace TimeTrack.Tests
         public string Post(IDictionary<string, string> fields, string eventTarget = "")
         {
             var values = new Dictionary<string, string>();
+            var repeated = new List<KeyValuePair<string, string>>(); // further checked boxes of one name (a tree's nodes)
             foreach (Match m in Regex.Matches(Html, @"<input[^>]*>", RegexOptions.IgnoreCase))
             {
                 var name = Attr(m.Value, "name");
@@ -107,7 +108,8 @@ namespace TimeTrack.Tests
                 var type = (Attr(m.Value, "type") ?? "text").ToLowerInvariant();
                 if ((type == "checkbox" || type == "radio") && !Regex.IsMatch(m.Value, @"\schecked", RegexOptions.IgnoreCase)) continue;
                 if (type == "submit" || type == "button" || type == "image") continue;
-                values[name] = WebUtility.HtmlDecode(Attr(m.Value, "value") ?? "");
+                if (type == "checkbox" && values.ContainsKey(name)) repeated.Add(new KeyValuePair<string, string>(name, WebUtility.HtmlDecode(Attr(m.Value, "value") ?? "")));
+                else values[name] = WebUtility.HtmlDecode(Attr(m.Value, "value") ?? "");
             }
             foreach (Match m in Regex.Matches(Html, @"<select[^>]*name=""([^""]*)""[^>]*>(.*?)</select>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
             {
@@ -123,6 +125,7 @@ namespace TimeTrack.Tests
             {
                 var name = names.FirstOrDefault(k => k == f.Key || k.EndsWith("$" + f.Key)) ?? f.Key;
                 values[name] = f.Value;
+                repeated.RemoveAll(v => v.Key == name);
             }
             var submit = Regex.Matches(Html, @"<input[^>]*type=""submit""[^>]*>", RegexOptions.IgnoreCase).Cast<Match>().Select(m => Attr(m.Value, "name")).FirstOrDefault(n => eventTarget != "" && n != null && (n == eventTarget || n.EndsWith("$" + eventTarget)));
             if (submit != null)
@@ -130,7 +133,7 @@ namespace TimeTrack.Tests
             else if (eventTarget != "")
                 values["__EVENTTARGET"] = Regex.Match(Html, @"__doPostBack\(&#39;([^&]*" + Regex.Escape(eventTarget) + @")&#39;|__doPostBack\('([^']*" + Regex.Escape(eventTarget) + @")'") is var t && t.Success ? (t.Groups[1].Value + t.Groups[2].Value) : eventTarget;
             var action = WebUtility.HtmlDecode(Attr(Regex.Match(Html, @"<form[^>]*>", RegexOptions.IgnoreCase).Value, "action") ?? "");
-            var body = string.Join("&", values.Select(v => WebUtility.UrlEncode(v.Key) + "=" + WebUtility.UrlEncode(v.Value)));
+            var body = string.Join("&", values.Concat(repeated).Select(v => WebUtility.UrlEncode(v.Key) + "=" + WebUtility.UrlEncode(v.Value)));
             var r = client.PostAsync(new Uri(new Uri(Url), action), new StringContent(body, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded")).Result;
             Url = r.RequestMessage.RequestUri.ToString();
             return Html = r.Content.ReadAsStringAsync().Result;

@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using DataLayer;
+using time.track.logic;
+using time.track.logic.Dtos;
+using Xunit;
+
+namespace TimeTrack.Tests
+{
+    /// <summary>
+    /// Issue 11's employee list through the running portal as the administrator: the employees the
+    /// data layer made, active ones by default and the disabled ones behind the inactive checkbox.
+    /// </summary>
+    [Collection("portal")]
+    public class EmployeeListJobsTests
+    {
+        const string Tree = "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$S";
+
+        static readonly DataLayerDtos db = new DataLayerDtos("Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database, "");
+
+        readonly PortalFixture portal;
+        public EmployeeListJobsTests(PortalFixture portal) { this.portal = portal; }
+
+        // No page of the first commit makes an employee: the data layer does, before the sign-in loads the list.
+        static EmployeeDto NewEmployee(bool enable)
+        {
+            var employee = new EmployeeDto { Name = "L" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = enable };
+            Assert.True(db.AddEmployeeDto(employee));
+            return employee;
+        }
+
+        static string Grid(string html)
+        {
+            int start = html.IndexOf("id=\"ctl00_MainContent_ASPxGridView1\"");
+            return html.Substring(start, html.IndexOf("</table>", start) - start);
+        }
+
+        [Fact]
+        public void List_ShowsActiveEmployees_InactiveCheckboxShowsDisabledOnes_AndItsButtonActivates()
+        {
+            var active = NewEmployee(true);
+            var disabled = NewEmployee(false);
+            var browser = new Browser(portal.BaseUrl);
+            portal.SignIn(browser);
+
+            browser.Get("Employees/EmployeeList.aspx");
+            browser.Post(new Dictionary<string, string> { { Tree, Oids.idDepartment.ToString() } }, "ASPxButtonConsult");
+            var grid = Grid(browser.Html);
+            Assert.Contains(active.Name, grid);
+            Assert.Contains("Lisboa", grid);
+            Assert.DoesNotContain(disabled.Name, grid);
+            // The system's own employee (the seed's administrator) is never listed.
+            Assert.DoesNotContain("Administrador", grid);
+
+            // The tree shows the root and every department under it checked, all under one field name; the
+            // Browser posts one value per name, so the root (which selects its subtree) is posted again.
+            browser.Post(new Dictionary<string, string> { { Tree, Oids.idDepartment.ToString() }, { "ASPxCheckBoxDisable", "on" } }, "ASPxCheckBoxDisable");
+            grid = Grid(browser.Html);
+            Assert.Contains(disabled.Name, grid);
+            Assert.DoesNotContain(active.Name, grid);
+
+            // With the inactive employees listed, the row's button activates the employee.
+            var keys = Regex.Matches(grid, @"<tr data-key=""([^""]*)""").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+            int index = keys.IndexOf(disabled.IdEmployees.ToString());
+            browser.Post(new Dictionary<string, string> { { Tree, Oids.idDepartment.ToString() }, { "__EVENTARGUMENT", "Custom:" + index + ":processOnServerCustomButtonDisable" } }, "ASPxGridView1");
+            Assert.True(db.GetEmployeeDto(disabled.IdEmployees).Enable);
+            Assert.DoesNotContain(disabled.Name, Grid(browser.Html));
+        }
+    }
+}
