@@ -1,4 +1,1 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="time.track_portal.Telework.DashTeleworkSource" MasterPageFile="~/MasterPages/Site.Master" %>
-<asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
-
-</asp:Content>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="time.track_portal.Telework.DashTeleworkSource" %>[<%= dataSourceMoviments %>]

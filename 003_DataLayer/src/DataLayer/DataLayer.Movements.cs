@@ -150,7 +150,7 @@ namespace DataLayer
         /// <summary>The employee's last telework movements (those with pictures), newest first.</summary>
         public DataTable GetLastEmployeeMovimentsTelework(string idEmployees, int nrMovs)
         {
-            return Take(GetDataTable(MovementSelect + @"AND m.idEmployee IN (" + InList(idEmployees) + @") AND m.ignored = 0
+            return Take(GetDataTable(TeleworkMovementSelect + @"AND m.idEmployee IN (" + InList(idEmployees) + @") AND m.ignored = 0
                 AND EXISTS (SELECT 1 FROM TeleworkPictures tp WHERE tp.idMoviments = m.idMoviments AND tp.deletedAt IS NULL) ORDER BY m.date DESC"), nrMovs);
         }
 
@@ -163,9 +163,14 @@ namespace DataLayer
             return Take(GetDataTable(sql + " ORDER BY m.date DESC", new { Start = startDate, End = endDate, IdUsers = G(idUsers), IdRolesAdmin = Oids.idRolesAdmin }), nrMovs);
         }
 
+        /// <summary>MovementSelect with what the telework dashboard shows besides: the employee's profile and the movement's pictures count.</summary>
+        private static readonly string TeleworkMovementSelect = MovementSelect.Replace("FROM Moviments m", @", (SELECT p.name FROM Profile p WHERE p.idProfile = e.idProfile) AS profile,
+                    (SELECT COUNT(*) FROM TeleworkPictures tp WHERE tp.idMoviments = m.idMoviments AND tp.deletedAt IS NULL) AS totalImages
+                FROM Moviments m");
+
         public DataTable GetLastMovimentsTelework(int nrMovs, string idUsers, DateTime startDate, DateTime endDate)
         {
-            return Take(GetDataTable(MovementSelect + @"AND m.ignored = 0 AND m.date BETWEEN @Start AND @End AND " + UserEmployeesCondition("e") + @"
+            return Take(GetDataTable(TeleworkMovementSelect + @"AND m.ignored = 0 AND m.date BETWEEN @Start AND @End AND " + UserEmployeesCondition("e") + @"
                 AND EXISTS (SELECT 1 FROM TeleworkPictures tp WHERE tp.idMoviments = m.idMoviments AND tp.deletedAt IS NULL) ORDER BY m.date DESC",
                 new { Start = startDate, End = endDate, IdUsers = G(idUsers), IdRolesAdmin = Oids.idRolesAdmin }), nrMovs);
         }
@@ -425,7 +430,8 @@ namespace DataLayer
 
         public DataTable GetTeleworkPicturesByMovement(string idMovement, int type)
         {
-            return GetDataTable("SELECT * FROM TeleworkPictures WHERE deletedAt IS NULL AND idMoviments = @IdMoviments AND type = @Type ORDER BY date",
+            return GetDataTable(@"SELECT tp.*, e.number, '' AS url, '' AS portalURL FROM TeleworkPictures tp LEFT JOIN Employees e ON e.idEmployees = tp.idEmployees
+                WHERE tp.deletedAt IS NULL AND tp.idMoviments = @IdMoviments AND tp.type = @Type ORDER BY tp.date",
                 new { IdMoviments = G(idMovement), Type = type });
         }
 
