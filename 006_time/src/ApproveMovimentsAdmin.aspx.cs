@@ -15,7 +15,6 @@ using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using static time.track.utils.Shared;
 using static time.track.logic.Shared;
-using time.track.logic;
 using static DataLayer.DataLayer;
 using static System.Collections.Specialized.BitVector32;
 

@@ -9,7 +9,6 @@ using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using time.track.utils;
-using time.track.logic;
 
 public partial class ApproveOlderVacations : BasePageExtended
 {

@@ -8,7 +8,6 @@ using DevExpress.XtraReports.UI;
 using Newtonsoft.Json;
 using time.track.logic;
 using time.track.utils;
-using time.track.logic;
 
 public partial class CanteenPlatesTypeCreateEdit : BasePageExtended
 {

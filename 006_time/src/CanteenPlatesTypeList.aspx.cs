@@ -14,7 +14,6 @@ using log4net;
 using Newtonsoft.Json;
 using time.track.logic;
 using time.track.utils;
-using time.track.logic;
 
 public partial class CanteenPlatesTypeList : BasePageExtended
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using time.track.logic;
-using time.track.logic;
 using time.track.logic.Dtos;
 using System.Collections.Generic;
 using time.track.utils;

@@ -7,7 +7,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using time.track.logic;
 using static time.track.utils.Shared;
-using DevExpress.Web;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using DevExpress.Data;

@@ -5,7 +5,6 @@ using System.Linq;
 using time.track.utils;
 using time.track.logic;
 using System.Web.Configuration;
-using time.track.logic;
 using System.Web.UI;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;

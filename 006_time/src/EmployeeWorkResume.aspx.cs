@@ -10,7 +10,6 @@ using System.Web.UI.WebControls.WebParts;
 using DevExpress.Web;
 using time.track.logic;
 using DevExpress.Data;
-using time.track.logic;
 using DevExpress.Web.Data;
 using time.track.logic.Dtos;
 using System.Web.UI.WebControls.Expressions;

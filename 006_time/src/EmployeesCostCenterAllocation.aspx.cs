@@ -6,7 +6,6 @@ using System.Web.UI.HtmlControls;
 using System.Data;
 using DevExpress.Web;
 using System.Collections.Generic;
-using time.track.logic;
 using Resx = time.track.logic.Resources.Localization.Resx;
 using System.Linq;
 using time.track.logic.Dtos;

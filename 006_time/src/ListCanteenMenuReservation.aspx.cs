@@ -9,7 +9,6 @@ using DevExpress.Web;
 using DevExpress.XtraReports.UI;
 using time.track.logic;
 using time.track.utils;
-using time.track.logic;
 using log4net;
 using System.Globalization;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using time.track.logic;
 using time.track.logic.Resources.Localization;
 using time.track.utils.ViewModels;
-using time.track.logic;
 using System.Linq;
 using DevExpress.Data;
 using static time.track.utils.Shared;

@@ -9,7 +9,6 @@ using DevExpress.XtraReports.UI;
 using DevExpress.XtraReports.Web;
 using time.track.logic;
 using time.track.utils;
-using time.track.logic;
 using log4net;
 
 public partial class ReportCanteenMenuReservation : BasePageExtended

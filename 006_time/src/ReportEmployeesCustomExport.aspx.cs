@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using DevExpress.Web;
 using time.track.logic;
-using time.track.logic;
 using time.track.logic.Resources.Localization;
 using System.Web.UI.WebControls;
 using DataLayer;

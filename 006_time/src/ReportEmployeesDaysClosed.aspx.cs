@@ -1,7 +1,6 @@
 using System;
 using DevExpress.Web;
 using time.track.logic;
-using time.track.logic;
 using time.track.logic.Resources.Localization;
 using System.Web.UI.WebControls;
 

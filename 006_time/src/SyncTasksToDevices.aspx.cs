@@ -6,7 +6,6 @@ using DataLayer;
 using System.Data;
 using time.track.logic;
 using time.track.logic.Resources.Localization;
-using time.track.logic;
 
 public partial class SyncTasksToDevices : BasePageExtended  {
     /// <summary>

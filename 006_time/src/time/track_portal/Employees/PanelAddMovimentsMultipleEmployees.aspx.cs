@@ -6,7 +6,6 @@ using System.Linq;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
-using time.track.logic;
 
 namespace time.track_portal.Employees
 {

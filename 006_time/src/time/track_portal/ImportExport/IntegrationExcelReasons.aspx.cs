@@ -15,7 +15,6 @@ using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using static time.track.utils.Shared;
 using TimeLogic;
-using time.track.logic;
 
 namespace time.track_portal.ImportExport
 {

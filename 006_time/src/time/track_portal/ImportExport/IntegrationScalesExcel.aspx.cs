@@ -11,7 +11,6 @@ using System.Web.UI.HtmlControls;
 using time.track.logic;
 using time.track.logic.Resources.Localization;
 using static time.track.utils.Shared;
-using time.track.logic;
 
 namespace time.track_portal.ImportExport
 {
