@@ -352,6 +352,7 @@ INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('ce35a8df-2
 INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('5998991b-edf4-4636-8a3e-89c46373478e', 'timetrack Portal Employees Read', '2024-01-01 00:00:00');
 INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('afaf01b7-0c42-4105-a176-abe28cbcb87d', 'timetrack Portal Employees Treatment', '2024-01-01 00:00:00');
 INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('8ddff2ad-05f0-4856-ad92-ab1755effa49', 'timetrack Portal Employees Update', '2024-01-01 00:00:00');
+INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('6ed1555a-481d-41e7-aee1-a5eea3c4b135', 'timetrack Portal Employees Create', '2024-01-01 00:00:00');
 INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('2b9a79dd-0ac2-4416-8474-890e01f1f9c5', 'timetrack Portal Exceptions', '2024-01-01 00:00:00');
 INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('ab817142-d1fb-4196-a531-3482f5babf37', 'timetrack Portal Expenses Approve', '2024-01-01 00:00:00');
 INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('84f67fa8-2d8e-4579-8ba7-398eeaca7e67', 'timetrack Portal Expenses Create', '2024-01-01 00:00:00');

@@ -1,0 +1,10 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="time.track.portal.AuxiliaryTables_QualificationsDetails" MasterPageFile="~/MasterPages/Site.Master" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
+    <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelName" runat="server" />
+    <dx:ASPxTextBox ID="ASPxTextBoxName" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelDescription" runat="server" />
+    <dx:ASPxTextBox ID="ASPxTextBoxDescription" runat="server" />
+    <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonSave_Click" />
+    <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonBack_Click" />
+</asp:Content>
