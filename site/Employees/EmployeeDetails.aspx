@@ -7,7 +7,7 @@
     <dx:ASPxTextBox ID="ASPxTextBoxName" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelDepartment" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxDepartment" runat="server" TextField="Name" ValueField="IdDepartment" />
-    <dx:ASPxLabel ID="ASPxLabelRhEmployeeNumber" runat="server" Text="RhEmployeeNumber:" />
+    <dx:ASPxLabel ID="ASPxLabelRhEmployeeNumber" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxRhEmployeeNumber" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelCity" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxCity" runat="server" TextField="Name" ValueField="IdCity" />

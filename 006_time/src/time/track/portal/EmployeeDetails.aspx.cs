@@ -18,6 +18,7 @@ namespace time.track.portal
         protected DevExpress.Web.ASPxTextBox ASPxTextBoxName;
         protected DevExpress.Web.ASPxLabel ASPxLabelDepartment;
         protected DevExpress.Web.ASPxComboBox ASPxComboBoxDepartment;
+        protected DevExpress.Web.ASPxLabel ASPxLabelRhEmployeeNumber;
         protected DevExpress.Web.ASPxTextBox ASPxTextBoxRhEmployeeNumber;
         protected DevExpress.Web.ASPxLabel ASPxLabelCity;
         protected DevExpress.Web.ASPxComboBox ASPxComboBoxCity;
@@ -80,6 +81,7 @@ namespace time.track.portal
             ASPxLabelNumber.Text = "*" + Resx.Number + ":";
             ASPxLabelName.Text = "*" + Resx.Name + ":";
             ASPxLabelDepartment.Text = Resx.Department + ":";
+            ASPxLabelRhEmployeeNumber.Text = Resx.ErpCode + ":";
             ASPxLabelCity.Text = Resx.City + ":";
             ASPxLabelProfile.Text = Resx.Profile + ":";
             ASPxLabelJoinDate.Text = Resx.JoinDate + ":";
