@@ -1,0 +1,52 @@
+using System;
+using System.Data;
+
+public partial class EmployeeMovements
+{
+    protected global::DevExpress.Web.ASPxLabel PageHeaderLabel;
+    protected global::DevExpress.Web.ASPxButton ASPxButtonBack;
+    protected global::DevExpress.Web.ASPxButton ASPxButtonConsult;
+    protected global::DevExpress.Web.ASPxButton ASPxButtonNew;
+    protected global::DevExpress.Web.ASPxComboBox ASPxComboBoxMonth;
+    protected global::DevExpress.Web.ASPxComboBox ASPxComboBoxYear;
+    protected global::DevExpress.Web.ASPxGridView ASPxGridView1;
+    protected global::DevExpress.Web.ASPxLabel ASPxLabel6;
+    protected global::DevExpress.Web.ASPxLabel ASPxLabelMonth;
+    protected global::DevExpress.Web.ASPxLabel ASPxLabelYear;
+    protected global::SelectionTree SelectionTree;
+    protected DataTable dtEmployeeMovements
+    {
+        get { return (DataTable)Session["dtEmployeeMovements"]; }
+        set { Session["dtEmployeeMovements"] = value; }
+    }
+    protected string idEmpWorkRes
+    {
+        get { return (string)Session["idEmpWorkRes"]; }
+        set { Session["idEmpWorkRes"] = value; }
+    }
+    protected string idDepWorkRes
+    {
+        get { return (string)Session["idDepWorkRes"]; }
+        set { Session["idDepWorkRes"] = value; }
+    }
+    protected int monthWorkRes
+    {
+        get { return (int?)Session["monthWorkRes"] ?? 0; }
+        set { Session["monthWorkRes"] = value; }
+    }
+    protected int yearWorkRes
+    {
+        get { return (int?)Session["yearWorkRes"] ?? 0; }
+        set { Session["yearWorkRes"] = value; }
+    }
+    protected string idEmployeeEdit
+    {
+        get { return (string)Session["idEmployeeEdit"]; }
+        set { Session["idEmployeeEdit"] = value; }
+    }
+    protected DateTime dateEmployeeEdit
+    {
+        get { return (DateTime?)Session["dateEmployeeEdit"] ?? DateTime.MinValue; }
+        set { Session["dateEmployeeEdit"] = value; }
+    }
+}
