@@ -13,6 +13,8 @@ chmod 711 "$scratch"  # nginx workers (nobody) keep large request bodies there
 if [ "${TIMETRACK_NOBUILD:-}" != "1" ]; then
   dotnet build "$root/TimeTrack.csproj" -v q -nologo -clp:NoSummary
 fi
+# The masters' alerts (SweetAlert2) come from npm into site/node_modules.
+(cd "$root/site" && npm install --no-audit --no-fund --loglevel=error >&2)
 
 # A site folder other than site/ (a test's fresh copy) gets site/'s current files.
 if [ "$site" != "$root/site" ]; then cp -r "$root/site/." "$site/"; rm -f "$site/AppDatabase.txt"; fi

@@ -9,7 +9,8 @@ using time.track.logic;
 
 namespace Chat
 {
-  public class ChatService : System.Web.UI.Page
+  // Static web methods get the session (EnableSession) only when the class asks for it.
+  public class ChatService : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
   {
     [WebMethod(EnableSession = true)]
     public static List<MessageViewModel> GetConversationMessages(string conversationId, int offset = 0, int pageSize = 50)
