@@ -12,13 +12,4 @@
     <dx:ASPxCheckBox ID="ASPxCheckBoxDisable" runat="server" OnCheckedChanged="ASPxCheckBoxDisable_CheckedChanged" AutoPostBack="true" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="IdEmployees" OnHtmlRowPrepared="ASPxGridView1_HtmlRowPrepared" OnCustomButtonInitialize="ASPxGridView1_CustomButtonInitialize" OnCustomButtonCallback="ASPxGridView1_CustomButtonCallback"><Columns><dx:GridViewCommandColumn><CustomButtons><dx:GridViewCommandColumnCustomButton ID="editButton" /><dx:GridViewCommandColumnCustomButton ID="processOnServerCustomButtonEnable" /><dx:GridViewCommandColumnCustomButton ID="processOnServerCustomButtonDisable" /></CustomButtons></dx:GridViewCommandColumn><dx:GridViewDataTextColumn Name="number" FieldName="Number" /><dx:GridViewDataTextColumn Name="name" FieldName="Name" /><dx:GridViewDataTextColumn Name="rhEmployeeNumber" FieldName="RhEmployeeNumber" /><dx:GridViewDataTextColumn Name="department" FieldName="DepartmentName" /><dx:GridViewDataTextColumn Name="city" FieldName="CityName" /><dx:GridViewDataTextColumn Name="scale" FieldName="ProfileName" /><dx:GridViewDataTextColumn Name="EnableDisable"><DataItemTemplate><asp:ImageButton ID="ImageButtonEnable" runat="server" /><asp:ImageButton ID="ImageButtonDisable" runat="server" /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
-    <script>
-        // The row's edit button opens the grid's cpEditRedirectUrl with the row's key.
-        document.addEventListener('click', function (e) {
-            var link = e.target.closest('a[data-button-id="editButton"]');
-            if (!link) return;
-            e.preventDefault();
-            window.location = link.closest('[data-cp-edit-redirect-url]').getAttribute('data-cp-edit-redirect-url') + link.closest('tr').getAttribute('data-key');
-        });
-    </script>
 </asp:Content>
