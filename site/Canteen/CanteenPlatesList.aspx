@@ -3,6 +3,7 @@
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ButtonNew" runat="server" OnClick="ButtonNew_Click" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnRowDeleting="ASPxGridView1_RowDeleting" />
     <uc:SelectionTree ID="SelectionTree" runat="server" Type="CanteenPlatesType" />
+    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="id" OnRowDeleting="ASPxGridView1_RowDeleting"><Columns><dx:GridViewCommandColumn ShowDeleteButton="true"><CustomButtons><dx:GridViewCommandColumnCustomButton ID="editButton" /></CustomButtons></dx:GridViewCommandColumn><dx:GridViewDataTextColumn FieldName="name" /><dx:GridViewDataTextColumn FieldName="plateType" /></Columns></dx:ASPxGridView>
 </asp:Content>

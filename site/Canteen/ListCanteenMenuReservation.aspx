@@ -4,17 +4,18 @@
     <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
+    <dx:ASPxButton ID="ButtonNew" runat="server" OnClick="ButtonNew_Click" />
     <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
     <dx:ASPxLabel ID="ASPxLabelMenu" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxMenu" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel000" runat="server" />
-    <dx:ASPxComboBox ID="ASPxComboBoxMonth" runat="server" OnSelectedIndexChanged="ASPxComboBoxMonth_SelectedIndexChanged" />
+    <dx:ASPxComboBox ID="ASPxComboBoxMonth" runat="server" OnSelectedIndexChanged="ASPxComboBoxMonth_SelectedIndexChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabel4" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxYear" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxWeek" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelFilter" runat="server" />
-    <dx:ASPxRadioButtonList ID="ASPxRadioButtonList" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" />
+    <dx:ASPxRadioButtonList ID="ASPxRadioButtonList" runat="server" SelectedIndex="0"><Items><dx:ListEditItem Value="4" /><dx:ListEditItem Value="3" /></Items></dx:ASPxRadioButtonList>
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="id"><Columns><dx:GridViewDataTextColumn FieldName="number" /><dx:GridViewDataTextColumn FieldName="name" /><dx:GridViewDataDateColumn FieldName="date" /><dx:GridViewDataTextColumn FieldName="submenuNumber" /><dx:GridViewDataTextColumn FieldName="plateType" /><dx:GridViewDataTextColumn FieldName="plate" /><dx:GridViewDataCheckColumn FieldName="checkIn" /></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>

@@ -3,7 +3,8 @@
 // values are kept in view state. It renders a plain <table>, one row per node indented by its
 // level, with a select check box (SettingsSelection.Enabled) or a focus radio button
 // (SettingsBehavior.AllowFocusedNode) read back from the post, and Edit / Delete links (command
-// column) that raise NodeUpdating / NodeDeleting with the node's key and values.
+// column) that raise NodeUpdating / NodeDeleting with the node's key and values; custom buttons are
+// links carrying data-button-id and the node's key (data-key) for the page's script.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -363,7 +364,8 @@ namespace DevExpress.Web.ASPxTreeList
                     var cell = new TableCell();
                     if (c is TreeListCommandColumn cc)
                         cell.Text = editing ? Link("Update", "Update") + Link("Cancel", "Cancel")
-                            : (cc.EditButton.Visible ? Link(cc.EditButton.Text, "Edit:" + node.Key) : "") + (cc.DeleteButton.Visible ? Link(cc.DeleteButton.Text, "Delete:" + node.Key) : "");
+                            : (cc.EditButton.Visible ? Link(cc.EditButton.Text, "Edit:" + node.Key) : "") + (cc.DeleteButton.Visible ? Link(cc.DeleteButton.Text, "Delete:" + node.Key) : "")
+                                + string.Concat(cc.CustomButtons.Select(b => "<a href=\"#\" data-button-id=\"" + AttrEncode(b.ID) + "\" data-key=\"" + AttrEncode(node.Key) + "\">" + Encode(b.Text) + "</a> "));
                     else if (c is TreeListDataColumn dc)
                         cell.Text = editing && EditableColumns.Contains(dc)
                             ? "<input type=\"text\" name=\"" + AttrEncode(UniqueID + "$E" + Columns.IndexOf(dc)) + "\" value=\"" + AttrEncode(Convert.ToString(node[dc.FieldName])) + "\" />"
