@@ -17,4 +17,5 @@
     <dx:ASPxTextBox ID="tbIdOldSchedule" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelNewSchedule" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxNewSchedule" runat="server" />
+    <dx:ASPxButton ID="ButtonAddSchedule" runat="server" OnClick="ButtonAddSchedule_Click" />
 </asp:Content>

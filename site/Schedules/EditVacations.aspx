@@ -1,7 +1,14 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="PanelEditVacations" MasterPageFile="~/MasterPages/Popups.master" %>
+<%@ Import Namespace="time.track.logic.Resources.Localization" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
     <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server"><Columns><dx:GridViewDataTextColumn FieldName="startDate" /><dx:GridViewDataTextColumn FieldName="endDate" /><dx:GridViewDataTextColumn FieldName="numberDays" /><dx:GridViewDataTextColumn FieldName="justification" /><dx:GridViewDataTextColumn FieldName="idVacations"><DataItemTemplate><asp:ImageButton ID="ImageEditProfile" runat="server" OnCommand="ImageEditProfile_Command" CommandArgument='<%# Eval("idVacations") + ";" + Eval("idEmployees") + ";" + Eval("startDate") + ";" + Eval("endDate") + ";" + Eval("numberDays") + ";" + Eval("justification") %>' /><asp:ImageButton ID="ImageDeletePlane" runat="server" OnCommand="ImageDeletePlane_Command" CommandArgument='<%# Eval("idVacations") + ";" + Eval("idEmployees") + ";" + Eval("numberDays") + ";" + Eval("startDate") + ";" + Eval("code") %>' /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server"><Columns><dx:GridViewDataTextColumn FieldName="startDate" /><dx:GridViewDataTextColumn FieldName="endDate" /><dx:GridViewDataTextColumn FieldName="numberDays" /><dx:GridViewDataTextColumn FieldName="justification" /><dx:GridViewDataTextColumn FieldName="idVacations"><DataItemTemplate><asp:ImageButton ID="ImageEditProfile" runat="server" AlternateText='<%# Resx.Edit %>' OnCommand="ImageEditProfile_Command" CommandArgument='<%# Eval("idVacations") + ";" + Eval("idEmployees") + ";" + Eval("startDate") + ";" + Eval("endDate") + ";" + Eval("numberDays") + ";" + Eval("justification") %>' /><asp:ImageButton ID="ImageDeletePlane" runat="server" AlternateText='<%# Resx.Delete %>' OnCommand="ImageDeletePlane_Command" CommandArgument='<%# Eval("idVacations") + ";" + Eval("idEmployees") + ";" + Eval("numberDays") + ";" + Eval("startDate") + ";" + Eval("code") %>' /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
     <dx:ASPxButton ID="ASPxButtonRefreshProfile" runat="server" OnClick="ASPxButtonRefreshProfile_Click" />
     <dx:ASPxButton ID="ButtonNew" runat="server" OnClick="ButtonNew_Click" />
+    <%-- The panel the code opens with showPanel(): its page, in a frame, on the session keys set just before. --%>
+    <div id="panel" style="display:none">
+        <a href="#" onclick="document.getElementById('panel').style.display = 'none'; location.href = location.href; return false;"><%: Resx.Back %></a>
+        <iframe id="panelFrame" style="width:100%; height:600px"></iframe>
+    </div>
+    <script>function showPanel() { document.getElementById('panelFrame').src = 'PanelAddVacations.aspx'; document.getElementById('panel').style.display = 'block'; }</script>
 </asp:Content>

@@ -12,6 +12,7 @@
     <dx:ASPxTextBox ID="ASPxTextBoxEmployee1Schedule" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxEmployee2IdSchedule" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxEmployee2Schedule" runat="server" />
+    <dx:ASPxButton ID="ButtonAddSchedule" runat="server" OnClick="ButtonAddSchedule_Click" />
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonChange_Click" />
     <dx:ASPxButton ID="ButtonCancelar" runat="server" OnClick="ButtonCancelar_Click" />
 </asp:Content>
