@@ -53,7 +53,7 @@
     <dx:ASPxButton ID="ASPxButtonSchedule38" runat="server" />
     <dx:ASPxButton ID="ASPxButtonSchedule39" runat="server" />
     <dx:ASPxButton ID="ASPxButtonSchedule40" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridViewScales" runat="server" OnHtmlDataCellPrepared="ASPxGridViewScales_HtmlDataCellPrepared" OnClientLayout="ASPxGridViewScales_ClientLayout" />
+    <dx:ASPxGridView ID="ASPxGridViewScales" runat="server" KeyFieldName="idEmployees" OnHtmlDataCellPrepared="ASPxGridViewScales_HtmlDataCellPrepared" OnClientLayout="ASPxGridViewScales_ClientLayout"><Columns><dx:GridViewDataTextColumn FieldName="idEmployees" Visible="false" /><dx:GridViewDataTextColumn FieldName="idSchedules" Visible="false" /><dx:GridViewDataTextColumn FieldName="number" /><dx:GridViewDataTextColumn FieldName="name" /><dx:GridViewDataTextColumn FieldName="day1" /><dx:GridViewDataTextColumn FieldName="day2" /><dx:GridViewDataTextColumn FieldName="day3" /><dx:GridViewDataTextColumn FieldName="day4" /><dx:GridViewDataTextColumn FieldName="day5" /><dx:GridViewDataTextColumn FieldName="day6" /><dx:GridViewDataTextColumn FieldName="day7" /><dx:GridViewDataTextColumn FieldName="day8" /><dx:GridViewDataTextColumn FieldName="day9" /><dx:GridViewDataTextColumn FieldName="day10" /><dx:GridViewDataTextColumn FieldName="day11" /><dx:GridViewDataTextColumn FieldName="day12" /><dx:GridViewDataTextColumn FieldName="day13" /><dx:GridViewDataTextColumn FieldName="day14" /><dx:GridViewDataTextColumn FieldName="day15" /><dx:GridViewDataTextColumn FieldName="day16" /><dx:GridViewDataTextColumn FieldName="day17" /><dx:GridViewDataTextColumn FieldName="day18" /><dx:GridViewDataTextColumn FieldName="day19" /><dx:GridViewDataTextColumn FieldName="day20" /><dx:GridViewDataTextColumn FieldName="day21" /><dx:GridViewDataTextColumn FieldName="day22" /><dx:GridViewDataTextColumn FieldName="day23" /><dx:GridViewDataTextColumn FieldName="day24" /><dx:GridViewDataTextColumn FieldName="day25" /><dx:GridViewDataTextColumn FieldName="day26" /><dx:GridViewDataTextColumn FieldName="day27" /><dx:GridViewDataTextColumn FieldName="day28" /><dx:GridViewDataTextColumn FieldName="day29" /><dx:GridViewDataTextColumn FieldName="day30" /><dx:GridViewDataTextColumn FieldName="day31" /><dx:GridViewDataTextColumn FieldName="day32" /><dx:GridViewDataTextColumn FieldName="day33" /><dx:GridViewDataTextColumn FieldName="day34" /><dx:GridViewDataTextColumn FieldName="day35" /><dx:GridViewDataTextColumn FieldName="day36" /><dx:GridViewDataTextColumn FieldName="day37" /><dx:GridViewDataTextColumn FieldName="day38" /><dx:GridViewDataTextColumn FieldName="day39" /><dx:GridViewDataTextColumn FieldName="day40" /><dx:GridViewDataTextColumn FieldName="day41" /><dx:GridViewDataTextColumn FieldName="day42" /><dx:GridViewDataTextColumn FieldName="day43" /><dx:GridViewDataTextColumn FieldName="day44" /><dx:GridViewDataTextColumn FieldName="day45" /><dx:GridViewDataTextColumn FieldName="day46" /><dx:GridViewDataTextColumn FieldName="day47" /><dx:GridViewDataTextColumn FieldName="day48" /><dx:GridViewDataTextColumn FieldName="day49" /><dx:GridViewDataTextColumn FieldName="day50" /><dx:GridViewDataTextColumn FieldName="day51" /><dx:GridViewDataTextColumn FieldName="day52" /><dx:GridViewDataTextColumn FieldName="day53" /><dx:GridViewDataTextColumn FieldName="day54" /><dx:GridViewDataTextColumn FieldName="day55" /><dx:GridViewDataTextColumn FieldName="day56" /><dx:GridViewDataTextColumn FieldName="day57" /><dx:GridViewDataTextColumn FieldName="day58" /><dx:GridViewDataTextColumn FieldName="day59" /><dx:GridViewDataTextColumn FieldName="day60" /><dx:GridViewDataTextColumn FieldName="day61" /><dx:GridViewDataTextColumn FieldName="day62" /></Columns></dx:ASPxGridView>
     <dx:ASPxLabel ID="ASPxLabel9" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel22" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel10" runat="server" />
@@ -79,6 +79,7 @@
     <div id="divRule10" runat="server"></div>
     <div id="space10" runat="server"></div>
     <dx:ASPxGridViewExporter ID="ASPxGridViewExporter1" runat="server" OnRenderBrick="ASPxGridViewExporter1_RenderBrick" />
+    <asp:ImageButton ID="ASPxButtonExportExcel" runat="server" OnClick="ASPxButtonExportExcel_Click" />
     <dx:ASPxComboBox ID="ASPxComboBoxShifts" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxSchedule1" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxSchedule2" runat="server" />
@@ -120,4 +121,30 @@
     <dx:ASPxTextBox ID="ASPxTextBoxSchedule38" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxSchedule39" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxSchedule40" runat="server" />
+    <script>
+        // A schedule button (its ID carries the schedule's id) or the clear button picks what a click on a day of the grid gives:
+        // SetScaleFromEmployeeDate(row, column, schedule) for a schedule, DelAllScalesFromEmployeeDate(employee, day) to clear; the grid is then consulted again.
+        var chosenSchedule = null;
+        function scalesCall(method, args) {
+            return fetch('Scales.aspx/' + method, { method: 'POST', headers: { 'Content-Type': 'application/json; charset=utf-8' }, body: JSON.stringify(args) })
+                .then(function (r) { return r.json(); })
+                .then(function () { document.querySelector('[name$="ASPxButtonConsult"]').click(); });
+        }
+        document.addEventListener('click', function (e) {
+            var button = e.target.closest('input[name*="simpleButton "], input[name$="ASPxButtonClearSchedule"]');
+            if (button) {
+                e.preventDefault();
+                chosenSchedule = /ASPxButtonClearSchedule$/.test(button.name) ? '-1' : button.name.substring(button.name.lastIndexOf('simpleButton ') + 13);
+                return;
+            }
+            var cell = e.target.closest('[id$="ASPxGridViewScales"] tr[data-key] td');
+            if (!cell || chosenSchedule === null || cell.cellIndex < 2) return;
+            var row = cell.parentNode;
+            if (chosenSchedule !== '-1')
+                return scalesCall('SetScaleFromEmployeeDate', { indexRow: String(Array.prototype.indexOf.call(row.parentNode.querySelectorAll('tr[data-key]'), row)), indexColumn: String(cell.cellIndex), idSchedules: chosenSchedule });
+            var start = document.querySelector('[name$="ASPxDateEditStartDate"]').value.split('/');
+            var day = new Date(Date.UTC(+start[2], +start[1] - 1, +start[0] + cell.cellIndex - 2)).toISOString().substring(0, 10);
+            scalesCall('DelAllScalesFromEmployeeDate', { idEmp: row.getAttribute('data-key'), day: day });
+        });
+    </script>
 </asp:Content>
