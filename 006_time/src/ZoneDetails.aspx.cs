@@ -311,7 +311,8 @@ public partial class ZoneDetails : BasePageExtended
                 polignosData.Last().type = "polygon";
                 // The polygon arrives as an array of rings; only the first ring is read, and each
                 // point becomes one "lat, lng" string.
-                foreach (Dictionary<string, object> obj in (object[])((object[])coords)[0])
+                // A JSON array arrives as object[] on .NET and as an ArrayList on Mono: read as a list.
+                foreach (Dictionary<string, object> obj in (System.Collections.IList)((System.Collections.IList)coords)[0])
                 {
                     object lat, lng;
                     obj.TryGetValue("lat", out lat);
@@ -372,7 +373,8 @@ public partial class ZoneDetails : BasePageExtended
             var polignosData1 = polignosData;
             // For each point of the deleted polygon, the first polygon-type entry holding that
             // exact point is removed.
-            foreach (Dictionary<string, object> obj in (object[])((object[])coords)[0])
+            // A JSON array arrives as object[] on .NET and as an ArrayList on Mono: read as a list.
+            foreach (Dictionary<string, object> obj in (System.Collections.IList)((System.Collections.IList)coords)[0])
             {
                 object lat, lng;
                 obj.TryGetValue("lat", out lat);
