@@ -1,4 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="time.track.portal.TaskManagement_SectorsMovements" MasterPageFile="~/MasterPages/Site.Master" %>
+<%@ Import Namespace="time.track.logic.Resources.Localization" %>
 <%@ Register Src="~/UserControls/SelectionTree.ascx" TagPrefix="uc" TagName="SelectionTree" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
@@ -6,6 +7,6 @@
     <dx:ASPxCheckBox ID="ASPxCheckBoxShowMovementsDone" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxShowTasksDone" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxSector" runat="server" OnSelectedIndexChanged="ASPxComboBoxSector_SelectedIndexChanged" AutoPostBack="true" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnHtmlRowPrepared="ASPxGridView1_HtmlRowPrepared" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="id" OnHtmlRowPrepared="ASPxGridView1_HtmlRowPrepared"><Columns><dx:GridViewDataTextColumn FieldName="code" /><dx:GridViewDataTextColumn FieldName="name" /><dx:GridViewDataTextColumn FieldName="employee" /><dx:GridViewDataTextColumn FieldName="machine" /><dx:GridViewDataDateColumn FieldName="startDate" /><dx:GridViewDataDateColumn FieldName="endDate" /><dx:GridViewDataTextColumn Name="Editar"><DataItemTemplate><asp:ImageButton ID="ImageButtonEntry" runat="server" OnCommand="ImageButtonEntry_Command" CommandArgument='<%# Eval("id") %>' AlternateText='<%# Resx.EntryWork %>' /><asp:ImageButton ID="ImageButtonExit" runat="server" OnCommand="ImageButtonExit_Command" CommandArgument='<%# Eval("idTaskManagementEmployeesOrMachinesMovements") %>' AlternateText='<%# Resx.ExitWork %>' /><asp:ImageButton ID="ImageButtonEnd" runat="server" OnCommand="ImageButtonEnd_Command" CommandArgument='<%# Eval("id") %>' AlternateText='<%# Resx.EndTask %>' /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
     <uc:SelectionTree ID="SelectionTree" runat="server" Type="SectorsMovements" />
 </asp:Content>

@@ -1,7 +1,8 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="TaskManagement_TaskManagementList" MasterPageFile="~/MasterPages/Site.Master" %>
+<%@ Import Namespace="time.track.logic.Resources.Localization" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ButtonNew" runat="server" OnClick="ButtonNew_Click" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxDisable" runat="server" OnCheckedChanged="ASPxCheckBoxDisable_CheckedChanged" AutoPostBack="true" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnHtmlRowCreated="ASPxGridView1_HtmlRowCreated" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="idTaskManagement" OnHtmlRowCreated="ASPxGridView1_HtmlRowCreated"><Columns><dx:GridViewCommandColumn><CustomButtons><dx:GridViewCommandColumnCustomButton ID="editButton" /></CustomButtons></dx:GridViewCommandColumn><dx:GridViewDataTextColumn FieldName="code" /><dx:GridViewDataTextColumn FieldName="name" /><dx:GridViewDataTextColumn FieldName="profile" /><dx:GridViewDataTextColumn FieldName="unit" /><dx:GridViewDataTextColumn FieldName="costCenter" /><dx:GridViewDataTextColumn Name="EnableDisable"><DataItemTemplate><asp:ImageButton ID="ImageEnable" runat="server" OnCommand="ImageButtonDisable_Command" CommandArgument='<%# Eval("idTaskManagement") + ";" + Eval("name") %>' AlternateText='<%# Resx.ActiveF %>' /><asp:ImageButton ID="ImageDisable" runat="server" OnCommand="ImageButtonEnable_Command" CommandArgument='<%# Eval("idTaskManagement") + ";" + Eval("name") %>' AlternateText='<%# Resx.EnableDisable %>' /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
 </asp:Content>

@@ -1,13 +1,15 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="TaskManagement_TaskManagementMovements" MasterPageFile="~/MasterPages/Site.Master" %>
+<%@ Import Namespace="time.track.logic.Resources.Localization" %>
 <%@ Register Src="~/UserControls/SelectionTree.ascx" TagPrefix="uc" TagName="SelectionTree" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ASPxButtonBack" runat="server" OnClick="Buttonback_Click" />
     <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ButtonConsult_Click" />
     <dx:ASPxButton ID="ASPxButtonNew" runat="server" OnClick="ASPxButtonNew_Click" />
+    <dx:ASPxButton ID="ButtonRecalc" runat="server" OnClick="ButtonRecalc_Click" />
     <dx:ASPxComboBox ID="ASPxComboBoxMonth" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxYear" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnHtmlRowCreated="ASPxGridView1_HtmlRowCreated" OnPreRender="ASPxGridView1_PreRender" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="id" OnHtmlRowCreated="ASPxGridView1_HtmlRowCreated" OnPreRender="ASPxGridView1_PreRender"><Columns><dx:GridViewDataTextColumn Name="edit"><DataItemTemplate><asp:ImageButton ID="ImageButtonEditPanel" runat="server" OnCommand="ImageButtonEditPanel_Command" CommandArgument='<%# Eval("day") %>' AlternateText='<%# Resx.Edit %>' /></DataItemTemplate></dx:GridViewDataTextColumn><dx:GridViewDataTextColumn FieldName="day" /><dx:GridViewDataTextColumn FieldName="mov1" /><dx:GridViewDataTextColumn FieldName="mov2" /><dx:GridViewDataTextColumn FieldName="mov3" /><dx:GridViewDataTextColumn FieldName="mov4" /><dx:GridViewDataTextColumn FieldName="mov5" /><dx:GridViewDataTextColumn FieldName="mov6" /><dx:GridViewDataTextColumn FieldName="mov7" /><dx:GridViewDataTextColumn FieldName="mov8" /><dx:GridViewDataTextColumn FieldName="mov9" /><dx:GridViewDataTextColumn FieldName="mov10" /></Columns></dx:ASPxGridView>
     <dx:ASPxLabel ID="ASPxLabel6" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelMonth" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelYear" runat="server" />

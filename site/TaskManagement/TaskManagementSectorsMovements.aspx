@@ -1,4 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="TaskManagement_TaskManagementSectorsMovements" MasterPageFile="~/MasterPages/Site.Master" %>
+<%@ Import Namespace="time.track.logic.Resources.Localization" %>
 <%@ Register Src="~/UserControls/SelectionTree.ascx" TagPrefix="uc" TagName="SelectionTree" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
@@ -7,6 +8,12 @@
     <dx:ASPxDateEdit ID="ASPxDateEditStartDate" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEditEndDate" runat="server" />
     <dx:ASPxDropDownEdit ID="ASPxDropDownEdit1" runat="server"><DropDownWindowTemplate><dx:ASPxListBox ID="listBox" runat="server" SelectionMode="CheckColumn" /></DropDownWindowTemplate></dx:ASPxDropDownEdit>
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnHtmlRowCreated="ASPxGridView1_HtmlRowCreated" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="idTaskManagementEmployeesOrMachinesMovements" OnHtmlRowCreated="ASPxGridView1_HtmlRowCreated"><Columns><dx:GridViewDataTextColumn FieldName="sector" /><dx:GridViewDataTextColumn FieldName="code" /><dx:GridViewDataTextColumn FieldName="name" /><dx:GridViewDataTextColumn FieldName="employee" /><dx:GridViewDataTextColumn FieldName="machine" /><dx:GridViewDataDateColumn FieldName="startDate" /><dx:GridViewDataDateColumn FieldName="endDate" /><dx:GridViewDataTextColumn FieldName="alterarEstado" Name="alterarEstado"><DataItemTemplate><asp:ImageButton ID="ButtonAprovar" runat="server" OnCommand="ButtonAprovar_Command" CommandArgument='<%# Eval("idTaskManagementEmployeesOrMachinesMovements") %>' AlternateText='<%# Resx.Approve %>' /><asp:ImageButton ID="ButtonRecusar" runat="server" OnCommand="ButtonRecusar_Command" CommandArgument='<%# Eval("idTaskManagementEmployeesOrMachinesMovements") %>' AlternateText='<%# Resx.Reject %>' /><asp:Image ID="ImageApproved" runat="server" AlternateText='<%# Resx.Approved %>' /><asp:Image ID="ImageNotApproved" runat="server" AlternateText='<%# Resx.Pending %>' /><asp:ImageButton ID="ImageButtonEditPanel" runat="server" OnCommand="ImageButtonEditPanel_Command" CommandArgument='<%# Eval("idTaskManagementEmployeesOrMachinesMovements") %>' AlternateText='<%# Resx.Edit %>' /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
     <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" />
+    <%-- The panel the code opens with showPanelNew(): the page that adds sector movements, in a frame. --%>
+    <div id="panel" style="display:none">
+        <a href="#" onclick="document.getElementById('panel').style.display = 'none'; location.href = location.href; return false;"><%: Resx.Back %></a>
+        <iframe id="panelFrame" style="width:100%; height:600px"></iframe>
+    </div>
+    <script>function showPanelNew() { document.getElementById('panelFrame').src = 'SectorsAddMovements.aspx'; document.getElementById('panel').style.display = 'block'; }</script>
 </asp:Content>
