@@ -12,6 +12,6 @@
             <dx:ListEditItem Text="Grupos sem horário" Value="5" />
         </Items>
     </dx:ASPxRadioButtonList>
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="Id"><Columns><dx:GridViewDataTextColumn FieldName="Code" /><dx:GridViewDataTextColumn FieldName="Name" /><dx:GridViewDataTextColumn FieldName="Device" /><dx:GridViewDataTextColumn FieldName="Schedule" /><dx:GridViewDataDateColumn FieldName="StartDate" /><dx:GridViewDataDateColumn FieldName="EndDate" /></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>
