@@ -2,6 +2,9 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Text.RegularExpressions;
 using DataLayer;
 using time.track.logic;
 using time.track.logic.Dtos;
@@ -133,6 +136,65 @@ namespace TimeTrack.Tests
 
             DataTable row = logic.DbMethods.getDevicesById(device.IdDevices.ToString());
             Assert.Equal("Terminal 13", Assert.Single(row.Rows.Cast<DataRow>())["name"].ToString());
+        }
+    }
+
+    /// <summary>
+    /// Jobs of the operations pages that only their views' scripts reach, in the running portal: a plate type
+    /// deleted from its row through CanteenPlatesTypeList.DeleteDepartment, a zone's area entered by hand
+    /// through ZoneDetails.AddPolygons and saved with the zone.
+    /// </summary>
+    [Collection("portal")]
+    public class OperationsPortalTests
+    {
+        readonly PortalFixture portal;
+        public OperationsPortalTests(PortalFixture portal) { this.portal = portal; }
+
+        static readonly string Connection = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
+
+        Browser SignIn()
+        {
+            var browser = new Browser(portal.BaseUrl);
+            portal.SignIn(browser);
+            Assert.DoesNotContain("FormLogin.aspx", browser.Url);
+            return browser;
+        }
+
+        // A page method called as the view's script calls it, in the browser's signed-in session.
+        static string PostJson(Browser browser, string url, string json)
+        {
+            var client = (HttpClient)typeof(Browser).GetField("client", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(browser);
+            return client.PostAsync(url, new StringContent(json, System.Text.Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
+        }
+
+        [Fact]
+        public void PlateType_DeletedFromItsRowThroughThePageMethod()
+        {
+            string type = "Sobremesas " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            var browser = SignIn();
+            browser.Get("Canteen/CanteenPlatesTypeCreateEdit.aspx");
+            browser.Post(new Dictionary<string, string> { { "ASPxTextBoxName", type } }, "ButtonSave");
+            browser.Get("Canteen/CanteenPlatesTypeList.aspx");
+            string key = Regex.Match(browser.Html, @"data-button-id=""btnDeleteDepartment"" data-key=""([^""]*)"">[^<]*</a> </td><td>" + Regex.Escape(type)).Groups[1].Value;
+
+            Assert.Equal("{\"d\":1}", PostJson(browser, "Canteen/CanteenPlatesTypeList.aspx/DeleteDepartment", "{\"id\":\"" + key + "\"}"));
+
+            browser.Get("Canteen/CanteenPlatesTypeList.aspx");
+            Assert.DoesNotContain(type, browser.Html);
+        }
+
+        [Fact]
+        public void Zone_AreaEnteredByHandSavedWithTheZone()
+        {
+            string name = "Zona " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            var browser = SignIn();
+            browser.Get("Zones/ZoneDetails.aspx");
+            PostJson(browser, "Zones/ZoneDetails.aspx/AddPolygons", "{\"coords\":[[{\"lat\":38.7,\"lng\":-9.1},{\"lat\":38.71,\"lng\":-9.1},{\"lat\":38.71,\"lng\":-9.11}]],\"latLong\":null,\"radius\":null}");
+            browser.Post(new Dictionary<string, string> { { "ASPxTextBoxName", name }, { "ASPxTimeEditStartHour", "00:00" }, { "ASPxTimeEditEndHour", "23:59" }, { "ASPxCheckBoxActive", "on" } }, "ButtonSave");
+
+            var db = new DataLayerDtos(Connection, "");
+            var zone = db.GetAllZoneDto().Single(z => z.Name == name);
+            Assert.Equal(new[] { "38.7, -9.1", "38.71, -9.1", "38.71, -9.11" }, db.GetZoneGeofenceListDtoByZone(zone.IdZones).Select(g => g.Coordinates).OrderBy(c => c).ToArray());
         }
     }
 }

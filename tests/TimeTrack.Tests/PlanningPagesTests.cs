@@ -66,6 +66,30 @@ namespace TimeTrack.Tests
             Thread.CurrentThread.CurrentUICulture = new CultureInfo("pt-PT");
             Assert.Contains(HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.ModuleNotPurchased), browser.Html);
         }
+
+        [Fact]
+        public void ScheduleChange_RefusedFromItsRowInTheList()
+        {
+            string connection = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
+            var db = new DataLayer.DataLayerDtos(connection, "");
+            var dl = new DataLayer.DataLayer("", "", connection, false);
+            var employee = new EmployeeDto { Name = "Refusal " + Guid.NewGuid().ToString("N").Substring(0, 6), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
+            Assert.True(db.AddEmployeeDto(employee));
+            var day = new DateTime(2027, 2, 10);
+            string id = dl.addSchedulesChanges(day, employee.IdEmployees.ToString(), Oids.idSchedules.ToString(), Oids.idSchedules.ToString(), "", 0);
+
+            // SchedulesChangesList: the pending change listed with the employee's name, refused from its row.
+            var browser = SignIn(portal);
+            browser.Get("Schedules/SchedulesChangesList.aspx");
+            var consult = new Dictionary<string, string> { { "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$S", employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "01/02/2027" }, { "ASPxDateEdit2", "28/02/2027" }, { "ASPxRadioButtonList", "0" } };
+            browser.Post(consult, "ASPxButtonConsult");
+            Assert.Contains(employee.Name, browser.Html);
+            string refuse = System.Text.RegularExpressions.Regex.Match(browser.Html, @"name=""([^""]*ButtonRecusar)""").Groups[1].Value;
+            browser.Post(new Dictionary<string, string>(consult) { { refuse + ".x", "1" }, { refuse + ".y", "1" } });
+
+            string quoted = "'" + employee.IdEmployees + "'";
+            Assert.Equal(id, dl.GetSchedulesChanges(quoted, day, day.AddDays(1), 2).Rows.Cast<DataRow>().Single()["idSchedulesChange"].ToString());
+        }
     }
 
     /// <summary>
