@@ -1,4 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="CanteenMenuReservation" MasterPageFile="~/MasterPages/Site.Master" %>
+<%@ Import Namespace="time.track.logic.Resources.Localization" %>
 <%@ Register Src="~/UserControls/SelectionTree.ascx" TagPrefix="uc" TagName="SelectionTree" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
     <dx:ASPxComboBox ID="ASPxComboBoxMenu" runat="server" />
@@ -6,7 +7,7 @@
     <dx:ASPxComboBox ID="ASPxComboBoxWeek" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxYear" runat="server" />
     <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="id" OnHtmlRowPrepared="ASPxGridView1_HtmlRowPrepared"><Columns><dx:GridViewDataDateColumn FieldName="date" /><dx:GridViewDataTextColumn FieldName="submenuNumber" /><dx:GridViewDataTextColumn FieldName="plateType" /><dx:GridViewDataTextColumn FieldName="plate" /><dx:GridViewDataTextColumn FieldName="reservation"><DataItemTemplate><asp:Image ID="ImageNotReserved" runat="server" /><asp:Image ID="ImageReserved" runat="server" /><asp:ImageButton ID="ImageMakereservation" runat="server" OnCommand="ImageMakereservation_Command" CommandArgument='<%# Eval("id") %>' /><asp:ImageButton ID="ImageCancelReservation" runat="server" OnCommand="ImageCancelReservation_Command" CommandArgument='<%# Eval("id") + ";" + Eval("idCanteenMenuReservations") %>' /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="id" OnHtmlRowPrepared="ASPxGridView1_HtmlRowPrepared"><Columns><dx:GridViewDataDateColumn FieldName="date" /><dx:GridViewDataTextColumn FieldName="submenuNumber" /><dx:GridViewDataTextColumn FieldName="plateType" /><dx:GridViewDataTextColumn FieldName="plate" /><dx:GridViewDataTextColumn FieldName="reservation"><DataItemTemplate><asp:Image ID="ImageNotReserved" runat="server" /><asp:Image ID="ImageReserved" runat="server" /><asp:ImageButton ID="ImageMakereservation" runat="server" OnCommand="ImageMakereservation_Command" CommandArgument='<%# Eval("id") %>' AlternateText='<%# Resx.Reserve %>' /><asp:ImageButton ID="ImageCancelReservation" runat="server" OnCommand="ImageCancelReservation_Command" CommandArgument='<%# Eval("id") + ";" + Eval("idCanteenMenuReservations") %>' AlternateText='<%# Resx.Cancel %>' /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
     <dx:ASPxLabel ID="ASPxLabelEmployees" runat="server" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" AllowFocusedNode="true" />
