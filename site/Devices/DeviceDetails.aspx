@@ -8,7 +8,7 @@
     <dx:ASPxLabel ID="ASPxLabelDeviceBrand" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxBrand" runat="server" AutoPostBack="true" OnValueChanged="ASPxComboBoxBrand_ValueChanged" />
     <dx:ASPxLabel ID="ASPxLabelDeviceModel" runat="server" />
-    <dx:ASPxComboBox ID="ASPxComboBoxModel" runat="server">
+    <dx:ASPxComboBox ID="ASPxComboBoxModel" runat="server" ValueField="IdDevicesTypeModel" TextField="Name" ValueType="System.Guid">
         <Columns>
             <dx:ListBoxColumn FieldName="Reference" />
             <dx:ListBoxColumn FieldName="Name" />

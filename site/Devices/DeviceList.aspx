@@ -6,8 +6,6 @@
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ASPxButtonImportMobileMovements" runat="server" OnClick="ASPxButtonImportMobileMovements_Click" />
     <dx:ASPxButton ID="ButtonNew" runat="server" OnClick="ButtonNew_Click" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnRowDeleting="ASPxGridView1_RowDeleting" />
-    <dx:GridViewCommandColumnCustomButton ID="editButton" runat="server" />
-    <dx:GridViewCommandColumnCustomButton ID="deleteButton" runat="server" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="IdDevices" OnRowDeleting="ASPxGridView1_RowDeleting"><Columns><dx:GridViewCommandColumn Name="buttons" ShowDeleteButton="true"><CustomButtons><dx:GridViewCommandColumnCustomButton ID="editButton" /><dx:GridViewCommandColumnCustomButton ID="deleteButton" /></CustomButtons></dx:GridViewCommandColumn><dx:GridViewDataTextColumn FieldName="Number" Name="number" /><dx:GridViewDataTextColumn FieldName="Name" Name="name" /><dx:GridViewDataColumn Name="commands"><DataItemTemplate><asp:ImageButton ID="ImageRestartDevice" runat="server" CommandArgument='<%# Eval("IdDevices") %>' OnCommand="ImageRestartDevice_Command" AlternateText='<%# time.track.logic.Resources.Localization.Resx.Restart %>' /><asp:ImageButton ID="ImageImportMovements" runat="server" CommandArgument='<%# Eval("IdDevices") %>' OnCommand="ImageImportMovements_Command" AlternateText='<%# time.track.logic.Resources.Localization.Resx.ImportMovements %>' /><asp:ImageButton ID="ImageImportEmployees" runat="server" CommandArgument='<%# Eval("IdDevices") %>' OnCommand="ImageImportEmployees_Command" AlternateText='<%# time.track.logic.Resources.Localization.Resx.ImportEmployees %>' /></DataItemTemplate></dx:GridViewDataColumn></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>
