@@ -12,6 +12,6 @@
     <dx:ASPxDateEdit ID="ASPxDateEditStartDate" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelEndDate" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEditEndDate" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server"><Columns><dx:GridViewDataTextColumn><DataItemTemplate><asp:ImageButton ID="ButtonRecusar" runat="server" OnCommand="ButtonRecusar_Command" /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="id"><Columns><dx:GridViewDataTextColumn Name="delete"><DataItemTemplate><asp:ImageButton ID="ButtonRecusar" runat="server" CommandArgument='<%# Eval("id") %>' OnCommand="ButtonRecusar_Command" AlternateText='<%# time.track.logic.Resources.Localization.Resx.Delete %>' /></DataItemTemplate></dx:GridViewDataTextColumn><dx:GridViewDataTextColumn FieldName="number" Name="number" /><dx:GridViewDataTextColumn FieldName="name" Name="name" /><dx:GridViewDataTextColumn FieldName="costCenter" Name="costcenter" /><dx:GridViewDataDateColumn FieldName="startDate" Name="date" /></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>
