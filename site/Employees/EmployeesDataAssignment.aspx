@@ -11,6 +11,13 @@
     <uc:SelectionTree ID="SelectionTree" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxAction" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="IdEmployees"><Columns><dx:GridViewCommandColumn ShowSelectCheckbox="true" /><dx:GridViewDataTextColumn Name="number" FieldName="Number" /><dx:GridViewDataTextColumn Name="name" FieldName="Name" /><dx:GridViewDataTextColumn Name="department" FieldName="DepartmentName" /></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
+    <div id="panelPopup" hidden><button type="button" onclick="this.parentNode.hidden = true">&times;</button><br /><iframe id="panelFrame" style="width:100%;height:500px"></iframe></div>
+    <script>
+        function openPanel(url) { document.getElementById('panelFrame').src = url; document.getElementById('panelPopup').hidden = false; }
+        function showPanelMovements() { openPanel('PanelAddMovimentsMultipleEmployees.aspx?dataassignment=true'); }
+        function showPanelVacationsCreate() { openPanel('../EmployeesDataAssignment/PanelVacationsCreate.aspx'); }
+        function showPanelVacationsNotAllowed() { openPanel('../EmployeesDataAssignment/PanelVacationsNotAllowed.aspx'); }
+    </script>
 </asp:Content>
