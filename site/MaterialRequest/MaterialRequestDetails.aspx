@@ -20,8 +20,8 @@
     <dx:ASPxLabel ID="ASPxLabelMessage" runat="server" />
     <dx:ASPxTextBox ID="ASPxTexTBoxMessage" runat="server" />
     <dx:ASPxButton ID="ASPxButtonAddMessage" runat="server" OnClick="ASPxButtonAddMessage_Click" />
-    <dx:ASPxGridView ID="ASPxGridViewMaterialRequestMessages" runat="server" />
+    <dx:ASPxGridView ID="ASPxGridViewMaterialRequestMessages" runat="server" KeyFieldName="IdMaterialRequestMessages"><Columns><dx:GridViewDataComboBoxColumn FieldName="IdEmployees" Name="name"><PropertiesComboBox TextField="Name" ValueField="IdEmployees" ValueType="System.Guid" /></dx:GridViewDataComboBoxColumn><dx:GridViewDataTextColumn FieldName="Message" /><dx:GridViewDataDateColumn FieldName="CreatedAt" Name="date" /></Columns></dx:ASPxGridView>
     <asp:Label ID="LabelFiles" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridViewMaterialRequestFiles" runat="server"><Columns><dx:GridViewDataTextColumn><DataItemTemplate><asp:ImageButton ID="ImageButtonDownload" runat="server" OnCommand="ImageButtonDownload_Command" CommandArgument='<%# Eval("Id") %>' /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
-    <dx:ASPxUploadControl ID="UploadControl" runat="server" OnFileUploadComplete="UploadFile" />
+    <dx:ASPxGridView ID="ASPxGridViewMaterialRequestFiles" runat="server" KeyFieldName="IdMaterialRequestFiles"><Columns><dx:GridViewDataTextColumn Name="download"><DataItemTemplate><asp:ImageButton ID="ImageButtonDownload" runat="server" OnCommand="ImageButtonDownload_Command" CommandArgument='<%# Eval("IdMaterialRequestFiles") %>' AlternateText='<%# time.track.logic.Resources.Localization.Resx.Download %>' /></DataItemTemplate></dx:GridViewDataTextColumn><dx:GridViewDataTextColumn FieldName="FileName" /></Columns></dx:ASPxGridView>
+    <dx:ASPxUploadControl ID="UploadControl" runat="server" OnFileUploadComplete="UploadFile" ShowUploadButton="true" />
 </asp:Content>
