@@ -119,6 +119,7 @@ public class DeviceList : BasePageExtended
 
             if (success)
             {
+                TimeTrackLogic.Logic.EmployeeDetails.DeviceList.RemoveAll(x => x.IdDevices == deviceId);
                 ShowAlertBox(Resx.DeviceDeletedSuccessfully, "Success");
                 BindGridView(); // Refresh grid after deletion
             }

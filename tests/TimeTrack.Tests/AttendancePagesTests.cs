@@ -250,5 +250,106 @@ namespace TimeTrack.Tests
             Assert.Equal(description, request.Description);
             Assert.Equal(1, request.Status);
         }
+
+        // Issue 23: the jobs the views did not reach.
+        static string Row(string html, string text) =>
+            System.Text.RegularExpressions.Regex.Matches(html, "<tr data-key.*?</tr>", System.Text.RegularExpressions.RegexOptions.Singleline).Cast<System.Text.RegularExpressions.Match>().Select(m => m.Value).First(r => r.Contains(text));
+
+        static void Press(Browser browser, string button) => browser.Post(new Dictionary<string, string> { { button + ".x", "1" }, { button + ".y", "1" } });
+
+        [Fact]
+        public void EmployeesTreatment_DaysAbsencesPanelOpensOnThatEmployeeAndDay()
+        {
+            var employee = NewEmployee();
+            var browser = SignIn();
+            AddClocking(browser, employee, "10/12/2026", "09:00", EntryWork, true);
+            browser.Get("Attendance/EmployeesTreatment.aspx");
+            browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "10/12/2026" }, { "ASPxDateEdit2", "10/12/2026" } }, "ASPxButtonRecalc");
+
+            // The row's button hands the panel its employee, day and work resume, and the view opens it.
+            Press(browser, Button(Row(browser.Html, employee.Name), "ImageButtonAbsencesPanel"));
+            Assert.Contains("showPanel();", browser.Html);
+            Assert.Contains("EmployeeMovements.aspx?idEmployee=" + employee.IdEmployees + "&date=2026-12-10", browser.Html);
+        }
+
+        [Fact]
+        public void EmployeesDataAssignment_SelectedRowGetsAClockingFromTheMovementsPanel()
+        {
+            var employee = NewEmployee();
+            var browser = SignIn();
+            browser.Get("Employees/EmployeesDataAssignment.aspx");
+            var index = System.Text.RegularExpressions.Regex.Match(Row(browser.Html, employee.Name), @"ASPxGridView1\$S"" value=""(\d+)""").Groups[1].Value;
+            browser.Post(new Dictionary<string, string> { { "ASPxGridView1$S", index }, { "ctl00$MainContent$ASPxComboBoxAction", "20" } }, "Button1");
+            Assert.Contains("showPanelMovements();", browser.Html);
+
+            browser.Get("Employees/PanelAddMovimentsMultipleEmployees.aspx?dataassignment=true");
+            browser.Post(new Dictionary<string, string> { { "ASPxDateEdit", "11/12/2026" }, { "ASPxTimeEdit1", "08:30" }, { "ctl00$MainContent$ASPxComboBoxType1", EntryWork } }, "ButtonSave");
+            var day = new DateTime(2026, 12, 11);
+            Assert.Equal(day.AddHours(8).AddMinutes(30), Convert.ToDateTime(dl.GetLastEmployeeMovimentsFrominterval(employee.IdEmployees.ToString(), day, day.AddDays(1), false).Rows.Cast<DataRow>().Single()["date"]));
+        }
+
+        [Fact]
+        public void EmployeesCostCenterAllocation_RowIsDeleted()
+        {
+            var employee = NewEmployee();
+            var day = new DateTime(2026, 12, 14);
+            dl.AddEmployeesCostCenterAllocation(employee.IdEmployees.ToString(), Oids.idCostCenter.ToString(), day, day.AddDays(1).AddSeconds(-1));
+            var browser = SignIn();
+            browser.Get("Employees/EmployeesCostCenterAllocation.aspx");
+            browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEditStartDate", "14/12/2026" }, { "ASPxDateEditEndDate", "14/12/2026" } }, "ASPxButtonConsult");
+
+            Press(browser, Button(Row(browser.Html, employee.Name), "ButtonRecusar"));
+            Assert.Equal(0, dl.GetEmployeesCostCenterAllocation(employee.IdEmployees.ToString(), day, day.AddDays(1)).Rows.Count);
+        }
+
+        // The page's form posted as multipart with one file in its upload control, as a browser sends it.
+        static string PostFile(Browser browser, string fileName, byte[] bytes)
+        {
+            var client = (System.Net.Http.HttpClient)typeof(Browser).GetField("client", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(browser);
+            var form = new System.Net.Http.MultipartFormDataContent();
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(browser.Html, @"<input type=""hidden"" name=""([^""]+)""[^>]*value=""([^""]*)"""))
+                form.Add(new System.Net.Http.StringContent(System.Net.WebUtility.HtmlDecode(m.Groups[2].Value)), m.Groups[1].Value);
+            form.Add(new System.Net.Http.ByteArrayContent(bytes), System.Text.RegularExpressions.Regex.Match(browser.Html, @"<input type=""file"" name=""([^""]+)""").Groups[1].Value, fileName);
+            return client.PostAsync(browser.Url, form).Result.Content.ReadAsStringAsync().Result;
+        }
+
+        [Fact]
+        public void MaterialRequest_TakesAFile()
+        {
+            var employee = NewEmployee();
+            var browser = SignIn();
+            browser.Get("MaterialRequest/MaterialRequestDetails.aspx");
+            Assert.Contains("size-chart.txt", PostFile(browser, "size-chart.txt", new byte[] { 1, 2, 3 }));
+            browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$F", employee.IdEmployees.ToString() }, { "ASPxTextBoxSize", "40" }, { "ASPxTextBoxQuantity", "1" } }, "ButtonSave");
+            var request = db.GetMaterialRequestListDtoByEmployees(new List<Guid> { employee.IdEmployees }, new DateTime(2020, 1, 1), new DateTime(2099, 12, 31), 0).Single();
+            Assert.Contains(db.GetMaterialRequestFileListDtoByMaterialRequest(request.IdMaterialRequest), f => f.FileName == "size-chart.txt");
+        }
+
+        [Fact]
+        public void PanelMakeMovement_SignedInEmployeeClocksInAndOut()
+        {
+            // The portal's clock is the configured zone (an id this machine knows); the employee and its
+            // user are made through the data layer, as no page of the first commit makes them.
+            var admin = SignIn();
+            admin.Get("Configurations/Configuration.aspx");
+            admin.Post(new Dictionary<string, string> { { "ctl00$MainContent$ASPxComboBoxGmtTime", "Europe/Lisbon" } }, "ButtonSave");
+            var employee = NewEmployee();
+            var user = new UserDto { IdEmployees = employee.IdEmployees, Name = employee.Name, Username = employee.Name, Password = "21232f297a57a5a743894a0e4a801fc3" };
+            Assert.True(db.AddUserDto(user));
+            Assert.True(db.AddUserRoleDto(new UserRoleDto { IdUsers = user.IdUsers, IdRoles = new Guid("92146e9b-5e40-4130-8b6e-00d72f684a16") }));
+            var browser = new Browser(portal.BaseUrl);
+            portal.SignIn(browser, employee.Name, "admin");
+            browser.Get("Employees/PanelMakeMovement.aspx");
+
+            // What the view's script posts for Entry work and then Exit work.
+            var client = (System.Net.Http.HttpClient)typeof(Browser).GetField("client", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(browser);
+            foreach (var method in new[] { "EntryWork", "ExitWork" })
+            {
+                var body = new System.Net.Http.StringContent("{\"latitude\":\"0\",\"longitude\":\"0\",\"checkedValue\":\"false\",\"workCodeIndex\":\"0\",\"justification\":\"\"}", System.Text.Encoding.UTF8, "application/json");
+                Assert.Contains("SuccessAddMoviment", client.PostAsync("Employees/PanelMakeMovement.aspx/" + method, body).Result.Content.ReadAsStringAsync().Result);
+            }
+            var types = dl.GetLastEmployeeMovimentsFrominterval(employee.IdEmployees.ToString(), DateTime.Now.AddDays(-2), DateTime.Now.AddDays(2), false).Rows.Cast<DataRow>().Select(r => r["movimentType"].ToString()).ToList();
+            Assert.Equal(new[] { EntryWork, ExitWork }, types);
+        }
     }
 }

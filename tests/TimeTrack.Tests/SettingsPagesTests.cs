@@ -310,5 +310,31 @@ namespace TimeTrack.Tests
 
             Assert.Contains(name, browser.Get("Alerts/AlertList.aspx"));
         }
+
+        // Issue 23: a second new device in one session saves; a device list row opens and deletes its device.
+        [Fact]
+        public void DeviceIsAddedTwiceInASessionThenOpenedAndDeletedFromTheList()
+        {
+            var browser = SignedIn();
+            var names = new[] { Unique("Device"), Unique("Device") };
+            foreach (var name in names)
+            {
+                browser.Get("Devices/DeviceDetails.aspx");
+                var brand = Regex.Match(browser.Html, "<option value=\"([^\"]+)\">\\s*Anviz").Groups[1].Value;
+                browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$ASPxComboBoxBrand", brand } }, "ASPxComboBoxBrand");
+                var model = Regex.Match(browser.Html, "ASPxComboBoxModel.*?<option value=\"([^\"]+)\"", RegexOptions.Singleline).Groups[1].Value;
+                browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$ASPxComboBoxModel", model }, { "ASPxTextBoxName", name }, { "ASPxTextBoxNumber", "7" }, { "ASPxTextBoxSerialNumber", name }, { "ASPxTextBoxIP", "127.0.0.1" }, { "ASPxTextBoxPort", "5010" } }, "ButtonSave");
+                Assert.Contains("Device successfully added", browser.Html);
+            }
+
+            var row = Row(browser.Get("Devices/DeviceList.aspx"), names[1]);
+            var key = Regex.Match(row, "data-key=\"([0-9a-f-]{36})\"").Groups[1].Value;
+            Assert.Contains(names[1], browser.Get("Devices/DeviceDetails.aspx?idDevice=" + key));
+            browser.Get("Devices/DeviceList.aspx");
+            Command(browser, "ASPxGridView1", Regex.Match(row, "Delete:\\d+").Value);
+            Assert.Contains("Device deleted successfully", browser.Html);
+            Assert.DoesNotContain(names[1], browser.Get("Devices/DeviceList.aspx"));
+            Assert.Contains(names[0], browser.Html);
+        }
     }
 }
