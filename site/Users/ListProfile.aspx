@@ -2,5 +2,5 @@
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxGridView ID="GridViewEditService" runat="server"><Columns><dx:GridViewDataTextColumn FieldName="Name" /><dx:GridViewDataTextColumn FieldName="Description" /><dx:GridViewDataTextColumn FieldName="IdRoles" Name="edit"><DataItemTemplate><asp:ImageButton ID="ImageEditProfile" runat="server" OnCommand="ImageEditProfile_Command" CommandArgument='<%# Eval("IdRoles") %>' /><asp:ImageButton ID="ImageButtonCopy" runat="server" OnCommand="ImageButtonCopy_Command" CommandArgument='<%# Eval("IdRoles") %>' /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
-    <dx:ASPxButton ID="ButtonNew" runat="server" OnClick1="ButtonNew_Click1" />
+    <dx:ASPxButton ID="ButtonNew" runat="server" OnClick="ButtonNew_Click1" />
 </asp:Content>
