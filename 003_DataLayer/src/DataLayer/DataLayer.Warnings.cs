@@ -221,7 +221,7 @@ namespace DataLayer
         /// </summary>
         public DataTable GetWarningsDocumentsEmployeesByWarnings(string idWarnings, string employeeList, DateTime p3, DateTime p4)
         {
-            return GetDataTable(@"SELECT wde.idWarningsDocumentsEmployees AS id, wde.readed, wde.readDate, wde.downloaded, wde.downloadDate,
+            return GetDataTable(@"SELECT wde.idWarningsDocumentsEmployees AS id, wde.readed, wde.readDate, wde.downloaded, wde.downloaded AS download, wde.downloadDate,
                 w.idWarnings, w.title, w.publishDate, wd.documentName, e.idEmployees, e.number, e.name
                 FROM WarningsDocumentsEmployees wde
                 INNER JOIN WarningsDocuments wd ON wd.idWarningsDocuments = wde.idWarningsDocuments AND wd.deletedAt IS NULL
