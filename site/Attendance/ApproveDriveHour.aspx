@@ -13,7 +13,17 @@
     <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit2" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelFilter" runat="server" />
-    <dx:ASPxRadioButtonList ID="ASPxRadioButtonList" runat="server" />
+    <dx:ASPxRadioButtonList ID="ASPxRadioButtonList" runat="server"><Items><dx:ListEditItem Value="0" /><dx:ListEditItem Value="1" /></Items></dx:ASPxRadioButtonList>
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnHtmlRowCreated="ASPxGridView1_HtmlRowCreated"><Columns><dx:GridViewDataTextColumn Name="alterarEstado"><DataItemTemplate><asp:ImageButton ID="ButtonAprovar" runat="server" OnCommand="ButtonAprovar_Command" CommandArgument='<%# Eval("idWorkResume") %>' /><asp:ImageButton ID="ButtonRecusar" runat="server" OnCommand="ButtonRecusar_Command" CommandArgument='<%# Eval("idWorkResume") %>' /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>
+<script runat="server">
+    // The filter's item texts: the Resx strings for the values the code compares against.
+    protected override void OnPreRender(EventArgs e)
+    {
+        base.OnPreRender(e);
+        string[] texts = { time.track.logic.Resources.Localization.Resx.All, time.track.logic.Resources.Localization.Resx.ApproveDrivingTime };
+        for (int i = 0; i < texts.Length; i++) ASPxRadioButtonList.Items[i].Text = texts[i];
+        if (ASPxRadioButtonList.SelectedIndex < 0) ASPxRadioButtonList.SelectedIndex = 0;
+    }
+</script>

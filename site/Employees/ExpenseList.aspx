@@ -14,7 +14,17 @@
     <dx:ASPxLabel ID="ASPxLabelEndDate" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEditEndDate" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelFilter" runat="server" />
-    <dx:ASPxRadioButtonList ID="ASPxRadioButtonList" runat="server" />
+    <dx:ASPxRadioButtonList ID="ASPxRadioButtonList" runat="server"><Items><dx:ListEditItem Value="0" /><dx:ListEditItem Value="1" /><dx:ListEditItem Value="2" /><dx:ListEditItem Value="3" /></Items></dx:ASPxRadioButtonList>
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="IdExpenses" OnHtmlRowCreated="ASPxGridView1_HtmlRowCreated" OnRowUpdating="ASPxGridView1_RowUpdating" OnStartRowEditing="ASPxGridView1_StartRowEditing" OnHtmlDataCellPrepared="ASPxGridView1_HtmlDataCellPrepared"><Columns><dx:GridViewDataTextColumn FieldName="EmployeeNumber" /><dx:GridViewDataTextColumn FieldName="EmployeeName" /><dx:GridViewDataTextColumn FieldName="ExpenseType" /><dx:GridViewDataDateColumn FieldName="RequestDate" /><dx:GridViewDataTextColumn FieldName="Description" /><dx:GridViewDataTextColumn FieldName="RequestedValue" /><dx:GridViewDataTextColumn FieldName="ApprovedValue" /><dx:GridViewDataDateColumn FieldName="ExpectedPaymentDate" /><dx:GridViewDataCheckColumn FieldName="Paid" /><dx:GridViewDataTextColumn FieldName="Approvals" /><dx:GridViewDataTextColumn><DataItemTemplate><asp:Image ID="ImageNotApproved" runat="server" /><asp:Image ID="ImageApproved" runat="server" /><asp:Image ID="ImagePending" runat="server" /></DataItemTemplate></dx:GridViewDataTextColumn><dx:GridViewDataTextColumn Name="ApproveReject"><DataItemTemplate><asp:ImageButton ID="ButtonAprovar" runat="server" OnCommand="ButtonAprovar_Command" CommandArgument='<%# Eval("IdExpenses") %>' /><asp:ImageButton ID="ButtonRecusar" runat="server" OnCommand="ButtonRecusar_Command" CommandArgument='<%# Eval("IdExpenses") %>' /></DataItemTemplate></dx:GridViewDataTextColumn><dx:GridViewDataTextColumn><DataItemTemplate><asp:ImageButton ID="ImageButtonEdit" runat="server" OnCommand="ImageButtonEdit_Command" CommandArgument='<%# Eval("IdExpenses") %>' /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>
+<script runat="server">
+    // The filter's item texts: the Resx strings for the values the code compares against.
+    protected override void OnPreRender(EventArgs e)
+    {
+        base.OnPreRender(e);
+        string[] texts = { time.track.logic.Resources.Localization.Resx.All, time.track.logic.Resources.Localization.Resx.Pending, time.track.logic.Resources.Localization.Resx.Approved, time.track.logic.Resources.Localization.Resx.Rejected };
+        for (int i = 0; i < texts.Length; i++) ASPxRadioButtonList.Items[i].Text = texts[i];
+        if (ASPxRadioButtonList.SelectedIndex < 0) ASPxRadioButtonList.SelectedIndex = 0;
+    }
+</script>
