@@ -12,6 +12,6 @@
     <dx:ASPxDateEdit ID="ASPxDateEditStartDate" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelEndDate" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEditEndDate" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server"><Columns><dx:GridViewDataTextColumn Name="number" FieldName="Number" /><dx:GridViewDataTextColumn Name="name" FieldName="Name" /><dx:GridViewDataDateColumn Name="date" FieldName="Date" /><dx:GridViewDataComboBoxColumn Name="movementType" FieldName="MovimentType"><PropertiesComboBox TextField="Name" ValueField="IdMovimentsType" ValueType="System.Guid" /></dx:GridViewDataComboBoxColumn><dx:GridViewDataComboBoxColumn Name="terminal" FieldName="Device"><PropertiesComboBox TextField="Name" ValueField="IdDevices" ValueType="System.Guid" /></dx:GridViewDataComboBoxColumn><dx:GridViewDataComboBoxColumn FieldName="IdUser"><PropertiesComboBox TextField="Name" ValueField="IdUsers" ValueType="System.Guid" /></dx:GridViewDataComboBoxColumn><dx:GridViewDataTextColumn Name="justification" FieldName="Justification" /></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>

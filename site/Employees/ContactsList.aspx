@@ -8,6 +8,6 @@
     <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
     <dx:ASPxLabel ID="ASPxLabel3" runat="server" />
     <uc:SelectionTree ID="SelectionTree" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="IdEmployees"><Columns><dx:GridViewDataTextColumn Name="number" FieldName="Number" /><dx:GridViewDataTextColumn Name="name" FieldName="Name" /><dx:GridViewDataTextColumn Name="department" FieldName="DepartmentName" /><dx:GridViewDataTextColumn Name="phone" FieldName="CompanyPhoneDecrypt" /><dx:GridViewDataTextColumn Name="mobile" FieldName="CompanyMobilePhoneDecrypt" /><dx:GridViewDataTextColumn Name="email" FieldName="CompanyEmailDecrypt" /></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>

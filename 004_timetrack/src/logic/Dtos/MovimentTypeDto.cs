@@ -9,6 +9,7 @@ namespace time.track.logic.Dtos
     {
         [Key]
         public Guid IdMovimentsType { get; set; } = Guid.NewGuid();
+        public string Name { get; set; } = string.Empty;
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }
         public DateTime? DeletedAt { get; set; }
