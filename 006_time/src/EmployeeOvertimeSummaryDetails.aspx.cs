@@ -429,7 +429,7 @@ public partial class Employees_EmployeeOvertimeSummaryDetails : BasePageExtended
 
             DevExpress.Web.ASPxCheckBox cbAlterationApproved =
                 (DevExpress.Web.ASPxCheckBox)grid.FindRowCellTemplateControl(e.VisibleIndex, null, "chk");
-            var extraHoursAproved = SharedUtils.GetBool(grid.GetRowValues(e.VisibleIndex, "extraHoursAproved"), false);
+            var extraHoursAproved = SharedUtils.GetBool(grid.GetRowValues(e.VisibleIndex, "extraHoursApproved"), false);
             if (extraHoursAproved)
             {
                 cbAlterationApproved.Checked = true;
