@@ -273,6 +273,24 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void EmployeeWorkResumeNew_DayIsValidatedFromItsRow()
+        {
+            var employee = NewEmployee();
+            var browser = SignIn();
+            AddClocking(browser, employee, "03/12/2026", "09:00", EntryWork, true);
+            AddClocking(browser, employee, "03/12/2026", "17:00", ExitWork, true);
+            browser.Get("Attendance/EmployeeWorkResumeNew.aspx");
+            var fields = new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "03/12/2026" }, { "ASPxDateEdit2", "03/12/2026" } };
+            browser.Post(fields, "ASPxButtonConsult");
+            browser.Post(fields, "ASPxButtonRecalcData");
+            browser.Post(fields, "ASPxButtonConsult");
+
+            Press(browser, Button(Row(browser.Html, employee.Name), "ImageButtonApp"));
+            var day = new DateTime(2026, 12, 3);
+            Assert.True(Convert.ToBoolean(dl.GetWorkResume(day, day, employee.IdEmployees.ToString(), false, false, false, false, false, false).Rows.Cast<DataRow>().Single()["closed"]));
+        }
+
+        [Fact]
         public void EmployeesDataAssignment_SelectedRowGetsAClockingFromTheMovementsPanel()
         {
             var employee = NewEmployee();
