@@ -352,7 +352,6 @@ CREATE TABLE [BreaksType] (
     [IdBreaksType] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
     [DefaultDuration] DATETIME NULL,
     [Description] NVARCHAR(MAX) NULL,
-    [IdBreakType] UNIQUEIDENTIFIER NULL,
     [Name] NVARCHAR(MAX) NULL,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
@@ -2306,7 +2305,6 @@ CREATE TABLE [Roles] (
     [IsAdmin] BIT NULL,
     [Name] NVARCHAR(MAX) NULL,
     [OnlyIsData] INT NULL,
-    [OnlyIsDataBool] BIT NULL,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
     [DeletedAt] DATETIME NULL
@@ -3575,6 +3573,7 @@ CREATE TABLE [WorkResume] (
     [DriveHour] BIT NULL,
     [EfectiveWorkHours] DATETIME NULL,
     [EndOfDay] DATETIME NULL,
+    [ExpectedBreakHours] DATETIME NULL,
     [ExtraDiurnal] DATETIME NULL,
     [ExtraEnd] DATETIME NULL,
     [ExtraHours] DATETIME NULL,

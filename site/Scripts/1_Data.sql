@@ -80,7 +80,7 @@ INSERT INTO [BreaksType] ([IdBreaksType], [Name], [CreatedAt]) VALUES ('272a6f64
 INSERT INTO [BreaksType] ([IdBreaksType], [Name], [CreatedAt]) VALUES ('942d8365-abda-416e-92c0-c643848a3b2e', 'Dinner', '2024-01-01 00:00:00');
 INSERT INTO [BreaksType] ([IdBreaksType], [Name], [CreatedAt]) VALUES ('33301574-6f4b-474d-a747-8fbfe5aa3e48', 'Lunch', '2024-01-01 00:00:00');
 INSERT INTO [BreaksType] ([IdBreaksType], [Name], [CreatedAt]) VALUES ('b7256fc6-0494-4b44-b4cf-edb9e15ba12a', 'Snack', '2024-01-01 00:00:00');
-INSERT INTO [CanteenPlatesType] ([IdCanteenPlatesType], [name], [CreatedAt]) VALUES ('9fd2b3dd-ea8f-415a-bdb2-9e2faecc32a8', 'Canteen Plates Type', '2024-01-01 00:00:00');
+INSERT INTO [CanteenPlatesType] ([IdCanteenPlatesType], [name], [CreatedAt]) VALUES ('f218c7c4-a0dc-44e6-9b59-e14d0fc546f0', 'Canteen Plates Type', '2024-01-01 00:00:00');
 INSERT INTO [CommandsDevicesType] ([IdCommandsDevicesType], [name], [CreatedAt]) VALUES ('93c93360-28cd-4eb6-8688-1b21f021fecd', 'Delete Users', '2024-01-01 00:00:00');
 INSERT INTO [CommandsDevicesType] ([IdCommandsDevicesType], [name], [CreatedAt]) VALUES ('b6384664-56ee-42ad-b254-3b253993d45c', 'Get Movements', '2024-01-01 00:00:00');
 INSERT INTO [CommandsDevicesType] ([IdCommandsDevicesType], [name], [CreatedAt]) VALUES ('248ddf22-31de-4dfc-b0e7-0ffe6de2e189', 'Get Users', '2024-01-01 00:00:00');
@@ -431,6 +431,9 @@ INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('ca83731a-1
 INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('7a8def61-a61c-4166-8542-1491e29c74d6', 'timetrack Portal Tracking Requests', '2024-01-01 00:00:00');
 INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('7129ccd6-618c-445d-8161-98385859377c', 'timetrack Portal Vacations Approve Group', '2024-01-01 00:00:00');
 INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('df8ec75c-d86b-4cfa-b848-93d27a6ab68b', 'timetrack Portal Vacations Read', '2024-01-01 00:00:00');
+INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('6ed1555a-481d-41e7-aee1-a5eea3c4b170', 'timetrack Portal Vacations Mark', '2024-01-01 00:00:00');
+INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('6ed1555a-481d-41e7-aee1-a5eea3c4b171', 'timetrack Portal Vacations Unmark', '2024-01-01 00:00:00');
+INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('6ed1555a-481d-41e7-aee1-a5eea3c4b175', 'timetrack Portal Vacations Approve', '2024-01-01 00:00:00');
 INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('84d420ce-ecee-4824-8bfd-8fa2c6555f3a', 'timetrack Portal Warnings Create', '2024-01-01 00:00:00');
 INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('3337094d-ac66-490e-9e67-f746343a44e0', 'timetrack Portal Warnings Delete', '2024-01-01 00:00:00');
 INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('1a7c02ac-bbd1-4edf-9fc4-5223e1a2bc6c', 'timetrack Portal Warnings Read', '2024-01-01 00:00:00');
@@ -573,7 +576,7 @@ INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [Crea
 INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('cbbb720b-b542-5e01-ba56-54eea19be49d', 'faultInCaseOfMissingFixedSchedule', 'False', 'False', '2024-01-01 00:00:00');
 INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('cb4fec6a-e815-55a9-942c-301bbb620260', 'firstDayOfProcessingExtraHoursUntilAndAfterLimit', '0', '0', '2024-01-01 00:00:00');
 INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('d75e6a53-4f9c-5262-bb8b-c36f6ec0a5f8', 'fullEffectiveHours', 'False', 'False', '2024-01-01 00:00:00');
-INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('c0ccb6f4-8af0-52bf-80f6-cddec6f1c62a', 'gmtTime', '', '', '2024-01-01 00:00:00');
+INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('c0ccb6f4-8af0-52bf-80f6-cddec6f1c62a', 'gmtTime', 'UTC', 'UTC', '2024-01-01 00:00:00');
 INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('d551a5f4-0416-57fb-b6fa-44319a8ce876', 'hiddeExtraHoursOnDayWithSchedule', 'False', 'False', '2024-01-01 00:00:00');
 INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('5171af4d-0919-5b84-a903-614b5ec640d6', 'holidayAsNormalDayIfEmployeeHasSchedule', 'False', 'False', '2024-01-01 00:00:00');
 INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('10066a99-db53-5923-94b1-ca788a4fd175', 'holidaysBackColor', '', '', '2024-01-01 00:00:00');
@@ -779,6 +782,6 @@ INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [Crea
 INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('a0ac4141-93ba-5c55-acdf-8c4a9b484b66', 'weekendsTextColor', '', '', '2024-01-01 00:00:00');
 INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('9f9bd5f0-9c38-5d7b-91ce-e8c3dbb6b2b3', 'workHoursOnlyInScheduleTime', 'False', 'False', '2024-01-01 00:00:00');
 
-INSERT INTO [Employees] ([IdEmployees], [Name], [Number], [IdDepartment], [IdProfile], [Enable], [TypeOfApproval], [CreatedAt]) VALUES ('7cb77f70-b477-4987-9882-893cfa1c0667', 'Administrador', 0, '623e6c22-5f51-469d-851e-818b95d5bf33', 'f48782f5-94d3-40c3-b701-2d3d3286f649', 1, 0, '2024-01-01 00:00:00');
+INSERT INTO [Employees] ([IdEmployees], [Name], [Number], [IdDepartment], [IdProfile], [Enable], [TypeOfApproval], [DifferentParameters], [CreatedAt]) VALUES ('7cb77f70-b477-4987-9882-893cfa1c0667', 'Administrador', 0, '623e6c22-5f51-469d-851e-818b95d5bf33', 'f48782f5-94d3-40c3-b701-2d3d3286f649', 1, 0, 0, '2024-01-01 00:00:00');
 INSERT INTO [Users] ([IdUsers], [IdEmployees], [Name], [Username], [Password], [Active], [CreatedAt]) VALUES ('4a4ba34f-3395-4544-843c-db227dd9c1fb', '7cb77f70-b477-4987-9882-893cfa1c0667', 'Administrador', 'admin', '21232f297a57a5a743894a0e4a801fc3', 1, '2024-01-01 00:00:00');
 INSERT INTO [UsersRoles] ([IdUsersRoles], [IdUsers], [IdRoles], [CreatedAt]) VALUES ('f6f2c651-c45c-5fce-9538-1104b42605f5', '4a4ba34f-3395-4544-843c-db227dd9c1fb', '92146e9b-5e40-4130-8b6e-00d72f684a16', '2024-01-01 00:00:00');

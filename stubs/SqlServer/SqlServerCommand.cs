@@ -1,6 +1,6 @@
 // Stands in for SQL Server's command (System.Data.SqlClient.SqlCommand): rewrites the T-SQL the
 // program sends (TSql.Rewrite) and runs it on PostgreSQL through Npgsql. A bit column is smallint
-// on PostgreSQL, so bool parameters go as 0/1; DateTime parameters go as timestamp.
+// on PostgreSQL, so bool parameters go as 0/1 (and a scalar bit reads back as Boolean); DateTime parameters go as timestamp.
 using System.Data;
 using System.Data.Common;
 using Npgsql;
@@ -66,7 +66,8 @@ namespace SqlServer
         public override object ExecuteScalar()
         {
             Translate();
-            return inner.ExecuteScalar();
+            object value = inner.ExecuteScalar();
+            return value is short bit ? (object)(bit != 0) : value;
         }
 
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)

@@ -1,7 +1,8 @@
 // Stands in for SQL Server's data reader (System.Data.SqlClient.SqlDataReader) over Npgsql's.
 // PostgreSQL folds unquoted names to lower case; a result column whose name the statement spells
 // (an alias such as "AS Count", or "e.idEmployees") gets that spelling back, as SQL Server gives
-// it. Integer and bit getters convert as SQL Server's types would read.
+// it. Integer and bit getters convert as SQL Server's types would read; a bit column (smallint
+// here, the type only bit is given) reads back as Boolean.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -33,8 +34,12 @@ namespace SqlServer
             if (table != null)
             {
                 table.Columns["ColumnName"].ReadOnly = false;
+                table.Columns["DataType"].ReadOnly = false;
                 foreach (DataRow row in table.Rows)
+                {
                     row["ColumnName"] = GetName(Convert.ToInt32(row["ColumnOrdinal"]));
+                    row["DataType"] = GetFieldType(Convert.ToInt32(row["ColumnOrdinal"]));
+                }
             }
             return table;
         }
@@ -56,7 +61,7 @@ namespace SqlServer
         public override decimal GetDecimal(int ordinal) => Convert.ToDecimal(inner.GetValue(ordinal));
         public override double GetDouble(int ordinal) => Convert.ToDouble(inner.GetValue(ordinal));
         public override IEnumerator GetEnumerator() => new DbEnumerator(this);
-        public override Type GetFieldType(int ordinal) => inner.GetFieldType(ordinal);
+        public override Type GetFieldType(int ordinal) => IsBit(ordinal) ? typeof(bool) : inner.GetFieldType(ordinal);
         public override float GetFloat(int ordinal) => Convert.ToSingle(inner.GetValue(ordinal));
         public override Guid GetGuid(int ordinal) => inner.GetGuid(ordinal);
         public override short GetInt16(int ordinal) => Convert.ToInt16(inner.GetValue(ordinal));
@@ -64,8 +69,17 @@ namespace SqlServer
         public override long GetInt64(int ordinal) => Convert.ToInt64(inner.GetValue(ordinal));
         public override int GetOrdinal(string name) => inner.GetOrdinal(name);
         public override string GetString(int ordinal) => inner.GetString(ordinal);
-        public override object GetValue(int ordinal) => inner.GetValue(ordinal);
-        public override int GetValues(object[] values) => inner.GetValues(values);
+        public override object GetValue(int ordinal) => IsBit(ordinal) && !inner.IsDBNull(ordinal) ? (object)(inner.GetInt16(ordinal) != 0) : inner.GetValue(ordinal);
+
+        public override int GetValues(object[] values)
+        {
+            int count = Math.Min(values.Length, FieldCount);
+            for (int i = 0; i < count; i++)
+                values[i] = GetValue(i);
+            return count;
+        }
+
+        private bool IsBit(int ordinal) => inner.GetFieldType(ordinal) == typeof(short);
         public override bool IsDBNull(int ordinal) => inner.IsDBNull(ordinal);
         public override bool NextResult() => inner.NextResult();
         public override bool Read() => inner.Read();

@@ -10,7 +10,7 @@ namespace DataLayer
     {
         /// <summary>An absence with its employee (number, name), department (depName) and reason (reasonName, code, colors, rules).</summary>
         private const string AbsenceSelect = @"SELECT a.*, a.reason AS idReason, a.reason AS idReasons, a.idEmployees AS idEmployee, e.number, e.name, e.name AS emplName, e.name AS nameEmployee, e.notes, e.numberProfessionalSituation, e.rhEmployeeNumber, d.name AS depName, d.code AS departmentCode,
-                    r.name AS reasonName, r.name AS nameReason, r.code, r.code AS codeReason, r.abbreviation, r.backColor, r.textColor, r.countAbsenteeism, r.countAsPresence, r.exportedInDays, r.discountFromVacations
+                    r.name AS reasonName, r.name AS nameReason, r.code, r.code AS codeReason, r.abbreviation, r.backColor, r.textColor, r.countAbsenteeism, r.countAsPresence, r.exportedInDays, r.discountFromVacations, ISNULL(r.discountFromExpectedHours, 0) AS discountFromExpectedHours
                 FROM Absences a
                 INNER JOIN Employees e ON e.idEmployees = a.idEmployees
                 LEFT JOIN Department d ON d.idDepartment = e.idDepartment
@@ -172,23 +172,39 @@ namespace DataLayer
 
         #region Exceptions
 
+        /// <summary>Adds the exception unless the employee's day already has a live one of that type (a recalculation finds it again).</summary>
         public void addException(DateTime date, string idEmployee, string idMoviments, string idExceptionsType, int ignored, string description)
         {
-            Execute(@"INSERT INTO Exceptions (idExceptions, date, idEmployees, idMoviments, idExceptionsType, ignored, description, createdAt)
-                VALUES (@Id, @Date, @IdEmployees, @IdMoviments, @IdType, @Ignored, @Description, @Now)",
+            if (Convert.ToInt32(Scalar("SELECT COUNT(*) FROM Exceptions WHERE deletedAt IS NULL AND idEmployee = @IdEmployees AND date = @Date AND idExceptionsType = @IdType",
+                new { IdEmployees = G(idEmployee), Date = date, IdType = G(idExceptionsType) }) ?? 0) > 0)
+                return;
+            Execute(@"INSERT INTO Exceptions (idExceptions, date, idEmployee, idEmployees, idMoviments, idExceptionsType, ignored, description, createdAt)
+                VALUES (@Id, @Date, @IdEmployees, @IdEmployees, @IdMoviments, @IdType, @Ignored, @Description, @Now)",
                 new { Id = Guid.NewGuid(), Date = date, IdEmployees = G(idEmployee), IdMoviments = GOrNull(idMoviments), IdType = GOrNull(idExceptionsType), Ignored = ignored, Description = description ?? "", Now = DateTime.Now });
         }
 
         public DataTable GetEmployeeExceptionFromDateInterval(string idEmployee, DateTime startDate, DateTime endDate)
         {
-            return GetDataTable(@"SELECT ex.*, et.name AS exceptionType FROM Exceptions ex LEFT JOIN ExceptionsType et ON et.idExceptionsType = ex.idExceptionsType
-                WHERE ex.deletedAt IS NULL AND ex.idEmployees = @IdEmployees AND ex.date BETWEEN @Start AND @End ORDER BY ex.date",
+            // ShowExceptions reads the type's id as exceptionType, the description as comments, and the day, month and year of the date
+            DataTable dt = GetDataTable(@"SELECT ex.*, ex.idExceptions AS idException, ex.idMoviments AS idMoviment, ex.idExceptionsType AS exceptionType, ex.description AS comments, 0 AS priority, 0 AS trated
+                FROM Exceptions ex
+                WHERE ex.deletedAt IS NULL AND ex.idEmployee = @IdEmployees AND ex.date BETWEEN @Start AND @End ORDER BY ex.date",
                 new { IdEmployees = G(idEmployee), Start = startDate, End = endDate });
+            foreach (string part in new[] { "day", "month", "year" })
+                dt.Columns.Add(part, typeof(int));
+            foreach (DataRow row in dt.Rows)
+            {
+                DateTime day = Convert.ToDateTime(row["date"]);
+                row["day"] = day.Day;
+                row["month"] = day.Month;
+                row["year"] = day.Year;
+            }
+            return dt;
         }
 
         public DataTable GetAllExceptionType()
         {
-            return GetDataTable("SELECT * FROM ExceptionsType WHERE deletedAt IS NULL ORDER BY name");
+            return GetDataTable("SELECT *, idExceptionsType AS idExceptionType FROM ExceptionsType WHERE deletedAt IS NULL ORDER BY name");
         }
 
         #endregion

@@ -638,14 +638,7 @@ namespace DataLayer
             if (!showApproved)
                 sql += " AND edc.approved = 0";
             sql += " ORDER BY edc.createdAt " + (order == "DESC" ? "DESC" : "ASC");
-            DataTable dt = GetDataTable(sql);
-            if (!dt.Columns.Contains("valueText"))
-                dt.Columns.Add("valueText", typeof(string));
-            if (!dt.Columns.Contains("oldValueText"))
-                dt.Columns.Add("oldValueText", typeof(string));
-            foreach (DataColumn column in dt.Columns)
-                column.ReadOnly = false;
-            return dt;
+            return GetDataTable(sql);
         }
 
         /// <summary>The data changes of the employees (quoted list) in the interval.</summary>

@@ -463,11 +463,13 @@ namespace DataLayer
             return GetDataTable("SELECT * FROM TrackingRequests WHERE deletedAt IS NULL AND idGeneral = @IdGeneral ORDER BY dateRequest", new { IdGeneral = G(idGeneral) });
         }
 
-        public DataTable getTrackingRequestsCompleteByEmployeeAndDate(string idEmployees, DateTime startDate, DateTime endDate, bool onlyPending)
+        /// <summary>Requests of the employees made in the interval, or (searchByOccurrenceDate) whose movement, absence or vacation (idGeneral) falls in it.</summary>
+        public DataTable getTrackingRequestsCompleteByEmployeeAndDate(string idEmployees, DateTime startDate, DateTime endDate, bool searchByOccurrenceDate)
         {
+            string date = searchByOccurrenceDate ? "COALESCE(m.date, a.startDate, v.startDate)" : "tr.dateRequest";
             return GetDataTable(@"SELECT tr.*, e.number, e.name FROM TrackingRequests tr INNER JOIN Employees e ON e.idEmployees = tr.idEmployeesRequest
-                WHERE tr.deletedAt IS NULL AND tr.idEmployeesRequest IN (" + InList(idEmployees) + ") AND tr.dateRequest BETWEEN @Start AND @End" +
-                (onlyPending ? " AND (tr.approvedRejected IS NULL OR tr.approvedRejected = '')" : "") + " ORDER BY tr.dateRequest",
+                LEFT JOIN Moviments m ON m.idMoviments = tr.idGeneral LEFT JOIN Absences a ON a.idAbsences = tr.idGeneral LEFT JOIN Vacations v ON v.idVacations = tr.idGeneral
+                WHERE tr.deletedAt IS NULL AND tr.idEmployeesRequest IN (" + InList(idEmployees) + ") AND " + date + " BETWEEN @Start AND @End ORDER BY " + date,
                 new { Start = startDate, End = endDate });
         }
 

@@ -9,9 +9,9 @@ namespace DataLayer
 {
     public partial class DataLayer
     {
-        /// <summary>A day's work resume with its employee (idEmployees, number, name/emplName, rhEmployeeNumber, photo) and department (depName/department).</summary>
+        /// <summary>A day's work resume with its employee (idEmployees, number, name/emplName, rhEmployeeNumber, photo), department (depName/department) and schedule (schedule, idSchedules, entryHour, exitHour, minWorkHours).</summary>
         private const string WorkResumeSelect = @"SELECT w.*, w.idEmployee AS idEmployees, e.number, e.name, e.name AS emplName, e.rhEmployeeNumber, e.photo, e.numberProfessionalSituation,
-                    d.name AS depName, d.name AS department, s.minWorkHours
+                    d.name AS depName, d.name AS department, s.minWorkHours, s.name AS schedule, s.idSchedules, s.entryHour, s.exitHour
                 FROM WorkResume w
                 INNER JOIN Employees e ON e.idEmployees = w.idEmployee
                 LEFT JOIN Department d ON d.idDepartment = e.idDepartment

@@ -16,7 +16,9 @@ namespace time.track.logic.Dtos
         public bool IsNew { get; set; }
         public string Name { get; set; } = string.Empty;
         public int OnlyIsData { get; set; }
-        public bool OnlyIsDataBool { get; set; }
+        /// <summary>OnlyIsData (1 = checked) read as a flag.</summary>
+        [NotMapped]
+        public bool OnlyIsDataBool { get => OnlyIsData == 1; set => OnlyIsData = value ? 1 : 0; }
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }
         public DateTime? DeletedAt { get; set; }

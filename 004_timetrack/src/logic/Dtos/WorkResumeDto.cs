@@ -36,8 +36,9 @@ namespace time.track.logic.Dtos
         [NotMapped]
         public TimeSpan EfectiveWorkHoursTimeSpan { get => EfectiveWorkHours.TimeOfDay; set => EfectiveWorkHours = SharedUtils.GetMinimunDate().Add(value); }
         public DateTime EndOfDay { get; set; }
+        public DateTime ExpectedBreakHours { get; set; }
         [NotMapped]
-        public TimeSpan ExpectedBreakHoursTimeSpan { get; set; }
+        public TimeSpan ExpectedBreakHoursTimeSpan { get => ExpectedBreakHours.TimeOfDay; set => ExpectedBreakHours = SharedUtils.GetMinimunDate().Add(value); }
         public DateTime ExtraDiurnal { get; set; }
         [NotMapped]
         public TimeSpan ExtraDiurnalTimeSpan { get => ExtraDiurnal.TimeOfDay; set => ExtraDiurnal = SharedUtils.GetMinimunDate().Add(value); }

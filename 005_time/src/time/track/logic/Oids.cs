@@ -83,7 +83,7 @@ namespace time.track.logic
         public static readonly Guid idBreakTypeDinner = new Guid("942d8365-abda-416e-92c0-c643848a3b2e");
         public static readonly Guid idBreakTypeLunch = new Guid("33301574-6f4b-474d-a747-8fbfe5aa3e48");
         public static readonly Guid idBreakTypeSnack = new Guid("b7256fc6-0494-4b44-b4cf-edb9e15ba12a");
-        public static readonly Guid idCanteenPlatesType = new Guid("9fd2b3dd-ea8f-415a-bdb2-9e2faecc32a8");
+        public static readonly Guid idCanteenPlatesType = new Guid("f218c7c4-a0dc-44e6-9b59-e14d0fc546f0");
         public static readonly Guid idCity = new Guid("34e64f4f-07a3-4723-a660-27a1eef32f0d");
         public static readonly Guid idCommandsDeleteUsers = new Guid("93c93360-28cd-4eb6-8688-1b21f021fecd");
         public static readonly Guid idCommandsGetMovements = new Guid("b6384664-56ee-42ad-b254-3b253993d45c");
