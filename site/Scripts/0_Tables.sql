@@ -545,7 +545,7 @@ CREATE TABLE [CommandsDevices] (
     [UpdatedAt] DATETIME NULL,
     [DeletedAt] DATETIME NULL,
     [type] INT NULL,
-    [done] BIT NULL,
+    [done] BIT NULL DEFAULT 0,
     [requestDate] DATETIME NULL,
     [conclusionDate] DATETIME NULL
 );
@@ -3689,3 +3689,12 @@ CREATE TABLE [ZonesTaskManagement] (
     [DeletedAt] DATETIME NULL,
     [CreatedAt] DATETIME NULL
 );
+
+-- The BI dashboard's data sources (DashboardBI) read these views; EXEC keeps each CREATE VIEW alone in its batch.
+EXEC('CREATE VIEW DashboardMovements AS SELECT m.idMoviments, m.date, e.number, e.name, d.name AS department, dev.name AS device, m.isAccessMoviment FROM Moviments m INNER JOIN Employees e ON e.idEmployees = m.idEmployee LEFT JOIN Department d ON d.idDepartment = e.idDepartment LEFT JOIN Devices dev ON dev.idDevices = m.device WHERE m.deletedAt IS NULL AND m.ignored = 0 AND e.deletedAt IS NULL');
+EXEC('CREATE VIEW DashboardZoneMovements AS SELECT m.idMoviments, m.date, az.name AS zone, dev.name AS device, e.number, e.name FROM Moviments m INNER JOIN Employees e ON e.idEmployees = m.idEmployee INNER JOIN AccessZonesDevices azd ON azd.idDevices = m.device AND azd.deletedAt IS NULL INNER JOIN AccessZones az ON az.idAccessZones = azd.idAccessZones LEFT JOIN Devices dev ON dev.idDevices = m.device WHERE m.deletedAt IS NULL AND m.ignored = 0 AND az.deletedAt IS NULL');
+EXEC('CREATE VIEW DashboardStatistics AS SELECT date, employeesIn, employeesLate, employeesLateOut, employeesOnBreak, employeesFault, employeesVacation, employeesAbsences, employeesExtraHours, connectedDevices, employeesOthers FROM Statistics WHERE deletedAt IS NULL');
+EXEC('CREATE VIEW DashboardWarnings AS SELECT w.idWarnings, w.title, w.description, w.publishDate, e.name AS author FROM Warnings w LEFT JOIN Employees e ON e.idEmployees = w.idEmployees WHERE w.deletedAt IS NULL');
+EXEC('CREATE VIEW DashboardCommunications AS SELECT cd.idCommandsDevices, dev.name AS device, t.name AS command, cd.requestDate, cd.conclusionDate, cd.done FROM CommandsDevices cd LEFT JOIN Devices dev ON dev.idDevices = cd.idDevices LEFT JOIN CommandsDevicesType t ON t.idCommandsDevicesType = cd.idCommandsDevicesType WHERE cd.deletedAt IS NULL');
+EXEC('CREATE VIEW DashboardOccupationDevice AS SELECT dev.idDevices, dev.name AS device, CAST(m.date AS DATE) AS day, COUNT(DISTINCT m.idEmployee) AS employees FROM Moviments m INNER JOIN Devices dev ON dev.idDevices = m.device WHERE m.deletedAt IS NULL AND m.ignored = 0 GROUP BY dev.idDevices, dev.name, CAST(m.date AS DATE)');
+EXEC('CREATE VIEW DashboardOccupationZone AS SELECT az.idAccessZones, az.name AS zone, l.actualCapacity, l.actualMaxCapacity, l.status, l.createdAt AS date FROM AccessZonesCapacityLog l INNER JOIN AccessZones az ON az.idAccessZones = l.idAccessZones WHERE l.deletedAt IS NULL AND az.deletedAt IS NULL');

@@ -10,6 +10,7 @@ namespace SqlServer
     public static class TSql
     {
         private const RegexOptions Options = RegexOptions.IgnoreCase | RegexOptions.CultureInvariant;
+        private static readonly Regex ExecLiteral = new Regex(@"\bEXEC\s*\(\s*'((?:[^']|'')*)'\s*\)", Options);
         private static readonly Regex Literal = new Regex(@"'(?:[^']|'')*'|--[^\n]*", Options);
         private static readonly Regex LiteralMark = new Regex("\u0001(\\d+)\u0002", Options);
         private static readonly Regex NotRewritten = new Regex(@"\b(CROSS\s+APPLY|FOR\s+XML|CONVERT\s*\(|STUFF\s*\(|GETDATE\s*\(|NEWID\s*\(|DATEADD\s*\(|DATEDIFF\s*\(|DATEPART\s*\(|IIF\s*\(|LEN\s*\(|CHARINDEX\s*\(|SCOPE_IDENTITY|NOLOCK)|@@\w+", Options);
@@ -33,6 +34,8 @@ namespace SqlServer
         /// <summary>The statement in PostgreSQL.</summary>
         public static string Rewrite(string sql)
         {
+            // EXEC('statement') -> statement
+            sql = ExecLiteral.Replace(sql, m => m.Groups[1].Value.Replace("''", "'"));
             // String literals and -- comments are set aside while the statement is rewritten.
             var literals = new List<string>();
             string s = Literal.Replace(sql, m => { literals.Add(m.Value); return "\u0001" + (literals.Count - 1) + "\u0002"; });

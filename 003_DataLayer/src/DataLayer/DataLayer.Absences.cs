@@ -82,8 +82,11 @@ namespace DataLayer
         /// The employee's absences that overlap the interval; every caller's interval holds date
         /// (a month for EmployeesMonthWorkResume), so date and isento narrow nothing.
         /// </summary>
+        /// <summary>The employee's absences in the interval; an end given as a date (00:00) counts to that day's last second, as the other callers pass it.</summary>
         public DataTable GetEmployeeAbsencesFromDate(string idEmployee, DateTime startDate, DateTime endDate, DateTime date, bool isento, bool onlyApproved, bool p7)
         {
+            if (endDate.TimeOfDay == TimeSpan.Zero)
+                endDate = endDate.AddDays(1).AddSeconds(-1);
             return GetDataTable(AbsenceSelect + "AND a.idEmployees = @IdEmployees AND a.startDate <= @End AND a.endDate >= @Start" + (onlyApproved ? " AND a.approved = 1" : "") + " ORDER BY a.startDate",
                 new { IdEmployees = G(idEmployee), Start = startDate, End = endDate });
         }

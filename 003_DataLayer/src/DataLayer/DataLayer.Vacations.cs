@@ -126,10 +126,10 @@ namespace DataLayer
                 new { Start = new DateTime(year, 1, 1), End = new DateTime(year + 1, 1, 1) });
         }
 
-        /// <summary>The employee's vacations of the year changed after the date.</summary>
+        /// <summary>The employee's vacations of the year last written before the date (those a save since then left untouched).</summary>
         public DataTable GetEmployeeAllVacationsYearByUpdatedAt(string idEmployee, int year, DateTime date)
         {
-            return GetDataTable(VacationSelect + "AND v.idEmployees = @IdEmployees AND v.startDate >= @Start AND v.startDate < @End AND (v.updatedAt >= @Date OR v.createdAt >= @Date) ORDER BY v.startDate",
+            return GetDataTable(VacationSelect + "AND v.idEmployees = @IdEmployees AND v.startDate >= @Start AND v.startDate < @End AND ISNULL(v.updatedAt, v.createdAt) < @Date ORDER BY v.startDate",
                 new { IdEmployees = G(idEmployee), Start = new DateTime(year, 1, 1), End = new DateTime(year + 1, 1, 1), Date = date });
         }
 
@@ -205,15 +205,16 @@ namespace DataLayer
         /// <summary>Older (last year's) vacation days of the employee waiting for approval.</summary>
         public DataTable GetOlderVacationsToApprove(string idEmployee, int year)
         {
-            return GetDataTable("SELECT * FROM VacationsResume WHERE deletedAt IS NULL AND idEmployee = @IdEmployee AND year = @Year AND older > 0 AND olderApproved = 0",
+            return GetDataTable(@"SELECT vr.*, e.name, e.idEmployees FROM VacationsResume vr INNER JOIN Employees e ON e.idEmployees = vr.idEmployee
+                WHERE vr.deletedAt IS NULL AND vr.idEmployee = @IdEmployee AND vr.year = @Year AND vr.older > 0 AND vr.olderApproved = 0",
                 new { IdEmployee = G(idEmployee), Year = year });
         }
 
-        public void AddVacationsResume(string idEmployee, int year, double total, int used, double older, string p6, string notes, bool olderApprovalRequired)
+        public void AddVacationsResume(string idEmployee, int year, double total, int used, double older, string p6, string notes, bool olderApproved)
         {
             Execute(@"INSERT INTO VacationsResume (idVacationsResume, idEmployee, year, total, used, older, olderApproved, code, notes, manualyClassified, createdAt)
                 VALUES (@Id, @IdEmployee, @Year, @Total, @Used, @Older, @OlderApproved, @Code, @Notes, 0, @Now)",
-                new { Id = Guid.NewGuid(), IdEmployee = G(idEmployee), Year = year, Total = total, Used = (double)used, Older = older, OlderApproved = !olderApprovalRequired, Code = p6 ?? "", Notes = notes ?? "", Now = DateTime.Now });
+                new { Id = Guid.NewGuid(), IdEmployee = G(idEmployee), Year = year, Total = total, Used = (double)used, Older = older, OlderApproved = olderApproved, Code = p6 ?? "", Notes = notes ?? "", Now = DateTime.Now });
         }
 
         public void UpdateVacationsResume(string idVacationsResume, string idEmployee, int year, double total, double used, double older, string p7, string notes)

@@ -200,10 +200,10 @@ namespace DataLayer
             return GetDataTable("SELECT idWarningsDocuments, idWarnings, documentBytes, documentName FROM WarningsDocuments WHERE idWarningsDocuments = @Id", new { Id = G(idWarning) });
         }
 
-        /// <summary>The documents of the warning, in the column order the warning page adds new ones.</summary>
+        /// <summary>The documents of the warning, in the column order the warning page adds new ones (idWarnings as text: a new warning's files carry "-1").</summary>
         public DataTable getWarningsDocumentsByWarning(string id)
         {
-            return GetDataTable("SELECT idWarningsDocuments, idWarnings, documentBytes, documentName FROM WarningsDocuments WHERE deletedAt IS NULL AND idWarnings = @Id ORDER BY createdAt",
+            return GetDataTable("SELECT idWarningsDocuments, CAST(idWarnings AS VARCHAR(36)) AS idWarnings, documentBytes, documentName FROM WarningsDocuments WHERE deletedAt IS NULL AND idWarnings = @Id ORDER BY createdAt",
                 new { Id = G(id) });
         }
 

@@ -35,6 +35,7 @@ namespace DevExpress.Web
         private readonly List<Tuple<TableRow, GridViewRowType, int>> builtRows = new List<Tuple<TableRow, GridViewRowType, int>>();
         private readonly List<Control> toBind = new List<Control>();
         private string rowError;
+        private int? postedEditRow;        // the row in edit on the page that posted (-2: a new row)
         private Dictionary<GridViewColumn, string> cellErrors;
 
         public ASPxGridView() : base(HtmlTextWriterTag.Div) { columns.Grid = this; }
@@ -264,7 +265,10 @@ namespace DevExpress.Web
             ViewState["Fields"] = fields;
             ViewState["FieldTypes"] = fieldTypes;
             ViewState["Rows"] = rows.ToArray();
-            ViewState["ColumnState"] = columns.Select(c => new object[] { c.Caption, c.Visible }).ToArray();
+            // command columns keep the buttons a page showed or hid once (e.g. by the user's rights)
+            ViewState["ColumnState"] = columns.Select(c => c is GridViewCommandColumn cc
+                ? new object[] { c.Caption, c.Visible, cc.ShowEditButton, cc.ShowNewButton, cc.ShowNewButtonInHeader, cc.ShowDeleteButton, cc.CustomButtons.Select(b => new object[] { b.Visibility, b.Visible }).ToArray() }
+                : new object[] { c.Caption, c.Visible }).ToArray();
             return base.SaveViewState();
         }
 
@@ -274,9 +278,25 @@ namespace DevExpress.Web
             fields = (string[])ViewState["Fields"] ?? new string[0];
             fieldTypes = (Type[])ViewState["FieldTypes"] ?? new Type[0];
             rows = ((object[][])ViewState["Rows"] ?? new object[0][]).ToList();
+            postedEditRow = !IsEditing ? (int?)null : IsNewRowEditing ? -2 : EditingRowVisibleIndex;
             if (columns.Count == 0) EnsureAutoColumns();
             if (ViewState["ColumnState"] is object[][] state && state.Length == columns.Count)
-                for (var i = 0; i < state.Length; i++) { columns[i].Caption = (string)state[i][0]; columns[i].Visible = (bool)state[i][1]; }
+                for (var i = 0; i < state.Length; i++)
+                {
+                    columns[i].Caption = (string)state[i][0];
+                    columns[i].Visible = (bool)state[i][1];
+                    if (!(columns[i] is GridViewCommandColumn cc) || state[i].Length < 7) continue;
+                    cc.ShowEditButton = (bool)state[i][2];
+                    cc.ShowNewButton = (bool)state[i][3];
+                    cc.ShowNewButtonInHeader = (bool)state[i][4];
+                    cc.ShowDeleteButton = (bool)state[i][5];
+                    var buttons = (object[][])state[i][6];
+                    for (var j = 0; j < Math.Min(buttons.Length, cc.CustomButtons.Count); j++)
+                    {
+                        cc.CustomButtons[j].Visibility = (GridViewCustomButtonVisibility)buttons[j][0];
+                        cc.CustomButtons[j].Visible = (bool)buttons[j][1];
+                    }
+                }
             ChildControlsCreated = false;
         }
 
@@ -297,6 +317,18 @@ namespace DevExpress.Web
             // set first: HtmlRowCreated handlers look up template controls (EnsureChildControls) while the rows are built
             ChildControlsCreated = true;
             BuildTable(dataBinding);
+            // a page that binds on every postback rebuilds the row in edit: its template editors take what was posted again
+            if (dataBinding && Page != null && Page.IsPostBack && IsEditing && postedEditRow == (IsNewRowEditing ? -2 : EditingRowVisibleIndex))
+                foreach (var container in editContainers.Values) LoadPosted(container, Page.Request.Form);
+        }
+
+        private static void LoadPosted(Control control, NameValueCollection form)
+        {
+            foreach (Control child in control.Controls)
+            {
+                if (child is IPostBackDataHandler editor) editor.LoadPostData(child.UniqueID, form);
+                LoadPosted(child, form);
+            }
         }
 
         private void BuildTable(bool dataBinding)
