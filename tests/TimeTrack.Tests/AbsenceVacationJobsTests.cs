@@ -160,6 +160,14 @@ namespace TimeTrack.Tests
                 var resume = dl.GetEmployeeYearVacationsResume(employee.IdEmployees.ToString(), year).Rows.Cast<DataRow>().Single();
                 Assert.Equal(22, Convert.ToDouble(resume["total"]));
                 Assert.Equal(3, Convert.ToDouble(resume["used"]));
+
+                // The yearly calendar (Vacations): Consult shows the three days, a Save that leaves them marked keeps them booked.
+                browser.Get("AbsencesVacations/Vacations.aspx");
+                browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$F", employee.IdEmployees.ToString() } }, "ASPxButtonConsult");
+                string june = System.Text.RegularExpressions.Regex.Match(browser.Html, "name=\"[^\"]*ASPxTextBoxMonth6Vacations\"[^>]*value=\"([^\"]*)\"").Groups[1].Value;
+                browser.Post(new Dictionary<string, string>(), "ButtonSave");
+                Assert.Equal(booked, dl.getEmployeeVacationsByPeriod(employee.IdEmployees.ToString(), monday, monday.AddDays(5)).Rows.Cast<DataRow>().Select(r => Convert.ToDateTime(r["startDate"]).Date).OrderBy(d => d).ToList());
+                Assert.Equal(new[] { "2", "2", "2" }, booked.Select(d => june.Split(',')[d.Day - 1]));
             }
             finally { SetParameters(old); }
         }

@@ -220,6 +220,12 @@ namespace TimeTrack.Tests
             Assert.Equal(110, Convert.ToInt32(resume["HoursExtra"]));
         }
 
+        class TreeTemplate : System.Web.UI.ITemplate
+        {
+            public System.Web.UI.Control Tree;
+            public void InstantiateIn(System.Web.UI.Control container) { container.Controls.Add(Tree); }
+        }
+
         [Fact]
         public void PackageHours_RefusedByItsModule_ApprovedAndDiscardedFromBehindTheCheck()
         {
@@ -233,18 +239,38 @@ namespace TimeTrack.Tests
             var kept = new HourPackageResumeDto { IdEmployee = employee.IdEmployees, Date = day, Day = day.Day, Month = day.Month, Year = day.Year, Total = 90, JustificationByEmployee = true };
             var dropped = new HourPackageResumeDto { IdEmployee = employee.IdEmployees, Date = day.AddDays(1), Day = day.Day + 1, Month = day.Month, Year = day.Year, Total = 30, JustificationByEmployee = true };
             Assert.True(db.AddHourPackageResumeDto(kept) && db.AddHourPackageResumeDto(dropped));
-            var ids = new List<Guid> { employee.IdEmployees };
-            Assert.Equal(new[] { kept.IdHoursPackageResume, dropped.IdHoursPackageResume }, db.GetHourPackageResumeListDtoToApproveByEmployees(ids, false).Select(x => x.IdHoursPackageResume));
 
-            // PackageHoursApprove.ProcessHoursPackageResume: approve one into the bank, discard the other.
-            foreach (var item in db.GetHourPackageResumeListDtoToApproveByEmployees(ids, false))
+            // The page from behind its module check: the employee chosen in its tree, Consult, then one row approved and the other discarded.
+            // The administrator's logic on the portal's database, as ImportFileTests.SignedInLogic signs in.
+            var logic = new Logic("", "", connection, false, System.IO.Path.GetTempPath(), "PT", "1.0.0.0", false);
+            logic.Parameters.AllAuxTab = logic.DbMethods.getAllAuxTables("4a4ba34f-3395-4544-843c-db227dd9c1fb");
+            logic.LoadParameters(System.IO.Path.GetTempPath());
+            logic.LoadEmployeeDetails("Portal", logic.Database.GetUserDto(login: "admin", password: "admin"));
+            var page = ImportFileTests.NewPage<time.track.portal.PackageHoursApprove>(logic);
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+            var tree = new DevExpress.Web.ASPxTreeList.ASPxTreeList { ID = "TreeDeps", KeyFieldName = "Id", ParentFieldName = "FatherId" };
+            tree.DataSource = new List<TreeDto> { new TreeDto { Id = employee.IdEmployees, Number = employee.Number.ToString(), Name = employee.Name, Type = time.track.utils.Enums.TreeChildType.Employee } };
+            tree.DataBind();
+            tree.Nodes[0].Selected = true;
+            var selectionTree = (SelectionTree)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(SelectionTree));
+            typeof(SelectionTree).GetField("ddNodes", flags).SetValue(selectionTree, new DevExpress.Web.ASPxDropDownEdit { DropDownWindowTemplate = new TreeTemplate { Tree = tree } });
+            page.GetType().GetField("SelectionTree", flags).SetValue(page, selectionTree);
+            var grid = (DevExpress.Web.ASPxGridView)page.GetType().GetField("ASPxGridView1", flags).GetValue(page);
+            grid.ID = "ASPxGridView1";
+            grid.KeyFieldName = "IdHoursPackageResume";
+            grid.Columns.Add(new DevExpress.Web.GridViewCommandColumn { ShowSelectCheckbox = true });
+            ImportFileTests.Click(page, "ASPxButtonConsult_Click");
+            foreach (var (item, handler) in new[] { (kept, "ASPxButtonApproveSelected_Click"), (dropped, "ASPxButtonDeleteSelected_Click") })
             {
-                item.Approved = true;
-                item.IdTypeHourPackageReal = item.IdHoursPackageResume == dropped.IdHoursPackageResume ? Oids.idTypeHoursPackageRealIgnore : Oids.idTypeHoursPackageRealPackageHours;
-                Assert.True(db.UpdateHourPackageResumeDto(item));
+                int row = Enumerable.Range(0, grid.VisibleRowCount).Single(i => (Guid)grid.GetRowValues(i, "IdHoursPackageResume") == item.IdHoursPackageResume);
+                ((System.Web.UI.IPostBackDataHandler)grid).LoadPostData(grid.UniqueID, new System.Collections.Specialized.NameValueCollection { { grid.UniqueID + "$S", row.ToString() } });
+                ImportFileTests.Click(page, handler);
             }
+
+            var ids = new List<Guid> { employee.IdEmployees };
             Assert.Empty(db.GetHourPackageResumeListDtoToApproveByEmployees(ids, false));
             Assert.Equal(dropped.IdHoursPackageResume, db.GetHourPackageResumeListDtoToApproveByEmployees(ids, true).Single().IdHoursPackageResume);
+            Assert.Equal(Oids.idTypeHoursPackageRealPackageHours, db.GetHourPackageResumeDto(kept.IdHoursPackageResume).IdTypeHourPackageReal);
         }
     }
 

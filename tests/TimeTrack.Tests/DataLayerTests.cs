@@ -115,10 +115,16 @@ namespace TimeTrack.Tests
             Assert.Equal(Oids.idReasonsFault.ToString(), read["idReason"].ToString());
             Assert.Equal(2, Convert.ToInt32(read["hours"]));
             Assert.Empty(dl.GetEmployeeAbsencesFromDate(idEmployee, new DateTime(2024, 5, 1), new DateTime(2024, 5, 31), new DateTime(2024, 5, 1), false, false, true).Rows.Cast<DataRow>());
+            // An end given as a date (the month page's) covers that day, as the other callers' last second does; Absenteeism reads discountFromExpectedHours.
+            Assert.False(Convert.ToBoolean(dl.GetEmployeeAbsencesFromDate(idEmployee, new DateTime(2024, 4, 1), new DateTime(2024, 4, 2), new DateTime(2024, 4, 1), false, false, true).Rows.Cast<DataRow>().Single()["discountFromExpectedHours"]));
 
             DataRow vacation = dl.getEmployeeVacationsByPeriod(idEmployee, new DateTime(2024, 4, 1), new DateTime(2024, 4, 30)).Rows.Cast<DataRow>().Single();
             Assert.Equal(idVacation, vacation["idVacations"].ToString());
             Assert.Equal(5, Convert.ToDouble(vacation["numberDays"]));
+            // A save since the date that leaves the vacation untouched finds it to delete; one that touches it does not.
+            Assert.Single(dl.GetEmployeeAllVacationsYearByUpdatedAt(idEmployee, 2024, DateTime.Now.AddSeconds(1)).Rows.Cast<DataRow>());
+            dl.updateVacationsUpdatedAt(idVacation);
+            Assert.Empty(dl.GetEmployeeAllVacationsYearByUpdatedAt(idEmployee, 2024, DateTime.Now.AddSeconds(-1)).Rows.Cast<DataRow>());
             Assert.Equal(idVacation, dl.GetEmployeeVacationFromDate(idEmployee, new DateTime(2024, 4, 10)).Rows[0]["idVacations"].ToString());
             Assert.Empty(dl.GetEmployeeVacationFromDate(idEmployee, new DateTime(2024, 4, 15)).Rows.Cast<DataRow>());
         }
@@ -142,7 +148,7 @@ namespace TimeTrack.Tests
         {
             string idEmployee = NewEmployee();
             var day = new DateTime(2024, 7, 1);
-            var plain = new WorkResumeDto { IdEmployee = Guid.Parse(idEmployee), Date = day, StartOfDay = day, EndOfDay = day.AddDays(1).AddSeconds(-1), EfectiveWorkHours = day.AddHours(8) };
+            var plain = new WorkResumeDto { IdEmployee = Guid.Parse(idEmployee), IdSchedule = Oids.idSchedules, Date = day, StartOfDay = day, EndOfDay = day.AddDays(1).AddSeconds(-1), EfectiveWorkHours = day.AddHours(8) };
             var extra = new WorkResumeDto { IdEmployee = Guid.Parse(idEmployee), Date = day.AddDays(1), ExtraHours = day.AddHours(2), ExtraHoursAproved = true, Closed = true };
             var fault = new WorkResumeDto { IdEmployee = Guid.Parse(idEmployee), Date = day.AddDays(2), ExtraHours = day.AddHours(1), Fault = true };
             var exceptions = new WorkResumeDto { IdEmployee = Guid.Parse(idEmployee), Date = day.AddDays(3), HasExceptions = 1 };
@@ -154,11 +160,50 @@ namespace TimeTrack.Tests
             Assert.Equal(new[] { plain.IdWorkResume, extra.IdWorkResume, fault.IdWorkResume, exceptions.IdWorkResume }, ids(all));
             Assert.Equal(idEmployee, all.Rows[0]["idEmployees"].ToString());
             Assert.Equal(8, Convert.ToDateTime(all.Rows[0]["efectiveWorkHours"]).Hour);
+            Assert.Equal("Horário geral", all.Rows[0]["schedule"]);
+            Assert.Equal(Oids.idSchedules.ToString(), all.Rows[0]["idSchedules"].ToString());
 
             Assert.Equal(new[] { extra.IdWorkResume, fault.IdWorkResume }, ids(dl.GetWorkResume(day, end, idEmployee, "", false, false, false, true, false, false)));
             Assert.Equal(new[] { extra.IdWorkResume }, ids(dl.GetWorkResume(day, end, idEmployee, "", false, false, true, true, false, false)));
             Assert.Equal(new[] { extra.IdWorkResume }, ids(dl.GetWorkResume(day, end, "", "'" + idEmployee + "'", false, false, false, false, false, true)));
             Assert.Equal(new[] { fault.IdWorkResume, exceptions.IdWorkResume }, ids(dl.GetWorkResume(day, end, "", "'" + idEmployee + "'", onlyFailsDays: true, showFaults: true)));
+        }
+
+        [Fact]
+        public void Exception_OfOddClockings_FoundTwiceForADay_IsListedOnceAsShowExceptionsReadsIt()
+        {
+            string idEmployee = NewEmployee();
+            var day = new DateTime(2024, 8, 5);
+            const string oddClockings = "24c92363-f52f-44f1-b8c0-c10a09961cd8";
+            dl.addException(day, idEmployee, "", oddClockings, 1, "odd");
+            dl.addException(day, idEmployee, "", oddClockings, 1, "odd");
+
+            DataRow row = dl.GetEmployeeExceptionFromDateInterval(idEmployee, day, day.AddDays(1)).Rows.Cast<DataRow>().Single();
+            Assert.Equal(new object[] { 5, 8, 2024, oddClockings, idEmployee, "odd" }, new[] { row["day"], row["month"], row["year"], row["exceptionType"].ToString(), row["idEmployee"].ToString(), row["comments"] });
+        }
+
+        [Fact]
+        public void OlderVacations_OfAResumeMadeUnapproved_WaitForApprovalWithTheEmployeesName()
+        {
+            string idEmployee = NewEmployee();
+            dl.AddVacationsResume(idEmployee, 2024, 22, 0, 3, "", "", false);
+            DataRow row = dl.GetOlderVacationsToApprove(idEmployee, 2024).Rows.Cast<DataRow>().Single();
+            Assert.Equal(dl.getEmployee(idEmployee).Rows[0]["name"], row["name"]);
+            Assert.Equal(idEmployee, row["idEmployees"].ToString());
+        }
+
+        [Fact]
+        public void TrackingRequest_FoundByTheDateOfItsMovement_OrByTheDateItWasMade()
+        {
+            string idEmployee = NewEmployee();
+            var clocked = new DateTime(2024, 9, 2, 8, 0, 0);
+            string idMovement = dl.addMoviment(clocked, idEmployee, "", "", "", Oids.idUsers.ToString(), "", "", "", "", false, true);
+            string idRequest = dl.addTrackingRequests("moviments", idMovement, idEmployee, DateTime.Now, idEmployee);
+            Func<bool, DateTime, string[]> found = (byOccurrence, day) => dl.getTrackingRequestsCompleteByEmployeeAndDate("'" + idEmployee + "'", day, day.AddDays(1), byOccurrence).Rows.Cast<DataRow>().Select(r => r["idTrackingRequests"].ToString()).ToArray();
+
+            Assert.Equal(new[] { idRequest }, found(true, clocked.Date));
+            Assert.Empty(found(false, clocked.Date));
+            Assert.Equal(new[] { idRequest }, found(false, DateTime.Today));
         }
     }
 }
