@@ -1,6 +1,8 @@
 // Stands in for SQL Server's command (System.Data.SqlClient.SqlCommand): rewrites the T-SQL the
 // program sends (TSql.Rewrite) and runs it on PostgreSQL through Npgsql. A bit column is smallint
-// on PostgreSQL, so bool parameters go as 0/1 (and a scalar bit reads back as Boolean); DateTime parameters go as timestamp.
+// on PostgreSQL, so bool parameters go as 0/1 (and a scalar bit reads back as Boolean); DateTime
+// parameters go as timestamp, whatever their kind.
+using System;
 using System.Data;
 using System.Data.Common;
 using Npgsql;
@@ -45,6 +47,9 @@ namespace SqlServer
             inner.CommandText = TSql.Rewrite(CommandText);
             foreach (NpgsqlParameter p in inner.Parameters)
             {
+                // SQL Server's datetime keeps no kind: a UTC DateTime is stored as it reads
+                if (p.Value is DateTime utc && utc.Kind == DateTimeKind.Utc)
+                    p.Value = DateTime.SpecifyKind(utc, DateTimeKind.Unspecified);
                 if (p.Value is bool b)
                 {
                     p.DbType = DbType.Int16;
