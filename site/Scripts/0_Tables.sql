@@ -514,8 +514,8 @@ CREATE TABLE [CloudServices] (
     [DeletedAt] DATETIME NULL,
     [name] NVARCHAR(200) NULL,
     [daysToRepeat] NVARCHAR(50) NULL,
-    [active] BIT NULL,
-    [repeat] BIT NULL,
+    [active] INT NULL,
+    [repeat] INT NULL,
     [repeatTime] BIT NULL
 );
 
