@@ -80,9 +80,9 @@ namespace DataLayer
 
         /// <summary>
         /// The employee's absences that overlap the interval; every caller's interval holds date
-        /// (a month for EmployeesMonthWorkResume), so date and isento narrow nothing.
+        /// (a month for EmployeesMonthWorkResume), so date and isento narrow nothing. An end given as
+        /// a date (00:00) counts to that day's last second, as the other callers pass it.
         /// </summary>
-        /// <summary>The employee's absences in the interval; an end given as a date (00:00) counts to that day's last second, as the other callers pass it.</summary>
         public DataTable GetEmployeeAbsencesFromDate(string idEmployee, DateTime startDate, DateTime endDate, DateTime date, bool isento, bool onlyApproved, bool p7)
         {
             if (endDate.TimeOfDay == TimeSpan.Zero)
