@@ -1,14 +1,22 @@
 using System;
+using System.Data;
 using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
 using time.track.logic;
 using time.track.logic.Dtos;
+using time.track.logic.Resources.Localization;
 using Xunit;
 
 namespace TimeTrack.Tests
 {
     /// <summary>
     /// Issue 13's BI dashboard and the dashboards' data endpoints, through the running portal: DashboardBI checks only
-    /// the sign-in (its module hides only its menu item), and the endpoints check no module.
+    /// the sign-in (its module hides only its menu item), and the endpoints check no module. Issue 22's home dashboard:
+    /// its page methods, posted as its script posts them.
     /// </summary>
     [Collection("portal")]
     public class DashboardJobsTests
@@ -60,6 +68,106 @@ namespace TimeTrack.Tests
             Assert.Contains("{\"ID\": \"" + idMovement + "\",\"idEmployee\": \"" + employee.IdEmployees + "\",\"divMovimentType\": \"divMovimentType\",\"EmployeeClass\": \"green\", \"Name\": \"" + employee.Name + "\"", json);
             Assert.Contains("\"Coordinates\": \"38.7, -9.1\"", json);
             Assert.Contains("\"TotalImages\": \"1\"", json);
+        }
+
+        static EmployeeDto NewEmployee(DateTime? birth = null)
+        {
+            var employee = new EmployeeDto { Name = "D" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
+            if (birth != null) employee.DateBirthDecrypt = birth.Value;
+            Assert.True(db.AddEmployeeDto(employee));
+            return employee;
+        }
+
+        // A page method of the home dashboard, posted as JSON as the view's script (ASP.NET AJAX's PageMethods) posts it.
+        static string PageMethod(Browser browser, string method, string json)
+        {
+            var client = (HttpClient)typeof(Browser).GetField("client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(browser);
+            var r = client.PostAsync("Common/DashboardStack.aspx/" + method, new StringContent(json, Encoding.UTF8, "application/json")).Result;
+            Assert.True(r.IsSuccessStatusCode, method);
+            return r.Content.ReadAsStringAsync().Result;
+        }
+
+        static string DashboardData(Browser browser, DateTime month, string idEmployee = "")
+        {
+            string m = month.ToString("yyyy-MM-01");
+            return PageMethod(browser, "GetDashboardData", "{\"selectedDateResumeMonth\":\"" + m + "\",\"selectedYearVacation\":\"" + month.Year + "\",\"selectedWeekWeeklyReport\":\"\",\"selectedYearWeeklyReport\":\"\"," +
+                "\"selectedDatePerformanceIndicators\":\"" + m + "\",\"selectedYearPerformanceChart\":\"" + month.Year + "\",\"selectedEmployeeId\":\"" + idEmployee + "\"}");
+        }
+
+        // One data source of the answer ({"d":{"dataSourceX":...,"dataSourceY":...}}).
+        static string Source(string json, string name) => Regex.Match(json, "\"" + name + "\":(.*?)(,\"dataSource|}}$)").Groups[1].Value;
+
+        static string Clocking(EmployeeDto employee) =>
+            dl.addMoviment(DateTime.Now.AddMinutes(-1), employee.IdEmployees.ToString(), "47dbbf47-5a16-4c7b-85eb-f85f88e83cce", "", "", "", "", "0", "0", "0", true, true);
+
+        static void WorkedDay(EmployeeDto employee, DateTime day, int efectiveHours) =>
+            Assert.True(db.AddWorkResumeDto(new WorkResumeDto { IdEmployee = employee.IdEmployees, Date = day, StartOfDay = day, EndOfDay = day.AddDays(1).AddSeconds(-1), EfectiveWorkHoursTimeSpan = TimeSpan.FromHours(efectiveHours) }));
+
+        [Fact]
+        public void HomeDashboard_ShowsTheClockingsMonthlyResumeVacationBirthdayWarningAndMail()
+        {
+            var birthdays = db.GetAllParameterDto().Single(p => p.Name == "portalShowBirthdays");
+            birthdays.Value = "True";
+            Assert.True(db.UpdateParameterDto(birthdays));
+            var ana = NewEmployee();
+            var rui = NewEmployee(DateTime.Today.AddYears(-30));
+            string anaClocking = Clocking(ana), ruiClocking = Clocking(rui);
+            var month = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
+            WorkedDay(ana, month, 6);
+            WorkedDay(ana, month.AddMonths(-1), 4);
+            WorkedDay(ana, month.AddMonths(-1).AddDays(1), 3);
+            Assert.True(db.AddVacationDto(new VacationDto { IdEmployees = ana.IdEmployees, StartDate = month, EndDate = month.AddDays(2), NumberDays = 3, Approved = true, DateOfProccess = DateTime.Now }));
+            var to = new DataTable();
+            to.Columns.Add("idEmployees", typeof(string));
+            to.Rows.Add(ana.IdEmployees.ToString());
+            string title = "W" + Guid.NewGuid().ToString("N").Substring(0, 8), message = "M" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Assert.NotEqual("-1", dl.InsertWarningAndEmployeeDeps(title, "Body", DateTime.Now.AddMinutes(-1), DateTime.Now, to, ana.IdEmployees.ToString()));
+            dl.AddMailBox(Oids.idEmployee.ToString(), "", DateTime.Now, message, false);
+
+            var browser = SignIn();
+            Assert.Contains("Dashboard.js", browser.Get("Common/DashboardStack.aspx"));
+            string json = DashboardData(browser, month);
+            Assert.Contains("\"ID\":\"" + anaClocking + "\",\"idEmployee\":\"" + ana.IdEmployees + "\"", Source(json, "dataSourceMoviments"));
+            Assert.Contains("\"ID\":\"" + ruiClocking + "\",\"idEmployee\":\"" + rui.IdEmployees + "\"", Source(json, "dataSourceMoviments"));
+            Assert.Contains("\"Name\":\"" + rui.Name + "\"", Source(json, "dataSourceBirthday"));
+            Assert.DoesNotContain(ana.Name, Source(json, "dataSourceBirthday"));
+            Assert.Contains("\"title\":\"" + title + "\"", Source(json, "dataSourceWarnings"));
+            Assert.Matches("\"message\":\"" + message + "\".*\"unreadCount\":\"[1-9]", Source(json, "dataSourceMail"));
+
+            // Ana chosen: her month and her vacations; another month, that month's figures.
+            json = DashboardData(browser, month, ana.IdEmployees.ToString());
+            Assert.Contains("{\"type\":\"effective\",\"hours\":6,", Source(json, "dataSourceMonthlyResume"));
+            Assert.Contains("{\"label\":\"" + Resx.VacationsMarked + "\",\"value\":\"3\"", Source(json, "dataSourceVacation"));
+            json = PageMethod(browser, "GetMonthlyResumeData", "{\"selectedDateResumeMonth\":\"" + month.AddMonths(-1).ToString("yyyy-MM-dd") + "\"}");
+            Assert.Contains("{\"type\":\"effective\",\"hours\":7,", json);
+        }
+
+        [Fact]
+        public void Warning_MarkedReadByItsEmployee_OnTheirDashboard()
+        {
+            var employee = NewEmployee();
+            string login = employee.Name.ToLowerInvariant();
+            var user = new UserDto { IdEmployees = employee.IdEmployees, Name = login, Username = login, Password = SharedUtils.GetMd5Hash("Secret-1") };
+            Assert.True(db.AddUserDto(user));
+            var role = new RoleDto { Name = login };
+            Assert.True(db.AddRoleDto(role));
+            Assert.True(db.AddUserRoleDto(new UserRoleDto { IdUsers = user.IdUsers, IdRoles = role.IdRoles }));
+            var to = new DataTable();
+            to.Columns.Add("idEmployees", typeof(string));
+            to.Rows.Add(employee.IdEmployees.ToString());
+            string title = "W" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string idWarning = dl.InsertWarningAndEmployeeDeps(title, "Body", DateTime.Now.AddMinutes(-1), DateTime.Now, to, Oids.idEmployee.ToString());
+
+            var browser = new Browser(portal.BaseUrl);
+            portal.SignIn(browser, login, "Secret-1");
+            string warning = Regex.Match(Source(DashboardData(browser, DateTime.Today), "dataSourceWarnings"), "{\"ID\":\"" + idWarning + "\".*?}").Value;
+            Assert.Contains("\"warningReadedClass\":\"WarningConfirmRead\"", warning);
+            string id = Regex.Match(warning, "\"idEmployeeWarnings\":\"([^\"]+)\"").Groups[1].Value;
+            PageMethod(browser, "WarningReadedClicked", "{\"id\":\"" + id + "\"}");
+
+            Assert.Equal(1, Convert.ToInt32(dl.GetWarningsByDateAndEmployee(DateTime.Now, employee.IdEmployees.ToString(), 10).Rows.Cast<DataRow>().Single(r => r["idWarnings"].ToString() == idWarning)["readed"]));
+            warning = Regex.Match(Source(DashboardData(browser, DateTime.Today), "dataSourceWarnings"), "{\"ID\":\"" + idWarning + "\".*?}").Value;
+            Assert.Contains("\"warningReadedClass\":\"WarningConfirmReadGreen\"", warning);
         }
     }
 }

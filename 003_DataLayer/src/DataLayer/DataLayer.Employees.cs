@@ -161,6 +161,9 @@ namespace DataLayer
             DataTable dt = GetDataTable(@"SELECT e.idEmployees, e.name, e.dateBirth, e.auxiliar, e.photo, d.name AS depName
                 FROM Employees e LEFT JOIN Department d ON d.idDepartment = e.idDepartment
                 WHERE e.deletedAt IS NULL AND e.enable = 1 ORDER BY e.name");
+            // dateBirth is kept encrypted (EmployeeDto.DateBirthDecrypt): the dashboard reads it plain.
+            foreach (DataRow row in dt.Rows)
+                row["dateBirth"] = CryptorEngine.Decrypt(row["dateBirth"].ToString());
             return Filter(dt, row => { DateTime d; return DateTime.TryParse(row["dateBirth"].ToString(), out d) && d.Month == date.Month && d.Day == date.Day; });
         }
 

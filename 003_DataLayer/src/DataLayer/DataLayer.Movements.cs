@@ -144,7 +144,7 @@ namespace DataLayer
         /// <summary>The employee's last movements, newest first.</summary>
         public DataTable GetLastEmployeeMoviments(string idEmployees, int nrMovs)
         {
-            return Take(GetDataTable(MovementSelect + "AND m.idEmployee IN (" + InList(idEmployees) + ") AND m.ignored = 0 ORDER BY m.date DESC"), nrMovs);
+            return Take(GetDataTable(ProfileMovementSelect + "AND m.idEmployee IN (" + InList(idEmployees) + ") AND m.ignored = 0 ORDER BY m.date DESC"), nrMovs);
         }
 
         /// <summary>The employee's last telework movements (those with pictures), newest first.</summary>
@@ -157,11 +157,15 @@ namespace DataLayer
         /// <summary>The last movements of the interval of the employees the user sees, newest first.</summary>
         public DataTable GetLastMoviments(int nrMovs, string idUsers, DateTime startDate, DateTime endDate, string idEmployees)
         {
-            string sql = MovementSelect + "AND m.ignored = 0 AND m.date BETWEEN @Start AND @End AND " + UserEmployeesCondition("e");
+            string sql = ProfileMovementSelect + "AND m.ignored = 0 AND m.date BETWEEN @Start AND @End AND " + UserEmployeesCondition("e");
             if (!string.IsNullOrEmpty(idEmployees))
                 sql += " AND m.idEmployee IN (" + InList(idEmployees) + ")";
             return Take(GetDataTable(sql + " ORDER BY m.date DESC", new { Start = startDate, End = endDate, IdUsers = G(idUsers), IdRolesAdmin = Oids.idRolesAdmin }), nrMovs);
         }
+
+        /// <summary>MovementSelect with the employee's profile, which the home dashboard shows.</summary>
+        private static readonly string ProfileMovementSelect = MovementSelect.Replace("FROM Moviments m", @", (SELECT p.name FROM Profile p WHERE p.idProfile = e.idProfile) AS profile
+                FROM Moviments m");
 
         /// <summary>MovementSelect with what the telework dashboard shows besides: the employee's profile and the movement's pictures count.</summary>
         private static readonly string TeleworkMovementSelect = MovementSelect.Replace("FROM Moviments m", @", (SELECT p.name FROM Profile p WHERE p.idProfile = e.idProfile) AS profile,

@@ -122,8 +122,27 @@ namespace DataLayer
 
         public DataTable GetEmployeeAllVacationsYear(string idEmployees, int year)
         {
-            return GetDataTable(VacationSelect + "AND v.idEmployees IN (" + InList(idEmployees) + ") AND v.startDate >= @Start AND v.startDate < @End ORDER BY v.startDate",
-                new { Start = new DateTime(year, 1, 1), End = new DateTime(year + 1, 1, 1) });
+            // approved is a bit, which its callers read as SQL Server gives it: a bool ("True"/"False" as text).
+            return Bits(GetDataTable(VacationSelect + "AND v.idEmployees IN (" + InList(idEmployees) + ") AND v.startDate >= @Start AND v.startDate < @End ORDER BY v.startDate",
+                new { Start = new DateTime(year, 1, 1), End = new DateTime(year + 1, 1, 1) }), "approved");
+        }
+
+        /// <summary>The table with the bit columns named as bool columns (the provider may read a bit as a number).</summary>
+        private static DataTable Bits(DataTable dt, params string[] columns)
+        {
+            foreach (string name in columns)
+            {
+                DataColumn bit = dt.Columns[name], flag = new DataColumn(name + "Bool", typeof(bool));
+                dt.Columns.Add(flag);
+                foreach (DataRow row in dt.Rows)
+                    if (row[bit] != DBNull.Value)
+                        row[flag] = Convert.ToBoolean(row[bit]);
+                int ordinal = bit.Ordinal;
+                dt.Columns.Remove(bit);
+                flag.ColumnName = name;
+                flag.SetOrdinal(ordinal);
+            }
+            return dt;
         }
 
         /// <summary>The employee's vacations of the year changed after the date.</summary>
