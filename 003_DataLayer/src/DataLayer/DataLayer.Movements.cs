@@ -323,7 +323,9 @@ namespace DataLayer
         /// <summary>The devices the user may use (all for an administrator or a user with none of its own).</summary>
         public DataTable getDevicesByUser(string idUsers)
         {
-            return GetDataTable(@"SELECT d.* FROM Devices d
+            // lastCommunication (the home dashboard's devices): the device's last concluded command.
+            return GetDataTable(@"SELECT d.*, (SELECT MAX(cd.conclusionDate) FROM CommandsDevices cd WHERE cd.deletedAt IS NULL AND cd.idDevices = d.idDevices) AS lastCommunication
+                FROM Devices d
                 WHERE d.deletedAt IS NULL
                   AND (EXISTS (SELECT 1 FROM UsersRoles ur WHERE ur.deletedAt IS NULL AND ur.idUsers = @IdUsers AND ur.idRoles = @IdRolesAdmin)
                        OR NOT EXISTS (SELECT 1 FROM UsersDevices ud WHERE ud.deletedAt IS NULL AND ud.idUsers = @IdUsers)

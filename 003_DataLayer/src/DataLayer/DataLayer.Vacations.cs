@@ -127,21 +127,17 @@ namespace DataLayer
                 new { Start = new DateTime(year, 1, 1), End = new DateTime(year + 1, 1, 1) }), "approved");
         }
 
-        /// <summary>The table with the bit columns named as bool columns (the provider may read a bit as a number).</summary>
-        private static DataTable Bits(DataTable dt, params string[] columns)
+        /// <summary>The table with the bit column as a bool column (the provider may read a bit as a number).</summary>
+        private static DataTable Bits(DataTable dt, string name)
         {
-            foreach (string name in columns)
-            {
-                DataColumn bit = dt.Columns[name], flag = new DataColumn(name + "Bool", typeof(bool));
-                dt.Columns.Add(flag);
-                foreach (DataRow row in dt.Rows)
-                    if (row[bit] != DBNull.Value)
-                        row[flag] = Convert.ToBoolean(row[bit]);
-                int ordinal = bit.Ordinal;
-                dt.Columns.Remove(bit);
-                flag.ColumnName = name;
-                flag.SetOrdinal(ordinal);
-            }
+            DataColumn bit = dt.Columns[name], flag = dt.Columns.Add(name + "Bool", typeof(bool));
+            foreach (DataRow row in dt.Rows)
+                if (row[bit] != DBNull.Value)
+                    row[flag] = Convert.ToBoolean(row[bit]);
+            int ordinal = bit.Ordinal;
+            dt.Columns.Remove(bit);
+            flag.ColumnName = name;
+            flag.SetOrdinal(ordinal);
             return dt;
         }
 
