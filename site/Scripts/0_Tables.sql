@@ -3617,6 +3617,7 @@ CREATE TABLE [WorkResume] (
     [M8] DATETIME NULL,
     [M9] DATETIME NULL,
     [Meal] INT NULL,
+    [MinWorkHours] DATETIME NULL,
     [Month] INT NULL,
     [NightWork] DATETIME NULL,
     [NotTratedExceptions] BIT NULL,

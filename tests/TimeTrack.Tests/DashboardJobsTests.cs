@@ -101,7 +101,7 @@ namespace TimeTrack.Tests
             dl.addMoviment(DateTime.Now.AddMinutes(-1), employee.IdEmployees.ToString(), "47dbbf47-5a16-4c7b-85eb-f85f88e83cce", "", "", "", "", "0", "0", "0", true, true);
 
         static void WorkedDay(EmployeeDto employee, DateTime day, int efectiveHours) =>
-            Assert.True(db.AddWorkResumeDto(new WorkResumeDto { IdEmployee = employee.IdEmployees, Date = day, StartOfDay = day, EndOfDay = day.AddDays(1).AddSeconds(-1), EfectiveWorkHoursTimeSpan = TimeSpan.FromHours(efectiveHours) }));
+            Assert.True(db.AddWorkResumeDto(new WorkResumeDto { IdEmployee = employee.IdEmployees, Date = day, StartOfDay = day, EndOfDay = day.AddDays(1).AddSeconds(-1), MinWorkHoursTimeSpan = TimeSpan.FromHours(8), EfectiveWorkHoursTimeSpan = TimeSpan.FromHours(efectiveHours) }));
 
         [Fact]
         public void HomeDashboard_ShowsTheClockingsMonthlyResumeVacationBirthdayWarningAndMail()
@@ -136,10 +136,10 @@ namespace TimeTrack.Tests
 
             // Ana chosen: her month and her vacations; another month, that month's figures.
             json = DashboardData(browser, month, ana.IdEmployees.ToString());
-            Assert.Contains("{\"type\":\"effective\",\"hours\":6,", Source(json, "dataSourceMonthlyResume"));
+            Assert.Matches("{\"type\":\"expected\",\"hours\":8,.*{\"type\":\"effective\",\"hours\":6,\"title\":\"[^\"]*\",\"value\":75,", Source(json, "dataSourceMonthlyResume"));
             Assert.Contains("{\"label\":\"" + Resx.VacationsMarked + "\",\"value\":\"3\"", Source(json, "dataSourceVacation"));
             json = PageMethod(browser, "GetMonthlyResumeData", "{\"selectedDateResumeMonth\":\"" + month.AddMonths(-1).ToString("yyyy-MM-dd") + "\"}");
-            Assert.Contains("{\"type\":\"effective\",\"hours\":7,", json);
+            Assert.Matches("{\"type\":\"expected\",\"hours\":16,.*{\"type\":\"effective\",\"hours\":7,", json);
         }
 
         [Fact]

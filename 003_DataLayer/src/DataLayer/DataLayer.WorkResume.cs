@@ -11,11 +11,10 @@ namespace DataLayer
     {
         /// <summary>A day's work resume with its employee (idEmployees, number, name/emplName, rhEmployeeNumber, photo) and department (depName/department).</summary>
         private const string WorkResumeSelect = @"SELECT w.*, w.idEmployee AS idEmployees, e.number, e.name, e.name AS emplName, e.rhEmployeeNumber, e.photo, e.numberProfessionalSituation,
-                    d.name AS depName, d.name AS department, s.minWorkHours
+                    d.name AS depName, d.name AS department
                 FROM WorkResume w
                 INNER JOIN Employees e ON e.idEmployees = w.idEmployee
                 LEFT JOIN Department d ON d.idDepartment = e.idDepartment
-                LEFT JOIN Schedules s ON s.idSchedules = w.idSchedule
                 WHERE w.deletedAt IS NULL AND e.deletedAt IS NULL ";
 
         #region Locking

@@ -98,6 +98,9 @@ namespace time.track.logic.Dtos
         public DateTime M8 { get; set; }
         public DateTime M9 { get; set; }
         public int Meal { get; set; }
+        // The day's expected hours, kept so that a resume read back has them; the calculation works on the
+        // TimeSpan (it may go below zero before it is clamped), this column follows it.
+        public DateTime MinWorkHours { get => SharedUtils.GetMinimunDate().Add(MinWorkHoursTimeSpan); set => MinWorkHoursTimeSpan = value.TimeOfDay; }
         [NotMapped]
         public TimeSpan MinWorkHoursTimeSpan { get; set; }
         public int Month { get; set; }
