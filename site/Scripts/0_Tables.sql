@@ -3616,6 +3616,7 @@ CREATE TABLE [WorkResume] (
     [M8] DATETIME NULL,
     [M9] DATETIME NULL,
     [Meal] INT NULL,
+    [MinWorkHours] DATETIME NULL,
     [Month] INT NULL,
     [NightWork] DATETIME NULL,
     [NotTratedExceptions] BIT NULL,

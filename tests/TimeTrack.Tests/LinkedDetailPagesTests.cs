@@ -162,7 +162,7 @@ namespace TimeTrack.Tests
             ImportFileTests.Click(page, "ButtonSave_Click");
 
             var row = ImportFileTests.SignedInLogic().DbMethods.getAllService().Rows.Cast<DataRow>().Single(r => r["name"].ToString() == name);
-            Assert.Equal(new[] { "1", "1", "2,4", "0" }, new[] { row["active"].ToString(), row["repeat"].ToString(), row["daysToRepeat"].ToString(), row["repeatTime"].ToString() });
+            Assert.Equal(new[] { "1", "1", "2,4", "False" }, new[] { row["active"].ToString(), row["repeat"].ToString(), row["daysToRepeat"].ToString(), row["repeatTime"].ToString() });
         }
 
         [Fact]
