@@ -35,6 +35,9 @@ namespace time.track.logic
             DateTime date;
             if (value is DateTime)
                 return ((DateTime)value).ToString("dd-MM-yyyy");
+            // A text already in the file's layout stays as it is (read by the culture, 11-03 would turn into 3 November).
+            if (DateTime.TryParseExact(value.ToString(), "dd-MM-yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
+                return value.ToString();
             if (DateTime.TryParse(value.ToString(), out date))
                 return date.ToString("dd-MM-yyyy");
             return value.ToString();

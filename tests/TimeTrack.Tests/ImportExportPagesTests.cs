@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using DataLayer;
+using time.track.logic;
+using time.track.logic.Dtos;
+using time.track_portal.ImportExport;
+using Xunit;
+
+namespace TimeTrack.Tests
+{
+    /// <summary>
+    /// Issue 25: the remaining import/export pages from behind the export module check, as
+    /// ExportPageFileTests does: the page class with the controls its view gives it, the two
+    /// employees chosen in its selection tree and March 2024 in its date editors; its consult
+    /// button, then the button that writes the file (or imports the rows); the file or rows hold
+    /// the employees' records made through the project's data layer.
+    /// </summary>
+    [Collection("Database")]
+    public class ImportExportPagesTests
+    {
+        class TreeTemplate : System.Web.UI.ITemplate
+        {
+            public System.Web.UI.Control Tree;
+            public void InstantiateIn(System.Web.UI.Control container) { container.Controls.Add(Tree); }
+        }
+
+        /// <summary>A request whose site folder is the given folder, as the host maps it.</summary>
+        class SiteRequest : System.Web.Hosting.SimpleWorkerRequest
+        {
+            readonly string site;
+            public SiteRequest(string site) : base("/", site + Path.DirectorySeparatorChar, "page.aspx", "", new StringWriter()) { this.site = site; }
+            public override string MapPath(string path) => Path.Combine(site, path.TrimStart('/', '~'));
+        }
+
+        const BindingFlags Flags = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        static readonly Encoding Latin1 = Encoding.GetEncoding("iso-8859-1");
+        static readonly DateTime Start = new DateTime(2024, 3, 1), End = new DateTime(2024, 3, 31);
+
+        readonly DataLayerDtos db;
+        readonly Logic logic;
+
+        public ImportExportPagesTests(DatabaseFixture fixture)
+        {
+            db = fixture.Database;
+            logic = ImportFileTests.SignedInLogic();
+        }
+
+        /// <summary>An employee with two clockings, an absence, extra hours, a day's work resume and a month on a schedule, in March 2024.</summary>
+        EmployeeDto Employee(int number)
+        {
+            var employee = new EmployeeDto { Number = number, Name = "Emp " + number, RhEmployeeNumber = "RH" + number, IdDepartment = Oids.idDepartment, Enable = true };
+            Assert.True(db.AddEmployeeDto(employee));
+            var reason = new ReasonDto { Code = "S" + number, Name = "Falta", Description = "Falta", Abbreviation = "F" };
+            Assert.True(db.AddReasonDto(reason));
+            Assert.True(db.AddAbsenceDto(new AbsenceDto { IdEmployees = employee.IdEmployees, Reason = reason.IdReasons, StartDate = new DateTime(2024, 3, 11, 9, 0, 0), EndDate = new DateTime(2024, 3, 11, 13, 0, 0), DateOfProccess = new DateTime(2024, 3, 11), Hours = 4, Approved = true }));
+            var type = new TypeExtraHourDto { Code = "H" + number, Description = "HE" };
+            Assert.True(db.AddTypeExtraHourDto(type));
+            Assert.True(db.AddExtraHourDto(new ExtraHourDto { IdEmployees = employee.IdEmployees, IdTypeExtraHours = type.IdTypeExtraHours, Date = new DateTime(2024, 3, 12), DateOfProccess = new DateTime(2024, 3, 12), Quantity = 2m }));
+            // Entry and exit work, then the start and stop of a task.
+            var task = new TaskManagementDto { Code = "T" + number, Name = "Tarefa " + number };
+            Assert.True(db.AddTaskManagementDto(task));
+            foreach (var (date, movementType, workCode) in new[] { (new DateTime(2024, 3, 12, 8, 0, 0), "47dbbf47-5a16-4c7b-85eb-f85f88e83cce", "0"), (new DateTime(2024, 3, 12, 18, 0, 0), "15fdeb65-f005-4af2-bce3-b65007b2044a", "0"),
+                (new DateTime(2024, 3, 13, 9, 0, 0), "84d060d0-e5a8-45f9-b867-5f3553d9418c", task.Code), (new DateTime(2024, 3, 13, 11, 30, 0), "414bd01e-d4f4-4873-a2f2-30b748b36440", task.Code) })
+                Assert.NotEqual("-1", logic.DbMethods.addMoviment(date, employee.IdEmployees.ToString(), movementType, "1b427d1e-48e0-43b4-b960-30020af78eaa",
+                    "", logic.EmployeeDetails.User.IdUsers.ToString(), "", workCode, "", "", true, true, false, true, 0, true, ""));
+            var schedule = new ScheduleDto { Code = "C" + number, Name = "Horario " + number, Enabled = true, AvailableToAllDepartments = true, EntryHour = new DateTime(2000, 1, 1, 9, 0, 0), ExitHour = new DateTime(2000, 1, 1, 17, 0, 0), MinWorkHours = new DateTime(2000, 1, 1, 8, 0, 0) };
+            Assert.True(db.AddScheduleDto(schedule));
+            var profile = new ProfileDto { Code = "P" + number, Name = "Escala " + number, Enabled = true, AvailableToAllDepartments = true };
+            Assert.True(db.AddProfileDto(profile));
+            var d = Enumerable.Repeat(schedule.IdSchedules.ToString(), 31).ToArray();
+            string idMonth = logic.DbMethods.addMonthSchedules(d[0], d[1], d[2], d[3], d[4], d[5], d[6], d[7], d[8], d[9], d[10], d[11], d[12], d[13], d[14], d[15], d[16], d[17], d[18], d[19], d[20], d[21], d[22], d[23], d[24], d[25], d[26], d[27], d[28], d[29], d[30]);
+            Assert.Equal(0, logic.DbMethods.addProfileMonthSchedule(2024, 3, profile.IdProfile.ToString(), idMonth));
+            Assert.Equal(0, logic.DbMethods.addEmployeeProfile(employee.IdEmployees.ToString(), profile.IdProfile.ToString(), Start, new DateTime(2024, 3, 31, 23, 59, 59)));
+            Assert.True(db.AddWorkResumeDto(new WorkResumeDto
+            {
+                IdEmployee = employee.IdEmployees, IdSchedule = schedule.IdSchedules, Date = new DateTime(2024, 3, 12), StartOfDay = new DateTime(2024, 3, 12), EndOfDay = new DateTime(2024, 3, 12, 23, 59, 59),
+                EfectiveWorkHours = new DateTime(2000, 1, 1, 9, 0, 0), NightWork = new DateTime(2000, 1, 1, 1, 0, 0)
+            }));
+            Assert.True(db.AddVacationDto(new VacationDto { IdEmployees = employee.IdEmployees, StartDate = new DateTime(2024, 3, 20), EndDate = new DateTime(2024, 3, 21, 23, 59, 59), DateOfProccess = new DateTime(2024, 3, 20), NumberDays = 2, Approved = true, ApprovedBySuperior = true }));
+            Assert.True(db.AddVacationResumeDto(new VacationResumeDto { IdEmployee = employee.IdEmployees, Year = 2024, Total = 22, Used = 3, Older = 2 }));
+            return employee;
+        }
+
+        /// <summary>The page in a request, the employees chosen in its tree, the period in its date editors; LoadInitialData as Page_Load runs it.</summary>
+        System.Web.UI.Page Page(Type pageType, EmployeeDto[] employees, out string downloads)
+        {
+            var page = (System.Web.UI.Page)typeof(ImportFileTests).GetMethods(BindingFlags.Static | BindingFlags.NonPublic).Single(m => m.Name == "NewPage" && m.GetParameters().Length == 1).MakeGenericMethod(pageType).Invoke(null, new object[] { logic });
+            downloads = Path.Combine(Path.GetTempPath(), "timetrack-downloads-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(downloads);
+            var timeTrack = (TimeLogic.TimeTrack)page.Session["timeTrackLogic"];
+            timeTrack.DownloadsPath = downloads;
+            timeTrack.DownloadsUrl = "/Content/Public/Downloads/";
+
+            var tree = new DevExpress.Web.ASPxTreeList.ASPxTreeList { ID = "TreeDeps", KeyFieldName = "Id", ParentFieldName = "FatherId" };
+            tree.DataSource = employees.Select(e => new TreeDto { Id = e.IdEmployees, Number = e.Number.ToString(), Name = e.Name, Type = time.track.utils.Enums.TreeChildType.Employee, RhNumber = e.RhEmployeeNumber }).ToList();
+            tree.DataBind();
+            foreach (var node in tree.Nodes.Cast<DevExpress.Web.ASPxTreeList.TreeListNode>()) node.Selected = true;
+            var selectionTree = (SelectionTree)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(SelectionTree));
+            typeof(SelectionTree).GetField("ddNodes", Flags).SetValue(selectionTree, new DevExpress.Web.ASPxDropDownEdit { DropDownWindowTemplate = new TreeTemplate { Tree = tree } });
+            pageType.GetField("SelectionTree", Flags)?.SetValue(page, selectionTree);
+            if (pageType.GetField("ASPxDateEdit1", Flags)?.GetValue(page) is DevExpress.Web.ASPxDateEdit from) from.Date = Start;
+            if (pageType.GetField("ASPxDateEdit2", Flags)?.GetValue(page) is DevExpress.Web.ASPxDateEdit to) to.Date = End;
+            // The kind of records, as the views list them (0 all, 1 extra hours, 2 absences, 3 vacations): all.
+            if (pageType.GetField("ASPxRadioButtonList1", Flags)?.GetValue(page) is DevExpress.Web.ASPxRadioButtonList kinds)
+            {
+                foreach (var value in new[] { "0", "1", "2", "3" }) kinds.Items.Add(value, value);
+                kinds.SelectedIndex = 0;
+            }
+            // What Page_Load sets after the module check.
+            pageType.GetField("sap", Flags)?.SetValue(page, new SAP(logic));
+            // The SAP pages write under the site's folder (Server.MapPath("~")): the downloads folder stands for it.
+            if (pageType.GetField("sap", Flags) != null)
+            {
+                var old = System.Web.HttpContext.Current;
+                AppDomain.CurrentDomain.SetData(".appVPath", "/");
+                AppDomain.CurrentDomain.SetData(".appPath", downloads + Path.DirectorySeparatorChar);
+                var context = new System.Web.HttpContext(new SiteRequest(downloads));
+                context.Items["AspSession"] = old.Items["AspSession"];
+                System.Web.SessionState.SessionStateUtility.AddHttpSessionStateToContext(context, (System.Web.SessionState.IHttpSessionState)typeof(System.Web.SessionState.SessionStateUtility).GetMethod("GetHttpSessionStateFromContext").Invoke(null, new object[] { old }));
+                System.Web.HttpContext.Current = context;
+                File.WriteAllText("/tmp/i25/mappath", "" + page.Server.MapPath("~"));
+            }
+            pageType.GetMethod("LoadInitialData", Flags, null, Type.EmptyTypes, null)?.Invoke(page, null);
+            return page;
+        }
+
+        EmployeeDto[] TwoEmployees(out int number)
+        {
+            number = 10000 + new Random().Next(80000);
+            return new[] { Employee(number), Employee(number + 1) };
+        }
+
+        [Theory]
+        [InlineData(typeof(Artsoft2), "RH{0}\t20240311\t20240311\tF\tS{0}\t09:00\t13:00", "RH{1}\t20240312\t20240312\t2.0000\tH{1}")]
+        [InlineData(typeof(Calvafen), "T{0}|13032024|090000|02,50|000{0}|Tarefa {0}", "T{1}|13032024|090000|02,50|000{1}|Tarefa {1}")]
+        [InlineData(typeof(Drarilin), "45240312080000", "53240312180000")]
+        [InlineData(typeof(Eticadata), "RH{0};11032024;S{0};004.00", "RH{1};11032024;S{1};004.00")]
+        [InlineData(typeof(GiafExportAbsences), "H;RH{0};12-03-2024;H{0};2.00", "F;RH{1};11-03-2024;S{1};4.00")]
+        [InlineData(typeof(MedidataVacations), "{0}|2024/03/20|2024/03/21|2.0|", "{1}|2024/03/20|2024/03/21|2.0|")]
+        [InlineData(typeof(Phc), "RH{0} Emp {0}            2024-03-11 01 0000000040", "RH{1} Emp {1}            2024-03-11 01 0000000040")]
+        [InlineData(typeof(PrimaveraTaskManagement), "RH{0};2024-03-13 09:00:00;2;T{0}", "RH{1};2024-03-13 11:30:00;3;T{1}")]
+        [InlineData(typeof(SAPExportChangeScale), "{0};RH{0};Emp {0};P{0};Escala {0};20240301;20240331", "{1};RH{1};Emp {1};P{1};Escala {1};20240301;20240331")]
+        [InlineData(typeof(SAPExportContingentes), "RH{0};Emp {0};2024;22.00;2.00;3.00", "RH{1};Emp {1};2024;22.00;2.00;3.00")]
+        [InlineData(typeof(SAPExportCsvAll), "RH{0};Emp {0};S{0};Falta;20240311;4.00;04:00", "RH{1};Emp {1};H{1};;20240312;2.00;02:00")]
+        [InlineData(typeof(SAPExportIds), "RH{0};{0};Emp {0};", "RH{1};{1};Emp {1};")]
+        [InlineData(typeof(SAPExportMoviments), "RH{0};Emp {0};20240312;0800;Entrada", "RH{1};Emp {1};20240312;1800;Saída")]
+        [InlineData(typeof(SAPExportNightWork), "RH{0};Emp {0};20240312;1.00", "RH{1};Emp {1};20240312;1.00")]
+        [InlineData(typeof(SAPExportPresences), "RH{0};Emp {0};20240312;9.00", "RH{1};Emp {1};20240312;9.00")]
+        [InlineData(typeof(SendysExport), ",,{0},S{0},0.00,0.0000,-4.0000,0.0,0.00,", ",,{1},S{1},0.00,0.0000,-4.0000,0.0,0.00,")]
+        [InlineData(typeof(WinGSL), "    {0}202403FS{0}004.0000000000", "    {1}202403FS{1}004.0000000000")]
+        [InlineData(typeof(Wintouch), "F;RH{0};11-03-2024;S{0};4;1;0;0;0;0", "F;RH{1};11-03-2024;S{1};4;1;0;0;0;0")]
+        public void ExportPageWritesTheEmployeesRecords(Type pageType, string first, string second)
+        {
+            var mem = new log4net.Appender.MemoryAppender();
+            log4net.Config.BasicConfigurator.Configure(log4net.LogManager.GetRepository(typeof(Logic).Assembly), mem);
+            var employees = TwoEmployees(out int number);
+            var page = Page(pageType, employees, out string downloads);
+            ImportFileTests.Click(page, "ButtonImport_Click");
+            ImportFileTests.Click(page, pageType.GetMethod("ButtonCreate_Click", Flags) != null ? "ButtonCreate_Click" : "ASPxButtonCreateExcel_Click");
+            string toast = ImportFileTests.Toast(page);
+            var files = Directory.GetFiles(downloads, "*", SearchOption.AllDirectories);
+            File.WriteAllText("/tmp/i25/" + pageType.Name + ".out", number + "\n" + string.Join("\n", mem.GetEvents().Select(ev => ev.RenderedMessage + " " + ev.ExceptionObject)) + "\n" + toast + "\n" + string.Join("\n", files.Select(f => f + "\n" + (f.EndsWith(".xlsx") || f.EndsWith(".xls") ? "" : File.ReadAllText(f, Latin1)))));
+            Assert.Contains(System.Web.HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.FileCreatedSuccess), toast);
+            string text = File.ReadAllText(Assert.Single(files), Latin1);
+            Assert.Contains(string.Format(first, number, number + 1), text);
+            Assert.Contains(string.Format(second, number, number + 1), text);
+        }
+    }
+}
