@@ -79,8 +79,11 @@ namespace TimeTrack.Tests
             Assert.True(db.AddWorkResumeDto(new WorkResumeDto
             {
                 IdEmployee = employee.IdEmployees, IdSchedule = schedule.IdSchedules, Date = new DateTime(2024, 3, 12), StartOfDay = new DateTime(2024, 3, 12), EndOfDay = new DateTime(2024, 3, 12, 23, 59, 59),
-                EfectiveWorkHours = new DateTime(2000, 1, 1, 9, 0, 0), NightWork = new DateTime(2000, 1, 1, 1, 0, 0)
+                EfectiveWorkHours = new DateTime(2000, 1, 1, 9, 0, 0), NightWork = new DateTime(2000, 1, 1, 1, 0, 0), ExtraHours = new DateTime(2000, 1, 1, 1, 0, 0), ExtraHoursAproved = true, Closed = true
             }));
+            var night = new ScheduleDto { Code = "N" + number, Name = "Noite " + number, Enabled = true, EntryHour = new DateTime(2000, 1, 1, 22, 0, 0), ExitHour = new DateTime(2000, 1, 1, 6, 0, 0) };
+            Assert.True(db.AddScheduleDto(night));
+            Assert.True(db.AddScheduleChangeDto(new ScheduleChangeDto { IdEmployee = employee.IdEmployees, Date = new DateTime(2024, 3, 14), Day = 14, Month = 3, Year = 2024, IdScheduleBefore = schedule.IdSchedules, IdScheduleAfter = night.IdSchedules, Status = 1 }));
             Assert.True(db.AddVacationDto(new VacationDto { IdEmployees = employee.IdEmployees, StartDate = new DateTime(2024, 3, 20), EndDate = new DateTime(2024, 3, 21, 23, 59, 59), DateOfProccess = new DateTime(2024, 3, 20), NumberDays = 2, Approved = true, ApprovedBySuperior = true }));
             Assert.True(db.AddVacationResumeDto(new VacationResumeDto { IdEmployee = employee.IdEmployees, Year = 2024, Total = 22, Used = 3, Older = 2 }));
             return employee;
@@ -95,6 +98,7 @@ namespace TimeTrack.Tests
             var timeTrack = (TimeLogic.TimeTrack)page.Session["timeTrackLogic"];
             timeTrack.DownloadsPath = downloads;
             timeTrack.DownloadsUrl = "/Content/Public/Downloads/";
+            timeTrack.ExcelPath = downloads;
 
             var tree = new DevExpress.Web.ASPxTreeList.ASPxTreeList { ID = "TreeDeps", KeyFieldName = "Id", ParentFieldName = "FatherId" };
             tree.DataSource = employees.Select(e => new TreeDto { Id = e.IdEmployees, Number = e.Number.ToString(), Name = e.Name, Type = time.track.utils.Enums.TreeChildType.Employee, RhNumber = e.RhEmployeeNumber }).ToList();
@@ -145,6 +149,9 @@ namespace TimeTrack.Tests
         [InlineData(typeof(Phc), "RH{0} Emp {0}            2024-03-11 01 0000000040", "RH{1} Emp {1}            2024-03-11 01 0000000040")]
         [InlineData(typeof(PrimaveraTaskManagement), "RH{0};2024-03-13 09:00:00;2;T{0}", "RH{1};2024-03-13 11:30:00;3;T{1}")]
         [InlineData(typeof(SAPExportChangeScale), "{0};RH{0};Emp {0};P{0};Escala {0};20240301;20240331", "{1};RH{1};Emp {1};P{1};Escala {1};20240301;20240331")]
+        [InlineData(typeof(SAPExportChangeSchedule), "RH{1};Emp {1};20240314;Horario {1};Noite {1}", "RH{1};")]
+        [InlineData(typeof(SAPExportExtraHours), "RH{0};Emp {0};20240312;H{0};2.00", "RH{1};Emp {1};20240312;H{1};2.00")]
+        [InlineData(typeof(SageForAccountants), "RH{0};20032024;", "RH{1};11032024;S{1};0004.0")]
         [InlineData(typeof(SAPExportContingentes), "RH{0};Emp {0};2024;22.00;2.00;3.00", "RH{1};Emp {1};2024;22.00;2.00;3.00")]
         [InlineData(typeof(SAPExportCsvAll), "RH{0};Emp {0};S{0};Falta;20240311;4.00;04:00", "RH{1};Emp {1};H{1};;20240312;2.00;02:00")]
         [InlineData(typeof(SAPExportIds), "RH{0};{0};Emp {0};", "RH{1};{1};Emp {1};")]
