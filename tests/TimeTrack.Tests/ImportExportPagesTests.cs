@@ -177,5 +177,103 @@ namespace TimeTrack.Tests
             Assert.Contains(string.Format(first, number, number + 1), text);
             Assert.Contains(string.Format(second, number, number + 1), text);
         }
+
+        /// <summary>The import page with the rows its upload handler reads from the file (what the grid shows), then its import button; returns the toast.</summary>
+        string Import(Type pageType, string rowsProperty, Func<System.Web.UI.Page, DataTable> read)
+        {
+            var page = Page(pageType, new EmployeeDto[0], out string downloads);
+            pageType.GetProperty(rowsProperty).SetValue(page, read(page));
+            ImportFileTests.Click(page, "ButtonImport_Click");
+            return ImportFileTests.Toast(page);
+        }
+
+        static string TextFile(params string[] lines)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "import-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllLines(path, lines, Latin1);
+            return path;
+        }
+
+        static string Workbook(params object[][] rows)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "import-" + Guid.NewGuid().ToString("N") + ".xlsx");
+            using (var workbook = new ClosedXML.Excel.XLWorkbook())
+            {
+                var sheet = workbook.AddWorksheet("Folha1");
+                for (int r = 0; r < rows.Length; r++)
+                    for (int c = 0; c < rows[r].Length; c++)
+                        sheet.Cell(r + 1, c + 1).Value = ClosedXML.Excel.XLCellValue.FromObject(rows[r][c]);
+                workbook.SaveAs(path);
+            }
+            return path;
+        }
+
+        [Fact]
+        public void SAPImportEmployeesDepartmentsMovesBothEmployees()
+        {
+            var employees = TwoEmployees(out int number);
+            var department = new DepartmentDto { Code = "D" + number, Name = "Dep " + number, IdFather = Oids.idDepartment };
+            Assert.True(db.AddDepartmentDto(department));
+            string file = TextFile(("RH" + number).PadRight(8) + department.Code.PadRight(8), ("RH" + (number + 1)).PadRight(8) + department.Code.PadRight(8));
+
+            string toast = Import(typeof(SAPImportEmployeesDepartments), "dtExcel14", page => new SAP(logic).importFileEmployeesDepartment(file));
+
+            Assert.Contains("2! ", toast);
+            Assert.All(employees, e => Assert.Equal(department.IdDepartment, db.GetEmployeeDto(e.IdEmployees).IdDepartment));
+        }
+
+        [Fact]
+        public void SAPImportSchedulesAndScalesAddThem()
+        {
+            string code = "I" + new Random().Next(100000);
+            string schedules = Workbook(new object[] { "Código", "Nome", "Entrada", "Saída" }, new object[] { code, "Horário " + code, "07:30", "16:00" });
+            string scales = Workbook(new object[] { "Código", "Nome" }, new object[] { code, "Escala " + code });
+
+            Assert.Contains(" 1!", Import(typeof(SAPImportSchedules), "dtExcel9", page => new SAP(logic).importFileSchedules(schedules)));
+            Assert.Contains(" 1!", Import(typeof(SAPImportScales), "dtExcel11", page => new SAP(logic).importFileScales(scales)));
+
+            var schedule = db.GetAllScheduleDto().Single(x => x.Code == code);
+            Assert.Equal(new TimeSpan(7, 30, 0), schedule.EntryHour.TimeOfDay);
+            Assert.Equal("Escala " + code, db.GetAllProfileDto().Single(x => x.Code == code).Name);
+        }
+
+        [Fact]
+        public void SAPImportEmployeesScalesGivesBothEmployeesTheScale()
+        {
+            var employees = TwoEmployees(out int number);
+            string file = Workbook(new object[] { "Número", "Escala", "Início", "Fim" }, new object[] { "RH" + number, "P" + number, "20240401", "20240430" }, new object[] { "RH" + (number + 1), "P" + number, "20240401", "20240430" });
+
+            Assert.Contains(" 2!", Import(typeof(SAPImportEmployeesScales), "dtExcel12", page => new SAP(logic).importFileEmployeesScales(file)));
+
+            var profiles = logic.DbMethods.GetEmployeeAllProfilesSAP(employees[1].IdEmployees.ToString()).Rows.Cast<DataRow>().ToList();
+            Assert.Contains(profiles, r => r.ItemArray.Contains("P" + number) && r.ItemArray.Any(v => v is DateTime d && d.Date == new DateTime(2024, 4, 1)));
+        }
+
+        [Fact]
+        public void SAPImportVacationsAddsTheDays()
+        {
+            var employees = TwoEmployees(out int number);
+            string file = TextFile(("RH" + number).PadRight(8) + "2024040220240403", ("RH" + (number + 1)).PadRight(8) + "2024040420240404");
+
+            Assert.Contains(" 3!", Import(typeof(SAPImportVacations), "dtExcel15", page => ((SAPImportVacations)page).importFile(file)));
+
+            Assert.Equal(2, logic.DbMethods.getEmployeeVacationsByPeriod(employees[0].IdEmployees.ToString(), new DateTime(2024, 4, 1), new DateTime(2024, 4, 30)).Rows.Count);
+            Assert.Equal(new DateTime(2024, 4, 4), Convert.ToDateTime(logic.DbMethods.getEmployeeVacationsByPeriod(employees[1].IdEmployees.ToString(), new DateTime(2024, 4, 1), new DateTime(2024, 4, 30)).Rows[0]["startDate"]).Date);
+        }
+
+        [Fact]
+        public void GiafImportEmployeesAddsThem()
+        {
+            int number = 100000 + new Random().Next(800000);
+            var page = Page(typeof(GiafImportEmployees), new EmployeeDto[0], out string downloads);
+            ((GiafImportEmployees)page).GiafImportEmployeesFileName = TextFile("Numero;Nome;Admissao;Saida", number + ";Giaf Um;2020-03-01;", (number + 1) + ";Giaf Dois;2021-06-15;2023-01-31");
+            ImportFileTests.Click(page, "ASPxButtonConsult_Click");
+            ImportFileTests.Click(page, "ButtonImport_Click");
+
+            Assert.Contains("2", ImportFileTests.Toast(page));
+            Assert.Equal("Giaf Um", logic.DbMethods.GetEmployeeFromNumber(number, false, false).Rows[0]["name"]);
+            var second = db.GetEmployeeDto(Guid.Parse(logic.DbMethods.GetEmployeeFromNumber(number + 1, false, false).Rows[0]["idEmployees"].ToString()));
+            Assert.Equal(new DateTime(2023, 1, 31), second.ExitDateDecrypt.Date);
+        }
     }
 }
