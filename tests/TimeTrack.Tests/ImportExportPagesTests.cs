@@ -143,7 +143,7 @@ namespace TimeTrack.Tests
         [InlineData(typeof(Artsoft2), "RH{0}\t20240311\t20240311\tF\tS{0}\t09:00\t13:00", "RH{1}\t20240312\t20240312\t2.0000\tH{1}")]
         [InlineData(typeof(Calvafen), "T{0}|13032024|090000|02,50|000{0}|Tarefa {0}", "T{1}|13032024|090000|02,50|000{1}|Tarefa {1}")]
         [InlineData(typeof(Drarilin), "45240312080000", "53240312180000")]
-        [InlineData(typeof(Eticadata), "RH{0};11032024;S{0};004.00", "RH{1};11032024;S{1};004.00")]
+        [InlineData(typeof(time.track_portal.ImportExport.Eticadata), "RH{0};11032024;S{0};004.00", "RH{1};11032024;S{1};004.00")]
         [InlineData(typeof(GiafExportAbsences), "H;RH{0};12-03-2024;H{0};2.00", "F;RH{1};11-03-2024;S{1};4.00")]
         [InlineData(typeof(MedidataVacations), "{0}|2024/03/20|2024/03/21|2.0|", "{1}|2024/03/20|2024/03/21|2.0|")]
         [InlineData(typeof(Phc), "RH{0} Emp {0}            2024-03-11 01 0000000040", "RH{1} Emp {1}            2024-03-11 01 0000000040")]
@@ -274,6 +274,87 @@ namespace TimeTrack.Tests
             Assert.Equal("Giaf Um", logic.DbMethods.GetEmployeeFromNumber(number, false, false).Rows[0]["name"]);
             var second = db.GetEmployeeDto(Guid.Parse(logic.DbMethods.GetEmployeeFromNumber(number + 1, false, false).Rows[0]["idEmployees"].ToString()));
             Assert.Equal(new DateTime(2023, 1, 31), second.ExitDateDecrypt.Date);
+        }
+
+        static int FreePort()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        static void Fill(System.Web.UI.Page page, params (string Field, string Text)[] boxes)
+        {
+            foreach (var box in boxes)
+                ((DevExpress.Web.ASPxTextBox)page.GetType().GetField(box.Field, Flags).GetValue(page)).Text = box.Text;
+        }
+
+        [Fact]
+        public void EticadataEmployeesArePulledFromTheStandInAndAdded()
+        {
+            int number = 100000 + new Random().Next(800000);
+            using (var eticadata = new Eticadata.EticadataService(FreePort(), "portal", "secret", "EMP1"))
+            {
+                eticadata.AddEmployee(number, "Ana Maria Silva", "Rua A", "1000-001", "Lisboa", "210000000", "910000000", "ana@empresa.pt", false);
+                eticadata.AddEmployee(number + 1, "Rui Costa", "Rua B", "4000-001", "Porto", "220000000", "920000000", "rui@empresa.pt", true);
+                eticadata.Start();
+
+                var page = Page(typeof(EticadataApiImportEmployees), new EmployeeDto[0], out string downloads);
+                Fill(page, ("ASPxTextBoxURLLogin", eticadata.LoginUrl), ("ASPxTextBoxURLOpen", eticadata.OpenUrl), ("ASPxTextBoxURLEmployees", eticadata.EmployeesUrl),
+                    ("ASPxTextBoxLogin", "portal"), ("ASPxTextBoxPassword", "secret"), ("ASPxTextBoxServer", "EMP1"), ("ASPxTextBoxSystem", "EX 2021"));
+                ImportFileTests.Click(page, "ButtonImport_Click");
+                Assert.Equal(2, ((EticadataApiImportEmployees)page).finalresult.Rows.Count);
+                ImportFileTests.Click(page, "ButtonCreate_Click");
+            }
+
+            var first = db.GetEmployeeDto(Guid.Parse(logic.DbMethods.GetEmployeeFromNumber(number, false, false).Rows[0]["idEmployees"].ToString()));
+            Assert.Equal("Ana Maria Silva", first.Name);
+            Assert.Equal("1000-001", first.PostalCodeDecrypt);
+            Assert.False(db.GetEmployeeDto(Guid.Parse(logic.DbMethods.GetEmployeeFromNumber(number + 1, false, false).Rows[0]["idEmployees"].ToString())).Enable);
+        }
+
+        [Fact]
+        public void TalentiaEmployeesArePulledFromTheStandInAndAdded()
+        {
+            int number = 100000 + new Random().Next(800000);
+            using (var talentia = new Talentia.TalentiaService(FreePort(), "portal", "secret"))
+            {
+                talentia.AddPerson("P1", number.ToString(), "Eva Sousa", "F", "1990-05-04", new DateTime(2020, 3, 1), new DateTime(2030, 12, 31));
+                talentia.AddPerson("P2", (number + 1).ToString(), "Luis Neves", "M", "1985-01-20", new DateTime(2021, 6, 15), new DateTime(2001, 1, 1));
+                talentia.Start();
+
+                var page = Page(typeof(TalentiaApiImportEmployees), new EmployeeDto[0], out string downloads);
+                Fill(page, ("ASPxTextBoxWS", talentia.Url), ("ASPxTextBoxLogin", "portal"), ("ASPxTextBoxPassword", "secret"));
+                ImportFileTests.Click(page, "ButtonImport_Click");
+                Assert.Equal(2, ((TalentiaApiImportEmployees)page).TalentiaApiImportEmployeesList.Rows.Count);
+                ImportFileTests.Click(page, "ButtonCreate_Click");
+            }
+
+            var first = db.GetEmployeeDto(Guid.Parse(logic.DbMethods.GetEmployeeFromNumber(number, false, false).Rows[0]["idEmployees"].ToString()));
+            Assert.Equal("Eva Sousa", first.Name);
+            Assert.Equal(new DateTime(1990, 5, 4), first.DateBirthDecrypt.Date);
+            Assert.Equal("Luis Neves", logic.DbMethods.GetEmployeeFromNumber(number + 1, false, false).Rows[0]["name"]);
+        }
+
+        [Fact]
+        public void TalentiaClockingsArePushedToTheStandIn()
+        {
+            var employees = TwoEmployees(out int number);
+            using (var talentia = new Talentia.TalentiaService(FreePort(), "portal", "secret"))
+            {
+                talentia.Start();
+
+                var page = Page(typeof(TalentiaApiExportMovements), employees, out string downloads);
+                Fill(page, ("ASPxTextBoxWS", talentia.Url), ("ASPxTextBoxLogin", "portal"), ("ASPxTextBoxPassword", "secret"));
+                ImportFileTests.Click(page, "ButtonImport_Click");
+                ImportFileTests.Click(page, "ButtonCreate_Click");
+
+                var received = talentia.Movements;
+                Assert.Contains(received, m => (string)m["UserIdentifier"] == number.ToString() && (string)m["Startdate"] == "2024-03-12 08:00:00" && (string)m["Enddate"] == "2024-03-12 18:00:00");
+                Assert.Contains(received, m => (string)m["UserIdentifier"] == (number + 1).ToString() && (string)m["Enddate"] == "2024-03-12 18:00:00");
+            }
         }
     }
 }
