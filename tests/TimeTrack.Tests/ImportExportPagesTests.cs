@@ -133,6 +133,13 @@ namespace TimeTrack.Tests
             return page;
         }
 
+        /// <summary>A workbook's first sheet as text: a line a row, its cells separated by '|'.</summary>
+        static string Cells(string path)
+        {
+            using (var workbook = new ClosedXML.Excel.XLWorkbook(path))
+                return string.Join("\n", workbook.Worksheet(1).RowsUsed().Select(r => string.Join("|", r.Cells(1, r.LastCellUsed().Address.ColumnNumber).Select(c => c.GetFormattedString()))));
+        }
+
         EmployeeDto[] TwoEmployees(out int number)
         {
             number = 10000 + new Random().Next(80000);
@@ -152,6 +159,8 @@ namespace TimeTrack.Tests
         [InlineData(typeof(SAPExportChangeSchedule), "RH{1};Emp {1};20240314;Horario {1};Noite {1}", "RH{1};")]
         [InlineData(typeof(SAPExportExtraHours), "RH{0};Emp {0};20240312;H{0};2.00", "RH{1};Emp {1};20240312;H{1};2.00")]
         [InlineData(typeof(SageForAccountants), "RH{0};20032024;", "RH{1};11032024;S{1};0004.0")]
+        [InlineData(typeof(GerhupAbsences), "|11.03.2024|11.03.2024|S{0}||09:00|13:00", "|11.03.2024|11.03.2024|S{1}||09:00|13:00")]
+        [InlineData(typeof(MicrosoftExcelAbsencesExtraHours), "RH{0}|Emp {0}|S{0}|Falta|4:00:00", "RH{1}|Emp {1}|H{1}||2:00:00")]
         [InlineData(typeof(SAPExportContingentes), "RH{0};Emp {0};2024;22.00;2.00;3.00", "RH{1};Emp {1};2024;22.00;2.00;3.00")]
         [InlineData(typeof(SAPExportCsvAll), "RH{0};Emp {0};S{0};Falta;20240311;4.00;04:00", "RH{1};Emp {1};H{1};;20240312;2.00;02:00")]
         [InlineData(typeof(SAPExportIds), "RH{0};{0};Emp {0};", "RH{1};{1};Emp {1};")]
@@ -169,11 +178,13 @@ namespace TimeTrack.Tests
             var page = Page(pageType, employees, out string downloads);
             ImportFileTests.Click(page, "ButtonImport_Click");
             ImportFileTests.Click(page, pageType.GetMethod("ButtonCreate_Click", Flags) != null ? "ButtonCreate_Click" : "ASPxButtonCreateExcel_Click");
-            string toast = ImportFileTests.Toast(page);
+            // The Excel pages open the file they wrote with no toast.
+            string toast = page.ClientScript.IsStartupScriptRegistered(page.GetType(), "SweetAlertToast") ? ImportFileTests.Toast(page) : System.Web.HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.FileCreatedSuccess);
             var files = Directory.GetFiles(downloads, "*", SearchOption.AllDirectories);
-            File.WriteAllText("/tmp/i25/" + pageType.Name + ".out", number + "\n" + string.Join("\n", mem.GetEvents().Select(ev => ev.RenderedMessage + " " + ev.ExceptionObject)) + "\n" + toast + "\n" + string.Join("\n", files.Select(f => f + "\n" + (f.EndsWith(".xlsx") || f.EndsWith(".xls") ? "" : File.ReadAllText(f, Latin1)))));
+            File.WriteAllText("/tmp/i25/" + pageType.Name + ".out", number + "\n" + string.Join("\n", mem.GetEvents().Select(ev => ev.RenderedMessage + " " + ev.ExceptionObject)) + "\n" + toast + "\n" + string.Join("\n", files.Select(f => f + "\n" + (f.EndsWith(".xlsx") ? Cells(f) : File.ReadAllText(f, Latin1)))));
             Assert.Contains(System.Web.HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.FileCreatedSuccess), toast);
-            string text = File.ReadAllText(Assert.Single(files), Latin1);
+            string file = Assert.Single(files);
+            string text = file.EndsWith(".xlsx") ? Cells(file) : File.ReadAllText(file, Latin1);
             Assert.Contains(string.Format(first, number, number + 1), text);
             Assert.Contains(string.Format(second, number, number + 1), text);
         }

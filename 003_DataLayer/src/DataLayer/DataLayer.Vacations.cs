@@ -9,7 +9,7 @@ namespace DataLayer
     public partial class DataLayer
     {
         /// <summary>A vacation with its employee (number, name), department (depName) and type (vacationsDescription).</summary>
-        private const string VacationSelect = @"SELECT v.*, e.number, e.name, e.name AS emplName, e.rhEmployeeNumber, e.idDepartment, d.name AS depName, vt.vacationsDescription
+        private const string VacationSelect = @"SELECT v.*, v.description AS observations, e.number, e.name, e.name AS emplName, e.numberProfessionalSituation, e.rhEmployeeNumber, e.idDepartment, d.name AS depName, vt.vacationsDescription
                 FROM Vacations v
                 INNER JOIN Employees e ON e.idEmployees = v.idEmployees
                 LEFT JOIN Department d ON d.idDepartment = e.idDepartment
