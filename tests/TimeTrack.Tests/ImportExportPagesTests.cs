@@ -48,6 +48,8 @@ namespace TimeTrack.Tests
         {
             db = fixture.Database;
             logic = ImportFileTests.SignedInLogic();
+            // The month and year lists the sign-in builds.
+            logic.Parameters.LoadAuxiliarParameters();
         }
 
         /// <summary>An employee with two clockings, an absence, extra hours, a day's work resume and a month on a schedule, in March 2024.</summary>
@@ -68,7 +70,7 @@ namespace TimeTrack.Tests
                 (new DateTime(2024, 3, 13, 9, 0, 0), "84d060d0-e5a8-45f9-b867-5f3553d9418c", task.Code), (new DateTime(2024, 3, 13, 11, 30, 0), "414bd01e-d4f4-4873-a2f2-30b748b36440", task.Code) })
                 Assert.NotEqual("-1", logic.DbMethods.addMoviment(date, employee.IdEmployees.ToString(), movementType, "1b427d1e-48e0-43b4-b960-30020af78eaa",
                     "", logic.EmployeeDetails.User.IdUsers.ToString(), "", workCode, "", "", true, true, false, true, 0, true, ""));
-            var schedule = new ScheduleDto { Code = "C" + number, Name = "Horario " + number, Enabled = true, AvailableToAllDepartments = true, EntryHour = new DateTime(2000, 1, 1, 9, 0, 0), ExitHour = new DateTime(2000, 1, 1, 17, 0, 0), MinWorkHours = new DateTime(2000, 1, 1, 8, 0, 0) };
+            var schedule = new ScheduleDto { Code = "C" + number, Abbreviation = "A" + number, Name = "Horario " + number, Enabled = true, AvailableToAllDepartments = true, EntryHour = new DateTime(2000, 1, 1, 9, 0, 0), ExitHour = new DateTime(2000, 1, 1, 17, 0, 0), MinWorkHours = new DateTime(2000, 1, 1, 8, 0, 0) };
             Assert.True(db.AddScheduleDto(schedule));
             var profile = new ProfileDto { Code = "P" + number, Name = "Escala " + number, Enabled = true, AvailableToAllDepartments = true };
             Assert.True(db.AddProfileDto(profile));
@@ -129,7 +131,7 @@ namespace TimeTrack.Tests
                 System.Web.HttpContext.Current = context;
                 File.WriteAllText("/tmp/i25/mappath", "" + page.Server.MapPath("~"));
             }
-            pageType.GetMethod("LoadInitialData", Flags, null, Type.EmptyTypes, null)?.Invoke(page, null);
+            (pageType.GetMethod("LoadInitialData", Flags, null, Type.EmptyTypes, null) ?? pageType.GetMethod("LoadData", Flags, null, Type.EmptyTypes, null))?.Invoke(page, null);
             return page;
         }
 
@@ -366,6 +368,40 @@ namespace TimeTrack.Tests
                 Assert.Contains(received, m => (string)m["UserIdentifier"] == number.ToString() && (string)m["Startdate"] == "2024-03-12 08:00:00" && (string)m["Enddate"] == "2024-03-12 18:00:00");
                 Assert.Contains(received, m => (string)m["UserIdentifier"] == (number + 1).ToString() && (string)m["Enddate"] == "2024-03-12 18:00:00");
             }
+        }
+
+        [Fact]
+        public void ImportTasksTxtAddsTheTasks()
+        {
+            int code = 100000 + new Random().Next(800000);
+            var page = Page(typeof(ImportTasksTxt), new EmployeeDto[0], out string downloads);
+            ((ImportTasksTxt)page).ImportTasksTxtFileName = TextFile("Codigo|Nome|Observacoes|Horas", code + "|Montagem " + code + "|Linha 1|02:30", (code + 1) + "|Pintura " + code + "|Linha 2|01:15");
+            ImportFileTests.Click(page, "ASPxButtonConsult_Click");
+            ImportFileTests.Click(page, "ButtonImport_Click");
+
+            Assert.Contains(System.Web.HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.ProcessImportCompleted), ImportFileTests.Toast(page));
+            Assert.Equal("Montagem " + code, logic.DbMethods.getTaskManagementByCode(code.ToString()).Rows[0]["name"]);
+            Assert.Equal(new TimeSpan(1, 15, 0), Convert.ToDateTime(logic.DbMethods.getTaskManagementByCode((code + 1).ToString()).Rows[0]["expectedHours"]).TimeOfDay);
+        }
+
+        [Fact]
+        public void IntegrationScalesExcelGivesBothEmployeesTheMonthOfSchedules()
+        {
+            var employees = TwoEmployees(out int number);
+            var page = Page(typeof(IntegrationScalesExcel), new EmployeeDto[0], out string downloads);
+            // April 2024: the month combo is 0-based, the year combo counts from ten years ago.
+            ((DevExpress.Web.ASPxComboBox)typeof(IntegrationScalesExcel).GetField("ASPxComboBoxMonth", Flags).GetValue(page)).SelectedIndex = 3;
+            ((DevExpress.Web.ASPxComboBox)typeof(IntegrationScalesExcel).GetField("ASPxComboBoxYear", Flags).GetValue(page)).SelectedIndex = 2024 - (DateTime.Now.Year - 10);
+            ((IntegrationScalesExcel)page).IntegrationScalesExcelFileName = Workbook(
+                new object[] { "Número", 1, 2, 3 },
+                new object[] { number, "A" + number, "A" + number, "" },
+                new object[] { number + 1, "", "A" + number, "A" + number });
+            ImportFileTests.Click(page, "ASPxButtonConsult_Click");
+            ImportFileTests.Click(page, "ButtonImport_Click");
+
+            string Day(EmployeeDto employee, int day) => logic.DbMethods.GetEmployeeScheduleFromDate(employee.IdEmployees.ToString(), new DateTime(2024, 4, day)).Rows[0]["name"].ToString();
+            Assert.Equal("Horario " + number, Day(employees[0], 2));
+            Assert.Equal("Horario " + number, Day(employees[1], 3));
         }
     }
 }

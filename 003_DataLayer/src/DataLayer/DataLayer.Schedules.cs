@@ -290,12 +290,12 @@ namespace DataLayer
                 WHERE ep.deletedAt IS NULL AND ep.idEmployee = @IdEmployee ORDER BY ep.dataInit", new { IdEmployee = G(idEmployee) });
         }
 
-        /// <summary>The id of the employee's profile in force on the date, "" when none.</summary>
+        /// <summary>The id of the employee's profile in force on the date, "-1" when none (as the callers test).</summary>
         public string GetEmployeeProfile(string idEmployee, DateTime date)
         {
             DataTable dt = GetDataTable("SELECT idProfile FROM EmployeeProfile WHERE deletedAt IS NULL AND idEmployee = @IdEmployee AND @Date BETWEEN dataInit AND dataEnd ORDER BY dataInit DESC",
                 new { IdEmployee = G(idEmployee), Date = date });
-            return dt.Rows.Count > 0 ? dt.Rows[0]["idProfile"].ToString() : "";
+            return dt.Rows.Count > 0 ? dt.Rows[0]["idProfile"].ToString() : "-1";
         }
 
         /// <summary>The employee's profile in force on the date (Profile columns).</summary>
