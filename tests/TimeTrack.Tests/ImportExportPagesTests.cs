@@ -129,7 +129,6 @@ namespace TimeTrack.Tests
                 context.Items["AspSession"] = old.Items["AspSession"];
                 System.Web.SessionState.SessionStateUtility.AddHttpSessionStateToContext(context, (System.Web.SessionState.IHttpSessionState)typeof(System.Web.SessionState.SessionStateUtility).GetMethod("GetHttpSessionStateFromContext").Invoke(null, new object[] { old }));
                 System.Web.HttpContext.Current = context;
-                File.WriteAllText("/tmp/i25/mappath", "" + page.Server.MapPath("~"));
             }
             (pageType.GetMethod("LoadInitialData", Flags, null, Type.EmptyTypes, null) ?? pageType.GetMethod("LoadData", Flags, null, Type.EmptyTypes, null))?.Invoke(page, null);
             return page;
@@ -402,6 +401,51 @@ namespace TimeTrack.Tests
             string Day(EmployeeDto employee, int day) => logic.DbMethods.GetEmployeeScheduleFromDate(employee.IdEmployees.ToString(), new DateTime(2024, 4, day)).Rows[0]["name"].ToString();
             Assert.Equal("Horario " + number, Day(employees[0], 2));
             Assert.Equal("Horario " + number, Day(employees[1], 3));
+        }
+
+        [Fact]
+        public void IntegrationTOConlineExportFillsTheTemplateWithBothEmployeesRecords()
+        {
+            var employees = TwoEmployees(out int number);
+            // The TOConline template: its first sheet takes the rows from row 5; the other sheets list what the rows may name.
+            string template = Path.Combine(Path.GetTempPath(), "toc-" + Guid.NewGuid().ToString("N") + ".xlsx");
+            // Made with EPPlus, as the page reads it (EPPlus reads the application settings: no request yet).
+            System.Web.HttpContext.Current = null;
+            using (var package = new OfficeOpenXml.ExcelPackage(new FileInfo(template)))
+            {
+                package.Workbook.Worksheets.Add("import");
+                var items = package.Workbook.Worksheets.Add("items");
+                var people = package.Workbook.Worksheets.Add("employees");
+                for (int i = 0; i < 2; i++)
+                {
+                    items.Cells[2 * i + 1, 1].Value = "S" + (number + i) + " - Falta"; items.Cells[2 * i + 1, 2].Value = "h";
+                    items.Cells[2 * i + 2, 1].Value = "H" + (number + i) + " - Extra"; items.Cells[2 * i + 2, 2].Value = "h";
+                    people.Cells[i + 1, 1].Value = "RH" + (number + i) + " - Emp " + (number + i);
+                }
+                var years = package.Workbook.Worksheets.Add("years");
+                years.Cells[1, 1].Value = "2024"; years.Cells[2, 1].Value = DateTime.Now.Year.ToString();
+                var months = package.Workbook.Worksheets.Add("months");
+                months.Cells[1, 1].Value = Utils.GetMonthFromInt(3); months.Cells[2, 1].Value = Utils.GetMonthFromInt(DateTime.Now.Month);
+                package.Save();
+            }
+
+            var page = (IntegrationTOConlineExport)Page(typeof(IntegrationTOConlineExport), employees, out string downloads);
+            // The grid's table, as the first visit builds it after the module check.
+            page.dtTOConline = new DataTable();
+            foreach (var column in new[] { "number", "code", "value", "unit", "year", "month", "yearRef", "monthRef" })
+                page.dtTOConline.Columns.Add(column, typeof(string));
+            page.fullPathTocExport = template;
+            page.filenameTocExport = "TOConline.xlsx";
+            ImportFileTests.Click(page, "ASPxButtonConsult_Click");
+            // EPPlus reads the application settings, which Mono's web configuration can't give in a
+            // request without a host: the page keeps its request, the thread runs without one.
+            typeof(System.Web.UI.Page).GetFields(Flags).Single(f => f.FieldType == typeof(System.Web.HttpContext)).SetValue(page, System.Web.HttpContext.Current);
+            System.Web.HttpContext.Current = null;
+            ImportFileTests.Click(page, "ASPxButtonExport_Click");
+
+            string text = Cells(Assert.Single(Directory.GetFiles(downloads, "*.xlsx", SearchOption.AllDirectories)));
+            Assert.Contains("RH" + number + " - Emp " + number + "|S" + number + " - Falta|4|h|" + DateTime.Now.Year + "|" + Utils.GetMonthFromInt(DateTime.Now.Month) + "|2024|" + Utils.GetMonthFromInt(3), text);
+            Assert.Contains("RH" + (number + 1) + " - Emp " + (number + 1) + "|H" + (number + 1) + " - Extra|2", text);
         }
     }
 }
