@@ -447,5 +447,21 @@ namespace TimeTrack.Tests
             Assert.Contains("RH" + number + " - Emp " + number + "|S" + number + " - Falta|4|h|" + DateTime.Now.Year + "|" + Utils.GetMonthFromInt(DateTime.Now.Month) + "|2024|" + Utils.GetMonthFromInt(3), text);
             Assert.Contains("RH" + (number + 1) + " - Emp " + (number + 1) + "|H" + (number + 1) + " - Extra|2", text);
         }
+
+        [Fact]
+        public void IntegrationTOConlineImportReadsTheFileButTheLicenceUserLimitRefusesTheEmployees()
+        {
+            int number = 100000 + new Random().Next(800000);
+            var page = (IntegrationTOConlineImport)Page(typeof(IntegrationTOConlineImport), new EmployeeDto[0], out string downloads);
+            // The licence-server stand-in refuses: no user is licensed, and the limit stays in force.
+            typeof(TimeLogic.TimeTrack).GetField("<fLicence>k__BackingField", Flags).SetValue(page.Session["timeTrackLogic"], new time.track.framework.Licence());
+            page.IntegrationTOConlineImportFileName = Workbook(new object[] { "Número", "Nome" }, new object[] { number, "Toc Um" }, new object[] { number + 1, "Toc Dois" });
+            ImportFileTests.Click(page, "ASPxButtonConsult_Click");
+            Assert.Equal("Toc Dois", page.dtTOConline.Rows[2][1].ToString());
+            ImportFileTests.Click(page, "ButtonImport_Click");
+
+            Assert.Contains("'warning'", ImportFileTests.Toast(page));
+            Assert.Equal(0, logic.DbMethods.GetEmployeeFromNumber(number, false, false).Rows.Count);
+        }
     }
 }
