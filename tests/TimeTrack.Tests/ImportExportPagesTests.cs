@@ -117,6 +117,8 @@ namespace TimeTrack.Tests
                 foreach (var value in new[] { "0", "1", "2", "3" }) kinds.Items.Add(value, value);
                 kinds.SelectedIndex = 0;
             }
+            // The Gerhup pages' extra fields (the employee's name) ticked.
+            if (pageType.GetField("ASPxCheckBoxDiscount", Flags)?.GetValue(page) is DevExpress.Web.ASPxCheckBox extraFields) extraFields.Checked = true;
             // What Page_Load sets after the module check.
             pageType.GetField("sap", Flags)?.SetValue(page, new SAP(logic));
             // The SAP pages write under the site's folder (Server.MapPath("~")): the downloads folder stands for it.
@@ -144,7 +146,11 @@ namespace TimeTrack.Tests
         EmployeeDto[] TwoEmployees(out int number)
         {
             number = 10000 + new Random().Next(80000);
-            return new[] { Employee(number), Employee(number + 1) };
+            var employees = new[] { Employee(number), Employee(number + 1) };
+            // The lists the signed-in logic keeps, as the schedule and scale pages renew them on saving.
+            logic.AuxiliarTables.Schedules = db.GetAllScheduleDto();
+            logic.AuxiliarTables.Profiles = db.GetAllProfileDto();
+            return employees;
         }
 
         [Theory]
@@ -160,8 +166,9 @@ namespace TimeTrack.Tests
         [InlineData(typeof(SAPExportChangeSchedule), "RH{1};Emp {1};20240314;Horario {1};Noite {1}", "RH{1};")]
         [InlineData(typeof(SAPExportExtraHours), "RH{0};Emp {0};20240312;H{0};2.00", "RH{1};Emp {1};20240312;H{1};2.00")]
         [InlineData(typeof(SageForAccountants), "RH{0};20032024;", "RH{1};11032024;S{1};0004.0")]
-        [InlineData(typeof(GerhupAbsences), "|11.03.2024|11.03.2024|S{0}||09:00|13:00", "|11.03.2024|11.03.2024|S{1}||09:00|13:00")]
+        [InlineData(typeof(GerhupAbsences), "|11.03.2024|11.03.2024|S{0}||09:00|13:00|||Emp {0}", "|11.03.2024|11.03.2024|S{1}||09:00|13:00|||Emp {1}")]
         [InlineData(typeof(MicrosoftExcelAbsencesExtraHours), "RH{0}|Emp {0}|S{0}|Falta|4:00:00", "RH{1}|Emp {1}|H{1}||2:00:00")]
+        [InlineData(typeof(GerhupPresences), "|12.03.2024|12.03.2024|0000||08:00|09:00|||Emp {0}", "|12.03.2024|12.03.2024|0000||17:00|18:00|||Emp {1}")]
         [InlineData(typeof(SAPExportContingentes), "RH{0};Emp {0};2024;22.00;2.00;3.00", "RH{1};Emp {1};2024;22.00;2.00;3.00")]
         [InlineData(typeof(SAPExportCsvAll), "RH{0};Emp {0};S{0};Falta;20240311;4.00;04:00", "RH{1};Emp {1};H{1};;20240312;2.00;02:00")]
         [InlineData(typeof(SAPExportIds), "RH{0};{0};Emp {0};", "RH{1};{1};Emp {1};")]
@@ -451,7 +458,9 @@ namespace TimeTrack.Tests
         [Fact]
         public void IntegrationTOConlineImportReadsTheFileButTheLicenceUserLimitRefusesTheEmployees()
         {
-            int number = 100000 + new Random().Next(800000);
+            TwoEmployees(out int number);
+            number += 900000;
+            logic.Parameters.TimeTrackPermitions = new time.track.logic.Version();
             var page = (IntegrationTOConlineImport)Page(typeof(IntegrationTOConlineImport), new EmployeeDto[0], out string downloads);
             // The licence-server stand-in refuses: no user is licensed, and the limit stays in force.
             typeof(TimeLogic.TimeTrack).GetField("<fLicence>k__BackingField", Flags).SetValue(page.Session["timeTrackLogic"], new time.track.framework.Licence());
@@ -460,7 +469,7 @@ namespace TimeTrack.Tests
             Assert.Equal("Toc Dois", page.dtTOConline.Rows[2][1].ToString());
             ImportFileTests.Click(page, "ButtonImport_Click");
 
-            Assert.Contains("'warning'", ImportFileTests.Toast(page));
+            Assert.Contains(System.Web.HttpUtility.JavaScriptStringEncode(string.Format(time.track.logic.Resources.Localization.Resx.YouAreTryingToImportNewEmployeesThatExceedTheLicenseLimitEliminateTheseFileEmployeesOrContactTheSupplier, logic.Parameters.TimeTrackPermitions.AppVersionName, 0)), ImportFileTests.Toast(page));
             Assert.Equal(0, logic.DbMethods.GetEmployeeFromNumber(number, false, false).Rows.Count);
         }
     }
