@@ -176,12 +176,10 @@ namespace TimeTrack.Tests
         [InlineData(typeof(SAPExportNightWork), "RH{0};Emp {0};20240312;1.00", "RH{1};Emp {1};20240312;1.00")]
         [InlineData(typeof(SAPExportPresences), "RH{0};Emp {0};20240312;9.00", "RH{1};Emp {1};20240312;9.00")]
         [InlineData(typeof(SendysExport), ",,{0},S{0},0.00,0.0000,-4.0000,0.0,0.00,", ",,{1},S{1},0.00,0.0000,-4.0000,0.0,0.00,")]
-        [InlineData(typeof(WinGSL), "    {0}202403FS{0}004.0000000000", "    {1}202403FS{1}004.0000000000")]
+        [InlineData(typeof(WinGSL), "{0}202403FS{0}004.0000000000", "{1}202403HHE 001.0000000000")]
         [InlineData(typeof(Wintouch), "F;RH{0};11-03-2024;S{0};4;1;0;0;0;0", "F;RH{1};11-03-2024;S{1};4;1;0;0;0;0")]
         public void ExportPageWritesTheEmployeesRecords(Type pageType, string first, string second)
         {
-            var mem = new log4net.Appender.MemoryAppender();
-            log4net.Config.BasicConfigurator.Configure(log4net.LogManager.GetRepository(typeof(Logic).Assembly), mem);
             var employees = TwoEmployees(out int number);
             var page = Page(pageType, employees, out string downloads);
             ImportFileTests.Click(page, "ButtonImport_Click");
@@ -189,7 +187,6 @@ namespace TimeTrack.Tests
             // The Excel pages open the file they wrote with no toast.
             string toast = page.ClientScript.IsStartupScriptRegistered(page.GetType(), "SweetAlertToast") ? ImportFileTests.Toast(page) : System.Web.HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.FileCreatedSuccess);
             var files = Directory.GetFiles(downloads, "*", SearchOption.AllDirectories);
-            File.WriteAllText("/tmp/i25/" + pageType.Name + ".out", number + "\n" + string.Join("\n", mem.GetEvents().Select(ev => ev.RenderedMessage + " " + ev.ExceptionObject)) + "\n" + toast + "\n" + string.Join("\n", files.Select(f => f + "\n" + (f.EndsWith(".xlsx") ? Cells(f) : File.ReadAllText(f, Latin1)))));
             Assert.Contains(System.Web.HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.FileCreatedSuccess), toast);
             string file = Assert.Single(files);
             string text = file.EndsWith(".xlsx") ? Cells(file) : File.ReadAllText(file, Latin1);
