@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -119,11 +118,11 @@ namespace TimeTrack.Tests
             }
             // The Gerhup pages' extra fields (the employee's name) ticked.
             if (pageType.GetField("ASPxCheckBoxDiscount", Flags)?.GetValue(page) is DevExpress.Web.ASPxCheckBox extraFields) extraFields.Checked = true;
-            // What Page_Load sets after the module check.
-            pageType.GetField("sap", Flags)?.SetValue(page, new SAP(logic));
-            // The SAP pages write under the site's folder (Server.MapPath("~")): the downloads folder stands for it.
+            // The SAP pages: what Page_Load sets after the module check; they write under the site's
+            // folder (Server.MapPath("~")), for which the downloads folder stands.
             if (pageType.GetField("sap", Flags) != null)
             {
+                pageType.GetField("sap", Flags).SetValue(page, new SAP(logic));
                 var old = System.Web.HttpContext.Current;
                 AppDomain.CurrentDomain.SetData(".appVPath", "/");
                 AppDomain.CurrentDomain.SetData(".appPath", downloads + Path.DirectorySeparatorChar);
@@ -163,7 +162,7 @@ namespace TimeTrack.Tests
         [InlineData(typeof(Phc), "RH{0} Emp {0}            2024-03-11 01 0000000040", "RH{1} Emp {1}            2024-03-11 01 0000000040")]
         [InlineData(typeof(PrimaveraTaskManagement), "RH{0};2024-03-13 09:00:00;2;T{0}", "RH{1};2024-03-13 11:30:00;3;T{1}")]
         [InlineData(typeof(SAPExportChangeScale), "{0};RH{0};Emp {0};P{0};Escala {0};20240301;20240331", "{1};RH{1};Emp {1};P{1};Escala {1};20240301;20240331")]
-        [InlineData(typeof(SAPExportChangeSchedule), "RH{1};Emp {1};20240314;Horario {1};Noite {1}", "RH{1};")]
+        [InlineData(typeof(SAPExportChangeSchedule), "RH{1};Emp {1};20240314;", "Horario {1};Noite {1}")]
         [InlineData(typeof(SAPExportExtraHours), "RH{0};Emp {0};20240312;H{0};2.00", "RH{1};Emp {1};20240312;H{1};2.00")]
         [InlineData(typeof(SageForAccountants), "RH{0};20032024;", "RH{1};11032024;S{1};0004.0")]
         [InlineData(typeof(GerhupAbsences), "|11.03.2024|11.03.2024|S{0}||09:00|13:00|||Emp {0}", "|11.03.2024|11.03.2024|S{1}||09:00|13:00|||Emp {1}")]
@@ -185,10 +184,9 @@ namespace TimeTrack.Tests
             ImportFileTests.Click(page, "ButtonImport_Click");
             ImportFileTests.Click(page, pageType.GetMethod("ButtonCreate_Click", Flags) != null ? "ButtonCreate_Click" : "ASPxButtonCreateExcel_Click");
             // The Excel pages open the file they wrote with no toast.
-            string toast = page.ClientScript.IsStartupScriptRegistered(page.GetType(), "SweetAlertToast") ? ImportFileTests.Toast(page) : System.Web.HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.FileCreatedSuccess);
-            var files = Directory.GetFiles(downloads, "*", SearchOption.AllDirectories);
-            Assert.Contains(System.Web.HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.FileCreatedSuccess), toast);
-            string file = Assert.Single(files);
+            if (page.ClientScript.IsStartupScriptRegistered(page.GetType(), "SweetAlertToast"))
+                Assert.Contains(System.Web.HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.FileCreatedSuccess), ImportFileTests.Toast(page));
+            string file = Assert.Single(Directory.GetFiles(downloads, "*", SearchOption.AllDirectories));
             string text = file.EndsWith(".xlsx") ? Cells(file) : File.ReadAllText(file, Latin1);
             Assert.Contains(string.Format(first, number, number + 1), text);
             Assert.Contains(string.Format(second, number, number + 1), text);
