@@ -125,9 +125,9 @@ public class ApproveEmployeesDataChanged : BasePageExtended
                     // set below would target a property by the change name instead.
                     if (name == "numberOfChilds") name = "vigilantNumber";
                     // The property is found by name ignoring case, so change names like
-                    // "dateBirth" must match an employee property apart from casing; the stored
-                    // value is written back as the employee's value.
-                    SharedUtils.SetPropertyValueIgnoreCase(employee, name, aux.EmployeeDataChanged.Value);
+                    // "dateBirth" must match an employee property apart from casing; the value
+                    // from before the change is written back as the employee's value.
+                    SharedUtils.SetPropertyValueIgnoreCase(employee, name, aux.EmployeeDataChanged.OldValue);
                     TimeTrackLogic.Logic.Database.UpdateEmployeeDto(employee);
                     TimeTrackLogic.Logic.Core.CheckTrackingRequests(employee.IdEmployees, "editEmployee", employee.IdEmployees, false, true, TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees);
                     // The cached employee and department data is refreshed after the write so

@@ -166,6 +166,22 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void ApproveEmployeesDataChanged_RequestRefusedRestoresTheValueFromBeforeTheChange()
+        {
+            var employee = NewEmployee();
+            employee.PersonalMobilePhone = "912000001";
+            Assert.True(db.UpdateEmployeeDto(employee));
+            var change = new EmployeeDataChangedDto { IdEmployees = employee.IdEmployees, Name = "personalMobilePhone", OldValue = "911000000", Value = "912000001" };
+            Assert.True(db.AddEmployeeDataChangedDto(change));
+            var browser = SignIn();
+
+            browser.Get("Employees/ApproveEmployeesDataChanged.aspx");
+            browser.Post(Click(browser.Html, ButtonIn(RowOf(browser.Html, change.IdEmployeesDataChanged.ToString()), "ButtonRecusar")));
+
+            Assert.Equal("911000000", db.GetEmployeeDto(employee.IdEmployees).PersonalMobilePhone);
+        }
+
+        [Fact]
         public void Expense_MadeInExpenseDetailsThenApprovedInExpenseList()
         {
             var employee = NewEmployee();
