@@ -12,6 +12,6 @@
             <dx:ListEditItem Text="Grupos sem horário" Value="5" />
         </Items>
     </dx:ASPxRadioButtonList>
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="Id"><Columns><dx:GridViewDataTextColumn FieldName="Code" /><dx:GridViewDataTextColumn FieldName="Name" /><dx:GridViewDataTextColumn FieldName="Device" /><dx:GridViewDataTextColumn FieldName="Schedule" /><dx:GridViewDataDateColumn FieldName="StartDate" /><dx:GridViewDataDateColumn FieldName="EndDate" /></Columns></dx:ASPxGridView>
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="Id"><Columns><dx:GridViewDataTextColumn FieldName="Code" Name="Code" /><dx:GridViewDataTextColumn FieldName="Name" Name="Name" /><dx:GridViewDataTextColumn FieldName="Device" Name="Device" /><dx:GridViewDataTextColumn FieldName="Schedule" Name="Schedule" /><dx:GridViewDataDateColumn FieldName="StartDate" Name="StartDate" /><dx:GridViewDataDateColumn FieldName="EndDate" Name="EndDate" /></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>

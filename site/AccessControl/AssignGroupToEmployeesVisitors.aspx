@@ -21,8 +21,8 @@
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="Id">
         <Columns>
             <dx:GridViewCommandColumn ShowSelectCheckbox="true" />
-            <dx:GridViewDataTextColumn FieldName="Code" />
-            <dx:GridViewDataTextColumn FieldName="Name" />
+            <dx:GridViewDataTextColumn FieldName="Code" Name="Code" />
+            <dx:GridViewDataTextColumn FieldName="Name" Name="Name" />
         </Columns>
     </dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />

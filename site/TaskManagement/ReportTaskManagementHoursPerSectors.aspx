@@ -13,7 +13,7 @@
     <dx:ASPxDateEdit ID="ASPxDateEdit2" runat="server" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnHtmlRowPrepared="ASPxGridView1_HtmlRowPrepared">
         <Columns>
-            <dx:GridViewDataTextColumn FieldName="task" />
+            <dx:GridViewDataTextColumn FieldName="task" Name="task" />
             <dx:GridViewDataTextColumn FieldName="numberOfTasks" />
             <dx:GridViewDataTextColumn FieldName="totalMinutes" />
             <dx:GridViewDataTextColumn FieldName="done">
