@@ -25,6 +25,6 @@
     <dx:ASPxMemo ID="ASPxMemoJustificacao" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel3" runat="server" />
     <dx:ASPxTextBox ID="ASPxLabelNumberDay" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnRowDeleting="ASPxGridView1_RowDeleting"><Columns><dx:GridViewDataTextColumn FieldName="justificationName" Name="justificationName"><DataItemTemplate><asp:ImageButton ID="ImageButtonDownload" runat="server" OnCommand="ImageButtonDownload_Command" CommandArgument='<%# Eval("justificationName") %>' AlternateText='<%# Resx.Download %>' /></DataItemTemplate></dx:GridViewDataTextColumn><dx:GridViewCommandColumn><CustomButtons><dx:GridViewCommandColumnCustomButton ID="deleteButton" /></CustomButtons></dx:GridViewCommandColumn></Columns></dx:ASPxGridView>
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnRowDeleting="ASPxGridView1_RowDeleting"><Columns><dx:GridViewDataTextColumn FieldName="justificationName" Name="justificationName"><DataItemTemplate><asp:ImageButton ID="ImageButtonDownload" runat="server" OnCommand="ImageButtonDownload_Command" CommandArgument='<%# Eval("justificationName") %>' AlternateText='<%# Resx.Download %>' /></DataItemTemplate></dx:GridViewDataTextColumn><dx:GridViewCommandColumn><CustomButtons><dx:GridViewCommandColumnCustomButton ID="deleteButton" Text="<%$ Resx:Delete %>" /></CustomButtons></dx:GridViewCommandColumn></Columns></dx:ASPxGridView>
     <dx:ASPxUploadControl ID="UploadControl" runat="server" OnFileUploadComplete="UploadFile" />
 </asp:Content>

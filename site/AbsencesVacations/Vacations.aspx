@@ -6,7 +6,7 @@
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ASPxButtonBack_Click" />
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ASPxButtonSave_Click" />
-    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
+    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" Text="<%$ Resx:Consult %>" OnClick="ASPxButtonConsult_Click" />
     <dx:ASPxLabel ID="ASPxLabel19" runat="server" />
     <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" AllowFocusedNode="true" />
     <dx:ASPxLabel ID="ASPxLabelYear" runat="server" />
@@ -52,7 +52,7 @@
     <dx:ASPxLabel ID="ASPxLabel21" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel3" runat="server" />
     <dx:ASPxMemo ID="ASPxMemoNotes" runat="server" />
-    <asp:ImageButton ID="ImageButtonXLS" runat="server" OnClick="ImageButtonXLS_Click" />
+    <asp:ImageButton ID="ImageButtonXLS" runat="server" AlternateText="<%$ Resx:Export %>" OnClick="ImageButtonXLS_Click" />
     <asp:ImageButton ID="ImageButton1" runat="server" OnClick="ImageButtonPDF_Click" />
     <dx:ASPxGridViewExporter ID="ASPxGridViewExporter1" runat="server" OnRenderBrick="ASPxGridViewExporter1_RenderBrick" />
     <dx:ASPxTextBox ID="ASPxTextBoxWeekendBackColor" runat="server" />

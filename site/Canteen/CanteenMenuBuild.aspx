@@ -4,8 +4,8 @@
     <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
-    <dx:ASPxButton ID="ButtonNew" runat="server" OnClick="ButtonNew_Click" />
-    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
+    <dx:ASPxButton ID="ButtonNew" runat="server" Text="<%$ Resx:New %>" OnClick="ButtonNew_Click" />
+    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" Text="<%$ Resx:Consult %>" OnClick="ASPxButtonConsult_Click" />
     <dx:ASPxLabel ID="ASPxLabelMenu" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxMenu" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel000" runat="server" />
@@ -21,8 +21,8 @@
     <dx:ASPxSpinEdit ID="ASPxSpinEditSubmenuNumber" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelPlates" runat="server" />
     <uc:SelectionTree ID="SelectionTree" runat="server" Type="CanteenPlates" />
-    <dx:ASPxButton ID="ASPxButtonAddMenu" runat="server" OnClick="ASPxButtonAddMenu_Click" />
-    <dx:ASPxButton ID="ASPxButtonEditMenu" runat="server" OnClick="ASPxButtonEditMenu_Click" />
-    <dx:ASPxButton ID="ASPxButtonClear" runat="server" OnClick="ASPxButtonClear_Click" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="id" OnRowDeleting="ASPxGridView1_RowDeleting"><Columns><dx:GridViewCommandColumn><CustomButtons><dx:GridViewCommandColumnCustomButton ID="editButton" /><dx:GridViewCommandColumnCustomButton ID="deleteButton" /></CustomButtons></dx:GridViewCommandColumn><dx:GridViewDataDateColumn FieldName="date" Name="date" /><dx:GridViewDataTextColumn FieldName="submenuNumber" Name="submenuNumber" /><dx:GridViewDataTextColumn FieldName="plateType" /><dx:GridViewDataTextColumn FieldName="plate" /></Columns></dx:ASPxGridView>
+    <dx:ASPxButton ID="ASPxButtonAddMenu" runat="server" Text="<%$ Resx:Add %>" OnClick="ASPxButtonAddMenu_Click" />
+    <dx:ASPxButton ID="ASPxButtonEditMenu" runat="server" Text="<%$ Resx:Edit %>" OnClick="ASPxButtonEditMenu_Click" />
+    <dx:ASPxButton ID="ASPxButtonClear" runat="server" Text="<%$ Resx:Clean %>" OnClick="ASPxButtonClear_Click" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="id" OnRowDeleting="ASPxGridView1_RowDeleting"><Columns><dx:GridViewCommandColumn><CustomButtons><dx:GridViewCommandColumnCustomButton ID="editButton" Text="<%$ Resx:Edit %>" /><dx:GridViewCommandColumnCustomButton ID="deleteButton" Text="<%$ Resx:Delete %>" /></CustomButtons></dx:GridViewCommandColumn><dx:GridViewDataDateColumn FieldName="date" Name="date" /><dx:GridViewDataTextColumn FieldName="submenuNumber" Name="submenuNumber" /><dx:GridViewDataTextColumn FieldName="plateType" Name="typeName" /><dx:GridViewDataTextColumn FieldName="plate" Name="plates" /></Columns></dx:ASPxGridView>
 </asp:Content>

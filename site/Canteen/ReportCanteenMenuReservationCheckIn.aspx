@@ -3,8 +3,8 @@
     <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
-    <dx:ASPxButton ID="ButtonNew" runat="server" OnClick="ButtonNew_Click" />
-    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
+    <dx:ASPxButton ID="ButtonNew" runat="server" Text="<%$ Resx:New %>" OnClick="ButtonNew_Click" />
+    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" Text="<%$ Resx:Consult %>" OnClick="ASPxButtonConsult_Click" />
     <dx:ASPxLabel ID="ASPxLabelMenu" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxMenu" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelStartDate" runat="server" />

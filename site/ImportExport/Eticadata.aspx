@@ -16,5 +16,5 @@
     <dx:ASPxCheckBox ID="ASPxCheckBoxRound" runat="server" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" />
     <dx:ASPxButton ID="ButtonCreate" runat="server" OnClick="ButtonCreate_Click" />
-    <dx:ASPxButton ID="ASPxButtonCreateExcel" runat="server" OnClick="ASPxButtonCreateExcel_Click" />
+    <dx:ASPxButton ID="ASPxButtonCreateExcel" runat="server" Text="<%$ Resx:CreateFile %>" OnClick="ASPxButtonCreateExcel_Click" />
 </asp:Content>

@@ -4,8 +4,8 @@
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxUploadControl ID="UploadControl" runat="server" OnFileUploadComplete="UploadControl_FileUploadComplete" />
-    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
-    <dx:ASPxButton ID="ASPxButtonExportTemplate" runat="server" OnClick="ASPxButtonExportTemplate_Click" />
+    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" Text="<%$ Resx:Consult %>" OnClick="ASPxButtonConsult_Click" />
+    <dx:ASPxButton ID="ASPxButtonExportTemplate" runat="server" Text="<%$ Resx:Export %>" OnClick="ASPxButtonExportTemplate_Click" />
     <dx:ASPxButton ID="ButtonImport" runat="server" OnClick="ButtonImport_Click" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" />
 </asp:Content>

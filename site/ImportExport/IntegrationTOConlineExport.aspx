@@ -6,8 +6,8 @@
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ASPxButtonHideConsult" runat="server" OnClick="ASPxButtonHideConsult_Click" />
     <dx:ASPxButton ID="ButtonImport" runat="server" OnClick="ButtonImport_Click" />
-    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
-    <dx:ASPxButton ID="ASPxButtonExport" runat="server" OnClick="ASPxButtonExport_Click" />
+    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" Text="<%$ Resx:Consult %>" OnClick="ASPxButtonConsult_Click" />
+    <dx:ASPxButton ID="ASPxButtonExport" runat="server" Text="<%$ Resx:Export %>" OnClick="ASPxButtonExport_Click" />
     <dx:ASPxLabel ID="ASPxLabel2" runat="server" />
     <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" />
     <dx:ASPxLabel ID="ASPxLabel5" runat="server" />

@@ -14,5 +14,5 @@
     <dx:ASPxLabel ID="ASPxLabel3" runat="server" />
     <dx:ASPxRadioButtonList ID="ASPxRadioButtonList1" runat="server"><Items><dx:ListEditItem Value="0" /><dx:ListEditItem Value="1" /><dx:ListEditItem Value="2" /></Items></dx:ASPxRadioButtonList>
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" />
-    <dx:ASPxButton ID="ASPxButtonCreateExcel" runat="server" OnClick="ASPxButtonCreateExcel_Click" />
+    <dx:ASPxButton ID="ASPxButtonCreateExcel" runat="server" Text="<%$ Resx:CreateFile %>" OnClick="ASPxButtonCreateExcel_Click" />
 </asp:Content>

@@ -4,7 +4,7 @@
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxUploadControl ID="UploadControl" runat="server" OnFileUploadComplete="UploadControl_FileUploadComplete" />
-    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
+    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" Text="<%$ Resx:Consult %>" OnClick="ASPxButtonConsult_Click" />
     <dx:ASPxButton ID="ASPxButton1" runat="server" OnClick="ButtonImport_Click" />
     <dx:ASPxButton ID="ASPxButton9" runat="server" OnClick="ASPxButton9_Click" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="id" />

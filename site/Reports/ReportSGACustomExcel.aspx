@@ -10,7 +10,7 @@
     <dx:ASPxDateEdit ID="ASPxDateEdit1" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel2" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit2" runat="server" />
-    <dx:ASPxButton ID="ASPxButtonGenerate" runat="server" OnClick="ASPxButtonConsult_Click" />
-    <asp:ImageButton ID="ImageButtonXLS" runat="server" OnClick="ImageButtonXLS_Click" />
+    <dx:ASPxButton ID="ASPxButtonGenerate" runat="server" Text="<%$ Resx:GenerateReport %>" OnClick="ASPxButtonConsult_Click" />
+    <asp:ImageButton ID="ImageButtonXLS" runat="server" AlternateText="<%$ Resx:Export %>" OnClick="ImageButtonXLS_Click" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" />
 </asp:Content>

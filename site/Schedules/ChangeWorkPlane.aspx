@@ -6,7 +6,7 @@
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonCancelar_Click" />
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonChange_Click" />
-    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
+    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" Text="<%$ Resx:Consult %>" OnClick="ASPxButtonConsult_Click" />
     <dx:ASPxLabel ID="ASPxLabelEmployee" runat="server" />
     <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" AllowFocusedNode="true" />
     <dx:ASPxLabel ID="ASPxLabelDate" runat="server" />
@@ -17,5 +17,5 @@
     <dx:ASPxTextBox ID="tbIdOldSchedule" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelNewSchedule" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxNewSchedule" runat="server" />
-    <dx:ASPxButton ID="ButtonAddSchedule" runat="server" OnClick="ButtonAddSchedule_Click" />
+    <dx:ASPxButton ID="ButtonAddSchedule" runat="server" Text="<%$ Resx:New %>" OnClick="ButtonAddSchedule_Click" />
 </asp:Content>

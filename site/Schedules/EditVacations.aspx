@@ -3,7 +3,7 @@
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
     <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     <dx:ASPxGridView ID="ASPxGridView1" runat="server"><Columns><dx:GridViewDataTextColumn FieldName="startDate" Name="startDate" /><dx:GridViewDataTextColumn FieldName="endDate" Name="endDate" /><dx:GridViewDataTextColumn FieldName="numberDays" Name="numberDays" /><dx:GridViewDataTextColumn FieldName="justification" Name="justification" /><dx:GridViewDataTextColumn FieldName="idVacations"><DataItemTemplate><asp:ImageButton ID="ImageEditProfile" runat="server" AlternateText='<%# Resx.Edit %>' OnCommand="ImageEditProfile_Command" CommandArgument='<%# Eval("idVacations") + ";" + Eval("idEmployees") + ";" + Eval("startDate") + ";" + Eval("endDate") + ";" + Eval("numberDays") + ";" + Eval("justification") %>' /><asp:ImageButton ID="ImageDeletePlane" runat="server" AlternateText='<%# Resx.Delete %>' OnCommand="ImageDeletePlane_Command" CommandArgument='<%# Eval("idVacations") + ";" + Eval("idEmployees") + ";" + Eval("numberDays") + ";" + Eval("startDate") + ";" + Eval("code") %>' /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
-    <dx:ASPxButton ID="ASPxButtonRefreshProfile" runat="server" OnClick="ASPxButtonRefreshProfile_Click" />
+    <dx:ASPxButton ID="ASPxButtonRefreshProfile" runat="server" Text="<%$ Resx:Refresh %>" OnClick="ASPxButtonRefreshProfile_Click" />
     <dx:ASPxButton ID="ButtonNew" runat="server" OnClick="ButtonNew_Click" />
     <%-- The panel the code opens with showPanel(): its page, in a frame, on the session keys set just before. --%>
     <div id="panel" style="display:none">

@@ -18,7 +18,7 @@
     <dx:ASPxLabel ID="ASPxLabelDescription" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxDescription" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelFilePath" runat="server" />
-    <asp:Button ID="ButtonUploadDocument" runat="server" OnClick="UploadFileDocument" />
+    <asp:Button ID="ButtonUploadDocument" runat="server" Text="<%$ Resx:Load %>" OnClick="UploadFileDocument" />
     <asp:FileUpload ID="FileUploadDocument" runat="server" />
     <asp:Label ID="Label1" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxDocFile" runat="server" />

@@ -7,12 +7,12 @@
     <uc:SelectionTree ID="SelectionTree2" runat="server" Type="DepartmentsEmployees" AllowFocusedNode="true" />
     <dx:ASPxLabel ID="ASPxLabelDate" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit" runat="server" />
-    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
+    <dx:ASPxButton ID="ASPxButtonConsult" runat="server" Text="<%$ Resx:Consult %>" OnClick="ASPxButtonConsult_Click" />
     <dx:ASPxTextBox ID="ASPxTextBoxEmployee1IdSchedule" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxEmployee1Schedule" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxEmployee2IdSchedule" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxEmployee2Schedule" runat="server" />
-    <dx:ASPxButton ID="ButtonAddSchedule" runat="server" OnClick="ButtonAddSchedule_Click" />
+    <dx:ASPxButton ID="ButtonAddSchedule" runat="server" Text="<%$ Resx:New %>" OnClick="ButtonAddSchedule_Click" />
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonChange_Click" />
-    <dx:ASPxButton ID="ButtonCancelar" runat="server" OnClick="ButtonCancelar_Click" />
+    <dx:ASPxButton ID="ButtonCancelar" runat="server" Text="<%$ Resx:Cancel %>" OnClick="ButtonCancelar_Click" />
 </asp:Content>

@@ -21,5 +21,5 @@
     <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit2" runat="server" />
     <asp:Label ID="Label3" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridViewSequentialScales" runat="server"><Columns><dx:GridViewDataTextColumn FieldName="id" /><dx:GridViewDataTextColumn FieldName="idSchedule" /><dx:GridViewDataTextColumn FieldName="name" Name="name" /><dx:GridViewDataTextColumn FieldName="minWorkHours" Name="minWorkHours" /><dx:GridViewDataTextColumn FieldName="entryHour" /><dx:GridViewDataTextColumn FieldName="exitHour" /></Columns></dx:ASPxGridView>
+    <dx:ASPxGridView ID="ASPxGridViewSequentialScales" runat="server"><Columns><dx:GridViewDataTextColumn FieldName="id" /><dx:GridViewDataTextColumn FieldName="idSchedule" /><dx:GridViewDataTextColumn FieldName="name" Name="name" /><dx:GridViewDataTextColumn FieldName="minWorkHours" Name="minWorkHours" /><dx:GridViewDataTextColumn FieldName="entryHour" Caption="<%$ Resx:EntryHour %>" /><dx:GridViewDataTextColumn FieldName="exitHour" Caption="<%$ Resx:ExitHour %>" /></Columns></dx:ASPxGridView>
 </asp:Content>

@@ -79,7 +79,7 @@
     <div id="divRule10" runat="server"></div>
     <div id="space10" runat="server"></div>
     <dx:ASPxGridViewExporter ID="ASPxGridViewExporter1" runat="server" OnRenderBrick="ASPxGridViewExporter1_RenderBrick" />
-    <asp:ImageButton ID="ASPxButtonExportExcel" runat="server" OnClick="ASPxButtonExportExcel_Click" />
+    <asp:ImageButton ID="ASPxButtonExportExcel" runat="server" AlternateText="<%$ Resx:Export %>" OnClick="ASPxButtonExportExcel_Click" />
     <dx:ASPxComboBox ID="ASPxComboBoxShifts" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxSchedule1" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxSchedule2" runat="server" />

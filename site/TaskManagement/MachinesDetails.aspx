@@ -21,5 +21,5 @@
     <dx:ASPxCheckBox ID="ASPxCheckBoxCanWorkWithoutEmployee" runat="server" />
     <dx:ASPxImage ID="ASPxImagePhoto" runat="server" />
     <dx:ASPxUploadControl ID="UploadControl" runat="server" OnFileUploadComplete="UploadControl_FileUploadComplete" />
-    <dx:ASPxButton ID="ASPxButtonDeletePhoto" runat="server" OnClick="ASPxButtonDeletePhoto_Click" />
+    <dx:ASPxButton ID="ASPxButtonDeletePhoto" runat="server" Text="<%$ Resx:Delete %>" OnClick="ASPxButtonDeletePhoto_Click" />
 </asp:Content>

@@ -13,10 +13,10 @@
     <dx:ASPxDateEdit ID="ASPxDateEdit2" runat="server" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnHtmlRowPrepared="ASPxGridView1_HtmlRowPrepared">
         <Columns>
-            <dx:GridViewDataTextColumn FieldName="task" Name="task" />
-            <dx:GridViewDataTextColumn FieldName="numberOfTasks" />
-            <dx:GridViewDataTextColumn FieldName="totalMinutes" />
-            <dx:GridViewDataTextColumn FieldName="done">
+            <dx:GridViewDataTextColumn FieldName="task" Caption="<%$ Resx:Task %>" Name="task" />
+            <dx:GridViewDataTextColumn FieldName="numberOfTasks" Caption="<%$ Resx:Tasks %>" />
+            <dx:GridViewDataTextColumn FieldName="totalMinutes" Caption="<%$ Resx:TotalMinutes %>" />
+            <dx:GridViewDataTextColumn FieldName="done" Caption="<%$ Resx:Concluded %>">
                 <DataItemTemplate>
                     <asp:Image ID="ImageHasDone" runat="server" />
                     <asp:Image ID="ImageNotHasDone" runat="server" />

@@ -12,5 +12,5 @@
     <dx:ASPxTimeEdit ID="ASPxTimeEditDriveHours" runat="server" />
     <dx:ASPxTimeEdit ID="ASPxTimeEditExtraHours" runat="server" />
     <uc:SelectionTree ID="SelectionTree" runat="server" Type="SectorsAddMovements" />
-    <dx:ASPxButton ID="ASPxButtonSave" runat="server" OnClick="ASPxButtonSave_Click" />
+    <dx:ASPxButton ID="ASPxButtonSave" runat="server" Text="<%$ Resx:Save %>" OnClick="ASPxButtonSave_Click" />
 </asp:Content>

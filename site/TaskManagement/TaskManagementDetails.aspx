@@ -40,7 +40,7 @@
     <dx:ASPxTextBox ID="ASPxTextBoxObservations" runat="server" />
     <dx:ASPxImage ID="ASPxImagePhoto" runat="server" />
     <dx:ASPxUploadControl ID="UploadControl" runat="server" OnFileUploadComplete="UploadControl_FileUploadComplete" />
-    <dx:ASPxButton ID="ASPxButtonDeletePhoto" runat="server" OnClick="ASPxButtonDeletePhoto_Click" />
+    <dx:ASPxButton ID="ASPxButtonDeletePhoto" runat="server" Text="<%$ Resx:Delete %>" OnClick="ASPxButtonDeletePhoto_Click" />
     <dx:ASPxLabel ID="ASPxLabelMachines" runat="server" />
     <dx:ASPxCheckBoxList ID="ASPxCheckBoxListMachines" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelSectors" runat="server" />

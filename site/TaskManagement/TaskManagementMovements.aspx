@@ -6,7 +6,7 @@
     <dx:ASPxButton ID="ASPxButtonBack" runat="server" OnClick="Buttonback_Click" />
     <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ButtonConsult_Click" />
     <dx:ASPxButton ID="ASPxButtonNew" runat="server" OnClick="ASPxButtonNew_Click" />
-    <dx:ASPxButton ID="ButtonRecalc" runat="server" OnClick="ButtonRecalc_Click" />
+    <dx:ASPxButton ID="ButtonRecalc" runat="server" Text="<%$ Resx:Recalculate %>" OnClick="ButtonRecalc_Click" />
     <dx:ASPxComboBox ID="ASPxComboBoxMonth" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxYear" runat="server" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="id" OnHtmlRowCreated="ASPxGridView1_HtmlRowCreated" OnPreRender="ASPxGridView1_PreRender"><Columns><dx:GridViewDataTextColumn Name="edit"><DataItemTemplate><asp:ImageButton ID="ImageButtonEditPanel" runat="server" OnCommand="ImageButtonEditPanel_Command" CommandArgument='<%# Eval("day") %>' AlternateText='<%# Resx.Edit %>' /></DataItemTemplate></dx:GridViewDataTextColumn><dx:GridViewDataTextColumn FieldName="day" Name="day" /><dx:GridViewDataTextColumn FieldName="mov1" /><dx:GridViewDataTextColumn FieldName="mov2" /><dx:GridViewDataTextColumn FieldName="mov3" /><dx:GridViewDataTextColumn FieldName="mov4" /><dx:GridViewDataTextColumn FieldName="mov5" /><dx:GridViewDataTextColumn FieldName="mov6" /><dx:GridViewDataTextColumn FieldName="mov7" /><dx:GridViewDataTextColumn FieldName="mov8" /><dx:GridViewDataTextColumn FieldName="mov9" /><dx:GridViewDataTextColumn FieldName="mov10" /></Columns></dx:ASPxGridView>

@@ -7,6 +7,6 @@
     <dx:ASPxCheckBox ID="ASPxCheckBoxShowApproved" runat="server" OnCheckedChanged="ASPxCheckBoxShowApproved_CheckedChanged" AutoPostBack="true" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxShowAll" runat="server" OnCheckedChanged="ASPxCheckBoxShowAll_CheckedChanged" AutoPostBack="true" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnHtmlRowPrepared="ASPxGridView1_HtmlRowPrepared" />
-    <dx:GridViewCommandColumnCustomButton ID="editButton" runat="server" />
+    <dx:GridViewCommandColumnCustomButton ID="editButton" runat="server" Text="<%$ Resx:Edit %>" />
     <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>

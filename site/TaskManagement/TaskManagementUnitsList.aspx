@@ -5,7 +5,7 @@
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnRowInserting="ASPxGridView1_RowInserting" OnRowDeleting="ASPxGridView1_RowDeleting" OnRowUpdating="ASPxGridView1_RowUpdating" OnRowValidating="ASPxGridView1_RowValidating" />
-    <dx:GridViewCommandColumnCustomButton ID="deleteButton" runat="server" />
+    <dx:GridViewCommandColumnCustomButton ID="deleteButton" runat="server" Text="<%$ Resx:Delete %>" />
     <uc:GenericExport ID="btnExport" runat="server" />
-    <dx:ASPxButton ID="ASPxButtonDelete" runat="server" OnClick="ASPxButtonDelete_Click" />
+    <dx:ASPxButton ID="ASPxButtonDelete" runat="server" Text="<%$ Resx:Delete %>" OnClick="ASPxButtonDelete_Click" />
 </asp:Content>

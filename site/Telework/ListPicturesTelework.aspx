@@ -2,7 +2,7 @@
 <%@ Import Namespace="time.track.logic.Resources.Localization" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
-    <dx:ASPxButton ID="ASPxButtonBack" runat="server" OnClick="ASPxButtonBack_Click" />
+    <dx:ASPxButton ID="ASPxButtonBack" runat="server" Text="<%$ Resx:Return %>" OnClick="ASPxButtonBack_Click" />
     <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ButtonRefreshData_Click" />
     <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
     <dx:ASPxRadioButtonList ID="ASPxRadioButtonList1" runat="server" OnSelectedIndexChanged="ASPxRadioButtonList1_SelectedIndexChanged" AutoPostBack="true" SelectedIndex="0"><Items><dx:ListEditItem Value="0" /><dx:ListEditItem Value="1" /></Items></dx:ASPxRadioButtonList>
