@@ -13,7 +13,7 @@
     <dx:ASPxDateEdit ID="ASPxDateEdit1" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel2" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit2" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelFilter" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelFilter" runat="server" Text="<%$ Resx:Filter %>" />
     <dx:ASPxRadioButtonList ID="ASPxRadioButtonList" runat="server" SelectedIndex="0"><Items><dx:ListEditItem Value="0" /><dx:ListEditItem Value="1" /></Items></dx:ASPxRadioButtonList>
     <dx:ASPxCheckBox ID="ASPxCheckBoxShowDays" runat="server" />
     <dx:ASPxWebDocumentViewer ID="ASPxWebDocumentViewer1" runat="server" />

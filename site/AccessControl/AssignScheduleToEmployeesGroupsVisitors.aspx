@@ -8,7 +8,7 @@
     <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonSave_Click" />
     <dx:ASPxButton ID="ButtonSaveAndSync" runat="server" OnClick="ButtonSaveAndSync_Click" />
-    <dx:ASPxLabel ID="ASPxLabelFilter" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelFilter" runat="server" Text="<%$ Resx:Filter %>" />
     <dx:ASPxRadioButtonList ID="ASPxRadioButtonList" runat="server" Value="0" AutoPostBack="true" OnSelectedIndexChanged="ASPxRadioButtonList_SelectedIndexChanged">
         <Items>
             <dx:ListEditItem Text="Funcionários" Value="0" />
@@ -26,9 +26,9 @@
             <dx:ASPxListBox ID="listBox" runat="server" SelectionMode="CheckColumn" ValueField="Id" TextField="DisplayName" />
         </DropDownWindowTemplate>
     </dx:ASPxDropDownEdit>
-    <dx:ASPxLabel ID="ASPxLabelStartDate" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelStartDate" runat="server" Text="<%$ Resx:StartDate %>" />
     <dx:ASPxDateEdit ID="ASPxDateEditStartDate" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelEndDate" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelEndDate" runat="server" Text="<%$ Resx:EndDate %>" />
     <dx:ASPxDateEdit ID="ASPxDateEditEndDate" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxWithoutEndDate" runat="server" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="Id">

@@ -15,11 +15,11 @@
     <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxWeek" runat="server" />
     <asp:Label ID="LabelContact" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelDate" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelDate" runat="server" Text="<%$ Resx:Date %>" />
     <dx:ASPxComboBox ID="ASPxComboBoxDate" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelSubmenuNumber" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelSubmenuNumber" runat="server" Text="<%$ Resx:Submenu %>" />
     <dx:ASPxSpinEdit ID="ASPxSpinEditSubmenuNumber" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelPlates" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelPlates" runat="server" Text="<%$ Resx:Dishes %>" />
     <uc:SelectionTree ID="SelectionTree" runat="server" Type="CanteenPlates" />
     <dx:ASPxButton ID="ASPxButtonAddMenu" runat="server" Text="<%$ Resx:Add %>" OnClick="ASPxButtonAddMenu_Click" />
     <dx:ASPxButton ID="ASPxButtonEditMenu" runat="server" Text="<%$ Resx:Edit %>" OnClick="ASPxButtonEditMenu_Click" />

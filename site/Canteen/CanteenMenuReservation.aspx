@@ -8,7 +8,7 @@
     <dx:ASPxComboBox ID="ASPxComboBoxYear" runat="server" />
     <dx:ASPxButton ID="ASPxButtonConsult" runat="server" Text="<%$ Resx:Consult %>" OnClick="ASPxButtonConsult_Click" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="id" OnHtmlRowPrepared="ASPxGridView1_HtmlRowPrepared"><Columns><dx:GridViewDataDateColumn FieldName="date" Name="date" /><dx:GridViewDataTextColumn FieldName="submenuNumber" Name="submenuNumber" /><dx:GridViewDataTextColumn FieldName="plateType" Name="typeName" /><dx:GridViewDataTextColumn FieldName="plate" Name="plates" /><dx:GridViewDataTextColumn FieldName="reservation" Name="reservation"><DataItemTemplate><asp:Image ID="ImageNotReserved" runat="server" /><asp:Image ID="ImageReserved" runat="server" /><asp:ImageButton ID="ImageMakereservation" runat="server" OnCommand="ImageMakereservation_Command" CommandArgument='<%# Eval("id") %>' AlternateText='<%# Resx.Reserve %>' /><asp:ImageButton ID="ImageCancelReservation" runat="server" OnCommand="ImageCancelReservation_Command" CommandArgument='<%# Eval("id") + ";" + Eval("idCanteenMenuReservations") %>' AlternateText='<%# Resx.Cancel %>' /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
-    <dx:ASPxLabel ID="ASPxLabelEmployees" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelEmployees" runat="server" Text="<%$ Resx:Employees %>" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" AllowFocusedNode="true" />
 </asp:Content>

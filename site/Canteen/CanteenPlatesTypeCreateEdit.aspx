@@ -6,7 +6,7 @@
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonBack_Click" />
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonAdd_Click" />
-    <dx:ASPxLabel ID="ASPxLabelName" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelName" runat="server" Text="<%$ Resx:Name %>" />
     <dx:ASPxTextBox ID="ASPxTextBoxName" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelFather" runat="server" />
     <uc:SelectionTree ID="SelectionTree" runat="server" Type="CanteenPlatesType" AllowFocusedNode="true" />

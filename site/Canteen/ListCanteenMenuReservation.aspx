@@ -14,7 +14,7 @@
     <dx:ASPxComboBox ID="ASPxComboBoxYear" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxWeek" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelFilter" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelFilter" runat="server" Text="<%$ Resx:Filter %>" />
     <dx:ASPxRadioButtonList ID="ASPxRadioButtonList" runat="server" SelectedIndex="0"><Items><dx:ListEditItem Value="4" /><dx:ListEditItem Value="3" /></Items></dx:ASPxRadioButtonList>
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="id"><Columns><dx:GridViewDataTextColumn FieldName="number" Name="number" /><dx:GridViewDataTextColumn FieldName="name" Name="name" /><dx:GridViewDataDateColumn FieldName="date" Name="date" /><dx:GridViewDataTextColumn FieldName="submenuNumber" Name="submenuNumber" /><dx:GridViewDataTextColumn FieldName="plateType" Name="typeName" /><dx:GridViewDataTextColumn FieldName="plate" Name="plates" /><dx:GridViewDataCheckColumn FieldName="checkIn" /></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />

@@ -7,9 +7,9 @@
     <dx:ASPxButton ID="ASPxButtonConsult" runat="server" Text="<%$ Resx:Consult %>" OnClick="ASPxButtonConsult_Click" />
     <dx:ASPxLabel ID="ASPxLabelMenu" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxMenu" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelStartDate" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelStartDate" runat="server" Text="<%$ Resx:StartDate %>" />
     <dx:ASPxDateEdit ID="ASPxDateEditStartDate" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelEndDate" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelEndDate" runat="server" Text="<%$ Resx:EndDate %>" />
     <dx:ASPxDateEdit ID="ASPxDateEditEndDate" runat="server" />
     <dx:ASPxWebDocumentViewer ID="ASPxWebDocumentViewer1" runat="server" />
 </asp:Content>

@@ -10,13 +10,13 @@
     <dx:ASPxTextBox ID="ASPxTextBoxURLOpen" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelURLEmployees" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxURLEmployees" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelLogin" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelLogin" runat="server" Text="<%$ Resx:Login %>" />
     <dx:ASPxTextBox ID="ASPxTextBoxLogin" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelPassword" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelPassword" runat="server" Text="<%$ Resx:Password %>" />
     <dx:ASPxTextBox ID="ASPxTextBoxPassword" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelServer" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelServer" runat="server" Text="<%$ Resx:Server %>" />
     <dx:ASPxTextBox ID="ASPxTextBoxServer" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelSystem" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelSystem" runat="server" Text="<%$ Resx:System %>" />
     <dx:ASPxTextBox ID="ASPxTextBoxSystem" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelCompanyCode" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxCompanyCode" runat="server" />

@@ -15,7 +15,7 @@
     <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit2" runat="server" />
     <dx:ASPxUploadControl ID="UploadControl" runat="server" OnFileUploadComplete="UploadControl_FileUploadComplete" />
-    <dx:ASPxLabel ID="ASPxLabelFile" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelFile" runat="server" Text="<%$ Resx:File %>" />
     <dx:ASPxTextBox ID="ASPxTextBoxFile" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel3" runat="server" />
     <dx:ASPxRadioButtonList ID="ASPxRadioButtonList1" runat="server"><Items><dx:ListEditItem Value="0" /><dx:ListEditItem Value="1" /><dx:ListEditItem Value="2" /><dx:ListEditItem Value="3" /></Items></dx:ASPxRadioButtonList>

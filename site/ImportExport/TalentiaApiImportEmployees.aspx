@@ -7,9 +7,9 @@
     <dx:ASPxButton ID="ButtonCreate" runat="server" OnClick="ButtonCreate_Click" />
     <dx:ASPxLabel ID="ASPxLabelWS" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxWS" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelLogin" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelLogin" runat="server" Text="<%$ Resx:Login %>" />
     <dx:ASPxTextBox ID="ASPxTextBoxLogin" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelPassword" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelPassword" runat="server" Text="<%$ Resx:Password %>" />
     <dx:ASPxTextBox ID="ASPxTextBoxPassword" runat="server" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" />
 </asp:Content>

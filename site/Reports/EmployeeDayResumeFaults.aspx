@@ -11,7 +11,7 @@
     <dx:ASPxDateEdit ID="ASPxDateEdit1" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel2" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit2" runat="server" />
-    <dx:ASPxCheckBox ID="ASPxCheckBoxShowMovementsDetailsInObservations" runat="server" />
+    <dx:ASPxCheckBox ID="ASPxCheckBoxShowMovementsDetailsInObservations" runat="server" Text="<%$ Resx:ShowMovementDetails %>" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxShowJustification" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxincludeLateOnFault" runat="server" />
     <dx:ASPxWebDocumentViewer ID="ASPxWebDocumentViewer1" runat="server" />

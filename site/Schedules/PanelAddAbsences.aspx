@@ -6,13 +6,13 @@
     <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" />
     <dx:ASPxLabel ID="ASPxLabelDateStart" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit1" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelStartHour" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelStartHour" runat="server" Text="<%$ Resx:StartTime %>" />
     <dx:ASPxTimeEdit ID="ASPxTimeEditStartHour" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelReason" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxMotivo" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelDateEnd" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit2" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelEndHour" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelEndHour" runat="server" Text="<%$ Resx:EndTime %>" />
     <dx:ASPxTimeEdit ID="ASPxTimeEditEndHour" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxDaysFollow" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelDescription" runat="server" />

@@ -18,7 +18,7 @@
     <dx:ASPxLabel ID="ASPxLabelVacationDaysNumber" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelFaultDays" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelFaultDaysNumber" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelUsedDays" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelUsedDays" runat="server" Text="<%$ Resx:UsedDays %>" />
     <dx:ASPxLabel ID="ASPxLabelUsedDaysNumber" runat="server" />
     <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonBack_Click" />
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonAdd_Click" />

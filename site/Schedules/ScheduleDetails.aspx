@@ -28,7 +28,7 @@
     <dx:ASPxCheckBox ID="ASPxCheckBoxCountAsNightHours" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxRestWeek" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxRestRequired" runat="server" />
-    <asp:Label ID="LabelExempt" runat="server" />
+    <asp:Label ID="LabelExempt" runat="server" Text="<%$ Resx:ExemptOfSchedule %>" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxIsento" runat="server" OnCheckedChanged="ASPxCheckBoxIsento_CheckedChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabelPauseTime" runat="server" />
     <dx:ASPxTimeEdit ID="ASPxTimeEditPauseTime" runat="server" />
@@ -55,7 +55,7 @@
     <dx:ASPxTimeEdit ID="ASPxTimeEditToleranceBeforeExit" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelAfterOut" runat="server" />
     <dx:ASPxTimeEdit ID="ASPxTimeEditToleranceAfterExit" runat="server" />
-    <asp:Label ID="LabelFixed" runat="server" />
+    <asp:Label ID="LabelFixed" runat="server" Text="<%$ Resx:Fixed %>" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxFirstPeriod" runat="server" OnCheckedChanged="ASPxCheckBoxFirstPeriod_CheckedChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabelFirstDateFixed" runat="server" />
     <dx:ASPxTimeEdit ID="ASPxTimeEditFirstDateFixed" runat="server" />

@@ -2,7 +2,7 @@
 <%@ Register Src="~/UserControls/SelectionTree.ascx" TagPrefix="uc" TagName="SelectionTree" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelEmployee1" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelEmployee1" runat="server" Text="<%$ Resx:Employee %>" />
     <uc:SelectionTree ID="SelectionTree1" runat="server" Type="DepartmentsEmployees" AllowFocusedNode="true" />
     <uc:SelectionTree ID="SelectionTree2" runat="server" Type="DepartmentsEmployees" AllowFocusedNode="true" />
     <dx:ASPxLabel ID="ASPxLabelDate" runat="server" />

@@ -7,7 +7,7 @@
     <dx:ASPxButton ID="ASPxButtonReport" runat="server" OnClick="ButtonGenerateReport_Click" />
     <dx:ASPxLabel ID="ASPxLabelCostCenter" runat="server" />
     <uc:SelectionTree ID="SelectionTree" runat="server" Type="CostCentersTasks" />
-    <dx:ASPxLabel ID="ASPxLabelDeparment" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelDeparment" runat="server" Text="<%$ Resx:Department %>" />
     <uc:SelectionTree ID="SelectionTree1" runat="server" Type="DepartmentsEmployees" />
     <dx:ASPxLabel ID="ASPxLabel3" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit1" runat="server" />

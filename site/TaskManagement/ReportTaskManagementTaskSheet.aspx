@@ -8,9 +8,9 @@
     <dx:ASPxButton ID="ASPxButtonReport" runat="server" OnClick="ButtonGenerateReport_Click" />
     <dx:ASPxLabel ID="ASPxLabelDep" runat="server" />
     <uc:SelectionTree ID="SelectionTree" runat="server" Type="CostCentersTasks" />
-    <dx:ASPxLabel ID="ASPxLabelStartDate" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelStartDate" runat="server" Text="<%$ Resx:StartDate %>" />
     <dx:ASPxDateEdit ID="ASPxDateEditStartDate" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelEndDate" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelEndDate" runat="server" Text="<%$ Resx:EndDate %>" />
     <dx:ASPxDateEdit ID="ASPxDateEditEndDate" runat="server" />
     <dx:ASPxWebDocumentViewer ID="ASPxWebDocumentViewer1" runat="server" />
     <uc:GenericExport ID="btnExport" runat="server" />

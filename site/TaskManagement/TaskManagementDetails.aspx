@@ -43,7 +43,7 @@
     <dx:ASPxButton ID="ASPxButtonDeletePhoto" runat="server" Text="<%$ Resx:Delete %>" OnClick="ASPxButtonDeletePhoto_Click" />
     <dx:ASPxLabel ID="ASPxLabelMachines" runat="server" />
     <dx:ASPxCheckBoxList ID="ASPxCheckBoxListMachines" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelSectors" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelSectors" runat="server" Text="<%$ Resx:Sectors %>" />
     <dx:ASPxCheckBoxList ID="ASPxCheckBoxListSectors" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelIndexValue" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxIndexValue" runat="server" />

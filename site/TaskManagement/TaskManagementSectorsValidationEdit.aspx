@@ -4,9 +4,9 @@
     <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelStartDate" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelStartDate" runat="server" Text="<%$ Resx:StartDate %>" />
     <dx:ASPxDateEdit ID="ASPxDateEditStartDate" runat="server" OnDateChanged="ASPxDateEdit_DateChanged" AutoPostBack="true" />
-    <dx:ASPxLabel ID="ASPxLabelEndDate" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelEndDate" runat="server" Text="<%$ Resx:EndDate %>" />
     <dx:ASPxDateEdit ID="ASPxDateEditEndDate" runat="server" OnDateChanged="ASPxDateEdit_DateChanged" AutoPostBack="true" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxShowApproved" runat="server" OnCheckedChanged="ASPxCheckBoxShowApproved_CheckedChanged" AutoPostBack="true" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxShowAll" runat="server" OnCheckedChanged="ASPxCheckBoxShowAll_CheckedChanged" AutoPostBack="true" />
