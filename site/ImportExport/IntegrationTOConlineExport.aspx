@@ -5,7 +5,7 @@
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ASPxButtonHideConsult" runat="server" OnClick="ASPxButtonHideConsult_Click" />
-    <dx:ASPxButton ID="ButtonImport" runat="server" OnClick="ButtonImport_Click" />
+    <dx:ASPxButton ID="ButtonImport" runat="server" Text="<%$ Resx:Import %>" OnClick="ButtonImport_Click" />
     <dx:ASPxButton ID="ASPxButtonConsult" runat="server" Text="<%$ Resx:Consult %>" OnClick="ASPxButtonConsult_Click" />
     <dx:ASPxButton ID="ASPxButtonExport" runat="server" Text="<%$ Resx:Export %>" OnClick="ASPxButtonExport_Click" />
     <dx:ASPxLabel ID="ASPxLabel2" runat="server" />
