@@ -155,9 +155,9 @@ namespace TimeTrack.Tests
         public AttendancePortalTests(PortalFixture portal) { this.portal = portal; }
 
         // No page of the first commit makes an employee: the data layer does, before the sign-in loads the tree.
-        static EmployeeDto NewEmployee()
+        static EmployeeDto NewEmployee(Guid? department = null)
         {
-            var employee = new EmployeeDto { Name = "A" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
+            var employee = new EmployeeDto { Name = "A" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = department ?? Oids.idDepartment, City = Oids.idCity, Enable = true };
             Assert.True(db.AddEmployeeDto(employee));
             return employee;
         }
@@ -318,6 +318,33 @@ namespace TimeTrack.Tests
 
             Press(browser, Button(Row(browser.Html, employee.Name), "ButtonRecusar"));
             Assert.Equal(0, dl.GetEmployeesCostCenterAllocation(employee.IdEmployees.ToString(), day, day.AddDays(1)).Rows.Count);
+        }
+
+        [Fact]
+        public void EmployeeWorkResume_RowDetailsOpenThatEmployeesClockingsOfTheMonth()
+        {
+            var department = new DepartmentDto { Name = "Resumo " + Guid.NewGuid().ToString("N").Substring(0, 8), IdFather = Oids.idDepartment };
+            Assert.True(db.AddDepartmentDto(department));
+            var employees = new[] { NewEmployee(department.IdDepartment), NewEmployee(department.IdDepartment) }.OrderBy(x => x.Name).ToArray();
+            var browser = SignIn();
+            for (int i = 0; i < 2; i++)
+            {
+                AddClocking(browser, employees[i], "02/12/2026", "08:1" + i, EntryWork, true);
+                AddClocking(browser, employees[i], "02/12/2026", "16:4" + i, ExitWork, true);
+                browser.Get("Attendance/EmployeeWorkResumeNew.aspx");
+                var fields = new Dictionary<string, string> { { Tree, employees[i].IdEmployees.ToString() }, { "ASPxDateEdit1", "02/12/2026" }, { "ASPxDateEdit2", "02/12/2026" } };
+                browser.Post(fields, "ASPxButtonConsult");
+                browser.Post(fields, "ASPxButtonRecalcData");
+            }
+
+            // December's resume of the department, then the second row's details.
+            browser.Get("Attendance/EmployeeWorkResume.aspx");
+            browser.Post(new Dictionary<string, string> { { Tree, department.IdDepartment.ToString() }, { "ASPxComboBoxYear", "2026" }, { "ASPxComboBoxMonth", "12" } }, "ASPxButtonConsult");
+            Press(browser, Button(browser.Html, "ImageButtonDetails", 1));
+            Assert.Contains("Attendance/EmployeeMovements.aspx", browser.Url);
+            Assert.Contains("08:11", browser.Html);
+            Assert.Contains("16:41", browser.Html);
+            Assert.DoesNotContain("08:10", browser.Html);
         }
 
         // The page's form posted as multipart with one file in its upload control, as a browser sends it.

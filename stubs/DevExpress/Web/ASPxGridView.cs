@@ -189,7 +189,7 @@ namespace DevExpress.Web
         {
             SortField = (column as GridViewDataColumn)?.FieldName;
             SortOrder = order;
-            if (rows.Count > 0) { ApplySort(); RebuildControls(false); }
+            if (rows.Count > 0) { ApplySort(); RebuildControls(boundItems != null); }
         }
 
         private void ApplySort()
