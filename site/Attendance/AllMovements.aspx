@@ -6,5 +6,5 @@
     <dx:ASPxLabel ID="ASPxLabelEndDate" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEditEndDate" runat="server" />
     <dx:ASPxButton ID="ASPxButtonConsult" runat="server" OnClick="ASPxButtonConsult_Click" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="idMoviments"><Columns><dx:GridViewDataTextColumn FieldName="number" /><dx:GridViewDataTextColumn FieldName="name" /><dx:GridViewDataDateColumn FieldName="date" /><dx:GridViewDataTextColumn FieldName="mtName" /></Columns></dx:ASPxGridView>
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="idMoviments"><Columns><dx:GridViewDataTextColumn FieldName="number" Name="number" /><dx:GridViewDataTextColumn FieldName="name" Name="name" /><dx:GridViewDataDateColumn FieldName="date" Name="date" /><dx:GridViewDataTextColumn FieldName="mtName" Name="mtName" /></Columns></dx:ASPxGridView>
 </asp:Content>

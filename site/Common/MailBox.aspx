@@ -11,7 +11,7 @@
                     <dx:GridViewDataTextColumn FieldName="message" Name="description" />
                     <dx:GridViewDataColumn FieldName="readed" Name="readed">
                         <DataItemTemplate>
-                            <asp:ImageButton ID="ButtonReaded" runat="server" CommandArgument='<%# Eval("idMailBox") %>' OnCommand="ButtonReaded_Command" />
+                            <asp:ImageButton ID="ButtonReaded" runat="server" AlternateText='<%# time.track.logic.Resources.Localization.Resx.ConfirmReading %>' CommandArgument='<%# Eval("idMailBox") %>' OnCommand="ButtonReaded_Command" />
                         </DataItemTemplate>
                     </dx:GridViewDataColumn>
                 </Columns>

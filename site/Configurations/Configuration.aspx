@@ -201,8 +201,8 @@
     <dx:ASPxLabel ID="ASPxLabelHourPackageHolidayPercentage" runat="server" />
     <dx:ASPxSpinEdit ID="ASPxSpinEditHourPackageHolidayPercentage" runat="server" />
     <asp:Label ID="LabelAbsences" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridViewReasons" runat="server" KeyFieldName="Id" OnRowInserting="ASPxGridViewReasons_RowInserting" OnRowDeleting="ASPxGridViewReasons_RowDeleting" OnRowUpdating="ASPxGridViewReasons_RowUpdating" OnRowValidating="ASPxGridViewReasons_RowValidating"><Columns><dx:GridViewCommandColumn Name="buttons" ShowNewButtonInHeader="true" ShowEditButton="true" ShowDeleteButton="true" ShowSelectCheckbox="true"></dx:GridViewCommandColumn><dx:GridViewDataComboBoxColumn FieldName="IdReasons"><PropertiesComboBox ValueField="IdReasons" TextField="Name" /></dx:GridViewDataComboBoxColumn><dx:GridViewDataTextColumn FieldName="NumberMinutes" /></Columns></dx:ASPxGridView>
-    <dx:ASPxButton ID="ASPxButtonReasonsDelete" runat="server" OnClick="ASPxButtonReasonsDelete_Click" />
+    <dx:ASPxGridView ID="ASPxGridViewReasons" runat="server" KeyFieldName="Id" OnRowInserting="ASPxGridViewReasons_RowInserting" OnRowDeleting="ASPxGridViewReasons_RowDeleting" OnRowUpdating="ASPxGridViewReasons_RowUpdating" OnRowValidating="ASPxGridViewReasons_RowValidating"><Columns><dx:GridViewCommandColumn Name="buttons" ShowNewButtonInHeader="true" ShowEditButton="true" ShowDeleteButton="true" ShowSelectCheckbox="true"></dx:GridViewCommandColumn><dx:GridViewDataComboBoxColumn FieldName="IdReasons" Caption="<%$ Resx:Reason %>"><PropertiesComboBox ValueField="IdReasons" TextField="Name" /></dx:GridViewDataComboBoxColumn><dx:GridViewDataTextColumn FieldName="NumberMinutes" Caption="<%$ Resx:Minutes %>" /></Columns></dx:ASPxGridView>
+    <dx:ASPxButton ID="ASPxButtonReasonsDelete" runat="server" Text="<%$ Resx:Delete %>" OnClick="ASPxButtonReasonsDelete_Click" />
     <dx:ContentControl ID="ContentControl7" runat="server" />
     <dx:ASPxSplitter ID="ASPxSplitter2" runat="server" />
     <dx:SplitterContentControl ID="SplitterContentControl5" runat="server" />
@@ -253,8 +253,8 @@
     <dx:ASPxCheckBox ID="ASPxCheckBoxDismarkVacations" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxdefaultShowPopupsVacations" runat="server" />
     <asp:Label ID="Label4" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="IdVacationsConfiguration" OnRowInserting="ASPxGridView1_RowInserting" OnRowDeleting="ASPxGridView1_RowDeleting" OnRowUpdating="ASPxGridView1_RowUpdating" OnRowValidating="ASPxGridView1_RowValidating"><Columns><dx:GridViewCommandColumn Name="buttons" ShowNewButtonInHeader="true" ShowEditButton="true" ShowDeleteButton="true" ShowSelectCheckbox="true"></dx:GridViewCommandColumn><dx:GridViewDataTextColumn FieldName="FirstYear" /><dx:GridViewDataTextColumn FieldName="LastYear" /><dx:GridViewDataTextColumn FieldName="NumberDaysToAdd" /><dx:GridViewDataTextColumn FieldName="TwoDayForEachMonthOfWork" /><dx:GridViewDataTextColumn FieldName="OneDayForEachMonthOfWork" /></Columns></dx:ASPxGridView>
-    <dx:ASPxButton ID="ASPxButtonDeleteVacations" runat="server" OnClick="ASPxButtonDeleteVacations_Click" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="IdVacationsConfiguration" OnRowInserting="ASPxGridView1_RowInserting" OnRowDeleting="ASPxGridView1_RowDeleting" OnRowUpdating="ASPxGridView1_RowUpdating" OnRowValidating="ASPxGridView1_RowValidating"><Columns><dx:GridViewCommandColumn Name="buttons" ShowNewButtonInHeader="true" ShowEditButton="true" ShowDeleteButton="true" ShowSelectCheckbox="true"></dx:GridViewCommandColumn><dx:GridViewDataTextColumn FieldName="FirstYear" Caption="<%$ Resx:YearBegin %>" /><dx:GridViewDataTextColumn FieldName="LastYear" Caption="<%$ Resx:YearEnd %>" /><dx:GridViewDataTextColumn FieldName="NumberDaysToAdd" Caption="<%$ Resx:DaysToAddRemove %>" /><dx:GridViewDataTextColumn FieldName="TwoDayForEachMonthOfWork" Caption="<%$ Resx:TwoDaysPerMonth %>" /><dx:GridViewDataTextColumn FieldName="OneDayForEachMonthOfWork" Caption="<%$ Resx:OneDayPerMonth %>" /></Columns></dx:ASPxGridView>
+    <dx:ASPxButton ID="ASPxButtonDeleteVacations" runat="server" Text="<%$ Resx:Delete %>" OnClick="ASPxButtonDeleteVacations_Click" />
     <dx:ContentControl ID="ContentControl4" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelSendServerEmails" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxSendServerEmails" runat="server" />
@@ -277,7 +277,7 @@
     <asp:Label ID="Label6" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelEmailTest" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxEmailTest" runat="server" />
-    <dx:ASPxButton ID="ASPxButtonTestSendEmail" runat="server" OnClick="ASPxButtonTestSendEmail_Click" />
+    <dx:ASPxButton ID="ASPxButtonTestSendEmail" runat="server" Text="<%$ Resx:SendEmail %>" OnClick="ASPxButtonTestSendEmail_Click" />
     <dx:ContentControl ID="ContentControlMobile" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxNeedToBeInZoneForMovimentsBeAccepted" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxUseLocalTime" runat="server" />

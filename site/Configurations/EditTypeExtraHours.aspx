@@ -9,5 +9,5 @@
     <dx:ASPxComboBox ID="ASPxComboBoxCountry" runat="server" OnValueChanged="ASPxComboBoxCountry_ValueChanged" AutoPostBack="true" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="IdTypeExtraHours" OnRowUpdating="ASPxGridView1_RowUpdating"><Columns><dx:GridViewCommandColumn Name="buttons" ShowEditButton="true"></dx:GridViewCommandColumn><dx:GridViewDataTextColumn FieldName="Description" Name="description" ReadOnly="true" /><dx:GridViewDataTextColumn FieldName="Factor" Name="factor" /><dx:GridViewDataTextColumn FieldName="Code" Name="code" /><dx:GridViewDataTextColumn FieldName="NumberHours" Name="numberHours" /></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
-    <dx:ASPxButton ID="ASPxButtonDelete" runat="server" OnClick="ASPxButtonDelete_Click" />
+    <dx:ASPxButton ID="ASPxButtonDelete" runat="server" Text="<%$ Resx:Delete %>" OnClick="ASPxButtonDelete_Click" />
 </asp:Content>

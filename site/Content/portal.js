@@ -1,5 +1,5 @@
 // The client side the masters share: a grid's row edit button opens the grid's cpEditRedirectUrl with the
-// row's key, a grid's cpRedirectUrl / cpAlertMessage (set by a server-side button) is followed or shown,
+// row's key and its row delete button deletes the row, a grid's cpRedirectUrl / cpAlertMessage (set by a server-side button) is followed or shown,
 // and the master's chat panel talks to Chat/ChatService.asmx (no push: the panel reloads on each action).
 (function () {
     var chatService = new URL('../Chat/ChatService.asmx/', document.currentScript.src).href;
@@ -8,6 +8,12 @@
     document.addEventListener('click', function (e) {
         var button = e.target.closest && e.target.closest('a[data-button-id]');
         if (!button) return;
+        // A row's delete button (deleteButton …, shown or hidden by the user's delete function) deletes its row as the grid's own Delete does.
+        if (/^delete/.test(button.getAttribute('data-button-id'))) {
+            e.preventDefault();
+            window.location = button.href.replace(/Custom:(\d+):\w+/, 'Delete:$1');
+            return;
+        }
         var grid = button.closest('[data-cp-edit-redirect-url]');
         var row = button.closest('tr[data-key]');
         if (!grid || !row || !/^(editButton|gridEditButton|seeButton)$/.test(button.getAttribute('data-button-id'))) return;

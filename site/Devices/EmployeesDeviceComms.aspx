@@ -26,10 +26,10 @@
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="idCommandsDevices">
         <Columns>
             <dx:GridViewCommandColumn ShowSelectCheckbox="true" />
-            <dx:GridViewDataTextColumn FieldName="device" />
-            <dx:GridViewDataTextColumn FieldName="description" />
-            <dx:GridViewDataDateColumn FieldName="createdAt" />
-            <dx:GridViewDataCheckColumn FieldName="done" />
+            <dx:GridViewDataTextColumn FieldName="device" Name="device" />
+            <dx:GridViewDataTextColumn FieldName="description" Name="description" />
+            <dx:GridViewDataDateColumn FieldName="createdAt" Name="requestDate" />
+            <dx:GridViewDataCheckColumn FieldName="done" Name="hasDone" />
         </Columns>
     </dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />

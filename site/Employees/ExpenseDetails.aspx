@@ -17,6 +17,6 @@
     <dx:ASPxLabel ID="ASPxLabelDescription" runat="server" />
     <dx:ASPxMemo ID="ASPxMemoDescription" runat="server" />
     <asp:Label ID="LabelFiles" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridViewExpenseAttachments" runat="server"><Columns><dx:GridViewDataTextColumn><DataItemTemplate><asp:ImageButton ID="ImageButtonDownload" runat="server" OnCommand="ImageButtonDownload_Command" CommandArgument='<%# Eval("Id") %>' /><asp:ImageButton ID="ImageButtonDelete" runat="server" OnCommand="ImageButtonDelete_Command" CommandArgument='<%# Eval("Id") %>' /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
+    <dx:ASPxGridView ID="ASPxGridViewExpenseAttachments" runat="server"><Columns><dx:GridViewDataTextColumn><DataItemTemplate><asp:ImageButton ID="ImageButtonDownload" runat="server" AlternateText='<%# time.track.logic.Resources.Localization.Resx.Download %>' OnCommand="ImageButtonDownload_Command" CommandArgument='<%# Eval("Id") %>' /><asp:ImageButton ID="ImageButtonDelete" runat="server" AlternateText='<%# time.track.logic.Resources.Localization.Resx.Delete %>' OnCommand="ImageButtonDelete_Command" CommandArgument='<%# Eval("Id") %>' /></DataItemTemplate></dx:GridViewDataTextColumn></Columns></dx:ASPxGridView>
     <dx:ASPxUploadControl ID="UploadControl" runat="server" OnFileUploadComplete="UploadFile" />
 </asp:Content>

@@ -15,11 +15,11 @@
     <dx:ASPxButton ID="ASPxButton2" runat="server" OnClick="ASPxButtonConsult_Click" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" OnHtmlRowCreated="ASPxGridView1_HtmlRowCreated">
         <Columns>
-            <dx:GridViewDataTextColumn FieldName="number" />
-            <dx:GridViewDataTextColumn FieldName="emplName" />
-            <dx:GridViewDataTextColumn FieldName="depName" />
-            <dx:GridViewDataTextColumn FieldName="date" />
-            <dx:GridViewDataTextColumn FieldName="closed">
+            <dx:GridViewDataTextColumn FieldName="number" Name="number" />
+            <dx:GridViewDataTextColumn FieldName="emplName" Name="emplName" />
+            <dx:GridViewDataTextColumn FieldName="depName" Name="depName" />
+            <dx:GridViewDataTextColumn FieldName="date" Name="date" />
+            <dx:GridViewDataTextColumn FieldName="closed" Name="closed">
                 <DataItemTemplate>
                     <asp:Image ID="ImageApp" runat="server" />
                     <asp:Image ID="ImageNotApp" runat="server" />
