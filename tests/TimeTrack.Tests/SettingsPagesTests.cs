@@ -280,6 +280,16 @@ namespace TimeTrack.Tests
             Assert.DoesNotContain(name, browser.Get("AuxiliaryTables/Countries.aspx"));
         }
 
+        // Issue 21 (texts): the grid's column carries the name its caption is keyed on, so the refusal names the field.
+        [Fact]
+        public void LookupTableGridRefusesAnEmptyRequiredFieldByItsName()
+        {
+            var browser = SignedIn();
+            browser.Get("AuxiliaryTables/Cities.aspx");
+            Command(browser, "ASPxGridView1", "New");
+            Assert.Contains("The Name field is required", Command(browser, "ASPxGridView1", "Update", new Dictionary<string, string> { { "ASPxGridView1$E1", "" } }));
+        }
+
         [Fact]
         public void NewsItemShowsOnTheHomePage()
         {
