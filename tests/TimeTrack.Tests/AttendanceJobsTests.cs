@@ -60,7 +60,7 @@ namespace TimeTrack.Tests
         }
 
         // ScheduleDetails: a daily plan 09:00-18:00 of 8 hours with a 12:30-13:30 break, saved.
-        static string NewSchedule(Browser browser)
+        internal static string NewSchedule(Browser browser)
         {
             string name = "S" + Guid.NewGuid().ToString("N").Substring(0, 8);
             browser.Get("Schedules/ScheduleDetails.aspx");
@@ -74,7 +74,7 @@ namespace TimeTrack.Tests
         }
 
         // The month plan as ApplySequentialScales writes it: every day of the month on the schedule.
-        static void GiveScheduleForMonth(EmployeeDto employee, string idSchedule, int year, int month)
+        internal static void GiveScheduleForMonth(EmployeeDto employee, string idSchedule, int year, int month)
         {
             var profile = new ProfileDto { Name = "M" + Guid.NewGuid().ToString("N").Substring(0, 8), Enabled = true, AvailableToAllDepartments = true };
             Assert.True(db.AddProfileDto(profile));

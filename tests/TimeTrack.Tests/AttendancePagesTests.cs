@@ -258,10 +258,11 @@ namespace TimeTrack.Tests
         static void Press(Browser browser, string button) => browser.Post(new Dictionary<string, string> { { button + ".x", "1" }, { button + ".y", "1" } });
 
         [Fact]
-        public void EmployeesTreatment_DaysAbsencesPanelOpensOnThatEmployeeAndDay()
+        public void EmployeesTreatment_DaysAbsencesPanelOpensOnThatEmployeeAndDay_AndListsAnAbsenceAddedThere()
         {
             var employee = NewEmployee();
             var browser = SignIn();
+            AttendanceJobsTests.GiveScheduleForMonth(employee, AttendanceJobsTests.NewSchedule(browser), 2026, 12);
             AddClocking(browser, employee, "10/12/2026", "09:00", EntryWork, true);
             browser.Get("Attendance/EmployeesTreatment.aspx");
             browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "10/12/2026" }, { "ASPxDateEdit2", "10/12/2026" } }, "ASPxButtonRecalc");
@@ -270,6 +271,15 @@ namespace TimeTrack.Tests
             Press(browser, Button(Row(browser.Html, employee.Name), "ImageButtonAbsencesPanel"));
             Assert.Contains("showPanel();", browser.Html);
             Assert.Contains("EmployeeMovements.aspx?idEmployee=" + employee.IdEmployees + "&date=2026-12-10", browser.Html);
+
+            // In the panel, New opens PanelAddAbsences; the absence added there is listed in the panel.
+            browser.Get("Schedules/PanelEditAbsences.aspx");
+            browser.Post(new Dictionary<string, string>(), "ButtonNew");
+            browser.Get("Schedules/PanelAddAbsences.aspx");
+            string reason = System.Text.RegularExpressions.Regex.Match(browser.Html, @"<option[^>]*value=""([0-9a-f-]{36})""").Groups[1].Value;
+            browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "10/12/2026" }, { "ASPxDateEdit2", "10/12/2026" }, { "ASPxTimeEditStartHour", "10:00" }, { "ASPxTimeEditEndHour", "12:00" }, { "ctl00$MainContent$ASPxComboBoxMotivo", reason }, { "ASPxTextBoxDescription", "dentist" } }, "ButtonSave");
+            browser.Get("Schedules/PanelEditAbsences.aspx");
+            Assert.Contains("dentist", Row(browser.Html, "dentist"));
         }
 
         [Fact]
