@@ -17,6 +17,7 @@
     <script>
         function openPanel(url) { document.getElementById('panelFrame').src = url; document.getElementById('panelPopup').hidden = false; }
         function showPanelMovements() { openPanel('PanelAddMovimentsMultipleEmployees.aspx?dataassignment=true'); }
+        function showPanelSchedule() { openPanel('../EmployeesDataAssignment/PanelSchedule.aspx'); }
         function showPanelVacationsCreate() { openPanel('../EmployeesDataAssignment/PanelVacationsCreate.aspx'); }
         function showPanelVacationsNotAllowed() { openPanel('../EmployeesDataAssignment/PanelVacationsNotAllowed.aspx'); }
     </script>
