@@ -307,6 +307,25 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void EmployeesDataAssignment_SelectedRowGetsADailyPlanFromTheSchedulePanel()
+        {
+            var employees = new[] { NewEmployee(), NewEmployee() };
+            var schedule = new ScheduleDto { Name = "Plano " + employees[1].Name, Enabled = true, AvailableToAllDepartments = true, EntryHour = new DateTime(2000, 1, 1, 9, 0, 0), ExitHour = new DateTime(2000, 1, 1, 17, 0, 0), MinWorkHours = new DateTime(2000, 1, 1, 8, 0, 0) };
+            Assert.True(db.AddScheduleDto(schedule));
+            var browser = SignIn();
+            browser.Get("Employees/EmployeesDataAssignment.aspx");
+            var index = System.Text.RegularExpressions.Regex.Match(Row(browser.Html, employees[1].Name), @"ASPxGridView1\$S"" value=""(\d+)""").Groups[1].Value;
+            browser.Post(new Dictionary<string, string> { { "ASPxGridView1$S", index }, { "ctl00$MainContent$ASPxComboBoxAction", "2" } }, "Button1");
+            Assert.Contains("showPanelSchedule();", browser.Html);
+
+            browser.Get("EmployeesDataAssignment/PanelSchedule.aspx");
+            browser.Post(new Dictionary<string, string> { { "ASPxDateEdit1", "21/12/2026" }, { "ASPxDateEdit2", "22/12/2026" }, { "ctl00$MainContent$ASPxComboBoxSchedule", schedule.IdSchedules.ToString() } }, "ButtonSave");
+            var day = new DateTime(2026, 12, 22);
+            Assert.Equal(schedule.IdSchedules.ToString(), dl.GetEmployeeScheduleChangeFromDate(employees[1].IdEmployees.ToString(), day).Rows.Cast<DataRow>().Single()["idScheduleAfter"].ToString());
+            Assert.Empty(dl.GetEmployeeScheduleChangeFromDate(employees[0].IdEmployees.ToString(), day).Rows);
+        }
+
+        [Fact]
         public void EmployeesCostCenterAllocation_RowIsDeleted()
         {
             var employee = NewEmployee();
