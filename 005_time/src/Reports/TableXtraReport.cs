@@ -55,8 +55,10 @@ namespace time.track
             DetailBand detail = new DetailBand();
             if (data != null)
             {
-                reportHeader.Controls.Add(new XRLabel { Text = Line(data.Columns.Cast<DataColumn>().Select(c => c.ColumnName)) });
-                foreach (DataColumn column in data.Columns)
+                // A column of type object holds the page's own lookup (a week's day codes), not a value to print.
+                var columns = data.Columns.Cast<DataColumn>().Where(c => c.DataType != typeof(object)).ToList();
+                reportHeader.Controls.Add(new XRLabel { Text = Line(columns.Select(c => c.ColumnName)) });
+                foreach (DataColumn column in columns)
                 {
                     XRLabel label = new XRLabel();
                     label.DataBindings.Add("Text", null, column.ColumnName);
