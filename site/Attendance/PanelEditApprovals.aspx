@@ -2,7 +2,7 @@
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
     <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     <dx:ASPxCheckBox ID="ASPxCheckBoxAdminApproval" runat="server" />
-    <dx:ASPxPageControl ID="ASPxPageControl1" runat="server" />
+    <dx:ASPxPageControl ID="ASPxPageControl1" runat="server"><TabPages><dx:TabPage /><dx:TabPage /><dx:TabPage /><dx:TabPage /><dx:TabPage /></TabPages></dx:ASPxPageControl>
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" />
     <dx:ASPxButton ID="ASPxButtonApproveSelected" runat="server" Text="<%$ Resx:ApproveSelected %>" OnClick="ASPxButtonApproveSelected_Click" />
     <dx:ASPxButton ID="ASPxButtonDeleteSelected" runat="server" Text="<%$ Resx:DeleteSelected %>" OnClick="ASPxButtonDeleteSelected_Click" />

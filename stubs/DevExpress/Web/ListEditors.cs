@@ -138,10 +138,19 @@ namespace DevExpress.Web
             set => ViewState["Value"] = value is DBNull ? null : value;
         }
 
+        // A SelectedIndex set in the markup comes before the markup's Items: it is applied once they are there.
+        private int markupIndex = -1;
+
         public virtual int SelectedIndex
         {
             get { var v = Value; return v == null ? -1 : items.IndexOfValue(v); }
-            set => Value = value >= 0 && value < items.Count ? items[value].Value : null;
+            set { if (items.Count == 0 && value >= 0) markupIndex = value; Value = value >= 0 && value < items.Count ? items[value].Value : null; }
+        }
+
+        protected override void OnInit(EventArgs e)
+        {
+            base.OnInit(e);
+            if (markupIndex >= 0 && Value == null && markupIndex < items.Count) Value = items[markupIndex].Value;
         }
 
         public ListEditItem SelectedItem
