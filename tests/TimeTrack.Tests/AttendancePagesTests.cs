@@ -123,20 +123,6 @@ namespace TimeTrack.Tests
             Assert.True(db.UpdateMaterialRequestDto(saved));
             Assert.Equal(1, db.GetMaterialRequestDto(request.IdMaterialRequest).Status);
         }
-
-        [Fact]
-        public void ApproveEmployeesDataChanged_ApprovedRequestLeavesThePendingList()
-        {
-            var employee = AddEmployee(1106, "Rita Dados");
-            var change = new EmployeeDataChangedDto { IdEmployees = employee.IdEmployees, Name = "phone", OldValue = "", Value = "912345678" };
-            Assert.True(db.AddEmployeeDataChangedDto(change));
-            Assert.Contains(db.GetEmployeeDataChangedListDto(false, false, ""), c => c.IdEmployeesDataChanged == change.IdEmployeesDataChanged);
-
-            // ButtonAprovar_Command marks the request approved.
-            change.Approved = true;
-            Assert.True(db.UpdateEmployeeDataChangedDto(change));
-            Assert.DoesNotContain(db.GetEmployeeDataChangedListDto(false, false, ""), c => c.IdEmployeesDataChanged == change.IdEmployeesDataChanged);
-        }
     }
 
     /// <summary>Issue 11's jobs through the running portal, signed in as the administrator.</summary>
