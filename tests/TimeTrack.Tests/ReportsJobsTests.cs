@@ -67,6 +67,53 @@ namespace TimeTrack.Tests
                 Assert.Contains(cells, c => c.StartsWith("1990-05-01"));
             }
         }
+
+        const string EntryWork = "47dbbf47-5a16-4c7b-85eb-f85f88e83cce";
+        static readonly string connection = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
+
+        // An employee of the tree (made through the data layer: no page of the first commit makes one) on an 8-hour daily plan for the month.
+        EmployeeDto EmployeeOnASchedule(Browser browser, int year, int month, out string idSchedule)
+        {
+            var employee = new EmployeeDto { Name = "R" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
+            Assert.True(new DataLayerDtos(connection, "").AddEmployeeDto(employee));
+            portal.SignIn(browser);
+            idSchedule = AttendanceJobsTests.NewSchedule(browser);
+            AttendanceJobsTests.GiveScheduleForMonth(employee, idSchedule, year, month);
+            return employee;
+        }
+
+        // EmployeeWorkResumeNew: the period recalculated for the employee.
+        static void Recalculate(Browser browser, EmployeeDto employee, string start, string end)
+        {
+            browser.Get("Attendance/EmployeeWorkResumeNew.aspx");
+            var fields = new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", start }, { "ASPxDateEdit2", end } };
+            browser.Post(fields, "ASPxButtonConsult");
+            browser.Post(fields, "ASPxButtonRecalcData");
+        }
+
+        [Fact]
+        public void Absenteeism_OneApproved8HourAbsenceInA40HourWeek_Is20Percent()
+        {
+            var browser = new Browser(portal.BaseUrl);
+            var employee = EmployeeOnASchedule(browser, 2025, 6, out _);
+            // A reason that counts for absenteeism and discounts from expected hours, made in ReasonDetails.
+            string reasonName = "Consulta " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            browser.Get("Configurations/ReasonDetails.aspx");
+            browser.Post(new Dictionary<string, string> { { "ASPxTextBoxName", reasonName }, { "ASPxTextBoxabbreviation", "CA" }, { "ASPxTextBoxCode", reasonName.Substring(9) }, { "ASPxTextBoxDescr", reasonName }, { "ASPxCheckBoxWithoutH", "true" }, { "ASPxCheckBoxDiscountPrevHours", "true" } }, "ButtonSave");
+            var reason = new DataLayerDtos(connection, "").GetAllReasonDto().Single(r => r.Name == reasonName);
+
+            // Wednesday of the week of 2-6 June 2025 absent for the day (09:00-18:00 less the break: 8 hours), approved as it is added.
+            portal.SignIn(browser);
+            browser.Get("AbsencesVacations/FormNewAbsences.aspx");
+            browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ctl00$MainContent$ASPxComboBoxMotivo", reason.IdReasons.ToString() }, { "ASPxDateEdit1", "04/06/2025" }, { "ASPxDateEdit2", "04/06/2025" }, { "ASPxTimeEditStart", "09:00" }, { "ASPxTimeEditEnd", "18:00" }, { "ASPxMemoObservacoes", "medical" } }, "ButtonSave");
+            Recalculate(browser, employee, "02/06/2025", "06/06/2025");
+
+            browser.Get("AbsencesVacations/ReportAbsenteeism.aspx");
+            string html = WebUtility.HtmlDecode(browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "02/06/2025" }, { "ASPxDateEdit2", "06/06/2025" } }, "ASPxButtonReport"));
+            string row = Regex.Match(html, @"<div class=""DetailBand"">(?:(?!DetailBand).)*" + employee.Name + ".*?</div></div>").Value;
+            Assert.Contains("<div>40 h</div><div>8 h</div>", row);
+            Assert.Contains("<div>20%</div>", row);
+        }
     }
 
     /// <summary>
