@@ -69,6 +69,7 @@ namespace TimeTrack.Tests
         }
 
         const string EntryWork = "47dbbf47-5a16-4c7b-85eb-f85f88e83cce";
+        const string ExitWork = "15fdeb65-f005-4af2-bce3-b65007b2044a";
         static readonly string connection = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
 
         // An employee of the tree (made through the data layer: no page of the first commit makes one) on an 8-hour daily plan for the month.
@@ -113,6 +114,31 @@ namespace TimeTrack.Tests
             string row = Regex.Match(html, @"<div class=""DetailBand"">(?:(?!DetailBand).)*" + employee.Name + ".*?</div></div>").Value;
             Assert.Contains("<div>40 h</div><div>8 h</div>", row);
             Assert.Contains("<div>20%</div>", row);
+        }
+
+        // PanelAddMovimentsMultipleEmployees: one approved clocking for the employee ticked in the tree.
+        static void AddClocking(Browser browser, EmployeeDto employee, string day, string time, string type)
+        {
+            browser.Get("Employees/PanelAddMovimentsMultipleEmployees.aspx");
+            browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit", day }, { "ASPxTimeEdit1", time }, { "ctl00$MainContent$ASPxComboBoxType1", type }, { "ctl00$MainContent$ASPxCheckBoxApproved", "on" } }, "ButtonSave");
+            Assert.Contains("success", browser.Html);
+        }
+
+        [Fact]
+        public void SGA_ARecalculatedDayShowsItsSchedule()
+        {
+            var browser = new Browser(portal.BaseUrl);
+            var employee = EmployeeOnASchedule(browser, 2025, 7, out string idSchedule);
+            AddClocking(browser, employee, "08/07/2025", "09:05", EntryWork);
+            AddClocking(browser, employee, "08/07/2025", "18:00", ExitWork);
+            Recalculate(browser, employee, "08/07/2025", "08/07/2025");
+
+            browser.Get("Reports/ReportSGACustomExcel.aspx");
+            string html = WebUtility.HtmlDecode(browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "08/07/2025" }, { "ASPxDateEdit2", "08/07/2025" } }, "ASPxButtonGenerate"));
+            string row = Regex.Match(html, @"<tr data-key=""" + employee.Number + @""">.*?</tr>", RegexOptions.Singleline).Value;
+            string schedule = new DataLayer.DataLayer("", "", connection, false).GetSchedule(idSchedule).Rows[0]["name"].ToString();
+            Assert.Contains(employee.Name, row);
+            Assert.Contains("<td>" + schedule + "</td><td>09:00</td><td>18:00</td><td>01:00</td><td>08:00</td>", row);
         }
     }
 
