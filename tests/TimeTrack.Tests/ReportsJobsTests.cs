@@ -15,6 +15,7 @@ namespace TimeTrack.Tests
 {
     /// <summary>
     /// Issue 14, the report jobs left: a report's rows exported to a file through the running portal.
+    /// Issue 24, through the portal: Absenteeism of a week with an absence, SGA's schedule of a day, a day's exception listed once.
     /// </summary>
     [Collection("portal")]
     public class ReportsJobsTests
@@ -139,6 +140,21 @@ namespace TimeTrack.Tests
             string schedule = new DataLayer.DataLayer("", "", connection, false).GetSchedule(idSchedule).Rows[0]["name"].ToString();
             Assert.Contains(employee.Name, row);
             Assert.Contains("<td>" + schedule + "</td><td>09:00</td><td>18:00</td><td>01:00</td><td>08:00</td>", row);
+        }
+
+        [Fact]
+        public void Exceptions_OddClockingsOfADayRecalculatedTwice_AreListedOnce()
+        {
+            var browser = new Browser(portal.BaseUrl);
+            var employee = EmployeeOnASchedule(browser, 2025, 9, out _);
+            AddClocking(browser, employee, "09/09/2025", "09:00", EntryWork);
+            Recalculate(browser, employee, "09/09/2025", "09/09/2025");
+            Recalculate(browser, employee, "09/09/2025", "09/09/2025");
+
+            browser.Get("Schedules/ShowExceptions.aspx");
+            string html = WebUtility.HtmlDecode(browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "09/09/2025" }, { "ASPxDateEdit2", "09/09/2025" } }, "ASPxButtonConsult"));
+            var rows = Regex.Matches(html, @"<tr data-key=""[^""]*"">.*?</tr>", RegexOptions.Singleline).Cast<Match>().Select(m => m.Value);
+            Assert.Contains("<td>09/09/2025</td>", Assert.Single(rows, r => r.Contains(employee.Name)));
         }
     }
 
