@@ -15,6 +15,7 @@ namespace TimeTrack.Tests
 {
     /// <summary>
     /// Issue 14, the report jobs left: a report's rows exported to a file through the running portal.
+    /// Issue 24, through the portal: Absenteeism of a week with an absence, SGA's schedule of a day, a day's exception listed once.
     /// </summary>
     [Collection("portal")]
     public class ReportsJobsTests
@@ -66,6 +67,94 @@ namespace TimeTrack.Tests
                 Assert.Contains("123456789", cells);
                 Assert.Contains(cells, c => c.StartsWith("1990-05-01"));
             }
+        }
+
+        const string EntryWork = "47dbbf47-5a16-4c7b-85eb-f85f88e83cce";
+        const string ExitWork = "15fdeb65-f005-4af2-bce3-b65007b2044a";
+        static readonly string connection = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
+
+        // An employee of the tree (made through the data layer: no page of the first commit makes one) on an 8-hour daily plan for the month.
+        EmployeeDto EmployeeOnASchedule(Browser browser, int year, int month, out string idSchedule)
+        {
+            var employee = new EmployeeDto { Name = "R" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
+            Assert.True(new DataLayerDtos(connection, "").AddEmployeeDto(employee));
+            portal.SignIn(browser);
+            idSchedule = AttendanceJobsTests.NewSchedule(browser);
+            AttendanceJobsTests.GiveScheduleForMonth(employee, idSchedule, year, month);
+            return employee;
+        }
+
+        // EmployeeWorkResumeNew: the period recalculated for the employee.
+        static void Recalculate(Browser browser, EmployeeDto employee, string start, string end)
+        {
+            browser.Get("Attendance/EmployeeWorkResumeNew.aspx");
+            var fields = new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", start }, { "ASPxDateEdit2", end } };
+            browser.Post(fields, "ASPxButtonConsult");
+            browser.Post(fields, "ASPxButtonRecalcData");
+        }
+
+        [Fact]
+        public void Absenteeism_OneApproved8HourAbsenceInA40HourWeek_Is20Percent()
+        {
+            var browser = new Browser(portal.BaseUrl);
+            var employee = EmployeeOnASchedule(browser, 2025, 6, out _);
+            // A reason that counts for absenteeism and discounts from expected hours, made in ReasonDetails.
+            string reasonName = "Consulta " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            browser.Get("Configurations/ReasonDetails.aspx");
+            browser.Post(new Dictionary<string, string> { { "ASPxTextBoxName", reasonName }, { "ASPxTextBoxabbreviation", "CA" }, { "ASPxTextBoxCode", reasonName.Substring(9) }, { "ASPxTextBoxDescr", reasonName }, { "ASPxCheckBoxWithoutH", "true" }, { "ASPxCheckBoxDiscountPrevHours", "true" } }, "ButtonSave");
+            var reason = new DataLayerDtos(connection, "").GetAllReasonDto().Single(r => r.Name == reasonName);
+
+            // Wednesday of the week of 2-6 June 2025 absent for the day (09:00-18:00 less the break: 8 hours), approved as it is added.
+            portal.SignIn(browser);
+            browser.Get("AbsencesVacations/FormNewAbsences.aspx");
+            browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ctl00$MainContent$ASPxComboBoxMotivo", reason.IdReasons.ToString() }, { "ASPxDateEdit1", "04/06/2025" }, { "ASPxDateEdit2", "04/06/2025" }, { "ASPxTimeEditStart", "09:00" }, { "ASPxTimeEditEnd", "18:00" }, { "ASPxMemoObservacoes", "medical" } }, "ButtonSave");
+            Recalculate(browser, employee, "02/06/2025", "06/06/2025");
+
+            browser.Get("AbsencesVacations/ReportAbsenteeism.aspx");
+            string html = WebUtility.HtmlDecode(browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "02/06/2025" }, { "ASPxDateEdit2", "06/06/2025" } }, "ASPxButtonReport"));
+            string row = Regex.Match(html, @"<div class=""DetailBand"">(?:(?!DetailBand).)*" + employee.Name + ".*?</div></div>").Value;
+            Assert.Contains("<div>40 h</div><div>8 h</div>", row);
+            Assert.Contains("<div>20%</div>", row);
+        }
+
+        // PanelAddMovimentsMultipleEmployees: one approved clocking for the employee ticked in the tree.
+        static void AddClocking(Browser browser, EmployeeDto employee, string day, string time, string type)
+        {
+            browser.Get("Employees/PanelAddMovimentsMultipleEmployees.aspx");
+            browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit", day }, { "ASPxTimeEdit1", time }, { "ctl00$MainContent$ASPxComboBoxType1", type }, { "ctl00$MainContent$ASPxCheckBoxApproved", "on" } }, "ButtonSave");
+            Assert.Contains("success", browser.Html);
+        }
+
+        [Fact]
+        public void SGA_ARecalculatedDayShowsItsSchedule()
+        {
+            var browser = new Browser(portal.BaseUrl);
+            var employee = EmployeeOnASchedule(browser, 2025, 7, out string idSchedule);
+            AddClocking(browser, employee, "08/07/2025", "09:05", EntryWork);
+            AddClocking(browser, employee, "08/07/2025", "18:00", ExitWork);
+            Recalculate(browser, employee, "08/07/2025", "08/07/2025");
+
+            browser.Get("Reports/ReportSGACustomExcel.aspx");
+            string html = WebUtility.HtmlDecode(browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "08/07/2025" }, { "ASPxDateEdit2", "08/07/2025" } }, "ASPxButtonGenerate"));
+            string row = Regex.Match(html, @"<tr data-key=""" + employee.Number + @""">.*?</tr>", RegexOptions.Singleline).Value;
+            string schedule = new DataLayer.DataLayer("", "", connection, false).GetSchedule(idSchedule).Rows[0]["name"].ToString();
+            Assert.Contains(employee.Name, row);
+            Assert.Contains("<td>" + schedule + "</td><td>09:00</td><td>18:00</td><td>01:00</td><td>08:00</td>", row);
+        }
+
+        [Fact]
+        public void Exceptions_OddClockingsOfADayRecalculatedTwice_AreListedOnce()
+        {
+            var browser = new Browser(portal.BaseUrl);
+            var employee = EmployeeOnASchedule(browser, 2025, 9, out _);
+            AddClocking(browser, employee, "09/09/2025", "09:00", EntryWork);
+            Recalculate(browser, employee, "09/09/2025", "09/09/2025");
+            Recalculate(browser, employee, "09/09/2025", "09/09/2025");
+
+            browser.Get("Schedules/ShowExceptions.aspx");
+            string html = WebUtility.HtmlDecode(browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "09/09/2025" }, { "ASPxDateEdit2", "09/09/2025" } }, "ASPxButtonConsult"));
+            var rows = Regex.Matches(html, @"<tr data-key=""[^""]*"">.*?</tr>", RegexOptions.Singleline).Cast<Match>().Select(m => m.Value);
+            Assert.Contains("<td>09/09/2025</td>", Assert.Single(rows, r => r.Contains(employee.Name)));
         }
     }
 
