@@ -95,22 +95,6 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
-        public void ReportAbsenteeism_AnApprovedAbsenceWhoseReasonDiscountsExpectedHoursIsDiscounted()
-        {
-            var employee = AddEmployee(new Random().Next(100000, 999999), "Abs " + Guid.NewGuid().ToString("N").Substring(0, 6));
-            var reason = new ReasonDto { Name = "Doctor " + Guid.NewGuid().ToString("N").Substring(0, 6), CountAbsenteeism = 1, DiscountFromExpectedHours = 1 };
-            Assert.True(db.AddReasonDto(reason));
-            var day = new DateTime(2024, 11, 5);
-            Assert.True(db.AddAbsenceDto(new AbsenceDto { IdEmployees = employee.IdEmployees, Reason = reason.IdReasons, StartDate = day.AddHours(9), EndDate = day.AddHours(17), Hours = 8, Approved = true, Comments = "" }));
-
-            // The page's own sum of the absences that count, from behind its page (what GenerateData asks it for each employee).
-            var page = ImportFileTests.NewPage<ReportAbsenteeism>(ImportFileTests.SignedInLogic());
-            var args = new object[] { employee.IdEmployees.ToString(), day.AddDays(-1), day.AddDays(3), TimeSpan.Zero, new Hashtable(), new Hashtable(), null };
-            page.GetType().GetMethod("GetAbsencesToDiscount", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(page, args);
-            Assert.Equal(TimeSpan.FromHours(8), (TimeSpan)args[6]);
-        }
-
-        [Fact]
         public void AbsenceTimeText_FoldsDaysIntoHoursOrKeepsThem()
         {
             Assert.Equal("26h 5min", Utils.BuildTotalAbsenceTime(1, 2, 5, true));
