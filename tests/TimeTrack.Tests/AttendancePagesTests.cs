@@ -362,24 +362,13 @@ namespace TimeTrack.Tests
             Assert.DoesNotContain("08:10", browser.Html);
         }
 
-        // The page's form posted as multipart with one file in its upload control, as a browser sends it.
-        static string PostFile(Browser browser, string fileName, byte[] bytes)
-        {
-            var client = (System.Net.Http.HttpClient)typeof(Browser).GetField("client", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(browser);
-            var form = new System.Net.Http.MultipartFormDataContent();
-            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(browser.Html, @"<input type=""hidden"" name=""([^""]+)""[^>]*value=""([^""]*)"""))
-                form.Add(new System.Net.Http.StringContent(System.Net.WebUtility.HtmlDecode(m.Groups[2].Value)), m.Groups[1].Value);
-            form.Add(new System.Net.Http.ByteArrayContent(bytes), System.Text.RegularExpressions.Regex.Match(browser.Html, @"<input type=""file"" name=""([^""]+)""").Groups[1].Value, fileName);
-            return client.PostAsync(browser.Url, form).Result.Content.ReadAsStringAsync().Result;
-        }
-
         [Fact]
         public void MaterialRequest_TakesAFile()
         {
             var employee = NewEmployee();
             var browser = SignIn();
             browser.Get("MaterialRequest/MaterialRequestDetails.aspx");
-            Assert.Contains("size-chart.txt", PostFile(browser, "size-chart.txt", new byte[] { 1, 2, 3 }));
+            Assert.Contains("size-chart.txt", browser.PostFile("size-chart.txt", new byte[] { 1, 2, 3 }));
             browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$F", employee.IdEmployees.ToString() }, { "ASPxTextBoxSize", "40" }, { "ASPxTextBoxQuantity", "1" } }, "ButtonSave");
             var request = db.GetMaterialRequestListDtoByEmployees(new List<Guid> { employee.IdEmployees }, new DateTime(2020, 1, 1), new DateTime(2099, 12, 31), 0).Single();
             Assert.Contains(db.GetMaterialRequestFileListDtoByMaterialRequest(request.IdMaterialRequest), f => f.FileName == "size-chart.txt");
@@ -402,11 +391,10 @@ namespace TimeTrack.Tests
             browser.Get("Employees/PanelMakeMovement.aspx");
 
             // What the view's script posts for Entry work and then Exit work.
-            var client = (System.Net.Http.HttpClient)typeof(Browser).GetField("client", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(browser);
             foreach (var method in new[] { "EntryWork", "ExitWork" })
             {
-                var body = new System.Net.Http.StringContent("{\"latitude\":\"0\",\"longitude\":\"0\",\"checkedValue\":\"false\",\"workCodeIndex\":\"0\",\"justification\":\"\"}", System.Text.Encoding.UTF8, "application/json");
-                Assert.Contains("SuccessAddMoviment", client.PostAsync("Employees/PanelMakeMovement.aspx/" + method, body).Result.Content.ReadAsStringAsync().Result);
+                var body = "{\"latitude\":\"0\",\"longitude\":\"0\",\"checkedValue\":\"false\",\"workCodeIndex\":\"0\",\"justification\":\"\"}";
+                Assert.Contains("SuccessAddMoviment", browser.PostJson("Employees/PanelMakeMovement.aspx/" + method, body).Content.ReadAsStringAsync().Result);
             }
             var types = dl.GetLastEmployeeMovimentsFrominterval(employee.IdEmployees.ToString(), DateTime.Now.AddDays(-2), DateTime.Now.AddDays(2), false).Rows.Cast<DataRow>().Select(r => r["movimentType"].ToString()).ToList();
             Assert.Equal(new[] { EntryWork, ExitWork }, types);

@@ -81,8 +81,7 @@ namespace TimeTrack.Tests
         // A page method of the home dashboard, posted as JSON as the view's script (ASP.NET AJAX's PageMethods) posts it.
         static string PageMethod(Browser browser, string method, string json)
         {
-            var client = (HttpClient)typeof(Browser).GetField("client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(browser);
-            var r = client.PostAsync("Common/DashboardStack.aspx/" + method, new StringContent(json, Encoding.UTF8, "application/json")).Result;
+            var r = browser.PostJson("Common/DashboardStack.aspx/" + method, json);
             Assert.True(r.IsSuccessStatusCode, method);
             return r.Content.ReadAsStringAsync().Result;
         }

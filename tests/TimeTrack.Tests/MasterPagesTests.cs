@@ -46,8 +46,7 @@ namespace TimeTrack.Tests
         // The chat panel's calls, with the browser's own session cookie.
         static string Call(Browser browser, string method, string json)
         {
-            var client = (HttpClient)typeof(Browser).GetField("client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(browser);
-            var r = client.PostAsync("Chat/ChatService.asmx/" + method, new StringContent(json, Encoding.UTF8, "application/json")).Result;
+            var r = browser.PostJson("Chat/ChatService.asmx/" + method, json);
             Assert.True(r.IsSuccessStatusCode, method + ": " + r.StatusCode);
             return r.Content.ReadAsStringAsync().Result;
         }

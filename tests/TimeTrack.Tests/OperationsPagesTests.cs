@@ -160,13 +160,6 @@ namespace TimeTrack.Tests
             return browser;
         }
 
-        // A page method called as the view's script calls it, in the browser's signed-in session.
-        static string PostJson(Browser browser, string url, string json)
-        {
-            var client = (HttpClient)typeof(Browser).GetField("client", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(browser);
-            return client.PostAsync(url, new StringContent(json, System.Text.Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
-        }
-
         [Fact]
         public void PlateType_DeletedFromItsRowThroughThePageMethod()
         {
@@ -177,7 +170,7 @@ namespace TimeTrack.Tests
             browser.Get("Canteen/CanteenPlatesTypeList.aspx");
             string key = Regex.Match(browser.Html, @"data-button-id=""btnDeleteDepartment"" data-key=""([^""]*)"">[^<]*</a> </td><td>" + Regex.Escape(type)).Groups[1].Value;
 
-            Assert.Equal("{\"d\":1}", PostJson(browser, "Canteen/CanteenPlatesTypeList.aspx/DeleteDepartment", "{\"id\":\"" + key + "\"}"));
+            Assert.Equal("{\"d\":1}", browser.PostJson("Canteen/CanteenPlatesTypeList.aspx/DeleteDepartment", "{\"id\":\"" + key + "\"}").Content.ReadAsStringAsync().Result);
 
             browser.Get("Canteen/CanteenPlatesTypeList.aspx");
             Assert.DoesNotContain(type, browser.Html);
@@ -189,7 +182,7 @@ namespace TimeTrack.Tests
             string name = "Zona " + Guid.NewGuid().ToString("N").Substring(0, 6);
             var browser = SignIn();
             browser.Get("Zones/ZoneDetails.aspx");
-            PostJson(browser, "Zones/ZoneDetails.aspx/AddPolygons", "{\"coords\":[[{\"lat\":38.7,\"lng\":-9.1},{\"lat\":38.71,\"lng\":-9.1},{\"lat\":38.71,\"lng\":-9.11}]],\"latLong\":null,\"radius\":null}");
+            browser.PostJson("Zones/ZoneDetails.aspx/AddPolygons", "{\"coords\":[[{\"lat\":38.7,\"lng\":-9.1},{\"lat\":38.71,\"lng\":-9.1},{\"lat\":38.71,\"lng\":-9.11}]],\"latLong\":null,\"radius\":null}");
             browser.Post(new Dictionary<string, string> { { "ASPxTextBoxName", name }, { "ASPxTimeEditStartHour", "00:00" }, { "ASPxTimeEditEndHour", "23:59" }, { "ASPxCheckBoxActive", "on" } }, "ButtonSave");
 
             var db = new DataLayerDtos(Connection, "");

@@ -96,6 +96,20 @@ namespace TimeTrack.Tests
             return Html = r.Content.ReadAsStringAsync().Result;
         }
 
+        /// <summary>Posts JSON in the browser's session, as a page's script calls a page method or a web service's method.</summary>
+        public HttpResponseMessage PostJson(string url, string json) =>
+            client.PostAsync(url, new StringContent(json, System.Text.Encoding.UTF8, "application/json")).Result;
+
+        /// <summary>Posts the page's form as multipart with one file in its upload control, as a browser sends it.</summary>
+        public string PostFile(string fileName, byte[] bytes)
+        {
+            var form = new MultipartFormDataContent();
+            foreach (Match m in Regex.Matches(Html, @"<input type=""hidden"" name=""([^""]+)""[^>]*value=""([^""]*)"""))
+                form.Add(new StringContent(WebUtility.HtmlDecode(m.Groups[2].Value)), m.Groups[1].Value);
+            form.Add(new ByteArrayContent(bytes), Regex.Match(Html, @"<input type=""file"" name=""([^""]+)""").Groups[1].Value, fileName);
+            return client.PostAsync(Url, form).Result.Content.ReadAsStringAsync().Result;
+        }
+
         /// <summary>Posts the current page's form: its inputs as they stand, the fields given (matched on the end of their names), and the event target.</summary>
         public string Post(IDictionary<string, string> fields, string eventTarget = "")
         {
