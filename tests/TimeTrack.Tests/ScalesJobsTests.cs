@@ -49,29 +49,6 @@ namespace TimeTrack.Tests
             return logic;
         }
 
-        /// <summary>The page in a request whose session holds the logic, with new controls in its control fields.</summary>
-        static T NewPage<T>(Logic logic) where T : System.Web.UI.Page
-        {
-            Assert.NotNull(time.track.utils.Shared.Log);
-            var context = new HttpContext(new HttpRequest("page.aspx", "http://127.0.0.1/SequentialScales/page.aspx", ""), new HttpResponse(new StringWriter()));
-            SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer("test", new SessionStateItemCollection(),
-                new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
-            var page = (T)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(T));
-            HttpContext.Current = context;
-            page.Page = page;
-            typeof(System.Web.UI.Page).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Single(f => f.FieldType == typeof(System.Web.UI.ClientScriptManager))
-                .SetValue(page, Activator.CreateInstance(typeof(System.Web.UI.ClientScriptManager), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { page }, null));
-            Type scriptManager = Type.GetType("System.Web.UI.ScriptManager, System.Web.Extensions, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35", true);
-            scriptManager.GetMethod("SetCurrent", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { page, Activator.CreateInstance(scriptManager) });
-            var timeTrack = (TimeLogic.TimeTrack)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(TimeLogic.TimeTrack));
-            timeTrack.Logic = logic;
-            page.Session["timeTrackLogic"] = timeTrack;
-            foreach (var field in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (typeof(System.Web.UI.Control).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract)
-                    field.SetValue(page, Activator.CreateInstance(field.FieldType));
-            return page;
-        }
-
         static object Call(object page, string method, params object[] args)
         {
             try
@@ -108,7 +85,7 @@ namespace TimeTrack.Tests
         /// <summary>AddSequentialScales: the days, each given its schedule in the grid, saved as a new sequence.</summary>
         string BuildSequence(Logic logic, string code, params ScheduleDto[] days)
         {
-            var page = NewPage<SequentialScales_AddSequentialScales>(logic);
+            var page = ImportFileTests.NewPage<SequentialScales_AddSequentialScales>(logic);
             typeof(SequentialScales_AddSequentialScales).GetField("idSchedule", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page, "-1");
             // The day table as LoadInitialData makes it on the first visit.
             page.sequence = new DataTable();
@@ -139,7 +116,7 @@ namespace TimeTrack.Tests
         /// <summary>ApplySequentialScales: the sequence chosen, then applied to the monthly scale over the period on the given weekdays.</summary>
         SequentialScales_ApplySequentialScales ApplySequence(Logic logic, string idSequence, ProfileDto scale, DateTime start, DateTime end, int startPosition, bool cyclic, params string[] weekdays)
         {
-            var page = NewPage<SequentialScales_ApplySequentialScales>(logic);
+            var page = ImportFileTests.NewPage<SequentialScales_ApplySequentialScales>(logic);
             // The weekday list in the drop-down's window template, as the view holds it.
             var days = new ASPxListBox { ID = "listBoxDaysToRepeat" };
             Field<ASPxDropDownEdit>(page, "ASPxDropDownEditDaysToRepeat").DropDownWindowTemplate = new System.Web.UI.CompiledTemplateBuilder(container => container.Controls.Add(days));
@@ -209,7 +186,7 @@ namespace TimeTrack.Tests
             string idSequence = BuildSequence(logic, code, a, b);
 
             // A second sequence may not take an existing code.
-            var again = NewPage<SequentialScales_AddSequentialScales>(logic);
+            var again = ImportFileTests.NewPage<SequentialScales_AddSequentialScales>(logic);
             typeof(SequentialScales_AddSequentialScales).GetField("idSchedule", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(again, "-1");
             Field<ASPxTextBox>(again, "ASPxTextBoxBreakStart").Text = code;
             Field<ASPxTextBox>(again, "ASPxTextBoxBreakEnd").Text = "other";
