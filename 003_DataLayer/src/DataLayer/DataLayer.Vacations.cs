@@ -122,23 +122,8 @@ namespace DataLayer
 
         public DataTable GetEmployeeAllVacationsYear(string idEmployees, int year)
         {
-            // approved is a bit, which its callers read as SQL Server gives it: a bool ("True"/"False" as text).
-            return Bits(GetDataTable(VacationSelect + "AND v.idEmployees IN (" + InList(idEmployees) + ") AND v.startDate >= @Start AND v.startDate < @End ORDER BY v.startDate",
-                new { Start = new DateTime(year, 1, 1), End = new DateTime(year + 1, 1, 1) }), "approved");
-        }
-
-        /// <summary>The table with the bit column as a bool column (the provider may read a bit as a number).</summary>
-        private static DataTable Bits(DataTable dt, string name)
-        {
-            DataColumn bit = dt.Columns[name], flag = dt.Columns.Add(name + "Bool", typeof(bool));
-            foreach (DataRow row in dt.Rows)
-                if (row[bit] != DBNull.Value)
-                    row[flag] = Convert.ToBoolean(row[bit]);
-            int ordinal = bit.Ordinal;
-            dt.Columns.Remove(bit);
-            flag.ColumnName = name;
-            flag.SetOrdinal(ordinal);
-            return dt;
+            return GetDataTable(VacationSelect + "AND v.idEmployees IN (" + InList(idEmployees) + ") AND v.startDate >= @Start AND v.startDate < @End ORDER BY v.startDate",
+                new { Start = new DateTime(year, 1, 1), End = new DateTime(year + 1, 1, 1) });
         }
 
         /// <summary>The employee's vacations of the year last written before the date (those a save since then left untouched).</summary>
