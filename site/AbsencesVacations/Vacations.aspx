@@ -14,10 +14,10 @@
     <dx:ASPxCheckBox ID="ASPxCheckBoxShowPopups" runat="server" OnCheckedChanged="ASPxCheckBoxShowPopups_CheckedChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabel23" runat="server" />
     <dx:ASPxComboBox ID="ASPxComboBoxJustAbs" runat="server" />
-    <dx:ASPxButton ID="ASPxButtonMarkVacations" runat="server" />
-    <dx:ASPxButton ID="ASPxButtonMarkHalfVacations" runat="server" />
-    <dx:ASPxButton ID="ASPxButtonUnMarkVacations" runat="server" />
-    <dx:ASPxButton ID="ASPxButtonApproveVacations" runat="server" />
+    <dx:ASPxButton ID="ASPxButtonMarkVacations" runat="server" AutoPostBack="false" />
+    <dx:ASPxButton ID="ASPxButtonMarkHalfVacations" runat="server" AutoPostBack="false" />
+    <dx:ASPxButton ID="ASPxButtonUnMarkVacations" runat="server" AutoPostBack="false" />
+    <dx:ASPxButton ID="ASPxButtonApproveVacations" runat="server" AutoPostBack="false" />
     <dx:ASPxGridView ID="ASPxGridViewScalesEdit" runat="server" OnHtmlDataCellPrepared="ASPxGridViewScalesEdit_HtmlDataCellPrepared" OnClientLayout="ASPxGridViewScalesEdit_ClientLayout" OnHtmlRowCreated="ASPxGridViewScalesEdit_HtmlRowCreated" />
     <div id="divFM2" runat="server"></div>
     <div id="divFM2Text" runat="server"></div>
@@ -55,6 +55,7 @@
     <asp:ImageButton ID="ImageButtonXLS" runat="server" AlternateText="<%$ Resx:Export %>" OnClick="ImageButtonXLS_Click" />
     <asp:ImageButton ID="ImageButton1" runat="server" OnClick="ImageButtonPDF_Click" />
     <dx:ASPxGridViewExporter ID="ASPxGridViewExporter1" runat="server" OnRenderBrick="ASPxGridViewExporter1_RenderBrick" />
+    <div hidden>
     <dx:ASPxTextBox ID="ASPxTextBoxWeekendBackColor" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxWeekendTextColor" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxHolidayBackColor" runat="server" />
@@ -88,5 +89,7 @@
     <dx:ASPxTextBox ID="ASPxTextBoxMonth11CanInteract" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxMonth12CanInteract" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxDontAllowCancelApprovedVacations" runat="server" />
+    </div>
     <dx:ASPxComboBox ID="ASPxComboBoxAction" runat="server" />
+    <script src="Vacations.js"></script>
 </asp:Content>

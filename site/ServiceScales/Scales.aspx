@@ -122,29 +122,20 @@
     <dx:ASPxTextBox ID="ASPxTextBoxSchedule39" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxSchedule40" runat="server" />
     <script>
-        // A schedule button (its ID carries the schedule's id) or the clear button picks what a click on a day of the grid gives:
-        // SetScaleFromEmployeeDate(row, column, schedule) for a schedule, DelAllScalesFromEmployeeDate(employee, day) to clear; the grid is then consulted again.
+        // A schedule button (its ID carries the schedule's id) or the clear button (-1, as the shifts list has it) picks what a click on a day gives;
+        // the day's cell (setBKColorByName(row, column), written by the page's code) then hands row and column to SetScaleFromEmployeeDate, and the grid is consulted again.
         var chosenSchedule = null;
-        function scalesCall(method, args) {
-            return fetch('Scales.aspx/' + method, { method: 'POST', headers: { 'Content-Type': 'application/json; charset=utf-8' }, body: JSON.stringify(args) })
+        document.addEventListener('click', function (e) {
+            var button = e.target.closest('input[name*="simpleButton "], input[name$="ASPxButtonClearSchedule"]');
+            if (!button) return;
+            e.preventDefault();
+            chosenSchedule = /ASPxButtonClearSchedule$/.test(button.name) ? '-1' : button.name.substring(button.name.lastIndexOf('simpleButton ') + 13);
+        });
+        function setBKColorByName(row, column) {
+            if (chosenSchedule === null) return;
+            fetch('Scales.aspx/SetScaleFromEmployeeDate', { method: 'POST', headers: { 'Content-Type': 'application/json; charset=utf-8' }, body: JSON.stringify({ indexRow: String(row), indexColumn: String(column), idSchedules: chosenSchedule }) })
                 .then(function (r) { return r.json(); })
                 .then(function () { document.querySelector('[name$="ASPxButtonConsult"]').click(); });
         }
-        document.addEventListener('click', function (e) {
-            var button = e.target.closest('input[name*="simpleButton "], input[name$="ASPxButtonClearSchedule"]');
-            if (button) {
-                e.preventDefault();
-                chosenSchedule = /ASPxButtonClearSchedule$/.test(button.name) ? '-1' : button.name.substring(button.name.lastIndexOf('simpleButton ') + 13);
-                return;
-            }
-            var cell = e.target.closest('[id$="ASPxGridViewScales"] tr[data-key] td');
-            if (!cell || chosenSchedule === null || cell.cellIndex < 2) return;
-            var row = cell.parentNode;
-            if (chosenSchedule !== '-1')
-                return scalesCall('SetScaleFromEmployeeDate', { indexRow: String(Array.prototype.indexOf.call(row.parentNode.querySelectorAll('tr[data-key]'), row)), indexColumn: String(cell.cellIndex), idSchedules: chosenSchedule });
-            var start = document.querySelector('[name$="ASPxDateEditStartDate"]').value.split('/');
-            var day = new Date(Date.UTC(+start[2], +start[1] - 1, +start[0] + cell.cellIndex - 2)).toISOString().substring(0, 10);
-            scalesCall('DelAllScalesFromEmployeeDate', { idEmp: row.getAttribute('data-key'), day: day });
-        });
     </script>
 </asp:Content>

@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Text.RegularExpressions;
+using time.track.logic;
+using time.track.logic.Dtos;
+using Xunit;
+
+namespace TimeTrack.Tests
+{
+    /// <summary>
+    /// The yearly calendar (AbsencesVacations/Vacations.aspx) posted as its script (Vacations.js) leaves the month box after a
+    /// person picks days and presses Mark (3), then Deselect (1) and Mark half day (9), then Approve (A for a half day), and Save.
+    /// </summary>
+    [Collection("portal")]
+    public class VacationsScriptTests
+    {
+        readonly PortalFixture portal;
+        public VacationsScriptTests(PortalFixture portal) { this.portal = portal; }
+
+        static readonly string cs = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
+        static readonly DataLayer.DataLayerDtos db = new DataLayer.DataLayerDtos(cs, "");
+        static readonly DataLayer.DataLayer dl = new DataLayer.DataLayer("", "", cs, false);
+
+        [Fact]
+        public void Vacations_DaysMarkedThenDeselectedHalvedAndApproved_AreStoredAsTheMonthBoxSays()
+        {
+            // Days are booked without a schedule (no page of the first commit gives one), as the Parameters page allows.
+            var parameter = db.GetAllParameterDto().Single(p => p.Name == "vacationsWithoutSchedule");
+            string old = parameter.Value;
+            parameter.Value = "True";
+            Assert.True(db.UpdateParameterDto(parameter));
+            try
+            {
+                var employee = new EmployeeDto { Name = "V" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
+                Assert.True(db.AddEmployeeDto(employee));
+                var browser = new Browser(portal.BaseUrl);
+                portal.SignIn(browser);
+                browser.Get("AbsencesVacations/Vacations.aspx");
+                browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$F", employee.IdEmployees.ToString() } }, "ASPxButtonConsult");
+
+                // The first Monday and Tuesday of this year's December.
+                var monday = new DateTime(DateTime.Now.Year, 12, 1);
+                while (monday.DayOfWeek != DayOfWeek.Monday) monday = monday.AddDays(1);
+                List<DataRow> Save(char first, char second)
+                {
+                    // Save frees the days it did not touch since a second before it began: a person's next Save comes later than that.
+                    System.Threading.Thread.Sleep(1100);
+                    var days = Regex.Match(browser.Html, "name=\"[^\"]*ASPxTextBoxMonth12Vacations\"[^>]*value=\"([^\"]*)\"").Groups[1].Value.Split(',');
+                    days[monday.Day - 1] = first.ToString();
+                    days[monday.Day] = second.ToString();
+                    browser.Post(new Dictionary<string, string> { { "ASPxTextBoxMonth12Vacations", string.Join(",", days) } }, "ButtonSave");
+                    return dl.getEmployeeVacationsByPeriod(employee.IdEmployees.ToString(), monday, monday.AddDays(2)).Rows.Cast<DataRow>().OrderBy(r => Convert.ToDateTime(r["startDate"])).ToList();
+                }
+
+                var marked = Save('3', '3');
+                Assert.Equal(new[] { monday, monday.AddDays(1) }, marked.Select(r => Convert.ToDateTime(r["startDate"])));
+                Assert.All(marked, r => Assert.False(Convert.ToBoolean(r["approved"])));
+
+                var halved = Save('1', '9').Single();
+                Assert.Equal(monday.AddDays(1), Convert.ToDateTime(halved["startDate"]));
+                Assert.Equal(0.5, Convert.ToDouble(halved["numberDays"]));
+                Assert.False(Convert.ToBoolean(halved["approved"]));
+
+                var approved = Save('1', 'A').Single();
+                Assert.Equal(0.5, Convert.ToDouble(approved["numberDays"]));
+                Assert.True(Convert.ToBoolean(approved["approved"]));
+            }
+            finally
+            {
+                parameter.Value = old;
+                db.UpdateParameterDto(parameter);
+            }
+        }
+    }
+}
