@@ -1,6 +1,7 @@
 // The client side the masters share: a grid's row edit button opens the grid's cpEditRedirectUrl with the
 // row's key and its row delete button deletes the row, a grid's cpRedirectUrl / cpAlertMessage (set by a server-side button) is followed or shown,
-// and the master's chat panel talks to Chat/ChatService.asmx (no push: the panel reloads on each action).
+// and the master's chat panel talks to Chat/ChatService.asmx (no push: the panel reloads on each action): the user's conversations
+// with their unread counts, a private one with a contact, and a group made of ticked contacts, whose participants are ticked when it is open.
 (function () {
     var chatService = new URL('../Chat/ChatService.asmx/', document.currentScript.src).href;
 
@@ -40,11 +41,57 @@
 
     function chat() {
         var contacts = document.getElementById('chatContacts'), messages = document.getElementById('chatMessages'),
-            text = document.getElementById('chatText'), unread = document.getElementById('chatUnreadCount'), conversationId = '';
+            text = document.getElementById('chatText'), unread = document.getElementById('chatUnreadCount'), conversationId = '',
+            conversations = document.getElementById('chatConversations'), people = document.getElementById('chatPeople'),
+            groupName = document.getElementById('chatGroupName'), group = false, employees = JSON.parse(portalMaster.employeesJson || '[]');
         unread.textContent = portalMaster.unreadChatMessagesCount;
-        JSON.parse(portalMaster.employeesJson || '[]').forEach(function (employee) {
+        employees.forEach(function (employee) {
             contacts.add(new Option(employee.name + (employee.department ? ' (' + employee.department + ')' : ''), employee.id));
         });
+        tick([]);
+        showConversations();
+
+        function showConversations() {
+            return call('GetUserConversations').then(function (found) {
+                unread.textContent = found.reduce(function (n, c) { return n + c.Unread; }, 0);
+                conversations.textContent = '';
+                found.forEach(function (c) {
+                    var button = document.createElement('button');
+                    button.type = 'button';
+                    button.textContent = c.Name + ' (' + c.Unread + ')';
+                    button.addEventListener('click', function () { contacts.value = ''; open(c.Id, c.IsGroup, c.Name); });
+                    conversations.appendChild(button);
+                });
+            });
+        }
+
+        // A group's participants (who need not be among the contacts) ticked, then the other contacts.
+        function tick(participants) {
+            var ids = participants.map(function (p) { return p.Id; });
+            people.textContent = '';
+            var others = employees.filter(function (e) { return ids.indexOf(e.id) < 0; });
+            participants.map(function (p) { return { id: p.Id, name: p.Name }; }).concat(others).forEach(function (person) {
+                var label = document.createElement('label'), box = document.createElement('input');
+                box.type = 'checkbox';
+                box.value = person.id;
+                box.checked = ids.indexOf(person.id) >= 0;
+                label.appendChild(box);
+                label.appendChild(document.createTextNode(person.name + ' '));
+                people.appendChild(label);
+            });
+        }
+
+        function ticked() {
+            return Array.prototype.map.call(people.querySelectorAll('input:checked'), function (box) { return box.value; });
+        }
+
+        function open(id, isGroup, name) {
+            conversationId = id;
+            group = isGroup;
+            groupName.value = isGroup ? name : '';
+            load();
+            if (isGroup) call('GetConversationParticipants', { conversationId: id }).then(tick); else tick([]);
+        }
 
         function load() {
             call('GetConversationMessages', { conversationId: conversationId, offset: 0, pageSize: 50 }).then(function (list) {
@@ -54,22 +101,33 @@
                     line.textContent = new Date(parseInt(m.SendDate.substr(6))).toLocaleString() + ' ' + m.SenderName + ': ' + m.Content;
                     messages.appendChild(line);
                 });
-                return call('GetUserConversations');
-            }).then(function (conversations) {
-                unread.textContent = conversations.reduce(function (n, c) { return n + c.Unread; }, 0);
+                return showConversations();
             });
         }
 
         contacts.addEventListener('change', function () {
             conversationId = '';
             messages.textContent = '';
-            if (contacts.value) call('FindOrCreatePrivateConversation', { employeeId: contacts.value }).then(function (id) { conversationId = id; load(); });
+            if (contacts.value) call('FindOrCreatePrivateConversation', { employeeId: contacts.value }).then(function (id) { open(id, false, ''); });
         });
         document.getElementById('chatSend').addEventListener('click', function () {
             if (!conversationId || !text.value.trim()) return;
             call('SendMessage', { conversationId: conversationId, messageText: text.value, attachmentIds: [] }).then(function (sent) {
                 if (sent) text.value = '';
                 load();
+            });
+        });
+        // Enter in the name box would post the page's form.
+        groupName.addEventListener('keydown', function (e) { if (e.key === 'Enter') e.preventDefault(); });
+        document.getElementById('chatGroupNew').addEventListener('click', function () {
+            call('CreateGroupConversation', { groupName: groupName.value, employeeIds: ticked() }).then(function (id) {
+                if (id) open(id, true, groupName.value);
+            });
+        });
+        document.getElementById('chatGroupSave').addEventListener('click', function () {
+            if (!group) return;
+            call('UpdateConversationParticipants', { conversationId: conversationId, groupName: groupName.value, employeeIds: ticked() }).then(function () {
+                open(conversationId, true, groupName.value);
             });
         });
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net.Http;
 using System.Reflection;
 using System.Text;
@@ -69,6 +70,29 @@ namespace TimeTrack.Tests
             Assert.Contains("unreadChatMessagesCount: '1'", browserB.Html);
             Assert.Contains("Hello from " + a, Call(browserB, "GetConversationMessages", "{\"conversationId\":\"" + conversation + "\",\"offset\":0,\"pageSize\":50}"));
             Assert.Contains("\"Unread\":0", Call(browserB, "GetUserConversations", "{}"));
+        }
+
+        // Issue 28: the panel makes a group of ticked contacts, the others find it in their list, and its participants change.
+        [Fact]
+        public void Chat_GroupMadeInThePanel_IsListedForTheOthers_AndItsParticipantsChange()
+        {
+            string a = "chatg" + Guid.NewGuid().ToString("N").Substring(0, 6), b = a + "b", c = a + "c";
+            NewUser(a, out var idA);
+            NewUser(b, out var idB);
+            NewUser(c, out var idC);
+            var browserA = new Browser(portal.BaseUrl);
+            portal.SignIn(browserA, a, a);
+            var group = Regex.Match(Call(browserA, "CreateGroupConversation", "{\"groupName\":\"Team " + a + "\",\"employeeIds\":[\"" + idB + "\",\"" + idC + "\"]}"), "\"d\":\"([^\"]+)\"").Groups[1].Value;
+            Assert.Equal(new[] { idA, idB, idC }.OrderBy(x => x), db.GetChatConversationParticipants(Guid.Parse(group)).Select(p => p.IdEmployee).OrderBy(x => x));
+
+            var browserC = new Browser(portal.BaseUrl);
+            portal.SignIn(browserC, c, c);
+            Assert.Contains("{\"Id\":\"" + group + "\",\"Name\":\"Team " + a + "\"", Call(browserC, "GetUserConversations", "{}"));
+            Assert.Contains("\"Name\":\"" + b + "\"", Call(browserC, "GetConversationParticipants", "{\"conversationId\":\"" + group + "\"}"));
+
+            Assert.Contains("true", Call(browserA, "UpdateConversationParticipants", "{\"conversationId\":\"" + group + "\",\"groupName\":\"Team " + a + "\",\"employeeIds\":[\"" + idA + "\",\"" + idB + "\"]}"));
+            Assert.Equal(new[] { idA, idB }.OrderBy(x => x), db.GetChatConversationParticipants(Guid.Parse(group)).Select(p => p.IdEmployee).OrderBy(x => x));
+            Assert.DoesNotContain(group, Call(browserC, "GetUserConversations", "{}"));
         }
     }
 }
