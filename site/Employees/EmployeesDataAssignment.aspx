@@ -20,5 +20,22 @@
         function showPanelSchedule() { openPanel('../EmployeesDataAssignment/PanelSchedule.aspx'); }
         function showPanelVacationsCreate() { openPanel('../EmployeesDataAssignment/PanelVacationsCreate.aspx'); }
         function showPanelVacationsNotAllowed() { openPanel('../EmployeesDataAssignment/PanelVacationsNotAllowed.aspx'); }
+        function showPanelDepartment() { openPanel('../EmployeesDataAssignment/PanelDepartment.aspx'); }
+        function showPanelAutomaticInOut() { openPanel('../EmployeesDataAssignment/PanelAutomaticInOut.aspx'); }
+        function showPanelLeaders() { openPanel('../EmployeesDataAssignment/PanelLeaders.aspx'); }
+        function showPanelVacations() { openPanel('../EmployeesDataAssignment/PanelVacations.aspx'); }
+        function showPanelParameters() { openPanel('../EmployeesDataAssignment/PanelParameters.aspx'); }
+        function showPanelPackageHours() { openPanel('../EmployeesDataAssignment/PanelPackageHours.aspx'); }
+        function showPanelProfessionalCategory() { openPanel('../EmployeesDataAssignment/PanelProfessionalCategory.aspx'); }
+        function showPanelCompetences() { openPanel('../EmployeesDataAssignment/PanelCompetences.aspx'); }
+        function showPanelTraining() { openPanel('../EmployeesDataAssignment/PanelTraining.aspx'); }
+        function showPanelMaritalStatus() { openPanel('../EmployeesDataAssignment/PanelMaritalStatus.aspx'); }
+        function showPanelGender() { openPanel('../EmployeesDataAssignment/PanelGender.aspx'); }
+        function showPanelZones() { openPanel('../EmployeesDataAssignment/PanelZones.aspx'); }
+        function showPanelTasks() { openPanel('../EmployeesDataAssignment/PanelTasks.aspx'); }
+        function showPanelEmployeesTypeExtraHours() { openPanel('../EmployeesDataAssignment/PanelEmployeesTypeExtraHours.aspx'); }
+        function showPanelProofOfLife() { openPanel('../EmployeesDataAssignment/PanelProofOfLife.aspx'); }
+        function showPanelDocumentsType() { openPanel('../EmployeesDataAssignment/PanelDocumentsType.aspx'); }
+        function showPanelScalesServices() { openPanel('../EmployeesDataAssignment/PanelScalesServices.aspx'); }
     </script>
 </asp:Content>

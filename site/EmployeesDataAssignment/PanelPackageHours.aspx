@@ -1,0 +1,8 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="time.track_portal.EmployeesDataAssignment.PanelPackageHours" MasterPageFile="~/MasterPages/Popups.master" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
+    <dx:ASPxLabel ID="ASPxLabel1" runat="server" />
+    <dx:ASPxComboBox ID="ASPxComboBoxName" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabel2" runat="server" />
+    <dx:ASPxTextBox ID="ASPxTextBoxValue" runat="server" />
+    <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonSave_Click" />
+</asp:Content>
