@@ -153,6 +153,10 @@ namespace TimeTrack.Tests
             return Html = r.Content.ReadAsStringAsync().Result;
         }
 
+        /// <summary>Ticks one more check box of the current page (its name's end and value), as a click does before the next post.</summary>
+        public void Tick(string name, string value) =>
+            Html = Regex.Replace(Html, @"<input type=""checkbox"" name=""[^""]*" + Regex.Escape(name) + @""" value=""" + Regex.Escape(value) + @"""", m => m.Value + @" checked=""checked""");
+
         static string Attr(string tag, string name)
         {
             var m = Regex.Match(tag, @"\s" + name + @"\s*=\s*(""([^""]*)""|'([^']*)')", RegexOptions.IgnoreCase);
