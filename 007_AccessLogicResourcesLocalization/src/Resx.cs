@@ -446,6 +446,7 @@ namespace time.track.logic.Resources.Localization {
         public static string FailedToUpdatePermissions { get { return ResourceManager.GetString("FailedToUpdatePermissions", resourceCulture); } }
         public static string Faults { get { return ResourceManager.GetString("Faults", resourceCulture); } }
         public static string FaultsAndExceptionsReport { get { return ResourceManager.GetString("FaultsAndExceptionsReport", resourceCulture); } }
+        public static string Female { get { return ResourceManager.GetString("Female", resourceCulture); } }
         public static string February { get { return ResourceManager.GetString("February", resourceCulture); } }
         public static string February3 { get { return ResourceManager.GetString("February3", resourceCulture); } }
         public static string File { get { return ResourceManager.GetString("File", resourceCulture); } }
@@ -566,6 +567,7 @@ namespace time.track.logic.Resources.Localization {
         public static string MachineUpdatedSuccessfully { get { return ResourceManager.GetString("MachineUpdatedSuccessfully", resourceCulture); } }
         public static string Machines { get { return ResourceManager.GetString("Machines", resourceCulture); } }
         public static string MailBox { get { return ResourceManager.GetString("MailBox", resourceCulture); } }
+        public static string Male { get { return ResourceManager.GetString("Male", resourceCulture); } }
         public static string MandatoryAddJustificationDocument { get { return ResourceManager.GetString("MandatoryAddJustificationDocument", resourceCulture); } }
         public static string ManualAdjustments { get { return ResourceManager.GetString("ManualAdjustments", resourceCulture); } }
         public static string ManualPackageHours { get { return ResourceManager.GetString("ManualPackageHours", resourceCulture); } }

@@ -15,5 +15,6 @@ namespace time.track.logic.Dtos
         public DateTime? CreatedAt { get; set; } = DateTime.Now;
         public DateTime? UpdatedAt { get; set; }
         public DateTime? DeletedAt { get; set; }
+        public DateTime? EndDate { get; set; }
     }
 }

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+namespace time.track_portal.EmployeesDataAssignment
+{
+    public partial class PanelMaritalStatus
+    {
+        protected global::DevExpress.Web.ASPxLabel ASPxLabel1;
+        protected global::DevExpress.Web.ASPxSpinEdit ASPxSpinEditMaritalStatus;
+        protected global::DevExpress.Web.ASPxButton ButtonSave;
+        protected List<string> idsValues
+        {
+            get { return (List<string>)Session["idsValues"]; }
+            set { Session["idsValues"] = value; }
+        }
+    }
+}
