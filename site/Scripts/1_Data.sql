@@ -578,7 +578,7 @@ INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [Crea
 INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('cbbb720b-b542-5e01-ba56-54eea19be49d', 'faultInCaseOfMissingFixedSchedule', 'False', 'False', '2024-01-01 00:00:00');
 INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('cb4fec6a-e815-55a9-942c-301bbb620260', 'firstDayOfProcessingExtraHoursUntilAndAfterLimit', '0', '0', '2024-01-01 00:00:00');
 INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('d75e6a53-4f9c-5262-bb8b-c36f6ec0a5f8', 'fullEffectiveHours', 'False', 'False', '2024-01-01 00:00:00');
-INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('c0ccb6f4-8af0-52bf-80f6-cddec6f1c62a', 'gmtTime', 'UTC', 'UTC', '2024-01-01 00:00:00');
+INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('c0ccb6f4-8af0-52bf-80f6-cddec6f1c62a', 'gmtTime', 'Europe/Lisbon', 'Europe/Lisbon', '2024-01-01 00:00:00');
 INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('d551a5f4-0416-57fb-b6fa-44319a8ce876', 'hiddeExtraHoursOnDayWithSchedule', 'False', 'False', '2024-01-01 00:00:00');
 INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('5171af4d-0919-5b84-a903-614b5ec640d6', 'holidayAsNormalDayIfEmployeeHasSchedule', 'False', 'False', '2024-01-01 00:00:00');
 INSERT INTO [Parameters] ([IdParameters], [Name], [Value], [DefaultValue], [CreatedAt]) VALUES ('10066a99-db53-5923-94b1-ca788a4fd175', 'holidaysBackColor', '', '', '2024-01-01 00:00:00');
