@@ -39,6 +39,12 @@ namespace time.track.portal
 
             if (!IsCallback && !IsPostBack)
             {
+                if (OtherEmployee)
+                {
+                    ShowAlertBox(Resx.YouAreNotAllowedToAccessThisPage, "Warning", TimeTrackLogic.Logic.EmployeeDetails.HomeUrl);
+                    return;
+                }
+
                 loadLanguageResources();
                 AddViewPageAudit("EmployeesList");
 
@@ -55,6 +61,12 @@ namespace time.track.portal
                     : TimeTrackLogic.Logic.Database.GetEmployeeDto(Guid.Parse(Request.QueryString["idEmployee"])));
             }
         }
+
+        /// <summary>
+        /// A profile that sees its own data only reaches no other employee, as the list shows it only itself.
+        /// </summary>
+        private bool OtherEmployee => TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool && Request.QueryString["idEmployee"] != null
+            && Guid.Parse(Request.QueryString["idEmployee"]) != TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees;
 
         private void BindDetails(EmployeeDto employee)
         {
@@ -95,7 +107,7 @@ namespace time.track.portal
             var newRecord = Request.QueryString["idEmployee"] == null;
 
             // Saving needs the update function; a new employee the create function of the list's New button.
-            if (!TimeTrackLogic.Logic.FunctionExists(newRecord ? "6ed1555a-481d-41e7-aee1-a5eea3c4b135" : Oids.idFunctionstimetrackPortalEmployeesUpdate.ToString()))
+            if (OtherEmployee || !TimeTrackLogic.Logic.FunctionExists(newRecord ? "6ed1555a-481d-41e7-aee1-a5eea3c4b135" : Oids.idFunctionstimetrackPortalEmployeesUpdate.ToString()))
             {
                 ShowAlertBox(Resx.YouAreNotAllowedToAccessThisPage, "Warning");
                 return;
