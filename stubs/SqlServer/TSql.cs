@@ -20,6 +20,8 @@ namespace SqlServer
         private static readonly Regex BitLiteral = new Regex("(=|<>|!=)\\s*\u0001(\\d+)\u0002", Options);
         private static readonly Regex ConcatAfterLiteral = new Regex("\u0002(\\s*)\\+", Options);
         private static readonly Regex ConcatBeforeLiteral = new Regex("\\+(\\s*)\u0001", Options);
+        private static readonly Regex Union = new Regex(@"\bUNION\b", Options);
+        private static readonly Regex EmptyColumn = new Regex("\u0001(\\d+)\u0002(?=\\s+AS\\s)", Options);
         private static readonly Regex Top = new Regex(@"\bSELECT\s+(DISTINCT\s+)?TOP\s*\(?\s*(\d+)\s*\)?\s", Options);
         private static readonly Regex OuterApply = new Regex(@"\bOUTER\s+APPLY\s*\(", Options);
         private static readonly Regex ApplyAlias = new Regex(@"\G\s*(?:AS\s+)?(\w+)", Options);
@@ -66,6 +68,9 @@ namespace SqlServer
             // 'text' + x -> 'text' || x
             s = ConcatAfterLiteral.Replace(s, "\u0002$1||");
             s = ConcatBeforeLiteral.Replace(s, "||$1\u0001");
+            // '' AS c in a part of a UNION -> NULL AS c: the column takes the other part's type, to which SQL Server converts the ''
+            if (Union.IsMatch(s))
+                s = EmptyColumn.Replace(s, m => literals[int.Parse(m.Groups[1].Value)] == "''" ? "NULL" : m.Value);
             // SELECT TOP n ... -> SELECT ... LIMIT n, at the end of that SELECT
             for (var m = Top.Match(s); m.Success; m = Top.Match(s))
             {
