@@ -96,9 +96,30 @@ namespace DataLayer
                 new { Start = startDate, End = endDate });
         }
 
+        /// <summary>
+        /// The employees' (list) vacation days that overlap the interval, a row a day as they are marked, in the columns and order
+        /// Meta4 copies: idEmployees, idVacations, startDate, endDate, observations, number, emplName, depName, days, old; then
+        /// numberDays. A day is old (of the years before) while the year's days taken before it are fewer than the resume's
+        /// older days, once those are approved.
+        /// </summary>
         public DataTable GetEmployeeDatePeriodVacations(string idEmployee, DateTime startDate, DateTime endDate)
         {
-            return getEmployeeVacationsByPeriod(idEmployee, startDate, endDate);
+            DataTable days = GetDataTable(@"SELECT v.idEmployees, v.idVacations, v.startDate, v.endDate, v.description AS observations, e.number, e.name AS emplName, d.name AS depName, v.numberDays AS days, v.numberDays
+                FROM Vacations v
+                INNER JOIN Employees e ON e.idEmployees = v.idEmployees
+                LEFT JOIN Department d ON d.idDepartment = e.idDepartment
+                WHERE v.deletedAt IS NULL AND e.deletedAt IS NULL AND v.idEmployees IN (" + InList(idEmployee) + ") AND v.startDate <= @End AND v.endDate >= @Start ORDER BY e.number, v.startDate",
+                new { Start = startDate, End = endDate });
+            days.Columns.Add("old", typeof(bool)).SetOrdinal(9);
+            foreach (var year in days.AsEnumerable().GroupBy(day => new { Id = day["idEmployees"].ToString(), Convert.ToDateTime(day["startDate"]).Year }))
+            {
+                DataTable resume = GetEmployeeYearVacationsResume(year.Key.Id, year.Key.Year);
+                double older = resume.Rows.Count > 0 && Convert.ToBoolean(resume.Rows[0]["olderApproved"]) ? Convert.ToDouble(resume.Rows[0]["older"]) : 0;
+                var taken = GetEmployeeAllVacationsYear(year.Key.Id, year.Key.Year).AsEnumerable();
+                foreach (DataRow day in year)
+                    day["old"] = taken.Where(v => Convert.ToDateTime(v["startDate"]) < Convert.ToDateTime(day["startDate"])).Sum(v => Convert.ToDouble(v["numberDays"])) < older;
+            }
+            return days;
         }
 
         public DataTable GetAllEmployeesVacations(string idsEmployees, DateTime startDate, DateTime endDate)
