@@ -4,7 +4,7 @@
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelEmployee1" runat="server" Text="<%$ Resx:Employee %>" />
     <uc:SelectionTree ID="SelectionTree1" runat="server" Type="DepartmentsEmployees" AllowFocusedNode="true" />
-    <uc:SelectionTree ID="SelectionTree2" runat="server" Type="DepartmentsEmployees" AllowFocusedNode="true" />
+    <uc:SelectionTree ID="SelectionTree2" runat="server" Type="DepartmentsEmployeesOfTheDepartment" AllowFocusedNode="true" />
     <dx:ASPxLabel ID="ASPxLabelDate" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit" runat="server" />
     <dx:ASPxButton ID="ASPxButtonConsult" runat="server" Text="<%$ Resx:Consult %>" OnClick="ASPxButtonConsult_Click" />
