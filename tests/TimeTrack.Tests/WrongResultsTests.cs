@@ -1,0 +1,231 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Web;
+using DataLayer;
+using time.track.logic;
+using time.track.logic.Dtos;
+using time.track.logic.Resources.Localization;
+using Xunit;
+
+namespace TimeTrack.Tests
+{
+    /// <summary>Issue 30, items 1-7 seen turned right through the running portal.</summary>
+    [Collection("portal")]
+    public class WrongResultsTests
+    {
+        const string Tree = "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$S";
+        static readonly string connection = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
+        static readonly DataLayerDtos db = new DataLayerDtos(connection, "");
+        static readonly DataLayer.DataLayer dl = new DataLayer.DataLayer("", "", connection, false);
+        readonly PortalFixture portal;
+        public WrongResultsTests(PortalFixture portal) { this.portal = portal; }
+
+        // No page of the first commit makes an employee, a role or a user: the data layer does, before the sign-in loads them.
+        static EmployeeDto NewEmployee()
+        {
+            var employee = new EmployeeDto { Name = "W" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
+            Assert.True(db.AddEmployeeDto(employee));
+            return employee;
+        }
+
+        // A browser signed in as the employee's user, whose role has these functions and sees its own data only when onlyIsData.
+        Browser SignedIn(EmployeeDto employee, bool onlyIsData, params Guid[] functions)
+        {
+            var role = new RoleDto { Name = employee.Name, OnlyIsDataBool = onlyIsData };
+            Assert.True(db.AddRoleDto(role));
+            foreach (var f in functions)
+                Assert.True(db.AddFunctionRoleDto(new FunctionRoleDto { IdRoles = role.IdRoles, IdFunctions = f }));
+            var user = new UserDto { IdEmployees = employee.IdEmployees, Name = employee.Name, Username = employee.Name, Password = "21232f297a57a5a743894a0e4a801fc3" };
+            Assert.True(db.AddUserDto(user) && db.AddUserRoleDto(new UserRoleDto { IdUsers = user.IdUsers, IdRoles = role.IdRoles }));
+            var browser = new Browser(portal.BaseUrl);
+            portal.SignIn(browser, employee.Name, "admin");
+            return browser;
+        }
+
+        Browser Admin()
+        {
+            var browser = new Browser(portal.BaseUrl);
+            portal.SignIn(browser);
+            return browser;
+        }
+
+        [Fact]
+        public void ParametersSavedWithoutTouchingTheZone_TheEmployeeStillClocksIn()
+        {
+            var admin = Admin();
+            admin.Get("Configurations/Configuration.aspx");
+            admin.Post(new Dictionary<string, string>(), "ButtonSave");
+            var browser = SignedIn(NewEmployee(), false, Oids.idFunctionstimetrackPortalEmployeesRead);
+            browser.Get("Employees/PanelMakeMovement.aspx");
+            var body = "{\"latitude\":\"0\",\"longitude\":\"0\",\"checkedValue\":\"false\",\"workCodeIndex\":\"0\",\"justification\":\"\"}";
+            Assert.Contains("SuccessAddMoviment", browser.PostJson("Employees/PanelMakeMovement.aspx/EntryWork", body).Content.ReadAsStringAsync().Result);
+        }
+
+        [Fact]
+        public void EmployeeDetails_AColleaguesAddressIsRefusedToAnOwnDataProfile()
+        {
+            var own = NewEmployee();
+            var colleague = NewEmployee();
+            var browser = SignedIn(own, true, Oids.idFunctionstimetrackPortalEmployeesRead, Oids.idFunctionstimetrackPortalEmployeesUpdate);
+            browser.Get("Employees/EmployeeDetails.aspx?idEmployee=" + colleague.IdEmployees);
+            Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.YouAreNotAllowedToAccessThisPage), browser.Html);
+            Assert.DoesNotContain(colleague.Name, browser.Html);
+            browser.Get("Employees/EmployeeDetails.aspx?idEmployee=" + own.IdEmployees);
+            Assert.Contains(own.Name, browser.Html);
+        }
+
+        // PanelAddMovimentsMultipleEmployees, then EmployeeWorkResumeNew recalculating the day.
+        static void ClockedAndRecalculated(Browser browser, EmployeeDto employee, string day, params (string time, string type)[] clockings)
+        {
+            foreach (var (time, type) in clockings)
+            {
+                browser.Get("Employees/PanelAddMovimentsMultipleEmployees.aspx");
+                browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit", day }, { "ASPxTimeEdit1", time }, { "ctl00$MainContent$ASPxComboBoxType1", type }, { "ctl00$MainContent$ASPxCheckBoxApproved", "on" } }, "ButtonSave");
+            }
+            browser.Get("Attendance/EmployeeWorkResumeNew.aspx");
+            var fields = new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", day }, { "ASPxDateEdit2", day } };
+            browser.Post(fields, "ASPxButtonConsult");
+            browser.Post(fields, "ASPxButtonRecalcData");
+        }
+
+        [Fact]
+        public void Timesheet_TwentyMinutesLateTotalsTo0020()
+        {
+            var employee = NewEmployee();
+            var browser = Admin();
+            AttendanceJobsTests.GiveScheduleForMonth(employee, AttendanceJobsTests.NewSchedule(browser), 2025, 10);
+            ClockedAndRecalculated(browser, employee, "14/10/2025", ("09:20", "47dbbf47-5a16-4c7b-85eb-f85f88e83cce"), ("18:00", "15fdeb65-f005-4af2-bce3-b65007b2044a"));
+
+            browser.Get("Reports/ReportTimeSheet.aspx");
+            string html = WebUtility.HtmlDecode(browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "14/10/2025" }, { "ASPxDateEdit2", "14/10/2025" } }, "ASPxButtonReport"));
+            // The totals line: days | expected | worked | late | extra.
+            Assert.Matches(employee.Name + @" \| 1 \| [^|]* \| [^|]* \| 00:20 \|", html);
+        }
+
+        [Fact]
+        public void ChangeHistory_ListsADepartmentChangeAndASuperiorLink()
+        {
+            var employee = NewEmployee();
+            var superior = NewEmployee();
+            var department = new DepartmentDto { Name = "H" + Guid.NewGuid().ToString("N").Substring(0, 8), Code = "H", IdFather = Oids.idDepartment };
+            Assert.True(db.AddDepartmentDto(department));
+            // The history of departments has no writer in the code: the row is put as the query reads it.
+            using (var c = System.Data.Common.DbProviderFactories.GetFactory("SqlServer").CreateConnection())
+            {
+                c.ConnectionString = connection;
+                c.Open();
+                var command = c.CreateCommand();
+                command.CommandText = "INSERT INTO DepartmentHistory (idDepartmentHistory, idEmployee, idDepartment, startDate, createdAt) VALUES (@Id, @Employee, @Department, @Start, @Start)";
+                foreach (var (name, value) in new (string, object)[] { ("@Id", Guid.NewGuid()), ("@Employee", employee.IdEmployees), ("@Department", department.IdDepartment), ("@Start", DateTime.Today) })
+                {
+                    var p = command.CreateParameter();
+                    p.ParameterName = name;
+                    p.Value = value;
+                    command.Parameters.Add(p);
+                }
+                Assert.Equal(1, command.ExecuteNonQuery());
+            }
+            Assert.True(db.AddEmployeeSuperiorDto(new EmployeeSuperiorDto { IdEmployees = employee.IdEmployees, IdEmployeesSuperior = superior.IdEmployees, Level = 1 }));
+
+            var browser = Admin();
+            browser.Get("Employees/ReportEmployeeChangeHistory.aspx");
+            string today = DateTime.Today.ToString("dd/MM/yyyy");
+            string html = WebUtility.HtmlDecode(browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEditStartDate", today }, { "ASPxDateEditEndDate", today } }, "ASPxButtonReport"));
+            Assert.Contains(department.Name, html);
+            Assert.Contains(superior.Name, html);
+            Assert.Contains("Chefia", html);
+        }
+
+        [Fact]
+        public void Swap_AnOwnDataEmployeeProposesOneWithAColleague()
+        {
+            var own = NewEmployee();
+            var colleague = NewEmployee();
+            var browser = SignedIn(own, true, Oids.idFunctionstimetrackPortalSchedulesChangesEmployees);
+            browser.Get("Schedules/SchedulesChangesBetweenEmployees.aspx");
+            browser.Post(new Dictionary<string, string> { { "SelectionTree2$ddNodes$TreeDeps$F", colleague.IdEmployees.ToString() }, { "ASPxDateEdit", "21/10/2025" } }, "ButtonSave");
+            Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.ChangeWasSuccessful), browser.Html);
+            var request = dl.GetSchedulesChangesRequests("'" + colleague.IdEmployees + "'", new DateTime(2025, 10, 21), new DateTime(2025, 10, 21, 23, 59, 59), 0, 0).Rows.Cast<DataRow>().Single();
+            Assert.Equal(own.IdEmployees.ToString(), request["idEmployeesTarget1"].ToString());
+        }
+    }
+
+    /// <summary>Issue 30, the jobs behind the export module check (never licensed): the page class with the administrator's logic, as ImportFileTests makes it.</summary>
+    [Collection("Database")]
+    public class WrongResultsExportTests
+    {
+        readonly DataLayerDtos db;
+        readonly Logic logic = ImportFileTests.SignedInLogic();
+        public WrongResultsExportTests(DatabaseFixture fixture) { db = fixture.Database; }
+
+        [Fact]
+        public void MinimalCsv_TwoRowsImportTwoEmployees()
+        {
+            int number = 600000 + new Random().Next(99999);
+            string file = Path.Combine(Path.GetTempPath(), "minimal-" + Guid.NewGuid().ToString("N") + ".csv");
+            File.WriteAllLines(file, new[] { "Efectv;Nome;DataAdmissao;TipoHor;rhEmployeeNumber", "Nº;Nome;Admissão;Horário;Código RH",
+                number + ";Ana Minimal;2024-03-01;T12;RH1", (number + 1) + ";Rui Minimal;2024-04-01;T3;RH2" });
+            var page = ImportFileTests.NewPage<time.track_portal.ImportExport.Minimal>(logic);
+            page.MinimalFileName = file;
+            ImportFileTests.Click(page, "ASPxButtonConsult_Click");
+            ImportFileTests.Click(page, "ButtonImport_Click");
+            Assert.Contains(" 2 ", ImportFileTests.Toast(page));
+            Assert.Equal("Rui Minimal", logic.DbMethods.GetEmployeeFromNumber(number + 1, false).Rows[0]["name"]);
+        }
+
+        class TreeTemplate : System.Web.UI.ITemplate
+        {
+            public System.Web.UI.Control Tree;
+            public void InstantiateIn(System.Web.UI.Control container) { container.Controls.Add(Tree); }
+        }
+
+        [Fact]
+        public void Meta4_WritesTheVacationPeriodsOfTwoEmployees()
+        {
+            var employees = new[] { "Ana", "Rui" }.Select(n => new EmployeeDto { Name = n + " Meta4", Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, Enable = true }).ToList();
+            foreach (var employee in employees)
+            {
+                Assert.True(db.AddEmployeeDto(employee));
+                // A day a row, as PanelAddVacations marks them: 3-5 and 10 March.
+                foreach (int day in new[] { 3, 4, 5, 10 })
+                {
+                    string id = "";
+                    Assert.Equal(0, logic.DbMethods.addEmployeeVacations(employee.IdEmployees.ToString(), new DateTime(2025, 3, day), new DateTime(2025, 3, day, 23, 59, 0), 1, "", true, "", ref id));
+                }
+            }
+            // Rui's two days carried over from 2024, approved: his first two days of 2025 are of the years before.
+            logic.DbMethods.AddVacationsResume(employees[1].IdEmployees.ToString(), 2025, 22, 0, 2, "", "", true);
+
+            var page = ImportFileTests.NewPage<time.track_portal.ImportExport.Meta4>(logic);
+            var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            var tree = new DevExpress.Web.ASPxTreeList.ASPxTreeList { ID = "TreeDeps", KeyFieldName = "Id", ParentFieldName = "FatherId" };
+            tree.DataSource = employees.Select(e => new TreeDto { Id = e.IdEmployees, Number = e.Number.ToString(), Name = e.Name, Type = time.track.utils.Enums.TreeChildType.Employee }).ToList();
+            tree.DataBind();
+            foreach (DevExpress.Web.ASPxTreeList.TreeListNode node in tree.Nodes)
+                node.Selected = true;
+            var selectionTree = (SelectionTree)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(SelectionTree));
+            typeof(SelectionTree).GetField("ddNodes", flags).SetValue(selectionTree, new DevExpress.Web.ASPxDropDownEdit { DropDownWindowTemplate = new TreeTemplate { Tree = tree } });
+            page.GetType().GetField("SelectionTree", flags).SetValue(page, selectionTree);
+            ((DevExpress.Web.ASPxDateEdit)page.GetType().GetField("ASPxDateEdit1", flags).GetValue(page)).Date = new DateTime(2025, 3, 1);
+            ((DevExpress.Web.ASPxDateEdit)page.GetType().GetField("ASPxDateEdit2", flags).GetValue(page)).Date = new DateTime(2025, 3, 31);
+            string downloads = Path.Combine(Path.GetTempPath(), "meta4-" + Guid.NewGuid().ToString("N"));
+            ((TimeLogic.TimeTrack)page.Session["timeTrackLogic"]).DownloadsPath = downloads;
+            page.GetType().GetMethod("LoadInitialData", flags).Invoke(page, null);
+
+            ImportFileTests.Click(page, "ButtonImport_Click");
+            ImportFileTests.Click(page, "ButtonCreate_Click");
+
+            Func<EmployeeDto, int, int, string, string> line = (e, start, end, type) => "44\t" + e.Number + "\t" + e.Name + "\t" + new DateTime(2025, 3, start) + "\t\t" + new DateTime(2025, 3, end) + "\t\t" + type;
+            var expected = new[] { line(employees[0], 3, 5, "FA"), line(employees[0], 10, 10, "FA"), line(employees[1], 3, 4, "FE"), line(employees[1], 5, 5, "FA"), line(employees[1], 10, 10, "FA") };
+            var written = File.ReadAllLines(Directory.GetFiles(downloads).Single(), System.Text.Encoding.GetEncoding(1252)).Skip(2);
+            Assert.Equal(expected.OrderBy(l => l), written.OrderBy(l => l));
+        }
+    }
+}
