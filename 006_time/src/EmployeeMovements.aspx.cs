@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using System.Web.UI;
@@ -213,6 +214,8 @@ public partial class EmployeeMovements : BasePageExtended
 
         idEmployeeEdit = Emp;
         dateEmployeeEdit = DateTime.Now;
+        // PanelAddMovimentsMultipleEmployees adds its clocking to the employees in idsValues.
+        idsValues = new List<string> { Emp };
         ScriptManager.RegisterStartupScript(this, GetType(), "showPanelNew", "showPanelNew();", true);
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 
 public partial class EmployeeMovements
@@ -43,6 +44,11 @@ public partial class EmployeeMovements
     {
         get { return (string)Session["idEmployeeEdit"]; }
         set { Session["idEmployeeEdit"] = value; }
+    }
+    protected List<string> idsValues
+    {
+        get { return (List<string>)Session["idsValues"]; }
+        set { Session["idsValues"] = value; }
     }
     protected DateTime dateEmployeeEdit
     {

@@ -17,5 +17,6 @@
     <script>
         function openPanel(url) { document.getElementById('panelFrame').src = url; document.getElementById('panelPopup').hidden = false; }
         function showPanelAddMovements() { openPanel('PanelAddMovimentsMultipleEmployees.aspx'); }
+        function showPanelNew() { openPanel('PanelEditMoviments.aspx'); }
     </script>
 </asp:Content>
