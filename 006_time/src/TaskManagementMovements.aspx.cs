@@ -584,6 +584,8 @@ public partial class TaskManagement_TaskManagementMovements : BasePageExtended
             // A new entry always starts at the current time, not at the month chosen in the
             // combos.
             dateEmployeeEdit = DateTime.Now;
+            // PanelAddMovimentsMultipleEmployees adds its clocking to the employees in idsValues.
+            idsValues = new List<string> { Emp };
             ScriptManager.RegisterStartupScript(this, GetType(), "showPanelNew", "showPanelNew();", true);
         }
         catch (Exception ex)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Data;
 
 public partial class TaskManagement_TaskManagementMovements
@@ -45,6 +46,11 @@ public partial class TaskManagement_TaskManagementMovements
     {
         get { return (string)Session["idEmployeeEdit"]; }
         set { Session["idEmployeeEdit"] = value; }
+    }
+    protected List<string> idsValues
+    {
+        get { return (List<string>)Session["idsValues"]; }
+        set { Session["idsValues"] = value; }
     }
     protected DateTime dateEmployeeEdit
     {

@@ -14,4 +14,10 @@
     <dx:ASPxLabel ID="ASPxLabelMonth" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelYear" runat="server" />
     <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" AllowFocusedNode="true" />
+    <div id="panelPopup" hidden><button type="button" onclick="this.parentNode.hidden = true">&times;</button><br /><iframe id="panelFrame" style="width:100%;height:500px"></iframe></div>
+    <script>
+        function openPanel(url) { document.getElementById('panelFrame').src = url; document.getElementById('panelPopup').hidden = false; }
+        function showPanelNew() { openPanel('../Employees/PanelAddMovimentsMultipleEmployees.aspx?dataassignment=true'); }
+        function showPanel() { openPanel('../Employees/PanelEditMoviments.aspx?day=true'); }
+    </script>
 </asp:Content>
