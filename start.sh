@@ -35,6 +35,7 @@ events { worker_connections 64; }
 http {
   access_log $scratch/logs/access.log;
   client_max_body_size 50m;
+  charset utf-8;  # Mono sends text/html without a charset; the pages are UTF-8
   client_body_temp_path $scratch/body;
   fastcgi_temp_path $scratch/fastcgi;
   proxy_temp_path $scratch/proxy;
