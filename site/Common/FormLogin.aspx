@@ -2,6 +2,7 @@
 <!DOCTYPE html>
 <html>
 <head runat="server">
+    <asp:PlaceHolder runat="server"><script src="<%: ResolveUrl("~/node_modules/sweetalert2/dist/sweetalert2.all.min.js") %>"></script></asp:PlaceHolder>
 </head>
 <body>
     <form id="form1" runat="server">
