@@ -377,6 +377,9 @@
     <dx:ASPxCheckBox ID="ASPxCheckBoxCodeAuthSms" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelcustomReportHeaderText" runat="server" />
     <dx:ASPxMemo ID="ASPxMemocustomReportHeaderText" runat="server" />
+    <%-- The info panel the code shows with showPanelInfo() on every load: its infoTemplates, the codes the header text takes. --%>
+    <div id="panelInfo" hidden><%= infoTemplates %></div>
+    <script>function showPanelInfo() { document.getElementById('panelInfo').hidden = false; }</script>
     <dx:ASPxCheckBox ID="ASPxCheckBoxrequiredMaterialRequestOptions" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxshowEmployeesDepartmentInAllReports" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxshowRhNumberInsteadNumberOnReports" runat="server" />
