@@ -6,6 +6,7 @@
     <dx:ASPxButton ID="ButtonImport" runat="server" OnClick="ButtonImport_Click" />
     <asp:Button ID="ButtonUploadDocument" runat="server" OnClick="UploadFile" />
     <asp:FileUpload ID="FileUploadDocument" runat="server" />
+    <script src="../Content/upload.js"></script>
     <asp:Label ID="Label1" runat="server" />
     <dx:ASPxGridView ID="ASPxGridView1" runat="server" />
 </asp:Content>

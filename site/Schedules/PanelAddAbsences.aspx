@@ -20,6 +20,7 @@
     <dx:ASPxLabel ID="ASPxLabelFilePath" runat="server" />
     <asp:Button ID="ButtonUploadDocument" runat="server" Text="<%$ Resx:Load %>" OnClick="UploadFileDocument" />
     <asp:FileUpload ID="FileUploadDocument" runat="server" />
+    <script src="../Content/upload.js"></script>
     <asp:Label ID="Label1" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxDocFile" runat="server" />
     <dx:ASPxButton ID="ButtonBack" runat="server" OnClick="ButtonBack_Click" />
