@@ -41,9 +41,9 @@ namespace TimeTrack.Tests
             portal.SignIn(browser);
 
             browser.Get("Employees/EmployeesDataAssignment.aspx");
-            // Two rows ticked: the check box's name twice in the form, the second in capitals (ASP.NET reads form names regardless of case).
-            browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$ASPxGridView1$S", Row(browser.Html, employees[0].Name) },
-                { "CTL00$MAINCONTENT$ASPXGRIDVIEW1$S", Row(browser.Html, employees[1].Name) }, { "ctl00$MainContent$ASPxComboBoxAction", "18" } }, "Button1");
+            foreach (var employee in employees.Take(2))
+                browser.Tick("ASPxGridView1$S", Row(browser.Html, employee.Name));
+            browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$ASPxComboBoxAction", "18" } }, "Button1");
             Assert.Contains("showPanelDocumentsType();", browser.Html);
             browser.Get("EmployeesDataAssignment/PanelDocumentsType.aspx");
             browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$ASPxGridView1$S", Row(browser.Html, type.Name) } }, "ButtonSave");

@@ -224,13 +224,10 @@ namespace Reporting
             return Text(row, column) != "" && Convert.ToBoolean(row[column]);
         }
 
-        /// <summary>
-        /// A clock-time column as decimal hours, unrounded, so that sums of days come to the minute.
-        /// </summary>
         private static string DecimalHours(DataRow row, string column)
         {
             string text = Text(row, column);
-            return text == "" ? "0" : Convert.ToDateTime(row[column]).TimeOfDay.TotalHours.ToString("R");
+            return text == "" ? "0" : Convert.ToDateTime(row[column]).TimeOfDay.TotalHours.ToString("0.####");
         }
 
         private static bool IsTime(object value)

@@ -30,7 +30,7 @@ namespace Reporting
             foreach (DataRow employee in selectedEmployees.Rows)
             {
                 var days = result.Select(string.Format("idEmployee = '{0}'", employee["idEmployee"]));
-                Func<string, string> sum = column => logicReportGeneral.TotalText(TimeSpan.FromHours(days.Sum(d => Convert.ToDouble(d[column]))));
+                Func<string, string> sum = column => logicReportGeneral.TotalText(TimeSpan.FromMinutes(Math.Round(days.Sum(d => Convert.ToDouble(d[column])) * 60)));
                 totalEmployees.Rows.Add(employee["idEmployee"], employee["number"], employee["name"], days.Length,
                     sum("HoursExpectedWork"), sum("HoursEfectiveWork"), sum("HoursLateTime"), sum("HoursExtra"));
             }
