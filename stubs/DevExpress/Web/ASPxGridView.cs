@@ -37,6 +37,7 @@ namespace DevExpress.Web
         private string rowError;
         private int? postedEditRow;        // the row in edit on the page that posted (-2: a new row)
         private Dictionary<GridViewColumn, string> cellErrors;
+        private bool editEnded;            // an edit ended in this request: the rows are read again from the data source when the page renders, as DevExpress reads them
 
         public ASPxGridView() : base(HtmlTextWriterTag.Div) { columns.Grid = this; }
 
@@ -208,6 +209,7 @@ namespace DevExpress.Web
             if (!IsEditing) return;
             EditingRowVisibleIndex = -1;
             IsNewRowEditing = false;
+            editEnded = true;
             RebuildControls(false);
         }
 
@@ -654,6 +656,7 @@ namespace DevExpress.Web
         protected override void OnPreRender(EventArgs e)
         {
             base.OnPreRender(e);
+            if (editEnded && DataSource != null) DataBind();
             if (Page != null) Page.RegisterRequiresPostBack(this);
             EnsureChildControls();
             ClientLayout?.Invoke(this, new ASPxClientLayoutArgs(ClientLayoutMode.Saving));
