@@ -18,11 +18,11 @@ public partial class CanteenPlatesTypeList
         PageHeaderLabel.Text = "Tipos de prato";
         ButtonNew.Text = Resx.New;
         ButtonSave.Text = Resx.Save;
-        delete = Resx.DeleteQuestion;
+        delete = Resx.Delete;
         yes = Resx.Confirm;
         no = Resx.Cancel;
         edit = Resx.Edit;
-        deleteQ = Resx.DeleteQuestion;
+        deleteQ = Resx.AreYouSureYouWantToDeleteTheSelectedRecord;
         deleteSuccess = Resx.SuccessfullyDeleted;
         deleteError = Resx.ErrorDeleting;
         deleteError2 = Resx.ErrorDeleting;

@@ -8,11 +8,11 @@
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonNew_Click" />
     <dx:ASPxLabel ID="ASPxLabelEmployee" runat="server" />
     <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" AllowFocusedNode="true" />
-    <dx:ASPxLabel ID="ASPxLabelValue" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelValue" runat="server" Text="<%$ Resx:RequestedValue %>" />
     <dx:ASPxSpinEdit ID="ASPxSpinEditRequestedValue" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelExpenseTypes" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelExpenseTypes" runat="server" Text="<%$ Resx:Type %>" />
     <dx:ASPxComboBox ID="ASPxComboBoxExpenseTypes" runat="server" TextField="Name" ValueField="Id" />
-    <dx:ASPxLabel ID="ASPxLabelRequestDate" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelRequestDate" runat="server" Text="<%$ Resx:RequisitionDate %>" />
     <dx:ASPxDateEdit ID="ASPxDateEditRequestDate" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelDescription" runat="server" />
     <dx:ASPxMemo ID="ASPxMemoDescription" runat="server" />

@@ -3,9 +3,10 @@
 <asp:Content ID="Content1" ContentPlaceHolderID="MainContent" runat="server">
     <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonSave_Click" />
-    <div id="employeeTree" runat="server"></div>
+    <div id="employeeTree" runat="server">
     <dx:ASPxLabel ID="ASPxLabelDepartamento" runat="server" />
     <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" />
+    </div>
     <dx:ASPxLabel ID="ASPxLabelDateText" runat="server" />
     <dx:ASPxDateEdit ID="ASPxDateEdit" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelTime1" runat="server" />
