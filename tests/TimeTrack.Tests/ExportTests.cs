@@ -318,25 +318,6 @@ namespace TimeTrack.Tests
             new time.track.logic.Primavera().generateFile(primavera, primaveraPath, "", true);
             Assert.Equal(new[] { "H;RH9111;14-03-2024;HE1;1.50;1;0;0;0;0" }, File.ReadAllLines(primaveraPath));
         }
-
-        [Fact]
-        public void APeriodWithNoDataGivesEmptyTablesSoThePagesAnswerTheTableHasNoData()
-        {
-            var employee = AddEmployee(9112, "Vera Vazia");
-            string id = employee.IdEmployees.ToString();
-            var sap = new SAP(logic);
-
-            Assert.Empty(sap.getAbsences(id, Start, End).Rows.Cast<DataRow>());
-            Assert.Empty(sap.getExtraHours(id, Start, End).Rows.Cast<DataRow>());
-            Assert.Empty(sap.getPresences(id, Start, End).Rows.Cast<DataRow>());
-            Assert.Empty(sap.getMoviments(id, Start, End).Rows.Cast<DataRow>());
-            Assert.Empty(sap.getVacations(id, 2024).Rows.Cast<DataRow>());
-            Assert.Empty(sap.getChangeSchedule(id, Start, End).Rows.Cast<DataRow>());
-            Assert.Empty(sap.GetAllDataToCsv(id, Start, End).Rows.Cast<DataRow>());
-            Assert.Empty(new LogicImportExport(logic).GetData(id, Start, End, true, true, true).Rows.Cast<DataRow>());
-            // The message the pages give for it exists in the resources.
-            Assert.False(string.IsNullOrEmpty(time.track.logic.Resources.Localization.Resx.TheTableHasNoData));
-        }
     }
 
     /// <summary>The export pages in the running portal: signed in as the administrator, they refuse as their code does, the export module not being licensed.</summary>

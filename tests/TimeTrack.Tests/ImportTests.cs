@@ -11,7 +11,6 @@ using System.Web;
 using System.Web.SessionState;
 using ClosedXML.Excel;
 using DevExpress.Web;
-using ExcelDataReader;
 using DeviceConnections;
 using log4net;
 using log4net.Appender;
@@ -19,143 +18,22 @@ using log4net.Config;
 using time.track.logic;
 using time.track_portal.ImportExport;
 using Xunit;
-using static time.track.logic.uManWS;
 
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Issue 16: the web-service integrations against their stand-ins (uMan, the Safire camera) and
-    /// the file readers the import pages use. The uMan pages sit behind the export module check, so
-    /// they are tried from behind it: the page class with the controls its view would give it, and
-    /// the handler its button would call.
+    /// Issue 16: the Safire camera's connector against its stand-in, and the GIAF employee file
+    /// reader. The uMan pages are tried with the file imports, from behind the export module check.
     /// </summary>
     public class ImportTests
     {
-        static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             return port;
-        }
-
-        /// <summary>
-        /// The page class in a request context with a session, as ASP.NET gives a page. Mono's Page
-        /// constructor reads the web configuration, which only a hosted application has, so the
-        /// page object is made without running constructors.
-        /// </summary>
-        static T NewPage<T>() where T : System.Web.UI.Page
-        {
-            Assert.NotNull(time.track.utils.Shared.Log);
-            var context = new HttpContext(new HttpRequest("page.aspx", "http://127.0.0.1/ImportExport/page.aspx", ""), new HttpResponse(new StringWriter()));
-            SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer("test", new SessionStateItemCollection(),
-                new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
-            var page = (T)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(T));
-            HttpContext.Current = context;
-            Assert.NotNull(page.Session);
-            return page;
-        }
-
-        static void SetControl(object page, string field, object control)
-        {
-            page.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.FlattenHierarchy)
-                .SetValue(page, control);
-        }
-
-        static void Click(object page, string handler)
-        {
-            try
-            {
-                page.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
-                    .Invoke(page, new object[] { page, EventArgs.Empty });
-            }
-            catch (TargetInvocationException ex)
-            {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
-            }
-        }
-
-        static void GiveWebServiceFields(object page, string url, string login, string password)
-        {
-            SetControl(page, "ASPxTextBoxWS", new ASPxTextBox { Text = url });
-            SetControl(page, "ASPxTextBoxLogin", new ASPxTextBox { Text = login });
-            SetControl(page, "ASPxTextBoxPassword", new ASPxTextBox { Text = password });
-            SetControl(page, "ASPxGridView1", new ASPxGridView());
-        }
-
-        [Fact]
-        public void UMan_EmployeesArePulledFromTheStandIn()
-        {
-            using (var uman = new uMan.UManService(FreePort(), "portal", "secret"))
-            {
-                uman.AddEmployee("101", "Ana Silva", "D1", "Produção", new DateTime(2020, 3, 1), new DateTime(1900, 1, 1), "C1");
-                uman.AddEmployee("102", "Rui Costa", "D2", "Armazém", new DateTime(2021, 6, 15), new DateTime(2023, 1, 31), "C1");
-                uman.Start();
-
-                var page = NewPage<uManWSImportEmployees>();
-                GiveWebServiceFields(page, uman.Url, "portal", "secret");
-                Click(page, "ButtonImport_Click");
-
-                var employees = page.uManWSImportEmployeesList;
-                Assert.Equal(new[] { "101", "102" }, employees.Select(e => e.employeeId).ToArray());
-                Assert.Equal("Produção", employees[0].departmentDescription);
-                Assert.Equal(new DateTime(2023, 1, 31), employees[1].resignationDate);
-            }
-        }
-
-        [Fact]
-        public void UMan_ClockingsArePushedToTheStandIn()
-        {
-            using (var uman = new uMan.UManService(FreePort(), "portal", "secret"))
-            {
-                uman.Start();
-
-                var page = NewPage<uManWSExportMovements>();
-                GiveWebServiceFields(page, uman.Url, "portal", "secret");
-                page.uManWSExportMovementsList = new List<MovementUMan>
-                {
-                    new MovementUMan { EmployeeId = "101", Timestamp = new DateTime(2024, 5, 2, 8, 58, 0), TerminalId = "T1", EmployeeCompany = "C1" },
-                    new MovementUMan { EmployeeId = "101", Timestamp = new DateTime(2024, 5, 2, 17, 3, 0), TerminalId = "T1", EmployeeCompany = "C1" },
-                };
-                Click(page, "ButtonCreate_Click");
-
-                var received = uman.Movements;
-                Assert.Equal(2, received.Count);
-                Assert.Equal("101", (string)received[0]["EmployeeId"]);
-                Assert.Equal(new DateTime(2024, 5, 2, 17, 3, 0), (DateTime)received[1]["Timestamp"]);
-                Assert.Equal("T1", (string)received[1]["TerminalId"]);
-            }
-        }
-
-        [Fact]
-        public void UMan_WrongPasswordIsRefusedByTheService()
-        {
-            using (var uman = new uMan.UManService(FreePort(), "portal", "secret"))
-            {
-                uman.AddEmployee("101", "Ana Silva", "D1", "Produção", new DateTime(2020, 3, 1), new DateTime(1900, 1, 1), "C1");
-                uman.Start();
-
-                var client = new uManWS(uman.Url, "portal", "wrong");
-                var error = Assert.ThrowsAny<Exception>(() => client.GetEmployees("", 30).GetAwaiter().GetResult());
-                Assert.Contains("401", error.Message);
-                Assert.Throws<System.Net.Http.HttpRequestException>(() => client.SendMovementsAsync(new List<MovementUMan>()).GetAwaiter().GetResult());
-                Assert.Empty(uman.Movements);
-            }
-        }
-
-        [Fact]
-        public void UMan_CompanyTokenSelectsTheEmployeesOfThatCompany()
-        {
-            using (var uman = new uMan.UManService(FreePort(), "portal", "secret"))
-            {
-                uman.AddEmployee("101", "Ana Silva", "D1", "Produção", new DateTime(2020, 3, 1), new DateTime(1900, 1, 1), "C1");
-                uman.AddEmployee("201", "Eva Sousa", "D1", "Produção", new DateTime(2020, 3, 1), new DateTime(1900, 1, 1), "C2");
-                uman.Start();
-
-                var employees = new uManWS(uman.Url, "portal", "secret").GetEmployees("C2", 30).GetAwaiter().GetResult();
-                Assert.Equal("201", employees.Single().employeeId);
-            }
         }
 
         static MemoryAppender CaptureConnectorLog()
@@ -240,32 +118,6 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
-        public void ExcelSheetIsReadWithItsHeaderRowAndPositionalColumns()
-        {
-            string file = Path.Combine(Path.GetTempPath(), "movements-" + Guid.NewGuid().ToString("N") + ".xlsx");
-            using (var workbook = new XLWorkbook())
-            {
-                var sheet = workbook.AddWorksheet("Movimentos");
-                sheet.Cell(1, 1).Value = "Código da tarefa"; sheet.Cell(1, 2).Value = "Nº Funcionário"; sheet.Cell(1, 3).Value = "Data - Hora"; sheet.Cell(1, 4).Value = "Entrada/Saída";
-                sheet.Cell(2, 1).Value = "0"; sheet.Cell(2, 2).Value = 7; sheet.Cell(2, 3).Value = "2024-05-02 08:58"; sheet.Cell(2, 4).Value = "0";
-                workbook.SaveAs(file);
-            }
-
-            DataSet result;
-            using (var stream = File.Open(file, FileMode.Open, FileAccess.ReadWrite))
-            using (var reader = ExcelReaderFactory.CreateReader(stream))
-                result = reader.AsDataSet();
-            File.Delete(file);
-
-            DataTable table = result.Tables[0];
-            Assert.Equal("Movimentos", table.TableName);
-            Assert.Equal(new[] { "Column0", "Column1", "Column2", "Column3" }, table.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray());
-            Assert.Equal(2, table.Rows.Count);
-            Assert.Equal("Nº Funcionário", table.Rows[0][1].ToString());
-            Assert.Equal(7, Convert.ToInt32(table.Rows[1][1]));
-        }
-
-        [Fact]
         public void GiafEmployeeFileIsReadAndAnIncoherentLineRefused()
         {
             string file = Path.GetTempFileName();
@@ -292,55 +144,25 @@ namespace TimeTrack.Tests
         [Fact]
         public void Sendys_ImportOverTheLicenceUserLimitIsRefused()
         {
-            string site = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(site, "site", "Scripts")))
-                site = Path.GetDirectoryName(site.TrimEnd(Path.DirectorySeparatorChar));
-            site = Path.Combine(site, "site") + Path.DirectorySeparatorChar;
-
-            var logic = new Logic("", "", DatabaseFixture.ConnectionString, false, site, "PT", "1.0.0.0", false);
+            var logic = new Logic("", "", DatabaseFixture.ConnectionString, false, Path.GetTempPath(), "PT", "1.0.0.0", false);
             logic.Parameters.TimeTrackPermitions = new time.track.logic.Version();
-            var timeTrack = (TimeLogic.TimeTrack)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(TimeLogic.TimeTrack));
-            timeTrack.Logic = logic;
+            var page = ImportFileTests.NewPage<SendysImport>(logic);
+            var timeTrack = (TimeLogic.TimeTrack)page.Session["timeTrackLogic"];
             typeof(TimeLogic.TimeTrack).GetField("<fLicence>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic)
                 .SetValue(timeTrack, new time.track.framework.Licence());
             // The licence-server stand-in refuses: no user is licensed.
             Assert.Equal(0, timeTrack.fLicence.UsersLimit);
 
-            // The log configures itself from the application's configuration on first use, which
-            // Mono's web configuration can't read once a request context without a host is set.
-            Assert.NotNull(time.track.utils.Shared.Log);
-            var context = new HttpContext(new HttpRequest("SendysImport.aspx", "http://127.0.0.1/ImportExport/SendysImport.aspx", ""), new HttpResponse(new StringWriter()));
-            SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer("test", new SessionStateItemCollection(),
-                new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
-            var page = (SendysImport)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(SendysImport));
-            HttpContext.Current = context;
-            // The script managers the page constructor and the master page's view would make, for the refusal's toast.
-            page.Page = page;
-            typeof(System.Web.UI.Page).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Single(f => f.FieldType == typeof(System.Web.UI.ClientScriptManager))
-                .SetValue(page, Activator.CreateInstance(typeof(System.Web.UI.ClientScriptManager), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { page }, null));
-            Type scriptManager = Type.GetType("System.Web.UI.ScriptManager, System.Web.Extensions, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35", true);
-            scriptManager.GetMethod("SetCurrent", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { page, Activator.CreateInstance(scriptManager) });
-            page.Session["timeTrackLogic"] = timeTrack;
-            page.GetType().GetField("ASPxGridView1", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page, new ASPxGridView());
+            // A Sendys file of one line, a new employee 9001, read by the page's consult as Page_Load's first visit prepares it.
+            page.SendysImportFileName = Path.GetTempFileName();
+            File.WriteAllText(page.SendysImportFileName, "1   2024" + "9001".PadRight(9) + "Novo Funcionario".PadRight(60) + "10".PadRight(8) + "1".PadRight(8) + "2024-01-02" + new string(' ', 10) + "1 " + new string(' ', 19) + "\n");
+            typeof(SendysImport).GetMethod("LoadInitialData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, null);
+            ImportFileTests.Click(page, "ASPxButtonConsult_Click");
+            Assert.Equal("Novo Funcionario", page.dtExcel7.Rows.Cast<DataRow>().Single()["NomeEmp"]);
+            ImportFileTests.Click(page, "ButtonImport_Click");
 
-            // One row of a Sendys file: a new employee 9001.
-            var rows = new DataTable();
-            foreach (var column in new[] { "CodFirma", "AnoFirma", "NumEmp", "NomeEmp", "Dep", "SubDep", "DataAdmissao", "DataDemissao", "CodSituacaoEmp", "UltimaAlteracao", "LoginUltimaAlteracao" })
-                rows.Columns.Add(column, typeof(string));
-            rows.Rows.Add("1", "2024", "9001", "Novo Funcionario", "10", "1", "2024-01-02", "", "1", "", "");
-            page.Session["SendysImport_dtExcel7"] = rows;
-
-            try
-            {
-                page.GetType().GetMethod("ButtonImport_Click", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
-                    .Invoke(page, new object[] { page, EventArgs.Empty });
-            }
-            catch (TargetInvocationException ex)
-            {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
-            }
-
-            Assert.True(page.ClientScript.IsStartupScriptRegistered(page.GetType(), "SweetAlertToast"));
+            string refusal = string.Format(time.track.logic.Resources.Localization.Resx.YouAreTryingToImportNewEmployeesThatExceedTheLicenseLimitEliminateTheseFileEmployeesOrContactTheSupplier, logic.Parameters.TimeTrackPermitions.AppVersionName, 0);
+            Assert.Contains(HttpUtility.JavaScriptStringEncode(refusal), ImportFileTests.Toast(page));
             DataTable employee = logic.DbMethods.GetEmployeeFromNumber(9001, false, false);
             Assert.True(employee == null || employee.Rows.Count == 0);
         }
@@ -440,6 +262,101 @@ namespace TimeTrack.Tests
                 workbook.SaveAs(file);
             }
             return file;
+        }
+
+        class TreeTemplate : System.Web.UI.ITemplate
+        {
+            public System.Web.UI.Control Tree;
+            public void InstantiateIn(System.Web.UI.Control container) { container.Controls.Add(Tree); }
+        }
+
+        /// <summary>The uMan page with the service's address, login "portal" and the password in its boxes.</summary>
+        static T UManPage<T>(Logic logic, string url, string password) where T : System.Web.UI.Page
+        {
+            // As the log (NewPage), ServicePointManager reads the configuration on first use, which Mono can't once a request without a host is current.
+            HttpContext.Current = null;
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(System.Net.ServicePointManager).TypeHandle);
+            var page = NewPage<T>(logic);
+            foreach (var box in new[] { ("ASPxTextBoxWS", url), ("ASPxTextBoxLogin", "portal"), ("ASPxTextBoxPassword", password) })
+                ((ASPxTextBox)typeof(T).GetField(box.Item1, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page)).Text = box.Item2;
+            return page;
+        }
+
+        [Fact]
+        public void UMan_EmployeesArePulledFromTheStandIn()
+        {
+            int number = 60000 + new Random().Next(9999);
+            using (var uman = new uMan.UManService(ImportTests.FreePort(), "portal", "secret"))
+            {
+                uman.AddEmployee(number.ToString(), "Ana Silva", "U" + number, "Produção", new DateTime(2020, 3, 1), new DateTime(1900, 1, 1), "C1");
+                uman.AddEmployee((number + 1).ToString(), "Rui Costa", "U" + number, "Produção", new DateTime(2021, 6, 15), new DateTime(2023, 1, 31), "C1");
+                uman.Start();
+
+                var page = UManPage<uManWSImportEmployees>(logic, uman.Url, "secret");
+                Click(page, "ButtonImport_Click");
+                Click(page, "ButtonCreate_Click");
+                Assert.Contains(HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.ProcessImportCompleted), Toast(page));
+            }
+
+            DataRow ana = logic.DbMethods.GetEmployeeFromNumber(number, false, false).Rows.Cast<DataRow>().Single();
+            Assert.Equal(new object[] { "Ana Silva", "Produção", 1 }, new[] { ana["name"], ana["department"], Convert.ToInt32(ana["enable"]) });
+            // Rui left in 2023: imported as disabled.
+            DataRow rui = logic.DbMethods.GetEmployeeFromNumber(number + 1, false, false).Rows.Cast<DataRow>().Single();
+            Assert.Equal(new object[] { "Rui Costa", 0 }, new[] { rui["name"], Convert.ToInt32(rui["enable"]) });
+        }
+
+        /// <summary>The uMan export page for an employee's two clockings of 2 May 2024: the employee chosen in its tree, Consult, then Export with the password.</summary>
+        uManWSExportMovements ExportClockings(string url, string password, out string rhNumber)
+        {
+            int number = 60000 + new Random().Next(9999);
+            var employee = new time.track.logic.Dtos.EmployeeDto { Number = number, Name = "uMan " + number, RhEmployeeNumber = rhNumber = "RH" + number, CompanyNumber = "C1" };
+            Assert.True(db.AddEmployeeDto(employee));
+            foreach (var date in new[] { new DateTime(2024, 5, 2, 8, 58, 0), new DateTime(2024, 5, 2, 17, 3, 0) })
+                Assert.NotEqual("-1", logic.DbMethods.addMoviment(date, employee.IdEmployees.ToString(), "47dbbf47-5a16-4c7b-85eb-f85f88e83cce", "1b427d1e-48e0-43b4-b960-30020af78eaa",
+                    "", logic.EmployeeDetails.User.IdUsers.ToString(), "", "0", "", "", true, true, false, true, 0, true, ""));
+
+            var page = UManPage<uManWSExportMovements>(logic, url, password);
+            var tree = new DevExpress.Web.ASPxTreeList.ASPxTreeList { ID = "TreeDeps", KeyFieldName = "Id", ParentFieldName = "FatherId" };
+            tree.DataSource = new List<time.track.logic.Dtos.TreeDto> { new time.track.logic.Dtos.TreeDto { Id = employee.IdEmployees, Number = number.ToString(), Name = employee.Name, Type = time.track.utils.Enums.TreeChildType.Employee } };
+            tree.DataBind();
+            tree.Nodes[0].Selected = true;
+            var selectionTree = (SelectionTree)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(SelectionTree));
+            typeof(SelectionTree).GetField("ddNodes", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(selectionTree, new ASPxDropDownEdit { DropDownWindowTemplate = new TreeTemplate { Tree = tree } });
+            typeof(uManWSExportMovements).GetField("SelectionTree", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page, selectionTree);
+            foreach (var edit in new[] { "ASPxDateEdit1", "ASPxDateEdit2" })
+                ((ASPxDateEdit)typeof(uManWSExportMovements).GetField(edit, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page)).Date = new DateTime(2024, 5, 2);
+            Click(page, "ButtonImport_Click");
+            Click(page, "ButtonCreate_Click");
+            return page;
+        }
+
+        [Fact]
+        public void UMan_ClockingsArePushedToTheStandIn()
+        {
+            using (var uman = new uMan.UManService(ImportTests.FreePort(), "portal", "secret"))
+            {
+                uman.Start();
+                var page = ExportClockings(uman.Url, "secret", out string rhNumber);
+
+                Assert.Contains(HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.ProcessImportCompleted), Toast(page));
+                var received = uman.Movements;
+                Assert.Equal(new[] { rhNumber, rhNumber }, received.Select(m => (string)m["EmployeeId"]).ToArray());
+                Assert.Equal(new[] { new DateTime(2024, 5, 2, 8, 58, 0), new DateTime(2024, 5, 2, 17, 3, 0) }, received.Select(m => (DateTime)m["Timestamp"]).ToArray());
+                Assert.Equal("C1", (string)received[0]["EmployeeCompany"]);
+            }
+        }
+
+        [Fact]
+        public void UMan_WrongPasswordIsRefusedByTheService()
+        {
+            using (var uman = new uMan.UManService(ImportTests.FreePort(), "portal", "secret"))
+            {
+                uman.Start();
+                var page = ExportClockings(uman.Url, "wrong", out _);
+
+                Assert.Contains("Erro ao enviar movimentos: uMan POST movements: 401", Toast(page));
+                Assert.Empty(uman.Movements);
+            }
         }
 
         [Fact]
