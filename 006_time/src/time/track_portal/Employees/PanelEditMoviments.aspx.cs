@@ -18,37 +18,44 @@ namespace time.track_portal.Employees
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!ValidateUserAccess())
+            try
             {
-                return;
-            }
-
-            loadLanguageResources();
-
-            if (!IsCallback && !IsPostBack)
-            {
-                AddViewPageAudit("EditMovements");
-                loadInitialData();
-
-                // The clocking given by the approval pages sets the employee and the day shown.
-                if (Request.QueryString["day"] == null)
+                if (!ValidateUserAccess())
                 {
-                    MovementDto movement = TimeTrackLogic.Logic.Database.GetMovementDto(Guid.Parse(idMovimentsEdit));
-                    idEmployeeEdit = movement.IdEmployee.ToString();
-                    dateEmployeeEdit = movement.Date;
-                }
-                else
-                {
-                    idMovimentsEdit = "";
+                    return;
                 }
 
-                LoadData();
-                LoadMoviment();
+                loadLanguageResources();
+
+                if (!IsCallback && !IsPostBack)
+                {
+                    AddViewPageAudit("EditMovements");
+                    loadInitialData();
+
+                    // The clocking given by the approval pages sets the employee and the day shown.
+                    if (Request.QueryString["day"] == null)
+                    {
+                        MovementDto movement = TimeTrackLogic.Logic.Database.GetMovementDto(Guid.Parse(idMovimentsEdit));
+                        idEmployeeEdit = movement.IdEmployee.ToString();
+                        dateEmployeeEdit = movement.Date;
+                    }
+                    else
+                    {
+                        idMovimentsEdit = "";
+                    }
+
+                    LoadData();
+                    LoadMoviment();
+                }
+                else if (sessionDataTableMoviments != null)
+                {
+                    ASPxGridView1.DataSource = sessionDataTableMoviments;
+                    ASPxGridView1.DataBind();
+                }
             }
-            else if (sessionDataTableMoviments != null)
+            catch (Exception exception)
             {
-                ASPxGridView1.DataSource = sessionDataTableMoviments;
-                ASPxGridView1.DataBind();
+                time.track.utils.Shared.Log.Error(exception.Message, exception);
             }
         }
 
