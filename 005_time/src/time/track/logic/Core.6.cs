@@ -66,10 +66,10 @@ namespace time.track.logic
 
                 AddMonthAbsence(employeesWorkResumeInformation.Employee.IdEmployees, date);
 
-                // Movements are kept only if WorkCode parses as an integer from -1 to 10 and the
+                // Movements are kept only if not ignored, WorkCode parses as an integer from -1 to 10 and the
                 // time falls within the schedule day window, both ends inclusive. Non-numeric
                 // codes are dropped.
-                var movements = employeesWorkResumeInformation.MovementsList.Where(x => int.TryParse(x.WorkCode, out int value) && value >= -1 && value <= 10 &&
+                var movements = employeesWorkResumeInformation.MovementsList.Where(x => !x.Ignored && int.TryParse(x.WorkCode, out int value) && value >= -1 && value <= 10 &&
                                                                                         x.Date >= schedule.StartOfDay && x.Date <= schedule.EndOfDay).ToList();
 
                 GetExpectedBreakTimeFromSchedule(schedule, workResumeDto);
