@@ -131,12 +131,12 @@ namespace time.track.logic
         }
 
         /// <summary>
-        /// Builds the month and year lists in the current language.
+        /// Builds the month (from Resx, as the pages name months) and year lists in the current language.
         /// </summary>
         public void LoadAuxiliarParameters()
         {
-            Months = Enumerable.Range(1, 12)
-                .Select(m => new ListEditItem(CultureInfo.CurrentUICulture.DateTimeFormat.GetMonthName(m), m))
+            Months = new[] { Resx.January, Resx.February, Resx.March, Resx.April, Resx.May, Resx.June, Resx.July, Resx.August, Resx.September, Resx.October, Resx.November, Resx.December }
+                .Select((name, i) => new ListEditItem(name, i + 1))
                 .ToList();
             int year = DateTime.Now.Year;
             Years = Enumerable.Range(year - 10, 21)
