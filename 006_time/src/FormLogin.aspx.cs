@@ -17,9 +17,9 @@ public partial class FormLogin : BasePageExtended
     {
         try
         {
-            // Each new visit, and a post whose session has expired, starts from a fresh
-            // TimeTrack; without a database this redirects to FormDatabase.
-            if ((!IsCallback && !IsPostBack) || TimeTrackLogic == null)
+            // Each new visit of no signed-in user, and a post whose session has expired, starts from
+            // a fresh TimeTrack; without a database this redirects to FormDatabase.
+            if ((!IsCallback && !IsPostBack && TimeTrackLogic?.Logic?.EmployeeDetails?.User == null) || TimeTrackLogic == null)
             {
                 if (!LoadTimeTrack(true, ""))
                     return;

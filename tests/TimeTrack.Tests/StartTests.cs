@@ -36,10 +36,13 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
-        public void LogOutEndsTheSession()
+        public void LogOutEndsTheSession_AlsoAfterTheLoginPageIsOpenedAgain()
         {
             var browser = new Browser(portal.BaseUrl);
             portal.SignIn(browser);
+            browser.Get("Common/FormLogin.aspx");
+            browser.Get("Common/DashboardStack.aspx");
+            Assert.Contains("DashboardStack.aspx", browser.Url);
             browser.Get("Common/Logout.aspx");
             Assert.Contains("FormLogin.aspx", browser.Url);
             browser.Get("Common/DashboardStack.aspx");
