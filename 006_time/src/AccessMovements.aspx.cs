@@ -120,7 +120,7 @@ public class AccessMovements : BasePageExtended
     {
         AccessMovementsList = ViewModelFactory.CreateMany(
             TimeTrackLogic.Logic.Database.GetMovementListDto(
-           SelectionTree.GetSelectedNodes(),
+           TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool ? TimeTrackLogic.Logic.EmployeeDetails.IdEmployeeList : SelectionTree.GetSelectedNodes(),
            ASPxDateEditStartDate.Date.Date,
            ASPxDateEditEndDate.Date.GetEndDay(),
            true,
@@ -160,7 +160,7 @@ public class AccessMovements : BasePageExtended
             return;
         }
 
-        if (SelectionTree.GetSelectedNodes().Count == 0)
+        if (!TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool && SelectionTree.GetSelectedNodes().Count == 0)
         {
             ShowAlertBox(Resx.YouMustSelectAtLeastOneEmployee, "Error");
             return;

@@ -8,11 +8,11 @@
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonNew_Click" />
     <dx:ASPxLabel ID="ASPxLabelDep" runat="server" />
     <uc:SelectionTree ID="SelectionTree" runat="server" Type="DepartmentsEmployees" AllowFocusedNode="true" />
-    <dx:ASPxLabel ID="ASPxLabelSize" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelSize" runat="server" Text="<%$ Resx:Size %>" />
     <dx:ASPxTextBox ID="ASPxTextBoxSize" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelMaterialRequestOptions" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelMaterialRequestOptions" runat="server" Text="<%$ Resx:Type %>" />
     <dx:ASPxComboBox ID="ASPxComboBoxMaterialRequestOptions" runat="server" TextField="Name" ValueField="Id" />
-    <dx:ASPxLabel ID="ASPxLabelQuantity" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelQuantity" runat="server" Text="<%$ Resx:Quantity %>" />
     <dx:ASPxTextBox ID="ASPxTextBoxQuantity" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelDescription" runat="server" />
     <dx:ASPxMemo ID="ASPxMemoDescription" runat="server" />

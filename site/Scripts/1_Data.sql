@@ -444,6 +444,7 @@ INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('90a85195-c
 INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('bd66969a-efc3-4f9b-86c1-c33b0c0a05b6', 'timetrack Portal Zones Read', '2024-01-01 00:00:00');
 INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('b03eaf96-8baa-48dc-af87-531890618a1a', 'timetrack Portal Zones Update', '2024-01-01 00:00:00');
 INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('6ed1555a-481d-41e7-aee1-a5eea3c4b904', 'timetrack Portal Chat', '2024-01-01 00:00:00');
+INSERT INTO [Functions] ([IdFunctions], [Name], [CreatedAt]) VALUES ('6ed1555a-481d-41e7-aee1-a5eea3c4b132', 'timetrack Portal Add Movement', '2024-01-01 00:00:00');
 INSERT INTO [MovimentsDirection] ([IdMovimentsDirection], [CreatedAt]) VALUES ('66478db1-7cc8-44c7-87bb-fbfb723a91ec', '2024-01-01 00:00:00');
 INSERT INTO [MovimentsType] ([IdMovimentsType], [name], [CreatedAt]) VALUES ('f1061e7b-a31e-4488-9eef-e4672f9da46f', 'Access Allowed', '2024-01-01 00:00:00');
 INSERT INTO [MovimentsType] ([IdMovimentsType], [name], [CreatedAt]) VALUES ('e1129b5a-e175-4e50-8a4c-01a4f89d5a53', 'Entry After Break', '2024-01-01 00:00:00');

@@ -34,7 +34,7 @@ namespace time.track.logic.Dtos
         public List<DepartmentDto> DepartmentList { get; set; } = new List<DepartmentDto>();
         public List<DeviceDto> DeviceList { get; set; } = new List<DeviceDto>();
         public List<EmployeeAggregateDto> EmployeeList { get; set; } = new List<EmployeeAggregateDto>();
-        public List<Guid> IdEmployeeList { get; set; } = new List<Guid>();
+        public List<Guid> IdEmployeeList => EmployeeList.Select(x => x.Employee.IdEmployees).ToList();
         public List<ProfileDto> ProfileList { get; set; } = new List<ProfileDto>();
         public List<ScheduleDto> ScheduleList { get; set; } = new List<ScheduleDto>();
         public List<ReasonDto> ReasonList { get; set; } = new List<ReasonDto>();
