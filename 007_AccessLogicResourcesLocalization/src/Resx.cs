@@ -434,6 +434,7 @@ namespace time.track.logic.Resources.Localization {
         public static string ExpectedHours { get { return ResourceManager.GetString("ExpectedHours", resourceCulture); } }
         public static string ExpectedPaymentDate { get { return ResourceManager.GetString("ExpectedPaymentDate", resourceCulture); } }
         public static string ExpectedTimeOfPause { get { return ResourceManager.GetString("ExpectedTimeOfPause", resourceCulture); } }
+        public static string Expenses { get { return ResourceManager.GetString("Expenses", resourceCulture); } }
         public static string ExpirationDate { get { return ResourceManager.GetString("ExpirationDate", resourceCulture); } }
         public static string Export { get { return ResourceManager.GetString("Export", resourceCulture); } }
         public static string ExportExtraFields { get { return ResourceManager.GetString("ExportExtraFields", resourceCulture); } }

@@ -403,10 +403,10 @@ namespace DataLayer
 
         #region Superiors
 
-        /// <summary>The superiors of the employee, by level.</summary>
+        /// <summary>The superiors of the employee, by level, with their contacts (the alerts write to them).</summary>
         public DataTable GetEmployeeSuperior(string idEmployee)
         {
-            return GetDataTable(@"SELECT es.*, e.name, e.number
+            return GetDataTable(@"SELECT es.*, e.name, e.number, e.companyEmail, e.personalEmail, e.companyMobilePhone, e.personalMobilePhone
                 FROM EmployeeSuperior es
                 INNER JOIN Employees e ON e.idEmployees = es.idEmployeesSuperior
                 WHERE es.deletedAt IS NULL AND e.deletedAt IS NULL AND es.idEmployees = @IdEmployees

@@ -458,9 +458,9 @@ namespace DataLayer
         public string addTrackingRequests(string typeOfTracking, string idGeneral, string idEmployee, DateTime date, string idEmployeeWhoMadeTheRequest)
         {
             Guid id = Guid.NewGuid();
-            int result = Execute(@"INSERT INTO TrackingRequests (idTrackingRequests, typeOfTracking, idGeneral, idEmployeesRequest, idEmployeesWhoMadeTheRequest, dateRequest, approvedRejected, deleted, createdAt)
-                VALUES (@Id, @Type, @IdGeneral, @IdEmployee, @IdWho, @Date, '', '', @Now)",
-                new { Id = id, Type = typeOfTracking, IdGeneral = G(idGeneral), IdEmployee = G(idEmployee), IdWho = G(idEmployeeWhoMadeTheRequest), Date = date, Now = DateTime.Now });
+            int result = Execute(@"INSERT INTO TrackingRequests (idTrackingRequests, typeOfTracking, idGeneral, idEmployeesRequest, idEmployeesWhoMadeTheRequest, dateRequest, approvedRejected, dateApprovedRejected, deleted, dateDeleted, createdAt)
+                VALUES (@Id, @Type, @IdGeneral, @IdEmployee, @IdWho, @Date, '', @NotSet, '', @NotSet, @Now)",
+                new { Id = id, Type = typeOfTracking, IdGeneral = G(idGeneral), IdEmployee = G(idEmployee), IdWho = G(idEmployeeWhoMadeTheRequest), Date = date, NotSet = new DateTime(1900, 1, 1), Now = DateTime.Now });
             return result > 0 ? id.ToString() : "-1";
         }
 
@@ -469,12 +469,18 @@ namespace DataLayer
             return GetDataTable("SELECT * FROM TrackingRequests WHERE deletedAt IS NULL AND idGeneral = @IdGeneral ORDER BY dateRequest", new { IdGeneral = G(idGeneral) });
         }
 
-        /// <summary>Requests of the employees made in the interval, or (searchByOccurrenceDate) whose movement, absence or vacation (idGeneral) falls in it.</summary>
+        /// <summary>
+        /// Requests of the employees made in the interval, or (searchByOccurrenceDate) whose movement, absence or vacation (idGeneral) falls in it,
+        /// with that date (date) and the names of who made, approved or rejected, and deleted each.
+        /// </summary>
         public DataTable getTrackingRequestsCompleteByEmployeeAndDate(string idEmployees, DateTime startDate, DateTime endDate, bool searchByOccurrenceDate)
         {
             string date = searchByOccurrenceDate ? "COALESCE(m.date, a.startDate, v.startDate)" : "tr.dateRequest";
-            return GetDataTable(@"SELECT tr.*, e.number, e.name FROM TrackingRequests tr INNER JOIN Employees e ON e.idEmployees = tr.idEmployeesRequest
+            return GetDataTable(@"SELECT tr.*, e.number, e.name, COALESCE(m.date, a.startDate, v.startDate) AS date, ew.name AS nameEmployeesWhoMadeTheRequest, ea.name AS nameEmployeeApprove, ed.name AS nameEmployeeDeleted
+                FROM TrackingRequests tr INNER JOIN Employees e ON e.idEmployees = tr.idEmployeesRequest
                 LEFT JOIN Moviments m ON m.idMoviments = tr.idGeneral LEFT JOIN Absences a ON a.idAbsences = tr.idGeneral LEFT JOIN Vacations v ON v.idVacations = tr.idGeneral
+                LEFT JOIN Employees ew ON ew.idEmployees = tr.idEmployeesWhoMadeTheRequest
+                LEFT JOIN Employees ea ON CAST(ea.idEmployees AS VARCHAR(36)) = tr.idEmployeesApprovedRejected LEFT JOIN Employees ed ON CAST(ed.idEmployees AS VARCHAR(36)) = tr.idEmployeesDeleted
                 WHERE tr.deletedAt IS NULL AND tr.idEmployeesRequest IN (" + InList(idEmployees) + ") AND " + date + " BETWEEN @Start AND @End ORDER BY " + date,
                 new { Start = startDate, End = endDate });
         }

@@ -39,8 +39,8 @@ namespace time.track_portal.EmployeesDataAssignment
 
         /// <summary>
         /// Adds the leader to each selected employee at the level, for the approvals ticked: the
-        /// type of level holds their codes (0 absences, 1 vacations, 2 movements) as the approvals
-        /// read them.
+        /// type of level holds their codes (0 absences, 1 vacations, 2 movements, 3 expenses) as the
+        /// approvals read them.
         /// </summary>
         protected void ButtonSave_Click(object sender, EventArgs e)
         {
