@@ -154,11 +154,11 @@ public partial class ReportEmployeesSchedules : BasePageExtended
                 }
 
                 // A schedule change on that day overrides the plain schedule with the schedule
-                // held before the change.
+                // the change gives.
                 DataTable dscheduleAux2 = TimeTrackLogic.Logic.DbMethods.GetEmployeeScheduleChangeFromDate(idEmployee, i);
                 if (dscheduleAux2 != null && dscheduleAux2.Rows.Count > 0)
                 {
-                    idSchedule = dscheduleAux2.Rows[0]["idScheduleBefore"].ToString();
+                    idSchedule = dscheduleAux2.Rows[0]["idScheduleAfter"].ToString();
                 }
 
                 schedules1.Add(idSchedule);

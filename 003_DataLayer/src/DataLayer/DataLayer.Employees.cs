@@ -152,6 +152,9 @@ namespace DataLayer
                 FROM Employees e LEFT JOIN Department d ON d.idDepartment = e.idDepartment
                 WHERE e.deletedAt IS NULL AND e.enable = 1 AND " + UserEmployeesCondition("e") + " ORDER BY e.name",
                 new { IdUsers = G(idUsers), IdRolesAdmin = Oids.idRolesAdmin });
+            // dateBirth is kept encrypted (EmployeeDto.DateBirthDecrypt): the report reads it plain.
+            foreach (DataRow row in dt.Rows)
+                row["dateBirth"] = CryptorEngine.Decrypt(row["dateBirth"].ToString());
             return Filter(dt, row => { DateTime d; return DateTime.TryParse(row["dateBirth"].ToString(), out d) && d.Month == month; });
         }
 
@@ -644,14 +647,10 @@ namespace DataLayer
             return GetDataTable(sql);
         }
 
-        /// <summary>The data changes of the employees (quoted list) in the interval.</summary>
+        /// <summary>The schedule changes of the employees (quoted list) in the interval, of any status (Schedules → Changes).</summary>
         public DataTable GetAllChanges(string idsEmployees, DateTime startDate, DateTime endDate)
         {
-            return GetDataTable(@"SELECT edc.*, e.name, e.number
-                FROM EmployeesDataChanged edc INNER JOIN Employees e ON e.idEmployees = edc.idEmployees
-                WHERE edc.deletedAt IS NULL AND edc.idEmployees IN (" + InList(idsEmployees) + @")
-                  AND edc.createdAt BETWEEN @Start AND @End
-                ORDER BY edc.createdAt", new { Start = startDate, End = endDate });
+            return GetSchedulesChanges(idsEmployees, startDate, endDate, -1);
         }
 
         #endregion

@@ -44,7 +44,8 @@ namespace time.track
                 }
                 else if (item is IDictionary dictionary)
                 {
-                    reportHeader.Controls.Add(new XRLabel { Text = Line(dictionary.Keys.Cast<object>().OrderBy(k => k).Select(k => dictionary[k])) });
+                    // Days of the week are keyed by DayOfWeek: they go Monday first, as the week's columns do.
+                    reportHeader.Controls.Add(new XRLabel { Text = Line(dictionary.Keys.Cast<object>().OrderBy(k => k is DayOfWeek day ? (object)(((int)day + 6) % 7) : k).Select(k => dictionary[k])) });
                 }
                 else if (item != null && item.ToString() != "")
                 {
