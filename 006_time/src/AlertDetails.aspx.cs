@@ -604,6 +604,14 @@ public partial class AlertDetails : BasePageExtended
         AlertDtoDetails.SendToSuperior = ASPxCheckBoxSendToSuperior.Checked;
         AlertDtoDetails.SuperiorSubjectTemplate = ASPxTextBoxSubjectSuperior.Text;
         AlertDtoDetails.SuperiorBodyTemplate = ASPxMemoBodySuperior.Text;
+        AlertDtoDetails.SendToSpecificEmail = ASPxTextBoxSpecificEmail.Text;
+        AlertDtoDetails.SendToSpecificSMS = ASPxTextBoxSMS.Text;
+        AlertDtoDetails.SendToEmployeesSMS = ASPxCheckBoxSendEmployeesSMS.Checked;
+        AlertDtoDetails.SendToSuperiorSMS = ASPxCheckBoxSendToSuperiorSMS.Checked;
+        AlertDtoDetails.AssociateWithNewEmployees = ASPxCheckBoxAssociateWithNewEmployees.Checked;
+        AlertDtoDetails.OnlySendIfEmployeeHasFingerPrint = ASPxCheckBoxonlySendIfEmployeeHasFingerPrint.Checked;
+        AlertDtoDetails.OnlySendOnScheduledTime = ASPxCheckBoxonlySendOnScheduledTime.Checked;
+        AlertDtoDetails.MergeEmailsIntoOne = ASPxCheckBoxmergeEmailsIntoOne.Checked;
 
         AlertDtoDetails.OneTimePerMonth = ASPxCheckBoxOneTimeMonth.Checked;
         // Convert.ToInt32 turns a null spin value into 0.

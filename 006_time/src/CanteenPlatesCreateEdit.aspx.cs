@@ -78,6 +78,7 @@ public partial class CanteenPlatesCreateEdit : BasePageExtended
             TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
 
             ASPxTextBoxName.Text = dtCanteenPlatesCreateEdit.Rows[0]["name"].ToString();
+            SelectionTree.SetFocusedNode(Guid.Parse(dtCanteenPlatesCreateEdit.Rows[0]["idCanteenPlatesType"].ToString()), dtCanteenPlatesCreateEdit.Rows[0]["plateType"].ToString());
         }
     }
 

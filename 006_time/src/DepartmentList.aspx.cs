@@ -56,7 +56,7 @@ public partial class DepartmentList : BasePageExtended
                 }
 
                 DepartmentsList = TimeTrackLogic.Logic.EmployeeDetails.DepartmentList.ToList();
-                DepartmentsList.FirstOrDefault(x => x.IdDepartment == time.track.logic.Oids.idDepartment).Name = TimeTrackLogic.Logic.Parameters.ParametersDto.CompanyName;
+                DepartmentsList.Where(x => x.IdDepartment == time.track.logic.Oids.idDepartment).ToList().ForEach(x => x.Name = TimeTrackLogic.Logic.Parameters.ParametersDto.CompanyName);
             }
 
             BindGridView();

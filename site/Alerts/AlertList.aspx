@@ -6,6 +6,6 @@
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ButtonNew" runat="server" OnClick="ButtonNew_Click" />
     <dx:ASPxButton ID="ButtonExportAlertsEmails" runat="server" Text="<%$ Resx:Export %>" OnClick="ButtonExportAlertsEmails_Click" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="IdAlerts" OnRowDeleting="ASPxGridView1_RowDeleting"><Columns><dx:GridViewCommandColumn Name="buttons"><CustomButtons><dx:GridViewCommandColumnCustomButton ID="editButton" Text="<%$ Resx:Edit %>" /><dx:GridViewCommandColumnCustomButton ID="deleteButton" Text="<%$ Resx:Delete %>" /></CustomButtons></dx:GridViewCommandColumn><dx:GridViewDataTextColumn FieldName="Name" Name="name" /></Columns></dx:ASPxGridView>
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="IdAlerts" OnRowDeleting="ASPxGridView1_RowDeleting"><Columns><dx:GridViewCommandColumn Name="buttonscustom"><CustomButtons><dx:GridViewCommandColumnCustomButton ID="editButton" Text="<%$ Resx:Edit %>" /><dx:GridViewCommandColumnCustomButton ID="deleteButton" Text="<%$ Resx:Delete %>" /></CustomButtons></dx:GridViewCommandColumn><dx:GridViewDataTextColumn FieldName="Name" Name="name" /></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>

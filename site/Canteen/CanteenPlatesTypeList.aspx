@@ -5,7 +5,7 @@
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ButtonNew" runat="server" OnClick="ButtonNew_Click" />
     <dx:ASPxButton ID="ButtonSave" runat="server" OnClick="ButtonSave_Click" />
-    <dx:ASPxTreeList ID="ASPxTreeList1" runat="server" KeyFieldName="id" ParentFieldName="idFather" OnProcessDragNode="ASPxTreeList1_ProcessDragNode" OnNodeUpdating="ASPxTreeList_NodeUpdating" OnNodeDeleting="ASPxTreeList_NodeDeleting" OnHtmlRowPrepared="tlData_HtmlRowPrepared"><Columns><dx:TreeListCommandColumn><CustomButtons><dx:TreeListCommandColumnCustomButton ID="btnDeleteDepartment" /></CustomButtons></dx:TreeListCommandColumn><dx:TreeListDataColumn FieldName="name" /></Columns></dx:ASPxTreeList>
+    <dx:ASPxTreeList ID="ASPxTreeList1" runat="server" KeyFieldName="id" ParentFieldName="idFather" OnProcessDragNode="ASPxTreeList1_ProcessDragNode" OnNodeUpdating="ASPxTreeList_NodeUpdating" OnNodeDeleting="ASPxTreeList_NodeDeleting" OnHtmlRowPrepared="tlData_HtmlRowPrepared"><Columns><dx:TreeListCommandColumn><EditButton Visible="true" /><CustomButtons><dx:TreeListCommandColumnCustomButton ID="btnDeleteDepartment" /></CustomButtons></dx:TreeListCommandColumn><dx:TreeListDataColumn FieldName="name" Caption="<%$ Resx:Name %>" /></Columns></dx:ASPxTreeList>
     <script>
         // The row's delete button: the page method DeleteDepartment deletes the plate type, then the list is read again.
         document.querySelectorAll('[data-button-id="btnDeleteDepartment"]').forEach(function (a) { a.textContent = '<%= HttpUtility.JavaScriptStringEncode(delete) %>'; });

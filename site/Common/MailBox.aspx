@@ -9,7 +9,7 @@
                 <Columns>
                     <dx:GridViewDataDateColumn FieldName="occurrenceDate" Name="date" />
                     <dx:GridViewDataTextColumn FieldName="message" Name="description" />
-                    <dx:GridViewDataColumn FieldName="readed" Name="readed">
+                    <dx:GridViewDataColumn FieldName="readed" Name="readed" Caption="<%$ Resx:Readed %>">
                         <DataItemTemplate>
                             <asp:ImageButton ID="ButtonReaded" runat="server" AlternateText='<%# time.track.logic.Resources.Localization.Resx.ConfirmReading %>' CommandArgument='<%# Eval("idMailBox") %>' OnCommand="ButtonReaded_Command" />
                         </DataItemTemplate>

@@ -11,7 +11,7 @@
     <dx:ASPxLabel ID="ASPxLabelDaysToRepeat" runat="server" />
     <dx:ASPxDropDownEdit ID="ASPxDropDownEditDaysToRepeat" runat="server"><DropDownWindowTemplate><dx:ASPxListBox ID="listBoxDaysToRepeat" runat="server" SelectionMode="CheckColumn" OnSelectedIndexChanged="listBoxDaysToRepeat_SelectedIndexChanged" AutoPostBack="true" /></DropDownWindowTemplate></dx:ASPxDropDownEdit>
     <dx:ASPxLabel ID="ASPxLabelDevices" runat="server" />
-    <dx:ASPxCheckBox ID="ASPxCheckBoxAllDevices" runat="server" />
+    <dx:ASPxCheckBox ID="ASPxCheckBoxAllDevices" runat="server" Text="<%$ Resx:AllM %>" />
     <dx:ASPxDropDownEdit ID="ASPxDropDownEdit1" runat="server"><DropDownWindowTemplate><dx:ASPxListBox ID="listBox" runat="server" SelectionMode="CheckColumn" /></DropDownWindowTemplate></dx:ASPxDropDownEdit>
     <dx:ASPxLabel ID="ASPxLabelRelay" runat="server" />
     <dx:ASPxSpinEdit ID="ASPxSpinEditRelay" runat="server" />

@@ -5,6 +5,6 @@
     <dx:ASPxImage ID="PageHeaderImage" runat="server" />
     <dx:ASPxLabel ID="PageHeaderLabel" runat="server" />
     <dx:ASPxButton ID="ButtonNew" runat="server" OnClick="ButtonNew_Click" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="IdAlarm" OnRowDeleting="ASPxGridView1_RowDeleting"><Columns><dx:GridViewDataTextColumn FieldName="Name" Name="name" /><dx:GridViewDataTextColumn FieldName="Time" Name="time" /><dx:GridViewCommandColumn Name="buttons"><CustomButtons><dx:GridViewCommandColumnCustomButton ID="seeButton" Text="<%$ Resx:SeeDetails %>" /><dx:GridViewCommandColumnCustomButton ID="gridEditButton" Text="<%$ Resx:Edit %>" /><dx:GridViewCommandColumnCustomButton ID="deleteButton" Text="<%$ Resx:Delete %>" /></CustomButtons></dx:GridViewCommandColumn></Columns></dx:ASPxGridView>
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server" KeyFieldName="IdAlarm" OnRowDeleting="ASPxGridView1_RowDeleting"><Columns><dx:GridViewDataTextColumn FieldName="Name" Name="name" /><dx:GridViewDataTextColumn FieldName="Time" Name="time" /><dx:GridViewCommandColumn Name="buttonscustom"><CustomButtons><dx:GridViewCommandColumnCustomButton ID="seeButton" Text="<%$ Resx:SeeDetails %>" /><dx:GridViewCommandColumnCustomButton ID="gridEditButton" Text="<%$ Resx:Edit %>" /><dx:GridViewCommandColumnCustomButton ID="deleteButton" Text="<%$ Resx:Delete %>" /></CustomButtons></dx:GridViewCommandColumn></Columns></dx:ASPxGridView>
     <uc:GenericExport ID="btnExport" runat="server" />
 </asp:Content>

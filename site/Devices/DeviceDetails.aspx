@@ -21,7 +21,7 @@
     <dx:ASPxLabel ID="ASPxLabelSerialNumber" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxSerialNumber" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxEnable" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelIP" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelIP" runat="server" Text="<%$ Resx:IpAddress %>" />
     <dx:ASPxTextBox ID="ASPxTextBoxIP" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelPort" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxPort" runat="server" />
@@ -43,7 +43,7 @@
     <dx:ASPxSpinEdit ID="ASPxSpinEditValueAddInSummerTime" runat="server" />
     <dx:ASPxLabel ID="ASPxLabeltimezonePushDevices" runat="server" />
     <dx:ASPxSpinEdit ID="ASPxSpinEdittimezonePushDevices" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelL" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelL" runat="server" Text="<%$ Resx:Login %>" />
     <dx:ASPxTextBox ID="ASPxTextBoxL" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelCommunicationPassword" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxCommunicationPassword" runat="server" />
@@ -51,9 +51,9 @@
     <dx:ASPxCheckBox ID="ASPxCheckBoxfleetActive" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelfleetURL" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxfleetURL" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelfleetU" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelfleetU" runat="server" Text="<%$ Resx:Username %>" />
     <dx:ASPxTextBox ID="ASPxTextBoxfleetU" runat="server" />
-    <dx:ASPxLabel ID="ASPxLabelfleetP" runat="server" />
+    <dx:ASPxLabel ID="ASPxLabelfleetP" runat="server" Text="<%$ Resx:Password %>" />
     <dx:ASPxTextBox ID="ASPxTextBoxfleetP" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelfleetImei" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBoxfleetImei" runat="server" />

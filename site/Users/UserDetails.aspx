@@ -23,9 +23,9 @@
     <dx:ASPxTextBox ID="ASPxTextBoxAD" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxNeed2FA" runat="server" />
     <dx:ASPxLabel ID="ASPxLabelP" runat="server" />
-    <dx:ASPxTextBox ID="ASPxTextBoxP" runat="server" />
+    <dx:ASPxTextBox ID="ASPxTextBoxP" runat="server" Password="true" />
     <dx:ASPxLabel ID="ASPxLabelRP" runat="server" />
-    <dx:ASPxTextBox ID="ASPxTextBoxRP" runat="server" />
+    <dx:ASPxTextBox ID="ASPxTextBoxRP" runat="server" Password="true" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxChangePasswordNextLogin" runat="server" />
     <dx:ASPxCheckBox ID="ASPxCheckBoxAllReasonsAvailable" runat="server" OnCheckedChanged="ASPxCheckBoxAllReasonsAvailable_CheckedChanged" AutoPostBack="true" />
     <dx:ASPxLabel ID="ASPxLabelReason" runat="server" />

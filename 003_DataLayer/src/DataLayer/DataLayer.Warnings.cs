@@ -99,7 +99,7 @@ namespace DataLayer
 
         public DataTable getAlarmByID(string idAlarm)
         {
-            return GetDataTable("SELECT * FROM Alarms WHERE idAlarms = @Id", new { Id = G(idAlarm) });
+            return GetDataTable("SELECT *, devices AS devicesIds FROM Alarms WHERE idAlarms = @Id", new { Id = G(idAlarm) });
         }
 
         /// <summary>Every news item, with its type's name (type).</summary>
