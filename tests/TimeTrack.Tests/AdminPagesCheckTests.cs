@@ -1,0 +1,178 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using DataLayer;
+using time.track.logic;
+using time.track.logic.Dtos;
+using Xunit;
+
+namespace TimeTrack.Tests
+{
+    /// <summary>An administrator's settings and lookup pages, tried in the running portal as a person uses them.</summary>
+    [Collection("portal")]
+    public class AdminPagesCheckTests
+    {
+        const string PlateTypesRoot = "f218c7c4-a0dc-44e6-9b59-e14d0fc546f0";
+        static readonly string connection = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
+        static readonly DataLayerDtos db = new DataLayerDtos(connection, "");
+        static readonly DataLayer.DataLayer dl = new DataLayer.DataLayer("", "", connection, false);
+        readonly PortalFixture portal;
+        public AdminPagesCheckTests(PortalFixture portal) { this.portal = portal; }
+
+        static string NewName(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        static EmployeeDto NewEmployee()
+        {
+            var employee = new EmployeeDto { Name = NewName("A"), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
+            Assert.True(db.AddEmployeeDto(employee));
+            return employee;
+        }
+
+        // A user of a new employee, with a role of these functions and password "Secret-1" (the data layer makes them: no page does).
+        static UserDto NewUser(params Guid[] functions)
+        {
+            var employee = NewEmployee();
+            var role = new RoleDto { Name = employee.Name };
+            Assert.True(db.AddRoleDto(role));
+            foreach (var f in functions)
+                Assert.True(db.AddFunctionRoleDto(new FunctionRoleDto { IdRoles = role.IdRoles, IdFunctions = f }));
+            var user = new UserDto { IdEmployees = employee.IdEmployees, Name = employee.Name, Username = employee.Name, Password = SharedUtils.GetMd5Hash("Secret-1"), Active = true };
+            Assert.True(db.AddUserDto(user) && db.AddUserRoleDto(new UserRoleDto { IdUsers = user.IdUsers, IdRoles = role.IdRoles }));
+            return user;
+        }
+
+        Browser SignIn(string login = "admin", string password = "admin")
+        {
+            var browser = new Browser(portal.BaseUrl);
+            portal.SignIn(browser, login, password);
+            return browser;
+        }
+
+        static string Row(string html, string key) => Regex.Match(html, @"<tr data-key=""" + key + @""">.*?</tr>", RegexOptions.Singleline).Value;
+
+        [Fact]
+        public void CostCenterEditOfARow_OpensItsDetailsAndSavesTheName()
+        {
+            var costCenter = new CostCenterDto { Name = NewName("CC"), Code = "C1", IdParent = Oids.idCostCenter };
+            Assert.True(db.AddCostCenterDto(costCenter));
+            var browser = SignIn();
+            browser.Get("AuxiliaryTables/CostCenterList.aspx");
+
+            // The row's edit button opens the grid's cpEditRedirectUrl with the row's key (portal.js).
+            Assert.Contains(@"data-button-id=""editButton""", Row(browser.Html, costCenter.IdCostCenter.ToString()));
+            string url = Regex.Match(browser.Html, @"data-cp-edit-redirect-url=""([^""]*)""").Groups[1].Value;
+            browser.Get("AuxiliaryTables/" + url + costCenter.IdCostCenter);
+            browser.Post(new Dictionary<string, string> { { "ASPxTextBoxName", costCenter.Name + " renamed" } }, "ButtonSave");
+            Assert.Equal(costCenter.Name + " renamed", db.GetCostCenterDto(costCenter.IdCostCenter).Name);
+        }
+
+        [Fact]
+        public void ContractsOfAUserWithoutTheDeleteFunction_OfferNoRowDelete()
+        {
+            var contract = new ContractDto { Name = NewName("K") };
+            Assert.True(db.AddContractDto(contract));
+            var user = NewUser(Oids.idFunctionstimetrackPortalConfigurationsAuxiliaryTablesContracts);
+            var browser = SignIn(user.Username, "Secret-1");
+            browser.Get("AuxiliaryTables/Contracts.aspx");
+
+            string row = Row(browser.Html, contract.IdContract.ToString());
+            Assert.Contains(contract.Name, row);
+            Assert.DoesNotContain("Delete", row);
+        }
+
+        [Fact]
+        public void DepartmentsOfAUserGivenOnlyASubDepartment_AreListed()
+        {
+            var department = new DepartmentDto { Name = NewName("D"), IdFather = Oids.idDepartment };
+            Assert.True(db.AddDepartmentDto(department));
+            var user = NewUser(Oids.idFunctionstimetrackPortalConfigurationsDepartmentsRead);
+            Assert.True(db.AddUserDepartmentDto(new UserDepartmentDto { IdUsers = user.IdUsers, IdDepartment = department.IdDepartment }));
+            var browser = SignIn(user.Username, "Secret-1");
+            browser.Get("Configurations/DepartmentList.aspx");
+            Assert.Contains("<td>" + department.Name + "</td>", browser.Html);
+        }
+
+        [Fact]
+        public void UserSavedWithoutANewPassword_StillSignsInWithTheOldOne()
+        {
+            var user = NewUser(Oids.idFunctionstimetrackPortalDashboard);
+            var browser = SignIn();
+            browser.Get("Users/UserDetails.aspx?id=" + user.IdUsers);
+            browser.Post(new Dictionary<string, string>(), "ButtonSave");
+            Assert.Equal(SharedUtils.GetMd5Hash("Secret-1"), db.GetUserDto(user.IdUsers).Password);
+            Assert.DoesNotContain("FormLogin.aspx", SignIn(user.Username, "Secret-1").Url);
+        }
+
+        [Fact]
+        public void PlateTypeEditedInTheList_IsSavedUnderItsNewName()
+        {
+            string name = NewName("PT");
+            Assert.Equal(0, dl.AddCanteenPlatesType(PlateTypesRoot, name));
+            string id = dl.GetCanteenPlatesType("").Rows.Cast<DataRow>().Single(r => r["name"].ToString() == name)["id"].ToString();
+            var browser = SignIn();
+            browser.Get("Canteen/CanteenPlatesTypeList.aspx");
+
+            // The row's Edit, the new name and Update, then the page's Save.
+            browser.Post(new Dictionary<string, string> { { "__EVENTARGUMENT", "Edit:" + id } }, "ASPxTreeList1");
+            browser.Post(new Dictionary<string, string> { { "ASPxTreeList1$E1", name + " renamed" }, { "__EVENTARGUMENT", "Update" } }, "ASPxTreeList1");
+            browser.Post(new Dictionary<string, string>(), "ButtonSave");
+            Assert.Equal(name + " renamed", dl.GetCanteenPlatesType(id).Rows[0]["name"].ToString());
+        }
+
+        [Fact]
+        public void PlateRenamed_KeepsItsType()
+        {
+            string typeName = NewName("PT"), plateName = NewName("P");
+            Assert.Equal(0, dl.AddCanteenPlatesType(PlateTypesRoot, typeName));
+            string typeId = dl.GetCanteenPlatesType("").Rows.Cast<DataRow>().Single(r => r["name"].ToString() == typeName)["id"].ToString();
+            Assert.Equal(0, dl.AddCanteenPlates(typeId, plateName));
+            string id = dl.GetCanteenPlates().Rows.Cast<DataRow>().Single(r => r["name"].ToString() == plateName)["id"].ToString();
+            var browser = SignIn();
+            browser.Get("Canteen/CanteenPlatesCreateEdit.aspx?id=" + id);
+            browser.Post(new Dictionary<string, string> { { "ASPxTextBoxName", plateName + " renamed" } }, "ButtonSave");
+
+            var plate = dl.GetCanteenPlates(id).Rows[0];
+            Assert.Equal(plateName + " renamed", plate["name"].ToString());
+            Assert.Equal(typeId, plate["idCanteenPlatesType"].ToString());
+        }
+
+        [Fact]
+        public void AlertSaved_KeepsItsSpecificEmailAndSendingOptions()
+        {
+            NewEmployee();
+            string name = NewName("AL");
+            var browser = SignIn();
+            browser.Get("Alerts/AlertDetails.aspx");
+            browser.Post(new Dictionary<string, string> { { "ASPxComboBoxType", Oids.idAlertsTypeLate.ToString() }, { "ASPxTextBoxName", name },
+                { "ASPxTextBoxSpecificEmail", "boss@example.com" }, { "ASPxCheckBoxmergeEmailsIntoOne", "on" } }, "ButtonSave");
+
+            var alert = db.GetAllAlertDto().Single(a => a.Name == name);
+            Assert.Equal("boss@example.com", alert.SendToSpecificEmail);
+            Assert.True(alert.MergeEmailsIntoOne);
+        }
+
+        [Fact]
+        public void AlarmOpened_ShowsItsDevicesTicked()
+        {
+            var device = new DeviceDto { Name = NewName("DV"), Number = new Random().Next(1000, 9999), Enable = true };
+            Assert.True(db.AddDeviceDto(device));
+            string id = dl.AddOrUpdateAlarm("-1", NewName("AM"), "12:30", DateTime.Today, 1, 0, "", 10, false, ";" + device.IdDevices, 1);
+            var browser = SignIn();
+            browser.Get("Configurations/AddAlarm.aspx?idAlarm=" + id);
+            Assert.Matches(@"<input type=""checkbox"" name=""[^""]*\$listBox"" id=""[^""]*"" value=""" + device.IdDevices + @""" checked=""checked""", browser.Html);
+        }
+
+        [Fact]
+        public void BreakTypeDuration_ShowsAsATime()
+        {
+            var breakType = new BreakTypeDto { Name = NewName("BT"), DefaultDuration = DateTime.Today.AddMinutes(15) };
+            Assert.True(db.AddBreakTypeDto(breakType));
+            var browser = SignIn();
+            browser.Get("Configurations/BreakTypeList.aspx");
+            Assert.Contains("<td>00:15</td>", Row(browser.Html, breakType.IdBreaksType.ToString()));
+        }
+    }
+}
