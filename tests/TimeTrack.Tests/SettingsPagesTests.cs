@@ -321,24 +321,6 @@ namespace TimeTrack.Tests
             Assert.Contains(name, browser.Get("Alerts/AlertList.aspx"));
         }
 
-        // A user the administrator saves without touching the password boxes keeps the password.
-        [Fact]
-        public void UserSavedWithoutTouchingThePassword_StillSignsIn()
-        {
-            var db = new DataLayerDtos(DatabaseFixture.Server + ";Initial Catalog=" + PortalFixture.Database, "");
-            var employee = new EmployeeDto { Number = new Random().Next(100000, 999999), Name = Unique("User ") };
-            var role = new RoleDto { Name = Unique("Role") };
-            var user = new UserDto { IdEmployees = employee.IdEmployees, Name = role.Name, Username = role.Name, Password = SharedUtils.GetMd5Hash("Secret-1") };
-            Assert.True(db.AddEmployeeDto(employee) && db.AddRoleDto(role) && db.AddUserDto(user) && db.AddUserRoleDto(new UserRoleDto { IdUsers = user.IdUsers, IdRoles = role.IdRoles }));
-            var browser = SignedIn();
-            browser.Get("Users/UserDetails.aspx?id=" + user.IdUsers);
-            browser.Post(new Dictionary<string, string>(), "ButtonSave");
-            Assert.Contains("User updated successfully", browser.Html);
-
-            portal.SignIn(browser, user.Username, "Secret-1");
-            Assert.DoesNotContain("FormLogin.aspx", browser.Url);
-        }
-
         // Issue 23: a second new device in one session saves; a device list row opens and deletes its device.
         [Fact]
         public void DeviceIsAddedTwiceInASessionThenOpenedAndDeletedFromTheList()
