@@ -274,7 +274,7 @@ namespace TimeTrack.Tests
 
             Command(browser, "ASPxGridView1", "Edit:" + edit);
             Command(browser, "ASPxGridView1", "Update", new Dictionary<string, string> { { "ASPxGridView1$E1", name + "x" } });
-            var delete = Regex.Match(Row(browser.Get("AuxiliaryTables/Countries.aspx"), name + "x"), "Delete:(\\d+)").Groups[1].Value;
+            var delete = Regex.Match(Row(browser.Get("AuxiliaryTables/Countries.aspx"), name + "x"), "Custom:(\\d+):deleteButton").Groups[1].Value;
 
             Command(browser, "ASPxGridView1", "Delete:" + delete);
             Assert.DoesNotContain(name, browser.Get("AuxiliaryTables/Countries.aspx"));
@@ -341,7 +341,7 @@ namespace TimeTrack.Tests
             var key = Regex.Match(row, "data-key=\"([0-9a-f-]{36})\"").Groups[1].Value;
             Assert.Contains(names[1], browser.Get("Devices/DeviceDetails.aspx?idDevice=" + key));
             browser.Get("Devices/DeviceList.aspx");
-            Command(browser, "ASPxGridView1", Regex.Match(row, "Delete:\\d+").Value);
+            Command(browser, "ASPxGridView1", "Delete:" + Regex.Match(row, "Custom:(\\d+):deleteButton").Groups[1].Value);
             Assert.Contains("Device deleted successfully", browser.Html);
             Assert.DoesNotContain(names[1], browser.Get("Devices/DeviceList.aspx"));
             Assert.Contains(names[0], browser.Html);
