@@ -23,22 +23,6 @@ namespace TimeTrack.Tests
         readonly PortalFixture portal;
         public InvestigationTests(PortalFixture portal) { this.portal = portal; }
 
-        static EmployeeDto NewEmployee()
-        {
-            var employee = new EmployeeDto { Name = "I" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
-            Assert.True(db.AddEmployeeDto(employee));
-            return employee;
-        }
-
-        // A press of the image button of the grid row with that key.
-        static Dictionary<string, string> ClickInRow(string html, string key, string button)
-        {
-            string row = Regex.Match(html, @"<tr data-key=""" + key + @""">.*?</tr>", RegexOptions.Singleline).Value;
-            string name = Regex.Match(row, @"name=""([^""]*\$" + button + @")""").Groups[1].Value;
-            Assert.NotEqual("", name);
-            return new Dictionary<string, string> { { name + ".x", "1" }, { name + ".y", "1" } };
-        }
-
         [Fact]
         public void ClockingDeletedInPanelEditMoviments_LeavesTheDaysResume()
         {
@@ -47,7 +31,7 @@ namespace TimeTrack.Tests
             Assert.True(db.UpdateParameterDto(recalc));
             try
             {
-                var employee = NewEmployee();
+                var employee = MovementPanelsTests.NewEmployee();
                 string id = employee.IdEmployees.ToString();
                 var day = new DateTime(2025, 4, 8);
                 dl.addMoviment(day.AddHours(8.5), id, Oids.idMovimentsTypeEntryWork.ToString(), "1b427d1e-48e0-43b4-b960-30020af78eaa", "", Oids.idUsers.ToString(), "", "0", "", "", true, true, false, true);
@@ -58,9 +42,9 @@ namespace TimeTrack.Tests
                 // EmployeeMovements' Edit of that day, then the 18:00 exit's Delete in the panel (ignored, the day recalculated).
                 browser.Get("Attendance/EmployeeMovements.aspx");
                 browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$F", id }, { "ctl00$MainContent$ASPxComboBoxYear", "2025" }, { "ctl00$MainContent$ASPxComboBoxMonth", "4" } }, "ASPxButtonConsult");
-                browser.Post(ClickInRow(browser.Html, "7", "ImageButtonEditPanel"));
+                browser.Post(MovementPanelsTests.ClickInRow(browser.Html, "7", "ImageButtonEditPanel"));
                 browser.Get("Employees/PanelEditMoviments.aspx?day=true");
-                browser.Post(ClickInRow(browser.Html, exit, "ImageButtonDelete"));
+                browser.Post(MovementPanelsTests.ClickInRow(browser.Html, exit, "ImageButtonDelete"));
                 Assert.Contains(System.Web.HttpUtility.JavaScriptStringEncode(Resx.SuccessfullyDeleted), browser.Html);
 
                 // The resume keeps the entry alone: no 18:00 exit, no hours.
@@ -84,7 +68,7 @@ namespace TimeTrack.Tests
             var role = new RoleDto { Name = login, OnlyIsData = 1 };
             Assert.True(db.AddRoleDto(role));
             Assert.True(db.AddFunctionRoleDto(new FunctionRoleDto { IdRoles = role.IdRoles, IdFunctions = new Guid("6ed1555a-481d-41e7-aee1-a5eea3c4b904") }));
-            var employee = NewEmployee();
+            var employee = MovementPanelsTests.NewEmployee();
             var user = new UserDto { IdEmployees = employee.IdEmployees, Name = login, Username = login, Password = SharedUtils.GetMd5Hash("Secret-1") };
             Assert.True(db.AddUserDto(user) && db.AddUserRoleDto(new UserRoleDto { IdUsers = user.IdUsers, IdRoles = role.IdRoles }));
 

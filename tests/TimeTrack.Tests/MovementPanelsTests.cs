@@ -32,7 +32,7 @@ namespace TimeTrack.Tests
         readonly PortalFixture portal;
         public MovementPanelsTests(PortalFixture portal) { this.portal = portal; }
 
-        static EmployeeDto NewEmployee()
+        internal static EmployeeDto NewEmployee()
         {
             var employee = new EmployeeDto { Name = "M" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
             Assert.True(db.AddEmployeeDto(employee));
@@ -40,7 +40,7 @@ namespace TimeTrack.Tests
         }
 
         // A press of the image button of the grid row with that key.
-        static Dictionary<string, string> ClickInRow(string html, string key, string button)
+        internal static Dictionary<string, string> ClickInRow(string html, string key, string button)
         {
             string row = Regex.Match(html, @"<tr data-key=""" + key + @""">.*?</tr>", RegexOptions.Singleline).Value;
             string name = Regex.Match(row, @"name=""([^""]*\$" + button + @")""").Groups[1].Value;
