@@ -172,11 +172,21 @@ namespace TimeTrack.Tests
             string file = Path.Combine(Path.GetTempPath(), "minimal-" + Guid.NewGuid().ToString("N") + ".csv");
             File.WriteAllLines(file, new[] { "Efectv;Nome;DataAdmissao;TipoHor;rhEmployeeNumber", "Nº;Nome;Admissão;Horário;Código RH",
                 number + ";Ana Minimal;2024-03-01;T12;RH1", (number + 1) + ";Rui Minimal;2024-04-01;T3;RH2" });
-            var page = ImportFileTests.NewPage<time.track_portal.ImportExport.Minimal>(logic);
-            page.MinimalFileName = file;
-            ImportFileTests.Click(page, "ASPxButtonConsult_Click");
-            ImportFileTests.Click(page, "ButtonImport_Click");
-            Assert.Contains(" 2 ", ImportFileTests.Toast(page));
+            // The second import of the same file updates both employees and leaves the schedule type where the first put it.
+            string[] firstImport = null;
+            for (int import = 0; import < 2; import++)
+            {
+                var page = ImportFileTests.NewPage<time.track_portal.ImportExport.Minimal>(logic);
+                page.MinimalFileName = file;
+                ImportFileTests.Click(page, "ASPxButtonConsult_Click");
+                ImportFileTests.Click(page, "ButtonImport_Click");
+                Assert.Contains(" 2 ", ImportFileTests.Toast(page));
+                DataRow ana = logic.DbMethods.GetEmployeeFromNumber(number, false).Rows[0];
+                string[] schedule = { ana["minWeekHours"].ToString(), ana["workType"].ToString() };
+                Assert.Equal(firstImport ?? schedule, schedule);
+                firstImport = schedule;
+            }
+            Assert.Equal("12", firstImport[0]);
             Assert.Equal("Rui Minimal", logic.DbMethods.GetEmployeeFromNumber(number + 1, false).Rows[0]["name"]);
         }
 

@@ -188,13 +188,13 @@ namespace DataLayer
         }
 
         /// <summary>
-        /// Updates an imported employee's number, name, join date and work type; -1 on failure,
-        /// else the rows changed.
+        /// Updates an imported employee's number, name, join date and schedule type (minWeekHours,
+        /// where AddOrUpdateEmployee writes it); 0 on success, -1 on failure (the CSV Minimal import tests == 0).
         /// </summary>
-        public int UpdateEmployee(int number, string name, DateTime joinDate, string workType, string idEmployee)
+        public int UpdateEmployee(int number, string name, DateTime joinDate, string scheduleType, string idEmployee)
         {
-            return Execute(@"UPDATE Employees SET number = @Number, name = @Name, joinDate = @JoinDate, workType = @WorkType, updatedAt = @Now WHERE idEmployees = @IdEmployees",
-                new { Number = number, Name = name, JoinDate = joinDate.ToString("yyyy-MM-dd HH:mm:ss"), WorkType = workType, Now = DateTime.Now, IdEmployees = G(idEmployee) });
+            return ZeroOrFail(Execute(@"UPDATE Employees SET number = @Number, name = @Name, joinDate = @JoinDate, minWeekHours = @MinWeekHours, updatedAt = @Now WHERE idEmployees = @IdEmployees",
+                new { Number = number, Name = name, JoinDate = joinDate.ToString("yyyy-MM-dd HH:mm:ss"), MinWeekHours = scheduleType, Now = DateTime.Now, IdEmployees = G(idEmployee) }));
         }
 
         /// <summary>
