@@ -264,7 +264,22 @@ namespace DataLayer
             // The employee record gets the same local-time stamp as its child records, so change
             // times stay comparable across them.
             dto.UpdatedAt = DateTime.Now;
-            return GenericRepository.Update(dto);
+            var stored = GetEmployeeDto(dto.IdEmployees);
+            if (!GenericRepository.Update(dto))
+                return false;
+            // A changed department ends the employee's open DepartmentHistory row and starts one
+            // for the new department: the change history reads these rows.
+            if (stored != null && stored.IdDepartment != dto.IdDepartment)
+            {
+                foreach (var open in GenericRepository.QueryCustom<DepartmentHistoryDto>("SELECT * FROM DepartmentHistory WHERE idEmployee = @IdEmployees AND endDate IS NULL AND deletedAt IS NULL", new { dto.IdEmployees }))
+                {
+                    open.EndDate = dto.UpdatedAt;
+                    open.UpdatedAt = dto.UpdatedAt;
+                    GenericRepository.Update(open);
+                }
+                GenericRepository.Insert(new DepartmentHistoryDto { IdEmployee = dto.IdEmployees, IdDepartment = dto.IdDepartment, StartDate = dto.UpdatedAt });
+            }
+            return true;
         }
         public bool DeleteEmployeeDto(Guid id)
         {

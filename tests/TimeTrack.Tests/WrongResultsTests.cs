@@ -114,31 +114,27 @@ namespace TimeTrack.Tests
         {
             var employee = NewEmployee();
             var superior = NewEmployee();
-            var department = new DepartmentDto { Name = "H" + Guid.NewGuid().ToString("N").Substring(0, 8), Code = "H", IdFather = Oids.idDepartment };
-            Assert.True(db.AddDepartmentDto(department));
-            // The history of departments has no writer in the code: the row is put as the query reads it.
-            using (var c = System.Data.Common.DbProviderFactories.GetFactory("SqlServer").CreateConnection())
-            {
-                c.ConnectionString = connection;
-                c.Open();
-                var command = c.CreateCommand();
-                command.CommandText = "INSERT INTO DepartmentHistory (idDepartmentHistory, idEmployee, idDepartment, startDate, createdAt) VALUES (@Id, @Employee, @Department, @Start, @Start)";
-                foreach (var (name, value) in new (string, object)[] { ("@Id", Guid.NewGuid()), ("@Employee", employee.IdEmployees), ("@Department", department.IdDepartment), ("@Start", DateTime.Today) })
-                {
-                    var p = command.CreateParameter();
-                    p.ParameterName = name;
-                    p.Value = value;
-                    command.Parameters.Add(p);
-                }
-                Assert.Equal(1, command.ExecuteNonQuery());
-            }
+            var departments = new[] { "H", "P" }.Select(code => new DepartmentDto { Name = code + Guid.NewGuid().ToString("N").Substring(0, 8), Code = code, IdFather = Oids.idDepartment }).ToArray();
+            foreach (var department in departments)
+                Assert.True(db.AddDepartmentDto(department));
             Assert.True(db.AddEmployeeSuperiorDto(new EmployeeSuperiorDto { IdEmployees = employee.IdEmployees, IdEmployeesSuperior = superior.IdEmployees, Level = 1 }));
 
             var browser = Admin();
+            // One department given in EmployeeDetails, the next through EmployeesDataAssignment's Department panel.
+            browser.Get("Employees/EmployeeDetails.aspx?idEmployee=" + employee.IdEmployees);
+            browser.Post(new Dictionary<string, string> { { "ASPxComboBoxDepartment", departments[0].IdDepartment.ToString() } }, "ButtonSave");
+            browser.Get("Employees/EmployeesDataAssignment.aspx");
+            browser.Tick("ASPxGridView1$S", Regex.Match(browser.Html, @"ASPxGridView1\$S"" value=""(\d+)"" />(?:(?!</tr>).)*" + employee.Name, RegexOptions.Singleline).Groups[1].Value);
+            browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$ASPxComboBoxAction", "1" } }, "Button1");
+            browser.Get("EmployeesDataAssignment/PanelDepartment.aspx");
+            browser.Post(new Dictionary<string, string> { { "ASPxComboBoxDepartment", departments[1].IdDepartment.ToString() } }, "ButtonSave");
+
             browser.Get("Employees/ReportEmployeeChangeHistory.aspx");
             string today = DateTime.Today.ToString("dd/MM/yyyy");
             string html = WebUtility.HtmlDecode(browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEditStartDate", today }, { "ASPxDateEditEndDate", today } }, "ASPxButtonReport"));
-            Assert.Contains(department.Name, html);
+            // Each department a row of its own (RelatedName | StartDate | EndDate | Type): the first ended by the second, which is open.
+            Assert.Matches("<div>" + departments[0].Name + "</div><div>[^<]+</div><div>[^<]+</div><div>Departamento</div>", html);
+            Assert.Matches("<div>" + departments[1].Name + "</div><div>[^<]+</div><div></div><div>Departamento</div>", html);
             Assert.Contains(superior.Name, html);
             Assert.Contains("Chefia", html);
         }
