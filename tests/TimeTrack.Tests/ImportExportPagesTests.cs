@@ -264,14 +264,17 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
-        public void SAPImportVacationsAddsTheDays()
+        public void SAPImportVacationsAddsTheDaysTheBalanceHolds()
         {
             var employees = TwoEmployees(out int number);
-            string file = TextFile(("RH" + number).PadRight(8) + "2024040220240403", ("RH" + (number + 1)).PadRight(8) + "2024040420240404");
+            // The first employee has 1 day left in 2024 (3, of which the 2 of March are used); the file asks 3 for them.
+            string id = employees[0].IdEmployees.ToString();
+            logic.DbMethods.UpdateVacationsResume(logic.DbMethods.GetEmployeeYearVacationsResume(id, 2024).Rows[0]["idVacationsResume"].ToString(), id, 2024, 3, 2, 0, "", "");
+            string file = TextFile(("RH" + number).PadRight(8) + "2024040220240404", ("RH" + (number + 1)).PadRight(8) + "2024040420240404");
 
-            Assert.Contains(" 3!", Import(typeof(SAPImportVacations), "dtExcel15", page => ((SAPImportVacations)page).importFile(file)));
+            Assert.Contains(" 2!", Import(typeof(SAPImportVacations), "dtExcel15", page => ((SAPImportVacations)page).importFile(file)));
 
-            Assert.Equal(2, logic.DbMethods.getEmployeeVacationsByPeriod(employees[0].IdEmployees.ToString(), new DateTime(2024, 4, 1), new DateTime(2024, 4, 30)).Rows.Count);
+            Assert.Equal(1, logic.DbMethods.getEmployeeVacationsByPeriod(employees[0].IdEmployees.ToString(), new DateTime(2024, 4, 1), new DateTime(2024, 4, 30)).Rows.Count);
             Assert.Equal(new DateTime(2024, 4, 4), Convert.ToDateTime(logic.DbMethods.getEmployeeVacationsByPeriod(employees[1].IdEmployees.ToString(), new DateTime(2024, 4, 1), new DateTime(2024, 4, 30)).Rows[0]["startDate"]).Date);
         }
 

@@ -182,6 +182,8 @@ namespace time.track_portal.ImportExport
                                 if (TimeTrackLogic.Logic.DbMethods.addEmployeeVacations(idEmployee, beginDate, endTime, totalPeriodRequested, "", true, "146ed7d9-3108-4b71-a3e1-7cef7698e43a", ref result, true) == 0)
                                 {
                                     count += 1;
+                                    // Keeps the year's used days current for the next day's balance.
+                                    TimeTrackLogic.Logic.Core.RefreshVacationsResume(idEmployee, beginDate.Year, "-1");
                                 }
                             }
                         }
