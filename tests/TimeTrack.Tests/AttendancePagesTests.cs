@@ -244,7 +244,7 @@ namespace TimeTrack.Tests
         static void Press(Browser browser, string button) => browser.Post(new Dictionary<string, string> { { button + ".x", "1" }, { button + ".y", "1" } });
 
         [Fact]
-        public void EmployeesTreatment_DaysAbsencesPanelOpensOnThatEmployeeAndDay_AndListsAnAbsenceAddedThere()
+        public void EmployeesTreatment_DaysAbsencesPanelOpensOnThatEmployeeAndDay_AndListsAnAbsenceAddedThereWithItsDocument()
         {
             var employee = NewEmployee();
             var browser = SignIn();
@@ -258,14 +258,19 @@ namespace TimeTrack.Tests
             Assert.Contains("showPanel();", browser.Html);
             Assert.Contains("EmployeeMovements.aspx?idEmployee=" + employee.IdEmployees + "&date=2026-12-10", browser.Html);
 
-            // In the panel, New opens PanelAddAbsences; the absence added there is listed in the panel.
+            // In the panel, New opens PanelAddAbsences; the absence added there with a document is listed in the panel.
             browser.Get("Schedules/PanelEditAbsences.aspx");
             browser.Post(new Dictionary<string, string>(), "ButtonNew");
             browser.Get("Schedules/PanelAddAbsences.aspx");
             string reason = System.Text.RegularExpressions.Regex.Match(browser.Html, @"<option[^>]*value=""([0-9a-f-]{36})""").Groups[1].Value;
-            browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "10/12/2026" }, { "ASPxDateEdit2", "10/12/2026" }, { "ASPxTimeEditStartHour", "10:00" }, { "ASPxTimeEditEndHour", "12:00" }, { "ctl00$MainContent$ASPxComboBoxMotivo", reason }, { "ASPxTextBoxDescription", "dentist" } }, "ButtonSave");
+            string document = System.Text.RegularExpressions.Regex.Match(browser.PostFile("note.txt", System.Text.Encoding.ASCII.GetBytes("dentist's note"), "ButtonUploadDocument"), @"name=""[^""]*ASPxTextBoxDocFile""[^>]*value=""([^""]*)""").Groups[1].Value;
+            browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "10/12/2026" }, { "ASPxDateEdit2", "10/12/2026" }, { "ASPxTimeEditStartHour", "10:00" }, { "ASPxTimeEditEndHour", "12:00" }, { "ctl00$MainContent$ASPxComboBoxMotivo", reason }, { "ASPxTextBoxDescription", "dentist" }, { "ASPxTextBoxDocFile", System.Net.WebUtility.HtmlDecode(document) } }, "ButtonSave");
             browser.Get("Schedules/PanelEditAbsences.aspx");
             Assert.Contains("dentist", Row(browser.Html, "dentist"));
+
+            // The row's Download gives the document.
+            Press(browser, Button(Row(browser.Html, "dentist"), "ImageButtonDownload"));
+            Assert.Equal("dentist's note", browser.Get(System.Text.RegularExpressions.Regex.Match(browser.Html, @"window\.open\('([^']*)'").Groups[1].Value));
         }
 
         [Fact]

@@ -100,13 +100,15 @@ namespace TimeTrack.Tests
         public HttpResponseMessage PostJson(string url, string json) =>
             client.PostAsync(url, new StringContent(json, System.Text.Encoding.UTF8, "application/json")).Result;
 
-        /// <summary>Posts the page's form as multipart with one file in its upload control, as a browser sends it.</summary>
-        public string PostFile(string fileName, byte[] bytes)
+        /// <summary>Posts the page's form as multipart with one file in its upload control, as a browser sends it (with the submit button pressed, if one is named).</summary>
+        public string PostFile(string fileName, byte[] bytes, string button = "")
         {
             var form = new MultipartFormDataContent();
             foreach (Match m in Regex.Matches(Html, @"<input type=""hidden"" name=""([^""]+)""[^>]*value=""([^""]*)"""))
                 form.Add(new StringContent(WebUtility.HtmlDecode(m.Groups[2].Value)), m.Groups[1].Value);
             form.Add(new ByteArrayContent(bytes), Regex.Match(Html, @"<input type=""file"" name=""([^""]+)""").Groups[1].Value, fileName);
+            if (button != "")
+                form.Add(new StringContent("x"), Regex.Match(Html, @"<input[^>]*type=""submit""[^>]*name=""([^""]*\$" + button + @")""").Groups[1].Value);
             return client.PostAsync(Url, form).Result.Content.ReadAsStringAsync().Result;
         }
 

@@ -9,8 +9,10 @@ namespace DataLayer
     public partial class DataLayer
     {
         /// <summary>An absence with its employee (number, name), department (depName) and reason (reasonName, code, colors, rules).</summary>
-        private const string AbsenceSelect = @"SELECT a.*, a.reason AS idReason, a.reason AS idReasons, a.idEmployees AS idEmployee, e.number, e.name, e.name AS emplName, e.name AS nameEmployee, e.notes, e.numberProfessionalSituation, e.rhEmployeeNumber, d.name AS depName, d.code AS departmentCode,
-                    r.name AS reasonName, r.name AS nameReason, r.code, r.code AS codeReason, r.abbreviation, r.backColor, r.textColor, r.countAbsenteeism, r.countAsPresence, r.exportedInDays, r.discountFromVacations, ISNULL(r.discountFromExpectedHours, 0) AS discountFromExpectedHours
+        private const string AbsenceSelect = AbsenceColumns + AbsenceFrom;
+        private const string AbsenceColumns = @"SELECT a.*, a.reason AS idReason, a.reason AS idReasons, a.idEmployees AS idEmployee, e.number, e.name, e.name AS emplName, e.name AS nameEmployee, e.notes, e.numberProfessionalSituation, e.rhEmployeeNumber, d.name AS depName, d.code AS departmentCode,
+                    r.name AS reasonName, r.name AS nameReason, r.code, r.code AS codeReason, r.abbreviation, r.backColor, r.textColor, r.countAbsenteeism, r.countAsPresence, r.exportedInDays, r.discountFromVacations, ISNULL(r.discountFromExpectedHours, 0) AS discountFromExpectedHours";
+        private const string AbsenceFrom = @"
                 FROM Absences a
                 INNER JOIN Employees e ON e.idEmployees = a.idEmployees
                 LEFT JOIN Department d ON d.idDepartment = e.idDepartment
@@ -103,9 +105,10 @@ namespace DataLayer
                 new { IdEmployees = G(idEmployees), Start = startDate, End = endDate });
         }
 
+        /// <summary>Approved absences of the employees (list) that overlap the interval, with the count of their documents (justificationsCount).</summary>
         public DataTable GetEmployeeAbsencesApprovedByDate(string idEmployee, DateTime startDate, DateTime endDate)
         {
-            return GetDataTable(AbsenceSelect + "AND a.idEmployees IN (" + InList(idEmployee) + ") AND a.approved = 1 AND a.startDate <= @End AND a.endDate >= @Start ORDER BY a.startDate",
+            return GetDataTable(AbsenceColumns + ", (SELECT COUNT(*) FROM AbsencesJustification aj WHERE aj.idAbsences = a.idAbsences AND aj.deletedAt IS NULL) AS justificationsCount" + AbsenceFrom + "AND a.idEmployees IN (" + InList(idEmployee) + ") AND a.approved = 1 AND a.startDate <= @End AND a.endDate >= @Start ORDER BY a.startDate",
                 new { Start = startDate, End = endDate });
         }
 
