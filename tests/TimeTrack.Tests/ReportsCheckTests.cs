@@ -52,11 +52,15 @@ namespace TimeTrack.Tests
         static string Row(string html, string name) => Regex.Match(html, @"<div class=""DetailBand"">(?:(?!DetailBand).)*" + name + ".*?</div></div>").Value;
 
         [Fact]
-        public void Birthdays_TheMonthsBirthdaysAreListed()
+        public void Birthdays_TheMonthsBirthdaysAreListedWithNumberNameDepartmentAndBirthDateOnly()
         {
             var employee = NewEmployee("Aniversário");
             string html = Report("Employees/ReportBirthday.aspx", new Dictionary<string, string> { { "ASPxDateEdit1", "05/11/2026" } });
-            Assert.Contains("1988-11-20", Row(html, employee.Name));
+            Assert.Contains(">number | name | department | dateBirth<", html);
+            var values = Regex.Matches(Row(html, employee.Name), "<div>([^<]*)</div>").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+            Assert.Equal(new[] { employee.Number.ToString(), employee.Name, db.GetDepartmentDto(Oids.idDepartment).Name }, values.Take(3));
+            Assert.StartsWith("1988-11-20", values[3]);
+            Assert.Equal(4, values.Count);
         }
 
         [Fact]

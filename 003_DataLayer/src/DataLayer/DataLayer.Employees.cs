@@ -145,10 +145,10 @@ namespace DataLayer
                 WHERE e.deletedAt IS NULL ORDER BY e.number");
         }
 
-        /// <summary>Employees (the user sees) born in that month.</summary>
+        /// <summary>Number, name, department and birth date of the employees (the user sees) born in that month: the birthdays report prints every column.</summary>
         public DataTable GetBirthdaysOfMonth(string idUsers, int month)
         {
-            DataTable dt = GetDataTable(@"SELECT e.*, d.name AS department
+            DataTable dt = GetDataTable(@"SELECT e.number, e.name, d.name AS department, e.dateBirth
                 FROM Employees e LEFT JOIN Department d ON d.idDepartment = e.idDepartment
                 WHERE e.deletedAt IS NULL AND e.enable = 1 AND " + UserEmployeesCondition("e") + " ORDER BY e.name",
                 new { IdUsers = G(idUsers), IdRolesAdmin = Oids.idRolesAdmin });
