@@ -30,25 +30,6 @@ namespace TimeTrack.Tests
 
         static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
 
-        // No page of the first commit makes an employee: the data layer does, before the sign-in loads the tree.
-        static EmployeeDto NewEmployee()
-        {
-            var employee = new EmployeeDto { Name = Unique("L"), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
-            Assert.True(db.AddEmployeeDto(employee));
-            return employee;
-        }
-
-        // The employee's month plan (as ApplySequentialScales writes it): every day of the month on the schedule.
-        static void GiveMonth(EmployeeDto employee, string idSchedule, int year, int month)
-        {
-            var profile = new ProfileDto { Name = Unique("M"), Enabled = true, AvailableToAllDepartments = true };
-            Assert.True(db.AddProfileDto(profile));
-            var d = Enumerable.Repeat(idSchedule, 31).ToArray();
-            string idMonth = dl.addMonthSchedules(d[0], d[1], d[2], d[3], d[4], d[5], d[6], d[7], d[8], d[9], d[10], d[11], d[12], d[13], d[14], d[15], d[16], d[17], d[18], d[19], d[20], d[21], d[22], d[23], d[24], d[25], d[26], d[27], d[28], d[29], d[30]);
-            Assert.Equal(0, dl.addProfileMonthSchedule(year, month, profile.IdProfile.ToString(), idMonth));
-            Assert.Equal(0, dl.addEmployeeProfile(employee.IdEmployees.ToString(), profile.IdProfile.ToString(), new DateTime(year, month, 1), new DateTime(year, month, DateTime.DaysInMonth(year, month), 23, 59, 59)));
-        }
-
         // ScheduleDetails: a 09:00-18:00 daily plan of 8 hours.
         static string NewSchedule(Browser browser)
         {
@@ -83,11 +64,11 @@ namespace TimeTrack.Tests
             var old = SetParameters(new Dictionary<string, string> { { "approvalAbsencesRequired", "True" }, { "requiredNumberOfApprovals", "True" }, { "numberOfApprovals", "2" }, { "automaticRecalcData", "True" } });
             try
             {
-                var employee = NewEmployee();
+                var employee = MovementPanelsTests.NewEmployee();
                 var browser = new Browser(portal.BaseUrl);
                 portal.SignIn(browser);
                 string idSchedule = NewSchedule(browser);
-                GiveMonth(employee, idSchedule, 2025, 3);
+                AttendanceJobsTests.GiveScheduleForMonth(employee, idSchedule, 2025, 3);
 
                 // A reason of the company's own (the system's "Falta" reasons are faults, not justifications).
                 string reasonName = Unique("Consulta ");
@@ -133,11 +114,11 @@ namespace TimeTrack.Tests
             try
             {
                 int year = DateTime.Now.Year;
-                var employee = NewEmployee();
+                var employee = MovementPanelsTests.NewEmployee();
                 var browser = new Browser(portal.BaseUrl);
                 portal.SignIn(browser);
                 string idSchedule = NewSchedule(browser);
-                GiveMonth(employee, idSchedule, year, 6);
+                AttendanceJobsTests.GiveScheduleForMonth(employee, idSchedule, year, 6);
 
                 // A Monday-to-Friday week of June: Wednesday is a holiday, Thursday a closed (locked) day.
                 var monday = new DateTime(year, 6, 8);

@@ -30,9 +30,6 @@ namespace TimeTrack.Tests
 
         static string Unique(string prefix) => prefix + " " + Guid.NewGuid().ToString("N").Substring(0, 8);
 
-        static void Success(Browser browser, string text) =>
-            Assert.Contains("icon: 'success',\n          title: '" + text + "'", browser.Html.Replace("\r\n", "\n"));
-
         // The grid's select box of the row that shows the text.
         static string Row(string html, string text) =>
             Regex.Match(html, @"ASPxGridView1\$S"" value=""(\d+)"" />(?:(?!</tr>).)*<td>" + Regex.Escape(text) + "</td>", RegexOptions.Singleline).Groups[1].Value;
@@ -53,8 +50,7 @@ namespace TimeTrack.Tests
         public void AccessGroupAndWeeklySchedule_GivenToAnEmployeeOnATerminal_ShowInTheConsult()
         {
             // No page of the first commit makes an employee: the data layer does, before the sign-in loads the list.
-            var employee = new EmployeeDto { Name = Unique("E"), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
-            Assert.True(db.AddEmployeeDto(employee));
+            var employee = MovementPanelsTests.NewEmployee();
             var browser = new Browser(portal.BaseUrl);
             portal.SignIn(browser);
 
@@ -62,7 +58,7 @@ namespace TimeTrack.Tests
             browser.Get("Devices/DeviceDetails.aspx");
             browser.Post(new Dictionary<string, string> { { "ASPxComboBoxBrand", Oids.idDevicesTypeBrandZK.ToString() } }, "ASPxComboBoxBrand");
             browser.Post(new Dictionary<string, string> { { "ASPxComboBoxBrand", Oids.idDevicesTypeBrandZK.ToString() }, { "ASPxComboBoxModel", Oids.idDevicesTypeModelASMA300.ToString() }, { "ASPxTextBoxName", device }, { "ASPxTextBoxIP", "10.0.0.14" }, { "ASPxTextBoxPort", "4370" }, { "ASPxTextBoxNumber", "14" }, { "ASPxTextBoxSerialNumber", "SN14" }, { "ASPxCheckBoxEnable", "on" } }, "ButtonSave");
-            Success(browser, Resx.DeviceSuccessfullyAdded);
+            OperationsJobsTests.Success(browser, Resx.DeviceSuccessfullyAdded);
 
             // Group: Code, Name, Description, daily entries, weekly entries, enabled.
             string group = Unique("Grupo");
@@ -84,7 +80,7 @@ namespace TimeTrack.Tests
             foreach (var day in new[] { "Monday", "Tuesday", "Wednesday", "Thursday", "Friday" })
                 days["ASPxDropDownEdit" + day + "$listBox" + day] = idDaily;
             browser.Post(days, "ButtonSave");
-            Success(browser, Resx.SuccessfullyAdded);
+            OperationsJobsTests.Success(browser, Resx.SuccessfullyAdded);
             var timeZone = db.GetAllTimeZoneDto(false).Single(t => t.Name == weekly);
             var week = db.GetTimeZoneScheduleListDtoByTimeZone(timeZone.IdTimeZones).Single();
             Assert.Equal(new Guid?[] { null, Guid.Parse(idDaily), Guid.Parse(idDaily), Guid.Parse(idDaily), Guid.Parse(idDaily), Guid.Parse(idDaily), null, null },
@@ -96,13 +92,13 @@ namespace TimeTrack.Tests
             browser.Get("AccessControl/AssignGroupToEmployeesVisitors.aspx?option=0");
             string idGroup = db.GetAllGroupDto().Single(g => g.Name == group).IdGroups.ToString();
             browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$ASPxGridView1$S", Row(browser.Html, employee.Number.ToString()) }, { "ASPxComboBoxGroup", idGroup } }, "ButtonSave");
-            Success(browser, Resx.GroupSuccessfullyAdded);
+            OperationsJobsTests.Success(browser, Resx.GroupSuccessfullyAdded);
             Assert.Equal(idGroup, db.GetGroupEmployeeListDto(new List<Guid> { employee.IdEmployees }).Single().IdGroups.ToString());
 
             // The weekly schedule given to the employee on the terminal from today, with no end date.
             browser.Get("AccessControl/AssignScheduleToEmployeesGroupsVisitors.aspx?option=0");
             browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$ASPxGridView1$S", Row(browser.Html, employee.Number.ToString()) }, { "ctl00$MainContent$ASPxDropDownEdit1$listBox", ListBoxValue(browser.Html, "listBox", device) }, { "ASPxComboBoxSchedule", timeZone.IdTimeZones.ToString() }, { "ASPxCheckBoxWithoutEndDate", "on" } }, "ButtonSave");
-            Success(browser, Resx.ProcessFinished);
+            OperationsJobsTests.Success(browser, Resx.ProcessFinished);
 
             browser.Get("AccessControl/AccessScheduleConsult.aspx?option=0");
             Assert.Matches("<td>" + employee.Number + "</td><td>" + Regex.Escape(employee.Name) + "</td><td>" + Regex.Escape(device) + "</td><td>" + Regex.Escape(weekly) + "</td><td>" + DateTime.Today.ToString("dd/MM/yyyy") + "</td><td>" + DateTime.Today.AddYears(50).ToString("dd/MM/yyyy") + "</td>", browser.Html);
@@ -111,8 +107,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void TaskClockings_OfAWorkDay_ListedWithTheirTaskAndHoursThenValidatedForExport()
         {
-            var employee = new EmployeeDto { Name = Unique("E"), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
-            Assert.True(db.AddEmployeeDto(employee));
+            var employee = MovementPanelsTests.NewEmployee();
             // The task (TaskManagementDetails sits behind the task module) and its clockings, as a terminal records them with the task's work code.
             var task = new TaskManagementDto { Code = "T" + Guid.NewGuid().ToString("N").Substring(0, 6), Name = Unique("Tarefa"), Active = 1 };
             Assert.True(db.AddTaskManagementDto(task));
@@ -144,12 +139,6 @@ namespace TimeTrack.Tests
         readonly DataLayer.DataLayerDtos db;
         public TeleworkJobsTests(DatabaseFixture fixture) { db = fixture.Database; }
 
-        class TreeTemplate : System.Web.UI.ITemplate
-        {
-            public System.Web.UI.Control Tree;
-            public void InstantiateIn(System.Web.UI.Control container) { container.Controls.Add(Tree); }
-        }
-
         [Fact]
         public void TeleworkMovement_WithItsPicture_ListedForTheEmployeeAndPeriod()
         {
@@ -162,15 +151,8 @@ namespace TimeTrack.Tests
             Assert.True(db.AddTeleworkPictureDto(new TeleworkPictureDto { IdEmployees = employee.IdEmployees, IdMoviments = Guid.Parse(idMovement), Date = date, ImageName = "t.jpg" }));
 
             var page = ImportFileTests.NewPage<Telework_ListMovementsTelework>(logic);
-            var tree = new DevExpress.Web.ASPxTreeList.ASPxTreeList { ID = "TreeDeps", KeyFieldName = "Id", ParentFieldName = "FatherId" };
-            tree.DataSource = new List<TreeDto> { new TreeDto { Id = employee.IdEmployees, Number = employee.Number.ToString(), Name = employee.Name, Type = time.track.utils.Enums.TreeChildType.Employee } };
-            tree.DataBind();
-            tree.Nodes[0].Selected = true;
-            var selectionTree = (SelectionTree)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(SelectionTree));
-            typeof(SelectionTree).GetField("ddNodes", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .SetValue(selectionTree, new DevExpress.Web.ASPxDropDownEdit { DropDownWindowTemplate = new TreeTemplate { Tree = tree } });
+            ImportFileTests.SelectInTree(page, employee);
             var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-            typeof(Telework_ListMovementsTelework).GetField("SelectionTree", flags).SetValue(page, selectionTree);
             ((DevExpress.Web.ASPxDateEdit)typeof(Telework_ListMovementsTelework).GetField("ASPxDateEdit1", flags).GetValue(page)).Date = date.Date;
             ((DevExpress.Web.ASPxDateEdit)typeof(Telework_ListMovementsTelework).GetField("ASPxDateEdit2", flags).GetValue(page)).Date = date.Date;
             ImportFileTests.Click(page, "ButtonRefreshData_Click");

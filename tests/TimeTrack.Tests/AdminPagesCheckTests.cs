@@ -24,32 +24,8 @@ namespace TimeTrack.Tests
 
         static string NewName(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
 
-        static EmployeeDto NewEmployee()
-        {
-            var employee = new EmployeeDto { Name = NewName("A"), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
-            Assert.True(db.AddEmployeeDto(employee));
-            return employee;
-        }
-
-        // A user of a new employee, with a role of these functions and password "Secret-1" (the data layer makes them: no page does).
-        static UserDto NewUser(params Guid[] functions)
-        {
-            var employee = NewEmployee();
-            var role = new RoleDto { Name = employee.Name };
-            Assert.True(db.AddRoleDto(role));
-            foreach (var f in functions)
-                Assert.True(db.AddFunctionRoleDto(new FunctionRoleDto { IdRoles = role.IdRoles, IdFunctions = f }));
-            var user = new UserDto { IdEmployees = employee.IdEmployees, Name = employee.Name, Username = employee.Name, Password = SharedUtils.GetMd5Hash("Secret-1"), Active = true };
-            Assert.True(db.AddUserDto(user) && db.AddUserRoleDto(new UserRoleDto { IdUsers = user.IdUsers, IdRoles = role.IdRoles }));
-            return user;
-        }
-
-        Browser SignIn(string login = "admin", string password = "admin")
-        {
-            var browser = new Browser(portal.BaseUrl);
-            portal.SignIn(browser, login, password);
-            return browser;
-        }
+        // A user of a new employee, with a role of these functions and password "Secret-1".
+        static UserDto NewUser(params Guid[] functions) => MovementPanelsTests.NewUser(MovementPanelsTests.NewEmployee(), "Secret-1", functions: functions);
 
         static string Row(string html, string key) => Regex.Match(html, @"<tr data-key=""" + key + @""">.*?</tr>", RegexOptions.Singleline).Value;
 
@@ -58,7 +34,7 @@ namespace TimeTrack.Tests
         {
             var costCenter = new CostCenterDto { Name = NewName("CC"), Code = "C1", IdParent = Oids.idCostCenter };
             Assert.True(db.AddCostCenterDto(costCenter));
-            var browser = SignIn();
+            var browser = portal.SignedIn();
             browser.Get("AuxiliaryTables/CostCenterList.aspx");
 
             // The row's edit button opens the grid's cpEditRedirectUrl with the row's key (portal.js).
@@ -75,7 +51,7 @@ namespace TimeTrack.Tests
             var contract = new ContractDto { Name = NewName("K") };
             Assert.True(db.AddContractDto(contract));
             var user = NewUser(Oids.idFunctionstimetrackPortalConfigurationsAuxiliaryTablesContracts);
-            var browser = SignIn(user.Username, "Secret-1");
+            var browser = portal.SignedIn(user.Username, "Secret-1");
             browser.Get("AuxiliaryTables/Contracts.aspx");
 
             string row = Row(browser.Html, contract.IdContract.ToString());
@@ -90,7 +66,7 @@ namespace TimeTrack.Tests
             Assert.True(db.AddDepartmentDto(department));
             var user = NewUser(Oids.idFunctionstimetrackPortalConfigurationsDepartmentsRead);
             Assert.True(db.AddUserDepartmentDto(new UserDepartmentDto { IdUsers = user.IdUsers, IdDepartment = department.IdDepartment }));
-            var browser = SignIn(user.Username, "Secret-1");
+            var browser = portal.SignedIn(user.Username, "Secret-1");
             browser.Get("Configurations/DepartmentList.aspx");
             Assert.Contains("<td>" + department.Name + "</td>", browser.Html);
         }
@@ -99,11 +75,11 @@ namespace TimeTrack.Tests
         public void UserSavedWithoutANewPassword_StillSignsInWithTheOldOne()
         {
             var user = NewUser(Oids.idFunctionstimetrackPortalDashboard);
-            var browser = SignIn();
+            var browser = portal.SignedIn();
             browser.Get("Users/UserDetails.aspx?id=" + user.IdUsers);
             browser.Post(new Dictionary<string, string>(), "ButtonSave");
             Assert.Equal(SharedUtils.GetMd5Hash("Secret-1"), db.GetUserDto(user.IdUsers).Password);
-            Assert.DoesNotContain("FormLogin.aspx", SignIn(user.Username, "Secret-1").Url);
+            Assert.DoesNotContain("FormLogin.aspx", portal.SignedIn(user.Username, "Secret-1").Url);
         }
 
         [Fact]
@@ -112,7 +88,7 @@ namespace TimeTrack.Tests
             string name = NewName("PT");
             Assert.Equal(0, dl.AddCanteenPlatesType(PlateTypesRoot, name));
             string id = dl.GetCanteenPlatesType("").Rows.Cast<DataRow>().Single(r => r["name"].ToString() == name)["id"].ToString();
-            var browser = SignIn();
+            var browser = portal.SignedIn();
             browser.Get("Canteen/CanteenPlatesTypeList.aspx");
 
             // The row's Edit, the new name and Update, then the page's Save.
@@ -130,7 +106,7 @@ namespace TimeTrack.Tests
             string typeId = dl.GetCanteenPlatesType("").Rows.Cast<DataRow>().Single(r => r["name"].ToString() == typeName)["id"].ToString();
             Assert.Equal(0, dl.AddCanteenPlates(typeId, plateName));
             string id = dl.GetCanteenPlates().Rows.Cast<DataRow>().Single(r => r["name"].ToString() == plateName)["id"].ToString();
-            var browser = SignIn();
+            var browser = portal.SignedIn();
             browser.Get("Canteen/CanteenPlatesCreateEdit.aspx?id=" + id);
             browser.Post(new Dictionary<string, string> { { "ASPxTextBoxName", plateName + " renamed" } }, "ButtonSave");
 
@@ -142,9 +118,9 @@ namespace TimeTrack.Tests
         [Fact]
         public void AlertSaved_KeepsItsSpecificEmailAndSendingOptions()
         {
-            NewEmployee();
+            MovementPanelsTests.NewEmployee();
             string name = NewName("AL");
-            var browser = SignIn();
+            var browser = portal.SignedIn();
             browser.Get("Alerts/AlertDetails.aspx");
             browser.Post(new Dictionary<string, string> { { "ASPxComboBoxType", Oids.idAlertsTypeLate.ToString() }, { "ASPxTextBoxName", name },
                 { "ASPxTextBoxSpecificEmail", "boss@example.com" }, { "ASPxCheckBoxmergeEmailsIntoOne", "on" } }, "ButtonSave");
@@ -160,7 +136,7 @@ namespace TimeTrack.Tests
             var device = new DeviceDto { Name = NewName("DV"), Number = new Random().Next(1000, 9999), Enable = true };
             Assert.True(db.AddDeviceDto(device));
             string id = dl.AddOrUpdateAlarm("-1", NewName("AM"), "12:30", DateTime.Today, 1, 0, "", 10, false, ";" + device.IdDevices, 1);
-            var browser = SignIn();
+            var browser = portal.SignedIn();
             browser.Get("Configurations/AddAlarm.aspx?idAlarm=" + id);
             Assert.Matches(@"<input type=""checkbox"" name=""[^""]*\$listBox"" id=""[^""]*"" value=""" + device.IdDevices + @""" checked=""checked""", browser.Html);
         }
@@ -170,7 +146,7 @@ namespace TimeTrack.Tests
         {
             var breakType = new BreakTypeDto { Name = NewName("BT"), DefaultDuration = DateTime.Today.AddMinutes(15) };
             Assert.True(db.AddBreakTypeDto(breakType));
-            var browser = SignIn();
+            var browser = portal.SignedIn();
             browser.Get("Configurations/BreakTypeList.aspx");
             Assert.Contains("<td>00:15</td>", Row(browser.Html, breakType.IdBreaksType.ToString()));
         }

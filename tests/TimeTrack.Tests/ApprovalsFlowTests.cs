@@ -30,13 +30,6 @@ namespace TimeTrack.Tests
 
         static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
 
-        static EmployeeDto NewEmployee(string email = "")
-        {
-            var employee = new EmployeeDto { Name = Unique("A"), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true, CompanyEmail = email };
-            Assert.True(db.AddEmployeeDto(employee));
-            return employee;
-        }
-
         // Posts the image button of the grid row that shows the text.
         static void ClickRow(Browser browser, string text, string button)
         {
@@ -48,18 +41,12 @@ namespace TimeTrack.Tests
         [Fact]
         public void Leader_GivenTheExpensesApprovalInTheLeadersPanel_ApprovesTheEmployeesExpense()
         {
-            var employee = NewEmployee();
-            var leader = NewEmployee();
+            var employee = MovementPanelsTests.NewEmployee();
+            var leader = MovementPanelsTests.NewEmployee();
             var type = new ExpenseTypeDto { Name = Unique("T") };
             var expense = new ExpenseDto { IdEmployees = employee.IdEmployees, IdExpenseTypes = type.Id, Description = "Portagens", RequestedValue = 7.5m, RequestDate = DateTime.Today };
             Assert.True(db.AddExpenseTypeDto(type) && db.AddExpenseDto(expense));
-            string login = Unique("u");
-            var role = new RoleDto { Name = login };
-            Assert.True(db.AddRoleDto(role));
-            foreach (var f in new[] { Oids.idFunctionstimetrackPortalExpensesList, Oids.idFunctionstimetrackPortalExpensesApprove })
-                Assert.True(db.AddFunctionRoleDto(new FunctionRoleDto { IdRoles = role.IdRoles, IdFunctions = f }));
-            var user = new UserDto { IdEmployees = leader.IdEmployees, Name = login, Username = login, Password = SharedUtils.GetMd5Hash("Secret-1") };
-            Assert.True(db.AddUserDto(user) && db.AddUserRoleDto(new UserRoleDto { IdUsers = user.IdUsers, IdRoles = role.IdRoles }));
+            string login = MovementPanelsTests.NewUser(leader, "Secret-1", Unique("u"), functions: new[] { Oids.idFunctionstimetrackPortalExpensesList, Oids.idFunctionstimetrackPortalExpensesApprove }).Username;
 
             // The administrator makes the leader the employee's superior for expenses (3).
             var browser = new Browser(portal.BaseUrl);
@@ -83,17 +70,15 @@ namespace TimeTrack.Tests
         [Fact]
         public void RequestAlert_SentToSuperiors_QueuesTheLeadersEmail()
         {
-            var employee = NewEmployee();
-            var leader = NewEmployee(Unique("chefe") + "@example.com");
+            var employee = MovementPanelsTests.NewEmployee();
+            var leader = MovementPanelsTests.NewEmployee(email: Unique("chefe") + "@example.com");
             Assert.True(db.AddEmployeeSuperiorDto(new EmployeeSuperiorDto { IdEmployees = employee.IdEmployees, IdEmployeesSuperior = leader.IdEmployees, Level = 1, TypeOfLevel = "0" }));
             // An alert on absence requests (Approve Abences) for the employee, e-mailed to the superiors.
             var alert = new AlertDto { Name = Unique("Al"), IdAlertType = new Guid("c843159b-7162-46b3-93fa-6620b5e95190"), Active = 1, SendToSuperior = true, SuperiorSubjectTemplate = "Pedido de ausência", SuperiorBodyTemplate = "Por aprovar" };
             Assert.True(db.AddAlertDto(alert) && db.AddEmployeeAlertDto(new EmployeeAlertDto { IdAlerts = alert.IdAlerts, IdEmployees = employee.IdEmployees }));
 
             // FormNewAbsences' alert for a request that waits for approval.
-            var logic = new Logic("", "", connection, false, System.IO.Path.GetTempPath(), "PT", "1.0.0.0", false);
-            logic.LoadParameters(System.IO.Path.GetTempPath());
-            logic.LoadEmployeeDetails("Portal", logic.Database.GetUserDto(login: "admin", password: "admin"));
+            var logic = ImportFileTests.SignedInLogic(connection);
             logic.Core.needToSendAlert(employee.IdEmployees.ToString(), alert.IdAlertType.ToString(), new DateTime(2026, 12, 16, 10, 0, 0), "", "", "", "", "", Guid.NewGuid().ToString(), "",
                 "AbsencesVacations/FormConsultAbsences.aspx", "", "", Resx.Absence, "Consulta", -1);
 
@@ -105,7 +90,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void ClockingApproved_TrackingRequestsShowsWhoApprovedIt()
         {
-            var employee = NewEmployee();
+            var employee = MovementPanelsTests.NewEmployee();
             Assert.NotEqual("-1", dl.addMoviment(DateTime.Today.AddHours(9), employee.IdEmployees.ToString(), EntryWork, "", "", "", "", "0", "", "", false, true, false, false));
             var browser = new Browser(portal.BaseUrl);
             portal.SignIn(browser);

@@ -32,22 +32,6 @@ namespace TimeTrack.Tests
         readonly PortalFixture portal;
         public AttendanceJobsTests(PortalFixture portal) { this.portal = portal; }
 
-        // No page of the first commit makes an employee: the data layer does, before the sign-in loads the tree.
-        static EmployeeDto NewEmployee()
-        {
-            var employee = new EmployeeDto { Name = "J" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
-            Assert.True(db.AddEmployeeDto(employee));
-            return employee;
-        }
-
-        Browser SignIn()
-        {
-            var browser = new Browser(portal.BaseUrl);
-            portal.SignIn(browser);
-            Assert.DoesNotContain("FormLogin.aspx", browser.Url);
-            return browser;
-        }
-
         static Dictionary<string, string> Selects(string html)
         {
             var values = new Dictionary<string, string>();
@@ -59,17 +43,19 @@ namespace TimeTrack.Tests
             return values;
         }
 
-        // ScheduleDetails: a daily plan 09:00-18:00 of 8 hours with a 12:30-13:30 break, saved.
+        // ScheduleDetails: a daily plan 09:00-18:00 of 8 hours with a 12:30-13:30 break added in its grid, saved.
         internal static string NewSchedule(Browser browser)
         {
             string name = "S" + Guid.NewGuid().ToString("N").Substring(0, 8);
             browser.Get("Schedules/ScheduleDetails.aspx");
             browser.Post(new Dictionary<string, string> { { "__EVENTARGUMENT", "New" } }, "ASPxGridView1");
             browser.Post(new Dictionary<string, string> { { "ASPxGridView1$E1", "12:30" }, { "ASPxGridView1$E2", "13:30" }, { "ctl00$MainContent$ASPxGridView1$E3", "33301574-6f4b-474d-a747-8fbfe5aa3e48" }, { "ASPxGridView1$E4", "01:00" }, { "ASPxGridView1$E6", "true" }, { "__EVENTARGUMENT", "Update" } }, "ASPxGridView1");
+            Assert.Contains("12:30", browser.Html);
             var fields = Selects(browser.Html);
             foreach (var f in new Dictionary<string, string> { { "ASPxTextBoxName", name }, { "ASPxTimeEditWorkHours", "08:00" }, { "ASPxTimeEditEntryHour", "09:00" }, { "ASPxTimeEditExitHour", "18:00" }, { "ASPxCheckBoxAtive", "true" }, { "ASPxCheckBoxAvailableToAll", "true" } })
                 fields[f.Key] = f.Value;
             browser.Post(fields, "ButtonSave");
+            Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.DailyPlanSuccessfullyAdded), browser.Html);
             return dl.GetScheduleByName(name).Rows[0]["idSchedules"].ToString();
         }
 
@@ -84,11 +70,13 @@ namespace TimeTrack.Tests
             Assert.Equal(0, dl.addEmployeeProfile(employee.IdEmployees.ToString(), profile.IdProfile.ToString(), new DateTime(year, month, 1), new DateTime(year, month, DateTime.DaysInMonth(year, month), 23, 59, 59)));
         }
 
-        // PanelAddMovimentsMultipleEmployees: one approved clocking for the employee ticked in the tree.
-        static void AddClocking(Browser browser, EmployeeDto employee, string day, string time, string type)
+        // PanelAddMovimentsMultipleEmployees: one clocking (approved unless told otherwise) for the employee ticked in the tree.
+        internal static void AddClocking(Browser browser, EmployeeDto employee, string day, string time, string type, bool approved = true)
         {
             browser.Get("Employees/PanelAddMovimentsMultipleEmployees.aspx");
-            browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit", day }, { "ASPxTimeEdit1", time }, { "ctl00$MainContent$ASPxComboBoxType1", type }, { "ctl00$MainContent$ASPxCheckBoxApproved", "on" } }, "ButtonSave");
+            var fields = new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit", day }, { "ASPxTimeEdit1", time }, { "ctl00$MainContent$ASPxComboBoxType1", type } };
+            if (approved) fields["ctl00$MainContent$ASPxCheckBoxApproved"] = "on";
+            browser.Post(fields, "ButtonSave");
             Assert.Contains("success", browser.Html);
         }
 
@@ -116,9 +104,9 @@ namespace TimeTrack.Tests
         [Fact]
         public void WorkResume_TwoEmployeesOnTheSchedule_WorkedHoursLateAndExtraHoursByItsRules()
         {
-            var ana = NewEmployee();
-            var rui = NewEmployee();
-            var browser = SignIn();
+            var ana = MovementPanelsTests.NewEmployee();
+            var rui = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
             string idSchedule = NewSchedule(browser);
             GiveScheduleForMonth(ana, idSchedule, 2025, 3);
             GiveScheduleForMonth(rui, idSchedule, 2025, 3);
@@ -149,11 +137,11 @@ namespace TimeTrack.Tests
         [Fact]
         public void ApproveEmployeesDataChanged_RequestApprovedLeavesThePendingList()
         {
-            var employee = NewEmployee();
+            var employee = MovementPanelsTests.NewEmployee();
             string phone = "9" + new Random().Next(10000000, 99999999);
             var change = new EmployeeDataChangedDto { IdEmployees = employee.IdEmployees, Name = "personalMobilePhone", OldValue = "", Value = phone };
             Assert.True(db.AddEmployeeDataChangedDto(change));
-            var browser = SignIn();
+            var browser = portal.SignedIn();
 
             browser.Get("Employees/ApproveEmployeesDataChanged.aspx");
             string row = RowOf(browser.Html, change.IdEmployeesDataChanged.ToString());
@@ -168,12 +156,12 @@ namespace TimeTrack.Tests
         [Fact]
         public void ApproveEmployeesDataChanged_RequestRefusedRestoresTheValueFromBeforeTheChange()
         {
-            var employee = NewEmployee();
+            var employee = MovementPanelsTests.NewEmployee();
             employee.PersonalMobilePhone = "912000001";
             Assert.True(db.UpdateEmployeeDto(employee));
             var change = new EmployeeDataChangedDto { IdEmployees = employee.IdEmployees, Name = "personalMobilePhone", OldValue = "911000000", Value = "912000001" };
             Assert.True(db.AddEmployeeDataChangedDto(change));
-            var browser = SignIn();
+            var browser = portal.SignedIn();
 
             browser.Get("Employees/ApproveEmployeesDataChanged.aspx");
             browser.Post(Click(browser.Html, ButtonIn(RowOf(browser.Html, change.IdEmployeesDataChanged.ToString()), "ButtonRecusar")));
@@ -184,8 +172,8 @@ namespace TimeTrack.Tests
         [Fact]
         public void Expense_MadeInExpenseDetailsThenApprovedInExpenseList()
         {
-            var employee = NewEmployee();
-            var browser = SignIn();
+            var employee = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
             string type = "T" + Guid.NewGuid().ToString("N").Substring(0, 6);
             browser.Get("AuxiliaryTables/ExpenseTypes.aspx");
             browser.Post(new Dictionary<string, string> { { "__EVENTARGUMENT", "New" } }, "ASPxGridView1");
@@ -213,8 +201,8 @@ namespace TimeTrack.Tests
         [Fact]
         public void OvertimeSummary_ExtraHoursOfThePeriodListedAndSaved()
         {
-            var employee = NewEmployee();
-            var browser = SignIn();
+            var employee = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
             string idSchedule = NewSchedule(browser);
             GiveScheduleForMonth(employee, idSchedule, 2025, 4);
             AddClocking(browser, employee, "08/04/2025", "09:10", EntryWork);
@@ -236,17 +224,11 @@ namespace TimeTrack.Tests
             Assert.Equal(110, Convert.ToInt32(resume["HoursExtra"]));
         }
 
-        class TreeTemplate : System.Web.UI.ITemplate
-        {
-            public System.Web.UI.Control Tree;
-            public void InstantiateIn(System.Web.UI.Control container) { container.Controls.Add(Tree); }
-        }
-
         [Fact]
         public void PackageHours_RefusedByItsModule_ApprovedAndDiscardedFromBehindTheCheck()
         {
-            var employee = NewEmployee();
-            var browser = SignIn();
+            var employee = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
             browser.Get("Attendance/PackageHoursApprove.aspx");
             Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.ModuleNotPurchased), browser.Html);
 
@@ -257,20 +239,10 @@ namespace TimeTrack.Tests
             Assert.True(db.AddHourPackageResumeDto(kept) && db.AddHourPackageResumeDto(dropped));
 
             // The page from behind its module check: the employee chosen in its tree, Consult, then one row approved and the other discarded.
-            // The administrator's logic on the portal's database, as ImportFileTests.SignedInLogic signs in.
-            var logic = new Logic("", "", connection, false, System.IO.Path.GetTempPath(), "PT", "1.0.0.0", false);
-            logic.Parameters.AllAuxTab = logic.DbMethods.getAllAuxTables("4a4ba34f-3395-4544-843c-db227dd9c1fb");
-            logic.LoadParameters(System.IO.Path.GetTempPath());
-            logic.LoadEmployeeDetails("Portal", logic.Database.GetUserDto(login: "admin", password: "admin"));
-            var page = ImportFileTests.NewPage<time.track.portal.PackageHoursApprove>(logic);
+            // The administrator's logic on the portal's database.
+            var page = ImportFileTests.NewPage<time.track.portal.PackageHoursApprove>(ImportFileTests.SignedInLogic(connection));
             var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
-            var tree = new DevExpress.Web.ASPxTreeList.ASPxTreeList { ID = "TreeDeps", KeyFieldName = "Id", ParentFieldName = "FatherId" };
-            tree.DataSource = new List<TreeDto> { new TreeDto { Id = employee.IdEmployees, Number = employee.Number.ToString(), Name = employee.Name, Type = time.track.utils.Enums.TreeChildType.Employee } };
-            tree.DataBind();
-            tree.Nodes[0].Selected = true;
-            var selectionTree = (SelectionTree)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(SelectionTree));
-            typeof(SelectionTree).GetField("ddNodes", flags).SetValue(selectionTree, new DevExpress.Web.ASPxDropDownEdit { DropDownWindowTemplate = new TreeTemplate { Tree = tree } });
-            page.GetType().GetField("SelectionTree", flags).SetValue(page, selectionTree);
+            ImportFileTests.SelectInTree(page, employee);
             var grid = (DevExpress.Web.ASPxGridView)page.GetType().GetField("ASPxGridView1", flags).GetValue(page);
             grid.ID = "ASPxGridView1";
             grid.KeyFieldName = "IdHoursPackageResume";

@@ -33,13 +33,6 @@ namespace TimeTrack.Tests
             logic = new Logic("", "", DatabaseFixture.ConnectionString, false, Path.GetTempPath(), "PT", "1.0.0.0", false);
         }
 
-        EmployeeDto AddEmployee(int number, string name)
-        {
-            var employee = new EmployeeDto { Number = number, Name = name };
-            Assert.True(db.AddEmployeeDto(employee));
-            return employee;
-        }
-
         // PanelAddMovimentsMultipleEmployees' save for one employee.
         string AddClocking(EmployeeDto employee, DateTime date, string type, bool approved)
         {
@@ -52,8 +45,8 @@ namespace TimeTrack.Tests
         [Fact]
         public void Clockings_TwoEmployeesOneDay_SeenInTheMovementsList()
         {
-            var ana = AddEmployee(1101, "Ana Marcações");
-            var rui = AddEmployee(1102, "Rui Marcações");
+            var ana = DatabaseFixture.AddEmployee(db, 1101, "Ana Marcações");
+            var rui = DatabaseFixture.AddEmployee(db, 1102, "Rui Marcações");
             DateTime day = new DateTime(2024, 3, 4);
             foreach (var employee in new[] { ana, rui })
             {
@@ -73,7 +66,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void ApproveMoviments_ApprovedClockingCountsAndRefusedOneIsIgnored()
         {
-            var employee = AddEmployee(1103, "Pedro Aprovações");
+            var employee = DatabaseFixture.AddEmployee(db, 1103, "Pedro Aprovações");
             DateTime day = new DateTime(2024, 3, 5);
             string entry = AddClocking(employee, day.AddHours(9), EntryWork, false);
             string exit = AddClocking(employee, day.AddHours(18), ExitWork, false);
@@ -95,7 +88,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void ExpenseDetailsAndExpenseList_ExpenseMadeThenApproved()
         {
-            var employee = AddEmployee(1104, "Sara Despesas");
+            var employee = DatabaseFixture.AddEmployee(db, 1104, "Sara Despesas");
             var expense = new ExpenseDto { IdEmployees = employee.IdEmployees, Description = "Almoço com cliente", RequestedValue = 23.5m, RequestDate = new DateTime(2024, 3, 6) };
             Assert.True(db.AddExpenseDto(expense));
             Assert.Equal(0, db.GetExpenseDto(expense.Id).Status);
@@ -112,7 +105,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void MaterialRequestDetailsAndList_RequestMadeThenApproved()
         {
-            var employee = AddEmployee(1105, "Tiago Material");
+            var employee = DatabaseFixture.AddEmployee(db, 1105, "Tiago Material");
             var request = new MaterialRequestDto { IdEmployees = employee.IdEmployees, Description = "Botas de segurança", Size = "43", Quantity = "1" };
             Assert.True(db.AddMaterialRequestDto(request));
 
@@ -140,45 +133,19 @@ namespace TimeTrack.Tests
         readonly PortalFixture portal;
         public AttendancePortalTests(PortalFixture portal) { this.portal = portal; }
 
-        // No page of the first commit makes an employee: the data layer does, before the sign-in loads the tree.
-        static EmployeeDto NewEmployee(Guid? department = null)
-        {
-            var employee = new EmployeeDto { Name = "A" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = department ?? Oids.idDepartment, City = Oids.idCity, Enable = true };
-            Assert.True(db.AddEmployeeDto(employee));
-            return employee;
-        }
-
-        Browser SignIn()
-        {
-            var browser = new Browser(portal.BaseUrl);
-            portal.SignIn(browser);
-            Assert.DoesNotContain("FormLogin.aspx", browser.Url);
-            return browser;
-        }
-
-        // PanelAddMovimentsMultipleEmployees: one clocking for the employee ticked in the tree.
-        static void AddClocking(Browser browser, EmployeeDto employee, string day, string time, string type, bool approved)
-        {
-            browser.Get("Employees/PanelAddMovimentsMultipleEmployees.aspx");
-            var fields = new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit", day }, { "ASPxTimeEdit1", time }, { "ctl00$MainContent$ASPxComboBoxType1", type } };
-            if (approved) fields["ctl00$MainContent$ASPxCheckBoxApproved"] = "on";
-            browser.Post(fields, "ButtonSave");
-            Assert.Contains("success", browser.Html);
-        }
-
         static string Button(string html, string id, int index = 0) =>
             System.Text.RegularExpressions.Regex.Matches(html, @"name=""([^""]*\$" + id + @")""").Cast<System.Text.RegularExpressions.Match>().ElementAt(index).Groups[1].Value;
 
         [Fact]
         public void Clockings_TwoEmployeesOneDay_InTheMovementsAndTheDayWorkResume()
         {
-            var ana = NewEmployee();
-            var rui = NewEmployee();
-            var browser = SignIn();
+            var ana = MovementPanelsTests.NewEmployee();
+            var rui = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
             foreach (var employee in new[] { ana, rui })
             {
-                AddClocking(browser, employee, "07/12/2026", "09:10", EntryWork, true);
-                AddClocking(browser, employee, "07/12/2026", "18:30", ExitWork, true);
+                AttendanceJobsTests.AddClocking(browser, employee, "07/12/2026", "09:10", EntryWork, true);
+                AttendanceJobsTests.AddClocking(browser, employee, "07/12/2026", "18:30", ExitWork, true);
             }
             var day = new DateTime(2026, 12, 7);
             Assert.Equal(4, dl.GetLastEmployeeMovimentsFrominterval(ana.IdEmployees + "," + rui.IdEmployees, day, day.AddDays(1).AddSeconds(-1), true).Rows.Count);
@@ -196,10 +163,10 @@ namespace TimeTrack.Tests
         [Fact]
         public void ApproveMovimentsAdmin_OneClockingApprovedAndOneRefused()
         {
-            var employee = NewEmployee();
-            var browser = SignIn();
-            AddClocking(browser, employee, "08/12/2026", "09:00", EntryWork, false);
-            AddClocking(browser, employee, "08/12/2026", "17:00", ExitWork, false);
+            var employee = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
+            AttendanceJobsTests.AddClocking(browser, employee, "08/12/2026", "09:00", EntryWork, false);
+            AttendanceJobsTests.AddClocking(browser, employee, "08/12/2026", "17:00", ExitWork, false);
 
             browser.Get("Employees/ApproveMovimentsAdmin.aspx");
             browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() } }, "ASPxButton2");
@@ -219,8 +186,8 @@ namespace TimeTrack.Tests
         [Fact]
         public void MaterialRequest_MadeInDetailsThenApprovedInTheList()
         {
-            var employee = NewEmployee();
-            var browser = SignIn();
+            var employee = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
             string description = "Botas " + Guid.NewGuid().ToString("N").Substring(0, 6);
             browser.Get("MaterialRequest/MaterialRequestDetails.aspx");
             browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$F", employee.IdEmployees.ToString() }, { "ASPxTextBoxSize", "43" }, { "ASPxTextBoxQuantity", "2" }, { "ctl00$MainContent$ASPxMemoDescription", description } }, "ButtonSave");
@@ -246,10 +213,10 @@ namespace TimeTrack.Tests
         [Fact]
         public void EmployeesTreatment_DaysAbsencesPanelOpensOnThatEmployeeAndDay_AndListsAnAbsenceAddedThere()
         {
-            var employee = NewEmployee();
-            var browser = SignIn();
+            var employee = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
             AttendanceJobsTests.GiveScheduleForMonth(employee, AttendanceJobsTests.NewSchedule(browser), 2026, 12);
-            AddClocking(browser, employee, "10/12/2026", "09:00", EntryWork, true);
+            AttendanceJobsTests.AddClocking(browser, employee, "10/12/2026", "09:00", EntryWork, true);
             browser.Get("Attendance/EmployeesTreatment.aspx");
             browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "10/12/2026" }, { "ASPxDateEdit2", "10/12/2026" } }, "ASPxButtonRecalc");
 
@@ -271,10 +238,10 @@ namespace TimeTrack.Tests
         [Fact]
         public void EmployeeWorkResumeNew_DayIsValidatedFromItsRow()
         {
-            var employee = NewEmployee();
-            var browser = SignIn();
-            AddClocking(browser, employee, "03/12/2026", "09:00", EntryWork, true);
-            AddClocking(browser, employee, "03/12/2026", "17:00", ExitWork, true);
+            var employee = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
+            AttendanceJobsTests.AddClocking(browser, employee, "03/12/2026", "09:00", EntryWork, true);
+            AttendanceJobsTests.AddClocking(browser, employee, "03/12/2026", "17:00", ExitWork, true);
             browser.Get("Attendance/EmployeeWorkResumeNew.aspx");
             var fields = new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "03/12/2026" }, { "ASPxDateEdit2", "03/12/2026" } };
             browser.Post(fields, "ASPxButtonConsult");
@@ -289,8 +256,8 @@ namespace TimeTrack.Tests
         [Fact]
         public void EmployeesDataAssignment_SelectedRowGetsAClockingFromTheMovementsPanel()
         {
-            var employee = NewEmployee();
-            var browser = SignIn();
+            var employee = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
             browser.Get("Employees/EmployeesDataAssignment.aspx");
             var index = System.Text.RegularExpressions.Regex.Match(Row(browser.Html, employee.Name), @"ASPxGridView1\$S"" value=""(\d+)""").Groups[1].Value;
             browser.Post(new Dictionary<string, string> { { "ASPxGridView1$S", index }, { "ctl00$MainContent$ASPxComboBoxAction", "20" } }, "Button1");
@@ -305,10 +272,10 @@ namespace TimeTrack.Tests
         [Fact]
         public void EmployeesDataAssignment_SelectedRowGetsADailyPlanFromTheSchedulePanel()
         {
-            var employees = new[] { NewEmployee(), NewEmployee() };
+            var employees = new[] { MovementPanelsTests.NewEmployee(), MovementPanelsTests.NewEmployee() };
             var schedule = new ScheduleDto { Name = "Plano " + employees[1].Name, Enabled = true, AvailableToAllDepartments = true, EntryHour = new DateTime(2000, 1, 1, 9, 0, 0), ExitHour = new DateTime(2000, 1, 1, 17, 0, 0), MinWorkHours = new DateTime(2000, 1, 1, 8, 0, 0) };
             Assert.True(db.AddScheduleDto(schedule));
-            var browser = SignIn();
+            var browser = portal.SignedIn();
             browser.Get("Employees/EmployeesDataAssignment.aspx");
             var index = System.Text.RegularExpressions.Regex.Match(Row(browser.Html, employees[1].Name), @"ASPxGridView1\$S"" value=""(\d+)""").Groups[1].Value;
             browser.Post(new Dictionary<string, string> { { "ASPxGridView1$S", index }, { "ctl00$MainContent$ASPxComboBoxAction", "2" } }, "Button1");
@@ -324,10 +291,10 @@ namespace TimeTrack.Tests
         [Fact]
         public void EmployeesCostCenterAllocation_RowIsDeleted()
         {
-            var employee = NewEmployee();
+            var employee = MovementPanelsTests.NewEmployee();
             var day = new DateTime(2026, 12, 14);
             dl.AddEmployeesCostCenterAllocation(employee.IdEmployees.ToString(), Oids.idCostCenter.ToString(), day, day.AddDays(1).AddSeconds(-1));
-            var browser = SignIn();
+            var browser = portal.SignedIn();
             browser.Get("Employees/EmployeesCostCenterAllocation.aspx");
             browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEditStartDate", "14/12/2026" }, { "ASPxDateEditEndDate", "14/12/2026" } }, "ASPxButtonConsult");
 
@@ -340,12 +307,12 @@ namespace TimeTrack.Tests
         {
             var department = new DepartmentDto { Name = "Resumo " + Guid.NewGuid().ToString("N").Substring(0, 8), IdFather = Oids.idDepartment };
             Assert.True(db.AddDepartmentDto(department));
-            var employees = new[] { NewEmployee(department.IdDepartment), NewEmployee(department.IdDepartment) }.OrderBy(x => x.Name).ToArray();
-            var browser = SignIn();
+            var employees = new[] { MovementPanelsTests.NewEmployee(department: department.IdDepartment), MovementPanelsTests.NewEmployee(department: department.IdDepartment) }.OrderBy(x => x.Name).ToArray();
+            var browser = portal.SignedIn();
             for (int i = 0; i < 2; i++)
             {
-                AddClocking(browser, employees[i], "02/12/2026", "08:1" + i, EntryWork, true);
-                AddClocking(browser, employees[i], "02/12/2026", "16:4" + i, ExitWork, true);
+                AttendanceJobsTests.AddClocking(browser, employees[i], "02/12/2026", "08:1" + i, EntryWork, true);
+                AttendanceJobsTests.AddClocking(browser, employees[i], "02/12/2026", "16:4" + i, ExitWork, true);
                 browser.Get("Attendance/EmployeeWorkResumeNew.aspx");
                 var fields = new Dictionary<string, string> { { Tree, employees[i].IdEmployees.ToString() }, { "ASPxDateEdit1", "02/12/2026" }, { "ASPxDateEdit2", "02/12/2026" } };
                 browser.Post(fields, "ASPxButtonConsult");
@@ -365,8 +332,8 @@ namespace TimeTrack.Tests
         [Fact]
         public void MaterialRequest_TakesAFile()
         {
-            var employee = NewEmployee();
-            var browser = SignIn();
+            var employee = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
             browser.Get("MaterialRequest/MaterialRequestDetails.aspx");
             Assert.Contains("size-chart.txt", browser.PostFile("size-chart.txt", new byte[] { 1, 2, 3 }));
             browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$F", employee.IdEmployees.ToString() }, { "ASPxTextBoxSize", "40" }, { "ASPxTextBoxQuantity", "1" } }, "ButtonSave");
@@ -379,15 +346,11 @@ namespace TimeTrack.Tests
         {
             // The portal's clock is the configured zone (an id this machine knows); the employee and its
             // user are made through the data layer, as no page of the first commit makes them.
-            var admin = SignIn();
+            var admin = portal.SignedIn();
             admin.Get("Configurations/Configuration.aspx");
             admin.Post(new Dictionary<string, string> { { "ctl00$MainContent$ASPxComboBoxGmtTime", "Europe/Lisbon" } }, "ButtonSave");
-            var employee = NewEmployee();
-            var user = new UserDto { IdEmployees = employee.IdEmployees, Name = employee.Name, Username = employee.Name, Password = "21232f297a57a5a743894a0e4a801fc3" };
-            Assert.True(db.AddUserDto(user));
-            Assert.True(db.AddUserRoleDto(new UserRoleDto { IdUsers = user.IdUsers, IdRoles = new Guid("92146e9b-5e40-4130-8b6e-00d72f684a16") }));
-            var browser = new Browser(portal.BaseUrl);
-            portal.SignIn(browser, employee.Name, "admin");
+            var employee = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn(MovementPanelsTests.NewUser(employee, "admin", role: Oids.idRolesAdmin).Username, "admin");
             browser.Get("Employees/PanelMakeMovement.aspx");
 
             // What the view's script posts for Entry work and then Exit work.

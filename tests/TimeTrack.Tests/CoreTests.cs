@@ -118,16 +118,7 @@ namespace TimeTrack.Tests
         public void UserWithSomeFunctionsSeesOnlyTheirItemsAndIsRefusedElsewhere()
         {
             // The role, employee and user, made with the project's data layer on the portal's database.
-            var db = new DataLayerDtos("Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database, "");
-            string login = "limited" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            var role = new RoleDto { Name = login };
-            Assert.True(db.AddRoleDto(role));
-            Assert.True(db.AddFunctionRoleDto(new FunctionRoleDto { IdRoles = role.IdRoles, IdFunctions = Oids.idFunctionstimetrackPortalEmployeesRead }));
-            var employee = new EmployeeDto { Name = login, Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
-            Assert.True(db.AddEmployeeDto(employee));
-            var user = new UserDto { IdEmployees = employee.IdEmployees, Name = login, Username = login, Password = SharedUtils.GetMd5Hash("Secret-1") };
-            Assert.True(db.AddUserDto(user));
-            Assert.True(db.AddUserRoleDto(new UserRoleDto { IdUsers = user.IdUsers, IdRoles = role.IdRoles }));
+            string login = MovementPanelsTests.NewUser(MovementPanelsTests.NewEmployee("limited"), "Secret-1", functions: new[] { Oids.idFunctionstimetrackPortalEmployeesRead }).Username;
 
             var browser = new Browser(portal.BaseUrl);
             portal.SignIn(browser, login, "Secret-1");
@@ -155,7 +146,7 @@ namespace TimeTrack.Tests
         }
 
         // A sign-in's Logic: parameters and lookup tables (schedules among them) loaded from the database.
-        static Logic SignIn()
+        internal static Logic SignIn()
         {
             var logic = new Logic("", "", DatabaseFixture.ConnectionString, false, Path.GetTempPath(), "PT", "1.0.0.0", false);
             logic.LoadParameters(Path.GetTempPath());

@@ -28,21 +28,13 @@ namespace TimeTrack.Tests
         static readonly DataLayer.DataLayerDtos db = new DataLayer.DataLayerDtos(Connection, "");
         static readonly DataLayer.DataLayer dl = new DataLayer.DataLayer("", "", Connection, false);
 
-        Browser SignIn()
-        {
-            var browser = new Browser(portal.BaseUrl);
-            portal.SignIn(browser);
-            Assert.DoesNotContain("FormLogin.aspx", browser.Url);
-            return browser;
-        }
-
         [Fact]
         public void DashboardBI_CopiesTheGenericTemplatesToTheClientFolder_AndListsItsDataSources()
         {
             string template = "Generic" + Guid.NewGuid().ToString("N");
             File.WriteAllText(Path.Combine(portal.Site, "DashboardBI", "GenericTemplates", template + ".xml"), "<Dashboard />");
 
-            string html = SignIn().Get("DashboardBI.aspx");
+            string html = portal.SignedIn().Get("DashboardBI.aspx");
 
             Assert.True(File.Exists(Path.Combine(portal.Site, "DashboardBI", "ClientTemplates", template + ".xml")));
             Assert.Contains("<li>" + template + "</li>", html);
@@ -53,8 +45,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void TeleworkDashboardSource_ListsATeleworkMovement_WithItsPicturesCount()
         {
-            var employee = new EmployeeDto { Name = "T" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
-            Assert.True(db.AddEmployeeDto(employee));
+            var employee = MovementPanelsTests.NewEmployee();
             // A telework clocking, as the telework app leaves it: the entry and its picture (of type 1: the dashboard's
             // last-picture file of a type 0 one is written by GDI+, which gets the portal's backslash path unmapped on Mono).
             var date = DateTime.Now.AddMinutes(-1);
@@ -62,20 +53,12 @@ namespace TimeTrack.Tests
             string idMovement = dl.addMoviment(date, employee.IdEmployees.ToString(), "47dbbf47-5a16-4c7b-85eb-f85f88e83cce", "", "", "", "", "0", "38.7", "-9.1", true, true);
             Assert.True(db.AddTeleworkPictureDto(new TeleworkPictureDto { IdEmployees = employee.IdEmployees, IdMoviments = Guid.Parse(idMovement), Date = date, ImageName = "t", Type = 1 }));
 
-            string json = SignIn().Get("Telework/DashTeleworkSource.aspx");
+            string json = portal.SignedIn().Get("Telework/DashTeleworkSource.aspx");
 
             Assert.StartsWith("[{", json);
             Assert.Contains("{\"ID\": \"" + idMovement + "\",\"idEmployee\": \"" + employee.IdEmployees + "\",\"divMovimentType\": \"divMovimentType\",\"EmployeeClass\": \"green\", \"Name\": \"" + employee.Name + "\"", json);
             Assert.Contains("\"Coordinates\": \"38.7, -9.1\"", json);
             Assert.Contains("\"TotalImages\": \"1\"", json);
-        }
-
-        static EmployeeDto NewEmployee(DateTime? birth = null)
-        {
-            var employee = new EmployeeDto { Name = "D" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
-            if (birth != null) employee.DateBirthDecrypt = birth.Value;
-            Assert.True(db.AddEmployeeDto(employee));
-            return employee;
         }
 
         // A page method of the home dashboard, posted as JSON as the view's script (ASP.NET AJAX's PageMethods) posts it.
@@ -108,8 +91,8 @@ namespace TimeTrack.Tests
             var birthdays = db.GetAllParameterDto().Single(p => p.Name == "portalShowBirthdays");
             birthdays.Value = "True";
             Assert.True(db.UpdateParameterDto(birthdays));
-            var ana = NewEmployee();
-            var rui = NewEmployee(DateTime.Today.AddYears(-30));
+            var ana = MovementPanelsTests.NewEmployee();
+            var rui = MovementPanelsTests.NewEmployee(birth: DateTime.Today.AddYears(-30));
             string anaClocking = Clocking(ana), ruiClocking = Clocking(rui);
             var month = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
             WorkedDay(ana, month, 6);
@@ -123,7 +106,7 @@ namespace TimeTrack.Tests
             Assert.NotEqual("-1", dl.InsertWarningAndEmployeeDeps(title, "Body", DateTime.Now.AddMinutes(-1), DateTime.Now, to, ana.IdEmployees.ToString()));
             dl.AddMailBox(Oids.idEmployee.ToString(), "", DateTime.Now, message, false);
 
-            var browser = SignIn();
+            var browser = portal.SignedIn();
             Assert.Contains("Dashboard.js", browser.Get("Common/DashboardStack.aspx"));
             string json = DashboardData(browser, month);
             Assert.Contains("\"ID\":\"" + anaClocking + "\",\"idEmployee\":\"" + ana.IdEmployees + "\"", Source(json, "dataSourceMoviments"));
@@ -144,13 +127,8 @@ namespace TimeTrack.Tests
         [Fact]
         public void Warning_MarkedReadByItsEmployee_OnTheirDashboard()
         {
-            var employee = NewEmployee();
-            string login = employee.Name.ToLowerInvariant();
-            var user = new UserDto { IdEmployees = employee.IdEmployees, Name = login, Username = login, Password = SharedUtils.GetMd5Hash("Secret-1") };
-            Assert.True(db.AddUserDto(user));
-            var role = new RoleDto { Name = login };
-            Assert.True(db.AddRoleDto(role));
-            Assert.True(db.AddUserRoleDto(new UserRoleDto { IdUsers = user.IdUsers, IdRoles = role.IdRoles }));
+            var employee = MovementPanelsTests.NewEmployee();
+            string login = MovementPanelsTests.NewUser(employee, "Secret-1", employee.Name.ToLowerInvariant()).Username;
             var to = new DataTable();
             to.Columns.Add("idEmployees", typeof(string));
             to.Rows.Add(employee.IdEmployees.ToString());

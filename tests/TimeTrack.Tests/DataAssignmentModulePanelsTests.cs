@@ -33,8 +33,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void DocumentsType_TickedForTwoEmployees_EachHasItAndNoLongerAllowsAllTypes()
         {
-            var employees = Enumerable.Range(0, 3).Select(i => new EmployeeDto { Name = "DT" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true }).ToList();
-            employees.ForEach(e => Assert.True(db.AddEmployeeDto(e)));
+            var employees = Enumerable.Range(0, 3).Select(i => MovementPanelsTests.NewEmployee()).ToList();
             var type = new DocumentTypeDto { Name = "Tipo " + employees[0].Name };
             Assert.True(db.AddDocumentTypeDto(type));
             var browser = new Browser(portal.BaseUrl);

@@ -18,18 +18,11 @@ namespace TimeTrack.Tests
         readonly PortalFixture portal;
         public DataAssignmentPanelsTests(PortalFixture portal) { this.portal = portal; }
 
-        static EmployeeDto NewEmployee()
-        {
-            var employee = new EmployeeDto { Name = "D" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), City = Oids.idCity, Enable = true };
-            Assert.True(db.AddEmployeeDto(employee));
-            return employee;
-        }
-
         [Fact]
         public void TwoTickedEmployees_GetTheDepartmentAndTheLeaderOfThePanels()
         {
-            var employees = new[] { NewEmployee(), NewEmployee() };
-            var leader = NewEmployee();
+            var employees = new[] { MovementPanelsTests.NewEmployee(), MovementPanelsTests.NewEmployee() };
+            var leader = MovementPanelsTests.NewEmployee();
             var department = new DepartmentDto { Name = "Atribuição " + employees[0].Name, IdFather = Oids.idDepartment };
             Assert.True(db.AddDepartmentDto(department));
             var browser = new Browser(portal.BaseUrl);

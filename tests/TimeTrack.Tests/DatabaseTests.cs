@@ -43,6 +43,14 @@ namespace TimeTrack.Tests
 
             Database = new DataLayerDtos(ConnectionString, "");
         }
+
+        /// <summary>An employee of that number and name (and RH number, if given), made by the data layer on the database.</summary>
+        internal static EmployeeDto AddEmployee(DataLayerDtos db, int number, string name, string rhEmployeeNumber = "")
+        {
+            var employee = new EmployeeDto { Number = number, Name = name, RhEmployeeNumber = rhEmployeeNumber };
+            Assert.True(db.AddEmployeeDto(employee));
+            return employee;
+        }
     }
 
     [CollectionDefinition("Database")]

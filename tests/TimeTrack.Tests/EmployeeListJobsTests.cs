@@ -23,14 +23,6 @@ namespace TimeTrack.Tests
         readonly PortalFixture portal;
         public EmployeeListJobsTests(PortalFixture portal) { this.portal = portal; }
 
-        // No page of the first commit makes an employee: the data layer does, before the sign-in loads the list.
-        static EmployeeDto NewEmployee(bool enable)
-        {
-            var employee = new EmployeeDto { Name = "L" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = enable };
-            Assert.True(db.AddEmployeeDto(employee));
-            return employee;
-        }
-
         static string Grid(string html)
         {
             int start = html.IndexOf("id=\"ctl00_MainContent_ASPxGridView1\"");
@@ -40,8 +32,8 @@ namespace TimeTrack.Tests
         [Fact]
         public void List_ShowsActiveEmployees_InactiveCheckboxShowsDisabledOnes_AndItsButtonActivates()
         {
-            var active = NewEmployee(true);
-            var disabled = NewEmployee(false);
+            var active = MovementPanelsTests.NewEmployee();
+            var disabled = MovementPanelsTests.NewEmployee(enable: false);
             var browser = new Browser(portal.BaseUrl);
             portal.SignIn(browser);
 

@@ -45,13 +45,6 @@ namespace TimeTrack.Tests
             return Path.Combine(dir, name);
         }
 
-        EmployeeDto AddEmployee(int number, string name)
-        {
-            var employee = new EmployeeDto { Number = number, Name = name, RhEmployeeNumber = "RH" + number };
-            Assert.True(db.AddEmployeeDto(employee));
-            return employee;
-        }
-
         ReasonDto AddReason(string code, string name)
         {
             var reason = new ReasonDto { Code = code, Name = name, Description = name };
@@ -79,7 +72,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void SAP_AbsencesFileHoldsTheEmployeesAbsences()
         {
-            var employee = AddEmployee(9101, "Ana Ausência");
+            var employee = DatabaseFixture.AddEmployee(db, 9101, "Ana Ausência", "RH9101");
             AddAbsence(employee, AddReason("D91", "Doença"), new DateTime(2024, 3, 4, 9, 0, 0), new DateTime(2024, 3, 4, 17, 0, 0), 8);
 
             var sap = new SAP(logic);
@@ -93,7 +86,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void SAP_ExtraHoursFileHoldsTheEmployeesExtraHours()
         {
-            var employee = AddEmployee(9102, "Rui Extra");
+            var employee = DatabaseFixture.AddEmployee(db, 9102, "Rui Extra", "RH9102");
             AddExtraHours(employee, "HE92", new DateTime(2024, 3, 5), 2.5m);
 
             var sap = new SAP(logic);
@@ -108,7 +101,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void SAP_PresencesAndNightWorkFilesHoldTheWorkedDays()
         {
-            var employee = AddEmployee(9103, "Eva Turno");
+            var employee = DatabaseFixture.AddEmployee(db, 9103, "Eva Turno", "RH9103");
             Assert.True(db.AddWorkResumeDto(new WorkResumeDto
             {
                 IdEmployee = employee.IdEmployees,
@@ -132,7 +125,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void SAP_MovimentsFileHoldsTheClockings()
         {
-            var employee = AddEmployee(9104, "Luís Picagem");
+            var employee = DatabaseFixture.AddEmployee(db, 9104, "Luís Picagem", "RH9104");
             Assert.True(db.AddMovementDto(new MovementDto { IdEmployee = employee.IdEmployees, Date = new DateTime(2024, 3, 7, 8, 58, 0), Approved = true }));
             Assert.True(db.AddMovementDto(new MovementDto { IdEmployee = employee.IdEmployees, Date = new DateTime(2024, 3, 7, 17, 3, 0), Approved = true }));
             Assert.True(db.AddMovementDto(new MovementDto { IdEmployee = employee.IdEmployees, Date = new DateTime(2024, 3, 7, 12, 0, 0), Ignored = true }));
@@ -147,7 +140,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void SAP_IdsAndContingentsFilesHoldTheEmployee()
         {
-            var employee = AddEmployee(9105, "Rita Férias");
+            var employee = DatabaseFixture.AddEmployee(db, 9105, "Rita Férias", "RH9105");
             Assert.True(db.AddVacationResumeDto(new VacationResumeDto { IdEmployee = employee.IdEmployees, Year = 2024, Total = 22, Used = 3, Older = 2 }));
 
             var sap = new SAP(logic);
@@ -163,7 +156,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void SAP_ChangeScaleFileHoldsTheEmployeesScales()
         {
-            var employee = AddEmployee(9106, "Nuno Escala");
+            var employee = DatabaseFixture.AddEmployee(db, 9106, "Nuno Escala", "RH9106");
             var profile = new ProfileDto { Code = "ESC96", Name = "Escala 96", Enabled = true };
             Assert.True(db.AddProfileDto(profile));
             Assert.True(db.AddEmployeeProfileDto(new EmployeeProfileDto { IdEmployee = employee.IdEmployees, IdProfile = profile.IdProfile, DataInit = new DateTime(2024, 1, 1), DataEnd = new DateTime(2024, 12, 31) }));
@@ -177,7 +170,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void SAP_CsvHoldsAbsencesAndExtraHoursUnderATitleLine()
         {
-            var employee = AddEmployee(9107, "Sara Csv");
+            var employee = DatabaseFixture.AddEmployee(db, 9107, "Sara Csv", "RH9107");
             AddAbsence(employee, AddReason("D97", "Consulta"), new DateTime(2024, 3, 8, 9, 0, 0), new DateTime(2024, 3, 8, 12, 0, 0), 3);
             AddExtraHours(employee, "HE97", new DateTime(2024, 3, 9), 1.5m);
 
@@ -216,7 +209,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void SAP_EmployeesDepartmentsImportMovesTheEmployees()
         {
-            var employee = AddEmployee(9108, "Tiago Mudança");
+            var employee = DatabaseFixture.AddEmployee(db, 9108, "Tiago Mudança", "RH9108");
             var department = new DepartmentDto { Code = "DEP00098", Name = "Qualidade", IdFather = Oids.idDepartment };
             Assert.True(db.AddDepartmentDto(department));
             string path = TempFile("funcionarios_departamentos.txt");
@@ -277,7 +270,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void PowerGestAndCentralGestFilesHoldLateExtraHoursAndAbsences()
         {
-            var employee = AddEmployee(9110, "Paula Gest");
+            var employee = DatabaseFixture.AddEmployee(db, 9110, "Paula Gest", "RH9110");
             AddAbsence(employee, AddReason("D910", "Falta"), new DateTime(2024, 3, 11, 9, 0, 0), new DateTime(2024, 3, 11, 13, 0, 0), 4);
             AddExtraHours(employee, "HE910", new DateTime(2024, 3, 12), 2m);
 
@@ -302,7 +295,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void PrimaveraAndGiafFilesHoldTheRowsInTheirColumns()
         {
-            var employee = AddEmployee(9111, "Gil Giaf");
+            var employee = DatabaseFixture.AddEmployee(db, 9111, "Gil Giaf", "RH9111");
             AddAbsence(employee, AddReason("D911", "Falta"), new DateTime(2024, 3, 13, 9, 0, 0), new DateTime(2024, 3, 13, 11, 30, 0), 2);
             var giaf = new GIAF(logic);
             DataTable table = giaf.GetAbsencesAndExtraHours(employee.IdEmployees.ToString(), Start, End);
@@ -327,14 +320,6 @@ namespace TimeTrack.Tests
         readonly PortalFixture portal;
         public ExportPageTests(PortalFixture portal) { this.portal = portal; }
 
-        static Browser SignIn(PortalFixture portal)
-        {
-            var browser = new Browser(portal.BaseUrl);
-            portal.SignIn(browser);
-            Assert.DoesNotContain("FormLogin.aspx", browser.Url);
-            return browser;
-        }
-
         [Theory]
         [InlineData("ImportExport/SAPExportAbsences.aspx")]
         [InlineData("ImportExport/SAPImportDepartments.aspx")]
@@ -342,7 +327,7 @@ namespace TimeTrack.Tests
         [InlineData("ImportExport/Primavera.aspx")]
         public void ExportPageRefusesWithoutTheExportModule(string url)
         {
-            var browser = SignIn(portal);
+            var browser = portal.SignedIn();
             browser.Get(url);
 
             Thread.CurrentThread.CurrentUICulture = new CultureInfo("pt-PT");
@@ -360,12 +345,6 @@ namespace TimeTrack.Tests
     [Collection("Database")]
     public class ExportPageFileTests
     {
-        class TreeTemplate : System.Web.UI.ITemplate
-        {
-            public System.Web.UI.Control Tree;
-            public void InstantiateIn(System.Web.UI.Control container) { container.Controls.Add(Tree); }
-        }
-
         readonly DataLayerDtos db;
         readonly Logic logic;
 
@@ -402,15 +381,8 @@ namespace TimeTrack.Tests
             timeTrack.DownloadsPath = downloads;
             timeTrack.DownloadsUrl = "/Content/Public/Downloads/";
 
-            var tree = new DevExpress.Web.ASPxTreeList.ASPxTreeList { ID = "TreeDeps", KeyFieldName = "Id", ParentFieldName = "FatherId" };
-            tree.DataSource = new List<TreeDto> { new TreeDto { Id = employee.IdEmployees, Number = employee.Number.ToString(), Name = employee.Name, Type = time.track.utils.Enums.TreeChildType.Employee, RhNumber = employee.RhEmployeeNumber } };
-            tree.DataBind();
-            tree.Nodes[0].Selected = true;
-            var selectionTree = (SelectionTree)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(SelectionTree));
-            typeof(SelectionTree).GetField("ddNodes", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .SetValue(selectionTree, new DevExpress.Web.ASPxDropDownEdit { DropDownWindowTemplate = new TreeTemplate { Tree = tree } });
+            ImportFileTests.SelectInTree(page, employee);
             var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
-            pageType.GetField("SelectionTree", flags).SetValue(page, selectionTree);
             ((DevExpress.Web.ASPxDateEdit)pageType.GetField("ASPxDateEdit1", flags).GetValue(page)).Date = start;
             ((DevExpress.Web.ASPxDateEdit)pageType.GetField("ASPxDateEdit2", flags).GetValue(page)).Date = end;
 

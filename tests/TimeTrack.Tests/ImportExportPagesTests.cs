@@ -22,12 +22,6 @@ namespace TimeTrack.Tests
     [Collection("Database")]
     public class ImportExportPagesTests
     {
-        class TreeTemplate : System.Web.UI.ITemplate
-        {
-            public System.Web.UI.Control Tree;
-            public void InstantiateIn(System.Web.UI.Control container) { container.Controls.Add(Tree); }
-        }
-
         /// <summary>A request whose site folder is the given folder, as the host maps it.</summary>
         class SiteRequest : System.Web.Hosting.SimpleWorkerRequest
         {
@@ -101,13 +95,7 @@ namespace TimeTrack.Tests
             timeTrack.DownloadsUrl = "/Content/Public/Downloads/";
             timeTrack.ExcelPath = downloads;
 
-            var tree = new DevExpress.Web.ASPxTreeList.ASPxTreeList { ID = "TreeDeps", KeyFieldName = "Id", ParentFieldName = "FatherId" };
-            tree.DataSource = employees.Select(e => new TreeDto { Id = e.IdEmployees, Number = e.Number.ToString(), Name = e.Name, Type = time.track.utils.Enums.TreeChildType.Employee, RhNumber = e.RhEmployeeNumber }).ToList();
-            tree.DataBind();
-            foreach (var node in tree.Nodes.Cast<DevExpress.Web.ASPxTreeList.TreeListNode>()) node.Selected = true;
-            var selectionTree = (SelectionTree)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(SelectionTree));
-            typeof(SelectionTree).GetField("ddNodes", Flags).SetValue(selectionTree, new DevExpress.Web.ASPxDropDownEdit { DropDownWindowTemplate = new TreeTemplate { Tree = tree } });
-            pageType.GetField("SelectionTree", Flags)?.SetValue(page, selectionTree);
+            ImportFileTests.SelectInTree(page, employees);
             if (pageType.GetField("ASPxDateEdit1", Flags)?.GetValue(page) is DevExpress.Web.ASPxDateEdit from) from.Date = Start;
             if (pageType.GetField("ASPxDateEdit2", Flags)?.GetValue(page) is DevExpress.Web.ASPxDateEdit to) to.Date = End;
             // The kind of records, as the views list them (0 all, 1 extra hours, 2 absences, 3 vacations): all.
@@ -290,15 +278,6 @@ namespace TimeTrack.Tests
             Assert.Equal(new DateTime(2023, 1, 31), second.ExitDateDecrypt.Date);
         }
 
-        static int FreePort()
-        {
-            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         static void Fill(System.Web.UI.Page page, params (string Field, string Text)[] boxes)
         {
             foreach (var box in boxes)
@@ -309,7 +288,7 @@ namespace TimeTrack.Tests
         public void EticadataEmployeesArePulledFromTheStandInAndAdded()
         {
             int number = 100000 + new Random().Next(800000);
-            using (var eticadata = new Eticadata.EticadataService(FreePort(), "portal", "secret", "EMP1"))
+            using (var eticadata = new Eticadata.EticadataService(ImportTests.FreePort(), "portal", "secret", "EMP1"))
             {
                 eticadata.AddEmployee(number, "Ana Maria Silva", "Rua A", "1000-001", "Lisboa", "210000000", "910000000", "ana@empresa.pt", false);
                 eticadata.AddEmployee(number + 1, "Rui Costa", "Rua B", "4000-001", "Porto", "220000000", "920000000", "rui@empresa.pt", true);
@@ -333,7 +312,7 @@ namespace TimeTrack.Tests
         public void TalentiaEmployeesArePulledFromTheStandInAndAdded()
         {
             int number = 100000 + new Random().Next(800000);
-            using (var talentia = new Talentia.TalentiaService(FreePort(), "portal", "secret"))
+            using (var talentia = new Talentia.TalentiaService(ImportTests.FreePort(), "portal", "secret"))
             {
                 talentia.AddPerson("P1", number.ToString(), "Eva Sousa", "F", "1990-05-04", new DateTime(2020, 3, 1), new DateTime(2030, 12, 31));
                 talentia.AddPerson("P2", (number + 1).ToString(), "Luis Neves", "M", "1985-01-20", new DateTime(2021, 6, 15), new DateTime(2001, 1, 1));
@@ -356,7 +335,7 @@ namespace TimeTrack.Tests
         public void TalentiaClockingsArePushedToTheStandIn()
         {
             var employees = TwoEmployees(out int number);
-            using (var talentia = new Talentia.TalentiaService(FreePort(), "portal", "secret"))
+            using (var talentia = new Talentia.TalentiaService(ImportTests.FreePort(), "portal", "secret"))
             {
                 talentia.Start();
 

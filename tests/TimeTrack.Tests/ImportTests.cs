@@ -186,14 +186,18 @@ namespace TimeTrack.Tests
             logic = SignedInLogic();
         }
 
-        /// <summary>The project's logic on the test database, signed in as the administrator as FormLogin signs in.</summary>
-        internal static Logic SignedInLogic()
+        /// <summary>
+        /// The project's logic on the test database (or the database given), signed in as the administrator as FormLogin signs in;
+        /// with details, also the user's lists and menus that the sign-in loads next (LoadDetails).
+        /// </summary>
+        internal static Logic SignedInLogic(string connection = null, bool details = false)
         {
-            var logic = new Logic("", "", DatabaseFixture.ConnectionString, false, Path.GetTempPath(), "PT", "1.0.0.0", false);
+            var logic = new Logic("", "", connection ?? DatabaseFixture.ConnectionString, false, Path.Combine(PortalFixture.Root, "site") + "/", "PT", "1.0.0.0", false);
             // As TimeTrack.LoadParameters loads them at sign-in: the lookup tables, then the parameters.
             logic.Parameters.AllAuxTab = logic.DbMethods.getAllAuxTables("4a4ba34f-3395-4544-843c-db227dd9c1fb");
             logic.LoadParameters(Path.GetTempPath());
             logic.LoadEmployeeDetails("Portal", logic.Database.GetUserDto(login: "admin", password: "admin"));
+            if (details) logic.LoadDetails(true);
             Assert.NotNull(logic.EmployeeDetails);
             return logic;
         }
@@ -226,18 +230,24 @@ namespace TimeTrack.Tests
             return page;
         }
 
-        internal static void Click(object page, string handler)
+        /// <summary>A field of the page: a control its view declares.</summary>
+        internal static T Field<T>(object page, string name) => (T)page.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(page);
+
+        /// <summary>Calls a method of the page, throwing what it throws.</summary>
+        internal static object Call(object page, string method, params object[] args)
         {
             try
             {
-                page.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
-                    .Invoke(page, new object[] { page, EventArgs.Empty });
+                return page.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(page, args);
             }
             catch (TargetInvocationException ex)
             {
                 System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+                throw;
             }
         }
+
+        internal static void Click(object page, string handler) => Call(page, handler, page, EventArgs.Empty);
 
         /// <summary>The scripts the page registered to run at start-up: the toast of ShowAlertBox.</summary>
         internal static string Toast(System.Web.UI.Page page)
@@ -268,6 +278,19 @@ namespace TimeTrack.Tests
         {
             public System.Web.UI.Control Tree;
             public void InstantiateIn(System.Web.UI.Control container) { container.Controls.Add(Tree); }
+        }
+
+        /// <summary>The page's selection tree (where it has one) holding the employees, all of them ticked, as a user ticks them.</summary>
+        internal static void SelectInTree(System.Web.UI.Page page, params time.track.logic.Dtos.EmployeeDto[] employees)
+        {
+            var tree = new DevExpress.Web.ASPxTreeList.ASPxTreeList { ID = "TreeDeps", KeyFieldName = "Id", ParentFieldName = "FatherId" };
+            tree.DataSource = employees.Select(e => new time.track.logic.Dtos.TreeDto { Id = e.IdEmployees, Number = e.Number.ToString(), Name = e.Name, Type = time.track.utils.Enums.TreeChildType.Employee, RhNumber = e.RhEmployeeNumber }).ToList();
+            tree.DataBind();
+            foreach (DevExpress.Web.ASPxTreeList.TreeListNode node in tree.Nodes)
+                node.Selected = true;
+            var selectionTree = (SelectionTree)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(SelectionTree));
+            typeof(SelectionTree).GetField("ddNodes", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(selectionTree, new ASPxDropDownEdit { DropDownWindowTemplate = new TreeTemplate { Tree = tree } });
+            page.GetType().GetField("SelectionTree", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.SetValue(page, selectionTree);
         }
 
         /// <summary>The uMan page with the service's address, login "portal" and the password in its boxes.</summary>
@@ -316,13 +339,7 @@ namespace TimeTrack.Tests
                     "", logic.EmployeeDetails.User.IdUsers.ToString(), "", "0", "", "", true, true, false, true, 0, true, ""));
 
             var page = UManPage<uManWSExportMovements>(logic, url, password);
-            var tree = new DevExpress.Web.ASPxTreeList.ASPxTreeList { ID = "TreeDeps", KeyFieldName = "Id", ParentFieldName = "FatherId" };
-            tree.DataSource = new List<time.track.logic.Dtos.TreeDto> { new time.track.logic.Dtos.TreeDto { Id = employee.IdEmployees, Number = number.ToString(), Name = employee.Name, Type = time.track.utils.Enums.TreeChildType.Employee } };
-            tree.DataBind();
-            tree.Nodes[0].Selected = true;
-            var selectionTree = (SelectionTree)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(SelectionTree));
-            typeof(SelectionTree).GetField("ddNodes", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(selectionTree, new ASPxDropDownEdit { DropDownWindowTemplate = new TreeTemplate { Tree = tree } });
-            typeof(uManWSExportMovements).GetField("SelectionTree", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page, selectionTree);
+            SelectInTree(page, employee);
             foreach (var edit in new[] { "ASPxDateEdit1", "ASPxDateEdit2" })
                 ((ASPxDateEdit)typeof(uManWSExportMovements).GetField(edit, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page)).Date = new DateTime(2024, 5, 2);
             Click(page, "ButtonImport_Click");

@@ -64,13 +64,7 @@ namespace TimeTrack.Tests
         public void OwnDataUserWithOnlyTheChat_OpensEveryMenuItemItSees()
         {
             // A profile with "See your data only" and only "timetrack Portal Chat" ticked, as Users/Profile.aspx saves it.
-            string login = "chat" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            var role = new RoleDto { Name = login, OnlyIsData = 1 };
-            Assert.True(db.AddRoleDto(role));
-            Assert.True(db.AddFunctionRoleDto(new FunctionRoleDto { IdRoles = role.IdRoles, IdFunctions = new Guid("6ed1555a-481d-41e7-aee1-a5eea3c4b904") }));
-            var employee = MovementPanelsTests.NewEmployee();
-            var user = new UserDto { IdEmployees = employee.IdEmployees, Name = login, Username = login, Password = SharedUtils.GetMd5Hash("Secret-1") };
-            Assert.True(db.AddUserDto(user) && db.AddUserRoleDto(new UserRoleDto { IdUsers = user.IdUsers, IdRoles = role.IdRoles }));
+            string login = MovementPanelsTests.NewUser(MovementPanelsTests.NewEmployee(), "Secret-1", "chat" + Guid.NewGuid().ToString("N").Substring(0, 8), onlyIsData: true, functions: new[] { new Guid("6ed1555a-481d-41e7-aee1-a5eea3c4b904") }).Username;
 
             var browser = new Browser(portal.BaseUrl);
             portal.SignIn(browser, login, "Secret-1");

@@ -54,8 +54,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void EmployeeList_RowEdit_OpensTheEmployee_AndTheChangedNameShowsInTheList()
         {
-            var employee = new EmployeeDto { Name = Unique("E"), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity };
-            Assert.True(db.AddEmployeeDto(employee));
+            var employee = MovementPanelsTests.NewEmployee();
             var browser = new Browser(portal.BaseUrl);
             portal.SignIn(browser);
             browser.Get("Employees/EmployeeList.aspx");
@@ -106,17 +105,7 @@ namespace TimeTrack.Tests
         readonly DataLayerDtos db;
         public LinkedDetailPagesBehindTheCheckTests(DatabaseFixture fixture) { db = fixture.Database; }
 
-        const BindingFlags Flags = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-
         static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-
-        static T Field<T>(object page, string name) => (T)page.GetType().GetField(name, Flags).GetValue(page);
-
-        static object Call(object page, string method, params object[] args)
-        {
-            try { return page.GetType().GetMethod(method, Flags).Invoke(page, args); }
-            catch (TargetInvocationException ex) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw(); throw; }
-        }
 
         // The page in its request (a new record: no id in the query), as the handlers read Request.
         static T NewPage<T>() where T : Page
@@ -131,15 +120,15 @@ namespace TimeTrack.Tests
         {
             int number = new Random().Next(100000, 999999);
             var page = NewPage<time.track.portal.EmployeeDetails>();
-            Field<ASPxTextBox>(page, "ASPxTextBoxNumber").Text = number.ToString();
+            ImportFileTests.Field<ASPxTextBox>(page, "ASPxTextBoxNumber").Text = number.ToString();
             ImportFileTests.Click(page, "ButtonSave_Click");
             Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.RequiredFields), ImportFileTests.Toast(page));
 
             string name = Unique("Novo");
-            Field<ASPxTextBox>(page, "ASPxTextBoxName").Text = name;
-            Field<ASPxCheckBox>(page, "ASPxCheckBoxEnable").Checked = true;
-            Field<ASPxDateEdit>(page, "ASPxDateEditJoinDate").Date = new DateTime(2024, 3, 1);
-            Call(page, "SaveEmployee", true);
+            ImportFileTests.Field<ASPxTextBox>(page, "ASPxTextBoxName").Text = name;
+            ImportFileTests.Field<ASPxCheckBox>(page, "ASPxCheckBoxEnable").Checked = true;
+            ImportFileTests.Field<ASPxDateEdit>(page, "ASPxDateEditJoinDate").Date = new DateTime(2024, 3, 1);
+            ImportFileTests.Call(page, "SaveEmployee", true);
 
             var employee = db.GetAllEmployeeDto().Single(x => x.Number == number);
             Assert.Equal(new object[] { name, Oids.idDepartment, true, new DateTime(2024, 3, 1) }, new object[] { employee.Name, employee.IdDepartment, employee.Enable, employee.JoinDateDecrypt });
@@ -153,10 +142,10 @@ namespace TimeTrack.Tests
             Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.PleaseFillOutTheFieldOfAssignmentName), ImportFileTests.Toast(page));
 
             string name = Unique("S");
-            Field<ASPxTextBox>(page, "ASPxTextBoxName").Text = name;
-            Field<ASPxCheckBox>(page, "ASPxCheckBoxActive").Checked = true;
-            Field<ASPxCheckBox>(page, "ASPxCheckBoxRepeat").Checked = true;
-            var days = Field<ASPxCheckBoxList>(page, "ASPxCheckBoxListDaysToRepeat");
+            ImportFileTests.Field<ASPxTextBox>(page, "ASPxTextBoxName").Text = name;
+            ImportFileTests.Field<ASPxCheckBox>(page, "ASPxCheckBoxActive").Checked = true;
+            ImportFileTests.Field<ASPxCheckBox>(page, "ASPxCheckBoxRepeat").Checked = true;
+            var days = ImportFileTests.Field<ASPxCheckBoxList>(page, "ASPxCheckBoxListDaysToRepeat");
             days.Items.Add("", "2").Selected = true;
             days.Items.Add("", "4").Selected = true;
             ImportFileTests.Click(page, "ButtonSave_Click");
@@ -173,7 +162,7 @@ namespace TimeTrack.Tests
             Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.PleaseFillOutTheFieldOfAssignmentName), ImportFileTests.Toast(page));
 
             string name = Unique("Escala");
-            Field<ASPxTextBox>(page, "ASPxTextBoxName").Text = name;
+            ImportFileTests.Field<ASPxTextBox>(page, "ASPxTextBoxName").Text = name;
             ImportFileTests.Click(page, "ButtonSave_Click");
 
             Assert.Contains(ImportFileTests.SignedInLogic().DbMethods.GetAllscalesServices().Rows.Cast<DataRow>(), r => r["name"].ToString() == name);
@@ -197,13 +186,13 @@ namespace TimeTrack.Tests
             }
 
             var page = ImportFileTests.NewPage<time.track_portal.ImportExport.IntegrationExcel>(ImportFileTests.SignedInLogic());
-            var grid = Field<ASPxGridView>(page, "ASPxGridView1");
+            var grid = ImportFileTests.Field<ASPxGridView>(page, "ASPxGridView1");
             grid.ID = "ASPxGridView1";
             page.IntegrationExcelFileName = file;
             ImportFileTests.Click(page, "ASPxButtonConsult_Click");
             // Rows 1 and 2 ticked (the file's first two employees), as a post back ticks them.
             ((IPostBackDataHandler)grid).LoadPostData(grid.UniqueID, new NameValueCollection { { grid.UniqueID + "$S", "1" }, { grid.UniqueID + "$S", "2" } });
-            Call(page, "AddEmployees", Call(page, "NewEmployeeRows"));
+            ImportFileTests.Call(page, "AddEmployees", ImportFileTests.Call(page, "NewEmployeeRows"));
 
             var employees = db.GetAllEmployeeDto().Where(x => x.Number >= number && x.Number <= number + 2).ToList();
             Assert.Equal(new object[] { number, "Excel Um", department.IdDepartment }, new object[] { employees.Single().Number, employees.Single().Name, employees.Single().IdDepartment });

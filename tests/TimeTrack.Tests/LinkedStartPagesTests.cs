@@ -28,26 +28,9 @@ namespace TimeTrack.Tests
 
         static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
 
-        static EmployeeDto NewEmployee()
-        {
-            var employee = new EmployeeDto { Name = Unique("E"), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
-            Assert.True(db.AddEmployeeDto(employee));
-            return employee;
-        }
-
         // A user of the employee whose role has only these functions (no dashboard); self-service when onlyIsData.
-        static string NewUser(EmployeeDto employee, bool onlyIsData, params Guid[] functions)
-        {
-            string login = Unique("u");
-            var role = new RoleDto { Name = login, OnlyIsData = onlyIsData ? 1 : 0, OnlyIsDataBool = onlyIsData };
-            Assert.True(db.AddRoleDto(role));
-            foreach (var f in functions)
-                Assert.True(db.AddFunctionRoleDto(new FunctionRoleDto { IdRoles = role.IdRoles, IdFunctions = f }));
-            var user = new UserDto { IdEmployees = employee.IdEmployees, Name = login, Username = login, Password = SharedUtils.GetMd5Hash("Secret-1"), AllReasonsAvailable = true };
-            Assert.True(db.AddUserDto(user));
-            Assert.True(db.AddUserRoleDto(new UserRoleDto { IdUsers = user.IdUsers, IdRoles = role.IdRoles }));
-            return login;
-        }
+        static string NewUser(EmployeeDto employee, bool onlyIsData, params Guid[] functions) =>
+            MovementPanelsTests.NewUser(employee, "Secret-1", Unique("u"), null, onlyIsData, functions).Username;
 
         static void Clocking(EmployeeDto employee, DateTime date) =>
             Assert.NotEqual("-1", dl.addMoviment(date, employee.IdEmployees.ToString(), EntryWork, "", "", "", "", "0", "", "", true, true));
@@ -55,8 +38,8 @@ namespace TimeTrack.Tests
         [Fact]
         public void EmployeeMovements_StartPageShowsOwnMonthAndTheEmailLinkOpensTheEmployeesDay()
         {
-            var own = NewEmployee();
-            var other = NewEmployee();
+            var own = MovementPanelsTests.NewEmployee();
+            var other = MovementPanelsTests.NewEmployee();
             Clocking(own, DateTime.Today.AddHours(7).AddMinutes(41));
             Clocking(other, new DateTime(2026, 11, 3, 8, 17, 0));
 
@@ -74,9 +57,9 @@ namespace TimeTrack.Tests
         [Fact]
         public void AllMovements_StartPageShowsTheClockingsOfTheEmployeesTheUserSees()
         {
-            var own = NewEmployee();
-            var subordinate = NewEmployee();
-            var stranger = NewEmployee();
+            var own = MovementPanelsTests.NewEmployee();
+            var subordinate = MovementPanelsTests.NewEmployee();
+            var stranger = MovementPanelsTests.NewEmployee();
             Assert.True(db.AddEmployeeSuperiorDto(new EmployeeSuperiorDto { IdEmployees = subordinate.IdEmployees, IdEmployeesSuperior = own.IdEmployees, Level = 1 }));
             foreach (var employee in new[] { own, subordinate, stranger })
                 Clocking(employee, new DateTime(2026, 11, 4, 9, 5, 0));
@@ -93,7 +76,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void FormConsultAbsences_StartPageListsTheAbsenceSavedInFormNewAbsencesAndOpensItAgain()
         {
-            var own = NewEmployee();
+            var own = MovementPanelsTests.NewEmployee();
             // A reason counted in calendar days, so the absence needs no schedule.
             var reason = new ReasonDto { Name = Unique("R"), Abbreviation = "R", Code = Unique("C"), CalendarDays = 1 };
             Assert.True(db.AddReasonDto(reason));

@@ -20,24 +20,13 @@ namespace TimeTrack.Tests
         readonly PortalFixture portal;
         public ListRowsTests(PortalFixture portal) { this.portal = portal; }
 
-        Browser SignIn(EmployeeDto employee)
-        {
-            Assert.True(db.AddEmployeeDto(employee));
-            var browser = new Browser(portal.BaseUrl);
-            portal.SignIn(browser);
-            return browser;
-        }
-
-        static EmployeeDto NewEmployee() =>
-            new EmployeeDto { Name = "L" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
-
         static string Row(string html, string text) => Regex.Matches(html, "<tr data-key.*?</tr>", RegexOptions.Singleline).Cast<Match>().Select(m => m.Value).First(r => r.Contains(text));
 
         [Fact]
         public void MaterialRequestOpensFromItsRowsEditButton()
         {
-            var employee = NewEmployee();
-            var browser = SignIn(employee);
+            var employee = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
             var request = new MaterialRequestDto { IdEmployees = employee.IdEmployees, Description = "Luvas " + employee.Name, Size = "9", Quantity = "3" };
             Assert.True(db.AddMaterialRequestDto(request));
 
@@ -56,8 +45,8 @@ namespace TimeTrack.Tests
         [Fact]
         public void ExpensesApprovedValuePaymentDateAndPaidAreEditedFromTheGrid()
         {
-            var employee = NewEmployee();
-            var browser = SignIn(employee);
+            var employee = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
             var type = new ExpenseTypeDto { Name = "Refeição" };
             Assert.True(db.AddExpenseTypeDto(type));
             var expense = new ExpenseDto { IdEmployees = employee.IdEmployees, IdExpenseTypes = type.Id, Description = "Jantar " + employee.Name, RequestedValue = 30m, RequestDate = new DateTime(2025, 3, 6) };

@@ -38,9 +38,7 @@ namespace TimeTrack.Tests
         {
             var employee = new EmployeeDto { Name = login, Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
             Assert.True(db.AddEmployeeDto(employee));
-            var user = new UserDto { IdEmployees = employee.IdEmployees, Name = login, Username = login, Password = SharedUtils.GetMd5Hash(login) };
-            Assert.True(db.AddUserDto(user));
-            Assert.True(db.AddUserRoleDto(new UserRoleDto { IdUsers = user.IdUsers, IdRoles = Oids.idRolesAdmin }));
+            MovementPanelsTests.NewUser(employee, login, role: Oids.idRolesAdmin);
             idEmployees = employee.IdEmployees;
         }
 

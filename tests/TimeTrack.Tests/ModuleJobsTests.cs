@@ -28,14 +28,6 @@ namespace TimeTrack.Tests
         static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
         static int Number() => new Random().Next(100000, 999999);
 
-        static T Field<T>(object page, string name) => (T)page.GetType().GetField(name, Flags).GetValue(page);
-
-        static void Call(object page, string method)
-        {
-            try { page.GetType().GetMethod(method, Flags).Invoke(page, null); }
-            catch (TargetInvocationException ex) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw(); }
-        }
-
         class ListBoxTemplate : ITemplate
         {
             public void InstantiateIn(Control container) { container.Controls.Add(new ASPxListBox { ID = "listBox", ValueField = "Id", TextField = "DisplayName" }); }
@@ -44,7 +36,7 @@ namespace TimeTrack.Tests
         // The grid as the view gives it (key "Id", a select check box), with the row of the id ticked as a post back ticks it.
         static ASPxGridView Grid(object page)
         {
-            var grid = Field<ASPxGridView>(page, "ASPxGridView1");
+            var grid = ImportFileTests.Field<ASPxGridView>(page, "ASPxGridView1");
             grid.ID = "ASPxGridView1";
             grid.KeyFieldName = "Id";
             grid.Columns.Add(new GridViewCommandColumn { ShowSelectCheckbox = true });
@@ -68,10 +60,10 @@ namespace TimeTrack.Tests
             var page = ImportFileTests.NewPage<AssignGroupToEmployeesVisitors>(ImportFileTests.SignedInLogic());
             page.GetType().GetField("option", Flags).SetValue(page, "1");
             var grid = Grid(page);
-            Call(page, "LoadInitialData");
-            Call(page, "RefreshGridView");
+            ImportFileTests.Call(page, "LoadInitialData");
+            ImportFileTests.Call(page, "RefreshGridView");
             Tick(grid, visitor.IdVisitors);
-            Field<ASPxComboBox>(page, "ASPxComboBoxGroup").Value = group.IdGroups;
+            ImportFileTests.Field<ASPxComboBox>(page, "ASPxComboBoxGroup").Value = group.IdGroups;
             ImportFileTests.Click(page, "ButtonSave_Click");
 
             Assert.Equal(group.IdGroups, db.GetGroupVisitorListDto(new List<Guid> { visitor.IdVisitors }).Single().IdGroups);
@@ -92,15 +84,15 @@ namespace TimeTrack.Tests
             logic.EmployeeDetails.DeviceList = logic.Database.GetDeviceListDtoByUser(logic.EmployeeDetails.User.IdUsers, logic.EmployeeDetails.Role.IsAdmin);
             var page = ImportFileTests.NewPage<AssignScheduleToEmployeesGroupsVisitors>(logic);
             page.GetType().GetField("option", Flags).SetValue(page, "2");
-            Field<ASPxDropDownEdit>(page, "ASPxDropDownEdit1").DropDownWindowTemplate = new ListBoxTemplate();
+            ImportFileTests.Field<ASPxDropDownEdit>(page, "ASPxDropDownEdit1").DropDownWindowTemplate = new ListBoxTemplate();
             var grid = Grid(page);
-            Call(page, "LoadInitialData");
-            Call(page, "RefreshGridView");
+            ImportFileTests.Call(page, "LoadInitialData");
+            ImportFileTests.Call(page, "RefreshGridView");
             Tick(grid, client.IdVisitors);
-            var listBox = (ASPxListBox)Field<ASPxDropDownEdit>(page, "ASPxDropDownEdit1").FindControl("listBox");
+            var listBox = (ASPxListBox)ImportFileTests.Field<ASPxDropDownEdit>(page, "ASPxDropDownEdit1").FindControl("listBox");
             listBox.Items.Cast<ListEditItem>().Single(i => i.Text == device.Name).Selected = true;
-            Field<ASPxComboBox>(page, "ASPxComboBoxSchedule").Value = timeZone.IdTimeZones;
-            Field<ASPxCheckBox>(page, "ASPxCheckBoxWithoutEndDate").Checked = true;
+            ImportFileTests.Field<ASPxComboBox>(page, "ASPxComboBoxSchedule").Value = timeZone.IdTimeZones;
+            ImportFileTests.Field<ASPxCheckBox>(page, "ASPxCheckBoxWithoutEndDate").Checked = true;
             ImportFileTests.Click(page, "ButtonSave_Click");
 
             var schedule = db.GetAllTimeZoneVisitorScheduleDto().Single(s => s.IdVisitors == client.IdVisitors);
@@ -132,18 +124,18 @@ namespace TimeTrack.Tests
             // The dashboard's data source (DashTemperature, behind the temperature module, reads it).
             var source = ImportFileTests.NewPage<time.track_portal.Temperature.DashTemperatureSource>(logic);
             source.buildDataSourceMoviments();
-            Assert.Contains("{\"ID\": \"" + idMovement + "\",\"divMovimentType\": \"divMovimentTypeRed\",\"EmployeeClass\": \"red\"", Field<string>(source, "dataSourceMoviments"));
-            Assert.Contains("\"Device\": \"" + device.Name + "\" }", Field<string>(source, "dataSourceMoviments"));
+            Assert.Contains("{\"ID\": \"" + idMovement + "\",\"divMovimentType\": \"divMovimentTypeRed\",\"EmployeeClass\": \"red\"", ImportFileTests.Field<string>(source, "dataSourceMoviments"));
+            Assert.Contains("\"Device\": \"" + device.Name + "\" }", ImportFileTests.Field<string>(source, "dataSourceMoviments"));
 
             // The temperature report of today, all readings (item value 3).
             var report = ImportFileTests.NewPage<TemperatureReport>(logic);
-            var filter = Field<ASPxRadioButtonList>(report, "ASPxRadioButtonList");
+            var filter = ImportFileTests.Field<ASPxRadioButtonList>(report, "ASPxRadioButtonList");
             filter.Items.Add("", "3");
             filter.SelectedIndex = 0;
-            Field<ASPxDateEdit>(report, "ASPxDateEditStart").Date = DateTime.Today;
-            Field<ASPxDateEdit>(report, "ASPxDateEditStop").Date = DateTime.Today;
-            Call(report, "GenerateReport");
-            var row = Field<DataTable>(report, "dtReportTemperature").Rows.Cast<DataRow>().Single(r => r["idTemperatureRecord"].ToString() == idMovement);
+            ImportFileTests.Field<ASPxDateEdit>(report, "ASPxDateEditStart").Date = DateTime.Today;
+            ImportFileTests.Field<ASPxDateEdit>(report, "ASPxDateEditStop").Date = DateTime.Today;
+            ImportFileTests.Call(report, "GenerateReport");
+            var row = ImportFileTests.Field<DataTable>(report, "dtReportTemperature").Rows.Cast<DataRow>().Single(r => r["idTemperatureRecord"].ToString() == idMovement);
             Assert.Equal(new object[] { employee.Name, device.Name, true, 38.4m }, new object[] { row["name"], row["device"], Convert.ToBoolean(row["elevated"]), row["temperature"] });
         }
 
@@ -164,9 +156,9 @@ namespace TimeTrack.Tests
 
             Assert.Matches(System.Text.RegularExpressions.Regex.Escape("\"Name\": \"" + employee.Name + "\",\"Department\": \"") + "[^\"]*" +
                 System.Text.RegularExpressions.Regex.Escape("\",\"DateProofOfLife\": \"" + DateTime.Today.ToString("yyyy-MM-dd") + "\",\"DateNextProofOfLife\": \"-\",\"Notes\": \"\", \"Status\": \"../images/validar.png\""),
-                Field<string>(page, "dataSourceProofOfLife"));
-            Assert.Matches("\\{date: \"" + DateTime.Today.ToString("yyyy-MM-dd") + "\", total: [1-9]", Field<string>(page, "dataSourceProofOfLifeLine"));
-            Assert.Matches("\\{year: \"" + DateTime.Today.Year + "\", totalPendent: 0, totalSuspended: \\d+, totalSuccess: [1-9]", Field<string>(page, "dataSourceProofOfLifeBar"));
+                ImportFileTests.Field<string>(page, "dataSourceProofOfLife"));
+            Assert.Matches("\\{date: \"" + DateTime.Today.ToString("yyyy-MM-dd") + "\", total: [1-9]", ImportFileTests.Field<string>(page, "dataSourceProofOfLifeLine"));
+            Assert.Matches("\\{year: \"" + DateTime.Today.Year + "\", totalPendent: 0, totalSuspended: \\d+, totalSuccess: [1-9]", ImportFileTests.Field<string>(page, "dataSourceProofOfLifeBar"));
         }
     }
 }

@@ -32,11 +32,33 @@ namespace TimeTrack.Tests
         readonly PortalFixture portal;
         public MovementPanelsTests(PortalFixture portal) { this.portal = portal; }
 
-        internal static EmployeeDto NewEmployee()
+        // No page of the first commit makes an employee, a role or a user: the data layer does, before the sign-in loads them.
+        internal static EmployeeDto NewEmployee(string prefix = "M", Guid? department = null, DateTime? birth = null, string email = "", bool enable = true)
         {
-            var employee = new EmployeeDto { Name = "M" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
+            var employee = new EmployeeDto { Name = prefix + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = department ?? Oids.idDepartment, City = Oids.idCity, Enable = enable, CompanyEmail = email };
+            if (birth != null) employee.DateBirthDecrypt = birth.Value;
             Assert.True(db.AddEmployeeDto(employee));
             return employee;
+        }
+
+        /// <summary>
+        /// A user of the employee who signs in with the login (the employee's name unless given) and the password, in the role
+        /// given, or else in a new role of the login's name that has these functions and sees its own data only when onlyIsData.
+        /// </summary>
+        internal static UserDto NewUser(EmployeeDto employee, string password, string login = null, Guid? role = null, bool onlyIsData = false, params Guid[] functions)
+        {
+            login = login ?? employee.Name;
+            if (role == null)
+            {
+                var newRole = new RoleDto { Name = login, OnlyIsDataBool = onlyIsData };
+                Assert.True(db.AddRoleDto(newRole));
+                foreach (var f in functions)
+                    Assert.True(db.AddFunctionRoleDto(new FunctionRoleDto { IdRoles = newRole.IdRoles, IdFunctions = f }));
+                role = newRole.IdRoles;
+            }
+            var user = new UserDto { IdEmployees = employee.IdEmployees, Name = login, Username = login, Password = SharedUtils.GetMd5Hash(password) };
+            Assert.True(db.AddUserDto(user) && db.AddUserRoleDto(new UserRoleDto { IdUsers = user.IdUsers, IdRoles = role.Value }));
+            return user;
         }
 
         // A press of the image button of the grid row with that key.
@@ -134,13 +156,9 @@ namespace TimeTrack.Tests
             var taskSector = new TaskManagementSectorDto { IdTaskManagement = task.IdTaskManagement, IdSectors = sector.IdSectors };
             Assert.True(db.AddTaskManagementSectorDto(taskSector));
 
-            // The administrator's logic on the portal's database, as ImportFileTests.SignedInLogic signs in.
-            var logic = new Logic("", "", connection, false, System.IO.Path.GetTempPath(), "PT", "1.0.0.0", false);
-            logic.Parameters.AllAuxTab = logic.DbMethods.getAllAuxTables("4a4ba34f-3395-4544-843c-db227dd9c1fb");
-            logic.LoadParameters(System.IO.Path.GetTempPath());
-            logic.LoadEmployeeDetails("Portal", logic.Database.GetUserDto(login: "admin", password: "admin"));
+            // The administrator's logic on the portal's database.
+            var logic = ImportFileTests.SignedInLogic(connection);
             var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-            T Control<T>(object page, string name) => (T)page.GetType().GetField(name, flags).GetValue(page);
             // The page reads its opener's query string (none here: TaskManagementSectors' and TaskManagementSectorsMovements' Edit).
             TaskManagement_PanelSectorsMovements NewPage()
             {
@@ -152,11 +170,11 @@ namespace TimeTrack.Tests
             // TaskManagementSectors' Edit on that row: the employee's work from 08:00 to 12:00, added.
             var page = NewPage();
             page.Session["idTaskManagementEmployeesOrMachinesMovements"] = taskSector.IdTaskManagementSectors.ToString();
-            var employees = Control<DevExpress.Web.ASPxComboBox>(page, "ASPxComboBoxEmployee");
+            var employees = ImportFileTests.Field<DevExpress.Web.ASPxComboBox>(page, "ASPxComboBoxEmployee");
             employees.Items.Add(employee.Name, employee.IdEmployees);
             employees.Value = employee.IdEmployees;
-            Control<DevExpress.Web.ASPxDateEdit>(page, "ASPxDateEditStartDate").Date = new DateTime(2025, 5, 6, 8, 0, 0);
-            Control<DevExpress.Web.ASPxDateEdit>(page, "ASPxDateEditEndDate").Date = new DateTime(2025, 5, 6, 12, 0, 0);
+            ImportFileTests.Field<DevExpress.Web.ASPxDateEdit>(page, "ASPxDateEditStartDate").Date = new DateTime(2025, 5, 6, 8, 0, 0);
+            ImportFileTests.Field<DevExpress.Web.ASPxDateEdit>(page, "ASPxDateEditEndDate").Date = new DateTime(2025, 5, 6, 12, 0, 0);
             ImportFileTests.Click(page, "ButtonSave_Click");
             Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.SuccessfullyAddedMovement), ImportFileTests.Toast(page));
             var work = dl.GetTaskManagementEmployeesOrMachinesMovements(employee.IdEmployees.ToString(), "", task.IdTaskManagement.ToString(), sector.IdSectors.ToString()).Rows.Cast<DataRow>().Single();
@@ -166,10 +184,10 @@ namespace TimeTrack.Tests
             // TaskManagementSectorsMovements' Edit on that work: ended at 12:30 and done, with a note.
             page = NewPage();
             page.Session["idTaskManagementEmployeesOrMachinesMovements"] = work["idTaskManagementEmployeesOrMachinesMovements"].ToString();
-            Control<DevExpress.Web.ASPxDateEdit>(page, "ASPxDateEditStartDate").Date = new DateTime(2025, 5, 6, 8, 0, 0);
-            Control<DevExpress.Web.ASPxDateEdit>(page, "ASPxDateEditEndDate").Date = new DateTime(2025, 5, 6, 12, 30, 0);
-            Control<DevExpress.Web.ASPxCheckBox>(page, "ASPxCheckBoxDone").Checked = true;
-            Control<DevExpress.Web.ASPxMemo>(page, "ASPxMemoobservations").Text = "Peças 1 a 20";
+            ImportFileTests.Field<DevExpress.Web.ASPxDateEdit>(page, "ASPxDateEditStartDate").Date = new DateTime(2025, 5, 6, 8, 0, 0);
+            ImportFileTests.Field<DevExpress.Web.ASPxDateEdit>(page, "ASPxDateEditEndDate").Date = new DateTime(2025, 5, 6, 12, 30, 0);
+            ImportFileTests.Field<DevExpress.Web.ASPxCheckBox>(page, "ASPxCheckBoxDone").Checked = true;
+            ImportFileTests.Field<DevExpress.Web.ASPxMemo>(page, "ASPxMemoobservations").Text = "Peças 1 a 20";
             ImportFileTests.Click(page, "ButtonSave_Click");
             Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.DataUpdatedSuccessfully), ImportFileTests.Toast(page));
             var changed = db.GetTaskManagementEmployeeOrMachineMovementDto((Guid)work["idTaskManagementEmployeesOrMachinesMovements"]);

@@ -27,26 +27,10 @@ namespace TimeTrack.Tests
 
         static string Unique(string prefix) => prefix + " " + Guid.NewGuid().ToString("N").Substring(0, 8);
 
-        Browser SignIn()
-        {
-            var browser = new Browser(portal.BaseUrl);
-            portal.SignIn(browser);
-            Assert.DoesNotContain("FormLogin.aspx", browser.Url);
-            return browser;
-        }
-
-        // No page of the first commit makes an employee: the data layer does, before the sign-in loads the tree.
-        static EmployeeDto NewEmployee()
-        {
-            var employee = new EmployeeDto { Name = Unique("E"), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
-            Assert.True(db.AddEmployeeDto(employee));
-            return employee;
-        }
-
         static string Option(string html, string select, int index) =>
             Regex.Matches(Regex.Match(html, @"<select name=""[^""]*" + select + @"""[^>]*>(.*?)</select>", RegexOptions.Singleline).Groups[1].Value, @"<option[^>]*value=""([^""]*)""")[index].Groups[1].Value;
 
-        static void Success(Browser browser, string text) =>
+        internal static void Success(Browser browser, string text) =>
             Assert.Contains("icon: 'success',\n          title: '" + text + "'", browser.Html.Replace("\r\n", "\n"));
 
         // DeviceDetails: the ZK brand chosen (its models are bound on the postback), model ASMA300, saved.
@@ -63,7 +47,7 @@ namespace TimeTrack.Tests
         public void Device_CreatedInDetailsAndListed()
         {
             string name = Unique("Terminal");
-            var browser = SignIn();
+            var browser = portal.SignedIn();
             NewDevice(browser, name);
             browser.Get("Devices/DeviceList.aspx");
             Assert.Contains(name, browser.Html);
@@ -72,8 +56,8 @@ namespace TimeTrack.Tests
         [Fact]
         public void EmployeeSync_QueuesSendUserCommandsThatCommsLists()
         {
-            var employee = NewEmployee();
-            var browser = SignIn();
+            var employee = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
             string device = Unique("Terminal");
             NewDevice(browser, device);
 
@@ -91,7 +75,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void AuthenticationPath_WithAControlTerminalSavedAndListed()
         {
-            var browser = SignIn();
+            var browser = portal.SignedIn();
             string device = Unique("Terminal");
             NewDevice(browser, device);
             string idDevice = db.GetAllDeviceDto().Single(d => d.Name == device).IdDevices.ToString();
@@ -111,8 +95,8 @@ namespace TimeTrack.Tests
         [Fact]
         public void Canteen_PlateTypePlateWeekMenuReservationAndReport()
         {
-            var employee = NewEmployee();
-            var browser = SignIn();
+            var employee = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
             string type = Unique("Sopas"), plate = Unique("Sopa"), menu = Unique("Almoço");
 
             browser.Get("Canteen/CanteenPlatesTypeCreateEdit.aspx");

@@ -29,13 +29,6 @@ namespace TimeTrack.Tests
             logic = new Logic("", "", DatabaseFixture.ConnectionString, false, Path.GetTempPath(), "PT", "1.0.0.0", false);
         }
 
-        EmployeeDto AddEmployee(int number, string name)
-        {
-            var employee = new EmployeeDto { Number = number, Name = name };
-            Assert.True(db.AddEmployeeDto(employee));
-            return employee;
-        }
-
         static string IdByName(DataTable table, string name)
         {
             return table.Rows.Cast<DataRow>().Single(r => r["name"].ToString() == name)["id"].ToString();
@@ -78,7 +71,7 @@ namespace TimeTrack.Tests
             DataTable week = logic.DbMethods.GetCanteenMenuPlates(idMenu, weekStart, weekEnd);
             Assert.Single(week.Rows);
 
-            var employee = AddEmployee(1301, "Reserva Cantina");
+            var employee = DatabaseFixture.AddEmployee(db, 1301, "Reserva Cantina");
             DataTable offer = logic.DbMethods.GetCanteenMenuReservations(idMenu, employee.IdEmployees.ToString(), weekStart, weekEnd);
             Assert.Equal(0, Convert.ToInt32(offer.Rows[0]["reserved"]));
             Assert.Equal(0, Reserve(employee, offer.Rows[0]));
@@ -99,7 +92,7 @@ namespace TimeTrack.Tests
         public void Canteen_ReservationRules()
         {
             DateTime day = DateTime.Today.AddDays(10);
-            var employee = AddEmployee(1302, "Regras Cantina");
+            var employee = DatabaseFixture.AddEmployee(db, 1302, "Regras Cantina");
 
             // A menu without individual plates takes one booking per day (-4).
             string soup = AddPlate("Tipo A 13", "Prato A 13");
@@ -152,19 +145,11 @@ namespace TimeTrack.Tests
 
         static readonly string Connection = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
 
-        Browser SignIn()
-        {
-            var browser = new Browser(portal.BaseUrl);
-            portal.SignIn(browser);
-            Assert.DoesNotContain("FormLogin.aspx", browser.Url);
-            return browser;
-        }
-
         [Fact]
         public void PlateType_DeletedFromItsRowThroughThePageMethod()
         {
             string type = "Sobremesas " + Guid.NewGuid().ToString("N").Substring(0, 6);
-            var browser = SignIn();
+            var browser = portal.SignedIn();
             browser.Get("Canteen/CanteenPlatesTypeCreateEdit.aspx");
             browser.Post(new Dictionary<string, string> { { "ASPxTextBoxName", type } }, "ButtonSave");
             browser.Get("Canteen/CanteenPlatesTypeList.aspx");
@@ -180,7 +165,7 @@ namespace TimeTrack.Tests
         public void Zone_AreaEnteredByHandSavedWithTheZone()
         {
             string name = "Zona " + Guid.NewGuid().ToString("N").Substring(0, 6);
-            var browser = SignIn();
+            var browser = portal.SignedIn();
             browser.Get("Zones/ZoneDetails.aspx");
             browser.PostJson("Zones/ZoneDetails.aspx/AddPolygons", "{\"coords\":[[{\"lat\":38.7,\"lng\":-9.1},{\"lat\":38.71,\"lng\":-9.1},{\"lat\":38.71,\"lng\":-9.11}]],\"latLong\":null,\"radius\":null}");
             browser.Post(new Dictionary<string, string> { { "ASPxTextBoxName", name }, { "ASPxTimeEditStartHour", "00:00" }, { "ASPxTimeEditEndHour", "23:59" }, { "ASPxCheckBoxActive", "on" } }, "ButtonSave");

@@ -21,14 +21,6 @@ namespace TimeTrack.Tests
         readonly PortalFixture portal;
         public PlanningPagesTests(PortalFixture portal) { this.portal = portal; }
 
-        static Browser SignIn(PortalFixture portal)
-        {
-            var browser = new Browser(portal.BaseUrl);
-            portal.SignIn(browser);
-            Assert.DoesNotContain("FormLogin.aspx", browser.Url);
-            return browser;
-        }
-
         [Theory]
         [InlineData("AbsencesVacations/ApproveAbsencesAdmin.aspx", "ASPxButtonApproveSelected")]
         [InlineData("AbsencesVacations/ApproveVacationsAdmin.aspx", "ASPxButtonApproveSelected")]
@@ -45,7 +37,7 @@ namespace TimeTrack.Tests
         [InlineData("Schedules/ShowSchedulesEmployes.aspx", "ASPxComboBoxSchedules")]
         public void PlanningPageShowsItsView(string url, string control)
         {
-            var browser = SignIn(portal);
+            var browser = portal.SignedIn();
             browser.Get(url);
 
             Assert.EndsWith(url, new Uri(browser.Url).AbsolutePath);
@@ -60,7 +52,7 @@ namespace TimeTrack.Tests
         [InlineData("ServiceScales/Scales.aspx")]
         public void ScalesPageRefusesWithoutItsModule(string url)
         {
-            var browser = SignIn(portal);
+            var browser = portal.SignedIn();
             browser.Get(url);
 
             Thread.CurrentThread.CurrentUICulture = new CultureInfo("pt-PT");
@@ -71,15 +63,13 @@ namespace TimeTrack.Tests
         public void ScheduleChange_RefusedFromItsRowInTheList()
         {
             string connection = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
-            var db = new DataLayer.DataLayerDtos(connection, "");
             var dl = new DataLayer.DataLayer("", "", connection, false);
-            var employee = new EmployeeDto { Name = "Refusal " + Guid.NewGuid().ToString("N").Substring(0, 6), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
-            Assert.True(db.AddEmployeeDto(employee));
+            var employee = MovementPanelsTests.NewEmployee("Refusal ");
             var day = new DateTime(2027, 2, 10);
             string id = dl.addSchedulesChanges(day, employee.IdEmployees.ToString(), Oids.idSchedules.ToString(), Oids.idSchedules.ToString(), "", 0);
 
             // SchedulesChangesList: the pending change listed with the employee's name, refused from its row.
-            var browser = SignIn(portal);
+            var browser = portal.SignedIn();
             browser.Get("Schedules/SchedulesChangesList.aspx");
             var consult = new Dictionary<string, string> { { "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$S", employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "01/02/2027" }, { "ASPxDateEdit2", "28/02/2027" }, { "ASPxRadioButtonList", "0" } };
             browser.Post(consult, "ASPxButtonConsult");
@@ -109,19 +99,12 @@ namespace TimeTrack.Tests
             dl = new DataLayer.DataLayer("", "", DatabaseFixture.ConnectionString, false);
         }
 
-        private EmployeeDto NewEmployee(string name, int number)
-        {
-            var employee = new EmployeeDto { Name = name, Number = number, IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
-            Assert.True(db.AddEmployeeDto(employee));
-            return employee;
-        }
-
         private static string Quoted(params EmployeeDto[] employees) => string.Join(", ", employees.Select(e => "'" + e.IdEmployees + "'"));
 
         [Fact]
         public void ScheduleChange_RequestedThenApproved()
         {
-            var employee = NewEmployee("Carla", 301);
+            var employee = DatabaseFixture.AddEmployee(db, 301, "Carla");
             var day = new DateTime(2024, 3, 12);
 
             // ChangeWorkPlane.ButtonChange_Click: a change waiting for approval (status 0).
@@ -141,7 +124,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void ScheduleChange_RefusedIsNoLongerTheDaysChange()
         {
-            var employee = NewEmployee("Duarte", 302);
+            var employee = DatabaseFixture.AddEmployee(db, 302, "Duarte");
             var day = new DateTime(2024, 3, 13);
             string id = dl.addSchedulesChanges(day, employee.IdEmployees.ToString(), Oids.idSchedules.ToString(), Guid.Empty.ToString(), "", 0);
 
@@ -153,8 +136,8 @@ namespace TimeTrack.Tests
         [Fact]
         public void Swap_RequestedBetweenTwoEmployeesThenAccepted()
         {
-            var first = NewEmployee("Elsa", 303);
-            var second = NewEmployee("Filipe", 304);
+            var first = DatabaseFixture.AddEmployee(db, 303, "Elsa");
+            var second = DatabaseFixture.AddEmployee(db, 304, "Filipe");
             var day = new DateTime(2024, 4, 2);
 
             // SchedulesChangesBetweenEmployees.ButtonChange_Click by an administrator (1, 1).
@@ -192,7 +175,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void Vacation_DeletedFromEditVacationsReportsTheRowsItChanged()
         {
-            var employee = NewEmployee("Gil", 305);
+            var employee = DatabaseFixture.AddEmployee(db, 305, "Gil");
             string idVacations = "";
             Assert.True(dl.addEmployeeVacations(employee.IdEmployees.ToString(), new DateTime(2024, 8, 5), new DateTime(2024, 8, 5, 23, 59, 0), 1, "praia", false, "", ref idVacations) >= 0);
             Assert.Single(dl.getEmployeeVacationsByPeriod(employee.IdEmployees.ToString(), new DateTime(2024, 8, 1), new DateTime(2024, 8, 31)).Rows);

@@ -64,6 +64,15 @@ namespace TimeTrack.Tests
             return browser.Post(new Dictionary<string, string> { { "ASPxTextBoxLogin", login }, { "ASPxTextBoxPassword", password } }, "ButtonOk");
         }
 
+        /// <summary>A new browser signed in (as the administrator unless told otherwise), past the sign-in page.</summary>
+        public Browser SignedIn(string login = "admin", string password = "admin")
+        {
+            var browser = new Browser(BaseUrl);
+            SignIn(browser, login, password);
+            Assert.DoesNotContain("FormLogin.aspx", browser.Url);
+            return browser;
+        }
+
         static string FindRoot()
         {
             var dir = AppDomain.CurrentDomain.BaseDirectory;

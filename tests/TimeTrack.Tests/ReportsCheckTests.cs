@@ -26,14 +26,6 @@ namespace TimeTrack.Tests
             this.portal = portal;
         }
 
-        static EmployeeDto NewEmployee(string name)
-        {
-            var employee = new EmployeeDto { Name = name + " " + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
-            employee.DateBirthDecrypt = new DateTime(1988, 11, 20);
-            Assert.True(db.AddEmployeeDto(employee));
-            return employee;
-        }
-
         static ScheduleDto NewSchedule(string name)
         {
             var schedule = new ScheduleDto { Name = name + " " + Guid.NewGuid().ToString("N").Substring(0, 8), Enabled = true, AvailableToAllDepartments = true, EntryHour = new DateTime(2000, 1, 1, 9, 0, 0), ExitHour = new DateTime(2000, 1, 1, 17, 0, 0), MinWorkHours = new DateTime(2000, 1, 1, 8, 0, 0) };
@@ -54,7 +46,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void Birthdays_TheMonthsBirthdaysAreListed()
         {
-            var employee = NewEmployee("Aniversário");
+            var employee = MovementPanelsTests.NewEmployee("Aniversário ", birth: new DateTime(1988, 11, 20));
             string html = Report("Employees/ReportBirthday.aspx", new Dictionary<string, string> { { "ASPxDateEdit1", "05/11/2026" } });
             Assert.Contains("1988-11-20", Row(html, employee.Name));
         }
@@ -62,7 +54,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void Changes_ListsTheScheduleChangesOfThePeriod()
         {
-            var employee = NewEmployee("Troca");
+            var employee = MovementPanelsTests.NewEmployee("Troca ");
             var before = NewSchedule("Antes");
             var after = NewSchedule("Depois");
             // As ChangeWorkPlane saves a change: the new schedule, then the old one.
@@ -76,7 +68,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void SummaryEmployees_ADayWithAScheduleChangeCountsUnderTheNewSchedule()
         {
-            var employee = NewEmployee("Resumo");
+            var employee = MovementPanelsTests.NewEmployee("Resumo ");
             var planned = NewSchedule("Plano");
             var changed = NewSchedule("Mudado");
             AttendanceJobsTests.GiveScheduleForMonth(employee, planned.IdSchedules.ToString(), 2026, 9);
@@ -89,7 +81,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void WeekReport_DaysAreHeadedMondayFirstAsTheColumns()
         {
-            var employee = NewEmployee("Semana");
+            var employee = MovementPanelsTests.NewEmployee("Semana ");
             string html = Report("Reports/ReportEmployeesWeekSchedules.aspx", new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() } });
             string days = Regex.Match(html, @">(Mon [^<]*\| Sun [^<]*)<").Groups[1].Value;
             Assert.Equal(new[] { "Mon", "Tue", "Wed", "Thu", "Fri", "Sat", "Sun" }, days.Split('|').Select(d => d.Trim().Substring(0, 3)));
@@ -98,7 +90,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void CustomExport_APdfOfAccentedNamesIsWritten()
         {
-            var employee = NewEmployee("Conceição");
+            var employee = MovementPanelsTests.NewEmployee("Conceição ");
             var browser = new Browser(portal.BaseUrl);
             portal.SignIn(browser);
             browser.Get("Employees/ReportEmployeesCustomExport.aspx");

@@ -34,46 +34,6 @@ namespace TimeTrack.Tests
 
         static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
 
-        /// <summary>The project's logic on the test database, signed in as the administrator as FormLogin signs in (TimeTrack.LoadParameters).</summary>
-        static Logic SignedInLogic()
-        {
-            string site = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(site, "site", "Content")))
-                site = Path.GetDirectoryName(site.TrimEnd(Path.DirectorySeparatorChar));
-            var logic = new Logic("", "", DatabaseFixture.ConnectionString, false, Path.Combine(site, "site") + "/", "PT", "1.0.0.0", false);
-            logic.Parameters.AllAuxTab = logic.DbMethods.getAllAuxTables("4a4ba34f-3395-4544-843c-db227dd9c1fb");
-            logic.LoadParameters(Path.GetTempPath());
-            logic.LoadEmployeeDetails("Portal", logic.Database.GetUserDto(login: "admin", password: "admin"));
-            logic.LoadDetails(true);
-            Assert.NotNull(logic.EmployeeDetails);
-            return logic;
-        }
-
-        static object Call(object page, string method, params object[] args)
-        {
-            try
-            {
-                return page.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(page, args);
-            }
-            catch (TargetInvocationException ex)
-            {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
-                throw;
-            }
-        }
-
-        static void Click(object page, string handler) => Call(page, handler, page, EventArgs.Empty);
-
-        /// <summary>The scripts the page registered to run at start-up: the toast of ShowAlertBox.</summary>
-        static string Toast(System.Web.UI.Page page)
-        {
-            var scripts = new List<string>();
-            for (object entry = typeof(System.Web.UI.ClientScriptManager).GetField("startupScriptBlocks", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page.ClientScript);
-                entry != null; entry = entry.GetType().GetField("Next").GetValue(entry))
-                scripts.Add((string)entry.GetType().GetField("Script").GetValue(entry));
-            return string.Join("\n", scripts);
-        }
-
         ScheduleDto NewSchedule(int entry, int exit)
         {
             var day = new DateTime(1900, 1, 1);
@@ -96,22 +56,20 @@ namespace TimeTrack.Tests
             page.sequence.Columns.Add("exitHour", typeof(DateTime));
             var form = (ASPxSpinEdit)typeof(SequentialScales_AddSequentialScales).GetField("ASPxSpinEditNumberDays", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
             form.Value = days.Length;
-            Click(page, "ASPxSpinEditNumberDays_ValueChanged");
+            ImportFileTests.Click(page, "ASPxSpinEditNumberDays_ValueChanged");
             Assert.Equal(days.Length, page.sequence.Rows.Count);
             for (int i = 0; i < days.Length; i++)
             {
                 var e = new DevExpress.Web.Data.ASPxDataUpdatingEventArgs(new OrderedDictionary { { "id", i + 1 } }, new OrderedDictionary(), new OrderedDictionary { { "idSchedule", days[i].IdSchedules.ToString() } });
-                Call(page, "ASPxGridViewSequentialScales_RowUpdating", page, e);
+                ImportFileTests.Call(page, "ASPxGridViewSequentialScales_RowUpdating", page, e);
             }
-            Field<ASPxTextBox>(page, "ASPxTextBoxBreakStart").Text = code;
-            Field<ASPxTextBox>(page, "ASPxTextBoxBreakEnd").Text = "Rotation " + code;
-            Field<ASPxCheckBox>(page, "ASPxCheckBoxAtive").Checked = true;
-            Click(page, "ButtonNew_Click");
-            Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.ScaleSequentialAddedSuccessfully), Toast(page));
+            ImportFileTests.Field<ASPxTextBox>(page, "ASPxTextBoxBreakStart").Text = code;
+            ImportFileTests.Field<ASPxTextBox>(page, "ASPxTextBoxBreakEnd").Text = "Rotation " + code;
+            ImportFileTests.Field<ASPxCheckBox>(page, "ASPxCheckBoxAtive").Checked = true;
+            ImportFileTests.Click(page, "ButtonNew_Click");
+            Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.ScaleSequentialAddedSuccessfully), ImportFileTests.Toast(page));
             return dl.GetAllScheduleSequence().Rows.Cast<DataRow>().Single(r => r["code"].ToString() == code)["idScheduleSequence"].ToString();
         }
-
-        static T Field<T>(object page, string name) => (T)page.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(page);
 
         /// <summary>ApplySequentialScales: the sequence chosen, then applied to the monthly scale over the period on the given weekdays.</summary>
         SequentialScales_ApplySequentialScales ApplySequence(Logic logic, string idSequence, ProfileDto scale, DateTime start, DateTime end, int startPosition, bool cyclic, params string[] weekdays)
@@ -119,21 +77,21 @@ namespace TimeTrack.Tests
             var page = ImportFileTests.NewPage<SequentialScales_ApplySequentialScales>(logic);
             // The weekday list in the drop-down's window template, as the view holds it.
             var days = new ASPxListBox { ID = "listBoxDaysToRepeat" };
-            Field<ASPxDropDownEdit>(page, "ASPxDropDownEditDaysToRepeat").DropDownWindowTemplate = new System.Web.UI.CompiledTemplateBuilder(container => container.Controls.Add(days));
-            Call(page, "LoadAllAuxiliarItems");
+            ImportFileTests.Field<ASPxDropDownEdit>(page, "ASPxDropDownEditDaysToRepeat").DropDownWindowTemplate = new System.Web.UI.CompiledTemplateBuilder(container => container.Controls.Add(days));
+            ImportFileTests.Call(page, "LoadAllAuxiliarItems");
             Assert.Equal(8, days.Items.Count);
             foreach (ListEditItem item in days.Items)
                 item.Selected = weekdays.Contains(item.Text);
 
-            var sequences = Field<ASPxComboBox>(page, "ASPxComboBox1");
+            var sequences = ImportFileTests.Field<ASPxComboBox>(page, "ASPxComboBox1");
             sequences.Value = idSequence;
-            Click(page, "ASPxComboBox1_SelectedIndexChanged");
-            Field<ASPxComboBox>(page, "ASPxComboBoxNumber").SelectedIndex = startPosition - 1;
-            Field<ASPxComboBox>(page, "ASPxComboBoxScale").Value = scale.IdProfile.ToString();
-            Field<ASPxCheckBox>(page, "ASPxCheckBoxSequence").Checked = cyclic;
-            Field<ASPxDateEdit>(page, "ASPxDateEdit1").Date = start;
-            Field<ASPxDateEdit>(page, "ASPxDateEdit2").Date = end;
-            Click(page, "Button2_Click");
+            ImportFileTests.Click(page, "ASPxComboBox1_SelectedIndexChanged");
+            ImportFileTests.Field<ASPxComboBox>(page, "ASPxComboBoxNumber").SelectedIndex = startPosition - 1;
+            ImportFileTests.Field<ASPxComboBox>(page, "ASPxComboBoxScale").Value = scale.IdProfile.ToString();
+            ImportFileTests.Field<ASPxCheckBox>(page, "ASPxCheckBoxSequence").Checked = cyclic;
+            ImportFileTests.Field<ASPxDateEdit>(page, "ASPxDateEdit1").Date = start;
+            ImportFileTests.Field<ASPxDateEdit>(page, "ASPxDateEdit2").Date = end;
+            ImportFileTests.Click(page, "Button2_Click");
             return page;
         }
 
@@ -150,7 +108,7 @@ namespace TimeTrack.Tests
             Assert.True(db.AddEmployeeDto(employee));
             Assert.Equal(0, dl.addEmployeeProfile(employee.IdEmployees.ToString(), scale.IdProfile.ToString(), new DateTime(2026, 3, 1), new DateTime(2026, 3, 31, 23, 59, 59)));
             // Signed in after the schedules and the scale exist: they are loaded at sign-in.
-            var logic = SignedInLogic();
+            var logic = ImportFileTests.SignedInLogic(details: true);
 
             string code = Unique("R");
             string idSequence = BuildSequence(logic, code, early, late, night);
@@ -160,7 +118,7 @@ namespace TimeTrack.Tests
 
             // Monday 2 to Sunday 15 March 2026, weekdays only, starting at the sequence's second day.
             var page = ApplySequence(logic, idSequence, scale, new DateTime(2026, 3, 2), new DateTime(2026, 3, 15), 2, true, Resx.Monday, Resx.Tuesday, Resx.Wednesday, Resx.Thursday, Resx.Friday);
-            Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.WereUpdated + " 10 " + Resx.MonthlyDaysScaleSet), Toast(page));
+            Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.WereUpdated + " 10 " + Resx.MonthlyDaysScaleSet), ImportFileTests.Toast(page));
 
             var rotation = new[] { late, night, early };
             int n = 0;
@@ -181,35 +139,35 @@ namespace TimeTrack.Tests
             var b = NewSchedule(16, 24);
             var scale = new ProfileDto { Name = Unique("Scale "), Enabled = true, AvailableToAllDepartments = true };
             Assert.True(db.AddProfileDto(scale));
-            var logic = SignedInLogic();
+            var logic = ImportFileTests.SignedInLogic(details: true);
             string code = Unique("R");
             string idSequence = BuildSequence(logic, code, a, b);
 
             // A second sequence may not take an existing code.
             var again = ImportFileTests.NewPage<SequentialScales_AddSequentialScales>(logic);
             typeof(SequentialScales_AddSequentialScales).GetField("idSchedule", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(again, "-1");
-            Field<ASPxTextBox>(again, "ASPxTextBoxBreakStart").Text = code;
-            Field<ASPxTextBox>(again, "ASPxTextBoxBreakEnd").Text = "other";
-            Field<ASPxSpinEdit>(again, "ASPxSpinEditNumberDays").Value = 2;
-            Click(again, "ButtonNew_Click");
-            Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.TheFieldCodeCantBeEqualToAnExistingOne), Toast(again));
+            ImportFileTests.Field<ASPxTextBox>(again, "ASPxTextBoxBreakStart").Text = code;
+            ImportFileTests.Field<ASPxTextBox>(again, "ASPxTextBoxBreakEnd").Text = "other";
+            ImportFileTests.Field<ASPxSpinEdit>(again, "ASPxSpinEditNumberDays").Value = 2;
+            ImportFileTests.Click(again, "ButtonNew_Click");
+            Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.TheFieldCodeCantBeEqualToAnExistingOne), ImportFileTests.Toast(again));
             Assert.Single(dl.GetAllScheduleSequence().Rows.Cast<DataRow>().Where(r => r["code"].ToString() == code));
 
             // Without the cyclic option a 2-day sequence can't cover 3 days.
             var everyDay = new[] { Resx.Sunday, Resx.Monday, Resx.Tuesday, Resx.Wednesday, Resx.Thursday, Resx.Friday, Resx.Saturday };
             var page = ApplySequence(logic, idSequence, scale, new DateTime(2026, 4, 1), new DateTime(2026, 4, 3), 1, false, everyDay);
-            Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.TheNumberOfDaysToImplementTheSequenceIsLessThanTheNumberOfDaysAvailableInTheSequencePleaseSelectTheOptionCyclicSequence), Toast(page));
+            Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.TheNumberOfDaysToImplementTheSequenceIsLessThanTheNumberOfDaysAvailableInTheSequencePleaseSelectTheOptionCyclicSequence), ImportFileTests.Toast(page));
             // No weekday chosen, and a period ending before it starts, are refused.
             page = ApplySequence(logic, idSequence, scale, new DateTime(2026, 4, 1), new DateTime(2026, 4, 2), 1, true);
-            Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.YouMustSelectAtLeastOneDayAWeekWhereThePlanWillBeApplied), Toast(page));
+            Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.YouMustSelectAtLeastOneDayAWeekWhereThePlanWillBeApplied), ImportFileTests.Toast(page));
             page = ApplySequence(logic, idSequence, scale, new DateTime(2026, 4, 2), new DateTime(2026, 4, 1), 1, true, everyDay);
-            Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.TheBeginDateHasToBeHigherThanTheEndDate), Toast(page));
+            Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.TheBeginDateHasToBeHigherThanTheEndDate), ImportFileTests.Toast(page));
             Assert.Equal("0", dl.GetProfileIdScheduleAndIdMonthScheduleFromDate(scale.IdProfile.ToString(), new DateTime(2026, 4, 1)).Rows[0]["idSchedules"].ToString());
 
             // Applied twice, days already on the sequence's schedule count as set but aren't written again.
             ApplySequence(logic, idSequence, scale, new DateTime(2026, 4, 1), new DateTime(2026, 4, 2), 1, false, everyDay);
             page = ApplySequence(logic, idSequence, scale, new DateTime(2026, 4, 1), new DateTime(2026, 4, 2), 1, false, everyDay);
-            Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.WereUpdated + " 2 " + Resx.MonthlyDaysScaleSet), Toast(page));
+            Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.WereUpdated + " 2 " + Resx.MonthlyDaysScaleSet), ImportFileTests.Toast(page));
             Assert.Equal(a.IdSchedules.ToString(), dl.GetProfileIdScheduleAndIdMonthScheduleFromDate(scale.IdProfile.ToString(), new DateTime(2026, 4, 1)).Rows[0]["idSchedules"].ToString());
             Assert.Equal(b.IdSchedules.ToString(), dl.GetProfileIdScheduleAndIdMonthScheduleFromDate(scale.IdProfile.ToString(), new DateTime(2026, 4, 2)).Rows[0]["idSchedules"].ToString());
         }
@@ -242,8 +200,7 @@ namespace TimeTrack.Tests
         {
             int year = DateTime.Now.Year;
             // No page of the first commit makes an employee: the data layer does, before the sign-in loads the tree.
-            var employee = new EmployeeDto { Name = Unique("V"), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
-            Assert.True(db.AddEmployeeDto(employee));
+            var employee = MovementPanelsTests.NewEmployee();
             // Two days asked for, waiting for approval, as the employee's own booking in Vacations.aspx stores them.
             var ids = new List<string>();
             foreach (var day in new[] { new DateTime(year, 8, 3), new DateTime(year, 8, 4) })

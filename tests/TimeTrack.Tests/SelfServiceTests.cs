@@ -19,32 +19,14 @@ namespace TimeTrack.Tests
         readonly PortalFixture portal;
         public SelfServiceTests(PortalFixture portal) { this.portal = portal; }
 
-        // No page of the first commit makes an employee: the data layer does, before the sign-in loads them.
-        static EmployeeDto NewEmployee()
-        {
-            var employee = new EmployeeDto { Name = "E" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
-            Assert.True(db.AddEmployeeDto(employee));
-            return employee;
-        }
-
         // The employee's user, whose profile ("See your data only", as Users/Profile.aspx saves it) has these functions.
-        Browser SignedIn(EmployeeDto employee, params Guid[] functions)
-        {
-            var role = new RoleDto { Name = employee.Name, OnlyIsData = 1 };
-            Assert.True(db.AddRoleDto(role));
-            foreach (var f in functions)
-                Assert.True(db.AddFunctionRoleDto(new FunctionRoleDto { IdRoles = role.IdRoles, IdFunctions = f }));
-            var user = new UserDto { IdEmployees = employee.IdEmployees, Name = employee.Name, Username = employee.Name, Password = "21232f297a57a5a743894a0e4a801fc3" };
-            Assert.True(db.AddUserDto(user) && db.AddUserRoleDto(new UserRoleDto { IdUsers = user.IdUsers, IdRoles = role.IdRoles }));
-            var browser = new Browser(portal.BaseUrl);
-            portal.SignIn(browser, employee.Name, "admin");
-            return browser;
-        }
+        Browser SignedIn(EmployeeDto employee, params Guid[] functions) =>
+            portal.SignedIn(MovementPanelsTests.NewUser(employee, "admin", onlyIsData: true, functions: functions).Username, "admin");
 
         [Fact]
         public void OwnMaterialRequestAndExpense_ListedToTheEmployee()
         {
-            var employee = NewEmployee();
+            var employee = MovementPanelsTests.NewEmployee();
             var option = new MaterialRequestOptionDto { Name = "Option " + employee.Name, Enable = true };
             var type = new ExpenseTypeDto { Name = "Type " + employee.Name };
             Assert.True(db.AddMaterialRequestOptionDto(option) && db.AddExpenseTypeDto(type));
@@ -62,7 +44,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void OwnAccessMovements_ConsultedByTheEmployee()
         {
-            var employee = NewEmployee();
+            var employee = MovementPanelsTests.NewEmployee();
             dl.addMoviment(DateTime.Today.AddHours(8), employee.IdEmployees.ToString(), Oids.idMovimentsTypeEntryWork.ToString(), "", "", "", "door " + employee.Name, "0", "", "", true, false, true);
             var browser = SignedIn(employee);
             string today = DateTime.Today.ToString("dd/MM/yyyy");
@@ -76,7 +58,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void ProfileWithAddMovement_TheMastersLinkClocksTheEmployeeIn()
         {
-            var employee = NewEmployee();
+            var employee = MovementPanelsTests.NewEmployee();
             var browser = SignedIn(employee, AddMovement);
             Assert.Contains("href=\"../Employees/PanelMakeMovement.aspx\"", browser.Html);
 

@@ -24,32 +24,17 @@ namespace TimeTrack.Tests
             db = fixture.Database;
         }
 
-        // A sign-in builds a new Logic and loads the parameters and lookup tables from the database.
-        static Logic SignIn()
-        {
-            var logic = new Logic("", "", DatabaseFixture.ConnectionString, false, Path.GetTempPath(), "PT", "1.0.0.0", false);
-            logic.LoadParameters(Path.GetTempPath());
-            return logic;
-        }
-
-        EmployeeDto AddEmployee(int number, string name)
-        {
-            var employee = new EmployeeDto { Number = number, Name = name };
-            Assert.True(db.AddEmployeeDto(employee));
-            return employee;
-        }
-
         // Configuration's save: a copy of the settings is changed and saved; a new sign-in reads it back.
         [Fact]
         public void ConfigurationSavedParameterIsReadBackAfterANewSignIn()
         {
-            var logic = SignIn();
+            var logic = CoreDatabaseTests.SignIn();
             ParameterSettings newParams = SharedUtils.DeepCopy(logic.Parameters.ParametersDto);
             newParams.CompanyName = "Settings test company";
             newParams.MaxLateMonth = 7;
             logic.Parameters.SaveParameters(logic.Parameters.ParametersDto, newParams);
 
-            var again = SignIn();
+            var again = CoreDatabaseTests.SignIn();
             Assert.Equal("Settings test company", again.Parameters.ParametersDto.CompanyName);
             Assert.Equal(7, again.Parameters.ParametersDto.MaxLateMonth);
         }
@@ -76,7 +61,7 @@ namespace TimeTrack.Tests
         {
             Assert.True(db.AddHolidayDto(new HolidayDto { Name = "Settings holiday", Day = 3, Month = 3, Year = 2030, Fixed = false }));
 
-            var logic = SignIn();
+            var logic = CoreDatabaseTests.SignIn();
             Assert.True(logic.IsHoliday(3, 3, 2030));
             Assert.False(logic.IsHoliday(3, 3, 2031));
         }
@@ -85,7 +70,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void ReasonIsUsedByAnAbsence()
         {
-            var employee = AddEmployee(91001, "Reason employee");
+            var employee = DatabaseFixture.AddEmployee(db, 91001, "Reason employee");
             var reason = new ReasonDto { Name = "Settings reason", Abbreviation = "SR" };
             Assert.True(db.AddReasonDto(reason));
             Assert.Contains(db.GetAllReasonDto(), x => x.IdReasons == reason.IdReasons);
@@ -105,7 +90,7 @@ namespace TimeTrack.Tests
             Assert.True(db.AddRoleDto(role));
             Assert.True(db.AddFunctionRoleDto(new FunctionRoleDto { IdRoles = role.IdRoles, IdFunctions = Oids.idFunctionstimetrackPortalNewsRead }));
 
-            var employee = AddEmployee(91002, "Profile employee");
+            var employee = DatabaseFixture.AddEmployee(db, 91002, "Profile employee");
             var user = new UserDto { IdEmployees = employee.IdEmployees, Name = "profileuser", Username = "profileuser" };
             Assert.True(db.AddUserDto(user));
             Assert.True(db.AddUserRoleDto(new UserRoleDto { IdUsers = user.IdUsers, IdRoles = role.IdRoles }));
@@ -159,7 +144,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void NewsItemShowsOnTheHomePageOnlyInItsPeriod()
         {
-            var logic = SignIn();
+            var logic = CoreDatabaseTests.SignIn();
             string id = logic.DbMethods.addNews("Settings news", "<p>body</p>", "", DateTime.Now.AddDays(-1), DateTime.Now.AddDays(1));
             Assert.NotEqual("-1", id);
             string old = logic.DbMethods.addNews("Old news", "<p>old</p>", "", DateTime.Now.AddDays(-10), DateTime.Now.AddDays(-5));
@@ -173,9 +158,9 @@ namespace TimeTrack.Tests
         [Fact]
         public void WarningSentToTwoEmployeesAndItsReadReport()
         {
-            var logic = SignIn();
-            var first = AddEmployee(91003, "Warning one");
-            var second = AddEmployee(91004, "Warning two");
+            var logic = CoreDatabaseTests.SignIn();
+            var first = DatabaseFixture.AddEmployee(db, 91003, "Warning one");
+            var second = DatabaseFixture.AddEmployee(db, 91004, "Warning two");
             var employees = new DataTable();
             employees.Columns.Add("idEmployees", typeof(string));
             employees.Rows.Add(first.IdEmployees.ToString());
@@ -213,13 +198,6 @@ namespace TimeTrack.Tests
         readonly PortalFixture portal;
         public SettingsPortalTests(PortalFixture portal) { this.portal = portal; }
 
-        Browser SignedIn()
-        {
-            var browser = new Browser(portal.BaseUrl);
-            portal.SignIn(browser);
-            return browser;
-        }
-
         static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
 
         // A grid or tree list command (New, Update, Edit:i, Delete:key ...) posted back as its link does.
@@ -235,18 +213,18 @@ namespace TimeTrack.Tests
         [Fact]
         public void ConfigurationSavesAGlobalParameterReadBackAfterANewSignIn()
         {
-            var browser = SignedIn();
+            var browser = portal.SignedIn();
             var name = Unique("Company ");
             browser.Get("Configurations/Configuration.aspx");
             browser.Post(new Dictionary<string, string> { { "ASPxTextBoxCompanyName", name } }, "ButtonSave");
 
-            Assert.Contains(name, SignedIn().Get("Configurations/Configuration.aspx"));
+            Assert.Contains(name, portal.SignedIn().Get("Configurations/Configuration.aspx"));
         }
 
         [Fact]
         public void DepartmentIsRefusedWithoutNameThenCreatedEditedAndDeleted()
         {
-            var browser = SignedIn();
+            var browser = portal.SignedIn();
             var name = Unique("Dept");
             browser.Get("Configurations/DepartmentDetails.aspx");
             Assert.Contains("Please fill out the field of assignment name", browser.Post(new Dictionary<string, string> { { "ASPxTextBoxName", "" } }, "ButtonSave"));
@@ -265,7 +243,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void LookupTableRowIsAddedEditedAndDeletedThroughItsGrid()
         {
-            var browser = SignedIn();
+            var browser = portal.SignedIn();
             var name = Unique("Country");
             browser.Get("AuxiliaryTables/Countries.aspx");
             Command(browser, "ASPxGridView1", "New");
@@ -284,7 +262,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void LookupTableGridRefusesAnEmptyRequiredFieldByItsName()
         {
-            var browser = SignedIn();
+            var browser = portal.SignedIn();
             browser.Get("AuxiliaryTables/Cities.aspx");
             Command(browser, "ASPxGridView1", "New");
             Assert.Contains("The Name field is required", Command(browser, "ASPxGridView1", "Update", new Dictionary<string, string> { { "ASPxGridView1$E1", "" } }));
@@ -293,7 +271,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void NewsItemShowsOnTheHomePage()
         {
-            var browser = SignedIn();
+            var browser = portal.SignedIn();
             var name = Unique("News");
             browser.Get("News/AddEditNews.aspx");
             var type = Regex.Match(browser.Html, "ASPxComboBoxType[^>]*>.*?<option value=\"([^\"]+)\"", RegexOptions.Singleline).Groups[1].Value;
@@ -308,9 +286,8 @@ namespace TimeTrack.Tests
         public void AlertIsCreatedAndListed()
         {
             // No page of the first commit makes an employee: one is made through the data layer; the sign-in loads it.
-            var employee = new EmployeeDto { Number = new Random().Next(100000, 999999), Name = Unique("Alerted ") };
-            Assert.True(new DataLayerDtos(DatabaseFixture.Server + ";Initial Catalog=" + PortalFixture.Database, "").AddEmployeeDto(employee));
-            var browser = SignedIn();
+            var employee = MovementPanelsTests.NewEmployee("Alerted ");
+            var browser = portal.SignedIn();
             var name = Unique("Alert");
             browser.Get("Alerts/AlertDetails.aspx");
             var type = Regex.Match(browser.Html, "ASPxComboBoxType[^>]*>.*?<option value=\"([^\"]+)\"", RegexOptions.Singleline).Groups[1].Value;
@@ -325,7 +302,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void DeviceIsAddedTwiceInASessionThenOpenedAndDeletedFromTheList()
         {
-            var browser = SignedIn();
+            var browser = portal.SignedIn();
             var names = new[] { Unique("Device"), Unique("Device") };
             foreach (var name in names)
             {

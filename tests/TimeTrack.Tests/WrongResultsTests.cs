@@ -27,42 +27,17 @@ namespace TimeTrack.Tests
         readonly PortalFixture portal;
         public WrongResultsTests(PortalFixture portal) { this.portal = portal; }
 
-        // No page of the first commit makes an employee, a role or a user: the data layer does, before the sign-in loads them.
-        static EmployeeDto NewEmployee()
-        {
-            var employee = new EmployeeDto { Name = "W" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
-            Assert.True(db.AddEmployeeDto(employee));
-            return employee;
-        }
-
         // A browser signed in as the employee's user, whose role has these functions and sees its own data only when onlyIsData.
-        Browser SignedIn(EmployeeDto employee, bool onlyIsData, params Guid[] functions)
-        {
-            var role = new RoleDto { Name = employee.Name, OnlyIsDataBool = onlyIsData };
-            Assert.True(db.AddRoleDto(role));
-            foreach (var f in functions)
-                Assert.True(db.AddFunctionRoleDto(new FunctionRoleDto { IdRoles = role.IdRoles, IdFunctions = f }));
-            var user = new UserDto { IdEmployees = employee.IdEmployees, Name = employee.Name, Username = employee.Name, Password = "21232f297a57a5a743894a0e4a801fc3" };
-            Assert.True(db.AddUserDto(user) && db.AddUserRoleDto(new UserRoleDto { IdUsers = user.IdUsers, IdRoles = role.IdRoles }));
-            var browser = new Browser(portal.BaseUrl);
-            portal.SignIn(browser, employee.Name, "admin");
-            return browser;
-        }
-
-        Browser Admin()
-        {
-            var browser = new Browser(portal.BaseUrl);
-            portal.SignIn(browser);
-            return browser;
-        }
+        Browser SignedIn(EmployeeDto employee, bool onlyIsData, params Guid[] functions) =>
+            portal.SignedIn(MovementPanelsTests.NewUser(employee, "admin", onlyIsData: onlyIsData, functions: functions).Username, "admin");
 
         [Fact]
         public void ParametersSavedWithoutTouchingTheZone_TheEmployeeStillClocksIn()
         {
-            var admin = Admin();
+            var admin = portal.SignedIn();
             admin.Get("Configurations/Configuration.aspx");
             admin.Post(new Dictionary<string, string>(), "ButtonSave");
-            var browser = SignedIn(NewEmployee(), false, Oids.idFunctionstimetrackPortalEmployeesRead);
+            var browser = SignedIn(MovementPanelsTests.NewEmployee(), false, Oids.idFunctionstimetrackPortalEmployeesRead);
             browser.Get("Employees/PanelMakeMovement.aspx");
             var body = "{\"latitude\":\"0\",\"longitude\":\"0\",\"checkedValue\":\"false\",\"workCodeIndex\":\"0\",\"justification\":\"\"}";
             Assert.Contains("SuccessAddMoviment", browser.PostJson("Employees/PanelMakeMovement.aspx/EntryWork", body).Content.ReadAsStringAsync().Result);
@@ -71,8 +46,8 @@ namespace TimeTrack.Tests
         [Fact]
         public void EmployeeDetails_AColleaguesAddressIsRefusedToAnOwnDataProfile()
         {
-            var own = NewEmployee();
-            var colleague = NewEmployee();
+            var own = MovementPanelsTests.NewEmployee();
+            var colleague = MovementPanelsTests.NewEmployee();
             var browser = SignedIn(own, true, Oids.idFunctionstimetrackPortalEmployeesRead, Oids.idFunctionstimetrackPortalEmployeesUpdate);
             browser.Get("Employees/EmployeeDetails.aspx?idEmployee=" + colleague.IdEmployees);
             Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.YouAreNotAllowedToAccessThisPage), browser.Html);
@@ -98,8 +73,8 @@ namespace TimeTrack.Tests
         [Fact]
         public void Timesheet_TwentyMinutesLateTotalsTo0020()
         {
-            var employee = NewEmployee();
-            var browser = Admin();
+            var employee = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
             AttendanceJobsTests.GiveScheduleForMonth(employee, AttendanceJobsTests.NewSchedule(browser), 2025, 10);
             ClockedAndRecalculated(browser, employee, "14/10/2025", ("09:20", "47dbbf47-5a16-4c7b-85eb-f85f88e83cce"), ("18:00", "15fdeb65-f005-4af2-bce3-b65007b2044a"));
 
@@ -112,8 +87,8 @@ namespace TimeTrack.Tests
         [Fact]
         public void ChangeHistory_ListsADepartmentChangeAndASuperiorLink()
         {
-            var employee = NewEmployee();
-            var superior = NewEmployee();
+            var employee = MovementPanelsTests.NewEmployee();
+            var superior = MovementPanelsTests.NewEmployee();
             var department = new DepartmentDto { Name = "H" + Guid.NewGuid().ToString("N").Substring(0, 8), Code = "H", IdFather = Oids.idDepartment };
             Assert.True(db.AddDepartmentDto(department));
             // The history of departments has no writer in the code: the row is put as the query reads it.
@@ -134,7 +109,7 @@ namespace TimeTrack.Tests
             }
             Assert.True(db.AddEmployeeSuperiorDto(new EmployeeSuperiorDto { IdEmployees = employee.IdEmployees, IdEmployeesSuperior = superior.IdEmployees, Level = 1 }));
 
-            var browser = Admin();
+            var browser = portal.SignedIn();
             browser.Get("Employees/ReportEmployeeChangeHistory.aspx");
             string today = DateTime.Today.ToString("dd/MM/yyyy");
             string html = WebUtility.HtmlDecode(browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEditStartDate", today }, { "ASPxDateEditEndDate", today } }, "ASPxButtonReport"));
@@ -146,8 +121,8 @@ namespace TimeTrack.Tests
         [Fact]
         public void Swap_AnOwnDataEmployeeProposesOneWithAColleague()
         {
-            var own = NewEmployee();
-            var colleague = NewEmployee();
+            var own = MovementPanelsTests.NewEmployee();
+            var colleague = MovementPanelsTests.NewEmployee();
             var browser = SignedIn(own, true, Oids.idFunctionstimetrackPortalSchedulesChangesEmployees);
             browser.Get("Schedules/SchedulesChangesBetweenEmployees.aspx");
             browser.Post(new Dictionary<string, string> { { "SelectionTree2$ddNodes$TreeDeps$F", colleague.IdEmployees.ToString() }, { "ASPxDateEdit", "21/10/2025" } }, "ButtonSave");
@@ -180,12 +155,6 @@ namespace TimeTrack.Tests
             Assert.Equal("Rui Minimal", logic.DbMethods.GetEmployeeFromNumber(number + 1, false).Rows[0]["name"]);
         }
 
-        class TreeTemplate : System.Web.UI.ITemplate
-        {
-            public System.Web.UI.Control Tree;
-            public void InstantiateIn(System.Web.UI.Control container) { container.Controls.Add(Tree); }
-        }
-
         [Fact]
         public void Meta4_WritesTheVacationPeriodsOfTwoEmployees()
         {
@@ -205,14 +174,7 @@ namespace TimeTrack.Tests
 
             var page = ImportFileTests.NewPage<time.track_portal.ImportExport.Meta4>(logic);
             var flags = BindingFlags.Instance | BindingFlags.NonPublic;
-            var tree = new DevExpress.Web.ASPxTreeList.ASPxTreeList { ID = "TreeDeps", KeyFieldName = "Id", ParentFieldName = "FatherId" };
-            tree.DataSource = employees.Select(e => new TreeDto { Id = e.IdEmployees, Number = e.Number.ToString(), Name = e.Name, Type = time.track.utils.Enums.TreeChildType.Employee }).ToList();
-            tree.DataBind();
-            foreach (DevExpress.Web.ASPxTreeList.TreeListNode node in tree.Nodes)
-                node.Selected = true;
-            var selectionTree = (SelectionTree)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(SelectionTree));
-            typeof(SelectionTree).GetField("ddNodes", flags).SetValue(selectionTree, new DevExpress.Web.ASPxDropDownEdit { DropDownWindowTemplate = new TreeTemplate { Tree = tree } });
-            page.GetType().GetField("SelectionTree", flags).SetValue(page, selectionTree);
+            ImportFileTests.SelectInTree(page, employees.ToArray());
             ((DevExpress.Web.ASPxDateEdit)page.GetType().GetField("ASPxDateEdit1", flags).GetValue(page)).Date = new DateTime(2025, 3, 1);
             ((DevExpress.Web.ASPxDateEdit)page.GetType().GetField("ASPxDateEdit2", flags).GetValue(page)).Date = new DateTime(2025, 3, 31);
             string downloads = Path.Combine(Path.GetTempPath(), "meta4-" + Guid.NewGuid().ToString("N"));
