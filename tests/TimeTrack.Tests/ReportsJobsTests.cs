@@ -14,7 +14,7 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Issue 14, the report jobs left: a report's rows exported to a file through the running portal.
+    /// Issue 14, the report jobs left: a report's rows exported to a file through the running portal; the monthly work resume of a worked day.
     /// Issue 24, through the portal: Absenteeism of a week with an absence, SGA's schedule of a day, a day's exception listed once.
     /// </summary>
     [Collection("portal")]
@@ -76,8 +76,7 @@ namespace TimeTrack.Tests
         // An employee of the tree (made through the data layer: no page of the first commit makes one) on an 8-hour daily plan for the month.
         EmployeeDto EmployeeOnASchedule(Browser browser, int year, int month, out string idSchedule)
         {
-            var employee = new EmployeeDto { Name = "R" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
-            Assert.True(new DataLayerDtos(connection, "").AddEmployeeDto(employee));
+            var employee = MovementPanelsTests.NewEmployee();
             portal.SignIn(browser);
             idSchedule = AttendanceJobsTests.NewSchedule(browser);
             AttendanceJobsTests.GiveScheduleForMonth(employee, idSchedule, year, month);
@@ -117,12 +116,87 @@ namespace TimeTrack.Tests
             Assert.Contains("<div>20%</div>", row);
         }
 
-        // PanelAddMovimentsMultipleEmployees: one approved clocking for the employee ticked in the tree.
-        static void AddClocking(Browser browser, EmployeeDto employee, string day, string time, string type)
+        [Fact]
+        public void MonthlyWorkResume_ShowsThePeriodAndTheHoursTheEmployeeWorked()
         {
-            browser.Get("Employees/PanelAddMovimentsMultipleEmployees.aspx");
-            browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit", day }, { "ASPxTimeEdit1", time }, { "ctl00$MainContent$ASPxComboBoxType1", type }, { "ctl00$MainContent$ASPxCheckBoxApproved", "on" } }, "ButtonSave");
-            Assert.Contains("success", browser.Html);
+            var browser = new Browser(portal.BaseUrl);
+            var employee = EmployeeOnASchedule(browser, 2025, 10, out _);
+            // In at 08:30 and out at 18:00 on 7 October, the day recalculated: 9h30 worked of the 8 hours expected.
+            AttendanceJobsTests.AddClocking(browser, employee, "07/10/2025", "08:30", EntryWork);
+            AttendanceJobsTests.AddClocking(browser, employee, "07/10/2025", "18:00", ExitWork);
+            Recalculate(browser, employee, "07/10/2025", "07/10/2025");
+
+            browser.Get("Reports/EmployeesMonthWorkResume.aspx");
+            string html = WebUtility.HtmlDecode(browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "01/10/2025" }, { "ASPxDateEdit2", "31/10/2025 23:59" } }, "ASPxButtonReport"));
+            Assert.Contains("01-10-2025 - 31-10-2025", html);
+            string row = Regex.Match(html, @"<div class=""DetailBand"">(?:(?!DetailBand).)*" + employee.Name + ".*?</div></div>").Value;
+            Assert.Contains("<div>8h 0min</div><div>9h 30min</div>", row);
+            Assert.Contains("<div>1 dia(s)</div>", row);
+        }
+
+        // The employee on an approved vacation on the 3rd of the month and absent (reason "CM") on the 4th, through the data layer.
+        static ReasonDto VacationAndAbsence(EmployeeDto employee, int year, int month)
+        {
+            var db = new DataLayerDtos(connection, "");
+            Assert.True(db.AddVacationDto(new VacationDto { IdEmployees = employee.IdEmployees, StartDate = new DateTime(year, month, 3), EndDate = new DateTime(year, month, 3), NumberDays = 1, Approved = true, DateOfProccess = DateTime.Now }));
+            var reason = new ReasonDto { Name = "Consulta " + employee.Name, Abbreviation = "CM", TextColor = "#000000", BackColor = "#FFFF00" };
+            Assert.True(db.AddReasonDto(reason));
+            Assert.True(db.AddAbsenceDto(new AbsenceDto { IdEmployees = employee.IdEmployees, Reason = reason.IdReasons, StartDate = new DateTime(year, month, 4, 9, 0, 0), EndDate = new DateTime(year, month, 4, 18, 0, 0), NumberDays = 1, DateOfProccess = DateTime.Now }));
+            return reason;
+        }
+
+        // A schedule report's page from behind the scales module's check (never licensed: ReportsPortalTests sees the refusal), with the
+        // administrator's logic: the employee ticked in its tree, its lists filled as Page_Load fills them, then its report button; the viewer's HTML.
+        static string ScheduleReport<T>(EmployeeDto employee, Action<T> choose) where T : System.Web.UI.Page
+        {
+            var logic = ImportFileTests.SignedInLogic(connection);
+            // The month list the sign-in builds.
+            logic.Parameters.LoadAuxiliarParameters();
+            var page = ImportFileTests.NewPage<T>(logic);
+            ImportFileTests.SelectInTree(page, employee);
+            ImportFileTests.Call(page, "InitData");
+            choose(page);
+            ImportFileTests.Click(page, "ButtonGerar_Click");
+            var html = new StringWriter();
+            ImportFileTests.Field<DevExpress.XtraReports.Web.ASPxWebDocumentViewer>(page, "ASPxWebDocumentViewer1").RenderControl(new System.Web.UI.HtmlTextWriter(html));
+            return WebUtility.HtmlDecode(html.ToString());
+        }
+
+        [Fact]
+        public void ReportEmployeesScheduleMonth_ShowsTheEmployeesDaysOnTheirScheduleOnVacationAndAbsent()
+        {
+            int year = DateTime.Now.Year;
+            var browser = new Browser(portal.BaseUrl);
+            var employee = EmployeeOnASchedule(browser, year, 3, out string idSchedule);
+            var reason = VacationAndAbsence(employee, year, 3);
+
+            // March of this year (the year list's default).
+            string html = ScheduleReport<ReportEmployeesScheduleMonth>(employee, page => ImportFileTests.Field<DevExpress.Web.ASPxComboBox>(page, "ASPxComboBoxMonth").SelectedIndex = 2);
+            Assert.Contains("<div>" + time.track.logic.Resources.Localization.Resx.March + " " + year + "</div>", html);
+            string schedule = new DataLayer.DataLayer("", "", connection, false).GetSchedule(idSchedule).Rows[0]["name"].ToString();
+            Assert.Contains("<div>" + schedule + " | S | Black | White | 09:00 | 18:00</div>", html);
+            Assert.Contains("<div>" + reason.Name + " | CM | #000000 | #FFFF00</div>", html);
+            // The employee's row under the report's columns (its header names them): days 1 to 4 on the schedule, on the schedule, on vacation, absent.
+            var columns = Regex.Match(html, @"<div>(idEmployees \| [^<]*)</div>").Groups[1].Value.Split(new[] { " | " }, StringSplitOptions.None).ToList();
+            var cells = Regex.Matches(Regex.Match(html, @"<div class=""DetailBand"">(?:(?!DetailBand).)*" + employee.Name + ".*?</div></div>").Value, "<div>(.*?)</div>").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+            Assert.Equal(new[] { "S", "S", "F- ", "!CM- S" }, new[] { 1, 2, 3, 4 }.Select(day => cells[columns.IndexOf("gridColumnEmployeeDay" + day)]));
+        }
+
+        [Fact]
+        public void ReportEmployeesScheduleYear_ShowsTheEmployeesDaysOnTheirScheduleOnVacationAndAbsent()
+        {
+            int year = DateTime.Now.Year;
+            var browser = new Browser(portal.BaseUrl);
+            var employee = EmployeeOnASchedule(browser, year, 3, out _);
+            var reason = VacationAndAbsence(employee, year, 3);
+
+            // This year (the year list's default).
+            string html = ScheduleReport<time.track.ReportEmployeesScheduleYear>(employee, page => { });
+            Assert.Contains("<div>" + year + "</div>", html);
+            Assert.Contains("<div>Employee:</div><div>" + employee.Name + "</div>", html);
+            Assert.Contains("<td style=\"background-color:Yellow;color:Black;\">CM</td><td>" + reason.Name + "</td>", html);
+            // March's 3rd on vacation, its 4th absent, the days around them on the schedule.
+            Assert.Matches("<td[^>]*>S</td><td[^>]*>F- </td><td[^>]*>CM- S</td><td[^>]*>S</td>", html);
         }
 
         [Fact]
@@ -130,8 +204,8 @@ namespace TimeTrack.Tests
         {
             var browser = new Browser(portal.BaseUrl);
             var employee = EmployeeOnASchedule(browser, 2025, 7, out string idSchedule);
-            AddClocking(browser, employee, "08/07/2025", "09:05", EntryWork);
-            AddClocking(browser, employee, "08/07/2025", "18:00", ExitWork);
+            AttendanceJobsTests.AddClocking(browser, employee, "08/07/2025", "09:05", EntryWork);
+            AttendanceJobsTests.AddClocking(browser, employee, "08/07/2025", "18:00", ExitWork);
             Recalculate(browser, employee, "08/07/2025", "08/07/2025");
 
             browser.Get("Reports/ReportSGACustomExcel.aspx");
@@ -147,7 +221,7 @@ namespace TimeTrack.Tests
         {
             var browser = new Browser(portal.BaseUrl);
             var employee = EmployeeOnASchedule(browser, 2025, 9, out _);
-            AddClocking(browser, employee, "09/09/2025", "09:00", EntryWork);
+            AttendanceJobsTests.AddClocking(browser, employee, "09/09/2025", "09:00", EntryWork);
             Recalculate(browser, employee, "09/09/2025", "09/09/2025");
             Recalculate(browser, employee, "09/09/2025", "09/09/2025");
 

@@ -15,7 +15,7 @@ namespace TimeTrack.Tests
     /// <summary>
     /// Issue 14: the report pages build their data with the project's own logic (DbMethods,
     /// Vacations, Absences, Reporting.logicReport*) and hand it to a report class, whose layout the
-    /// viewer shows. These tests run that logic on the test database and read the report's HTML.
+    /// viewer shows. These tests run that logic on the test database.
     /// </summary>
     [Collection("Database")]
     public class ReportsTests
@@ -29,17 +29,10 @@ namespace TimeTrack.Tests
             logic = new Logic("", "", DatabaseFixture.ConnectionString, false, Path.GetTempPath(), "PT", "1.0.0.0", false);
         }
 
-        EmployeeDto AddEmployee(int number, string name)
-        {
-            var employee = new EmployeeDto { Number = number, Name = name };
-            Assert.True(db.AddEmployeeDto(employee));
-            return employee;
-        }
-
         [Fact]
         public void ScheduleReports_VacationDaysAreFoundAndOthersAreNot()
         {
-            var employee = AddEmployee(1401, "Ana Férias");
+            var employee = DatabaseFixture.AddEmployee(db, 1401, "Ana Férias");
             Assert.True(db.AddVacationDto(new VacationDto { IdEmployees = employee.IdEmployees, StartDate = new DateTime(2024, 8, 5), EndDate = new DateTime(2024, 8, 9), NumberDays = 5, Approved = true, DateOfProccess = DateTime.Now }));
 
             var vacations = new Vacations(logic);
@@ -55,7 +48,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void ScheduleReports_UnapprovedVacationOnlyCountsWhenNotRestricted()
         {
-            var employee = AddEmployee(1402, "Rui Pedido");
+            var employee = DatabaseFixture.AddEmployee(db, 1402, "Rui Pedido");
             Assert.True(db.AddVacationDto(new VacationDto { IdEmployees = employee.IdEmployees, StartDate = new DateTime(2024, 9, 2), EndDate = new DateTime(2024, 9, 2), NumberDays = 1, Approved = false, DateOfProccess = DateTime.Now }));
 
             var vacations = new Vacations(logic);
@@ -68,7 +61,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void ScheduleReports_AbsenceGivesItsReasonForEachDayItCovers()
         {
-            var employee = AddEmployee(1403, "Sara Ausência");
+            var employee = DatabaseFixture.AddEmployee(db, 1403, "Sara Ausência");
             var reason = new ReasonDto { Name = "Consulta médica", Abbreviation = "CM", TextColor = "#000000", BackColor = "#FFFF00" };
             Assert.True(db.AddReasonDto(reason));
             Assert.True(db.AddAbsenceDto(new AbsenceDto { IdEmployees = employee.IdEmployees, Reason = reason.IdReasons, StartDate = new DateTime(2024, 10, 7, 9, 0, 0), EndDate = new DateTime(2024, 10, 8, 18, 0, 0), NumberDays = 2, DateOfProccess = DateTime.Now }));
@@ -100,56 +93,6 @@ namespace TimeTrack.Tests
             Assert.Equal("26h 5min", Utils.BuildTotalAbsenceTime(1, 2, 5, true));
             Assert.Equal("1d 2h 5min", Utils.BuildTotalAbsenceTime(1, 2, 5, false));
             Assert.Equal("0h 45min", Utils.BuildTotalAbsenceTime(0, 0, 45, false));
-        }
-
-        [Fact]
-        public void ReportEmployeesScheduleMonth_ReportShowsTheMonthAndEachEmployeesDays()
-        {
-            var schedules = new DataTable();
-            schedules.Columns.Add("name"); schedules.Columns.Add("abbreviation");
-            schedules.Rows.Add("Normal", "N");
-            var reasons = new DataTable();
-            reasons.Columns.Add("name"); reasons.Columns.Add("abbreviation");
-            reasons.Rows.Add("Consulta médica", "CM");
-            var result = new DataTable();
-            result.Columns.Add("number"); result.Columns.Add("name"); result.Columns.Add("gridColumnEmployeeDay1");
-            result.Rows.Add("1401", "Ana Férias", "F- N");
-            result.Rows.Add("1403", "Sara Ausência", "!CM- N");
-
-            var report = new EmployeesMonthlySchedulesXtraReport(logic);
-            report.addData(schedules, result, reasons, "Outubro", 2024, false);
-            // The viewer's HTML writes accented letters as character references (é as &#233;).
-            string html = WebUtility.HtmlDecode(report.CreateHtml());
-
-            Assert.Contains("Outubro 2024", html);
-            Assert.Contains("Ana Férias", html);
-            Assert.Contains("!CM- N", html);
-            Assert.Contains("Consulta médica", html);
-        }
-
-        [Fact]
-        public void ReportEmployeesScheduleYear_ReportShowsMonthNamesDayNumbersAndValues()
-        {
-            var schedules = new DataTable();
-            foreach (var c in new[] { "name", "abbreviation", "textColor", "color", "entry", "exit" }) schedules.Columns.Add(c);
-            schedules.Rows.Add("Normal", "N", "#000000", "#FFFFFF", "09:00", "18:00");
-            var reasons = new DataTable();
-            foreach (var c in new[] { "name", "abbreviation", "textColor", "color" }) reasons.Columns.Add(c);
-            var result = new DataTable();
-            result.Columns.Add("idEmployees"); result.Columns.Add("number"); result.Columns.Add("name");
-            result.Columns.Add("gridColumnEmployeeSeg1"); result.Columns.Add("gridColumnEmployeeTer1");
-            result.Columns.Add("month", typeof(int)); result.Columns.Add("firstDayWeek", typeof(int));
-            result.Rows.Add(Guid.NewGuid().ToString(), "1401", "Ana Férias", "F- N", "N", 1, 2);
-
-            logic.EmployeeDetails = new EmployeeDetailsDto { User = new UserDto { Username = "admin" } };
-            var report = new EmployeesYearSchedulesXtraReport(logic);
-            report.addData(schedules, result, reasons, 2024, true);
-            // The viewer's HTML writes accented letters as character references (é as &#233;).
-            string html = WebUtility.HtmlDecode(report.CreateHtml());
-
-            Assert.Contains("Ana Férias", html);
-            Assert.Contains("F- N", html);
-            Assert.Contains("2024", html);
         }
     }
 
@@ -209,17 +152,6 @@ namespace TimeTrack.Tests
             Assert.Contains("class=\"report\"", html);
             Assert.Contains(ana, html);
             Assert.Contains(bruno, html);
-        }
-
-        [Fact]
-        public void MonthlyWorkResume_ShowsThePeriodAndEachEmployeesFigures()
-        {
-            var (ana, bruno, browser) = EmployeesAndBrowser();
-            string html = Report(browser, "Reports/EmployeesMonthWorkResume.aspx", Period("01/12/2026", "31/12/2026 23:59"));
-            Assert.Contains("01-12-2026 - 31-12-2026", html);
-            Assert.Contains(ana, html);
-            Assert.Contains(bruno, html);
-            Assert.Contains("0h 0min", html);
         }
 
         [Fact]
