@@ -10,21 +10,22 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// The yearly calendar (AbsencesVacations/Vacations.aspx) posted as its script (Vacations.js) leaves the month box after a
-    /// person picks days and presses Mark (3), then Deselect (1) and Mark half day (9), then Approve (A for a half day), and Save.
+    /// The yearly calendar's Save (AbsencesVacations/Vacations.aspx) stores the days its month box holds. The test writes
+    /// into the box the codes its script (Vacations.js) would leave there after a person marks days (3), then deselects (1)
+    /// and marks a half day (9), then approves (A for a half day); the script itself is not run here.
     /// </summary>
     [Collection("portal")]
-    public class VacationsScriptTests
+    public class VacationsMonthBoxTests
     {
         readonly PortalFixture portal;
-        public VacationsScriptTests(PortalFixture portal) { this.portal = portal; }
+        public VacationsMonthBoxTests(PortalFixture portal) { this.portal = portal; }
 
         static readonly string cs = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
         static readonly DataLayer.DataLayerDtos db = new DataLayer.DataLayerDtos(cs, "");
         static readonly DataLayer.DataLayer dl = new DataLayer.DataLayer("", "", cs, false);
 
         [Fact]
-        public void Vacations_DaysMarkedThenDeselectedHalvedAndApproved_AreStoredAsTheMonthBoxSays()
+        public void Save_StoresTheDaysAsTheMonthBoxCodesThem_MarkedThenDeselectedHalvedAndApproved()
         {
             // Days are booked without a schedule (no page of the first commit gives one), as the Parameters page allows.
             var parameter = db.GetAllParameterDto().Single(p => p.Name == "vacationsWithoutSchedule");
@@ -33,8 +34,7 @@ namespace TimeTrack.Tests
             Assert.True(db.UpdateParameterDto(parameter));
             try
             {
-                var employee = new EmployeeDto { Name = "V" + Guid.NewGuid().ToString("N").Substring(0, 8), Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, City = Oids.idCity, Enable = true };
-                Assert.True(db.AddEmployeeDto(employee));
+                var employee = MovementPanelsTests.NewEmployee();
                 var browser = new Browser(portal.BaseUrl);
                 portal.SignIn(browser);
                 browser.Get("AbsencesVacations/Vacations.aspx");
