@@ -152,10 +152,7 @@ namespace DataLayer
                 FROM Employees e LEFT JOIN Department d ON d.idDepartment = e.idDepartment
                 WHERE e.deletedAt IS NULL AND e.enable = 1 AND " + UserEmployeesCondition("e") + " ORDER BY e.name",
                 new { IdUsers = G(idUsers), IdRolesAdmin = Oids.idRolesAdmin });
-            // dateBirth is kept encrypted (EmployeeDto.DateBirthDecrypt): the report reads it plain.
-            foreach (DataRow row in dt.Rows)
-                row["dateBirth"] = CryptorEngine.Decrypt(row["dateBirth"].ToString());
-            return Filter(dt, row => { DateTime d; return DateTime.TryParse(row["dateBirth"].ToString(), out d) && d.Month == month; });
+            return BornOn(dt, d => d.Month == month);
         }
 
         /// <summary>Enabled employees whose birthday is on the day of the date.</summary>
@@ -164,10 +161,18 @@ namespace DataLayer
             DataTable dt = GetDataTable(@"SELECT e.idEmployees, e.name, e.dateBirth, e.auxiliar, e.photo, d.name AS depName
                 FROM Employees e LEFT JOIN Department d ON d.idDepartment = e.idDepartment
                 WHERE e.deletedAt IS NULL AND e.enable = 1 ORDER BY e.name");
-            // dateBirth is kept encrypted (EmployeeDto.DateBirthDecrypt): the dashboard reads it plain.
+            return BornOn(dt, d => d.Month == date.Month && d.Day == date.Day);
+        }
+
+        /// <summary>
+        /// The employees whose birth date passes the test, their dateBirth decrypted: it is kept
+        /// encrypted (EmployeeDto.DateBirthDecrypt), and the report and the dashboard read it plain.
+        /// </summary>
+        private static DataTable BornOn(DataTable dt, Func<DateTime, bool> test)
+        {
             foreach (DataRow row in dt.Rows)
                 row["dateBirth"] = CryptorEngine.Decrypt(row["dateBirth"].ToString());
-            return Filter(dt, row => { DateTime d; return DateTime.TryParse(row["dateBirth"].ToString(), out d) && d.Month == date.Month && d.Day == date.Day; });
+            return Filter(dt, row => { DateTime d; return DateTime.TryParse(row["dateBirth"].ToString(), out d) && test(d); });
         }
 
         /// <summary>The rows of a table that pass the test, in a table of the same columns.</summary>
