@@ -23,7 +23,7 @@ namespace TimeTrack.Tests
         readonly PortalFixture portal;
         public AbsenceVacationJobsTests(PortalFixture portal) { this.portal = portal; }
 
-        static readonly string cs = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
+        static readonly string cs = PortalFixture.Connection;
         static readonly DataLayer.DataLayerDtos db = new DataLayer.DataLayerDtos(cs, "");
         static readonly DataLayer.DataLayer dl = new DataLayer.DataLayer("", "", cs, false);
         const string FullDay = "146ed7d9-3108-4b71-a3e1-7cef7698e43a";

@@ -21,7 +21,7 @@ namespace TimeTrack.Tests
         readonly PortalFixture portal;
         public AccessControlJobsTests(PortalFixture portal) { this.portal = portal; }
 
-        static readonly string Connection = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
+        static readonly string Connection = PortalFixture.Connection;
         static readonly DataLayer.DataLayerDtos db = new DataLayer.DataLayerDtos(Connection, "");
 
         const string EntryWork = "47dbbf47-5a16-4c7b-85eb-f85f88e83cce";

@@ -16,7 +16,7 @@ namespace TimeTrack.Tests
     public class AdminPagesCheckTests
     {
         const string PlateTypesRoot = "f218c7c4-a0dc-44e6-9b59-e14d0fc546f0";
-        static readonly string connection = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
+        static readonly string connection = PortalFixture.Connection;
         static readonly DataLayerDtos db = new DataLayerDtos(connection, "");
         static readonly DataLayer.DataLayer dl = new DataLayer.DataLayer("", "", connection, false);
         readonly PortalFixture portal;

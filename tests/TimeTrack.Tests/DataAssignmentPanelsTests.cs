@@ -13,7 +13,7 @@ namespace TimeTrack.Tests
     [Collection("portal")]
     public class DataAssignmentPanelsTests
     {
-        static readonly DataLayerDtos db = new DataLayerDtos("Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database, "");
+        static readonly DataLayerDtos db = new DataLayerDtos(PortalFixture.Connection, "");
 
         readonly PortalFixture portal;
         public DataAssignmentPanelsTests(PortalFixture portal) { this.portal = portal; }

@@ -19,7 +19,7 @@ namespace TimeTrack.Tests
     public class LinkedStartPagesTests
     {
         const string EntryWork = "47dbbf47-5a16-4c7b-85eb-f85f88e83cce";
-        static readonly string cs = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
+        static readonly string cs = PortalFixture.Connection;
         static readonly DataLayer.DataLayerDtos db = new DataLayer.DataLayerDtos(cs, "");
         static readonly DataLayer.DataLayer dl = new DataLayer.DataLayer("", "", cs, false);
 

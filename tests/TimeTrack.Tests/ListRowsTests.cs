@@ -15,7 +15,7 @@ namespace TimeTrack.Tests
     public class ListRowsTests
     {
         const string Tree = "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$S";
-        static readonly DataLayerDtos db = new DataLayerDtos("Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database, "");
+        static readonly DataLayerDtos db = new DataLayerDtos(PortalFixture.Connection, "");
 
         readonly PortalFixture portal;
         public ListRowsTests(PortalFixture portal) { this.portal = portal; }

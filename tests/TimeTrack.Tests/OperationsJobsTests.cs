@@ -21,7 +21,7 @@ namespace TimeTrack.Tests
         readonly PortalFixture portal;
         public OperationsJobsTests(PortalFixture portal) { this.portal = portal; }
 
-        static readonly string Connection = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
+        static readonly string Connection = PortalFixture.Connection;
         static readonly DataLayer.DataLayerDtos db = new DataLayer.DataLayerDtos(Connection, "");
         static readonly DataLayer.DataLayer dl = new DataLayer.DataLayer("", "", Connection, false);
 

@@ -143,7 +143,7 @@ namespace TimeTrack.Tests
         readonly PortalFixture portal;
         public OperationsPortalTests(PortalFixture portal) { this.portal = portal; }
 
-        static readonly string Connection = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
+        static readonly string Connection = PortalFixture.Connection;
 
         [Fact]
         public void PlateType_DeletedFromItsRowThroughThePageMethod()

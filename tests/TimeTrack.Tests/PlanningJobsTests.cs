@@ -19,7 +19,7 @@ namespace TimeTrack.Tests
         readonly PortalFixture portal;
         public PlanningJobsTests(PortalFixture portal) { this.portal = portal; }
 
-        static readonly DataLayer.DataLayer dl = new DataLayer.DataLayer("", "", "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database, false);
+        static readonly DataLayer.DataLayer dl = new DataLayer.DataLayer("", "", PortalFixture.Connection, false);
 
         [Fact]
         public void Schedule_CreatedWithItsBreakAndGivenToAnEmployeeForAMonth()

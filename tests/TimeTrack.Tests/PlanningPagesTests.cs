@@ -62,7 +62,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void ScheduleChange_RefusedFromItsRowInTheList()
         {
-            string connection = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
+            string connection = PortalFixture.Connection;
             var dl = new DataLayer.DataLayer("", "", connection, false);
             var employee = MovementPanelsTests.NewEmployee("Refusal ");
             var day = new DateTime(2027, 2, 10);

@@ -37,6 +37,8 @@ namespace TimeTrack.Tests
         }
 
         public static readonly string Database = (Environment.GetEnvironmentVariable("TIMETRACK_TEST_DB") ?? "timetrack") + "_portal";
+        /// <summary>The connection string of the portal's database, as the tests open it.</summary>
+        public static readonly string Connection = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + Database;
 
         /// <summary>The program's own first run: FormDatabase creates the database (asked twice, as the page does) and leads to FormLogin.</summary>
         void CreateDatabase()

@@ -32,7 +32,7 @@ namespace TimeTrack.Tests
         public void CustomExport_WritesTheChosenEmployeesToAWorkbook()
         {
             // Two employees of a department of their own, through the data layer (no page of the first commit makes one).
-            var db = new DataLayerDtos("Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database, "");
+            var db = new DataLayerDtos(PortalFixture.Connection, "");
             string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
             var department = new DepartmentDto { Name = "Exportação " + tag, Code = tag, IdFather = Oids.idDepartment };
             Assert.True(db.AddDepartmentDto(department));
@@ -71,7 +71,7 @@ namespace TimeTrack.Tests
 
         const string EntryWork = "47dbbf47-5a16-4c7b-85eb-f85f88e83cce";
         const string ExitWork = "15fdeb65-f005-4af2-bce3-b65007b2044a";
-        static readonly string connection = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
+        static readonly string connection = PortalFixture.Connection;
 
         // An employee of the tree (made through the data layer: no page of the first commit makes one) on an 8-hour daily plan for the month.
         EmployeeDto EmployeeOnASchedule(Browser browser, int year, int month, out string idSchedule)

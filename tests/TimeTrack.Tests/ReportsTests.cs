@@ -117,7 +117,7 @@ namespace TimeTrack.Tests
         // Two employees of a department of their own, then a signed-in browser (signing in loads them).
         (string, string, Browser) EmployeesAndBrowser()
         {
-            var db = new DataLayerDtos("Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database, "");
+            var db = new DataLayerDtos(PortalFixture.Connection, "");
             string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
             var dto = new DepartmentDto { Name = "Relatórios " + tag, Code = tag, IdFather = Oids.idDepartment };
             Assert.True(db.AddDepartmentDto(dto));

@@ -12,7 +12,7 @@ namespace TimeTrack.Tests
     [Collection("portal")]
     public class SelfServiceTests
     {
-        static readonly string connection = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
+        static readonly string connection = PortalFixture.Connection;
         static readonly DataLayerDtos db = new DataLayerDtos(connection, "");
         static readonly DataLayer.DataLayer dl = new DataLayer.DataLayer("", "", connection, false);
         static readonly Guid AddMovement = new Guid("6ed1555a-481d-41e7-aee1-a5eea3c4b132");

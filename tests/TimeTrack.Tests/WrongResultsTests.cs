@@ -21,7 +21,7 @@ namespace TimeTrack.Tests
     public class WrongResultsTests
     {
         const string Tree = "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$S";
-        static readonly string connection = "Data Source=127.0.0.1;User ID=postgres;Password=postgres;Initial Catalog=" + PortalFixture.Database;
+        static readonly string connection = PortalFixture.Connection;
         static readonly DataLayerDtos db = new DataLayerDtos(connection, "");
         static readonly DataLayer.DataLayer dl = new DataLayer.DataLayer("", "", connection, false);
         readonly PortalFixture portal;
