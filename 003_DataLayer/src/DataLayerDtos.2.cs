@@ -59,7 +59,7 @@ namespace DataLayer
                         var profileValidUntil = profileAssigned.DataEnd;
 
                         // Rango máximo: fin de mes actual o fin del request
-                        var tempEndDate = new DateTime(day.Year, day.Month, 1).AddMonths(1);
+                        var tempEndDate = new DateTime(day.Year, day.Month, 1).AddMonths(1).Add(day.TimeOfDay);
                         // The range ends at whichever comes first: month end, request end, or
                         // profile end. When a profile change falls mid-month, the next pass of the
                         // outer loop adds a second join pair for the same month.
