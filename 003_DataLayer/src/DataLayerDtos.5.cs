@@ -172,9 +172,9 @@ namespace DataLayer
             else if (onlyIsData)
             {
                 // Returns only the employee with the given idEmployees, whatever its
-                // typeOfApproval. Unlike the other two branches, it has no SET DATEFORMAT before
-                // the date text.
+                // typeOfApproval.
                 sql = $@"
+                SET DATEFORMAT ymd;
                 SELECT e.*, '' AS Split1, d.*, '' AS Split2, c.*, '' AS Split3, p.*
                 FROM Employees e
                 INNER JOIN Department d ON e.idDepartment = d.idDepartment
@@ -200,6 +200,7 @@ namespace DataLayer
                 // than one condition still appears once, because these are ORs within a single row
                 // filter.
                 sql = $@"
+                SET DATEFORMAT ymd;
                 SELECT e.*, '' AS Split1, d.*, '' AS Split2, c.*, '' AS Split3, p.*
                 FROM Employees e
                 INNER JOIN Department d ON e.idDepartment = d.idDepartment
@@ -399,6 +400,11 @@ namespace DataLayer
 
         public List<EmployeeChangeHistory> GetEmployeeChangeHistoryDto(List<Guid> idEmployeesList, DateTime startDate, DateTime endDate)
         {
+            if (idEmployeesList == null || !idEmployeesList.Any())
+            {
+                return new List<EmployeeChangeHistory>();
+            }
+
             // UNION removes duplicate rows across the two parts. The final ORDER BY sorts the
             // combined result by the column names of the first SELECT. Department rows leave
             // relatedNumber empty. Superior rows use the link's createdAt as startDate and its
@@ -469,6 +475,11 @@ namespace DataLayer
 
         public List<MaterialRequestDto> GetMaterialRequestListDtoByEmployees(List<Guid> idEmployeesList, DateTime startDate, DateTime endDate, int option)
         {
+            if (idEmployeesList == null || !idEmployeesList.Any())
+            {
+                return new List<MaterialRequestDto>();
+            }
+
             string where = "";
             // Option values other than 1 to 3 return every status. There is no paid option here,
             // unlike the expense list.
