@@ -108,7 +108,7 @@ namespace DataLayer
                 {query}";
 
 
-            return GenericRepository.UpdateDeleteCustom(query2, "idExtraHours", "ExtraHours", query3);
+            return GenericRepository.UpdateDeleteCustom(query2, "idExceptions", "Exceptions", query3);
         }
 
         /// <summary>
@@ -313,7 +313,7 @@ namespace DataLayer
                 {query}";
 
 
-            return GenericRepository.UpdateDeleteCustom(query2, "idFunctionsRoles", "FunctionsRoles", query3);
+            return GenericRepository.UpdateDeleteCustom(query2, "idBreaks", "Breaks", query3);
         }
 
         /// <summary>
@@ -338,7 +338,7 @@ namespace DataLayer
                 {query}";
 
 
-            return GenericRepository.UpdateDeleteCustom(query2, "idFunctionsRoles", "FunctionsRoles", query3);
+            return GenericRepository.UpdateDeleteCustom(query2, "idSchedulesDepartments", "SchedulesDepartments", query3);
         }
 
         /// <summary>
@@ -363,7 +363,7 @@ namespace DataLayer
                 {query}";
 
 
-            return GenericRepository.UpdateDeleteCustom(query2, "idFunctionsRoles", "FunctionsRoles", query3);
+            return GenericRepository.UpdateDeleteCustom(query2, "idSchedulesDepartments", "SchedulesDepartments", query3);
         }
 
         /// <summary>
