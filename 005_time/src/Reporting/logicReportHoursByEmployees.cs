@@ -68,6 +68,7 @@ namespace Reporting
                     string name = string.Empty;
                     string dep = string.Empty;
                     string company = string.Empty;
+                    string employeeNumberRH = string.Empty;
                     if (dt != null)
                     {
                         for (int j = 0; j < dt.Rows.Count; j++)
@@ -77,7 +78,7 @@ namespace Reporting
                             number = Convert.ToInt32(dt.Rows[j]["number"]);
                             name = dt.Rows[j]["emplName"].ToString();
                             dep = dt.Rows[j]["depName"].ToString();
-                            var employeeNumberRH = dt.Rows[j]["rhEmployeeNumber"].ToString();
+                            employeeNumberRH = dt.Rows[j]["rhEmployeeNumber"].ToString();
 
                             DateTime date = Convert.ToDateTime(dt.Rows[j]["date"]);
                             string weekDayName = Utils.GetWeekDayName(date);
@@ -243,7 +244,7 @@ namespace Reporting
                                             // expected changes nothing.
                                             if(d1 > d2)
                                             {
-                                                auxTs = auxTs.Subtract(d1 - d2);
+                                                auxTs = auxTs > (d1 - d2) ? auxTs.Subtract(d1 - d2) : TimeSpan.Zero;
                                             }
 
                                             
@@ -284,7 +285,7 @@ namespace Reporting
                         // An employee is listed only when at least one day row came back.
                         if(dt.Rows.Count > 0)
                         {
-                            selectedEmployees.Rows.Add(idEmpl, number, name, dep, dep);
+                            selectedEmployees.Rows.Add(idEmpl, number, name, dep, employeeNumberRH);
                         }
                     }
                 }
