@@ -91,9 +91,9 @@ namespace Reporting
                         // its time of day for every window.
                         while (dateStart < dateEnd)
                         {
-                            // Both bounds are strict, so a punch exactly at a window's start or
-                            // end time falls into neither day.
-                            DataRow[] dtMovements = dtAllMovements.Select(string.Format("date > '{0}' AND date < '{1}' ", Utils.DateTimeToString(dateStart), Utils.DateTimeToString(dateStart.AddDays(1))));
+                            // The start bound is inclusive and the end bound exclusive, so every
+                            // punch falls into exactly one day.
+                            DataRow[] dtMovements = dtAllMovements.Select(string.Format("date >= '{0}' AND date < '{1}' ", Utils.DateTimeToString(dateStart), Utils.DateTimeToString(dateStart.AddDays(1))));
 
                             if (dtMovements.Length > 0)
                             {
@@ -247,7 +247,7 @@ namespace Reporting
                                     if(movementsCounter == 1 || movementsCounter == 3 || movementsCounter == 5 || movementsCounter == 7 || movementsCounter == 9)
                                     {
                                         //Possivel trabalho noturno ...
-                                        DataRow[] dtMovements2 = dtAllMovements.Select(string.Format("date > '{0}' AND date < '{1}' ", Utils.DateTimeToString(dateStart.AddDays(1)), Utils.DateTimeToString(dateStart.AddDays(2))));
+                                        DataRow[] dtMovements2 = dtAllMovements.Select(string.Format("date >= '{0}' AND date < '{1}' AND ISNULL(workCode, '') = '{2}' ", Utils.DateTimeToString(dateStart.AddDays(1)), Utils.DateTimeToString(dateStart.AddDays(2)), wCode.Replace("'", "''")));
                                         if(dtMovements2.Length > 0)
                                         {
                                             if(dtMovements2[0]["movimentType"].ToString() == "414bd01e-d4f4-4873-a2f2-30b748b36440" || dtMovements2[0]["movimentType"].ToString() == "85c61383-cda8-4aed-a743-0a4c2c2eb03b")
