@@ -96,12 +96,11 @@ namespace Reporting
                                 dayStart = dayStart.AddDays(-1);
                             }
 
-                            DateTime dayStop = dayStart.AddDays(1).AddSeconds(-1);
+                            DateTime dayStop = dayStart.AddDays(1);
 
-                            // Both bounds are exclusive, and dayStop is one second before the next
-                            // day's start, so a movement stamped exactly at dayStart or in the
-                            // final second of the window falls into neither day.
-                            DataRow[] foundRows = data.Select(string.Format("idEmployees = '{0}' AND date > '{1}' AND date < '{2}'", idEmployee, Utils.DateTimeToString(dayStart), Utils.DateTimeToString(dayStop)));
+                            // The start bound is inclusive and dayStop, the next day's start, is
+                            // exclusive, so every movement falls into exactly one day.
+                            DataRow[] foundRows = data.Select(string.Format("idEmployees = '{0}' AND date >= '{1}' AND date < '{2}'", idEmployee, Utils.DateTimeToString(dayStart), Utils.DateTimeToString(dayStop)));
                             if (foundRows.Length > 0)
                             {
                                 DateTime firstMovimentTime = new DateTime();
