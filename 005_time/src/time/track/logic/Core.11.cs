@@ -72,10 +72,10 @@ namespace time.track.logic
                 // value.
                 var hoursPerDay = totalTimeMustWorkedInWeek.TotalHours / 5;
 
-                // This runs only when the week's Monday has a lower month number than the date.
+                // This runs only when the week's Monday falls in an earlier month than the date.
                 // The start then moves forward to the first day with a schedule, never past the
                 // date. Each weekday skipped takes one day's hours off the target.
-                if (startDate.Month < date.Month)
+                if (startDate.Month != date.Month)
                 {
                     DataTable dtEmployeeSchedule;
                     bool isFolga;
@@ -135,7 +135,7 @@ namespace time.track.logic
                         }
                     }
 
-                    if (IsEmployeeOnVacations(employeesWorkResumeInformation.Employee.IdEmployees.ToString(), currentDay, out int numAbsenceType))
+                    if (currentDay.DayOfWeek != DayOfWeek.Saturday && currentDay.DayOfWeek != DayOfWeek.Sunday && IsEmployeeOnVacations(employeesWorkResumeInformation.Employee.IdEmployees.ToString(), currentDay, out int numAbsenceType))
                     {
                         totalTimeMustWorkedInWeek = totalTimeMustWorkedInWeek.Subtract(TimeSpan.FromHours(hoursPerDay));
                     }
@@ -728,15 +728,15 @@ namespace time.track.logic
                 {
                     foreach (BreakDto br in schedule.BreaksList)
                     {
-                        // Every break that ends after the absence starts takes its full duration
-                        // off.
-                        if (startAbsenceDate < br.ExitHourDate)
+                        // Every break that starts after the absence starts takes its full duration
+                        // off. A break already under way takes off the part that is left, capped.
+                        if (startAbsenceDate < br.EntryHourDate)
                         {
                             tsTimePending = tsTimePending.Subtract(br.TsDuration);
                         }
-                        else if (startAbsenceDate < br.EntryHourDate)
+                        else if (startAbsenceDate < br.ExitHourDate)
                         {
-                            TimeSpan tsBreak = br.EntryHourDate - startAbsenceDate;
+                            TimeSpan tsBreak = br.ExitHourDate - startAbsenceDate;
                             if (tsBreak > br.TsDuration)
                             {
                                 tsTimePending = tsTimePending.Subtract(br.TsDuration);
