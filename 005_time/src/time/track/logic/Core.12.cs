@@ -108,9 +108,9 @@ namespace time.track.logic
                             if (timeAbsenceToAdd.TotalMinutes > 0)
                             {
                                 // Remaining budget is placed at the end of the scheduled day: the
-                                // window ends at the scheduled exit and starts ts before it.
+                                // window ends at the scheduled exit and starts the remaining budget before it.
                                 exitEntry = schedule.ExitHourDate;
-                                startEntry = exitEntry.AddMinutes(-ts.TotalMinutes);
+                                startEntry = exitEntry.AddMinutes(-timeAbsenceToAdd.TotalMinutes);
                             }
                             else
                             {
