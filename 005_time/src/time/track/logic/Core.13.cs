@@ -53,7 +53,7 @@ namespace time.track.logic
             {
                 var firstMovementDate = todayTimeMovementsList[0].Date;
                 var lastMovementDate = todayTimeMovementsList[todayTimeMovementsList.Count - 1].Date;
-                if (firstMovementDate < date.Date && firstMovementDate < schedule.StartEntryHourDate && !schedule.EmployeeHasSchedule)
+                if (firstMovementDate < date.Date && firstMovementDate < schedule.StartEntryHourDate && !HasEmployeeSchedule(idEmployees.ToString(), date.AddDays(-1), out _, out _, out _))
                 {
                     for (var i = 0; i < todayTimeMovementsList.Count; i++)
                     {
@@ -97,7 +97,7 @@ namespace time.track.logic
                 if (lastMovementDate > date.Date.AddDays(1).AddSeconds(-1) && lastMovementDate > schedule.StopExitHourDate)
                 {
                     var nextDay = date.AddDays(1);
-                    if (!schedule.EmployeeHasSchedule)
+                    if (!HasEmployeeSchedule(idEmployees.ToString(), nextDay, out _, out _, out _))
                     {
                         for (var i = todayTimeMovementsList.Count - 1; i >= 0; i--)
                         {
@@ -182,7 +182,7 @@ namespace time.track.logic
 
                 if (previousDayHasSchedule && firstMovementDate < date.Date && firstMovementDate < schedule.StartEntryHourDate)
                 {
-                    if (!schedule.EmployeeHasSchedule)
+                    if (!HasEmployeeSchedule(idEmployees.ToString(), date.AddDays(-1), out _, out _, out _))
                     {
                         for (var i = 0; i < todayTimeMovementsList.Count; i++)
                         {
@@ -408,6 +408,7 @@ namespace time.track.logic
 
             // Night hours are tiered separately from day hours. With no day part, for example 2.5
             // night hours, 1.5 are recorded as second night hour and 1 as first night hour.
+            var nightExtraHoursBeforeTiers = nightExtraHours;
             if (nightExtraHours > 0)
             {
                 if (typeExtraHoursNightDto != null || typeExtraHoursFirstExtraHourNightDto != null || typeExtraHoursSecondExtraHourNightDto != null)
@@ -481,7 +482,7 @@ namespace time.track.logic
             }
             // Only hours not yet recorded remain in the total. Night hours that were assigned were
             // zeroed or reduced above.
-            totalExtraHoursToAdd = morningExtraHours + nightExtraHours;
+            totalExtraHoursToAdd -= nightExtraHoursBeforeTiers - nightExtraHours;
 
             // Day tiers cut from the top. For example, 3.5 hours give 1.5 as third extra hour,
             // then 1 as second, which leaves 1 for the day or first-hour rules.
