@@ -386,7 +386,7 @@ namespace time.track.logic
             {
                 return absenceStopAux.Subtract(absenceStartAux);
             }
-            if (absenceStopAux > endScheduleAux && absenceStartAux > startScheduleAux)
+            if (absenceStopAux > endScheduleAux && absenceStartAux > startScheduleAux && absenceStartAux < endScheduleAux)
             {
                 return endScheduleAux.Subtract(absenceStartAux);
             }
