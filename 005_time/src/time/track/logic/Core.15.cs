@@ -191,7 +191,7 @@ namespace time.track.logic
                 if (daySelected != null && daySelected.Length > 0)
                     dateBeggining = Convert.ToDateTime(daySelected[0]["date"].ToString());
 
-                bool dayIsHoliday = GetHolidayFromWorkResume(daySelected != null && daySelected.Length != 0 ? daySelected[0] : null, startDate.Date, idEmployees.ToString());
+                bool dayIsHoliday = GetHolidayFromWorkResume(daySelected != null && daySelected.Length != 0 ? daySelected[0] : null, dateBeggining.Date, idEmployees.ToString());
 
                 Schedules empSchedule = new Schedules(_logic, idEmployees.ToString(), dateBeggining, true, true, false, false);
 
