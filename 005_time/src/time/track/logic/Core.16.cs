@@ -38,8 +38,8 @@ namespace time.track.logic
             employeeAutomaticInOutDto.LastRun = employeeAutomaticInOutDto.LastRun.AddDays(+1).GetEndDay();
             employeeAutomaticInOutDto.EndDate = employeeAutomaticInOutDto.EndDate.GetEndDay();
             // LastRun moves forward in whole days, keeping its end-of-day time, until it is no
-            // earlier than the day before BeginDate.
-            while (employeeAutomaticInOutDto.LastRun < employeeAutomaticInOutDto.BeginDate.AddDays(-1))
+            // earlier than BeginDate.
+            while (employeeAutomaticInOutDto.LastRun < employeeAutomaticInOutDto.BeginDate)
             {
               employeeAutomaticInOutDto.LastRun = employeeAutomaticInOutDto.LastRun.AddDays(+1);
             }
@@ -268,10 +268,10 @@ namespace time.track.logic
 
           if (manual)
           {
-            // Convert.ToInt32 rounds a fractional manual total to a whole number. Manual rows skip
+            // A fractional manual total is kept as stored. Manual rows skip
             // the configuration and the absence discounts, but their carry-over is still
             // recomputed.
-            totalVacations = Convert.ToInt32(dtVacationsResume.Rows[0]["total"]);
+            totalVacations = dtVacationsResume.Rows[0]["total"].GetDouble(0);
           }
         }
 
@@ -654,12 +654,12 @@ namespace time.track.logic
                     datePeriod = _beginDate;
                   }
 
-                  // This return leaves the whole method, so the remaining contingents are skipped
-                  // too. It happens whenever any contingent in employeeContingents, not only this
+                  // This skips only the current contingent, and the remaining contingents are still
+                  // calculated. It happens whenever any contingent in employeeContingents, not only this
                   // one, starts between datePeriod and dateCalc.
                   if (employeeContingents.Any(x => x.StartDate >= datePeriod && x.StartDate <= dateCalc))
                   {
-                    return;
+                    continue;
                   }
                   else
                   {
