@@ -681,7 +681,7 @@ namespace time.track.logic
                    (type == "vacations" && _logic.Parameters.ParametersDto.ApprovalByLevelsVacations ||
                     type == "absences" && _logic.Parameters.ParametersDto.ApprovalByLevelsAbsences ||
                     type == "moviments" && _logic.Parameters.ParametersDto.ApprovalByLevelsMoviments ||
-                    type == "extraHours" && _logic.Parameters.ParametersDto.ApprovalExtraHoursRequired))
+                    type == "extraHours" && _logic.Parameters.ParametersDto.ApprovalByLevelsExtraHours))
                 || numberOfApprovals && _logic.Parameters.ParametersDto.RequiredNumberOfApprovals;
       }
 
