@@ -97,7 +97,7 @@ namespace time.track.logic
                                             // approval, dropping the rows lets every superior pass
                                             // the level check.
                                             if ((strType == "vacations" && !_logic.Parameters.ParametersDto.ApprovalByLevelsVacations) || (strType == "absences" && !_logic.Parameters.ParametersDto.ApprovalByLevelsAbsences)
-                                                || (strType == "moviments" && !_logic.Parameters.ParametersDto.ApprovalByLevelsMoviments) || (strType == "extraHours" && !_logic.Parameters.ParametersDto.ApprovalExtraHoursRequired))
+                                                || (strType == "moviments" && !_logic.Parameters.ParametersDto.ApprovalByLevelsMoviments) || (strType == "extraHours" && !_logic.Parameters.ParametersDto.ApprovalByLevelsExtraHours))
                                             {
                                                 dtApprovals = null;
                                             }
@@ -347,15 +347,15 @@ namespace time.track.logic
                 if (backColor) return Color.FromArgb(255, 255, 255);
                 return Color.FromArgb(231, 78, 52);
             }
-            else if (text1.StartsWith("H- "))
+            else if (text1.StartsWith("h-"))
             {
                 return Color.FromArgb(234, 132, 62);
             }
-            else if (text1.StartsWith("F- "))
+            else if (text1.StartsWith("f-"))
             {
                 return Color.FromArgb(234, 216, 79);
             }
-            else if (text1.StartsWith("A- "))
+            else if (text1.StartsWith("a-"))
             {
                 return Color.FromArgb(124, 146, 202);
             }
