@@ -52,7 +52,7 @@ namespace time.track.logic
                                         // The window bounds are inclusive at both ends.
                                         if (movementTime >= breakDto.StartEntryHourDate && movementTime <= breakDto.StopExitHourDate) //Marcação de saída de pausa acontece na hora certa da pausa
                                         {
-                                            if (j + 1 < todayTimeMovementsList.Count)
+                                            if (j + 1 < todayTimeMovementsList.Count - 1)
                                             {
                                                 MovementDto movementDto2 = todayTimeMovementsList[j + 1];
                                                 DateTime movementTime2 = SharedUtils.GetCorrectMovementDate(_logic.Parameters.ParametersDto.IgnoreSecondsOfMovements, movementDto2);
@@ -316,11 +316,19 @@ namespace time.track.logic
                     startHour = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, startHour.Hour, startHour.Minute, startHour.Second);
                     endHour = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, endHour.Hour, endHour.Minute, endHour.Second);
 
-                    // An overnight window ends on the next day. Example: 22:00 to 06:00 becomes
-                    // today 22:00 to tomorrow 06:00.
+                    // An overnight window spans two days. Example: 22:00 to 06:00 becomes
+                    // today 22:00 to tomorrow 06:00, or yesterday 22:00 to today 06:00 when
+                    // checked at or before 06:00.
                     if (endHour < startHour)
                     {
-                        endHour = endHour.AddDays(1);
+                        if (DateTime.Now <= endHour)
+                        {
+                            startHour = startHour.AddDays(-1);
+                        }
+                        else
+                        {
+                            endHour = endHour.AddDays(1);
+                        }
                     }
 
                     if (DateTime.Now >= startHour && DateTime.Now <= endHour)
