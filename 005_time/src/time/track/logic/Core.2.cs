@@ -191,7 +191,7 @@ namespace time.track.logic
 
                     if (isToApprove)
                     {
-                        UpdateApproval(approvalDto, idEmployeeMakesRequest, type, idEmployeeForWichIsRequest, approved, idGeneral);
+                        UpdateApproval(approvalDto, idEmployeeMakesRequest, type, idEmployeeForWichIsRequest, approved, idReason);
 
                         _logic.Database.UpdateApprovalDto(approvalDto);
                     }
@@ -208,7 +208,7 @@ namespace time.track.logic
                         // The approver is written before UpdateApproval runs. UpdateApproval then
                         // appends a ";" and the same id again.
                         approvalDto.IdEmployeesWhoApproved = idEmployeeMakesRequest.ToString();
-                        UpdateApproval(approvalDto, idEmployeeMakesRequest, type, idEmployeeForWichIsRequest, approved, idGeneral);
+                        UpdateApproval(approvalDto, idEmployeeMakesRequest, type, idEmployeeForWichIsRequest, approved, idReason);
                     }
                     else
                     {
@@ -342,7 +342,7 @@ namespace time.track.logic
                                 {
                                     trackingRequestDto.IdEmployeesDeleted +=
                                         (!string.IsNullOrEmpty(trackingRequestDto.IdEmployeesDeleted) ? ";" : "") + idEmployeeApproveReject.ToString();
-                                    trackingRequestDto.Deleted = approved.ToString();
+                                    trackingRequestDto.Deleted = delete.ToString();
                                     trackingRequestDto.DateDeleted = DateTime.Now;
                                 }
                             }
@@ -364,7 +364,7 @@ namespace time.track.logic
                                 if (string.IsNullOrEmpty(trackingRequestDto.IdEmployeesDeleted))
                                 {
                                     trackingRequestDto.IdEmployeesDeleted = idEmployeeApproveReject.ToString();
-                                    trackingRequestDto.Deleted = approved.ToString();
+                                    trackingRequestDto.Deleted = delete.ToString();
                                     trackingRequestDto.DateDeleted = DateTime.Now;
                                 }
                             }
