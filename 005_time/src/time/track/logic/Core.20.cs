@@ -154,10 +154,11 @@ namespace time.track.logic
         }
 
         /// <summary>
-        /// Returns 1 on success and also when an exception is caught, 2 when saved but some days
+        /// Returns 1 on success, 2 when saved but some days
         /// fell in blocked periods, and a negative code for each rejection: -1 overlapping
         /// vacation, -2 absence overlap, -3 department limit, -4 no countable days, -5 or -7 not
-        /// enough balance, -6 absence overlap after half-day hours are set, -8 update failed.
+        /// enough balance, -6 absence overlap after half-day hours are set, -8 update failed or
+        /// an exception was caught.
         /// </summary>
         public int SaveNewVacations(string idVacation, string idEmployee, string empNumber, DateTime startDate, DateTime endDate, string comm, bool insert, string idTypeVac)
         {
@@ -169,7 +170,7 @@ namespace time.track.logic
             {
 
                 // An overlap with an existing vacation is rejected before any other rule.
-                if (alreadyExists(startDate, endDate, idEmployee))
+                if (alreadyExists(startDate, endDate, idEmployee) && (insert || _logic.DbMethods.getEmployeeVacationsByPeriod(idEmployee, startDate, endDate).Rows.Cast<DataRow>().Any(r => r["idVacations"].ToString() != idVacation)))
                 {
                     result = -1;
                     return result;
@@ -357,7 +358,7 @@ namespace time.track.logic
                                             // with 8 minimum hours gives 14:00 to 18:00. The hour
                                             // arithmetic is not wrapped, so values below 0 or
                                             // above 23 make the DateTime constructor throw, and
-                                            // the outer catch then returns 1.
+                                            // the outer catch then returns -8.
                                             startDate = new DateTime(startDate.Year, startDate.Month, startDate.Day, exitHour.Hour - hourFromMinWorkHours, exitHour.Minute, exitHour.Second);
                                             endDate = new DateTime(endDate.Year, endDate.Month, endDate.Day, exitHour.Hour, exitHour.Minute, exitHour.Second);
                                         }
@@ -576,9 +577,9 @@ namespace time.track.logic
             catch (Exception e)
             {
                 // Every failure, including a missing summary row or bad schedule data, is logged
-                // and reported as 1, the same code as success.
+                // and reported as -8.
                 Shared.Log.Error("EmployeesTreatmentVacations (updateAbsence) -", e);
-                return 1;
+                return -8;
             }
             return result;
         }
