@@ -224,6 +224,7 @@ namespace time.track.logic
                                                         _logic.Database.UpdateMovementDto(movementDto);
                                                         movementsOfDay.Remove(movementDto);
                                                     }
+                                                    i = movementsOfDay.IndexOf(movement);
                                                 }
                                             }
                                         }
@@ -262,6 +263,7 @@ namespace time.track.logic
                                                             _logic.Database.UpdateMovementDto(movementDto);
                                                             movementsOfDay.Remove(movementDto);
                                                         }
+                                                        i = movementsOfDay.IndexOf(movement);
                                                     }
                                                 }
                                             }
