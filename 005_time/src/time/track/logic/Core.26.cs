@@ -244,7 +244,7 @@ namespace time.track.logic
                                     startEntryHour = startEntryHour.AddHours(-startEntryHourTemp.Hour);
                                     startEntryHour = startEntryHour.AddMinutes(-startEntryHourTemp.Minute);
                                     startEntryHour = startEntryHour.AddSeconds(-startEntryHourTemp.Second);
-                                    CoreOperations coreOperationsStart = new CoreOperations(startEntryHour, 0, idCoreSchedulesCount);
+                                    CoreOperations coreOperationsStart = new CoreOperations(startEntryHour, 3, idCoreSchedulesCount);
                                     operations.Add(coreOperationsStart);
 
                                     DateTime stopEntryHourTemp = Convert.ToDateTime(dtGetSchedule.Rows[0]["stopEntryHour"]);
@@ -586,10 +586,10 @@ namespace time.track.logic
                 {
                     if (dataTableMovs.Rows.Count != 0)
                     {
-                        // This reads the first row of the result, while the schedule branches
-                        // above read the last.
-                        string movType = dataTableMovs.Rows[0]["movimentType"].ToString();
-                        DateTime date = Convert.ToDateTime(dataTableMovs.Rows[0]["date"]);
+                        // This reads the last row of the result, as the schedule branches
+                        // above do.
+                        string movType = dataTableMovs.Rows[dataTableMovs.Rows.Count - 1]["movimentType"].ToString();
+                        DateTime date = Convert.ToDateTime(dataTableMovs.Rows[dataTableMovs.Rows.Count - 1]["date"]);
                         DateTime date2;
                         date2 = DateTime.Now;
                         DateTime dateToday2 = new DateTime(date2.Year, date2.Month, date2.Day, 0, 0, 0);
