@@ -97,15 +97,15 @@ namespace time.track.logic
                             // Sunday minus two.
                             DateTime dt = date.DayOfWeek == DayOfWeek.Saturday ? date.AddDays(-1) : date.AddDays(-2);
                             var dicSchedule = GetSchedulesDictionary(employee.IdEmployees, dt.Date, SharedUtils.GetEndDay(dt), false);
-                            if (dicSchedule.ContainsKey(date.Date) && dicSchedule[date.Date].EmployeeHasSchedule)
+                            if (dicSchedule.ContainsKey(dt.Date) && dicSchedule[dt.Date].EmployeeHasSchedule)
                             {
-                                if (dicSchedule[date.Date].MonthIsento || dicSchedule[date.Date].WeekSchedule)
+                                if (dicSchedule[dt.Date].MonthIsento || dicSchedule[dt.Date].WeekSchedule)
                                 {
-                                    if (schedule.MonthIsento)
+                                    if (dicSchedule[dt.Date].MonthIsento)
                                     {
                                         return ResumePackageHoursMonth(employee, date, schedule, employeeParameters);
                                     }
-                                    else if (schedule.WeekSchedule)
+                                    else if (dicSchedule[dt.Date].WeekSchedule)
                                     {
                                         return ResumePackageHoursWeek(employee, date, schedule, employeeParameters);
                                     }
@@ -322,6 +322,8 @@ namespace time.track.logic
                                     {
                                         foreach (var absenceWithReason in listAbsencesOfDay)
                                         {
+                                            if (absenceWithReason.Reason == null)
+                                                continue;
                                             bool addToDiscount = false;
                                             int minutesAbsence = absenceWithReason.Absence.Hours * 60 + absenceWithReason.Absence.Minutes;
                                             if (absenceWithReason.Reason.IdReasons == Oids.idReasonsFault || absenceWithReason.Reason.IdReasons == Oids.idReasonsEarlyExit)
@@ -516,6 +518,8 @@ namespace time.track.logic
                                 {
                                     foreach (var absence in listAbsencesOfDay)
                                     {
+                                        if (absence.Reason == null)
+                                            continue;
 
                                         var hourPackageReasonConfigurationTemp = _logic.AuxiliarTables.HourPackageReasonConfigurations.FirstOrDefault(x => x.IdReasons == absence.Reason.IdReasons);
                                         if (hourPackageReasonConfigurationTemp != null)
