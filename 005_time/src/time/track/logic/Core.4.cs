@@ -111,7 +111,7 @@ namespace time.track.logic
             }
 
             //For each day of month falls back daily hour balance weekly value
-            if (dateinitial.Month < date.Month)
+            if (dateinitial.Month != date.Month)
             {
                 // When the week starts in the previous month, weekdays before date with no
                 // schedule each lower the weekly minimum by one daily share. dateinitial is then
@@ -568,16 +568,16 @@ namespace time.track.logic
                     int hourPackageLastMonth = 0;
 
                     //Get last month quarterly balance
-                    var dateLastMonth = DateTime.Now.AddMonths(-1);
+                    var dateLastMonth = date.AddMonths(-1);
                     DateTime firstDayLastMonth = new DateTime(dateLastMonth.Year, dateLastMonth.Month, 1);
-                    DateTime lastDayLastMonth = firstDay.AddMonths(1).AddSeconds(-1);
+                    DateTime lastDayLastMonth = firstDayLastMonth.AddMonths(1).AddSeconds(-1);
                     var hourPackageLastMonthEmployee = hourPackage.FirstOrDefault(x => firstDayLastMonth <= x.Date && x.Date <= lastDayLastMonth);
                     if (hourPackageLastMonthEmployee != null)
                     {
                         hourPackageLastMonth = (int)hourPackageLastMonthEmployee.Balance;
                         if (hourPackageMaxQuarterPass > 0)
                         {
-                            if (DateTime.Now.Month == 1 || DateTime.Now.Month == 5 || DateTime.Now.Month == 9) //Transfer even when quarter is updated
+                            if (date.Month == 1 || date.Month == 5 || date.Month == 9) //Transfer even when quarter is updated
                             {
                                 if (hourPackageLastMonth > hourPackageMaxQuarterPass)
                                 {
@@ -622,8 +622,8 @@ namespace time.track.logic
                     {
                         IdEmployee = employee.IdEmployees,
                         Date = firstDay,
-                        Month = DateTime.Now.Month,
-                        Year = DateTime.Now.Year,
+                        Month = firstDay.Month,
+                        Year = firstDay.Year,
                         Balance = value
                     };
                     _logic.Database.AddHourPackageDto(hourPackageEmployee);
