@@ -249,7 +249,7 @@ namespace time.track.logic
 					{
 						var nextScheduleId = scheduleList[i + 1].Value;
 						var nextSchedule = GetSchedule(nextScheduleId);
-						nextDayWithSchedule = nextSchedule != null && nextSchedule.EmployeeHasSchedule;
+						nextDayWithSchedule = nextSchedule != null && nextSchedule.IdSchedules.ToString() != "0c4ee874-5dfc-4f9d-8b8f-be71e65fb8af";
 					}
 
 					//se não achou escala
