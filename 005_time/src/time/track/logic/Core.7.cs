@@ -476,6 +476,8 @@ namespace time.track.logic
                 return TimeSpan.Zero;
             foreach (var absenceWithReason in listAbsences)
             {
+                if (absenceWithReason.Reason == null)
+                    continue;
                 TimeSpan absenceTime = new TimeSpan(absenceWithReason.Absence.Hours, absenceWithReason.Absence.Minutes, 0);
 
                 if (absenceWithReason.Absence.Reason != Oids.idReasonsHoursBalance && absenceWithReason.Reason.CountToEffectiveHours == true)
@@ -706,6 +708,8 @@ namespace time.track.logic
         #region Get current schedule break
         public BreakDto GetCorrectBreak(ScheduleDto schedule, DateTime dateMoviment)
         {
+            if (schedule.BreaksList == null)
+                return null;
             if (schedule.BreaksList.Count == 1)
             {
                 BreakDto singleBreak = schedule.BreaksList[0];
