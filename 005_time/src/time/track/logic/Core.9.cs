@@ -513,7 +513,7 @@ namespace time.track.logic
                         // total past the limit. Later days already start over it and get nothing
                         // more. Example: limit 60, earlier days 50, today 15 gives a total of 65,
                         // so the absence is added today only.
-                        if (totalLateMonth - workResume.LateTimeTimeSpan.TotalMinutes < _logic.Parameters.ParametersDto.MaxLateMonth)
+                        if (totalLateMonth - workResume.LateTimeTimeSpan.TotalMinutes <= _logic.Parameters.ParametersDto.MaxLateMonth)
                         {
                             addFaultToAbsences(idEmployees, date, true, schedule.TsExpectedWorkHours, todayTimeMovementsList, schedule, listAbsencesOfDay, ref tsTotalAbsences);
                         }
