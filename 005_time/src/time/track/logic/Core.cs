@@ -129,7 +129,11 @@ namespace time.track.logic
         zoneEndTime = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, zoneEndTime.Hour, zoneEndTime.Minute, zoneEndTime.Second);   
     
         if (zoneEndTime < zoneStartTime) {
-          zoneEndTime = zoneEndTime.AddDays(1);
+          if (DateTime.Now <= zoneEndTime) {
+            zoneStartTime = zoneStartTime.AddDays(-1);
+          } else {
+            zoneEndTime = zoneEndTime.AddDays(1);
+          }
         }
 
         if (DateTime.Now < zoneStartTime || DateTime.Now > zoneEndTime) {
