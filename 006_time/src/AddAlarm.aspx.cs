@@ -283,6 +283,13 @@ public partial class AddAlarm : BasePageExtended
     }
     protected void ButtonAdd_Click(object sender, EventArgs e)
     {
+        if ((!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsBuzzerCreate) && idAlarm == "-1")
+            || (!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsBuzzerUpdate) && idAlarm != "-1"))
+        {
+            ShowAlertBox(Resx.YouAreNotAllowedToAccessThisPage, "Warning", TimeTrackLogic.Logic.EmployeeDetails.HomeUrl);
+            return;
+        }
+
         // The name is the only required field checked here.
         if (ASPxTextBoxName.Text.CompareTo(string.Empty) == 0)
         {
@@ -308,7 +315,7 @@ public partial class AddAlarm : BasePageExtended
 
         foreach (ListEditItem item in ltsDevices.SelectedItems)
         {
-            devices += devices == "" ? ";" + item.Value.ToString() : item.Value.ToString();
+            devices += ";" + item.Value.ToString();
         }
 
         // A return value of "-1" signals failure for both add and update.
