@@ -130,16 +130,16 @@ public partial class News_AddEditNews : BasePageExtended
         {
             if (TimeTrackLogic.Logic.DbMethods.addNews(this.ASPxTextBoxName.Text, this.DemoHtmlEditor.Html, this.ASPxComboBoxType.Value.ToString(), this.ASPxDateEditStart.Date.Date, (this.ASPxDateEditStop.Date.Date).AddDays(1).AddSeconds(-1)) != "-1")
             {
-                string auditPT = string.Format(time.track.logic.Shared.Rm_GetString("NewsCreated", "PT") +
+                string auditPT = string.Format("{0}", time.track.logic.Shared.Rm_GetString("NewsCreated", "PT") +
                                                        " " + this.ASPxTextBoxName.Text + " ; " + this.DemoHtmlEditor.Html + " ; " + this.ASPxDateEditStart.Text + " ; " +
                                                        this.ASPxDateEditStop.Text + " ; " + this.ASPxComboBoxType.SelectedItem.Text);
-                string auditEN = string.Format(time.track.logic.Shared.Rm_GetString("NewsCreated", "EN") +
+                string auditEN = string.Format("{0}", time.track.logic.Shared.Rm_GetString("NewsCreated", "EN") +
                                                        " " + this.ASPxTextBoxName.Text + " ; " + this.DemoHtmlEditor.Html + " ; " + this.ASPxDateEditStart.Text + " ; " +
                                                        this.ASPxDateEditStop.Text + " ; " + this.ASPxComboBoxType.SelectedItem.Text);
-                string auditFR = string.Format(time.track.logic.Shared.Rm_GetString("NewsCreated", "FR") +
+                string auditFR = string.Format("{0}", time.track.logic.Shared.Rm_GetString("NewsCreated", "FR") +
                                                        " " + this.ASPxTextBoxName.Text + " ; " + this.DemoHtmlEditor.Html + " ; " + this.ASPxDateEditStart.Text + " ; " +
                                                        this.ASPxDateEditStop.Text + " ; " + this.ASPxComboBoxType.SelectedItem.Text);
-                string auditES = string.Format(time.track.logic.Shared.Rm_GetString("NewsCreated", "ES") +
+                string auditES = string.Format("{0}", time.track.logic.Shared.Rm_GetString("NewsCreated", "ES") +
                                                        " " + this.ASPxTextBoxName.Text + " ; " + this.DemoHtmlEditor.Html + " ; " + this.ASPxDateEditStart.Text + " ; " +
                                                        this.ASPxDateEditStop.Text + " ; " + this.ASPxComboBoxType.SelectedItem.Text);
                 TimeTrackLogic.Logic.Core.addSystemAudit(
@@ -191,7 +191,7 @@ public partial class News_AddEditNews : BasePageExtended
                 auditPT = auditPT + string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", language), time.track.logic.Shared.Rm_GetString("Type", language), drTypeLang[0]["name"].ToString(), this.ASPxComboBoxType.SelectedItem.Text);
             }
 
-            auditPT = string.Format(time.track.logic.Shared.Rm_GetString("NewsChanged", language) + " " + auditPT);
+            auditPT = string.Format("{0}", time.track.logic.Shared.Rm_GetString("NewsChanged", language) + " " + auditPT);
 
             string auditEN = "";
             language = "EN";
@@ -222,7 +222,7 @@ public partial class News_AddEditNews : BasePageExtended
                 auditEN = auditEN + string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", language), time.track.logic.Shared.Rm_GetString("Type", language), drTypeLang[0]["name"].ToString(), this.ASPxComboBoxType.SelectedItem.Text);
             }
 
-            auditEN = string.Format(time.track.logic.Shared.Rm_GetString("NewsChanged", language) + " " + auditEN);
+            auditEN = string.Format("{0}", time.track.logic.Shared.Rm_GetString("NewsChanged", language) + " " + auditEN);
 
             string auditFR = "";
             language = "FR";
@@ -253,7 +253,7 @@ public partial class News_AddEditNews : BasePageExtended
                 auditFR = auditFR + string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", language), time.track.logic.Shared.Rm_GetString("Type", language), drTypeLang[0]["name"].ToString(), this.ASPxComboBoxType.SelectedItem.Text);
             }
 
-            auditFR = string.Format(time.track.logic.Shared.Rm_GetString("NewsChanged", language) + " " + auditFR);
+            auditFR = string.Format("{0}", time.track.logic.Shared.Rm_GetString("NewsChanged", language) + " " + auditFR);
 
             string auditES = "";
             language = "ES";
@@ -284,7 +284,7 @@ public partial class News_AddEditNews : BasePageExtended
                 auditES = auditES + string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", language), time.track.logic.Shared.Rm_GetString("Type", language), drTypeLang[0]["name"].ToString(), this.ASPxComboBoxType.SelectedItem.Text);
             }
 
-            auditES = string.Format(time.track.logic.Shared.Rm_GetString("NewsChanged", language) + " " + auditES);
+            auditES = string.Format("{0}", time.track.logic.Shared.Rm_GetString("NewsChanged", language) + " " + auditES);
 
             if (TimeTrackLogic.Logic.DbMethods.changeNews(this.idNews, this.ASPxTextBoxName.Text, this.DemoHtmlEditor.Html, this.ASPxComboBoxType.Value.ToString(), this.ASPxDateEditStart.Date.Date, (this.ASPxDateEditStop.Date.Date).AddDays(1).AddSeconds(-1)) == 0)
             {
