@@ -226,6 +226,11 @@ public partial class SequentialScales_AddSequentialScales : BasePageExtended
     /// <param name="e"></param>
     protected void ButtonNew_Click(object sender, EventArgs e)
     {
+        if ((!TimeTrackLogic.Logic.FunctionExists(time.track.logic.Oids.idFunctionstimetrackPortalSchedulesCreate) && idSchedule == "-1") || (!TimeTrackLogic.Logic.FunctionExists(time.track.logic.Oids.idFunctionstimetrackPortalSchedulesUpdate) && idSchedule != "-1"))
+        {
+            ShowAlertBox(Resx.YouAreNotAllowedToAccessThisPage, "Warning", TimeTrackLogic.Logic.EmployeeDetails.HomeUrl);
+            return;
+        }
         // Validations
         if (ASPxTextBoxBreakStart.Text == string.Empty)
         {
@@ -247,7 +252,7 @@ public partial class SequentialScales_AddSequentialScales : BasePageExtended
         }
         string code = ASPxTextBoxBreakStart.Text;
         string name = ASPxTextBoxBreakEnd.Text;
-        int numberDays = Convert.ToInt32(ASPxSpinEditNumberDays.Value);
+        int numberDays = sequence?.Rows.Count ?? Convert.ToInt32(ASPxSpinEditNumberDays.Value);
         bool enable = ASPxCheckBoxAtive.Checked;
 
         var sequenceSchedulesList = TimeTrackLogic.Logic.DbMethods.GetAllScheduleSequence();
@@ -327,7 +332,7 @@ public partial class SequentialScales_AddSequentialScales : BasePageExtended
                 if (dtSchedule.Rows[0]["numberDays"].ToString() != ASPxSpinEditNumberDays.Text) game_ChangedPT += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s), time.track.logic.Shared.Rm_GetString("NumberOfDays", s), dtSchedule.Rows[0]["numberDays"].ToString(), ASPxSpinEditNumberDays.Text);
                 if (Convert.ToBoolean(dtSchedule.Rows[0]["enable"]) != ASPxCheckBoxAtive.Checked) game_ChangedPT += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s), time.track.logic.Shared.Rm_GetString("ActiveF", s), dtSchedule.Rows[0]["enable"].ToString(), ASPxCheckBoxAtive.Checked.ToString());
 
-                string gameChangedPT = string.Format(time.track.logic.Shared.Rm_GetString("SequentialScaleChanged", s) + " " + game_ChangedPT);
+                string gameChangedPT = time.track.logic.Shared.Rm_GetString("SequentialScaleChanged", s) + " " + game_ChangedPT;
                 string game_ChangedEN = "",
                     s1 = "EN";
                 if (dtSchedule.Rows[0]["code"].ToString() != ASPxTextBoxBreakStart.Text) game_ChangedEN += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s1), time.track.logic.Shared.Rm_GetString("Code", s1), dtSchedule.Rows[0]["code"].ToString(), ASPxTextBoxBreakStart.Text);
@@ -335,7 +340,7 @@ public partial class SequentialScales_AddSequentialScales : BasePageExtended
                 if (dtSchedule.Rows[0]["numberDays"].ToString() != ASPxSpinEditNumberDays.Text) game_ChangedEN += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s1), time.track.logic.Shared.Rm_GetString("NumberOfDays", s1), dtSchedule.Rows[0]["numberDays"].ToString(), ASPxSpinEditNumberDays.Text);
                 if (Convert.ToBoolean(dtSchedule.Rows[0]["enable"]) != ASPxCheckBoxAtive.Checked) game_ChangedEN += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s1), time.track.logic.Shared.Rm_GetString("ActiveF", s1), dtSchedule.Rows[0]["enable"].ToString(), ASPxCheckBoxAtive.Checked.ToString());
 
-                string gameChangedEN = string.Format(time.track.logic.Shared.Rm_GetString("SequentialScaleChanged", s1) + " " + game_ChangedEN);
+                string gameChangedEN = time.track.logic.Shared.Rm_GetString("SequentialScaleChanged", s1) + " " + game_ChangedEN;
                 string game_ChangedFR = "",
                     s2 = "FR";
                 if (dtSchedule.Rows[0]["code"].ToString() != ASPxTextBoxBreakStart.Text) game_ChangedFR += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s2), time.track.logic.Shared.Rm_GetString("Code", s2), dtSchedule.Rows[0]["code"].ToString(), ASPxTextBoxBreakStart.Text);
@@ -343,7 +348,7 @@ public partial class SequentialScales_AddSequentialScales : BasePageExtended
                 if (dtSchedule.Rows[0]["numberDays"].ToString() != ASPxSpinEditNumberDays.Text) game_ChangedFR += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s2), time.track.logic.Shared.Rm_GetString("NumberOfDays", s2), dtSchedule.Rows[0]["numberDays"].ToString(), ASPxSpinEditNumberDays.Text);
                 if (Convert.ToBoolean(dtSchedule.Rows[0]["enable"]) != ASPxCheckBoxAtive.Checked) game_ChangedFR += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s2), time.track.logic.Shared.Rm_GetString("ActiveF", s2), dtSchedule.Rows[0]["enable"].ToString(), ASPxCheckBoxAtive.Checked.ToString());
 
-                string gameChangedFR = string.Format(time.track.logic.Shared.Rm_GetString("SequentialScaleChanged", s2) + " " + game_ChangedFR);
+                string gameChangedFR = time.track.logic.Shared.Rm_GetString("SequentialScaleChanged", s2) + " " + game_ChangedFR;
                 string game_ChangedES = "",
                     s3 = "ES";
                 if (dtSchedule.Rows[0]["code"].ToString() != ASPxTextBoxBreakStart.Text) game_ChangedES += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s3), time.track.logic.Shared.Rm_GetString("Code", s3), dtSchedule.Rows[0]["code"].ToString(), ASPxTextBoxBreakStart.Text);
@@ -351,7 +356,7 @@ public partial class SequentialScales_AddSequentialScales : BasePageExtended
                 if (dtSchedule.Rows[0]["numberDays"].ToString() != ASPxSpinEditNumberDays.Text) game_ChangedES += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s3), time.track.logic.Shared.Rm_GetString("NumberOfDays", s3), dtSchedule.Rows[0]["numberDays"].ToString(), ASPxSpinEditNumberDays.Text);
                 if (Convert.ToBoolean(dtSchedule.Rows[0]["enable"]) != ASPxCheckBoxAtive.Checked) game_ChangedES += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s3), time.track.logic.Shared.Rm_GetString("ActiveF", s3), dtSchedule.Rows[0]["enable"].ToString(), ASPxCheckBoxAtive.Checked.ToString());
 
-                string gameChangedES = string.Format(time.track.logic.Shared.Rm_GetString("SequentialScaleChanged", s3) + " " + game_ChangedES);
+                string gameChangedES = time.track.logic.Shared.Rm_GetString("SequentialScaleChanged", s3) + " " + game_ChangedES;
                 // All four language texts go into one audit call, together with the current user's
                 // id and the "Portal" origin.
                 TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b857", gameChangedPT, gameChangedEN, gameChangedFR, gameChangedES, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
@@ -392,18 +397,18 @@ public partial class SequentialScales_AddSequentialScales : BasePageExtended
             // localized "active" label appended after the last separator.
             if (ASPxCheckBoxAtive.Checked)
             {
-                string gameCreatedPT = string.Format(time.track.logic.Shared.Rm_GetString("SequentialScaleCreated", "PT") + " " + ASPxTextBoxBreakStart.Text + " ; " + ASPxTextBoxBreakEnd.Text + " ; " + ASPxSpinEditNumberDays.Text + " ; " + time.track.logic.Shared.Rm_GetString("ActiveF", "PT"));
-                string gameCreatedEN = string.Format(time.track.logic.Shared.Rm_GetString("SequentialScaleCreated", "EN") + " " + ASPxTextBoxBreakStart.Text + " ; " + ASPxTextBoxBreakEnd.Text + " ; " + ASPxSpinEditNumberDays.Text + " ; " + time.track.logic.Shared.Rm_GetString("ActiveF", "EN"));
-                string gameCreatedFR = string.Format(time.track.logic.Shared.Rm_GetString("SequentialScaleCreated", "FR") + " " + ASPxTextBoxBreakStart.Text + " ; " + ASPxTextBoxBreakEnd.Text + " ; " + ASPxSpinEditNumberDays.Text + " ; " + time.track.logic.Shared.Rm_GetString("ActiveF", "FR"));
-                string gameCreatedES = string.Format(time.track.logic.Shared.Rm_GetString("SequentialScaleCreated", "ES") + " " + ASPxTextBoxBreakStart.Text + " ; " + ASPxTextBoxBreakEnd.Text + " ; " + ASPxSpinEditNumberDays.Text + " ; " + time.track.logic.Shared.Rm_GetString("ActiveF", "ES"));
+                string gameCreatedPT = time.track.logic.Shared.Rm_GetString("SequentialScaleCreated", "PT") + " " + ASPxTextBoxBreakStart.Text + " ; " + ASPxTextBoxBreakEnd.Text + " ; " + ASPxSpinEditNumberDays.Text + " ; " + time.track.logic.Shared.Rm_GetString("ActiveF", "PT");
+                string gameCreatedEN = time.track.logic.Shared.Rm_GetString("SequentialScaleCreated", "EN") + " " + ASPxTextBoxBreakStart.Text + " ; " + ASPxTextBoxBreakEnd.Text + " ; " + ASPxSpinEditNumberDays.Text + " ; " + time.track.logic.Shared.Rm_GetString("ActiveF", "EN");
+                string gameCreatedFR = time.track.logic.Shared.Rm_GetString("SequentialScaleCreated", "FR") + " " + ASPxTextBoxBreakStart.Text + " ; " + ASPxTextBoxBreakEnd.Text + " ; " + ASPxSpinEditNumberDays.Text + " ; " + time.track.logic.Shared.Rm_GetString("ActiveF", "FR");
+                string gameCreatedES = time.track.logic.Shared.Rm_GetString("SequentialScaleCreated", "ES") + " " + ASPxTextBoxBreakStart.Text + " ; " + ASPxTextBoxBreakEnd.Text + " ; " + ASPxSpinEditNumberDays.Text + " ; " + time.track.logic.Shared.Rm_GetString("ActiveF", "ES");
                 TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b855", gameCreatedPT, gameCreatedEN, gameCreatedFR, gameCreatedES, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
             }
             else
             {
-                string gameCreatedPT = string.Format(time.track.logic.Shared.Rm_GetString("SequentialScaleCreated", "PT") + " " + ASPxTextBoxBreakStart.Text + " ; " + ASPxTextBoxBreakEnd.Text + " ; " + ASPxSpinEditNumberDays.Text + " ; ");
-                string gameCreatedEN = string.Format(time.track.logic.Shared.Rm_GetString("SequentialScaleCreated", "EN") + " " + ASPxTextBoxBreakStart.Text + " ; " + ASPxTextBoxBreakEnd.Text + " ; " + ASPxSpinEditNumberDays.Text + " ; ");
-                string gameCreatedFR = string.Format(time.track.logic.Shared.Rm_GetString("SequentialScaleCreated", "FR") + " " + ASPxTextBoxBreakStart.Text + " ; " + ASPxTextBoxBreakEnd.Text + " ; " + ASPxSpinEditNumberDays.Text + " ; ");
-                string gameCreatedES = string.Format(time.track.logic.Shared.Rm_GetString("SequentialScaleCreated", "ES") + " " + ASPxTextBoxBreakStart.Text + " ; " + ASPxTextBoxBreakEnd.Text + " ; " + ASPxSpinEditNumberDays.Text + " ; ");
+                string gameCreatedPT = time.track.logic.Shared.Rm_GetString("SequentialScaleCreated", "PT") + " " + ASPxTextBoxBreakStart.Text + " ; " + ASPxTextBoxBreakEnd.Text + " ; " + ASPxSpinEditNumberDays.Text + " ; ";
+                string gameCreatedEN = time.track.logic.Shared.Rm_GetString("SequentialScaleCreated", "EN") + " " + ASPxTextBoxBreakStart.Text + " ; " + ASPxTextBoxBreakEnd.Text + " ; " + ASPxSpinEditNumberDays.Text + " ; ";
+                string gameCreatedFR = time.track.logic.Shared.Rm_GetString("SequentialScaleCreated", "FR") + " " + ASPxTextBoxBreakStart.Text + " ; " + ASPxTextBoxBreakEnd.Text + " ; " + ASPxSpinEditNumberDays.Text + " ; ";
+                string gameCreatedES = time.track.logic.Shared.Rm_GetString("SequentialScaleCreated", "ES") + " " + ASPxTextBoxBreakStart.Text + " ; " + ASPxTextBoxBreakEnd.Text + " ; " + ASPxSpinEditNumberDays.Text + " ; ";
                 TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b855", gameCreatedPT, gameCreatedEN, gameCreatedFR, gameCreatedES, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
             }
             ShowAlertBox(Resx.ScaleSequentialAddedSuccessfully, "Success", "ConsultSequentialScales.aspx");
@@ -591,11 +596,15 @@ public partial class SequentialScales_AddSequentialScales : BasePageExtended
         e.Cancel = true;
 
         // The row is looked up by its day id through a DataTable filter expression, and only the
-        // first match is removed. Remaining days are not renumbered.
+        // first match is removed. Remaining days are then renumbered 1..n.
         DataRow[] toDelete = sequence.Select("id = " + e.Keys[ASPxGridViewSequentialScales.KeyFieldName]?.ToString());
         if (toDelete.Length > 0)
         {
             sequence.Rows.Remove(toDelete[0]);
+            for (int j = 0; j < sequence.Rows.Count; j++)
+            {
+                sequence.Rows[j]["id"] = j + 1;
+            }
         }
     }
 
@@ -613,11 +622,11 @@ public partial class SequentialScales_AddSequentialScales : BasePageExtended
             // last row with id 7 gives 8.
             int newId = sequence.Rows.Count > 0 ? Convert.ToInt32(sequence.Rows[sequence.Rows.Count - 1]["id"]) + 1 : 1;
             sequence.Rows.Add(newId, Guid.Parse(e.NewValues[1].ToString()), scheduleAux.MinWorkHours, scheduleAux.EntryHour, scheduleAux.ExitHour);
-            // Recording the new day in allSSE means Save treats it as a stored day. allSSE is null
+            // The new day is kept out of allSSE so Save adds it as a new element. allSSE is null
             // until a record has been loaded or cleared.
-            if (allSSE != null && !allSSE.ContainsKey(newId))
+            if (allSSE != null && allSSE.ContainsKey(newId))
             {
-                allSSE.Add(newId, e.NewValues["idSchedule"].ToString());
+                allSSE.Remove(newId);
             }
         }
     }
