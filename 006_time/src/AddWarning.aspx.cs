@@ -164,6 +164,12 @@ public partial class Warnings_AddWarning : BasePageExtended
 
     protected void ButtonAddNewWarning_Click(object sender, EventArgs e)
     {
+        if ((!TimeTrackLogic.Logic.FunctionExists(time.track.logic.Oids.idFunctionsprinedexPortalWarningsCreate) && idWarning == "-1") || (!TimeTrackLogic.Logic.FunctionExists(time.track.logic.Oids.idFunctionsprinedexPortalWarningsUpdate) && idWarning != "-1"))
+        {
+            ShowAlertBox(Resx.YouAreNotAllowedToAccessThisPage, "Warning", TimeTrackLogic.Logic.EmployeeDetails.HomeUrl);
+            return;
+        }
+
         if (ASPxTextBoxTitle.Text.CompareTo(string.Empty) == 0)
         {
             ShowAlertBox(Resx.PleaseEnterATitleInTheNotice, "Info");
@@ -214,7 +220,7 @@ public partial class Warnings_AddWarning : BasePageExtended
             {
                 languageMessagePT = languageMessagePT + string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", lang), time.track.logic.Shared.Rm_GetString("PublicationDate", lang), dtWarning.Rows[0]["publishDate"].ToString(), ASPxDateEditDatePublish.Text);
             }
-            string messagePT = String.Format(time.track.logic.Shared.Rm_GetString("WarningChanged", lang) + " " + languageMessagePT);
+            string messagePT = String.Format("{0} {1}", time.track.logic.Shared.Rm_GetString("WarningChanged", lang), languageMessagePT);
 
             string languageMessageEN = "";
             lang = "EN";
@@ -230,7 +236,7 @@ public partial class Warnings_AddWarning : BasePageExtended
             {
                 languageMessageEN = languageMessageEN + string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", lang), time.track.logic.Shared.Rm_GetString("PublicationDate", lang), dtWarning.Rows[0]["publishDate"].ToString(), ASPxDateEditDatePublish.Text);
             }
-            string messageEN = String.Format(time.track.logic.Shared.Rm_GetString("WarningChanged", lang) + " " + languageMessageEN);
+            string messageEN = String.Format("{0} {1}", time.track.logic.Shared.Rm_GetString("WarningChanged", lang), languageMessageEN);
 
             string languageMessageFR = "";
             lang = "FR";
@@ -246,7 +252,7 @@ public partial class Warnings_AddWarning : BasePageExtended
             {
                 languageMessageFR = languageMessageFR + string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", lang), time.track.logic.Shared.Rm_GetString("PublicationDate", lang), dtWarning.Rows[0]["publishDate"].ToString(), ASPxDateEditDatePublish.Text);
             }
-            string messageFR = String.Format(time.track.logic.Shared.Rm_GetString("WarningChanged", lang) + " " + languageMessageFR);
+            string messageFR = String.Format("{0} {1}", time.track.logic.Shared.Rm_GetString("WarningChanged", lang), languageMessageFR);
 
             string languageMessageES = "";
             lang = "ES";
@@ -262,7 +268,7 @@ public partial class Warnings_AddWarning : BasePageExtended
             {
                 languageMessageES = languageMessageES + string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", lang), time.track.logic.Shared.Rm_GetString("PublicationDate", lang), dtWarning.Rows[0]["publishDate"].ToString(), ASPxDateEditDatePublish.Text);
             }
-            string messageES = String.Format(time.track.logic.Shared.Rm_GetString("WarningChanged", lang) + " " + languageMessageES);
+            string messageES = String.Format("{0} {1}", time.track.logic.Shared.Rm_GetString("WarningChanged", lang), languageMessageES);
 
             TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b857", messagePT, messageEN, messageFR, messageES, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
             if (TimeTrackLogic.Logic.DbMethods.UpdateWarningDeps(idWarning, ASPxTextBoxTitle.Text.Replace("\"", "").Replace("'", ""), ASPxMemo1.Text.Replace("\"", "").Replace("'", ""), ASPxDateEditDatePublish.Date, dtEmployees) >= 0)
@@ -287,10 +293,10 @@ public partial class Warnings_AddWarning : BasePageExtended
                     dataInicio = DateTime.Now;
                 }
 
-                string messagePT = String.Format(time.track.logic.Shared.Rm_GetString("WarningCreated", "PT") + " " + ASPxTextBoxTitle.Text + " ; " + ASPxMemo1.Text + " ; " + ASPxDateEditDatePublish.Date.ToString());
-                string messageEN = String.Format(time.track.logic.Shared.Rm_GetString("WarningCreated", "EN") + " " + ASPxTextBoxTitle.Text + " ; " + ASPxMemo1.Text + " ; " + ASPxDateEditDatePublish.Date.ToString());
-                string messageFR = String.Format(time.track.logic.Shared.Rm_GetString("WarningCreated", "FR") + " " + ASPxTextBoxTitle.Text + " ; " + ASPxMemo1.Text + " ; " + ASPxDateEditDatePublish.Date.ToString());
-                string messageES = String.Format(time.track.logic.Shared.Rm_GetString("WarningCreated", "ES") + " " + ASPxTextBoxTitle.Text + " ; " + ASPxMemo1.Text + " ; " + ASPxDateEditDatePublish.Date.ToString());
+                string messagePT = String.Format("{0} {1} ; {2} ; {3}", time.track.logic.Shared.Rm_GetString("WarningCreated", "PT"), ASPxTextBoxTitle.Text, ASPxMemo1.Text, ASPxDateEditDatePublish.Date.ToString());
+                string messageEN = String.Format("{0} {1} ; {2} ; {3}", time.track.logic.Shared.Rm_GetString("WarningCreated", "EN"), ASPxTextBoxTitle.Text, ASPxMemo1.Text, ASPxDateEditDatePublish.Date.ToString());
+                string messageFR = String.Format("{0} {1} ; {2} ; {3}", time.track.logic.Shared.Rm_GetString("WarningCreated", "FR"), ASPxTextBoxTitle.Text, ASPxMemo1.Text, ASPxDateEditDatePublish.Date.ToString());
+                string messageES = String.Format("{0} {1} ; {2} ; {3}", time.track.logic.Shared.Rm_GetString("WarningCreated", "ES"), ASPxTextBoxTitle.Text, ASPxMemo1.Text, ASPxDateEditDatePublish.Date.ToString());
 
                 TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b855", messagePT, messageEN, messageFR, messageES, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
 
