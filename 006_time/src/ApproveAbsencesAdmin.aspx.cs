@@ -513,6 +513,11 @@ public class ApproveAbsencesAdmin : BasePageExtended {
                     // "idEmployee". Both must exist in the query result.
                     var idEmployee = rowsAbsences[0]["idEmployees"].ToString();
 
+                    // This mirrors the row rules: data-only roles cannot approve, and rows waiting
+                    // on another approval level are skipped.
+                    if (TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool || Convert.ToBoolean(rowsAbsences[0]["alreadyApproved"]))
+                        continue;
+
                     // This mirrors the row rule: without automatic approval, the user's own
                     // absences are skipped without a message.
                     if (!TimeTrackLogic.Logic.EmployeeDetails.User.AutomaticApproval) {
