@@ -120,8 +120,9 @@ public partial class ApproveDriveHour : BasePageExtended
 
                 if (rowMatch != null && rowMatch.Length > 0) 
                 {
-                    // One row is added per matching movement, so a day with several movements
-                    // appears several times under the same idWorkResume key.
+                    // One row is added per work summary, so a day with several movements
+                    // appears once under its idWorkResume key.
+                    if (dtApproveDriveHour.Select("idWorkResume = '" + rowMatch[0]["idWorkResume"].ToString() + "'").Length == 0)
                     dtApproveDriveHour.Rows.Add(rowMatch[0]["idWorkResume"].ToString(),
                         rowMatch[0]["idEmployees"].ToString(),
                         rowMatch[0]["number"].ToString(),
