@@ -633,8 +633,15 @@ public partial class ApproveMoviments : BasePageExtended
                 if (approved == false)
                 {
                     string id = item.ToString();
-                    string idEmployee = selectedData[0]["idEmployee"].ToString();
+                    string idEmployee = selectedData[0]["idEmployees"].ToString();
                     DateTime datetime = System.Convert.ToDateTime(selectedData[0]["date"]);
+
+                    // As in the row rules: data-only roles and rows waiting on another approval
+                    // level are not approved.
+                    if (TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool || System.Convert.ToBoolean(selectedData[0]["alreadyApproved"]))
+                    {
+                        continue;
+                    }
 
                     if (TimeTrackLogic.Logic.EmployeeDetails.User.AutomaticApproval == false)
                     {
@@ -727,7 +734,7 @@ public partial class ApproveMoviments : BasePageExtended
                 }
 
                 string id = item.ToString();
-                string idEmployee = selectedData[0]["idEmployee"].ToString();
+                string idEmployee = selectedData[0]["idEmployees"].ToString();
                 DateTime datetime = DateTime.Now;
 
                 //logging
