@@ -120,8 +120,8 @@ public partial class ApproveMovimentsAdmin : BasePageExtended
             ImageNotApproved.Visible = false;
             ImageApproved.Visible = false;
 
-            ButtonAprovar.Visible = false;
-            ButtonRecusar.Visible = false;
+            if (ButtonAprovar != null) ButtonAprovar.Visible = false;
+            if (ButtonRecusar != null) ButtonRecusar.Visible = false;
             return;
         }
 
@@ -167,6 +167,7 @@ public partial class ApproveMovimentsAdmin : BasePageExtended
         if (EmployeeDetails.Role.OnlyIsDataBool)
         {
             ButtonAprovar.Visible = false;
+            ButtonRecusar.Visible = false;
             return;
         }
 
@@ -687,6 +688,10 @@ public partial class ApproveMovimentsAdmin : BasePageExtended
                     string idMoviments = value.ToString();
                     string idEmployees = drMovs[0]["idEmployee"].ToString();
                     DateTime date = Convert.ToDateTime(drMovs[0]["date"]);
+
+                    // Rows the level rules marked as not for this user are skipped.
+                    if (drMovs[0].Table.Columns.Contains("alreadyApproved") && drMovs[0]["alreadyApproved"] is bool notForUser && notForUser)
+                        continue;
 
                     // A user's own records are skipped silently in bulk approval unless automatic
                     // approval is on.
