@@ -306,6 +306,10 @@ this.SelectionTree.DdNodes.Text, ASPxComboBoxYear.SelectedItem.Text);
                     var idVacResume = item.ToString();
                     var id_Employee = getRow[0]["idEmployee"].ToString();
 
+                    // Data-only roles never approve, matching the single-row path.
+                    if (TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool)
+                        continue;
+
                     // The manager's own rows are silently skipped here when automatic approval is
                     // off, so the success message below still shows even if nothing was approved.
                     if (!TimeTrackLogic.Logic.EmployeeDetails.User.AutomaticApproval)
