@@ -512,6 +512,12 @@ public partial class ApproveVacationsAdmin : BasePageExtended
                     string idVacations = value.ToString();
                     string idEmployees = dr[0]["idEmployees"].ToString();
 
+                    if (dr[0].Table.Columns.Contains("alreadyApproved") && Convert.ToBoolean(dr[0]["alreadyApproved"]))
+                        continue;
+
+                    if (TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool)
+                        continue;
+
                     //nunca pode aprovar as proprias faltas
                     if (!TimeTrackLogic.Logic.EmployeeDetails.User.AutomaticApproval)
                     {
