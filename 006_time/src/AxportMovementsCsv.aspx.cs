@@ -162,9 +162,9 @@ public partial class ExportMovementsCsv : BasePageExtended
     {
         try
         {
-            // The name is fixed to the minute, so two exports in the same minute go to the same
-            // file name.
-            string filename = DateTime.Now.ToString("yyyy-MM-dd_HHmm") + ".csv";
+            // The name carries the minute and a unique suffix, so two exports in the same minute
+            // go to different file names.
+            string filename = DateTime.Now.ToString("yyyy-MM-dd_HHmm") + "_" + Guid.NewGuid().ToString("N") + ".csv";
 
             Shared.Log.Debug("FileName: " + filename);
 
