@@ -88,14 +88,18 @@ public partial class BreakTypeList : BasePageExtended
     }
 
     /// <summary>
-    /// The single-row delete does not exclude the built-in break types that the bulk delete
+    /// The single-row delete excludes the same built-in break types that the bulk delete
     /// protects.
     /// </summary>
     protected void ASPxGridView1_RowDeleting(object sender, DevExpress.Web.Data.ASPxDataDeletingEventArgs e)
     {
         var idToDelete = (Guid)e.Keys["IdBreakType"];
         BreakTypeDto surfaceRequest = TimeTrackLogic.Logic.AuxiliarTables.BreakTypes.FirstOrDefault(x => x.IdBreakType == idToDelete);
-        if (surfaceRequest != null)
+        if (surfaceRequest != null &&
+            idToDelete != Oids.idBreakType &&
+            idToDelete != Oids.idBreakTypeDinner &&
+            idToDelete != Oids.idBreakTypeLunch &&
+            idToDelete != Oids.idBreakTypeSnack)
         {
             TimeTrackLogic.Logic.Database.DeleteBreakTypeDto(idToDelete);
             TimeTrackLogic.Logic.AuxiliarTables.BreakTypes.Remove(surfaceRequest);
