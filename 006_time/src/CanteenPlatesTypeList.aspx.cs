@@ -89,6 +89,7 @@ public partial class CanteenPlatesTypeList : BasePageExtended
     protected void ASPxTreeList_NodeDeleting(object sender, ASPxDataDeletingEventArgs e)
     {
         DataRow rowDelete = dtCanteenPlatesType.Rows.Find(e.Keys["id"]);
+        TimeTrackLogic.Logic.DbMethods.DeleteCanteenPlatesType(e.Keys["id"].ToString());
         dtCanteenPlatesType.Rows.Remove(rowDelete);
         e.Cancel = true;
     }
