@@ -153,7 +153,7 @@ public partial class Schedules_ChangeWorkPlane : BasePageExtended
 
     /// <summary>
     /// Saves the change request for the selected employee and date. It updates the change record
-    /// found by the last consult, or inserts a new one when there was none.
+    /// found for that employee and date, or inserts a new one when there is none.
     /// </summary>
     protected void ButtonChange_Click(object sender, EventArgs e)
     {
@@ -189,6 +189,20 @@ public partial class Schedules_ChangeWorkPlane : BasePageExtended
 
         DateTime selectedDate = ASPxDateEdit1.Date;
 
+        // The ids are looked up again for the employee and date being saved.
+        sessionIdPrimarySchedule = "0";
+        sessionIdSchedulesChange = "0";
+        var dbSchedule = TimeTrackLogic.Logic.DbMethods.GetEmployeeScheduleFromDate(selectedIdEmp, selectedDate);
+        if (dbSchedule != null && dbSchedule.Rows.Count > 0)
+        {
+            sessionIdPrimarySchedule = dbSchedule.Rows[0]["idSchedules"].ToString();
+        }
+        var dbScheduleChange = TimeTrackLogic.Logic.DbMethods.GetEmployeeScheduleChangeFromDate(selectedIdEmp, selectedDate);
+        if (dbScheduleChange != null && dbScheduleChange.Rows.Count != 0)
+        {
+            sessionIdSchedulesChange = dbScheduleChange.Rows[0]["idSchedulesChange"].ToString();
+        }
+
         string oldIdSchedule;
         try
         {
@@ -198,16 +212,23 @@ public partial class Schedules_ChangeWorkPlane : BasePageExtended
         {
             return;
         }
-        // Throws if no new schedule is selected in the combo box.
+        // Shows an error and returns if no new schedule is selected in the combo box.
+        if (ASPxComboBoxNewSchedule.SelectedItem == null)
+        {
+            ShowAlertBox(Resx.ErrorMakeTheChange, "Error");
+            return;
+        }
         string newIdSchedule = ((ASPxComboBoxNewSchedule.SelectedItem.Value).ToString());
 
         // The base schedule was chosen again while a change record exists, so that record is
-        // deleted. Execution still continues into the update branch below, because
-        // sessionIdSchedulesChange is not reset here.
+        // deleted and the method returns without updating or inserting.
         if (newIdSchedule == sessionIdPrimarySchedule && sessionIdSchedulesChange != "0")
         {
             //Existe um registo de alteração, este será apagado já que estamos a pedir pra voltar pro horário base
             _ = TimeTrackLogic.Logic.DbMethods.DelSchedulesChanges(sessionIdSchedulesChange);
+            sessionIdSchedulesChange = "0";
+            ShowAlertBox(Resx.ChangeWasSuccessful, "Success");
+            return;
         }
 
         int confirmed;
@@ -222,8 +243,8 @@ public partial class Schedules_ChangeWorkPlane : BasePageExtended
             confirmed = 1;
         }
 
-        // The choice between update and insert depends on the ids stored by the last consult.
-        // Saving without consulting first always inserts.
+        // The choice between update and insert depends on the ids looked up above for the
+        // employee and date being saved.
         if (sessionIdSchedulesChange != "0")
         {
             //Update
