@@ -400,27 +400,26 @@ public partial class Configuration : BasePageExtended
     }
 
     /// <summary>
-    /// This handler tests the package-hours spin rather than its own value, and it zeroes its own
-    /// percent field.
+    /// This handler tests its own percent value and zeroes the other two split fields.
     /// </summary>
     protected void ASPxSpinEditHoursPackagePercent_ValueChanged(object sender, EventArgs e)
     {
-        if (Convert.ToInt32( ASPxSpinEditHourPackageFirstToPackageHours.Value) > 0)
+        if (Convert.ToInt32( ASPxSpinEditHoursPackagePercent.Value) > 0)
         {
             ASPxSpinEditHourPackageFirstToExtraHours.Value = 0;
-            ASPxSpinEditHoursPackagePercent.Value = 0;
+            ASPxSpinEditHourPackageFirstToPackageHours.Value = 0;
         }
     }
 
     /// <summary>
-    /// This handler tests the percent spin and zeroes its own package-hours field.
+    /// This handler tests its own package-hours value and zeroes the other two split fields.
     /// </summary>
     protected void ASPxSpinEditHourPackageFirstToPackageHours_ValueChanged(object sender, EventArgs e)
     {
-        if (Convert.ToInt32(ASPxSpinEditHoursPackagePercent.Value) > 0)
+        if (Convert.ToInt32(ASPxSpinEditHourPackageFirstToPackageHours.Value) > 0)
         {
             ASPxSpinEditHourPackageFirstToExtraHours.Value = 0;
-            ASPxSpinEditHourPackageFirstToPackageHours.Value = 0;
+            ASPxSpinEditHoursPackagePercent.Value = 0;
         }
     }
 }
