@@ -106,10 +106,10 @@ public partial class ConsultSequentialScales : BasePageExtended
 
             // Get schedule name for audit
             string scheduleName = "";
-            // On a callback, sched is a new empty table because a new page instance is created per
-            // request, so this loop finds no row unless GetTable ran earlier in the same request;
-            // scheduleName then stays empty.
-            foreach (DataRow dr in sched.Rows)
+            // A new page instance is created per request, so the name is looked up in the table
+            // kept in session state; scheduleName stays empty if no row matches.
+            DataTable scheduleTable = (sessionSchedules2 as DataTable) ?? sched;
+            foreach (DataRow dr in scheduleTable.Rows)
             {
                 if (dr["idScheduleSequence"].ToString() == schedSequenceId)
                 {
