@@ -131,6 +131,12 @@ public partial class AuxiliaryTables_CostCenterDetails : BasePageExtended
         // The mode is taken again from the query string on each postback, not from view state.
         bool Create = Request.QueryString["idCostCenter"] == null;
 
+        if ((!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsAuxiliaryTablesCostCenterCreate) && Create) || (!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsAuxiliaryTablesCostCenterUpdate) && !Create))
+        {
+            ShowAlertBox(Resources.Localization.Resx.YouAreNotAllowedToAccessThisPage, "Warning", TimeTrackLogic.Logic.EmployeeDetails.HomeUrl);
+            return;
+        }
+
         // In edit mode this is the shared list instance, so the field assignments below change
         // memory before the save; an id not in the list gives null and throws on assignment.
         CostCenterDto costCenterDto = Create == true ? new CostCenterDto() : TimeTrackLogic.Logic.EmployeeDetails.CostCenterList.FirstOrDefault(x => x.IdCostCenter == Guid.Parse(Request.QueryString["idCostCenter"].ToString()));
@@ -138,15 +144,12 @@ public partial class AuxiliaryTables_CostCenterDetails : BasePageExtended
         //Escolhe o centro de custo pai
         TreeDto treeDto = SelectionTree.GetFocusedNode();
 
-        costCenterDto.Name = ASPxTextBoxName.Text;
-        costCenterDto.Description = ASPxTextBoxDescription.Text;
-        costCenterDto.Code = ASPxTextBoxCode.Text;
         // With no focused tree node the cost centre is put under the root.
-        costCenterDto.IdParent = treeDto != null ? treeDto.Id : time.track.logic.Oids.idCostCenter;
+        var idParent = treeDto != null ? treeDto.Id : time.track.logic.Oids.idCostCenter;
 
         #region Validação
         // Stops only direct self-parenting; a cycle through a descendant is not checked.
-        if (costCenterDto.IdCostCenter == (Guid)costCenterDto.IdParent)
+        if (costCenterDto.IdCostCenter == (Guid)idParent)
         {
             // A new DTO's IdCostCenter is whatever its constructor sets, so this check is
             // meaningful mainly when editing.
@@ -158,7 +161,7 @@ public partial class AuxiliaryTables_CostCenterDetails : BasePageExtended
         if (TimeTrackLogic.Logic.AuxiliarTables.CostCenters != null && TimeTrackLogic.Logic.AuxiliarTables.CostCenters.Count > 0)
         {
             // Verifica se a lista contém entidades que dão Match
-            if (TimeTrackLogic.Logic.AuxiliarTables.CostCenters.Exists(x => x.Name == costCenterDto.Name && x.IdCostCenter != costCenterDto.IdCostCenter))
+            if (TimeTrackLogic.Logic.AuxiliarTables.CostCenters.Exists(x => x.Name == ASPxTextBoxName.Text && x.IdCostCenter != costCenterDto.IdCostCenter))
             {
                 // Se existir, apresenta essa mensagem
                 ShowAlertBox(Resources.Localization.Resx.TheNameForThisCostCenterAlreadyExists, "Warning");
@@ -169,6 +172,11 @@ public partial class AuxiliaryTables_CostCenterDetails : BasePageExtended
         }
 
         #endregion
+
+        costCenterDto.Name = ASPxTextBoxName.Text;
+        costCenterDto.Description = ASPxTextBoxDescription.Text;
+        costCenterDto.Code = ASPxTextBoxCode.Text;
+        costCenterDto.IdParent = idParent;
 
         if (Create)
         {
