@@ -116,6 +116,19 @@ public partial class DepartmentDetails : BasePageExtended
 
         var newRecord = Request.QueryString["idDepartment"] == null;
 
+        if ((!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsDepartmentsCreate) &&
+            newRecord)
+            || (!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsDepartmentsUpdate) &&
+            !newRecord))
+        {
+            ShowAlertBox(
+                Resx.YouAreNotAllowedToAccessThisPage,
+                "Warning",
+                TimeTrackLogic.Logic.EmployeeDetails.HomeUrl
+            );
+            return;
+        }
+
         // When editing, the cached object from DepartmentList is changed in place before the
         // database update runs.
         var departmentDto = newRecord ? new DepartmentDto() : TimeTrackLogic.Logic.EmployeeDetails.DepartmentList.FirstOrDefault(
@@ -123,19 +136,27 @@ public partial class DepartmentDetails : BasePageExtended
 
         TreeDto focusedNode = SelectionTree.GetFocusedNode();
 
-        departmentDto.Name = ASPxTextBoxName.Text;
-        departmentDto.Description = ASPxTextBoxDescription.Text;
-        departmentDto.Code = ASPxTextBoxCode.Text;
-        departmentDto.Css = ASPxTextBoxCss.Text;
         // With no node focused, the department is placed under the root value.
-        departmentDto.IdFather = focusedNode != null ? (Guid) focusedNode.Id : Oids.idDepartment;
+        var idFather = focusedNode != null ? (Guid) focusedNode.Id : Oids.idDepartment;
 
         // A department cannot be its own parent, so the save stops here.
-        if (departmentDto.IdDepartment == (Guid)departmentDto.IdFather)
+        if (departmentDto.IdDepartment == (Guid)idFather)
         {
             ShowAlertBox("Não é possível um departamento ser pai de ele próprio!", "Warning");
             return;
         }
+
+        var oldName = departmentDto.Name;
+        var oldDescription = departmentDto.Description;
+        var oldCode = departmentDto.Code;
+        var oldCss = departmentDto.Css;
+        var oldIdFather = departmentDto.IdFather;
+
+        departmentDto.Name = ASPxTextBoxName.Text;
+        departmentDto.Description = ASPxTextBoxDescription.Text;
+        departmentDto.Code = ASPxTextBoxCode.Text;
+        departmentDto.Css = ASPxTextBoxCss.Text;
+        departmentDto.IdFather = idFather;
 
         if (newRecord)
         {
@@ -184,6 +205,11 @@ public partial class DepartmentDetails : BasePageExtended
             }
             else
             {
+                departmentDto.Name = oldName;
+                departmentDto.Description = oldDescription;
+                departmentDto.Code = oldCode;
+                departmentDto.Css = oldCss;
+                departmentDto.IdFather = oldIdFather;
                 ShowAlertBox(Resx.ErrorChangingDepartment, "Error");
             }
         }
