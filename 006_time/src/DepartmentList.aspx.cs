@@ -55,7 +55,7 @@ public partial class DepartmentList : BasePageExtended
                     ButtonNew.Visible = false;
                 }
 
-                DepartmentsList = TimeTrackLogic.Logic.EmployeeDetails.DepartmentList.ToList();
+                DepartmentsList = TimeTrackLogic.Logic.EmployeeDetails.DepartmentList.Select(x => new DepartmentDto { IdDepartment = x.IdDepartment, IdFather = x.IdFather, Name = x.Name, Description = x.Description, Code = x.Code, Css = x.Css, CreatedAt = x.CreatedAt, UpdatedAt = x.UpdatedAt, DeletedAt = x.DeletedAt }).ToList();
                 DepartmentsList.Where(x => x.IdDepartment == time.track.logic.Oids.idDepartment).ToList().ForEach(x => x.Name = TimeTrackLogic.Logic.Parameters.ParametersDto.CompanyName);
             }
 
@@ -152,7 +152,9 @@ public partial class DepartmentList : BasePageExtended
                                        .FirstOrDefault(x => x.IdDepartment == updated.IdDepartment);
             if (original != null)
             {
-                original.Name = updated.Name;
+                // The root shows the company name here, which is not its own name.
+                if (original.IdDepartment != time.track.logic.Oids.idDepartment)
+                    original.Name = updated.Name;
                 original.Description = updated.Description;
                 original.Code = updated.Code;
                 original.Css = updated.Css;
