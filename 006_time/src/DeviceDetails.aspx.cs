@@ -279,6 +279,14 @@ public partial class DeviceDetails : BasePageExtended
 
         bool wantToCreate = Request.QueryString["idDevice"] == null;
 
+        //check if have access
+        if ((TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsDevicesCreate) == false && wantToCreate) ||
+            (TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsDevicesUpdate) == false && !wantToCreate))
+        {
+            ShowAlertBox(Resx.YouAreNotAllowedToAccessThisPage, "Warning", TimeTrackLogic.Logic.EmployeeDetails.HomeUrl);
+            return;
+        }
+
         //get device for update operation if we want to update
         var device = wantToCreate ? new DeviceDto() :
             TimeTrackLogic.Logic.EmployeeDetails.DeviceList.FirstOrDefault(x => x.IdDevices == Guid.Parse(Request.QueryString["idDevice"].ToString()));
