@@ -75,12 +75,22 @@ public class DeviceList : BasePageExtended
     }
     protected void ImageRestartDevice_Command(object sender, System.Web.UI.WebControls.CommandEventArgs e)
     {
+        if (!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsDevicesUpdate))
+        {
+            return;
+        }
+
         TimeTrackLogic.Logic.Core.AddCommandsDeviceDto(Guid.Parse(e.CommandArgument.ToString()), time.track.logic.Oids.idCommandsRestart, Resx.Restart, "");
 
         ShowAlertBox(Resx.InformationSavedDatabase, "Info", string.Empty);
     }
     protected void ASPxButtonImportMobileMovements_Click(object sender, EventArgs e)
     {
+        if (!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsDevicesUpdate))
+        {
+            return;
+        }
+
         DataTable dt = TimeTrackLogic.Logic.DbMethods.GetAllUsersEnable();
         if (dt != null)
         {
@@ -97,12 +107,22 @@ public class DeviceList : BasePageExtended
     }
     protected void ImageImportMovements_Command(object sender, System.Web.UI.WebControls.CommandEventArgs e)
     {
+        if (!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsDevicesUpdate))
+        {
+            return;
+        }
+
         TimeTrackLogic.Logic.Core.AddCommandsDeviceDto(Guid.Parse(e.CommandArgument.ToString()), time.track.logic.Oids.idCommandsGetMovements, "Importar movimentos do terminal", "false");
 
         ShowAlertBox(Resx.InformationSavedDatabase, "Info", string.Empty);
     }
     protected void ImageImportEmployees_Command(object sender, System.Web.UI.WebControls.CommandEventArgs e)
     {
+        if (!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsDevicesUpdate))
+        {
+            return;
+        }
+
         TimeTrackLogic.Logic.Core.AddCommandsDeviceDto(Guid.Parse(e.CommandArgument.ToString()), time.track.logic.Oids.idCommandsGetUsers, "Importar utilizadores do terminal", "15|true|true");
 
         ShowAlertBox(Resx.InformationSavedDatabase, "Info", string.Empty);
@@ -110,6 +130,11 @@ public class DeviceList : BasePageExtended
     protected void ASPxGridView1_RowDeleting(object sender, DevExpress.Web.Data.ASPxDataDeletingEventArgs e)
     {
         e.Cancel = true;
+
+        if (!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsDevicesUpdate))
+        {
+            return;
+        }
 
         Guid deviceId = Guid.Parse(e.Keys["IdDevices"].ToString());
 
