@@ -178,7 +178,7 @@ public partial class PanelEditVacations : BasePageExtended
             // The balance row is found by the year of the deleted period's start date, so a period
             // crossing New Year is deducted entirely from the year it began in.
             DataTable dt = TimeTrackLogic.Logic.DbMethods.GetEmployeeYearVacationsResume(idEmployee, Convert.ToDateTime(startDate).Year);
-            if(dt != null && dt.Rows.Count > 0)
+            if(dt != null && dt.Rows.Count > 0 && !responses.Contains(-1))
             {
                 // Only "used" changes: the deleted days are subtracted from it and every other
                 // field is written back as read. Example: used 12 minus a 5-day period leaves 7.
