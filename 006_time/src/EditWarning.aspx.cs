@@ -197,6 +197,10 @@ public partial class EditWarning : BasePageExtended
         {
             return;
         }
+        if (!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalWarningsDelete))
+        {
+            return;
+        }
         int ret = TimeTrackLogic.Logic.DbMethods.DeleteWarnings(id);
 
         // Any non-negative result counts as success, after which the list is reloaded from the
