@@ -258,8 +258,9 @@ public partial class EmployeeDayResume : BasePageExtended
         }
         catch (Exception ex)
         {
-            // The exception is logged and swallowed; Consult still goes on to GenerateReport.
+            // The exception is logged and passed on, so Consult does not go on to GenerateReport.
             Log.Error("", ex);
+            throw;
         }
     }
 
@@ -391,6 +392,8 @@ public partial class EmployeeDayResume : BasePageExtended
             catch (Exception ex)
             {
                 Log.Error("", ex);
+                ASPxWebDocumentViewer1.Visible = false;
+                ShowAlertBox(Resx.ThereArentDataToGenerateTheReport, "Error");
             }
         }
     }
