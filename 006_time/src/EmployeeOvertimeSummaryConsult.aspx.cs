@@ -198,7 +198,7 @@ public partial class Employees_EmployeeOvertimeSummaryConsult : BasePageExtended
             // D at 23:59:59.
             DateTime beginDate = ASPxDateEdit1.Date.Date, endDate = ASPxDateEdit2.Date.Date.AddDays(1).AddSeconds(-1);
 
-            DataTable result = db.GetWorkResume(beginDate, endDate, filterEmployees: employeesFilter, onlyMissingClocks: false, onlyWithMovements: false, onlyWithExtraHours: false, onlyWithLate: true, onlyWithEarllyLeave: false, onlyWithAbsenteeism: false);
+            DataTable result = db.GetWorkResume(beginDate, endDate, filterEmployees: employeesFilter, onlyMissingClocks: false, onlyWithMovements: false, onlyWithExtraHours: true, onlyWithLate: false, onlyWithEarllyLeave: false, onlyWithAbsenteeism: false);
 
             foreach (DataRow row in result.Rows)
             {
@@ -479,7 +479,7 @@ public partial class Employees_EmployeeOvertimeSummaryConsult : BasePageExtended
                 else
                 {
                     string[] hours = workRes.Rows[r]["extraHoursManualValue"].ToString().Split(':');
-                    TimeTrackLogic.Logic.DbMethods.changeWorkResumeExtraHoursManual(idWorkResume, true, new DateTime(1800, 1, 1, Convert.ToInt32(hours[0]), Convert.ToInt32(hours[1]), 0));
+                    TimeTrackLogic.Logic.DbMethods.changeWorkResumeExtraHoursManual(idWorkResume, true, new DateTime(1800, 1, 1, Convert.ToInt32(hours[0]), Convert.ToInt32(hours.Length > 1 ? hours[1] : "0"), 0));
                 }
             }
 
