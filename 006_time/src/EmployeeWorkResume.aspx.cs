@@ -174,10 +174,12 @@ public partial class EmployeeWorkResume : BasePageExtended
             var dtable = TimeTrackLogic.Logic.DbMethods.GetWorkResume(startDate, endDate, tmpIdEmp, "", false, false, false, false, false, false);
 
             // When the user is restricted to their own data and nothing is found, an empty table
-            // is returned. In this case dtWorkResume is not replaced and no alert is shown.
+            // is returned. In this case dtWorkResume is replaced by it and the no-data alert is shown.
             if (dtable == null || dtable.Rows.Count == 0)
             {
-                return new DataTable();
+                dtWorkResume = retDtbl;
+                ShowAlertBox(Resx.DontExistDataForSelectedEmployeesAndInterval, "Info");
+                return retDtbl;
             }
 
             for (int i = 0; i < dtable.Rows.Count; i++)
