@@ -285,7 +285,7 @@ public partial class EmployeesDeviceSync : BasePageExtended
         e.Cancel = true;
 
         DataRow[] dr = _dtEmployees.Select(string.Format("idEmployees = '{0}'", e.Keys["idEmployees"].ToString()));
-        if (dr.Length > 0)
+        if (dr.Length > 0 && e.NewValues["privilege"] != null)
         {
             // Privilege is stored as text; ButtonSync_Click turns it back into an int, so it must
             // stay numeric.
