@@ -228,8 +228,10 @@ public partial class EmployeesTreatment : BasePageExtended
 
             arrayIds = null;
         }
-        catch
+        catch (Exception exc)
         {
+            Log.Error(new StackTrace(exc, true).GetFrame(0).GetFileLineNumber().ToString() + " RefreshData: " + exc.Message, exc);
+            ShowAlertBox(Resx.ErrorProcessingInformation, "Error");
         }
     }
 
@@ -556,8 +558,15 @@ public partial class EmployeesTreatment : BasePageExtended
 
                 if (e.OldValues["efectiveWorkHoursManualValue"].ToString() != e.NewValues["efectiveWorkHoursManualValue"].ToString())
                 {
-                    var time = e.NewValues["efectiveWorkHoursManualValue"].ToString().Split(':');
-                    TimeTrackLogic.Logic.DbMethods.ChangeWorkResumeEfectiveWorkHoursManualValue(idWorkResume, new DateTime(1800, 1, 1, Convert.ToInt32(time[0]), Convert.ToInt32(time[1]), 0));
+                    if (e.NewValues["efectiveWorkHoursManualValue"].ToString() == "")
+                    {
+                        TimeTrackLogic.Logic.DbMethods.ChangeWorkResumeEfectiveWorkHoursManualValue(idWorkResume, new DateTime(1800, 1, 1, 0, 0, 0));
+                    }
+                    else
+                    {
+                        var time = e.NewValues["efectiveWorkHoursManualValue"].ToString().Split(':');
+                        TimeTrackLogic.Logic.DbMethods.ChangeWorkResumeEfectiveWorkHoursManualValue(idWorkResume, new DateTime(1800, 1, 1, Convert.ToInt32(time[0]), Convert.ToInt32(time[1]), 0));
+                    }
                 }
 
                 // Null and empty are both treated as "", so a note changing from null to empty is
