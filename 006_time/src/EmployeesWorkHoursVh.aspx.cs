@@ -99,6 +99,7 @@ public partial class EmployeesWorkHoursVh : BasePageExtended {
       ShowAlertBox(Resx.TheStartDateMayNotExceedTheEndDate, "Error", "");
       return -1;
     }
+    ASPxDateEdit1_DateChanged(ASPxDateEdit1, EventArgs.Empty);
     // The range is saved in the session details so that the next visit and the other report pages
     // open with the same dates.
     TimeTrackLogic.Logic.EmployeeDetails.StartDateFilters = ASPxDateEdit1.Date;
@@ -108,7 +109,7 @@ public partial class EmployeesWorkHoursVh : BasePageExtended {
       if (TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool) {
         result = TimeTrackLogic.Logic.Parameters.AllAuxTab.Employees.Copy();
         createGridColumns();
-        var resultTemp = new DataTable();
+        var resultTemp = result.Copy();
         // The end date is moved to 23:59 so that entries on the last day fall inside the range.
         logicReportEmployeesWorkHours.ConsultData(TimeTrackLogic.Logic, ASPxDateEdit1.Date, Utils.FormatDateTo2359(ASPxDateEdit2.Date), ref resultTemp);
         result = resultTemp;
@@ -133,7 +134,10 @@ public partial class EmployeesWorkHoursVh : BasePageExtended {
         logicReportEmployeesWorkHours.ConsultData(TimeTrackLogic.Logic, ASPxDateEdit1.Date, Utils.FormatDateTo2359(ASPxDateEdit2.Date), ref reportResults);
         result = reportResults;
       }
-    } catch { }
+    } catch (Exception ex) {
+      Shared.Log.Error("", ex);
+      return -1;
+    }
 
     return 1;
   }
