@@ -216,13 +216,13 @@ public partial class ExpenseDetails : BasePageExtended
                 // Save Attachments
                 foreach (var expenseAttachment in ExpenseAttachmentList)
                 {
-                    if (expenseAttachment.IsNew)
+                    if (expenseAttachment.IsNew && !expenseAttachment.IsDeleted)
                     {
                         expenseAttachment.IdExpenses = expense.Id;
 
                         TimeTrackLogic.Logic.Database.AddExpenseAttachmentDto(expenseAttachment);
                     }
-                    else if (expenseAttachment.IsDeleted)
+                    else if (expenseAttachment.IsDeleted && !expenseAttachment.IsNew)
                     {
                         TimeTrackLogic.Logic.Database.DeleteExpenseAttachmentDto(expenseAttachment.Id);
                     }
@@ -271,7 +271,7 @@ public partial class ExpenseDetails : BasePageExtended
                 if (info.Exists)
                 {
                     var absolutePath = TimeTrackLogic.DownloadsUrl + expenseAttachment.Id.ToString() + "/" + info.Name;
-                    ScriptManager.RegisterStartupScript(Page, GetType(), "OpenWindow", "window.open('" + absolutePath + "','_blank');", true);
+                    ScriptManager.RegisterStartupScript(Page, GetType(), "OpenWindow", "window.open('" + System.Web.HttpUtility.JavaScriptStringEncode(absolutePath) + "','_blank');", true);
                 }
             }
         }
