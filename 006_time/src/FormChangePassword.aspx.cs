@@ -62,9 +62,9 @@ public partial class FormChangePassword : BasePageExtended
                 txtNewPassword2.Enabled = false;
                 return;
             }
-            // The reset link is validated only on the first GET; postbacks rely on the request id
-            // and row stored in session then, so the window is not checked again when the new
-            // password is submitted.
+            // The reset link is validated here only on the first GET; postbacks rely on the request id
+            // and row stored in session then, and the submit reads the request again to recheck
+            // its window and used flag.
             if (IsCallback==false && IsPostBack == false)
             {
                 idUsersPasswordRequestChange = "";
@@ -222,6 +222,15 @@ public partial class FormChangePassword : BasePageExtended
             // load, not from the form, so a postback in a session without that row throws here and
             // the catch below only logs it.
             string idUsers = dtUsersPasswordRequestChange.Rows[0]["idUsers"].ToString();
+            DataTable dtRequestNow = TimeTrackLogic.Logic.DbMethods.GetUsersPasswordRequestChange(idUsersPasswordRequestChange);
+            if (dtRequestNow == null || dtRequestNow.Rows.Count == 0
+                || Convert.ToBoolean(dtRequestNow.Rows[0]["passwordChanged"])
+                || !(Convert.ToDateTime(dtRequestNow.Rows[0]["createdAt"]).AddMinutes(30) > DateTime.Now))
+            {
+                Log.Debug("password request no longer valid");
+                this.ShowAlertBox(Resx.TheLinkIsNotValid, "warning", TimeTrackLogic.PortalUrl + "Common/FormLogin.aspx");
+                return;
+            }
             int success = TimeTrackLogic.Logic.DbMethods.changeUsersPass(idUsers, txtNewPassword1.Text);
             if (success == -1) {
                 this.ShowAlertBox(Resx.ThereWasAnErrorChangingThePassword, "error", "");
