@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.SqlClient;
 using System.Globalization;
 using System.Web;
 using System.IO;
@@ -194,8 +195,8 @@ public class FormDatabase : BasePageExtended
                 return;
             }
 
-            string connectionStringNoDB = "Data Source=" + ASPxTextBoxServer.Text + ";User ID=" + ASPxTextBoxLogin.Text + ";Password=" + ASPxTextBoxPassword.Text;
-            string sqlConnection = "Data Source=" + ASPxTextBoxServer.Text + ";Initial Catalog=" + ASPxTextBoxDatabase.Text + ";User ID=" + ASPxTextBoxLogin.Text + ";Password=" + ASPxTextBoxPassword.Text;
+            string connectionStringNoDB = new SqlConnectionStringBuilder { DataSource = ASPxTextBoxServer.Text, UserID = ASPxTextBoxLogin.Text, Password = ASPxTextBoxPassword.Text }.ConnectionString;
+            string sqlConnection = new SqlConnectionStringBuilder { DataSource = ASPxTextBoxServer.Text, InitialCatalog = ASPxTextBoxDatabase.Text, UserID = ASPxTextBoxLogin.Text, Password = ASPxTextBoxPassword.Text }.ConnectionString;
 
             //TEST CONNECTION
             if (!UtilsDatabase.TestSqlConnection(connectionStringNoDB))
@@ -333,10 +334,12 @@ public class FormDatabase : BasePageExtended
             catch (Exception ex)
             {
                 Log.Error("", ex);
+                ShowAlertBox("Erro ao configurar a base de dados!", "error", "");
+                return;
             }
 
             //ENCODE
-            string output = Globals.Encode(false.ToString() + "|" + "Data Source=" + ASPxTextBoxServer.Text + ";Initial Catalog=" + ASPxTextBoxDatabase.Text + ";User ID=" + ASPxTextBoxLogin.Text + ";Password=" + ASPxTextBoxPassword.Text + "|" + cloud.ToString() + "|" + path + "|PT", path);
+            string output = Globals.Encode(false.ToString() + "|" + sqlConnection + "|" + cloud.ToString() + "|" + path + "|PT", path);
             
             //SAVE
             File.WriteAllText(path + "\\AppDatabase.txt", output);
