@@ -245,8 +245,12 @@ public partial class WorkFlow_FormNewAbsences : BasePageExtended {
                 }
             }
 
+            DateTime baseStart = dtStart, baseEnd = dtEnd;
+            int okCount = 0;
             foreach (var i in selectedEmpOrDep) {
                 string sIdEmployee = i.ToString();
+                dtStart = baseStart;
+                dtEnd = baseEnd;
 
                 ArrayList arrayErrors = new ArrayList();
 
@@ -376,6 +380,7 @@ public partial class WorkFlow_FormNewAbsences : BasePageExtended {
                             }
                             ShowAlertBox(strErrors1, "Error");
                         } else {
+                            okCount++;
                             if (TimeTrackLogic.Logic.Parameters.ParametersDto.AutomaticRecalcData)
                                 TimeTrackLogic.Logic.Core.RecalcData(null, sIdEmployee, dtStart, dtEnd);
                         }
@@ -383,9 +388,9 @@ public partial class WorkFlow_FormNewAbsences : BasePageExtended {
                 }
             }
 
-            if (needCalendar) {
+            if (okCount == selectedEmpOrDep.Count && needCalendar) {
                 ShowAlertBox(Resx.TheEmployeesAbsenceHasBeenAdded, "Success", "FormConsultAbsences.aspx");
-            } else {
+            } else if (okCount == selectedEmpOrDep.Count) {
                 ShowAlertBox(Resx.EmployeeAbsenceUpdated, "Success", "FormConsultAbsences.aspx");
             }
 
@@ -452,7 +457,7 @@ public partial class WorkFlow_FormNewAbsences : BasePageExtended {
                 if (fileInfo.Exists) {
                     string netPath = TimeTrackLogic.DownloadsUrl + id + "/" + fileInfo.Name;
 
-                    ScriptManager.RegisterStartupScript(this, this.GetType(), "OpenWindow", "window.open('" + netPath + "','_blank');", true);
+                    ScriptManager.RegisterStartupScript(this, this.GetType(), "OpenWindow", "window.open('" + HttpUtility.JavaScriptStringEncode(netPath) + "','_blank');", true);
                 }
             }
         }
@@ -491,8 +496,14 @@ public partial class WorkFlow_FormNewAbsences : BasePageExtended {
         try {
             string id = e.Keys["idAbsencesJustification"].ToString();
             if (id != "-1" || id != "") {
+                DataRow[] rowsToRemove = dtJustifications.Select(string.Format("idAbsencesJustification = '{0}'", id.Replace("'", "''")));
                 TimeTrackLogic.Logic.DbMethods.deleteJustificationFromDatabase(id);
-                dtJustifications = TimeTrackLogic.Logic.DbMethods.getJustificationNameFromDatabase(idAbsence);
+                foreach (DataRow row in rowsToRemove) {
+                    string tempFile = Path.Combine(tempPath, Path.GetFileName(row["justificationName"].ToString()));
+                    if (File.Exists(tempFile))
+                        File.Delete(tempFile);
+                    dtJustifications.Rows.Remove(row);
+                }
                 ASPxGridView1.KeyFieldName = "idAbsencesJustification";
                 ASPxGridView1.DataSource = dtJustifications;
                 ASPxGridView1.DataBind();
