@@ -129,7 +129,7 @@ public partial class ListCanteenMenuReservation : BasePageExtended
         int aux = 0;
         for (int i = 0; i < weeks.Count; i++)
         {
-            DateTime nextWeek = new DateTime(year, month, (i * 7) + 1);
+            DateTime nextWeek = new DateTime(year, month, Math.Min((i * 7) + 1, DateTime.DaysInMonth(year, month)));
             int weekNumber = CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(nextWeek, CalendarWeekRule.FirstDay, DayOfWeek.Monday);
             Week week = (Week)weeks[i];
             dtWeeks.Rows.Add(weekNumber, week.WeekIntervalText);
@@ -149,12 +149,12 @@ public partial class ListCanteenMenuReservation : BasePageExtended
     public ArrayList GetWeeks(DateTime month, DayOfWeek startOfWeek)
     {
         DateTime firstMonthDay = new DateTime(month.Year, month.Month, 1);
-        int diff = startOfWeek - month.DayOfWeek;
+        int diff = ((int)startOfWeek - (int)month.DayOfWeek - 7) % 7;
         DateTime firstMonthMonday = firstMonthDay.AddDays(diff);
 
         ArrayList weeks = new ArrayList();
         DateTime nextWeek = firstMonthMonday;
-        int nrWeeksInMonth = GetNrWeeksInMonth(month.Year, month.Month);
+        int nrWeeksInMonth = (DateTime.DaysInMonth(month.Year, month.Month) - diff + 6) / 7;
         for (int i = 0; i < nrWeeksInMonth; i++)
         {
             if (i > 0)
