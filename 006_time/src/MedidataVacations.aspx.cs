@@ -236,9 +236,9 @@ public partial class MedidataVacations : BasePageExtended
     {
         try
         {
-            // The name only has minute precision, so two exports in the same minute write to the
-            // same path and CreateText overwrites the first file.
-            string fileName = "MEDIDATA_" + DateTime.Now.ToString("yyyy-MM-dd_HH-mm") + ".txt";
+            // The name carries the minute and a unique suffix, so two exports in the same minute
+            // write to different paths.
+            string fileName = "MEDIDATA_" + DateTime.Now.ToString("yyyy-MM-dd_HH-mm") + "_" + Guid.NewGuid().ToString("N") + ".txt";
             time.track.utils.Shared.Log.Debug("FileName: " + fileName);
 
             string pathSource = System.IO.Path.Combine(TimeTrackLogic.DownloadsPath, fileName);
