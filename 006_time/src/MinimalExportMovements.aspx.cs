@@ -123,10 +123,11 @@ public partial class MinimalExportMovements : BasePageExtended
 
             loadData();
 
-                // The grid is replaced with this interval query on listEmployees, which Page_Load
-                // sets to empty, so the rows built per employee above are thrown away. The device
-                // list, however, still comes from them.
-                _finalresult = TimeTrackLogic.Logic.DbMethods.GetEmployeesMovimentsFromInterval(listEmployees, ASPxDateEdit1.Date.Date, ASPxDateEdit2.Date.Date.AddDays(1).AddSeconds(-1));
+                // The interval query on listEmployees only replaces the rows built per employee
+                // above when an employee list is set; Page_Load sets it to empty. The device
+                // list always comes from the per-employee rows.
+                if (!string.IsNullOrEmpty(listEmployees))
+                    _finalresult = TimeTrackLogic.Logic.DbMethods.GetEmployeesMovimentsFromInterval(listEmployees, ASPxDateEdit1.Date.Date, ASPxDateEdit2.Date.Date.AddDays(1).AddSeconds(-1));
             // An empty result shows an info message but still binds the empty grid, which clears
             // any old rows.
             if (_finalresult.Rows.Count == 0)
@@ -257,10 +258,9 @@ public partial class MinimalExportMovements : BasePageExtended
                     if (finalFile.Exists)
                     {
                         string filePath = TimeTrackLogic.DownloadsUrl + finalFile.Name;
-                        // Every file registers its script under the same "OpenWindow" key, and
-                        // ScriptManager ignores a repeated key, so only the first device's file
-                        // opens automatically.
-                        ScriptManager.RegisterStartupScript(this, this.GetType(), "OpenWindow", "window.open('" + filePath + "','_blank');", true);
+                        // Each file registers its script under its own key, so every device's
+                        // file opens.
+                        ScriptManager.RegisterStartupScript(this, this.GetType(), "OpenWindow" + finalFile.Name, "window.open('" + System.Web.HttpUtility.JavaScriptStringEncode(filePath) + "','_blank');", true);
                     }
 
                     if (file != null) file.Close();
