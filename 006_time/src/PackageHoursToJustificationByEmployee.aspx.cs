@@ -150,7 +150,7 @@ public partial class PackageHoursToJustificationByEmployee : BasePageExtended
             {
                 // "total" is in minutes. For example, 125 gives "02:05".
                 TimeSpan ts = TimeSpan.FromMinutes(Convert.ToInt32(dr["total"]));
-                dr["totalHours"] = ts.ToString(@"hh\:mm");
+                dr["totalHours"] = ((int)Math.Abs(ts.TotalHours)).ToString("00") + ":" + ts.ToString(@"mm");
 
                 // Custom TimeSpan formats never print a sign, so negatives get one added here: -90
                 // gives "01:30", then "-01:30".
