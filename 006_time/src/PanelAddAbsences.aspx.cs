@@ -126,11 +126,15 @@ public partial class PanelAddAbsences : BasePageExtended {
             string description = ASPxTextBoxDescription.Text;
             string documentSource = ASPxTextBoxDocFile.Text;
             DataTable dt1 = null;
+            DateTime baseStart = start, baseEnd = end;
 
             try {
 
                 if (employees != null) {
                     for (int i = 0; i < employees.Rows.Count; i++) {
+                        start = baseStart;
+                        end = baseEnd;
+                        StartDayDateTime = new DateTime(start.Year, start.Month, start.Day, 0, 0, 0);
                         string idEmp = employees.Rows[i]["idEmp"].ToString();
                         string nEmp = employees.Rows[i]["numberEmp"].ToString();
                         if (TimeTrackLogic.Logic.Core.HasEmployeeSchedule(idEmp, start, out DataTable dtDay, out bool nextDayOut, out bool isHoliday) || allDaysFollow) {
@@ -218,11 +222,15 @@ public partial class PanelAddAbsences : BasePageExtended {
             string description = ASPxTextBoxDescription.Text;
             string documentSource = ASPxTextBoxDocFile.Text;
             DataTable dt1 = null;
+            DateTime baseStart = start, baseEnd = end;
 
             try {
 
                 if (employees != null) {
                     for (int i = 0; i < employees.Rows.Count; i++) {
+                        start = baseStart;
+                        end = baseEnd;
+                        StartDayDateTime = new DateTime(start.Year, start.Month, start.Day, 0, 0, 0);
                         string idEmp = employees.Rows[i]["idEmp"].ToString();
                         string nEmp = employees.Rows[i]["numberEmp"].ToString();
                         if (TimeTrackLogic.Logic.Core.HasEmployeeSchedule(idEmp, start, out DataTable dtDay, out bool nextDayOut, out bool isHoliday) || allDaysFollow) {
