@@ -122,6 +122,12 @@ public partial class PanelAddMonthScale : BasePageExtended
             return;
         }
 
+        if (Profile == null)
+        {
+            ShowAlertBox(Resx.ErrorChangingMonthlyPlan, "Error", "");
+            return;
+        }
+
         Profile.Name = ASPxTextBox1.Text;
         Profile.Description = ASPxTextBox2.Text;
         Profile.Code = ASPxTextBox3.Text;
@@ -137,10 +143,16 @@ public partial class PanelAddMonthScale : BasePageExtended
                 // The bindings are saved only after the plan row succeeds, so a failed save writes
                 // no bindings.
                 saveProfileDepartments(Profile.IdProfile);
+                Profile.IsNew = false;
                 TimeTrackLogic.Logic.EmployeeDetails.ProfileList.Add(Profile);
                 TimeTrackLogic.Logic.AuxiliarTables.Profiles.Add(Profile);
-                // Only the text boxes are cleared; Profile keeps IsNew, so a second save on this
-                // page inserts again.
+                // The text boxes are cleared and a fresh plan replaces the saved one, so a second
+                // save on this page inserts a separate plan.
+                Profile = new ProfileDto
+                {
+                    IsNew = true
+                };
+                ProfileDepartmentList = new List<ProfileDepartmentDto>();
                 ASPxTextBox1.Text = "";
                 ASPxTextBox2.Text = "";
                 ASPxTextBox3.Text = "";
