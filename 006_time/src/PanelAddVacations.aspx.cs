@@ -185,6 +185,9 @@ public partial class PanelAddVacations : BasePageExtended
                         string idEmployee = dt.Rows[i]["idEmp"].ToString();
                         string numberEmp = dt.Rows[i]["numberEmp"].ToString();
 
+                        dataInicio = ASPxDateEdit1.Date;
+                        dataFim = ASPxDateEdit2.Date;
+
                         //Verificar se já existem férias com o intervalo de dias desejado
                         if (alreadyExists(dataInicio, dataFim, idEmployee))
                         {
@@ -194,7 +197,7 @@ public partial class PanelAddVacations : BasePageExtended
                             return;
                         }
 
-                        if (alreadyExistsAbsences(idEmployee, dataInicio, dataFim) && idVacType == "0")
+                        if ((idVacType == "146ed7d9-3108-4b71-a3e1-7cef7698e43a" || dataInicio.Date < dataFim.Date) && alreadyExistsAbsences(idEmployee, dataInicio, dataFim.Date.AddDays(1).AddMinutes(-1)))
                         {
                             ShowAlertBox(Resx.ThereAreFaultsInThisTimePeriodForTheEmployeeNumber + " " + numberEmp + " !", "Warning", "");
                             return;
@@ -234,8 +237,8 @@ public partial class PanelAddVacations : BasePageExtended
                         // before the balance and absence checks run.
                         if (numberDays == 1)
                         {
-                            // dataInicio and dataFim are overwritten here and stay changed for the
-                            // employees that follow in the loop.
+                            // dataInicio and dataFim are overwritten here for this employee and
+                            // are reset from the date fields at the start of each pass.
                             GetHalfDayStarEndDate(out dataInicio, out dataFim, idVacType, idEmployee, dataInicio);
 
                             if (idVacType != "146ed7d9-3108-4b71-a3e1-7cef7698e43a")
@@ -559,7 +562,7 @@ public partial class PanelAddVacations : BasePageExtended
                             return;
                         }
 
-                        if (alreadyExistsAbsences(idEmployee, dataInicio, dataFim) && idVacType == "0")
+                        if ((idVacType == "146ed7d9-3108-4b71-a3e1-7cef7698e43a" || dataInicio.Date < dataFim.Date) && alreadyExistsAbsences(idEmployee, dataInicio, dataFim.Date.AddDays(1).AddMinutes(-1)))
                         {
                             ShowAlertBox(Resx.ThereAreFaultsInThisTimePeriodForTheEmployeeNumber + " " + numberEmp + " !", "Warning", "");
                             return;
@@ -891,20 +894,20 @@ public partial class PanelAddVacations : BasePageExtended
     }
 
     /// <summary>
-    /// Same rule as alreadyExistsAbsences: when start equals end, no lookup runs. A database error
-    /// is logged and treated as no conflict.
+    /// When start equals end, that single day is still looked up; the vacation being edited is
+    /// not a conflict. A database error is logged and treated as no conflict.
     /// </summary>
     private bool alreadyExists(DateTime startDate, DateTime endDate, string idEmp)
     {
         try
         {
-            while (startDate < endDate)
+            while (startDate <= endDate)
             {
                 DataTable dt = TimeTrackLogic.Logic.DbMethods.getEmployeeVacationsByPeriod(idEmp, startDate, endDate);
 
                 if (dt != null)
                 {
-                    if (dt.Rows.Count > 0)
+                    if (dt.Rows.Cast<DataRow>().Any(r => r["idVacations"].ToString() != idVacationsTreatment))
                     {
                         //já existem férias nesta data
                         return true;
