@@ -247,12 +247,11 @@ public partial class PanelEditAbsences : BasePageExtended
                                 continue;
                             }
 
-                            if (TimeTrackLogic.Logic.DbMethods.delEmployeeAbsences(idEmployees, idAbsences) != -1)
+                            string ret = "";
+                            if (TimeTrackLogic.Logic.DbMethods.addEmployeeVacations(idEmployees, startDate.Date, startDate.Date.AddDays(1).AddMinutes(-1), 1, "", true, "146ed7d9-3108-4b71-a3e1-7cef7698e43a", ref ret, fullDay: true) != -1
+                                && TimeTrackLogic.Logic.DbMethods.delEmployeeAbsences(idEmployees, idAbsences) != -1)
                             {
-                                string ret = "";
-                                TimeTrackLogic.Logic.DbMethods.addEmployeeVacations(idEmployees, startDate.Date, startDate.Date.AddDays(1).AddMinutes(-1), 1, "", true, "146ed7d9-3108-4b71-a3e1-7cef7698e43a", ref ret, fullDay: true);
-                                if (ret != "-1")
-                                    ShowAlertBox(time.track.logic.Resources.Localization.Resx.AbsenceSuccessFullyConverted, "Success");
+                                ShowAlertBox(time.track.logic.Resources.Localization.Resx.AbsenceSuccessFullyConverted, "Success");
 
                                 TimeTrackLogic.Logic.Core.RecalcEmployeeContingentValues(Guid.Parse(idEmployees), startDate, Guid.Parse(idReasons));
                             }
@@ -310,7 +309,7 @@ public partial class PanelEditAbsences : BasePageExtended
                     if (fInfo.Exists)
                     {
                         string urlToOpen = TimeTrackLogic.DownloadsUrl + idAbsences + "/" + fInfo.Name;
-                        ScriptManager.RegisterStartupScript(Page, GetType(), "OpenWindow", "window.open('" + urlToOpen + "','_blank');", true);
+                        ScriptManager.RegisterStartupScript(Page, GetType(), "OpenWindow", "window.open('" + System.Web.HttpUtility.JavaScriptStringEncode(urlToOpen) + "','_blank');", true);
                     }
                 }
                 else
