@@ -925,9 +925,9 @@ public partial class PanelEditApprovals : BasePageExtended
                 string compensation = sessionDataTableExtraHours.Rows[i]["compensation"].ToString();
                 string fundament = sessionDataTableExtraHours.Rows[i]["fundament"].ToString();
 
-                // The previous values are read back from the session table by idWorkResume and
-                // compared with the current values. A row appears in the audit only when one of
-                // the four fields differs.
+                // The previous values are read from the original version of the session row by
+                // idWorkResume and compared with the current values. A row appears in the audit
+                // only when one of the four fields differs.
                 DataRow[] rows = sessionDataTableExtraHours.Select(string.Format("idWorkResume = '{0}'", idWorkresume));
                 if (rows.Length > 0)
                 {
@@ -937,12 +937,14 @@ public partial class PanelEditApprovals : BasePageExtended
                     string diferencaFR = "";
                     string diferencaES = "";
 
-                    bool lastVal = false;
-                    try { lastVal = Convert.ToBoolean(rows[0]["extraHoursAproved"]); } catch { lastVal = false; }
+                    DataRowVersion lastVersion = rows[0].HasVersion(DataRowVersion.Original) ? DataRowVersion.Original : DataRowVersion.Current;
 
-                    string lastValidationObs = rows[0]["validationObs"].ToString();
-                    string lastCompensation = rows[0]["compensation"].ToString();
-                    string lastFundament = rows[0]["fundament"].ToString();
+                    bool lastVal = false;
+                    try { lastVal = Convert.ToBoolean(rows[0]["extraHoursAproved", lastVersion]); } catch { lastVal = false; }
+
+                    string lastValidationObs = rows[0]["validationObs", lastVersion].ToString();
+                    string lastCompensation = rows[0]["compensation", lastVersion].ToString();
+                    string lastFundament = rows[0]["fundament", lastVersion].ToString();
 
                     // Comparar e detectar mudanças
                     if (lastVal != val)
@@ -1011,6 +1013,7 @@ public partial class PanelEditApprovals : BasePageExtended
 
                 // Every row is written back, whether or not anything changed.
                 Logic.DbMethods.changeWorkResumeExtraHoursApprovedAndComents(idWorkresume, val, validationObs, compensation, fundament);
+                sessionDataTableExtraHours.Rows[i].AcceptChanges();
             }
 
 
