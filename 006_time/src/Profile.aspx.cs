@@ -19,13 +19,22 @@ public partial class Profile : BasePageExtended
 {
     #region Properties
     /// <summary>
-    /// Kept in session so the role loaded on first view is still there when Save posts back; two
-    /// tabs editing profiles share this one slot.
+    /// Kept in session so the role loaded on first view is still there when Save posts back; each
+    /// page instance uses its own slot, keyed through view state.
     /// </summary>
     private RoleDto RoleOfProfile
     {
-        get { return (RoleDto)Session["RoleOfProfile"]; }
-        set { Session.Add("RoleOfProfile", value); }
+        get { return (RoleDto)Session[PageSessionKey("RoleOfProfile")]; }
+        set { Session[PageSessionKey("RoleOfProfile")] = value; }
+    }
+
+    private string PageSessionKey(string name)
+    {
+        if (ViewState["ProfileSessionKey"] == null)
+        {
+            ViewState["ProfileSessionKey"] = Guid.NewGuid().ToString();
+        }
+        return name + "_" + ViewState["ProfileSessionKey"];
     }
 
     /// <summary>
@@ -34,8 +43,8 @@ public partial class Profile : BasePageExtended
     /// </summary>
     private List<FunctionDto> FunctionsOfProfile
     {
-        get { return (List<FunctionDto>)Session["FunctionsOfProfile"]; }
-        set { Session.Add("FunctionsOfProfile", value); }
+        get { return (List<FunctionDto>)Session[PageSessionKey("FunctionsOfProfile")]; }
+        set { Session[PageSessionKey("FunctionsOfProfile")] = value; }
     }
     #endregion
 
@@ -281,8 +290,9 @@ public partial class Profile : BasePageExtended
         }
         catch (Exception ex)
         {
-            // Errors are only logged; the user gets no alert on this path.
+            // Errors are logged and the user is shown an error alert.
             Shared.Log.Error("Erro in updating role: " + ex);
+            ShowAlertBox(Resx.FailedToUpdatePermissions, "error", "");
         }
     }
 
