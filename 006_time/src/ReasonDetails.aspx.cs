@@ -13,7 +13,7 @@ public partial class ReasonDetails : BasePageExtended
     /// <summary>
     /// Contingent links of the reason being edited are kept in session between the first load and
     /// the save postback. The list is set to empty for a new reason and to the stored links when
-    /// editing, and it is what the save compares against to decide which links to add or delete.
+    /// editing.
     /// </summary>
     private List<ReasonContingentDto> ReasonContingentList
     {
@@ -201,7 +201,7 @@ public partial class ReasonDetails : BasePageExtended
             string text = "";
             for (int i = 0; i < listBox.Items.Count; i++)
             {
-                if (customApprovalLevels.Contains(listBox.Items[i].Value.ToString()))
+                if (customApprovalLevels.Split(',').Select(level => level.Trim()).Contains(listBox.Items[i].Value.ToString()))
                 {
                     listBox.Items[i].Selected = true;
                     // This builds the display text of the drop-down, such as "Level 1, Level 3",
@@ -222,7 +222,7 @@ public partial class ReasonDetails : BasePageExtended
         ASPxCheckBoxList1.Enabled = ASPxCheckBoxNeedContingent.Checked;
         ASPxCheckBoxList1.UnselectAll();
         // This replaces the session snapshot with the links stored for this reason. The save later
-        // diffs the user's ticks against exactly this list.
+        // diffs the user's ticks against the links stored for this reason.
         ReasonContingentList = TimeTrackLogic.Logic.Database.GetReasonContingentListDtoByReason(reasonDto.IdReasons);
         // A null or empty result leaves every contingent unticked, because UnselectAll above has
         // already cleared the list.
@@ -478,10 +478,10 @@ public partial class ReasonDetails : BasePageExtended
             var listItemsIdentifiers = new HashSet<Guid>(ASPxCheckBoxList1.Items.Where(item => item.Selected).Select(item => Guid.Parse(item.Value.ToString())));
 
 
-            // The set is built from the contingent links loaded when the page first opened, so the
-            // add and remove lists below are computed against that snapshot rather than a fresh
-            // database read.
-            var reasonContingentIdentifiers = new HashSet<Guid>(ReasonContingentList.Select(reasonContingent => reasonContingent.IdContingent));
+            // The set is built from the contingent links currently stored for this reason, so the
+            // add and remove lists below are computed against a fresh database read.
+            List<ReasonContingentDto> storedReasonContingents = pNew ? new List<ReasonContingentDto>() : (TimeTrackLogic.Logic.Database.GetReasonContingentListDtoByReason(reasonDto.IdReasons) ?? new List<ReasonContingentDto>());
+            var reasonContingentIdentifiers = new HashSet<Guid>(storedReasonContingents.Select(reasonContingent => reasonContingent.IdContingent));
 
 
             // Set differences keep the save incremental: only contingents newly ticked are
@@ -504,8 +504,8 @@ public partial class ReasonDetails : BasePageExtended
             foreach (var id in reasonContingentsToRemove)
             {
                 // The delete call needs the link's own IdReasonsContingent rather than the
-                // contingent id, so the matching entry is looked up in the session list.
-                var contingentToRemove = ReasonContingentList.FirstOrDefault(r => r.IdContingent == id);
+                // contingent id, so the matching entry is looked up in the stored list.
+                var contingentToRemove = storedReasonContingents.FirstOrDefault(r => r.IdContingent == id);
                 if (contingentToRemove != null)
                 {
                     TimeTrackLogic.Logic.Database.DeleteReasonContingentDto(contingentToRemove.IdReasonsContingent);
