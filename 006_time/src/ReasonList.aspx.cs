@@ -113,9 +113,10 @@ public class ReasonList : BasePageExtended
             {
                 try
                 {
-                    // Indexes the cached list by visible row index, which matches only while the
-                    // grid shows rows in list order with no sorting, filtering or paging shift.
-                    var rowData = TimeTrackLogic.Logic.EmployeeDetails.ReasonList[e.VisibleIndex];
+                    // Looks up the cached reason by the row's key, so sorting, filtering and paging
+                    // do not affect which reason is shown.
+                    Guid rowId = Guid.Parse(e.KeyValue.ToString());
+                    var rowData = TimeTrackLogic.Logic.EmployeeDetails.ReasonList.Find(x => x.IdReasons == rowId);
 
                     if (rowData != null)
                     {
@@ -137,7 +138,7 @@ public class ReasonList : BasePageExtended
                             previewText = rowData.Name ?? "";
                         }
 
-                        e.Cell.Text = previewText;
+                        e.Cell.Text = System.Web.HttpUtility.HtmlEncode(previewText);
                     }
                 }
                 catch (Exception ex)
