@@ -236,6 +236,8 @@ public partial class ReportAbsenteeism : BasePageExtended {
       }
     } catch (Exception ex) {
       Shared.Log.Error("", ex);
+      dtReportAbsenteeism.Clear();
+      throw;
     }
   }
 
@@ -357,6 +359,8 @@ public partial class ReportAbsenteeism : BasePageExtended {
       }
     } catch (Exception ex) {
       Shared.Log.Error("", ex);
+      ASPxWebDocumentViewer1.Visible = false;
+      ShowAlertBox(Resx.AnUnexpectedErrorOccurred, "Error", "");
     }
   }
 }
