@@ -59,7 +59,7 @@ public partial class ReportEmployees : BasePageExtended
 
     /// <summary>
     /// Builds emplToShow with one row per employee and the personal fields in plain text. Errors
-    /// are logged and leave emplToShow partly filled or empty.
+    /// are logged and leave emplToShow null.
     /// </summary>
     private void GenerateData()
     {
@@ -128,7 +128,7 @@ public partial class ReportEmployees : BasePageExtended
             }
 
         }
-        catch (Exception ex) { Log.Error("", ex); }
+        catch (Exception ex) { Log.Error("", ex); emplToShow = null; }
     }
 
     private void GenerateReport()
@@ -199,11 +199,11 @@ public partial class ReportEmployees : BasePageExtended
                             excelResRows[0]["name"].ToString(),
                             excelResRows[0]["department"].ToString(),
                             excelResRows[0]["idDepartment"].ToString(),
-                            Convert.ToDateTime(CryptorEngine.Decrypt(excelResRows[0]["dateBirth"].ToString())).ToString("yyyy-MM-dd"),
-                            CryptorEngine.Decrypt(excelResRows[0]["identityTicket"].ToString()),
-                            CryptorEngine.Decrypt(excelResRows[0]["fiscalNumber"].ToString()),
-                            CryptorEngine.Decrypt(excelResRows[0]["socialSecurity"].ToString()),
-                            CryptorEngine.Decrypt(excelResRows[0]["personalHousePhone"].ToString()));
+                            excelResRows[0]["dateBirth"].ToString(),
+                            excelResRows[0]["identityTicket"].ToString(),
+                            excelResRows[0]["fiscalNumber"].ToString(),
+                            excelResRows[0]["socialSecurity"].ToString(),
+                            excelResRows[0]["personalHousePhone"].ToString());
                     }
                 }
 
