@@ -195,9 +195,12 @@ public partial class ReportEmployeesCustomExport : BasePageExtended
         }
         catch (Exception ex)
         {
-            // Any failure in the query, the computed fields or the binding is only logged. The "no
-            // data" alert below then shows when nothing was loaded.
+            // Any failure in the query, the computed fields or the binding is logged and clears the
+            // results. The "no data" alert below then shows, as nothing was loaded.
             time.track.utils.Shared.Log.Error("", ex);
+            dtEmployeesCustomExport = null;
+            ASPxGridView1.DataSource = dtEmployeesCustomExport;
+            ASPxGridView1.DataBind();
         }
         // This alert also shows after an error that left the table null.
         if (dtEmployeesCustomExport == null || dtEmployeesCustomExport.Rows.Count == 0)
