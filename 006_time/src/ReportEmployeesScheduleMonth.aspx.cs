@@ -247,7 +247,7 @@ public partial class ReportEmployeesScheduleMonth : BasePageExtended
 
 			if (TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool)
 			{
-				selectedEmployeesDetails = TimeTrackLogic.Logic.Parameters.AllAuxTab.Employees;
+				selectedEmployeesDetails = TimeTrackLogic.Logic.Parameters.AllAuxTab.Employees.Copy();
 			}
 			else
 			{
@@ -270,7 +270,7 @@ public partial class ReportEmployeesScheduleMonth : BasePageExtended
 			result.Columns.Add("dep", typeof(string));
 			result.Columns.Add("profile", typeof(string));
 			result.Columns.Add("dayOff", typeof(string));
-			result.Columns.Add("vacations", typeof(int));
+			result.Columns.Add("vacations", typeof(double));
 
 			for (var j = 0; j < result.Rows.Count; j++)
 			{
