@@ -772,8 +772,10 @@ public partial class ReportEmployeesWeekSchedules : BasePageExtended
             // schema.
             selectedEmployeesDetails.Rows.Clear();
         }
-        catch
+        catch (Exception ex)
         {
+            Log.Error("RepEmployeesWeekSchedulesWork - Unable to build the week report data: " + ex);
+            DtReportEmployeesWeekSchedules = null;
         }
     }
 
