@@ -228,10 +228,10 @@ public partial class ReportEmployeesSchedules : BasePageExtended
 
                         string periodHours = entryHour.ToString("HH:mm") + " - " + exitHour.ToString("HH:mm");
 
-                        // Only the first schedule row of an employee is added; further schedules
-                        // found for the same employee are skipped, because the last row already
-                        // holds this employee.
-                        if (emplToShow2.Rows.Count == 0 || emplToShow2.Rows[emplToShow2.Rows.Count - 1]["idEmployee"].ToString() != idEmployee)
+                        // Each schedule found for the employee gets its own row; a row equal to
+                        // the last one (same employee and schedule) is not added twice.
+                        if (emplToShow2.Rows.Count == 0 || emplToShow2.Rows[emplToShow2.Rows.Count - 1]["idEmployee"].ToString() != idEmployee
+                            || emplToShow2.Rows[emplToShow2.Rows.Count - 1]["scheduleId"].ToString() != idScheduleToCheck)
                         {
                             emplToShow2.Rows.Add(new object[]
                             {
