@@ -117,6 +117,13 @@ public partial class ReportSystemAudit : BasePageExtended
         {
             for (int i = 0; i < TimeTrackLogic.Logic.Parameters.AllAuxTab.Employees.Rows.Count; i++)
                 idEmployees += (idEmployees == "") ? string.Format("'{0}'", TimeTrackLogic.Logic.Parameters.AllAuxTab.Employees.Rows[i]["idEmployees"].ToString()) : string.Format(", '{0}'", TimeTrackLogic.Logic.Parameters.AllAuxTab.Employees.Rows[i]["idEmployees"].ToString());
+
+            // No employees in the auxiliary list means no entries are visible.
+            if (idEmployees == "")
+            {
+                GenerateReport();
+                return;
+            }
         }
 
         // The end date covers the full last day, up to 23:59:59.
