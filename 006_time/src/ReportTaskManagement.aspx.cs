@@ -119,9 +119,13 @@ public partial class ReportTaskManagement : BasePageExtended
         }
         catch (Exception ex)
         {
-            // On failure both tables keep their previous values, so GenerateReport may show the
-            // earlier data or the no-data alert.
+            // On failure both tables are cleared, the viewer is hidden and the error is passed on,
+            // so GenerateReport does not run for this request.
             Log.Error("", ex);
+            dtReportTaskManagement = null;
+            selectedTaks = null;
+            ASPxWebDocumentViewer1.Visible = false;
+            throw;
         }
     }
 
@@ -182,6 +186,7 @@ public partial class ReportTaskManagement : BasePageExtended
         catch (Exception ex)
         {
             Log.Error("", ex);
+            ShowAlertBox(Resx.AnUnexpectedErrorOccurred, "Error", "");
         }
     }
 }
