@@ -65,6 +65,17 @@ public partial class ReportTaskManagementDaySheet : BasePageExtended
         resultHoursPerTaskPerSectors = new DataTable();
     }
 
+    private static TimeSpan ParseTotalHours(string text)
+    {
+        string[] parts = text.Split(':');
+        return new TimeSpan(int.Parse(parts[0]), int.Parse(parts[1]), 0);
+    }
+
+    private static string FormatTotalHours(TimeSpan ts)
+    {
+        return ((int)ts.TotalHours).ToString("00") + ":" + ts.Minutes.ToString("00");
+    }
+
     #endregion Methods
 
 
@@ -133,7 +144,7 @@ public partial class ReportTaskManagementDaySheet : BasePageExtended
                 DateTime normalHours;
 
                 // When normal hours are missing they are computed as span minus extra minus break,
-                // then written back so later runs read the stored value. Example: 08:00 to 17:30
+                // then written back once an end date exists so later runs read the stored value. Example: 08:00 to 17:30
                 // with 01:00 extra and 00:30 break gives 08:00.
                 if (string.IsNullOrEmpty(dr["normalHours"].ToString()))
                 {
@@ -148,7 +159,10 @@ public partial class ReportTaskManagementDaySheet : BasePageExtended
                     // their day component here.
                     normalHours = new DateTime(2000, 1, 1, ts.Hours, ts.Minutes, ts.Seconds);
 
-                    TimeTrackLogic.Logic.DbMethods.UpdateTaskManagementEmployeesOrMachinesMovementsNormalHours(dr["idTaskManagementEmployeesOrMachinesMovements"].ToString(), normalHours);
+                    if (dr["endDate"].ToString() != "")
+                    {
+                        TimeTrackLogic.Logic.DbMethods.UpdateTaskManagementEmployeesOrMachinesMovementsNormalHours(dr["idTaskManagementEmployeesOrMachinesMovements"].ToString(), normalHours);
+                    }
                 }
                 else
                 {
@@ -167,13 +181,13 @@ public partial class ReportTaskManagementDaySheet : BasePageExtended
                 else
                 {
                     // Each total is parsed back from "hh:mm" text and re-formatted, so seconds are
-                    // dropped on every merge and the format's hours wrap at 24.
-                    TimeSpan ts = TimeSpan.Parse(row[0]["totalNormalHours"].ToString());
-                    row[0]["totalNormalHours"] = ts.Add(new TimeSpan(normalHours.Hour, normalHours.Minute, normalHours.Second)).ToString("hh\\:mm");
-                    ts = TimeSpan.Parse(row[0]["totalExtraHours"].ToString());
-                    row[0]["totalExtraHOurs"] = ts.Add(new TimeSpan(extraHours.Hour, extraHours.Minute, extraHours.Second)).ToString("hh\\:mm");
-                    ts = TimeSpan.Parse(row[0]["totalDriveHours"].ToString());
-                    row[0]["totalDriveHours"] = ts.Add(new TimeSpan(driveHours.Hour, driveHours.Minute, driveHours.Second)).ToString("hh\\:mm");
+                    // dropped on every merge.
+                    TimeSpan ts = ParseTotalHours(row[0]["totalNormalHours"].ToString());
+                    row[0]["totalNormalHours"] = FormatTotalHours(ts.Add(new TimeSpan(normalHours.Hour, normalHours.Minute, normalHours.Second)));
+                    ts = ParseTotalHours(row[0]["totalExtraHours"].ToString());
+                    row[0]["totalExtraHOurs"] = FormatTotalHours(ts.Add(new TimeSpan(extraHours.Hour, extraHours.Minute, extraHours.Second)));
+                    ts = ParseTotalHours(row[0]["totalDriveHours"].ToString());
+                    row[0]["totalDriveHours"] = FormatTotalHours(ts.Add(new TimeSpan(driveHours.Hour, driveHours.Minute, driveHours.Second)));
                     // Observations and employees are appended only when the text is not already
                     // contained, which also skips any value that is a substring of one already
                     // there.
