@@ -125,6 +125,8 @@ public partial class ReportTaskManagementHoursPerTaskPerSectors : BasePageExtend
         catch (Exception ex)
         {
             Shared.Log.Error("", ex);
+            InitData();
+            ShowAlertBox(Resx.AnUnexpectedErrorOccurred, "Error", "");
         }
     }
 
