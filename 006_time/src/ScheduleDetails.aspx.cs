@@ -139,8 +139,13 @@ public partial class Schedules_ScheduleDetails : BasePageExtended
                 if (Guid.TryParse(Request.QueryString["idSchedule"], out idSchedule))
                 {
                     // A parsable id that is not in the user's cached plan list gives null, and
-                    // BindDetails then leaves the form at its defaults.
+                    // the user is sent back to the list.
                     var schedule = TimeTrackLogic.Logic.EmployeeDetails.ScheduleList.FirstOrDefault(x => x.IdSchedules == idSchedule);
+                    if (schedule == null)
+                    {
+                        ShowAlertBox("O id não é válido!", "Warning", "ScheduleList.aspx");
+                        return;
+                    }
 
                     BindDetails(schedule);
                 }
@@ -158,9 +163,10 @@ public partial class Schedules_ScheduleDetails : BasePageExtended
                 ScheduleDepartmentList = new List<DepartmentDto>();
 
                 // A new plan starts with the breaks stored under the fixed Oids.idSchedules id,
-                // loaded into the session list. They are saved as whatever IsNew, IsDeleted or
-                // update state they carry.
+                // loaded into the session list. They are marked as new, so they are inserted for
+                // the new plan.
                 ScheduleBreaksList = TimeTrackLogic.Logic.Database.GetBreakListDtoBySchedule(time.track.logic.Oids.idSchedules);
+                ScheduleBreaksList.ForEach(b => { b.IdBreaks = Guid.NewGuid(); b.IsNew = true; });
             }
         }
 
@@ -289,9 +295,8 @@ public partial class Schedules_ScheduleDetails : BasePageExtended
             ASPxTimeEditToleranceMonthIsento.DateTime = schedule.ToleranceMonthIsento;
             ASPxCheckBoxCountAsNightHours.Checked = schedule.CountAsNightHours;
 
-            // Departments are loaded only when the plan is restricted. For a plan available to all
-            // departments, ScheduleDepartmentList stays as it was before, which
-            // SaveSchedulesDepartments relies on.
+            // The tree selection is set only when the plan is restricted. ScheduleDepartmentList is
+            // always loaded, as the baseline SaveSchedulesDepartments relies on.
             if (!ASPxCheckBoxAvailableToAll.Checked)
             {
                 List<TreeDto> selectedNodes = new List<TreeDto>();
@@ -305,6 +310,10 @@ public partial class Schedules_ScheduleDetails : BasePageExtended
                 }).ToList();
 
                 SelectionTree.SetCustomSelection(selectedNodes);
+            }
+            else
+            {
+                ScheduleDepartmentList = TimeTrackLogic.Logic.Database.GetDepartmentListDtoBySchedule(schedule.IdSchedules);
             }
 
             // Order matters here. CheckMonthState runs last and can force the exempt and weekly
@@ -509,7 +518,15 @@ public partial class Schedules_ScheduleDetails : BasePageExtended
             if (sucess)
             {
                 SaveScheduleBreaks(schedule);
-                SaveSchedulesDepartments(schedule);
+                bool departmentsSaved = true;
+                try
+                {
+                    SaveSchedulesDepartments(schedule);
+                }
+                catch (Exception)
+                {
+                    departmentsSaved = false;
+                }
 
                 // The cached plan lists and break list are reloaded after saving, so other pages
                 // see the change. EmployeeDetails.ScheduleList is rebuilt from the user's own
@@ -518,7 +535,10 @@ public partial class Schedules_ScheduleDetails : BasePageExtended
                 TimeTrackLogic.Logic.EmployeeDetails.ScheduleList = TimeTrackLogic.Logic.Database.GetScheduleListDtos(TimeTrackLogic.Logic.EmployeeDetails.DepartmentList.Select(x => x.IdDepartment).ToList());
                 TimeTrackLogic.Logic.AuxiliarTables.Breaks = TimeTrackLogic.Logic.Database.GetAllBreakDto();
 
-                ShowAlertBox(insertMode ? time.track.logic.Resources.Localization.Resx.DailyPlanSuccessfullyAdded : time.track.logic.Resources.Localization.Resx.DailyPlanChangedSuccessfully, "Success", "ScheduleList.aspx");
+                if (departmentsSaved)
+                    ShowAlertBox(insertMode ? time.track.logic.Resources.Localization.Resx.DailyPlanSuccessfullyAdded : time.track.logic.Resources.Localization.Resx.DailyPlanChangedSuccessfully, "Success", "ScheduleList.aspx");
+                else
+                    ShowAlertBox(insertMode ? time.track.logic.Resources.Localization.Resx.ErrorAddingPlanDiary : time.track.logic.Resources.Localization.Resx.ErrorChangingPlanDiary, "Error", "ScheduleList.aspx");
             }
             else
             {
@@ -566,16 +586,17 @@ public partial class Schedules_ScheduleDetails : BasePageExtended
         {
             foreach (BreakDto breakSchedule in ScheduleBreaksList)
             {
-                // IsNew is checked before IsDeleted, so a break that was added and then deleted in
-                // the same edit is still inserted.
-                if (breakSchedule.IsNew)
+                // IsDeleted is checked before IsNew, so a break that was added and then deleted in
+                // the same edit never reaches the database.
+                if (breakSchedule.IsDeleted)
+                {
+                    if (!breakSchedule.IsNew)
+                        TimeTrackLogic.Logic.Database.DeleteBreakDto(breakSchedule.IdBreaks);
+                }
+                else if (breakSchedule.IsNew)
                 {
                     breakSchedule.IdSchedules = schedule.IdSchedules;
                     TimeTrackLogic.Logic.Database.AddBreakDto(breakSchedule);
-                }
-                else if (breakSchedule.IsDeleted)
-                {
-                    TimeTrackLogic.Logic.Database.DeleteBreakDto(breakSchedule.IdBreaks);
                 }
                 else
                 {
@@ -626,6 +647,7 @@ public partial class Schedules_ScheduleDetails : BasePageExtended
         catch (Exception ex)
         {
             time.track.utils.Shared.Log.Error("", ex);
+            throw;
         }
     }
 
@@ -656,9 +678,10 @@ public partial class Schedules_ScheduleDetails : BasePageExtended
         DateTime entryHour = SharedUtils.GetMinimunDate().Add(SharedUtils.GetDateTime(e.NewValues["EntryHour"], false).TimeOfDay);
         DateTime exitHour = SharedUtils.GetMinimunDate().Add(SharedUtils.GetDateTime(e.NewValues["ExitHour"], false).TimeOfDay);
         // Break hours are placed on the GetMinimunDate() day, so only their time of day matters.
-        // When this comparison holds, the exit is moved to the next day.
+        // The break leaves at ExitHour and is back at EntryHour; a return before the exit
+        // crosses midnight, so the entry is moved to the next day.
         if (entryHour < exitHour)
-            exitHour = exitHour.AddDays(1);
+            entryHour = entryHour.AddDays(1);
         // A missing BreakType falls back to Oids.idBreakType, the same default InitNewRow puts
         // into new rows.
         Guid idBreakType = e.NewValues["BreakType"] == null ? time.track.logic.Oids.idBreakType : Guid.Parse(e.NewValues["BreakType"].ToString());
@@ -717,10 +740,10 @@ public partial class Schedules_ScheduleDetails : BasePageExtended
         {
             DateTime entryHour = SharedUtils.GetMinimunDate().Add(SharedUtils.GetDateTime(e.NewValues["EntryHour"], false).TimeOfDay);
             DateTime exitHour = SharedUtils.GetMinimunDate().Add(SharedUtils.GetDateTime(e.NewValues["ExitHour"], false).TimeOfDay);
-            // Same next-day rule as in RowInserting: when this comparison holds, the exit is moved
-            // to the next day.
+            // Same next-day rule as in RowInserting: a return before the exit moves the entry to
+            // the next day.
             if (exitHour > entryHour)
-                exitHour = exitHour.AddDays(1);
+                entryHour = entryHour.AddDays(1);
             Guid idBreakType = e.NewValues["BreakType"] == null ? time.track.logic.Oids.idBreakType : Guid.Parse(e.NewValues["BreakType"].ToString());
             TimeSpan duration = e.NewValues["Duration"] != null ? SharedUtils.GetDateTime(e.NewValues["Duration"], false).TimeOfDay : (entryHour - exitHour);
             DateTime startExitHour = e.NewValues["StartExitHour"] != null ? SharedUtils.GetMinimunDate().Add(SharedUtils.GetDateTime(e.NewValues["StartExitHour"], false).TimeOfDay) : SharedUtils.GetMinimunDate();
