@@ -124,7 +124,7 @@ public partial class Schedules_SchedulesChangesBetweenEmployees : BasePageExtend
 
     /// <summary>
     /// A schedule change already recorded for the date takes precedence over the regular schedule.
-    /// When neither is found, the text boxes keep their previous values.
+    /// When neither is found, the text boxes are cleared.
     /// </summary>
     private void UpdateTextBox(string idEmployees, DateTime date, bool use1)
     {
@@ -151,6 +151,16 @@ public partial class Schedules_SchedulesChangesBetweenEmployees : BasePageExtend
 
             ASPxTextBoxEmployee2IdSchedule.Text = data.Rows[0]["idSchedules"].ToString();
             ASPxTextBoxEmployee2Schedule.Text = data.Rows[0]["name"].ToString();
+        }
+        else if (use1)
+        {
+            ASPxTextBoxEmployee1IdSchedule.Text = string.Empty;
+            ASPxTextBoxEmployee1Schedule.Text = string.Empty;
+        }
+        else
+        {
+            ASPxTextBoxEmployee2IdSchedule.Text = string.Empty;
+            ASPxTextBoxEmployee2Schedule.Text = string.Empty;
         }
     }
 
