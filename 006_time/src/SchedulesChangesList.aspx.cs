@@ -155,7 +155,7 @@ public class SchedulesChangesList : BasePageExtended
             if (Status == 0)
             {
                 imagePending.Visible = true;
-                buttonAprovar.Visible = true;
+                buttonAprovar.Visible = !TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool;
                 buttonRecusar.Visible = true;
             }
             else if (Status == 1)
@@ -186,6 +186,8 @@ public class SchedulesChangesList : BasePageExtended
     protected void ButtonAprovar_Command(object sender, CommandEventArgs e)
     {
         string id = e.CommandArgument.ToString();
+
+        if (TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool) return;
 
         TimeTrackLogic.Logic.DbMethods.UpdateSchedulesChangesStatus(id, 1);
 
