@@ -120,7 +120,7 @@ public partial class SeoMeta : System.Web.UI.UserControl
 
         // Basic SEO
         AddMetaTag("title", title);
-        AddMetaTag("description", description);
+        AddMetaName("description", description);
         AddMetaName("keywords", keywords);
         AddMetaName("robots", string.IsNullOrWhiteSpace(Robots) ? "index,follow" : Robots);
         AddLinkRel("canonical", canonicalUrl);
