@@ -424,7 +424,7 @@ public partial class ServiceScales_Scales : BasePageExtended
                         }
                     }
 
-                    int nHoras = Convert.ToInt32(totalHours / 60.0f);
+                    int nHoras = (int)(totalHours / 60.0f);
                     int nMins = Convert.ToInt32(totalHours % 60.0f);
                     string sTotal = string.Format("{0:00}", nHoras) + ':' + string.Format("{0:00}", nMins);
 
@@ -1296,9 +1296,9 @@ public partial class ServiceScales_Scales : BasePageExtended
         }
         else
         {
-            if (this.ASPxDateEditEndDate.Date > this.ASPxDateEditStartDate.Date.AddDays(62))
+            if (this.ASPxDateEditEndDate.Date > this.ASPxDateEditStartDate.Date.AddDays(61))
             {
-                this.ASPxDateEditEndDate.Date = this.ASPxDateEditStartDate.Date.AddDays(62);
+                this.ASPxDateEditEndDate.Date = this.ASPxDateEditStartDate.Date.AddDays(61);
             }
         }
 
@@ -1321,9 +1321,9 @@ public partial class ServiceScales_Scales : BasePageExtended
         }
         else
         {
-            if (this.ASPxDateEditEndDate.Date > this.ASPxDateEditStartDate.Date.AddDays(62))
+            if (this.ASPxDateEditEndDate.Date > this.ASPxDateEditStartDate.Date.AddDays(61))
             {
-                this.ASPxDateEditEndDate.Date = this.ASPxDateEditStartDate.Date.AddDays(62);
+                this.ASPxDateEditEndDate.Date = this.ASPxDateEditStartDate.Date.AddDays(61);
             }
         }
 
