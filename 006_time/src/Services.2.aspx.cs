@@ -62,8 +62,8 @@ public partial class ServiceScales_Services : BasePageExtended
             sessionDataTableServices = TimeTrackLogic.Logic.DbMethods.GetUsersScales(TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString());
         }
 
-        // An empty or null result leaves the grid unbound, so it shows no rows.
-        if (sessionDataTableServices != null && sessionDataTableServices.Rows.Count > 0)
+        // A null result leaves the grid unbound; an empty result is bound so no stale rows remain.
+        if (sessionDataTableServices != null)
         {
             ASPxGridView1.DataSource = sessionDataTableServices;
             ASPxGridView1.DataBind();
