@@ -80,13 +80,14 @@ public partial class Schedules_ShowExceptions : BasePageExtended
             {
                 for (int y = 0; y < dt2.Rows.Count; y++)
                 {
-                    // Looks up the type name. The found name is not written to the row, and only
-                    // the fixed type ids below set nameException. Other types leave it empty.
+                    // Looks up the type name and writes it to nameException. The fixed type ids
+                    // below then replace it with their own text.
                     if (dt2.Rows[y]["idExceptionType"].ToString() == dt.Rows[i]["exceptionType"].ToString()) // verify if  value  equal element in select in db
                     {
                         try
                         {
                             name = Convert.ToString(dt2.Rows[y]["name"]);
+                            dt.Rows[i]["nameException"] = name;
                             break;
                         }
                         catch
