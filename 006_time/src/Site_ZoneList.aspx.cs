@@ -90,6 +90,7 @@ public class ZoneList : BasePageExtended
 
     protected void ASPxGridView1_RowDeleting(object sender, DevExpress.Web.Data.ASPxDataDeletingEventArgs e)
     {
+        e.Cancel = true;
         Guid id;
         if (Guid.TryParse(e.Keys["IdZones"].ToString(), out id))
         {
