@@ -431,9 +431,10 @@ public partial class TaskManagement_TaskManagementDetails : BasePageExtended
 
 
                 DataTable dtTaskManagementSectors = null;
+                bool isNew = idTaskManagement == "-1";
                 // On create, the id returned by the save becomes this page's id. The machine and
-                // sector steps below then attach to the new task, and the audit step takes the
-                // "changed" branch.
+                // sector steps below then attach to the new task, and the audit step uses isNew
+                // to take the "created" branch.
                 if(idTaskManagement == "-1")
                 {
                     idTaskManagement = save;
@@ -525,8 +526,8 @@ public partial class TaskManagement_TaskManagementDetails : BasePageExtended
                 //Add machine childrens
                 if (idTaskManagement != "-1")
                 {
-                    // A failure on one machine stops the remaining machines, but it is only
-                    // logged. The sector step still runs and the save can still report success.
+                    // A failure on one machine stops the remaining machines and marks the save
+                    // as failed. The sector step still runs.
                     try
                     {
                         for (int j = 0; j < ASPxCheckBoxListMachines.SelectedItems.Count; j++)
@@ -588,6 +589,7 @@ public partial class TaskManagement_TaskManagementDetails : BasePageExtended
                     catch (Exception error)
                     {
                         Log.Error("", error);
+                        save = "-1";
                     }
 
                     //Save Sectors
@@ -623,16 +625,16 @@ public partial class TaskManagement_TaskManagementDetails : BasePageExtended
                     }
                 }
 
-                // Success depends only on the main task save. Errors from sub-tasks and sectors
-                // were logged above and do not change this outcome.
+                // Success depends on the main task save and the machine sub-tasks. Errors from
+                // sectors were logged above and do not change this outcome.
                 if (save != "-1")
                 {
                     RefreshCostCenterTasksData(true);
 
                     // After a successful create, idTaskManagement already holds the new id, so
-                    // this branch also runs for new tasks. The "created" audit below is reached
-                    // only when the id was still "-1".
-                    if (idTaskManagement != "-1")
+                    // isNew decides the branch. The "created" audit below is reached only for
+                    // new tasks.
+                    if (!isNew)
                     {
                         string descrPT = string.Format(logic.Shared.Rm_GetString("TaskChanged", "PT") + " " + descriptionPT);
                         string descrEN = string.Format(logic.Shared.Rm_GetString("TaskChanged", "EN") + " " + descriptionEN);
@@ -645,20 +647,20 @@ public partial class TaskManagement_TaskManagementDetails : BasePageExtended
                     }
                     else
                     {
-                        // This branch needs the profile, unit and index type to have a selected
-                        // item. If the index type has none, reading its text throws, and the outer
-                        // catch only logs the error.
-                        string descrPT = string.Format(logic.Shared.Rm_GetString("TaskCreated", "PT") + " " + name + " ; " + code + " ; " + active + " ; " + barcode + " ; " + minEmployees + " ; " + maxEmployees + " ; " + nameDevice + " ; " + expectedHours + " ; " + ASPxComboBoxProfile.SelectedItem.Text + " ; " + ASPxComboBoxUnit.SelectedItem.Text + " ; " + ASPxComboBoxIndexType.SelectedItem.Text + ";" + card);
-                        string descrEN = string.Format(logic.Shared.Rm_GetString("TaskCreated", "EN") + " " + name + " ; " + code + " ; " + active + " ; " + barcode + " ; " + minEmployees + " ; " + maxEmployees + " ; " + nameDevice + " ; " + expectedHours + " ; " + ASPxComboBoxProfile.SelectedItem.Text + " ; " + ASPxComboBoxUnit.SelectedItem.Text + " ; " + ASPxComboBoxIndexType.SelectedItem.Text + ";" + card);
-                        string descrFR = string.Format(logic.Shared.Rm_GetString("TaskCreated", "FR") + " " + name + " ; " + code + " ; " + active + " ; " + barcode + " ; " + minEmployees + " ; " + maxEmployees + " ; " + nameDevice + " ; " + expectedHours + " ; " + ASPxComboBoxProfile.SelectedItem.Text + " ; " + ASPxComboBoxUnit.SelectedItem.Text + " ; " + ASPxComboBoxIndexType.SelectedItem.Text + ";" + card);
-                        string descrES = string.Format(logic.Shared.Rm_GetString("TaskCreated", "ES") + " " + name + " ; " + code + " ; " + active + " ; " + barcode + " ; " + minEmployees + " ; " + maxEmployees + " ; " + nameDevice + " ; " + expectedHours + " ; " + ASPxComboBoxProfile.SelectedItem.Text + " ; " + ASPxComboBoxUnit.SelectedItem.Text + " ; " + ASPxComboBoxIndexType.SelectedItem.Text + ";" + card);
+                        // This branch needs the profile and unit to have a selected item, which the
+                        // required-field checks above ensure. The index type is optional and may
+                        // have none.
+                        string descrPT = string.Format(logic.Shared.Rm_GetString("TaskCreated", "PT") + " " + name + " ; " + code + " ; " + active + " ; " + barcode + " ; " + minEmployees + " ; " + maxEmployees + " ; " + nameDevice + " ; " + expectedHours + " ; " + ASPxComboBoxProfile.SelectedItem.Text + " ; " + ASPxComboBoxUnit.SelectedItem.Text + " ; " + ASPxComboBoxIndexType.SelectedItem?.Text + ";" + card);
+                        string descrEN = string.Format(logic.Shared.Rm_GetString("TaskCreated", "EN") + " " + name + " ; " + code + " ; " + active + " ; " + barcode + " ; " + minEmployees + " ; " + maxEmployees + " ; " + nameDevice + " ; " + expectedHours + " ; " + ASPxComboBoxProfile.SelectedItem.Text + " ; " + ASPxComboBoxUnit.SelectedItem.Text + " ; " + ASPxComboBoxIndexType.SelectedItem?.Text + ";" + card);
+                        string descrFR = string.Format(logic.Shared.Rm_GetString("TaskCreated", "FR") + " " + name + " ; " + code + " ; " + active + " ; " + barcode + " ; " + minEmployees + " ; " + maxEmployees + " ; " + nameDevice + " ; " + expectedHours + " ; " + ASPxComboBoxProfile.SelectedItem.Text + " ; " + ASPxComboBoxUnit.SelectedItem.Text + " ; " + ASPxComboBoxIndexType.SelectedItem?.Text + ";" + card);
+                        string descrES = string.Format(logic.Shared.Rm_GetString("TaskCreated", "ES") + " " + name + " ; " + code + " ; " + active + " ; " + barcode + " ; " + minEmployees + " ; " + maxEmployees + " ; " + nameDevice + " ; " + expectedHours + " ; " + ASPxComboBoxProfile.SelectedItem.Text + " ; " + ASPxComboBoxUnit.SelectedItem.Text + " ; " + ASPxComboBoxIndexType.SelectedItem?.Text + ";" + card);
                         TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b855", descrPT, descrEN, descrFR, descrES, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
                         ShowAlertBox(logic.Resources.Localization.Resx.TaskAddedSuccessfully, "Success", "TaskManagementList.aspx");
                     }
                 }
                 else
                 {
-                    if (idTaskManagement != "-1")
+                    if (!isNew)
                     {
                         ShowAlertBox(logic.Resources.Localization.Resx.ErrorUpdateTask, "Error", "");
                     }
