@@ -115,7 +115,7 @@ public partial class TaskManagement_TaskManagementMovements : BasePageExtended
 
                 LoadData(TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString(), intYear, intMonth);
             }
-            else if (idEmployeeTaskManagementMovements != null && Guid.TryParse(idEmployeeTaskManagementMovements, out parsedId))
+            else if (EmployeeId == "0" && idEmployeeTaskManagementMovements != null && Guid.TryParse(idEmployeeTaskManagementMovements, out parsedId))
             {
 
                 var employeeDto = TimeTrackLogic.Logic.EmployeeDetails.EmployeeList.FirstOrDefault(x => x.IdEmployees == parsedId);
