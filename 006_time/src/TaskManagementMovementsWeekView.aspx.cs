@@ -80,13 +80,15 @@ public partial class TaskManagementMovementsWeekView : BasePageExtended
         Image imgSave1 = (Image)grid.FindRowCellTemplateControl(e.VisibleIndex, null, "ImageNotApproved");
         Image imgSave2 = (Image)grid.FindRowCellTemplateControl(e.VisibleIndex, null, "ImageApproved");
 
-        if (e.RowType != GridViewRowType.Data || TimeTrackLogic == null || TimeTrackLogic.Logic == null || TimeTrackLogic.Logic.EmployeeDetails == null)
+        // A grid without the validation templates has none of these controls to show or hide.
+        if (e.RowType != GridViewRowType.Data || TimeTrackLogic == null || TimeTrackLogic.Logic == null || TimeTrackLogic.Logic.EmployeeDetails == null
+            || imgSave == null || cleanSave == null || imgSave1 == null || imgSave2 == null)
         {
             return;
         }
 
         // A DBNull or empty value counts as not validated.
-        if (!string.IsNullOrEmpty(((object)e.GetValue("validatedForExport")).ToString()) && Convert.ToBoolean(e.GetValue("validatedForExport")))
+        if (!string.IsNullOrEmpty(Convert.ToString(e.GetValue("validatedForExport"))) && Convert.ToBoolean(e.GetValue("validatedForExport")))
         {
             imgSave1.Visible = false;
             imgSave2.Visible = true;
