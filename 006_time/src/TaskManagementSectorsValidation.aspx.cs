@@ -108,7 +108,7 @@ public partial class TaskManagement_TaskManagementSectorsValidation : BasePageEx
         var ImageNotApproved = ((System.Web.UI.WebControls.Image)grid.FindRowCellTemplateControl(e.VisibleIndex, (GridViewDataColumn)null, "ImageNotApproved"));
         var ImageApproved = ((System.Web.UI.WebControls.Image)grid.FindRowCellTemplateControl(e.VisibleIndex, (GridViewDataColumn)null, "ImageApproved"));
 
-        if (Convert.ToBoolean(e.GetValue("hasTasksToApprove")))
+        if (!Convert.ToBoolean(e.GetValue("hasTasksToApprove")))
         {
             ImageNotApproved.Visible = false;
             ImageApproved.Visible = true;
