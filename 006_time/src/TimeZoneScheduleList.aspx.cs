@@ -128,7 +128,7 @@ public class TimeZoneScheduleList : BasePageExtended
 
     protected void ButtonNew_Click(object sender, EventArgs e)
     {
-        Response.Redirect("~/AccessControl/TimeZoneScheduleDetails.aspx");
+        Response.Redirect("~/AccessControl/TimeZoneScheduleDetails.aspx?option=" + option);
     }
 
     protected void ASPxGridView1_RowUpdating(object sender, ASPxDataUpdatingEventArgs e)
@@ -136,7 +136,7 @@ public class TimeZoneScheduleList : BasePageExtended
         // Changes are applied to the cached DTO and then saved. If the row is no longer in the
         // session list, nothing is saved, but the edit still closes.
         var id = (Guid)e.Keys["IdTimeZones"];
-        var dto = TimeZoneList.FirstOrDefault(x => x.IdTimeZones == id);
+        var dto = TimeZoneList?.FirstOrDefault(x => x.IdTimeZones == id);
         if (dto != null)
         {
             dto.Name = e.NewValues["Name"].ToString();
