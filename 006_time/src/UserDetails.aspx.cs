@@ -198,8 +198,8 @@ public partial class UserDetails : BasePageExtended
         ASPxTextBox.Text = userDetailsDto.Username;
         ASPxTextBoxAD.Text = userDetailsDto.UsernameAD;
         ASPxCheckBoxNeed2FA.Checked = userDetailsDto.Need2FA;
-        ASPxTextBoxP.Text = userDetailsDto.Password;
-        ASPxTextBoxRP.Text = userDetailsDto.Password;
+        ASPxTextBoxP.Text = string.Empty;
+        ASPxTextBoxRP.Text = string.Empty;
         ASPxCheckBoxChangePasswordNextLogin.Checked = userDetailsDto.ChangePasswordNextLogin;
         ASPxCheckBoxActive.Checked = userDetailsDto.Active;
 
