@@ -742,7 +742,7 @@ public partial class WorkFlow_Vacations : BasePageExtended
 
                     if (dtVacations != null && dtVacations.Rows.Count > 0)
                     {
-                        var vac = dtVacations.Select(string.Format("startDate >= '{0}' AND endDate <= '{1}' AND idEmployees <> '{2}' ",
+                        var vac = dtVacations.Select(string.Format("startDate <= '{0}' AND endDate >= '{1}' AND idEmployees <> '{2}' ",
                             Utils.DateTimeToString(startD), Utils.DateTimeToString(startD), idEmpVacSel));
                         
                         if (vac.Length>0)
@@ -752,7 +752,7 @@ public partial class WorkFlow_Vacations : BasePageExtended
                             {
                                 if (whoApproved != "")
                                     whoApproved += "</br>";
-                                whoApproved += " - " + item["name"]?.ToString();
+                                whoApproved += " - " + HttpUtility.HtmlEncode(item["name"]?.ToString());
                             }
 
                             if (!conflictList.ContainsKey(startD.ToString("yyyy-MM-dd")))
@@ -769,7 +769,7 @@ public partial class WorkFlow_Vacations : BasePageExtended
                             {
                                 if (whoApproved != "")
                                     whoApproved += "</br>";
-                                whoApproved += " - " + item.Trim();
+                                whoApproved += " - " + HttpUtility.HtmlEncode(item.Trim());
                             }
                         }
 
@@ -1154,6 +1154,7 @@ public partial class WorkFlow_Vacations : BasePageExtended
             bool existingSendSeeConfigApprovePT = false;
             bool existingEmployeeDeniePT = false;
             bool existingPermissionsPT = false;
+            bool approvedPendingPT = false;
 
             //Percorre os 12 meses pedidos e classifica na BD as marcações que o utilizador marcou de ferias. 
             for (int i = 0; i < l.Count; i++)
@@ -1209,8 +1210,8 @@ public partial class WorkFlow_Vacations : BasePageExtended
                         DataRow[] drs = dtEmpDenied.Select(string.Format("startDate <= '{0}' AND endDate >= '{0}' ",
                             Utils.DateTimeToString(dtNow)));
 
-                        vacationsSameDay = dtDepartmentVacations.Select(string.Format("startDate <= '{0}' AND endDate >= '{0}' ",
-                            Utils.DateTimeToString(dtNow)));
+                        vacationsSameDay = dtDepartmentVacations.Select(string.Format("startDate <= '{0}' AND endDate >= '{0}' AND idEmployees <> '{1}' ",
+                            Utils.DateTimeToString(dtNow), idEmpVacSel));
                         
                         if (drs.Length > 0)
                         {
@@ -1255,8 +1256,7 @@ public partial class WorkFlow_Vacations : BasePageExtended
                                                     TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString(),
                                                     idEmpVacSel, adicionado, true) == -2)
                                             {
-                                                ShowAlertBox(logic.Resources.Localization.Resx.YouHaveAlreadyApprovedThisRegistryThisIsStillPendingBecauseItNeedsOtherApprovals, "Warning", "");
-                                                return;
+                                                approvedPendingPT = true;
                                             }
                                         }
                                     }
@@ -1485,6 +1485,10 @@ public partial class WorkFlow_Vacations : BasePageExtended
             if (conflictSendSeeConfigApprovePT)
             {
                 this.ShowAlertBox(logic.Resources.Localization.Resx.VacationsMarkLimitDepartmentVacations, "Warning", "");
+            }
+            if (approvedPendingPT)
+            {
+                this.ShowAlertBox(logic.Resources.Localization.Resx.YouHaveAlreadyApprovedThisRegistryThisIsStillPendingBecauseItNeedsOtherApprovals, "Warning", "");
             }
 
             this.ShowAlertBox(logic.Resources.Localization.Resx.SuccessfullySavedVacations, "Success", ""); 
@@ -1902,7 +1906,7 @@ public partial class WorkFlow_Vacations : BasePageExtended
             conflict = conflict.Replace("N", "");
             if (dicNameApprovals.ContainsKey(conflict) && ASPxCheckBoxShowPopups.Checked)
             {
-                e.Cell.Attributes.Add("onmouseover", "ShowAlertBox(\"" + dicNameApprovals[conflict] + "\", \"info\"); ");
+                e.Cell.Attributes.Add("onmouseover", "ShowAlertBox(\"" + HttpUtility.JavaScriptStringEncode(dicNameApprovals[conflict]) + "\", \"info\"); ");
             }
             int start = name.IndexOf("?N");
             if (start > 0)
@@ -1919,7 +1923,7 @@ public partial class WorkFlow_Vacations : BasePageExtended
             {
                 if (ASPxCheckBoxShowPopups.Checked)
                 {
-                    e.Cell.Attributes.Add("onmouseover", "ShowAlertBox(\"" + conflictList[conflict] + "\", \"info\"); ");
+                    e.Cell.Attributes.Add("onmouseover", "ShowAlertBox(\"" + HttpUtility.JavaScriptStringEncode(conflictList[conflict]) + "\", \"info\"); ");
                 }
                 e.Cell.BorderColor = System.Drawing.Color.Red;
                 e.Cell.BorderWidth = Unit.Pixel(2);
