@@ -90,7 +90,7 @@ namespace time.track
         {
             // Columns are named only by day of month, so a range longer than a month, or one
             // crossing a month end, repeats a name such as Day1 and DataTable.Columns.Add throws.
-            // The date handler keeps the end within a month of the start.
+            // GenerateData keeps the end before the first day number that would repeat.
             for (DateTime d = ASPxDateEdit1.Date; d <= ASPxDateEdit2.Date; d = d.AddDays(1))
             {
                 result.Columns.Add("gridColumnEmployeeDay" + d.Day.ToString(), typeof(string));
@@ -108,6 +108,15 @@ namespace time.track
                 ShowAlertBox(Resources.Localization.Resx.TheStartDateMayNotExceedTheEndDate, "Error", "");
 
                 return -1;
+            }
+
+            // The first day number to repeat is the start's day in the next month, or the 1st
+            // after the next month when that month is too short to have it (30 Jan: 1 Mar).
+            DateTime firstRepeat = ASPxDateEdit1.Date.AddMonths(1);
+            if (firstRepeat.Day != ASPxDateEdit1.Date.Day) firstRepeat = firstRepeat.AddDays(1);
+            if (ASPxDateEdit2.Date >= firstRepeat)
+            {
+                ASPxDateEdit2.Date = firstRepeat.AddDays(-1);
             }
 
             TimeTrackLogic.Logic.EmployeeDetails.StartDateFilters = ASPxDateEdit1.Date;
@@ -167,10 +176,14 @@ namespace time.track
                     }
                 }
             }
-            catch {}
+            catch (Exception ex)
+            {
+                utils.Shared.Log.Error("", ex);
+                return -1;
+            }
 
-            // Returns 1 even when the work above failed inside the try, so LoadReport still builds
-            // a report from what result holds.
+            // Returns 1 only when the work above completed, so LoadReport builds a report from
+            // what result holds.
             return 1;
         }
 
