@@ -297,7 +297,7 @@ namespace time.track
                         string urlTemporary = TimeTrackLogic.DownloadsUrl + idMaterialRequestFiles +
                                               "/" + fi.Name;
                         ScriptManager.RegisterStartupScript(this, GetType(), "OpenWindow",
-                            "window.open('" + urlTemporary + "','_blank');", true);
+                            "window.open('" + System.Web.HttpUtility.JavaScriptStringEncode(urlTemporary) + "','_blank');", true);
                     }
                 }
             }catch (Exception exc)
