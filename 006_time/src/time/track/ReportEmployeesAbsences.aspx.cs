@@ -67,8 +67,8 @@ namespace time.track
             }
             else
             {
-                // GenerateData returns 0 only for a rejected filter. Any other outcome, even an
-                // error swallowed inside it, returns 1 and goes on to the report.
+                // GenerateData returns 0 for a rejected filter or a failed build. Any other
+                // outcome returns 1 and goes on to the report.
                 if (GenerateData() <= 0)
                 {
                     result = null;
@@ -92,8 +92,8 @@ namespace time.track
 
         /// <summary>
         /// Builds one result row per employee, with a text cell and a colour cell per day plus
-        /// three totals. Returns 0 when the dates are reversed or no employee is selected,
-        /// otherwise 1.
+        /// three totals. Returns 0 when the dates are reversed, no employee is selected or
+        /// building the rows fails, otherwise 1.
         /// </summary>
         private int GenerateData()
         {
@@ -224,6 +224,7 @@ namespace time.track
                                     // never leave the loop.
                                     for (DateTime dt = tempDTime; dt <= endDate && dt <= tempDTime1; )
                                     {
+                                        if (dt.Date < startDate) { dt = dt.AddDays(1); continue; }
                                         // With SundayFaultsFD on, Sunday entries are tagged FD
                                         // instead of I, but they still count in the unjustified
                                         // total.
@@ -282,6 +283,7 @@ namespace time.track
                                     // months with the same day number would share a column.
                                     for (DateTime dt = tempDTime; dt <= endDate && dt <= tempDTime1; dt = dt.AddDays(1))
                                     {
+                                        if (dt.Date < startDate) continue;
                                         result.Rows[i]["gridColumnEmployeeDay" + dt.Day.ToString()] = result.Rows[i]["gridColumnEmployeeDay" + dt.Day.ToString()]?.ToString() + " J-" + BuildAbsenceTime(numberDays, hours, minutes);
                                         result.Rows[i]["gridColumnEmployeeDay" + dt.Day.ToString() + "_Color"] = color;
                                         falhaJust = falhaJust.Add(new TimeSpan(0, hours, minutes, 0));
@@ -301,6 +303,7 @@ namespace time.track
                                 DateTime endDate1 = Convert.ToDateTime(dt2.Rows[j]["endDate"]);
                                 for (DateTime dt = auxStartDate; dt <= endDate && dt <= endDate1; dt = dt.AddDays(1))
                                 {
+                                    if (dt.Date < startDate) continue;
                                     // Vacation days append " F." to whatever absence text the day
                                     // already has.
                                     result.Rows[i]["gridColumnEmployeeDay" + dt.Day.ToString()] = result.Rows[i]["gridColumnEmployeeDay" + dt.Day.ToString()]?.ToString() + " F.";
@@ -315,9 +318,10 @@ namespace time.track
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                utils.Shared.Log.Error("", ex);
+                return 0;
             }
 
             return 1;
@@ -352,7 +356,7 @@ namespace time.track
             try
             {
                 DateTime startDate = ASPxDateEdit1.Date;
-                DateTime endDate = ASPxDateEdit2.Date;
+                DateTime endDate = SharedUtils.GetEndDay(ASPxDateEdit2.Date);
 
                 TimeSpan falhaInjust = new TimeSpan(0, 0, 0, 0);
                 TimeSpan falhaJust = new TimeSpan(0, 0, 0, 0);
@@ -381,6 +385,7 @@ namespace time.track
 
                         for (DateTime dt = tempDTime; dt <= endDate && dt <= tempDTime1; )
                         {
+                            if (dt.Date < startDate.Date) { dt = dt.AddDays(1); continue; }
                             if (TimeTrackLogic.Logic.Parameters.ParametersDto.SundayFaultsFD && dt.DayOfWeek == DayOfWeek.Sunday)
                             {
                                 result.Rows[i]["gridColumnEmployeeDay" + dt.Day.ToString()] = "FD-" + BuildAbsenceTime(numberDays, hours, minutes);
@@ -421,6 +426,7 @@ namespace time.track
 
                         for (DateTime dt = tempDTime; dt <= endDate && dt <= tempDTime1; dt = dt.AddDays(1))
                         {
+                            if (dt.Date < startDate.Date) continue;
                             result.Rows[i]["gridColumnEmployeeDay" + dt.Day.ToString()] = result.Rows[i]["gridColumnEmployeeDay" + dt.Day.ToString()]?.ToString() + " J-" + BuildAbsenceTime(numberDays, hours, minutes);
                             falhaJust = falhaJust.Add(new TimeSpan(0, hours, minutes, 0));
                         }
@@ -438,6 +444,7 @@ namespace time.track
                         DateTime endDate1 = Convert.ToDateTime(dtTest2.Rows[j]["endDate"]);
                         for (DateTime dt = auxStartDate; dt <= endDate && dt <= endDate1; dt = dt.AddDays(1))
                         {
+                            if (dt.Date < startDate.Date) continue;
                             result.Rows[i]["gridColumnEmployeeDay" + dt.Day.ToString()] = result.Rows[i]["gridColumnEmployeeDay" + dt.Day.ToString()]?.ToString() + " F.";
                             numberVacationDays++;
                         }
@@ -551,13 +558,13 @@ namespace time.track
         }
 
         /// <summary>
-        /// Keeps the end date within one month's length of the start: end ≤ start + (days in start
-        /// month − 1). For example, 15 Jan gives at most 14 Feb, so day columns 15–31 then 1–14
-        /// never repeat.
+        /// Keeps the end date before the first day number that would repeat: the start's day in
+        /// the next month, or the 1st after it when that month is too short. For example, 15 Jan
+        /// gives at most 14 Feb, so day columns 15–31 then 1–14 never repeat; 30 Jan gives 28 Feb.
         /// </summary>
         protected void ASPxDateEdit1_DateChanged(object sender, EventArgs e)
         {
-            int days = DateTime.DaysInMonth(ASPxDateEdit1.Date.Year, ASPxDateEdit1.Date.Month) - 1;
+            int days = (ASPxDateEdit1.Date.AddMonths(1) - ASPxDateEdit1.Date).Days - (ASPxDateEdit1.Date.AddMonths(1).Day == ASPxDateEdit1.Date.Day ? 1 : 0);
 
             // A start after the end does not trigger an error. Instead the end is moved to the
             // longest allowed range.
