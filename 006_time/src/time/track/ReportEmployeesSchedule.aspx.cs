@@ -211,9 +211,9 @@ namespace time.track {
                 selectedEmployeesDetails = TimeTrackLogic.Logic.Parameters.AllAuxTab.Employees.Clone();
                 
                 if (TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool) {
-                    // For this role the full employees table is used directly, and the tree
+                    // For this role a copy of the full employees table is used, and the tree
                     // selection is ignored.
-                    selectedEmployeesDetails = TimeTrackLogic.Logic.Parameters.AllAuxTab.Employees;
+                    selectedEmployeesDetails = TimeTrackLogic.Logic.Parameters.AllAuxTab.Employees.Copy();
                 } else {
                     if (SelectionTree.TreeDeps.GetSelectedNodes().Count == 0) {
                         ShowAlertBox(Resx.YouMustSelectAtLeastOneEmployee, "Warning", "");
@@ -277,12 +277,11 @@ namespace time.track {
                     daysDescription = daysDescriptionTable;
 
 
-                    holidays = TimeTrackLogic.Logic.Core.VerifyHolidays(day.Date, idEmployee);
-
                     // The loop runs exactly seven times, Monday to Sunday, because StartWeek is a
                     // Monday and StopWeek is six days later.
                     while (day.Date != oneWeek.StopWeek.Date.AddDays(1)) {
                         Schedules currentSchedule = new Schedules(TimeTrackLogic.Logic, idEmployee, day.Date);
+                        holidays = TimeTrackLogic.Logic.Core.VerifyHolidays(day.Date, idEmployee);
 
                         DayOfWeek today = day.DayOfWeek;
                         switch (today) {
@@ -396,16 +395,19 @@ namespace time.track {
 
                     // The values are added in column order: id, number, name, department,
                     // observations, the seven days from Monday to Sunday, and the types table. The
-                    // Hashtable is stored in the string column weekInfo.
+                    // Hashtable is stored in the column weekInfo.
                     result2.Rows.Add(idEmployee, number, name, department, employeeInfo, type1, type2, type3, type4, type5, type6,
                             type7, types);
                 }
 
-                // GenerateReport reads dtResume2 to decide whether there is anything to show. Any
-                // exception in this method is swallowed, so dtResume2 keeps its earlier value.
+                // GenerateReport reads dtResume2 to decide whether there is anything to show. If
+                // an exception occurs in this method, it is logged and dtResume2 is cleared.
                 dtResume2 = result2;
                 selectedEmployeesDetails.Rows.Clear();
-            } catch { }
+            } catch (Exception ex) {
+                dtResume2 = null;
+                utils.Shared.Log.Error("RepEmployeesSchedules - " + ex.Message);
+            }
         }
 
         private void loadSelectedEmployees() {
@@ -432,7 +434,7 @@ namespace time.track {
             result2.Columns.Add("gridColumnEmployeeWeekSex", typeof(string));
             result2.Columns.Add("gridColumnEmployeeWeekSab", typeof(string));
             result2.Columns.Add("gridColumnEmployeeWeekDom", typeof(string));
-            result2.Columns.Add("weekInfo", typeof(string));
+            result2.Columns.Add("weekInfo", typeof(object));
         }
 
         private void LoadComboMonth() {
@@ -459,9 +461,9 @@ namespace time.track {
 
             dtWeeks.Rows.Clear();
             for (int i = 0; i < myVals.Count; i++) {
-                // Day (i * 7) + 1 reaches at most 29, for i = 4. GetNrWeeksInMonth only returns 5
-                // weeks when the month has at least 29 days, so this date is always valid.
-                DateTime dateTimeStart = new DateTime(year, monthW, (i * 7) + 1);
+                // Day (i * 7) + 1 falls in week i. For a sixth week it is capped at the month's
+                // last day, which lies in that week, so this date is always valid.
+                DateTime dateTimeStart = new DateTime(year, monthW, Math.Min((i * 7) + 1, DateTime.DaysInMonth(year, monthW)));
                 // With CalendarWeekRule.FirstDay, week 1 is the week that contains 1 January. The
                 // value becomes the combo's ValueField, but weeks are later matched by their text,
                 // not by this number.
@@ -491,20 +493,20 @@ namespace time.track {
         */
         public ArrayList GetWeeks(DateTime month, DayOfWeek startOfWeek) {
             DateTime firstMonthDay = new DateTime(month.Year, month.Month, 1);
-            // C# % keeps the sign of the dividend, so offset ranges from -5 to 1 when startOfWeek
-            // is Monday. If the 1st is a Wednesday, diff is -2 and the first week starts on the
-            // Monday two days earlier, in the previous month. If the 1st is a Sunday, diff is 1
-            // and the first week starts on the 2nd. Callers always pass the 1st of the month, so
+            // C# % keeps the sign of the dividend, so offset ranges from -6 to 0. If the 1st is a
+            // Wednesday, diff is -2 and the first week starts on the Monday two days earlier, in
+            // the previous month. If the 1st is a Sunday, diff is 1 and the first week starts on
+            // the Monday six days earlier. Callers always pass the 1st of the month, so
             // month.DayOfWeek is the weekday of firstMonthDay.
             int diff = (int)startOfWeek - (int)month.DayOfWeek;
-            int offset = diff % 7;
+            int offset = (diff - 7) % 7;
             DateTime firstWeekDay = firstMonthDay.AddDays(offset);
             ArrayList weeks = new ArrayList();
 
             DateTime weekDay = firstWeekDay;
             // Each week spans seven days from weekDay, so the last entry can run into the next
             // month.
-            int nrWeeks = GetNrWeeksInMonth(month.Year, month.Month);
+            int nrWeeks = (DateTime.DaysInMonth(month.Year, month.Month) - offset + 6) / 7;
 
             for (int i = 0; i < nrWeeks; i++) {
                 if (i > 0)
