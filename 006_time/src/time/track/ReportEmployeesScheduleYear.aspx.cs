@@ -340,7 +340,10 @@ namespace time.track
                 result3 = result4;
                 selectedEmployeesDetails.Rows.Clear();
             }
-            catch {}
+            catch
+            {
+                result3 = null;
+            }
         }
 
         private void loadSelectedEmployees()
