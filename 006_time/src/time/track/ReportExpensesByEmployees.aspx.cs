@@ -77,6 +77,7 @@ namespace time.track
 
         private void GenerateData()
         {
+            ReportExpensesByEmployeesList = null;
             try
             {
                 SelectedEmployeesExpensesByEmployees =
