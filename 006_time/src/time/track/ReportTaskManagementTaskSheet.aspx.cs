@@ -48,6 +48,17 @@ namespace time.track
             resultHoursPerTaskPerSectors = new DataTable();
         }
 
+        private static TimeSpan ParseHours(string value)
+        {
+            var parts = value.Split(':');
+            return new TimeSpan(int.Parse(parts[0]), int.Parse(parts[1]), 0);
+        }
+
+        private static string FormatHours(TimeSpan value)
+        {
+            return ((int)value.TotalHours).ToString("00") + value.ToString(@"\:mm");
+        }
+
         protected void ButtonGenerateReport_Click(object sender, EventArgs e)
         {
             try
@@ -150,14 +161,14 @@ namespace time.track
                     }
                     else
                     {
-                        var current = TimeSpan.Parse(drows[0]["totalNormalHours"].ToString());
-                        // Totals are written with the hh:mm format, which drops whole days, so a
-                        // group summing to 25:30 shows 01:30.
-                        drows[0]["totalNormalHours"] = current.Add(new TimeSpan(normalHours.Hour, normalHours.Minute, normalHours.Second)).ToString(@"hh\:mm");
-                        current = TimeSpan.Parse(drows[0]["totalExtraHours"].ToString());
-                        drows[0]["totalExtraHOurs"] = current.Add(new TimeSpan(extraHours.Hour, extraHours.Minute, extraHours.Second)).ToString(@"hh\:mm");
-                        current = TimeSpan.Parse(drows[0]["totalDriveHours"].ToString());
-                        drows[0]["totalDriveHours"] = current.Add(new TimeSpan(driveHours.Hour, driveHours.Minute, driveHours.Second)).ToString(@"hh\:mm");
+                        var current = ParseHours(drows[0]["totalNormalHours"].ToString());
+                        // Totals are written as total hours and minutes, so a group summing to
+                        // 25:30 shows 25:30.
+                        drows[0]["totalNormalHours"] = FormatHours(current.Add(new TimeSpan(normalHours.Hour, normalHours.Minute, normalHours.Second)));
+                        current = ParseHours(drows[0]["totalExtraHours"].ToString());
+                        drows[0]["totalExtraHOurs"] = FormatHours(current.Add(new TimeSpan(extraHours.Hour, extraHours.Minute, extraHours.Second)));
+                        current = ParseHours(drows[0]["totalDriveHours"].ToString());
+                        drows[0]["totalDriveHours"] = FormatHours(current.Add(new TimeSpan(driveHours.Hour, driveHours.Minute, driveHours.Second)));
                         // A note or employee is appended only when its text is not already
                         // contained in the group's value, so repeats are skipped, as is any text
                         // that is part of an earlier one.
