@@ -139,7 +139,7 @@ namespace time.track.portal {
             int selectedWeek = 0;
 
             for (int i = 0; i < weeks.Count; i++) {
-                DateTime dtResult = new DateTime(iYear, iMonth, ((i * 7) + 1));
+                DateTime dtResult = new DateTime(iYear, iMonth, Math.Min((i * 7) + 1, DateTime.DaysInMonth(iYear, iMonth)));
 
                 int weekNumber = CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(dtResult, CalendarWeekRule.FirstDay, DayOfWeek.Monday);
                 Week week = (Week)weeks[i];
@@ -166,7 +166,7 @@ namespace time.track.portal {
 
             ArrayList weeks = new ArrayList();
             DateTime weekStart = start;
-            int numWeeks = GetNrWeeksInMonth(month.Year, month.Month);
+            int numWeeks = ((firstDate.AddMonths(1).AddDays(-1) - start).Days / 7) + 1;
 
             for (int i = 0; i < numWeeks; i++) {
                 if (i > 0) {
