@@ -100,6 +100,7 @@ namespace time.track.logic
         public string HolidaysTextColor { get; set; } = "";
         public string HourPackageDayToUse { get; set; } = "";
         public string HourPackageDayToUseNegative { get; set; } = "";
+        public string HourPackageDaysToUseNumberOfMinutesToAccumulateForEachExtraHours { get; set; } = "";
         public bool HourPackageDifferentValueSunday { get; set; }
         public int HourPackageFirstHourPercentage { get; set; }
         public int HourPackageFirstToExtraHours { get; set; }

@@ -559,6 +559,8 @@ using time.track.logic;
             // Stored in the ";"-terminated form, or "0" when no days are picked.
             newParams.HourPackageDayToUse = pickedShifts;
             newParams.HourPackageDayToUseNegative = HourPackageDayToUseNegative;
+            newParams.HourPackageDaysToUseNumberOfMinutesToAccumulateForEachExtraHours =
+                HourPackageDaysToUseNumberOfMinutesToAccumulateForEachExtraHours;
             newParams.HoursPackageAutomaticallyApproved =
                 ASPxCheckBoxAutomaticallyApproved.Checked;
             newParams.HourPackageShowExtraHours =
