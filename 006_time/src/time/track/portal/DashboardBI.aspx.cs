@@ -70,9 +70,9 @@ namespace time.track.portal
             var dashboardFileStorage = new DevExpress.DashboardWeb.DashboardFileStorage(clientTemplatePath);
             ASPxDashboard1.SetDashboardStorage(dashboardFileStorage);
 
-            ASPxDashboard1.AllowExecutingCustomSql = true;
+            ASPxDashboard1.AllowExecutingCustomSql = false;
 
-            ASPxDashboard1.EnableCustomSql = true;
+            ASPxDashboard1.EnableCustomSql = false;
 
             ASPxDashboard1.WorkingMode = DevExpress.DashboardWeb.WorkingMode.Viewer;
 
