@@ -190,6 +190,12 @@ namespace time.track.portal.Devices {
                 return;
             }
 
+            // Validation requires a movement rule
+            if (this.ASPxComboBoxMovementsRules.Value == null) {
+                this.ShowAlertBox("O campo regras de movimentos é obrigatório.", "Warning", "");
+                return;
+            }
+
             // Check if is to create or update
             bool newRegister = this.Request.QueryString["id"] == null;
 
