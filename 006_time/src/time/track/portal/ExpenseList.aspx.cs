@@ -230,6 +230,12 @@ namespace time.track.portal
                 }
                 else
                 {
+                    EmployeeSuperiorDto teamEmployee = TimeTrackLogic.Logic.EmployeeDetails.EmployeeSubordinatesList.FirstOrDefault(x => x.IdEmployees == expense.IdEmployees);
+                    if (!TimeTrackLogic.Logic.EmployeeDetails.Role.IsAdmin && (teamEmployee == null || !teamEmployee.TypeOfLevel.Contains("3")))
+                    {
+                        GetTable();
+                        return;
+                    }
                     expense.Status = 2;
                     TimeTrackLogic.Logic.Database.UpdateExpenseDto(expense);
                     TimeTrackLogic.Logic.Core.needToSendAlert(expense.IdEmployees.ToString(), "08d8268f-7d1f-4cc5-9380-0238302a9f48", DateTime.Now, "", "", "", "", "", expense.Id.ToString(), Resx.Rejected, "", "", TimeTrackLogic.PortalUrl, "", "", -1);
