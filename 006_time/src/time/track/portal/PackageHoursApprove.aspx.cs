@@ -111,10 +111,12 @@ namespace time.track.portal
 
             if (item != null)
             {
-                // Users without automatic approval may not approve or discard their own entries.
+                // Data-only roles may not approve or discard any entries, and users without
+                // automatic approval may not approve or discard their own entries.
                 // This returns with no message and matches the buttons hidden in
                 // CustomButtonInitialize.
-                if (!TimeTrackLogic.Logic.EmployeeDetails.User.AutomaticApproval && TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees == item.IdEmployee)
+                if (TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool ||
+                    !TimeTrackLogic.Logic.EmployeeDetails.User.AutomaticApproval && TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees == item.IdEmployee)
                 {
                     return;
                 }
@@ -231,6 +233,7 @@ namespace time.track.portal
         {
             ProcessHoursPackageResume(Guid.Parse(e.Keys["IdHoursPackageResume"].ToString()), delete: true);
             GetTable();
+            e.Cancel = true;
         }
 
         /// <summary>
