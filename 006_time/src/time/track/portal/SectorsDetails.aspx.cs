@@ -191,8 +191,7 @@ namespace time.track.portal
         /// <summary>
         /// Saves a new sector or updates an existing one, then rewrites its machine and dependency
         /// links. An update deletes every existing link and re-adds the ticked ones. If the re-add
-        /// fails part way, the sector is left with only some of its links, because the error is
-        /// only logged.
+        /// fails part way, the sector is left with only some of its links and an error is shown.
         /// </summary>
         protected void ButtonAdd_Click(object sender, EventArgs e)
         {
@@ -245,6 +244,9 @@ namespace time.track.portal
                     catch (Exception ex)
                     {
                         Log.Error("", ex);
+                        if (newMachine) ShowAlertBox(Localization.Resx.ErrorAddingSector, "Error");
+                        else ShowAlertBox(Localization.Resx.ErrorUpdatingSector, "Error");
+                        return;
                     }
                 }
 
