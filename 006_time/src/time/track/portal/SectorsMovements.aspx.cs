@@ -93,10 +93,10 @@ namespace time.track.portal
                 if (ASPxComboBoxSector.Value == null) return;
                 string idDepartment = "";
                 string idEmployees = "";
-                // Only admins get a filter. If OnlyIsDataBool is set, the filter is their own
-                // employee id; otherwise it is their department ids. Non-admins pass two empty
+                // Only non-admins get a filter. If OnlyIsDataBool is set, the filter is their own
+                // employee id; otherwise it is their department ids. Admins pass two empty
                 // strings.
-                if (TimeTrackLogic.Logic.EmployeeDetails.Role.IsAdmin)
+                if (!TimeTrackLogic.Logic.EmployeeDetails.Role.IsAdmin)
                 {
                     if (TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool) idEmployees = TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString();
                     else idDepartment = TimeTrackLogic.Logic.EmployeeDetails.DepartmentIds;
