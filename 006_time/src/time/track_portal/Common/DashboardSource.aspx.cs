@@ -136,7 +136,7 @@ namespace time.track_portal.Common {
             //reset
             EmployeeSelected = null;
             Guid employeeId;
-            if (!string.IsNullOrEmpty(selectedEmployeeId) && Guid.TryParse(selectedEmployeeId, out employeeId))
+            if (!TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool && !string.IsNullOrEmpty(selectedEmployeeId) && Guid.TryParse(selectedEmployeeId, out employeeId))
             {
                 EmployeeSelected = employeeId;
             }
@@ -672,6 +672,15 @@ namespace time.track_portal.Common {
         }
 
         /// <summary>
+        /// Format hours as hh:mm keeping total hours and sign
+        /// </summary>
+        private static string FormatTotalHours(double hours)
+        {
+            TimeSpan ts = TimeSpan.FromHours(hours);
+            return (ts < TimeSpan.Zero ? "-" : "") + ((long)Math.Abs(ts.TotalHours)).ToString("00") + ":" + Math.Abs(ts.Minutes).ToString("00");
+        }
+
+        /// <summary>
         /// Update contingents control
         /// </summary>
         public void buildDataSourceContingents()
@@ -698,8 +707,8 @@ namespace time.track_portal.Common {
                         double balance = SharedUtils.GetDouble(dtContingents.Rows[i]["balanceHours"], 0);
                         double balanceUsed = SharedUtils.GetDouble(dtContingents.Rows[i]["usedHours"], 0);
 
-                        string balanceHour = TimeSpan.FromHours(balance).ToString(@"hh\:mm");
-                        string balanceUsedHour = TimeSpan.FromHours(balanceUsed).ToString(@"hh\:mm");
+                        string balanceHour = FormatTotalHours(balance);
+                        string balanceUsedHour = FormatTotalHours(balanceUsed);
 
                         dtContingents.Rows[i]["balance"] = balanceHour;
                         dtContingents.Rows[i]["balanceUsed"] = balanceUsedHour; 
@@ -951,7 +960,7 @@ namespace time.track_portal.Common {
                     if (i != 0)
                         dataSourceMail += ", ";
 
-                    dataSourceMail += "{\"ID\": \"" + drUnreaded[i]["idMailBox"].ToString() + "\", \"occurrenceDate\": \"" + Convert.ToDateTime(drUnreaded[i]["occurrenceDate"]).ToString("yyyy-MM-dd HH:mm:ss") + "\",\"message\": \"" + drUnreaded[i]["message"].ToString().Replace("\n", "").Replace("\t", "").Replace("\r", "").Replace("\r\n", "") + "\",\"image\": \"../Content/Images/svg/buttons/botao_aprovar.svg\", \"readCount\": \"" + readedCount.ToString() + "\", \"unreadCount\": \"" + unreadedCount.ToString() + "\"}";
+                    dataSourceMail += "{\"ID\": \"" + drUnreaded[i]["idMailBox"].ToString() + "\", \"occurrenceDate\": \"" + Convert.ToDateTime(drUnreaded[i]["occurrenceDate"]).ToString("yyyy-MM-dd HH:mm:ss") + "\",\"message\": \"" + HttpUtility.JavaScriptStringEncode(drUnreaded[i]["message"].ToString().Replace("\n", "").Replace("\t", "").Replace("\r", "").Replace("\r\n", "")) + "\",\"image\": \"../Content/Images/svg/buttons/botao_aprovar.svg\", \"readCount\": \"" + readedCount.ToString() + "\", \"unreadCount\": \"" + unreadedCount.ToString() + "\"}";
                 }
             }
         }
@@ -1098,7 +1107,7 @@ namespace time.track_portal.Common {
                     string name = TimeTrackLogic.Logic.Parameters.ParametersDto.ShowEmployeeNameOnWarningsOfDashboard ? dt.Rows[i]["name"].ToString() : string.Empty;
 
                     string idWarning = dt.Rows[i]["idWarnings"].ToString();
-                    string title = dt.Rows[i]["title"].ToString().Replace("\n", "").Replace("\t", "").Replace("\r", "").Replace("\r\n", "");
+                    string title = HttpUtility.JavaScriptStringEncode(dt.Rows[i]["title"].ToString().Replace("\n", "").Replace("\t", "").Replace("\r", "").Replace("\r\n", ""));
                     string desc = dt.Rows[i]["description"].ToString().Replace("\"", "").Replace("'", "").Replace("\n", "").Replace("\t", "").Replace("\r", "").Replace("\r\n", "");
                     string date = Convert.ToDateTime(dt.Rows[i]["publishDate"]).ToString("yyy-MM-dd");
                     string dept = "";
