@@ -179,7 +179,8 @@ namespace time.track_portal.Employees
             }
             catch (Exception ex)
             {
-                time.track.utils.Shared.Log.Debug("Error add new moviment", ex);
+                time.track.utils.Shared.Log.Error("Error add new moviment", ex);
+                ShowAlertBox(Resx.ErrorAddingMovement, "Error");
             }
         }
 
