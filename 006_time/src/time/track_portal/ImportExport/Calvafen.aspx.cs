@@ -290,14 +290,16 @@ namespace time.track_portal.ImportExport
                         catch (Exception ex)
                         {
                             time.track.utils.Shared.Log.Error("BuildConfFile1", ex);
+                            throw;
                         }
                     }
                 }
                 catch (Exception ex)
                 {
-                    // Write errors are logged and swallowed, so the success alert below still
-                    // shows even if writing failed partway.
+                    // Write errors are logged and passed on, so the error alert is shown instead
+                    // of the success alert.
                     time.track.utils.Shared.Log.Error("BuildConfFile1", ex);
+                    throw;
                 }
 
                 // File Info
@@ -315,8 +317,7 @@ namespace time.track_portal.ImportExport
             }
             catch
             {
-                // Only failures outside the inner write blocks, such as the audit or path
-                // building, reach this error alert.
+                // Failures in the audit, path building or file writing reach this error alert.
                 ShowAlertBox(Resx.ErrorCreatingFile, "Error");
             }
         }
