@@ -347,8 +347,7 @@ namespace time.track_portal.ImportExport
                                 {
                                     // Whole hours are exported, rounding up when more than 10
                                     // minutes remain past the hour. For example, 7h15 becomes 8
-                                    // and 7h10 stays 7. Only the Hours component is written at
-                                    // line 327, so days are dropped; 25h00 would export as 1.
+                                    // and 7h10 stays 7; 25h00 exports as 25.
                                     if (tsTotalHours.Minutes > 10)
                                     {
                                         tsTotalHours = tsTotalHours + new TimeSpan(1, 0, 0);
@@ -366,7 +365,7 @@ namespace time.track_portal.ImportExport
                                     this._finalresult15.Rows[this._finalresult15.Rows.Count - 1]["Funcionario"] = dtabs.Rows[i]["emplName"];
                                     this._finalresult15.Rows[this._finalresult15.Rows.Count - 1]["Data"] = dtabs.Rows[i]["startDate"];
                                     this._finalresult15.Rows[this._finalresult15.Rows.Count - 1]["Codigo"] = dtabs.Rows[i]["codeReason"];
-                                    this._finalresult15.Rows[this._finalresult15.Rows.Count - 1]["Duracao"] = tsTotalHours.Hours;
+                                    this._finalresult15.Rows[this._finalresult15.Rows.Count - 1]["Duracao"] = (int)tsTotalHours.TotalHours;
                                     this._finalresult15.Rows[this._finalresult15.Rows.Count - 1]["Horas"] = "H";
 
 
@@ -392,7 +391,7 @@ namespace time.track_portal.ImportExport
                 if (ASPxRadioButtonList1.Value.ToString().CompareTo("3") == 0 || allMovements)
                 {
                     DateTime dtIntervalo = ASPxDateEdit1.Date;
-                    while (dtIntervalo < ASPxDateEdit2.Date)
+                    while (dtIntervalo.Date <= ASPxDateEdit2.Date.Date)
                     {
 
                         DateTime horaInicioDia = new DateTime(dtIntervalo.Year, dtIntervalo.Month, dtIntervalo.Day, 0, 0, 0);
