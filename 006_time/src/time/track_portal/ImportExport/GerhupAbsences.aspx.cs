@@ -222,6 +222,8 @@ namespace time.track_portal.ImportExport
             catch (Exception ex)
             {
                 time.track.utils.Shared.Log.Error("", ex);
+                BuildFinalTable();
+                ShowAlertBox(time.track.logic.Resources.Localization.Resx.ErrorProcessingInformation, "Error", "");
             }
 
             // The query audit records the selected tree text and both dates as typed, in four
@@ -275,16 +277,18 @@ namespace time.track_portal.ImportExport
         }
 
         /// <summary>
-        /// Writes the workbook under a fixed name in the downloads folder, so each export replaces
-        /// the previous file, then opens it in a new window.
+        /// Writes the workbook under a fixed name in its own folder inside the downloads folder,
+        /// then opens it in a new window.
         /// </summary>
         private void BuildConfFile1()
         {
             try
             {
                 string fileName = "S02_001_Ausencias_v1.0_TP.xlsx";
+                string exportFolder = Guid.NewGuid().ToString("N");
                 time.track.utils.Shared.Log.Debug("FileName: " + fileName);
-                string fileFullPath = Path.Combine(TimeTrackLogic.DownloadsPath, fileName);
+                string fileFullPath = Path.Combine(TimeTrackLogic.DownloadsPath, exportFolder, fileName);
+                Directory.CreateDirectory(Path.GetDirectoryName(fileFullPath));
 
                 var wb = new XLWorkbook();
 
@@ -352,7 +356,7 @@ namespace time.track_portal.ImportExport
                 // The download window opens only when the saved file is actually present on disk.
                 if (fileInfo.Exists)
                 {
-                    string url = TimeTrackLogic.DownloadsUrl + fileInfo.Name;
+                    string url = TimeTrackLogic.DownloadsUrl + exportFolder + "/" + fileInfo.Name;
                     ScriptManager.RegisterStartupScript(this, this.GetType(), "OpenWindow", "window.open('" + url + "','_blank');", true);
                 }
                 string ExportFilesIntegrationPT = String.Format((string)time.track.logic.Shared.Rm_GetString("ExportFilesIntegration", "PT"), (string)time.track.logic.Shared.Rm_GetString("GerhupAbsences", "PT"));
