@@ -167,11 +167,14 @@ namespace time.track_portal.ImportExport
                         {
                             DateTime shiftStartHour = Convert.ToDateTime(shiftInfo.Rows[0]["entryHour"]);
                             // Shift times come back as full date-time values, but only the time of
-                            // day is used. Here that time is moved onto the worked day so it can
-                            // be compared with the movement timestamps.
+                            // day is used. Here that time is moved onto the worked day (an end
+                            // before the start goes onto the next day) so it can be compared with
+                            // the movement timestamps.
                             shiftStartHour = new DateTime(pdate.Year, pdate.Month, pdate.Day, shiftStartHour.Hour, shiftStartHour.Minute, shiftStartHour.Second);
                             DateTime shiftEndHour = Convert.ToDateTime(shiftInfo.Rows[0]["exitHour"]);
                             shiftEndHour = new DateTime(pdate.Year, pdate.Month, pdate.Day, shiftEndHour.Hour, shiftEndHour.Minute, shiftEndHour.Second);
+                            if (shiftEndHour < shiftStartHour)
+                                shiftEndHour = shiftEndHour.AddDays(1);
 
                             DateTime shiftStartHourWithTolerance = shiftStartHour;
                             DateTime shiftEndHourWithTolerance = shiftEndHour;
@@ -188,11 +191,12 @@ namespace time.track_portal.ImportExport
                                 shiftEndHourWithTolerance = shiftEndHourWithTolerance.AddHours(exitTolerance.Hour).AddMinutes(exitTolerance.Minute).AddSeconds(exitTolerance.Second);
                             }
 
-                            // Rebuilds both bounds on the worked day from their time of day alone,
+                            // Rebuilds the start bound on the worked day from its time of day alone,
                             // dropping any day change caused by the tolerance. For example, 00:10
-                            // minus 00:30 becomes 23:40 of the same date.
+                            // minus 00:30 becomes 23:40 of the same date. The end bound keeps its
+                            // own date, so an end past midnight stays on the next day.
                             shiftStartHourWithTolerance = new DateTime(pdate.Year, pdate.Month, pdate.Day, shiftStartHourWithTolerance.Hour, shiftStartHourWithTolerance.Minute, shiftStartHourWithTolerance.Second);
-                            shiftEndHourWithTolerance = new DateTime(pdate.Year, pdate.Month, pdate.Day, shiftEndHourWithTolerance.Hour, shiftEndHourWithTolerance.Minute, shiftEndHourWithTolerance.Second);
+                            shiftEndHourWithTolerance = new DateTime(shiftEndHourWithTolerance.Year, shiftEndHourWithTolerance.Month, shiftEndHourWithTolerance.Day, shiftEndHourWithTolerance.Hour, shiftEndHourWithTolerance.Minute, shiftEndHourWithTolerance.Second);
 
                             foreach (DataRow rwMoviment in result.Rows)
                             {
@@ -264,6 +268,7 @@ namespace time.track_portal.ImportExport
                             DateTime entry = DateTime.Now;
                             DateTime exit = DateTime.Now;
                             bool hasExit = false;
+                            bool hasEntry = false;
                             foreach (DataRow rwMoviment in result.Rows)
                             {
                                 // Each entry resets the pairing. An exit then closes it with the
@@ -273,6 +278,7 @@ namespace time.track_portal.ImportExport
                                 {
                                     entry = Convert.ToDateTime(rwMoviment["date"]);
                                     hasExit = false;
+                                    hasEntry = true;
                                 }
                                 else if (rwMoviment["movimentType"].ToString() == "537680e4-965b-4464-a75d-9571fca36bb5" || rwMoviment["movimentType"].ToString() == "0570cc01-35b1-4060-a64b-dc047fcb5276" || rwMoviment["movimentType"].ToString() == "15fdeb65-f005-4af2-bce3-b65007b2044a")
                                 {
@@ -281,12 +287,13 @@ namespace time.track_portal.ImportExport
                                 }
 
                                 // A row is written only once an exit completes a pair. After
-                                // writing, the flag is cleared so the same exit is not paired
-                                // twice.
-                                if (!hasExit)
+                                // writing, the flags are cleared so the same exit or entry is not
+                                // paired twice.
+                                if (!hasExit || !hasEntry)
                                     continue;
 
                                 hasExit = false;
+                                hasEntry = false;
 
                                 horasA = entry.ToString("HH:mm");
                                 horasB = exit.ToString("HH:mm");
@@ -392,7 +399,7 @@ namespace time.track_portal.ImportExport
                 ASPxGridView1.DataSource = _finalresult34;
                 ASPxGridView1.DataBind();
             }
-            catch (Exception ex) { time.track.utils.Shared.Log.Error("", ex); }
+            catch (Exception ex) { time.track.utils.Shared.Log.Error("", ex); BuildFinalTable(); ASPxGridView1.DataSource = _finalresult34; ASPxGridView1.DataBind(); ShowAlertBox(Resx.ErrorProcessingInformation, "Error", ""); }
         }
 
         private void loadData()
@@ -417,11 +424,13 @@ namespace time.track_portal.ImportExport
         {
             try
             {
-                // The file and sheet names are fixed, so each export overwrites the same file in
-                // the downloads folder.
+                // The file and sheet names are fixed; each export gets its own folder in the
+                // downloads folder, so exports do not overwrite each other.
                 string fileName = "S02_002_Presencas_v1.0_TP.xlsx";
+                string exportFolder = Guid.NewGuid().ToString("N");
 
-                string path = System.IO.Path.Combine(TimeTrackLogic.DownloadsPath, fileName);
+                string path = System.IO.Path.Combine(TimeTrackLogic.DownloadsPath, exportFolder, fileName);
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
                 time.track.utils.Shared.Log.Debug("FileName: " + fileName);
                 ClosedXML.Excel.XLWorkbook xLWorkbook = new ClosedXML.Excel.XLWorkbook();
 
@@ -486,7 +495,7 @@ namespace time.track_portal.ImportExport
                 // The download window opens only if the file exists after saving.
                 if (file.Exists)
                 {
-                    string downloadUrl = TimeTrackLogic.DownloadsUrl + file.Name;
+                    string downloadUrl = TimeTrackLogic.DownloadsUrl + exportFolder + "/" + file.Name;
 
                     // Opens the file in a new browser window through a startup script, because the
                     // button posts back inside an update panel.
