@@ -98,8 +98,8 @@ namespace time.track_portal.ImportExport
 
         protected void ButtonImport_Click(object sender, EventArgs e)
         {
-            // At least two rows are required, so a file with a single task is refused.
-            if (dtExcel == null || dtExcel.Rows.Count <= 1)
+            // At least one row is required, so a file with no task is refused.
+            if (dtExcel == null || dtExcel.Rows.Count < 1)
             {
                 ShowAlertBox(Localization.Resx.NoUsersToImportPlease, "Error");
                 return;
