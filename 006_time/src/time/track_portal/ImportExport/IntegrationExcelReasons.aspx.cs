@@ -80,9 +80,9 @@ namespace time.track_portal.ImportExport
             try
             {
                 Shared.Log.Debug("Proccess excel file");
-                // Starts at row 0, so the header row is imported too: its code is looked up and it
-                // is added as a reason unless an existing reason has that same code.
-                for (var i = 0; i < dtExcel.Rows.Count; i++)
+                // Starts at row 1, so the header row in row 0 is skipped and only data rows are
+                // imported.
+                for (var i = 1; i < dtExcel.Rows.Count; i++)
                 {
                     // Columns are read by position (code, name, description, abbreviation),
                     // matching the order of the downloadable template.
