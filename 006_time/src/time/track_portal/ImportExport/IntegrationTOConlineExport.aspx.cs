@@ -460,9 +460,9 @@ namespace time.track_portal.ImportExport
                 dtTOConline.Rows[dtTOConline.Rows.Count - 1]["code"] = TimeTrackLogic.Logic.Parameters.ParametersDto.VacationsCode;  
                 TimeSpan t = new TimeSpan(timeOfVacations.Hour, timeOfVacations.Minute, timeOfVacations.Second);
                 double nTotal_h = t.TotalHours;
-                // A single-point vacation with a time of day is measured from its own hours; for
+                // A single-day vacation with a time of day is measured from its own hours; for
                 // example 09:00 to 13:30 gives 4.5 hours.
-                if (startVacationsDate == endVacationsDate && startVacationsDate.Hour > 0)
+                if (startVacationsDate.Date == endVacationsDate.Date && startVacationsDate.Hour > 0)
                 {
                     TimeSpan t1 = new TimeSpan(startVacationsDate.Hour, startVacationsDate.Minute, startVacationsDate.Second);
                     t = new TimeSpan(endVacationsDate.Hour, endVacationsDate.Minute, endVacationsDate.Second) - t1;
