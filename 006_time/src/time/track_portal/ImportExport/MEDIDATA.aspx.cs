@@ -80,8 +80,8 @@ namespace time.track_portal.ImportExport
 
         private void BuildFinalTable()
         {
-            // _finalresult10 holds the rows used for the file. Its date column keeps the original
-            // value.
+            // _finalresult10 holds the rows used for the file. Its date column holds the formatted
+            // date text.
             _finalresult10 = new DataTable();
             _finalresult10.Columns.Add("idColumn", typeof(int));
             _finalresult10.Columns.Add("regType", typeof(string));
@@ -194,10 +194,10 @@ namespace time.track_portal.ImportExport
                     ano += _data.Month.ToString() + "/";
                     if (_data.Day < 10) ano += "0";
                     ano += _data.Day.ToString();
-                    // The file table keeps the raw date value, while the grid table gets the
-                    // formatted text. "Data" finds the "data" column because DataTable column
+                    // The file table and the grid table both get the formatted text.
+                    // "Data" finds the "data" column because DataTable column
                     // lookup ignores case when there is only one match.
-                    this._finalresult10.Rows[this._finalresult10.Rows.Count - 1]["Data"] = hourTable.Rows[i]["date"];
+                    this._finalresult10.Rows[this._finalresult10.Rows.Count - 1]["Data"] = ano;
                     DateTime _hour = Convert.ToDateTime(hourTable.Rows[i]["extraHours"]);
                     // Only the time-of-day part of extraHours is used, as hours, minutes and
                     // seconds. For example, 01:30:00 gives 1.5, shown as "1.5".
@@ -223,9 +223,8 @@ namespace time.track_portal.ImportExport
                 }
             }
 
-            // The absence query ends at wdEnd plus one day, so it reaches to the end of the day
-            // after the chosen end date. Hour rows use only wdEnd.
-            DataTable absenceTable = TimeTrackLogic.Logic.DbMethods.GetEmployeeDatePeriodAbsencesAll(idEmployee, wdStart, wdEnd.AddDays(1), true);
+            // The absence query ends at wdEnd, the same period as the hour rows.
+            DataTable absenceTable = TimeTrackLogic.Logic.DbMethods.GetEmployeeDatePeriodAbsencesAll(idEmployee, wdStart, wdEnd, true);
             if (absenceTable != null && absenceTable.Rows.Count > 0)
             {
                 if (absenceTable != null && absenceTable.Rows.Count > 0)
@@ -250,7 +249,7 @@ namespace time.track_portal.ImportExport
                         ano += _data.Month.ToString() + "/";
                         if (_data.Day < 10) ano += "0";
                         ano += _data.Day.ToString();
-                        this._finalresult10.Rows[this._finalresult10.Rows.Count - 1]["Data"] = absenceTable.Rows[i]["startDate"];
+                        this._finalresult10.Rows[this._finalresult10.Rows.Count - 1]["Data"] = ano;
                         double _hour;
                         // Absences of one day or less are measured by their hours and minutes.
                         // Longer ones count 7 hours per day, so 3 days gives 21.
