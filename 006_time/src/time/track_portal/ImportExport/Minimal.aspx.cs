@@ -142,8 +142,8 @@ namespace time.track_portal.ImportExport
                 char[] chars = dtExcel8.Rows[i]["TipoHor"].ToString().ToCharArray();
                 string value = string.Empty;
                 // Only the digit characters of the schedule type are kept. For example, "T12"
-                // gives 12. If there are no digits the string stays empty and Convert.ToInt32
-                // throws.
+                // gives 12. If there are no digits the string stays empty and the row is
+                // skipped.
                 foreach (char c in chars)
                 {
                     try
@@ -152,6 +152,10 @@ namespace time.track_portal.ImportExport
                         value += result.ToString();
                     }
                     catch (Exception) { }
+                }
+                if (value == string.Empty)
+                {
+                    continue;
                 }
                 int scheduleType = Convert.ToInt32(value);
                 
@@ -205,8 +209,8 @@ namespace time.track_portal.ImportExport
             {
                 if (focusedRowIndex != -1)
                 {
-                    string id = ASPxGridView1.GetRowValues(focusedRowIndex, "id").ToString();
-                    string name = ASPxGridView1.GetRowValues(focusedRowIndex, "name").ToString();
+                    string id = Convert.ToString(ASPxGridView1.GetRowValues(focusedRowIndex, "id"));
+                    string name = Convert.ToString(ASPxGridView1.GetRowValues(focusedRowIndex, "Nome"));
                     ASPxGridView1.DeleteRow(focusedRowIndex);
 
                     string pt = string.Format(Shared.Rm_GetString("DailyPlan", "PT") + " {0}", name);
