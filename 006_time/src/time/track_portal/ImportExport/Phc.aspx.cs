@@ -351,13 +351,13 @@ namespace time.track_portal.ImportExport
                                     if (time.Minutes != 0)
                                     {
                                         if (time.Minutes > 30)
-                                            quantity = (time.Hours + 1).ToString() + ",0";
+                                            quantity = ((int)time.TotalHours + 1).ToString() + ",0";
                                         else
-                                            quantity = time.Hours.ToString() + ",5";
+                                            quantity = ((int)time.TotalHours).ToString() + ",5";
                                     }
                                     else
                                     {
-                                        quantity = time.Hours.ToString() + ",0";
+                                        quantity = ((int)time.TotalHours).ToString() + ",0";
                                     }
 
                                     _finalresult2.Rows.Add();
