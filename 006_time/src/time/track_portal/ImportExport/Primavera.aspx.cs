@@ -870,10 +870,10 @@ namespace time.track_portal.ImportExport
 
                 TimeSpan workTime1 = new TimeSpan(minworkhours.Hour, minworkhours.Minute, minworkhours.Second);
                 double speed = workTime1.TotalHours;
-                // A vacation that starts and ends at the same instant with a non-midnight start
+                // A vacation that starts and ends on the same day with a non-midnight start
                 // hour is a partial day, and its hours become the day's duration. For example,
                 // 09:00 to 13:00 gives 4.
-                if (startVacationsDate == endVacationsDate && startVacationsDate.Hour > 0)
+                if (startVacationsDate.Date == endVacationsDate.Date && startVacationsDate.Hour > 0)
                 {
                     TimeSpan timeSpan1 = new TimeSpan(startVacationsDate.Hour, startVacationsDate.Minute, startVacationsDate.Second);
                     TimeSpan timeSpan2 = new TimeSpan(endVacationsDate.Hour, endVacationsDate.Minute, endVacationsDate.Second) - timeSpan1;
@@ -1143,7 +1143,7 @@ namespace time.track_portal.ImportExport
 
         /// <summary>
         /// Returns, as DateTime values, every day of the given month for which IsHoliday returns
-        /// true and that falls on Monday to Friday. The month is 1 to 12, which
+        /// false and that falls on Monday to Friday. The month is 1 to 12, which
         /// DateTime.DaysInMonth and the DateTime constructor require.
         /// </summary>
         private ArrayList GetAvailableWorkDays(int month, int year)
@@ -1153,7 +1153,7 @@ namespace time.track_portal.ImportExport
             for (int i = 1; i <= days; i++)
             {
                 DateTime day = new DateTime(year, month, i);
-                if (TimeTrackLogic.Logic.IsHoliday(i, month, year) == true
+                if (TimeTrackLogic.Logic.IsHoliday(i, month, year) == false
                     && day.DayOfWeek != DayOfWeek.Saturday
                     && day.DayOfWeek != DayOfWeek.Sunday)
                 {
