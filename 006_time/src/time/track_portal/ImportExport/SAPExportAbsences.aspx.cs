@@ -161,7 +161,8 @@ namespace time.track_portal.ImportExport
                 string downloadsPath = Server.MapPath("~");
                 if (!downloadsPath.EndsWith("\\"))
                     downloadsPath = downloadsPath + "\\";
-                downloadsPath = downloadsPath + "Downloads\\";
+                string subFolder = Guid.NewGuid().ToString("N");
+                downloadsPath = downloadsPath + "Downloads\\" + subFolder + "\\";
                 try
                 {
                     // A failure to create the folder is only logged; the write that follows then
@@ -172,15 +173,15 @@ namespace time.track_portal.ImportExport
                 {
                     time.track.utils.Shared.Log.Error("", exx);
                 }
-                // The fixed name means every export overwrites the previous file, including one
-                // made by another user.
+                // Each export gets its own subfolder, so the fixed name never overwrites another
+                // export's file.
                 string namefile = @"3_ausencias.txt";
 
                 sap.generateFileAbsences(downloadsPath + namefile, _finalresult26);
                 FileInfo finfo = new FileInfo(downloadsPath + namefile);
                 if (finfo.Exists)
                 {
-                    string url = TimeTrackLogic.PortalUrl + @"Downloads/" + finfo.Name;
+                    string url = TimeTrackLogic.PortalUrl + @"Downloads/" + subFolder + "/" + finfo.Name;
                     ScriptManager.RegisterStartupScript(this, GetType(), "OpenWindow", "window.open('" + url + "','_blank');", true);
                 }
 
