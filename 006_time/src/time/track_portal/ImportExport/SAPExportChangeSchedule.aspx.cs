@@ -96,9 +96,13 @@ namespace time.track_portal.ImportExport
 
         private void doSomething(string idEmployee)
         {
-            // Each call replaces the whole table rather than appending, so with several employees
-            // selected only the last one's rows remain.
-            _finalresult25 = sap.getChangeSchedule(idEmployee, ASPxDateEdit1.Date, ASPxDateEdit2.Date);
+            // Each call appends this employee's rows to the table, so the rows of every selected
+            // employee remain.
+            var result = sap.getChangeSchedule(idEmployee, ASPxDateEdit1.Date, ASPxDateEdit2.Date);
+            if (_finalresult25 == null)
+                _finalresult25 = result;
+            else if (result != null)
+                _finalresult25.Merge(result);
         }
 
         protected void ButtonCreate_Click(object sender, EventArgs e)
@@ -119,7 +123,8 @@ namespace time.track_portal.ImportExport
                 var serverPath = Server.MapPath("~");
                 // A separator is added only when MapPath did not already end with one.
                 if (!serverPath.EndsWith(@"\")) serverPath += @"\";
-                var dir = serverPath + @"Downloads\";
+                var folder = Guid.NewGuid().ToString("N");
+                var dir = serverPath + @"Downloads\" + folder + @"\";
                 try
                 {
                     // Failures are only logged; a missing folder makes the write below throw into
@@ -131,7 +136,7 @@ namespace time.track_portal.ImportExport
                     Log.Error("", exc);
                 }
 
-                // A fixed file name, so each export overwrites the last one.
+                // A fixed file name inside a per-export folder, so exports do not overwrite each other.
                 var fileName = "2_Subst.txt";
 
                 sap.generateFileChangeSchedule(dir + fileName, _finalresult25);
@@ -141,7 +146,7 @@ namespace time.track_portal.ImportExport
                 // that did not throw.
                 if (fi.Exists)
                 {
-                    var url = TimeTrackLogic.PortalUrl + "Downloads/" + fi.Name;
+                    var url = TimeTrackLogic.PortalUrl + "Downloads/" + folder + "/" + fi.Name;
                     ScriptManager.RegisterStartupScript(this, GetType(), "OpenWindow", "window.open('" + url + "','_blank');", true);
                 }
                 ShowAlertBox(Resources.Localization.Resx.FileCreatedSuccess, "Success");
