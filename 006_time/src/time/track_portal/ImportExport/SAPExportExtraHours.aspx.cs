@@ -161,7 +161,8 @@ namespace time.track_portal.ImportExport
                 var serverPath = Server.MapPath("~");
                 // A separator is added only when MapPath did not already end with one.
                 if (!serverPath.EndsWith(@"\")) serverPath += @"\";
-                var dir = serverPath + @"Downloads\";
+                var folder = Guid.NewGuid().ToString("N");
+                var dir = serverPath + @"Downloads\" + folder + @"\";
                 try
                 {
                     // Failures are only logged; a missing folder makes the write below throw into
@@ -173,7 +174,7 @@ namespace time.track_portal.ImportExport
                     Log.Error("", exc);
                 }
 
-                // A fixed file name, so each export overwrites the previous file.
+                // A fixed file name inside a per-export folder, so exports do not overwrite each other.
                 var fileName = "6_TrabalhoSuplementar.txt";
 
                 sap.generateFileExtraHours(dir + fileName, _finalresult29);
@@ -183,7 +184,7 @@ namespace time.track_portal.ImportExport
                 // that did not throw.
                 if (fi.Exists)
                 {
-                    var url = TimeTrackLogic.PortalUrl + "Downloads/" + fi.Name;
+                    var url = TimeTrackLogic.PortalUrl + "Downloads/" + folder + "/" + fi.Name;
                     ScriptManager.RegisterStartupScript(this, GetType(), "OpenWindow", "window.open('" + url + "','_blank');", true);
                 }
                 ShowAlertBox(Resources.Localization.Resx.FileCreatedSuccess, "Success");
