@@ -118,7 +118,8 @@ namespace time.track_portal.ImportExport
                 var serverPath = Server.MapPath("~");
                 // A separator is added only when MapPath did not already end with one.
                 if (!serverPath.EndsWith(@"\")) serverPath += @"\";
-                var dir = serverPath + @"Downloads\";
+                var exportFolder = Guid.NewGuid().ToString("N");
+                var dir = serverPath + @"Downloads\" + exportFolder + @"\";
                 try
                 {
                     // Failures are only logged; a missing folder makes the write below throw into
@@ -130,7 +131,7 @@ namespace time.track_portal.ImportExport
                     Log.Error("", exc);
                 }
 
-                // A fixed file name, so each export overwrites the previous file.
+                // A fixed file name inside a folder unique to this export.
                 var fileName = "9_IDs.txt";
 
                 sap.generateFileIDs(dir + fileName, _finalresult32);
@@ -140,7 +141,7 @@ namespace time.track_portal.ImportExport
                 // that did not throw.
                 if (fi.Exists)
                 {
-                    var url = TimeTrackLogic.PortalUrl + "Downloads/" + fi.Name;
+                    var url = TimeTrackLogic.PortalUrl + "Downloads/" + exportFolder + "/" + fi.Name;
                     ScriptManager.RegisterStartupScript(this, GetType(), "OpenWindow", "window.open('" + url + "','_blank');", true);
                 }
                 ShowAlertBox(Resources.Localization.Resx.FileCreatedSuccess, "Success");
