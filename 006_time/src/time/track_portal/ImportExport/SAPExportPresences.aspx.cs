@@ -143,12 +143,14 @@ namespace time.track_portal.ImportExport
                 {
                     Log.Error("", e);
                 }
-                var fileName = "4_presencas.txt";
+                var folderName = Guid.NewGuid().ToString("N");
+                Directory.CreateDirectory(filePathNet + folderName);
+                var fileName = folderName + @"\4_presencas.txt";
                 sap.generateFilePresences(filePathNet + fileName, _finalresult27);
                 var file = new FileInfo(filePathNet + fileName);
                 if (file.Exists)
                 {
-                    string url = TimeTrackLogic.PortalUrl + "Downloads/" + file.Name;
+                    string url = TimeTrackLogic.PortalUrl + "Downloads/" + folderName + "/" + file.Name;
                     ScriptManager.RegisterStartupScript(this, this.GetType(), "OpenWindow", "window.open('" + url + "','_blank');", true);
                 }
                 ShowAlertBox(Resx.FileCreatedSuccess, "Success");
