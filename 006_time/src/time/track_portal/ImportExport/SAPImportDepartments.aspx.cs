@@ -121,12 +121,18 @@ namespace time.track_portal.ImportExport
             try
             {
                 dtExcel13 = sap.importFileDepartments(pathFile);
+                ASPxGridView1.Visible = true;
                 ASPxGridView1.DataSource = dtExcel13;
                 ASPxGridView1.DataBind();
             }
             catch (Exception E)
             {
                 Log.Error("Error import employees from SAP: " + E.Message, E);
+                dtExcel13 = null;
+                Label1.Visible = false;
+                ButtonImport.Enabled = false;
+                ASPxGridView1.Visible = false;
+                ShowAlertBox(Resx.ErrorImportingFile, "Error");
             }
         }
     }
