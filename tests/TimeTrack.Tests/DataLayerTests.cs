@@ -130,6 +130,22 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void Vacation_OverTheWholePeriod_IsReadForADayInsideIt()
+        {
+            string idEmployee = NewEmployee();
+            var employees = new System.Collections.Generic.List<Guid> { Guid.Parse(idEmployee) };
+            string idVacation = "", idPending = "";
+            Assert.Equal(0, dl.addEmployeeVacations(idEmployee, new DateTime(2024, 4, 8), new DateTime(2024, 4, 12, 23, 59, 0), 5, "Páscoa", true, "", ref idVacation));
+            Assert.Equal(0, dl.addEmployeeVacations(idEmployee, new DateTime(2024, 5, 6), new DateTime(2024, 5, 10, 23, 59, 0), 5, "", false, "", ref idPending));
+
+            // A day in the middle of each period: the approved one is the day's vacation, the other waits for approval.
+            var day = new DateTime(2024, 4, 10);
+            Assert.Equal(idVacation, dtos.GetVacationListDto(employees, day, day.AddDays(1).AddSeconds(-1)).Single().IdVacations.ToString());
+            day = new DateTime(2024, 5, 8);
+            Assert.Equal(idPending, dtos.GetVacationListDtoNotApproved(employees, day, day.AddDays(1).AddSeconds(-1)).Single().IdVacations.ToString());
+        }
+
+        [Fact]
         public void AbsencesToRemove_AreTheSystemFaultsWithoutComments()
         {
             string idEmployee = NewEmployee();
