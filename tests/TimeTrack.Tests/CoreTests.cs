@@ -194,6 +194,28 @@ namespace TimeTrack.Tests
             Assert.False(logic.Core.GetScheduleFromDate(employee.IdEmployees, new DateTime(2024, 4, 12)).EmployeeHasSchedule);
         }
 
+        [Fact]
+        public void SchedulesOfAWeekFromATimeOfDayOverTheMonthEnd_AreTheProfilesSchedules()
+        {
+            var logic = SignIn();
+            var employee = AddEmployee();
+            var schedule = AddEmployeeWithSchedule(logic, employee, new DateTime(2024, 3, 1));
+            // The same plan for April, and a profile that runs through both months.
+            var profile = db.GetEmployeeProfileListDto(new List<Guid> { employee.IdEmployees }, new DateTime(2024, 3, 1), new DateTime(2024, 3, 2)).Single();
+            string id = schedule.IdSchedules.ToString();
+            string idMonth = logic.DbMethods.addMonthSchedules(id, id, id, id, id, id, id, id, id, id, id, id, id, id, id, id, id, id, id, id, id, id, id, id, id, id, id, id, id, id, id);
+            Assert.Equal(0, logic.DbMethods.addProfileMonthSchedule(2024, 4, profile.IdProfile.ToString(), idMonth));
+            Assert.Equal(0, logic.DbMethods.addEmployeeProfile(employee.IdEmployees.ToString(), profile.IdProfile.ToString(), new DateTime(2024, 3, 31), new DateTime(2024, 4, 30, 23, 59, 59)));
+            logic = SignIn();
+
+            // The weekly dashboard's week starts at the time of day it is asked.
+            var start = new DateTime(2024, 3, 28, 10, 0, 0);
+            var week = logic.Core.GetSchedulesDictionary(employee.IdEmployees, start, start.AddDays(7).AddSeconds(-1));
+
+            for (var day = start.Date; day < start.Date.AddDays(7); day = day.AddDays(1))
+                Assert.Equal(schedule.IdSchedules, week[day].IdSchedules);
+        }
+
         // The administrator signed in, as the portal's pages have it.
         static Logic SignInAdministrator()
         {
