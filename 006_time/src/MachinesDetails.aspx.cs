@@ -222,7 +222,7 @@ public partial class TaskManagement_MachinesDetails : BasePageExtended
                     // The same field comparison is repeated for each of PT, EN, FR and ES. The
                     // four texts must stay in step because addSystemAudit takes them as one
                     // record.
-                    string LogPT = string.Format(Shared.Rm_GetString("MachineChanged", resAssocPT) + " " + logPT);
+                    string LogPT = string.Format("{0}", Shared.Rm_GetString("MachineChanged", resAssocPT) + " " + logPT);
 
                     //EN
                     string logEN = "";
@@ -237,7 +237,7 @@ public partial class TaskManagement_MachinesDetails : BasePageExtended
                     if (this.dtTask.Rows[0]["serialNumber"].ToString() != this.ASPxTextBoxSerialNumber.Text) logEN += string.Format(Shared.Rm_GetString("ChangedField", resAssocPT), Shared.Rm_GetString("SerialNumber", resAssocPT), this.dtTask.Rows[0]["serialNumber"].ToString(), this.ASPxTextBoxSerialNumber.Text);
 
 
-                    string LogEN = string.Format(Shared.Rm_GetString("MachineChanged", resAssocPT) + " " + logEN);
+                    string LogEN = string.Format("{0}", Shared.Rm_GetString("MachineChanged", resAssocPT) + " " + logEN);
 
                     //FR
                     string logFR = "";
@@ -252,7 +252,7 @@ public partial class TaskManagement_MachinesDetails : BasePageExtended
                     if (this.dtTask.Rows[0]["serialNumber"].ToString() != this.ASPxTextBoxSerialNumber.Text) logFR += string.Format(Shared.Rm_GetString("ChangedField", resAssocPT), Shared.Rm_GetString("SerialNumber", resAssocPT), this.dtTask.Rows[0]["serialNumber"].ToString(), this.ASPxTextBoxSerialNumber.Text);
 
 
-                    string LogFR = string.Format(Shared.Rm_GetString("MachineChanged", resAssocPT) + " " + logFR);
+                    string LogFR = string.Format("{0}", Shared.Rm_GetString("MachineChanged", resAssocPT) + " " + logFR);
 
                     //ES
                     string logES = "";
@@ -267,7 +267,7 @@ public partial class TaskManagement_MachinesDetails : BasePageExtended
                     if (this.dtTask.Rows[0]["serialNumber"].ToString() != this.ASPxTextBoxSerialNumber.Text) logES += string.Format(Shared.Rm_GetString("ChangedField", resAssocPT), Shared.Rm_GetString("SerialNumber", resAssocPT), this.dtTask.Rows[0]["serialNumber"].ToString(), this.ASPxTextBoxSerialNumber.Text);
 
 
-                    string LogES = string.Format(Shared.Rm_GetString("MachineChanged", resAssocPT) + " " + logES);
+                    string LogES = string.Format("{0}", Shared.Rm_GetString("MachineChanged", resAssocPT) + " " + logES);
 
                     TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b857", LogPT, LogEN, LogFR, LogES, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
 
@@ -277,10 +277,10 @@ public partial class TaskManagement_MachinesDetails : BasePageExtended
                 {
                     // Creation audits every field as one semicolon-joined line in each of the four
                     // languages.
-                    string PT = string.Format(Shared.Rm_GetString("MachineCreated", "PT") + " " + name + " ; " + code + " ; " + iActive.ToString() + " ; " + nameDevice + " ; " + price + ";" + card + ";" + this.ASPxTextBoxSerialNumber.Text);
-                    string EN = string.Format(Shared.Rm_GetString("MachineCreated", "EN") + " " + name + " ; " + code + " ; " + iActive.ToString() + " ; " + nameDevice + " ; " + price + ";" + card + ";" + this.ASPxTextBoxSerialNumber.Text);
-                    string FR = string.Format(Shared.Rm_GetString("MachineCreated", "FR") + " " + name + " ; " + code + " ; " + iActive.ToString() + " ; " + nameDevice + " ; " + price + ";" + card + ";" + this.ASPxTextBoxSerialNumber.Text);
-                    string ES = string.Format(Shared.Rm_GetString("MachineCreated", "ES") + " " + name + " ; " + code + " ; " + iActive.ToString() + " ; " + nameDevice + " ; " + price + ";" + card + ";" + this.ASPxTextBoxSerialNumber.Text);
+                    string PT = string.Format("{0}", Shared.Rm_GetString("MachineCreated", "PT") + " " + name + " ; " + code + " ; " + iActive.ToString() + " ; " + nameDevice + " ; " + price + ";" + card + ";" + this.ASPxTextBoxSerialNumber.Text);
+                    string EN = string.Format("{0}", Shared.Rm_GetString("MachineCreated", "EN") + " " + name + " ; " + code + " ; " + iActive.ToString() + " ; " + nameDevice + " ; " + price + ";" + card + ";" + this.ASPxTextBoxSerialNumber.Text);
+                    string FR = string.Format("{0}", Shared.Rm_GetString("MachineCreated", "FR") + " " + name + " ; " + code + " ; " + iActive.ToString() + " ; " + nameDevice + " ; " + price + ";" + card + ";" + this.ASPxTextBoxSerialNumber.Text);
+                    string ES = string.Format("{0}", Shared.Rm_GetString("MachineCreated", "ES") + " " + name + " ; " + code + " ; " + iActive.ToString() + " ; " + nameDevice + " ; " + price + ";" + card + ";" + this.ASPxTextBoxSerialNumber.Text);
                     TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b855", PT, EN, FR, ES, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
 
                     base.ShowAlertBox(Resources.Localization.Resx.MachineAddedSuccessfully, "Success", "MachinesList.aspx");
