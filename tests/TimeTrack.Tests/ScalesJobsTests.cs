@@ -71,6 +71,22 @@ namespace TimeTrack.Tests
             return dl.GetAllScheduleSequence().Rows.Cast<DataRow>().Single(r => r["code"].ToString() == code)["idScheduleSequence"].ToString();
         }
 
+        /// <summary>AddSequentialScales opened on a stored sequence (idScheduleSequence), its days read into the grid.</summary>
+        SequentialScales_AddSequentialScales OpenSequence(Logic logic, string idSequence)
+        {
+            var page = ImportFileTests.NewPage<SequentialScales_AddSequentialScales>(logic);
+            typeof(SequentialScales_AddSequentialScales).GetField("idSchedule", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page, idSequence);
+            ImportFileTests.Field<ASPxGridView>(page, "ASPxGridViewSequentialScales").KeyFieldName = "id";
+            page.sequence = new DataTable();
+            page.sequence.Columns.Add("id", typeof(int));
+            page.sequence.Columns.Add("idSchedule", typeof(Guid));
+            page.sequence.Columns.Add("minWorkHours", typeof(DateTime));
+            page.sequence.Columns.Add("entryHour", typeof(DateTime));
+            page.sequence.Columns.Add("exitHour", typeof(DateTime));
+            ImportFileTests.Call(page, "BindDetails", idSequence);
+            return page;
+        }
+
         /// <summary>ApplySequentialScales: the sequence chosen, then applied to the monthly scale over the period on the given weekdays.</summary>
         SequentialScales_ApplySequentialScales ApplySequence(Logic logic, string idSequence, ProfileDto scale, DateTime start, DateTime end, int startPosition, bool cyclic, params string[] weekdays)
         {
@@ -130,6 +146,32 @@ namespace TimeTrack.Tests
                 var employeeDay = dl.GetEmployeeScheduleFromDate(employee.IdEmployees.ToString(), day);
                 Assert.Equal(planned, employeeDay.Rows[0]["idSchedules"].ToString());
             }
+        }
+
+        // Issue 36: a day deleted in the grid of a stored sequence, then saved, leaves the sequence's day count and its days in step.
+        [Fact]
+        public void SequentialScale_DayDeletedAndSaved_KeepsTheDayCountOfItsDays()
+        {
+            var a = NewSchedule(6, 14);
+            var b = NewSchedule(14, 22);
+            var c = NewSchedule(22, 6);
+            var logic = ImportFileTests.SignedInLogic(details: true);
+            string idSequence = BuildSequence(logic, Unique("R"), a, b, c);
+
+            var page = OpenSequence(logic, idSequence);
+            Assert.Equal(3, page.sequence.Rows.Count);
+            var delete = new DevExpress.Web.Data.ASPxDataDeletingEventArgs();
+            delete.Keys["id"] = 2;
+            ImportFileTests.Call(page, "ASPxGridViewSequentialScales_RowDeleting", page, delete);
+            ImportFileTests.Click(page, "ButtonNew_Click");
+            Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.CaleSequentialChangedSuccessfully), ImportFileTests.Toast(page));
+
+            Assert.Equal(2, Convert.ToInt32(dl.GetScheduleSequence(idSequence).Rows[0]["numberDays"]));
+            var elements = dl.GetAllSSElementFromScheduleSequence(idSequence).Rows.Cast<DataRow>().ToList();
+            Assert.Equal(new[] { 1, 2 }, elements.Select(r => Convert.ToInt32(r["number"])));
+            Assert.Equal(new[] { a.IdSchedules, c.IdSchedules }.Select(g => g.ToString()), elements.Select(r => r["idSchedule"].ToString()));
+            // Opened again, it shows its two days instead of the mismatch error and an empty form.
+            Assert.Equal(new[] { a.IdSchedules, c.IdSchedules }, OpenSequence(logic, idSequence).sequence.Rows.Cast<DataRow>().Select(r => (Guid)r["idSchedule"]));
         }
 
         [Fact]
