@@ -282,6 +282,20 @@ namespace TimeTrack.Tests
             Assert.Contains(name, browser.Get("Common/DashboardStack.aspx"));
         }
 
+        // Issue 36: a name with braces is text, not a format string: the news item is saved and confirmed.
+        [Fact]
+        public void NewsItemWithBracesInItsNameIsSavedAndConfirmed()
+        {
+            var browser = portal.SignedIn();
+            var name = Unique("Meeting {room 2} ");
+            browser.Get("News/AddEditNews.aspx");
+            var type = Regex.Match(browser.Html, "ASPxComboBoxType[^>]*>.*?<option value=\"([^\"]+)\"", RegexOptions.Singleline).Groups[1].Value;
+            browser.Post(new Dictionary<string, string> { { "ASPxTextBoxName", name }, { "ctl00$MainContent$ASPxComboBoxType", type }, { "ctl00$MainContent$DemoHtmlEditor", "<p>body</p>" } }, "ButtonSave");
+            Assert.Contains("News added successfully", browser.Html);
+
+            Assert.Contains(name, browser.Get("News/ListNews.aspx"));
+        }
+
         [Fact]
         public void AlertIsCreatedAndListed()
         {
