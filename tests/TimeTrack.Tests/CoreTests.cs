@@ -318,6 +318,25 @@ namespace TimeTrack.Tests
             Assert.Equal(reason.Name + " - 02:00", after.AbsenceDescription);
         }
 
+        // Issue 36: each day of an absence over several days is checked for its own holiday, so the holiday between gets none.
+        [Fact]
+        public void AbsenceOverSeveralDaysLeavesOutTheHolidayBetween()
+        {
+            var logic = SignInAdministrator();
+            var holiday = new DateTime(2033, 5, 18);
+            var employee = AddEmployee();
+            AddEmployeeWithSchedule(logic, employee, new DateTime(2033, 5, 1));
+            Assert.True(db.AddHolidayDto(new HolidayDto { Name = "Core holiday", Date = holiday, Day = 18, Month = 5, Year = 2033, HolidayCity = Oids.idCity }));
+            var reason = new ReasonDto { Name = "Doença " + Guid.NewGuid().ToString("N").Substring(0, 6), Code = "D" + new Random().Next(1000, 9999) };
+            Assert.True(db.AddReasonDto(reason));
+            logic = SignInAdministrator();
+
+            logic.Core.ProcessAbsencesToDB(employee.IdEmployees, holiday.AddDays(-1).AddHours(9), holiday.AddDays(1).AddHours(18), reason.IdReasons, "", true, true, Guid.Empty, false, "", true, true, out List<Guid> ids, "", "");
+
+            var days = db.GetAbsencesWithReasonListDto(new List<Guid> { employee.IdEmployees }, holiday.AddDays(-1), holiday.AddDays(2)).Select(x => x.Absence.StartDate.Date).OrderBy(d => d);
+            Assert.Equal(new[] { holiday.AddDays(-1), holiday.AddDays(1) }, days);
+        }
+
         [Fact]
         public void LockedDayRefusesChangesAndKeepsItsResume()
         {
