@@ -196,9 +196,10 @@ public class EfectiveWork : BasePageExtended
         }
         catch (Exception ex)
         {
-            // The exception is logged and swallowed, so the caller still goes on to
+            // The exception is logged and passed on, so the caller does not go on to
             // GenerateReport.
             Log.Error("", ex);
+            throw;
         }
     }
 
@@ -304,6 +305,8 @@ public class EfectiveWork : BasePageExtended
             catch (Exception ex)
             {
                 Log.Error("", ex);
+                ASPxWebDocumentViewer1.Visible = false;
+                ShowAlertBox(Resx.ThereArentDataToGenerateTheReport, "Error");
             }
         }
     }
