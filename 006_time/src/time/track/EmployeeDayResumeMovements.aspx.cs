@@ -201,6 +201,7 @@ namespace time.track
             catch (Exception e)
             {
                 time.track.utils.Shared.Log.Error("", e);
+                throw;
             }
         }
 
@@ -286,6 +287,8 @@ namespace time.track
             catch (Exception ex) 
             {
                 time.track.utils.Shared.Log.Error("", ex);
+                ASPxWebDocumentViewer1.Visible = false;
+                ShowAlertBox(Resx.ThereArentDataToGenerateTheReport, "Error", "");
             }
         }
     }
