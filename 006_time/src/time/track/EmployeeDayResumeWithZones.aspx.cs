@@ -193,6 +193,7 @@ namespace time.track
             catch (Exception e)
             {
                 time.track.utils.Shared.Log.Error("", e);
+                throw;
             }
         }
 
@@ -272,6 +273,8 @@ namespace time.track
             catch (Exception ex)
             {
                 time.track.utils.Shared.Log.Error("", ex);
+                ASPxWebDocumentViewer1.Visible = false;
+                ShowAlertBox(Resx.ThereArentDataToGenerateTheReport, "Error", "");
             }
         }
     }
