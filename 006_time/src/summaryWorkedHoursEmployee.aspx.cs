@@ -411,13 +411,14 @@ public class EmployeeDayResumeFaults : BasePageExtended
         catch (Exception ex)
         {
             Shared.Log.Error("", ex);
+            throw;
         }
     }
 
     private void GenerateReport()
     {
-        // GenerateData swallows its own exceptions, so a failed query ends up here as "no data"
-        // and hides the viewer.
+        // GenerateData passes its exceptions on to the click handler, so a failed query does not
+        // reach this point with the previous run's table.
         if (result == null || result.Rows.Count == 0)
         {
             ASPxWebDocumentViewer1.Visible = false;
@@ -493,6 +494,8 @@ public class EmployeeDayResumeFaults : BasePageExtended
         catch (Exception ex)
         {
             Shared.Log.Error("", ex);
+            ASPxWebDocumentViewer1.Visible = false;
+            ShowAlertBox(Resx.ThereArentDataToGenerateTheReport, "Error", "");
         }
     }
     #endregion
