@@ -103,7 +103,7 @@ public partial class ReportEmployeeDayResumeWithoutSchedule : BasePageExtended
 
     /// <summary>
     /// Fills result and selectedEmployees for the chosen range. Any failure is logged and
-    /// swallowed, so GenerateReport then works on whatever tables are left.
+    /// passed on, so GenerateReport does not run on whatever tables are left.
     /// </summary>
     private void GenerateData()
     {
@@ -153,7 +153,7 @@ public partial class ReportEmployeeDayResumeWithoutSchedule : BasePageExtended
                 ShowAlertBox(Resx.PortalInDemoModeTheDataPresentedMayNotComplyWithTheFiltersApplied, "Info");
             }
         }
-        catch (Exception ex) { Log.Error("", ex); }
+        catch (Exception ex) { Log.Error("", ex); throw; }
     }
 
     /// <summary>
@@ -244,7 +244,12 @@ public partial class ReportEmployeeDayResumeWithoutSchedule : BasePageExtended
                 employeesReport = null;
             }
         }
-        catch (Exception ex) { Log.Error("", ex); }
+        catch (Exception ex)
+        {
+            Log.Error("", ex);
+            ASPxWebDocumentViewer1.Visible = false;
+            ShowAlertBox(Resx.ThereArentDataToGenerateTheReport, "Error");
+        }
     }
     #endregion
 }
