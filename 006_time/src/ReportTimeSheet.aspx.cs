@@ -134,9 +134,10 @@ public partial class ReportTimeSheet : BasePageExtended
         }
         catch (Exception ex)
         {
-            // Errors are logged and swallowed, so GenerateReport still runs and reports no data if
-            // result stayed empty.
+            // Errors are logged and passed on, so GenerateReport does not run on the earlier
+            // results.
             Shared.Log.Error("", ex);
+            throw;
         }
     }
 
@@ -220,6 +221,8 @@ public partial class ReportTimeSheet : BasePageExtended
         catch (Exception ex)
         {
             Shared.Log.Error("", ex);
+            ASPxWebDocumentViewer1.Visible = false;
+            ShowAlertBox(Resx.ThereArentDataToGenerateTheReport, "Error", "");
         }
     }
 } //end_class_ReportTimeSheet
