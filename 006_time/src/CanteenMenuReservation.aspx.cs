@@ -179,9 +179,10 @@ public partial class CanteenMenuReservation : BasePageExtended
         int highlight = 0;
         for (int i = 0; i < weeks.Count; i++)
         {
-            // The week number is taken from day 1, 8, 15, 22 or 29 of the month, not from the
-            // week's own Monday, so it can differ from the number of the interval shown beside it.
-            DateTime dateWeek = new DateTime(selectedYear, selectedMonth, (i * 7) + 1);
+            // The week number is taken from day 1, 8, 15, 22 or 29 of the month (at most its last
+            // day), not from the week's own Monday, so it can differ from the number of the
+            // interval shown beside it.
+            DateTime dateWeek = new DateTime(selectedYear, selectedMonth, Math.Min((i * 7) + 1, DateTime.DaysInMonth(selectedYear, selectedMonth)));
             int numberOfWeek = System.Globalization.CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(
                         dateWeek,
                         System.Globalization.CalendarWeekRule.FirstDay,
@@ -208,19 +209,16 @@ public partial class CanteenMenuReservation : BasePageExtended
     {
         DateTime start = new DateTime(month.Year, month.Month, 1);
         // Moves the calendar start back to the Monday on or before the 1st. Example: if the 1st is
-        // a Wednesday (3), offset is 1 - 3 = -2, so the first week starts two days earlier. If the
-        // 1st is a Sunday (0), offset is +1 and the first week starts on the 2nd, so the 1st is
-        // not in any week.
-        int offset = (int)startOfWeek - (int)month.DayOfWeek;
+        // a Wednesday (3), offset is 1 - 3 - 7 = -9, so the first week starts two days earlier. If
+        // the 1st is a Sunday (0), the first week starts six days earlier.
+        int offset = (int)startOfWeek - (int)month.DayOfWeek - 7;
         DateTime calStart = start.AddDays(offset % 7);
 
         ArrayList weeks = new ArrayList();
 
         DateTime weekDate = calStart;
-        // The week count is the number of 7-day steps from the 1st that stay inside the month: 5
-        // for months of 29 to 31 days, 4 for a 28-day February. It does not depend on which
-        // weekday the 1st falls on.
-        int weekNums = GetNrWeeksInMonth(month.Year, month.Month);
+        // The week count is the number of weeks from that Monday that reach into the month.
+        int weekNums = (DateTime.DaysInMonth(month.Year, month.Month) - offset % 7 + 6) / 7;
         for (int i = 0; i < weekNums; i++)
         {
             if (i > 0)
