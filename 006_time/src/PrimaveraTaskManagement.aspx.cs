@@ -161,9 +161,9 @@ public partial class PrimaveraTaskManagement : BasePageExtended
     {
         try
         {
-            // The name has minute precision, so a second export in the same minute overwrites the
-            // first file.
-            string fileName = "Primavera" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + ".txt";
+            // The name carries the minute and a unique suffix, so two exports in the same minute
+            // write to different paths.
+            string fileName = "Primavera" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + "_" + Guid.NewGuid().ToString("N") + ".txt";
             time.track.utils.Shared.Log.Debug("FileName: " + fileName);
 
             string pathSource = System.IO.Path.Combine(TimeTrackLogic.DownloadsPath, fileName);
