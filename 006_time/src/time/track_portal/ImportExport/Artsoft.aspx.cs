@@ -412,9 +412,9 @@ namespace time.track_portal.ImportExport
                 string titleEs = string.Format(Shared.Rm_GetString("ExportFilesIntegration", "ES"), "Artsoft");
                 TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b859", titlePt, titleEn, titleFr, titleEs, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
 
-                // The file name has minute resolution. A second export of the same type within the
-                // same minute overwrites the earlier file in the downloads folder.
-                string _fileName = "Artsoft_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + ".txt";
+                // The file name carries the minute and a unique suffix, so a second export within
+                // the same minute does not overwrite the earlier file in the downloads folder.
+                string _fileName = "Artsoft_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + "_" + Guid.NewGuid().ToString("N") + ".txt";
 
                 // Type 0 (all) gets no prefix. Spaces are removed only from the extra-hours label.
                 switch (Convert.ToInt32(ASPxRadioButtonList1.Value))
