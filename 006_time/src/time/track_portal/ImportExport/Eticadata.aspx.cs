@@ -405,10 +405,10 @@ namespace time.track_portal.ImportExport
 
                 TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b859", audiCode, audiCodeEN, audiCodeFR, audiCodeES, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
 
-                // The file name has minute resolution. Two exports of the same type in the same
-                // minute share a name, and File.CreateText overwrites an existing file. A type
-                // prefix is added only for extra hours or absences; "all" keeps the bare name.
-                string path = "Eticadata_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + ".txt";
+                // The file name carries the minute and a unique suffix, so two exports in the same
+                // minute write to different files. A type prefix is added only for extra hours or
+                // absences; "all" keeps the bare name.
+                string path = "Eticadata_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + "_" + Guid.NewGuid().ToString("N") + ".txt";
                 switch (Convert.ToInt32(ASPxRadioButtonList1.Value))
                 {
                     case 1:
