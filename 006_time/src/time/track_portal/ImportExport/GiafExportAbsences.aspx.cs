@@ -195,9 +195,9 @@ namespace time.track_portal.ImportExport
         {
             try
             {
-                // The file name has minute precision, so two exports in the same minute share one
-                // name.
-                string nameFile = "GIAF" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + ".txt";
+                // The file name carries the minute and a unique suffix, so two exports in the same
+                // minute get different names.
+                string nameFile = "GIAF" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + "_" + Guid.NewGuid().ToString("N") + ".txt";
                 string createFile = Path.Combine(TimeTrackLogic.DownloadsPath, nameFile);
 
                 GIAF giaf = new GIAF(TimeTrackLogic.Logic);
