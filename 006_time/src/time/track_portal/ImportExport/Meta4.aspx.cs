@@ -287,9 +287,9 @@ namespace time.track_portal.ImportExport
         {
             try
             {
-                // The name has minute resolution, so two exports in the same minute overwrite each
-                // other, as the writer does not append.
-                string filePath = "META4" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + ".xls";
+                // The name carries the minute and a unique suffix, so two exports in the same minute
+                // write to different files.
+                string filePath = "META4" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + "_" + Guid.NewGuid().ToString("N") + ".xls";
                 string fullPath = Path.Combine(TimeTrackLogic.DownloadsPath, filePath);
 
                 time.track.logic.Utils.EnsureDirectoryExists(fullPath);
