@@ -197,9 +197,9 @@ namespace time.track_portal.ImportExport
         {
             try
             {
-                // The name has minute precision, so two exports in the same minute get the same
-                // path.
-                var fileNameConf = "SAP_" + DateTime.Now.ToString("yyyyMMdd_HHmm") + ".csv";
+                // The name carries the minute and a unique suffix, so two exports in the same
+                // minute get different paths.
+                var fileNameConf = "SAP_" + DateTime.Now.ToString("yyyyMMdd_HHmm") + "_" + Guid.NewGuid().ToString("N") + ".csv";
                 var pathConf = System.IO.Path.Combine(TimeTrackLogic.DownloadsPath, fileNameConf);
 
                 sap.GenerateFileAllDataToCsv(pathConf, _finalresult17);
