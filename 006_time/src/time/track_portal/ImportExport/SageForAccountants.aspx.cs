@@ -392,9 +392,9 @@ namespace time.track_portal.ImportExport
                 // an audit entry.
                 TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b859", exportPT, exportEN, exportFR, exportES, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), SystemAuditOrigin.Portal);
 
-                // The file name has minute resolution. A second export in the same minute with the
-                // same type reuses the name, and File.CreateText overwrites the earlier file.
-                var myfile = "SageForAccountants_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + ".txt";
+                // The file name carries the minute and a unique suffix, so two exports in the same
+                // minute write to different files.
+                var myfile = "SageForAccountants_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + "_" + Guid.NewGuid().ToString("N") + ".txt";
                 // Only types 1 (overtime) and 2 (absences) get a prefix. "All" (0) and vacations
                 // (3) use the base name.
                 switch (Convert.ToInt32(ASPxRadioButtonList1.Value))
