@@ -319,7 +319,7 @@ namespace time.track_portal.ImportExport
                 StreamWriter sw;
 
                 //build file name
-                var fileNameConf = "Sendys" + time.track.logic.Resources.Localization.Resx.Absences + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + ".txt";
+                var fileNameConf = "Sendys" + time.track.logic.Resources.Localization.Resx.Absences + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + "_" + Guid.NewGuid().ToString("N") + ".txt";
 
                 //the path for file storage
                 var pathConf = System.IO.Path.Combine(TimeTrackLogic.DownloadsPath, fileNameConf);
