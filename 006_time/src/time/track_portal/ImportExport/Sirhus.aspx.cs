@@ -479,10 +479,10 @@ namespace time.track_portal.ImportExport
             try
             {
                 StreamWriter sw;
-                // The name changes only once per minute, so two exports in the same minute reuse
-                // the same name, and File.CreateText overwrites the earlier file. The content is
-                // plain semicolon-separated text despite the .xls extension.
-                string fileName = "siRHus" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + ".xls";
+                // The name carries the minute and a unique suffix, so two exports in the same minute
+                // use different names. The content is plain semicolon-separated text despite the
+                // .xls extension.
+                string fileName = "siRHus" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + "_" + Guid.NewGuid().ToString("N") + ".xls";
                 string filePath = Path.Combine(TimeTrackLogic.DownloadsPath, fileName);
 
                 // The downloads folder is created if needed before the file is opened.
