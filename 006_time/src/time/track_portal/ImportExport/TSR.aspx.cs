@@ -348,9 +348,9 @@ namespace time.track_portal.ImportExport
 
                 TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b859", auditPt, auditEn, auditFr, auditEs, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
 
-                // The timestamp is taken to the minute, so two exports of the same type within one
-                // minute use the same name and the second one overwrites the first.
-                string fileName = "TSR_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + ".txt";
+                // The name carries the minute and a unique suffix, so two exports within one minute
+                // use different names.
+                string fileName = "TSR_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + "_" + Guid.NewGuid().ToString("N") + ".txt";
                 // Value "0" (both types) adds no prefix to the file name.
                 switch (Convert.ToInt32(ASPxRadioButtonList1.Value))
                 {
