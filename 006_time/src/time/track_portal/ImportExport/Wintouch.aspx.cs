@@ -978,9 +978,9 @@ namespace time.track_portal.ImportExport
         {
             try
             {
-                // The timestamp goes only to the minute, so two exports of the same type within
-                // one minute produce the same file name.
-                string namefile = "Wintouch" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + ".txt";
+                // The name carries the minute and a unique suffix, so two exports within one
+                // minute produce different file names.
+                string namefile = "Wintouch" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + "_" + Guid.NewGuid().ToString("N") + ".txt";
                 // Radio values are "0" for all, "1" for extra hours, "2" for absences and "3" for
                 // vacations. Only the extra-hours and absences exports get a prefix on the file
                 // name.
