@@ -147,6 +147,7 @@ namespace TimeTrack.Tests
         [InlineData(typeof(time.track_portal.ImportExport.Eticadata), "RH{0};11032024;S{0};004.00", "RH{1};11032024;S{1};004.00")]
         [InlineData(typeof(GiafExportAbsences), "H;RH{0};12-03-2024;H{0};2.00", "F;RH{1};11-03-2024;S{1};4.00")]
         [InlineData(typeof(MedidataVacations), "{0}|2024/03/20|2024/03/21|2.0|", "{1}|2024/03/20|2024/03/21|2.0|")]
+        [InlineData(typeof(MinimalExportMovements), "RH{0};2024-03-12;08:00:00;X;;2024-03-1208:00:00;PD;2024-03-12", "RH{1};2024-03-12;18:00:00;X;;2024-03-1218:00:00;PD;2024-03-12")]
         [InlineData(typeof(Phc), "RH{0} Emp {0}            2024-03-11 01 0000000040", "RH{1} Emp {1}            2024-03-11 01 0000000040")]
         [InlineData(typeof(PrimaveraTaskManagement), "RH{0};2024-03-13 09:00:00;2;T{0}", "RH{1};2024-03-13 11:30:00;3;T{1}")]
         [InlineData(typeof(SAPExportChangeScale), "{0};RH{0};Emp {0};P{0};Escala {0};20240301;20240331", "{1};RH{1};Emp {1};P{1};Escala {1};20240301;20240331")]
