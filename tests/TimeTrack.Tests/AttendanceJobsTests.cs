@@ -225,6 +225,28 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void OvertimeSummary_ExtraHoursOfADayWithoutLatenessListed()
+        {
+            var employee = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
+            string idSchedule = NewSchedule(browser);
+            GiveScheduleForMonth(employee, idSchedule, 2025, 4);
+            AddClocking(browser, employee, "09/04/2025", "09:00", EntryWork);
+            AddClocking(browser, employee, "09/04/2025", "19:00", ExitWork);
+            WorkResumeOfDay(browser, employee, "09/04/2025");
+            var day = new DateTime(2025, 4, 9);
+            var resume = dl.GetWorkResume(day, day, employee.IdEmployees.ToString(), false, false, false, false, false, false).Rows[0];
+            Assert.False(Convert.ToBoolean(resume["late"]));
+            Assert.Equal(120, Convert.ToInt32(resume["HoursExtra"]));
+
+            browser.Get("Employees/EmployeeOvertimeSummaryConsult.aspx");
+            browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "01/04/2025" }, { "ASPxDateEdit2", "30/04/2025" } }, "ASPxButtonConsult");
+            string row = RowOf(browser.Html, resume["idWorkResume"].ToString());
+            Assert.Contains(employee.Name, row);
+            Assert.Contains("02:00", row);
+        }
+
+        [Fact]
         public void PackageHours_RefusedByItsModule_ApprovedAndDiscardedFromBehindTheCheck()
         {
             var employee = MovementPanelsTests.NewEmployee();
