@@ -93,6 +93,23 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void CanteenReservationList_WeeksOfAMonthStartingOnSundayCoverItsFirstAndLastDays()
+        {
+            // A month of this year whose 1st is a Sunday (every year has one).
+            int year = DateTime.Today.Year;
+            DateTime first = Enumerable.Range(1, 12).Select(m => new DateTime(year, m, 1)).First(d => d.DayOfWeek == DayOfWeek.Sunday);
+            DateTime last = first.AddMonths(1).AddDays(-1);
+            var browser = portal.SignedIn();
+            browser.Get("Canteen/ListCanteenMenuReservation.aspx");
+            browser.Post(new Dictionary<string, string> { { "ASPxComboBoxYear", year.ToString() }, { "ASPxComboBoxMonth", first.Month.ToString() } }, "ASPxComboBoxMonth");
+            string weeks = Regex.Match(browser.Html, @"<select name=""[^""]*ASPxComboBoxWeek""[^>]*>(.*?)</select>", RegexOptions.Singleline).Groups[1].Value;
+            var intervals = Regex.Matches(weeks, @"(\d{4}-\d\d-\d\d) - (\d{4}-\d\d-\d\d)").Cast<Match>()
+                .Select(m => (DateTime.ParseExact(m.Groups[1].Value, "yyyy-MM-dd", null), DateTime.ParseExact(m.Groups[2].Value, "yyyy-MM-dd", null))).ToList();
+            Assert.Contains(intervals, w => w.Item1 <= first && first <= w.Item2);
+            Assert.Contains(intervals, w => w.Item1 <= last && last <= w.Item2);
+        }
+
+        [Fact]
         public void Canteen_PlateTypePlateWeekMenuReservationAndReport()
         {
             var employee = MovementPanelsTests.NewEmployee();
