@@ -130,6 +130,24 @@ namespace TimeTrack.Tests
             var day = new DateTime(2025, 5, 6);
             Assert.True(Convert.ToBoolean(dl.GetWorkResume(day, day, employee.IdEmployees.ToString(), false, false, false, false, false, false).Rows.Cast<System.Data.DataRow>().Single()["validatedForExport"]));
         }
+
+        [Fact]
+        public void TaskClockings_OfAWorkDay_ShownInTheirWeekInTheWeekView()
+        {
+            var employee = MovementPanelsTests.NewEmployee();
+            var task = new TaskManagementDto { Code = "T" + Guid.NewGuid().ToString("N").Substring(0, 6), Name = Unique("Tarefa"), Active = 1 };
+            Assert.True(db.AddTaskManagementDto(task));
+            var dl = new DataLayer.DataLayer("", "", Connection, false);
+            foreach (var clocking in new[] { Tuple.Create(8, EntryWork), Tuple.Create(12, ExitWork) })
+                Assert.NotEqual("-1", dl.addMoviment(new DateTime(2025, 5, 6, clocking.Item1, 0, 0), employee.IdEmployees.ToString(), clocking.Item2, "1b427d1e-48e0-43b4-b960-30020af78eaa", "", "", "", task.Code, "", "", true, true));
+            var browser = new Browser(portal.BaseUrl);
+            portal.SignIn(browser);
+
+            // TaskManagementMovementsWeekView: the week of Tuesday 6 May 2025, from Monday the 5th.
+            browser.Get("TaskManagement/TaskManagementMovementsWeekView.aspx");
+            browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEditWeek", "06/05/2025" } }, "ASPxButton2");
+            Assert.Matches("<td>2025-05-06</td><td>08:00; 12:00; </td><td>[^<]*</td><td>04:00</td><td>" + Regex.Escape(task.Name) + "</td>", browser.Html);
+        }
     }
 
     /// <summary>Telework sits behind its licence module (never licensed): ListMovementsTelework tried from behind the check, on the test database.</summary>
