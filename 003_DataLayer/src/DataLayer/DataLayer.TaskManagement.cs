@@ -515,10 +515,11 @@ namespace DataLayer
             return WithMinutes(GetDataTable(sql + " ORDER BY tmm.startDate", new { IdSectors = G(p1), IdDepartment = G(idDepartment) }));
         }
 
-        /// <summary>The tasks with finished work to validate: p1 also the approved work, p2 also the running work.</summary>
+        /// <summary>The tasks with finished work to validate: p1 also the approved work, p2 also the running work; hasTasksToApprove while some work waits.</summary>
         public DataTable GetTaskManagementSectorsValidation(bool p1, bool p2)
         {
-            return GetDataTable(@"SELECT tm.idTaskManagement, tm.code, tm.codeAuxiliar, tm.name, tm.observations FROM TaskManagement tm
+            return GetDataTable(@"SELECT tm.idTaskManagement, tm.code, tm.codeAuxiliar, tm.name, tm.observations,
+                CASE WHEN EXISTS (SELECT 1 FROM TaskManagementEmployeesOrMachinesMovements tma WHERE tma.deletedAt IS NULL AND tma.idTaskManagement = tm.idTaskManagement AND tma.approved = 0) THEN 1 ELSE 0 END AS hasTasksToApprove FROM TaskManagement tm
                 WHERE tm.deletedAt IS NULL AND EXISTS (SELECT 1 FROM TaskManagementEmployeesOrMachinesMovements tmm WHERE tmm.deletedAt IS NULL AND tmm.idTaskManagement = tm.idTaskManagement" +
                 (p1 ? "" : " AND tmm.approved = 0") + (p2 ? "" : " AND tmm.done = 1") + ") ORDER BY tm.code");
         }
