@@ -43,6 +43,23 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void Schedule_BreakAddedThenDeletedBeforeTheSave_IsNotStored()
+        {
+            var browser = portal.SignedIn();
+            string name = "S" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            browser.Get("Schedules/ScheduleDetails.aspx");
+            browser.Post(new Dictionary<string, string> { { "__EVENTARGUMENT", "New" } }, "ASPxGridView1");
+            browser.Post(new Dictionary<string, string> { { "ASPxGridView1$E1", "12:30" }, { "ASPxGridView1$E2", "13:30" }, { "ASPxGridView1$E4", "01:00" }, { "__EVENTARGUMENT", "Update" } }, "ASPxGridView1");
+            // The row's Delete (the grid's own, as the row's delete button posts it), then the plan saved.
+            string row = System.Text.RegularExpressions.Regex.Match(browser.Html, @"ASPxGridView1\$S"" value=""(\d+)"" />(?:(?!</tr>).)*12:30", System.Text.RegularExpressions.RegexOptions.Singleline).Groups[1].Value;
+            browser.Post(new Dictionary<string, string> { { "__EVENTARGUMENT", "Delete:" + row } }, "ASPxGridView1");
+            Assert.DoesNotContain("12:30", browser.Html);
+            browser.Post(new Dictionary<string, string> { { "ASPxTextBoxName", name }, { "ASPxTimeEditWorkHours", "08:00" }, { "ASPxTimeEditEntryHour", "09:00" }, { "ASPxTimeEditExitHour", "18:00" }, { "ASPxCheckBoxAvailableToAll", "true" } }, "ButtonSave");
+            Assert.Contains(HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.DailyPlanSuccessfullyAdded), browser.Html);
+            Assert.Empty(dl.getSchedulesBreaks(dl.GetScheduleByName(name).Rows[0]["idSchedules"].ToString()).Rows);
+        }
+
+        [Fact]
         public void ScheduleChange_RequestedInChangeWorkPlaneThenApprovedInSchedulesChangesList()
         {
             var employee = MovementPanelsTests.NewEmployee();
