@@ -73,5 +73,40 @@ namespace TimeTrack.Tests
                 db.UpdateParameterDto(parameter);
             }
         }
+
+        [Fact]
+        public void SavedAgain_UnderADepartmentLimitOfOne_KeepsTheEmployeesOwnDay()
+        {
+            // One employee of a department may be off on a day; the employee's own day does not count against it.
+            var parameters = db.GetAllParameterDto().Where(p => p.Name == "vacationsWithoutSchedule" || p.Name == "limitDepartmentVacations").ToList();
+            var old = parameters.Select(p => p.Value).ToList();
+            foreach (var p in parameters) { p.Value = p.Name == "vacationsWithoutSchedule" ? "True" : "1"; Assert.True(db.UpdateParameterDto(p)); }
+            try
+            {
+                var department = new DepartmentDto { Name = "V" + Guid.NewGuid().ToString("N").Substring(0, 8), IdFather = Oids.idDepartment };
+                Assert.True(db.AddDepartmentDto(department));
+                var employee = MovementPanelsTests.NewEmployee(department: department.IdDepartment);
+                var browser = new Browser(portal.BaseUrl);
+                portal.SignIn(browser);
+                browser.Get("AbsencesVacations/Vacations.aspx");
+                browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$F", employee.IdEmployees.ToString() } }, "ASPxButtonConsult");
+
+                var monday = new DateTime(DateTime.Now.Year, 12, 1);
+                while (monday.DayOfWeek != DayOfWeek.Monday) monday = monday.AddDays(1);
+                var days = Regex.Match(browser.Html, "name=\"[^\"]*ASPxTextBoxMonth12Vacations\"[^>]*value=\"([^\"]*)\"").Groups[1].Value.Split(',');
+                days[monday.Day - 1] = "3";
+                browser.Post(new Dictionary<string, string> { { "ASPxTextBoxMonth12Vacations", string.Join(",", days) } }, "ButtonSave");
+                Assert.Single(dl.getEmployeeVacationsByPeriod(employee.IdEmployees.ToString(), monday, monday.AddDays(1)).Rows);
+
+                // The calendar saved again as it shows, a second later: the day stays booked.
+                System.Threading.Thread.Sleep(1100);
+                browser.Post(new Dictionary<string, string>(), "ButtonSave");
+                Assert.Single(dl.getEmployeeVacationsByPeriod(employee.IdEmployees.ToString(), monday, monday.AddDays(1)).Rows);
+            }
+            finally
+            {
+                for (int i = 0; i < parameters.Count; i++) { parameters[i].Value = old[i]; db.UpdateParameterDto(parameters[i]); }
+            }
+        }
     }
 }
