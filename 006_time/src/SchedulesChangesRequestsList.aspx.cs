@@ -187,7 +187,7 @@ public class SchedulesChangesRequestsList : BasePageExtended
             if (StatusSuperior == 0)
             {
                 imagePendingSuperior.Visible = true;
-                ButtonAprovarSuperior.Visible = true;
+                ButtonAprovarSuperior.Visible = !TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool;
                 ButtonRecusarSuperior.Visible = true;
             }
             else if (StatusSuperior == 1)
@@ -264,6 +264,8 @@ public class SchedulesChangesRequestsList : BasePageExtended
     protected void ButtonAprovarSuperior_Command(object sender, CommandEventArgs e)
     {
         string id = e.CommandArgument.ToString();
+
+        if (TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool) return;
 
         TimeTrackLogic.Logic.DbMethods.UpdateSchedulesChangesRequestStatusSuperior(id, 1);
 
