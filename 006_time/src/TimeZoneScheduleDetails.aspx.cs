@@ -72,14 +72,14 @@ public class TimeZoneScheduleDetails : BasePageExtended
                     var item = TimeTrackLogic.Logic.Database.GetTimeZoneDto(id);
                     if (item is null)
                     {
-                        ShowAlertBox("Horário não encontrado!", "Warning", "TimeZoneScheduleList.aspx");
+                        ShowAlertBox("Horário não encontrado!", "Warning", "TimeZoneScheduleList.aspx?option=" + option);
                         return;
                     }
                     BindDetails(item);
                 }
                 else
                 {
-                    ShowAlertBox("O id não é válido!", "Warning", "TimeZoneScheduleList.aspx");
+                    ShowAlertBox("O id não é válido!", "Warning", "TimeZoneScheduleList.aspx?option=" + option);
                 }
             }
         }
@@ -337,11 +337,11 @@ public class TimeZoneScheduleDetails : BasePageExtended
 
             if (isNew)
             {
-                ShowAlertBox(Resx.SuccessfullyAdded, "Success", "TimeZoneScheduleList.aspx");
+                ShowAlertBox(Resx.SuccessfullyAdded, "Success", "TimeZoneScheduleList.aspx?option=" + option);
             }
             else
             {
-                ShowAlertBox(Resx.UpdateSuccessfullyM, "Success", "TimeZoneScheduleList.aspx");
+                ShowAlertBox(Resx.UpdateSuccessfullyM, "Success", "TimeZoneScheduleList.aspx?option=" + option);
             }
 
             // Two rows are equal when all eight day columns hold the same id or are both null.
@@ -431,6 +431,6 @@ public class TimeZoneScheduleDetails : BasePageExtended
 
     protected void ButtonBack_Click(object sender, EventArgs e)
     {
-        Response.Redirect("TimeZoneScheduleList.aspx");
+        Response.Redirect("TimeZoneScheduleList.aspx?option=" + option);
     }
 }
