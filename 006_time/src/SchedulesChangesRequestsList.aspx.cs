@@ -172,7 +172,7 @@ public class SchedulesChangesRequestsList : BasePageExtended
             if (Status == 0)
             {
                 imagePending.Visible = true;
-                buttonAprovar.Visible = true;
+                buttonAprovar.Visible = e.GetValue("idEmployeesRequest").ToString() != TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString();
                 buttonRecusar.Visible = true;
             }
             else if (Status == 1)
@@ -218,6 +218,8 @@ public class SchedulesChangesRequestsList : BasePageExtended
     protected void ButtonAprovar_Command(object sender, CommandEventArgs e)
     {
         string id = e.CommandArgument.ToString();
+
+        if (DtSchedulesChangesRequestsList.Select(string.Format("id = '{0}' AND idEmployeesRequest = '{1}'", id, TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees)).Length > 0) return;
 
         TimeTrackLogic.Logic.DbMethods.UpdateSchedulesChangesRequestStatus(id, 1);
 
