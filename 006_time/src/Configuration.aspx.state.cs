@@ -308,6 +308,7 @@ public partial class Configuration
         ASPxCheckBoxPermitDiscountFullDayOfAbsence.Checked = parameters.HourPackagePermitDiscountFullDayOfAbsence;
         SelectDays(ASPxDropDownEdit1, "listBox", parameters.HourPackageDayToUse);
         SelectDays(ASPxDropDownEditDaysToUsePackageHoursNegative, "listBoxDaysToUsePackageHoursNegative", parameters.HourPackageDayToUseNegative);
+        SelectDays(ASPxDropDownEditHourPackageDaysToUseNumberOfMinutesToAccumulateForEachExtraHours, "listBoxHourPackageDaysToUseNumberOfMinutesToAccumulateForEachExtraHours", parameters.HourPackageDaysToUseNumberOfMinutesToAccumulateForEachExtraHours);
         ASPxCheckBoxAutomaticallyApproved.Checked = parameters.HoursPackageAutomaticallyApproved;
         ASPxCheckBoxShowExtraHours.Checked = parameters.HourPackageShowExtraHours;
         ASPxCheckBoxNegativeValues.Checked = parameters.HoursPackageNegativeValues;
