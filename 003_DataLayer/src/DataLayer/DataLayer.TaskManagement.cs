@@ -496,7 +496,7 @@ namespace DataLayer
         }
 
         /// <summary>
-        /// The work in the sector p1 of the department's (or the listed) employees (id = the work), with
+        /// The work in the sector p1 of the departments' (list) or the listed employees (id = the work), with
         /// the task; p4 also the finished work, p5 also the tasks done in the sector.
         /// </summary>
         public DataTable GetTaskManagementSectorsGridInformation(string p1, string idDepartment, string idEmployees, bool p4, bool p5)
@@ -505,7 +505,7 @@ namespace DataLayer
                 .Replace("LEFT JOIN Sectors s", "LEFT JOIN TaskManagementSectors tms ON tms.idTaskManagement = tmm.idTaskManagement AND tms.idSectors = tmm.idSectors AND tms.deletedAt IS NULL LEFT JOIN Sectors s") +
                 "AND tmm.idSectors = @IdSectors";
             if (!string.IsNullOrEmpty(idDepartment))
-                sql += " AND e.idDepartment = @IdDepartment";
+                sql += " AND e.idDepartment IN (" + InList(idDepartment) + ")";
             if (!string.IsNullOrEmpty(idEmployees))
                 sql += " AND tmm.idEmployees IN (" + InList(idEmployees) + ")";
             if (!p4)
