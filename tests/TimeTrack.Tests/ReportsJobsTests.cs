@@ -200,6 +200,30 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void ReportEmployeesSchedule_OfAnOwnDataProfile_LeavesItsEmployeesAsTheSignInLoadedThem()
+        {
+            // An employee signed in on a profile that sees its own data only, with the employees the sign-in loads for its user.
+            var employee = MovementPanelsTests.NewEmployee();
+            var user = MovementPanelsTests.NewUser(employee, "admin", onlyIsData: true, functions: Oids.idFunctionstimetrackPortalReportsWeekScale);
+            var logic = ImportFileTests.SignedInLogic(connection);
+            logic.LoadEmployeeDetails("Portal", user);
+            logic.Parameters.AllAuxTab = logic.DbMethods.getAllAuxTables(user.IdUsers.ToString());
+            logic.Parameters.LoadAuxiliarParameters();
+
+            // The weekly scale of this month's first week, from behind the scales module's check.
+            var page = ImportFileTests.NewPage<time.track.ReportEmployeesSchedule>(logic);
+            ImportFileTests.SelectInTree(page, employee);
+            ImportFileTests.Call(page, "InitData");
+            ImportFileTests.Click(page, "ButtonGerar_Click");
+            var html = new StringWriter();
+            ImportFileTests.Field<DevExpress.XtraReports.Web.ASPxWebDocumentViewer>(page, "ASPxWebDocumentViewer1").RenderControl(new System.Web.UI.HtmlTextWriter(html));
+            Assert.Contains(employee.Name, WebUtility.HtmlDecode(html.ToString()));
+
+            // The next report (or page) still has the employee.
+            Assert.Equal(new[] { employee.IdEmployees.ToString() }, logic.Parameters.AllAuxTab.Employees.Rows.Cast<DataRow>().Select(r => r["idEmployees"].ToString()));
+        }
+
+        [Fact]
         public void SGA_ARecalculatedDayShowsItsSchedule()
         {
             var browser = new Browser(portal.BaseUrl);
