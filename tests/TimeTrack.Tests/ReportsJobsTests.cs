@@ -224,6 +224,25 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void ReportEmployeesAbsences_AnAbsenceBegunBeforeThePeriod_CountsOnlyItsDaysInThePeriod()
+        {
+            // An approved absence of 8 hours a day from 3 to 5 June 2025, reported from the 4th to the 10th.
+            var employee = MovementPanelsTests.NewEmployee();
+            var db = new DataLayerDtos(connection, "");
+            var reason = new ReasonDto { Name = "Formação " + employee.Name, Abbreviation = "FO" };
+            Assert.True(db.AddReasonDto(reason));
+            Assert.True(db.AddAbsenceDto(new AbsenceDto { IdEmployees = employee.IdEmployees, Reason = reason.IdReasons, StartDate = new DateTime(2025, 6, 3, 9, 0, 0), EndDate = new DateTime(2025, 6, 5, 18, 0, 0), NumberDays = 3, Hours = 8, Approved = true, DateOfProccess = DateTime.Now }));
+
+            var browser = new Browser(portal.BaseUrl);
+            portal.SignIn(browser);
+            browser.Get("AbsencesVacations/ReportEmployeesAbsences.aspx");
+            string html = WebUtility.HtmlDecode(browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "04/06/2025" }, { "ASPxDateEdit2", "10/06/2025" } }, "ASPxButtonReport"));
+            var columns = Regex.Match(html, @"<div>(idEmployees \| [^<]*)</div>").Groups[1].Value.Split(new[] { " | " }, StringSplitOptions.None).ToList();
+            var cells = Regex.Matches(Regex.Match(html, @"<div class=""DetailBand"">(?:(?!DetailBand).)*" + employee.Name + ".*?</div></div>").Value, "<div>(.*?)</div>").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+            Assert.Equal(new[] { " J-3D 8:0", " J-3D 8:0", "", "16:0" }, new[] { "gridColumnEmployeeDay4", "gridColumnEmployeeDay5", "gridColumnEmployeeDay6", "justAbsences" }.Select(c => cells[columns.IndexOf(c)]));
+        }
+
+        [Fact]
         public void SGA_ARecalculatedDayShowsItsSchedule()
         {
             var browser = new Browser(portal.BaseUrl);
