@@ -221,6 +221,20 @@ namespace TimeTrack.Tests
             Assert.Contains(name, portal.SignedIn().Get("Configurations/Configuration.aspx"));
         }
 
+        // The hour bank's days for the minutes per extra hour: only Monday (2) ticked and saved, then shown ticked alone after a new sign-in.
+        [Fact]
+        public void ConfigurationSavesTheDaysOfTheMinutesPerExtraHourAndShowsThemBack()
+        {
+            const string list = "listBoxHourPackageDaysToUseNumberOfMinutesToAccumulateForEachExtraHours";
+            var browser = portal.SignedIn();
+            browser.Get("Configurations/Configuration.aspx");
+            browser.Post(new Dictionary<string, string> { { list, "2" } }, "ButtonSave");
+
+            var ticked = Regex.Matches(portal.SignedIn().Get("Configurations/Configuration.aspx"), @"<input type=""checkbox"" name=""[^""]*\$" + list + @"""[^>]*>")
+                .Cast<Match>().Where(m => m.Value.Contains("checked")).Select(m => Regex.Match(m.Value, @"value=""([^""]*)""").Groups[1].Value);
+            Assert.Equal(new[] { "2" }, ticked);
+        }
+
         [Fact]
         public void DepartmentIsRefusedWithoutNameThenCreatedEditedAndDeleted()
         {
