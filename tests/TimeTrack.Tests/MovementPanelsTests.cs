@@ -197,5 +197,41 @@ namespace TimeTrack.Tests
             Assert.Equal(employee.IdEmployees, changed.IdEmployees);
             Assert.Empty(dl.GetTaskManagementEmployeesOrMachinesMovements(employee.IdEmployees.ToString(), "", task.IdTaskManagement.ToString(), sector.IdSectors.ToString()).Rows);
         }
+
+        [Fact]
+        public void SectorsMovements_TheAdministratorSeesTheSectorsWork_AManagerOnlyHisDepartmentsWork()
+        {
+            // Two employees of two departments at work on a task in a sector; a manager (not an administrator) of the first
+            // department and of a third one.
+            var departments = Enumerable.Range(0, 3).Select(i => Guid.NewGuid().ToString("N").Substring(0, 8)).Select(tag => new DepartmentDto { Name = "D" + tag, Code = tag, IdFather = Oids.idDepartment }).ToList();
+            Assert.All(departments, d => Assert.True(db.AddDepartmentDto(d)));
+            var ours = NewEmployee(department: departments[0].IdDepartment);
+            var theirs = NewEmployee(department: departments[1].IdDepartment);
+            var sector = new SectorDto { Name = "S" + Guid.NewGuid().ToString("N").Substring(0, 8) };
+            var task = new TaskManagementDto { Code = "T" + Guid.NewGuid().ToString("N").Substring(0, 6), Name = "Montagem", Active = 1 };
+            Assert.True(db.AddSectorDto(sector) && db.AddTaskManagementDto(task));
+            foreach (var employee in new[] { ours, theirs })
+                Assert.True(db.AddTaskManagementEmployeeOrMachineMovementDto(new TaskManagementEmployeeOrMachineMovementDto { IdTaskManagement = task.IdTaskManagement, IdEmployees = employee.IdEmployees, IdSectors = sector.IdSectors, StartDate = new DateTime(2025, 5, 6, 8, 0, 0) }));
+            var manager = NewUser(NewEmployee(department: departments[0].IdDepartment), "admin", functions: Oids.idFunctionstimetrackPortalMovimentsUpdate);
+            Assert.True(db.AddUserDepartmentDto(new UserDepartmentDto { IdUsers = manager.IdUsers, IdDepartment = departments[0].IdDepartment }));
+            Assert.True(db.AddUserDepartmentDto(new UserDepartmentDto { IdUsers = manager.IdUsers, IdDepartment = departments[2].IdDepartment }));
+
+            // The sector chosen and consulted (from behind the task module's check), as signed in.
+            List<string> WorkSeen(Logic logic)
+            {
+                var page = ImportFileTests.NewPage<time.track.portal.TaskManagement_SectorsMovements>(logic);
+                var sectors = ImportFileTests.Field<DevExpress.Web.ASPxComboBox>(page, "ASPxComboBoxSector");
+                sectors.Items.Add(sector.Name, sector.IdSectors.ToString());
+                sectors.Value = sector.IdSectors.ToString();
+                ImportFileTests.Click(page, "ButtonConsult_Click");
+                return ((DataTable)page.Session["dtSectorsMovements"]).Rows.Cast<DataRow>().Select(r => r["employee"].ToString()).ToList();
+            }
+
+            Assert.Equal(new[] { ours.Name, theirs.Name }.OrderBy(n => n), WorkSeen(ImportFileTests.SignedInLogic(connection, details: true)).OrderBy(n => n));
+            var managers = ImportFileTests.SignedInLogic(connection);
+            managers.LoadEmployeeDetails("Portal", manager);
+            managers.LoadDetails(true);
+            Assert.Equal(new[] { ours.Name }, WorkSeen(managers));
+        }
     }
 }
