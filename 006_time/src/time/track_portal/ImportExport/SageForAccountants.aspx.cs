@@ -300,16 +300,16 @@ namespace time.track_portal.ImportExport
                                 {
                                     if (tempworkTime.Minutes > 30)
                                     {
-                                        time1 = (tempworkTime.Hours + 1) + ",0";
+                                        time1 = ((int)tempworkTime.TotalHours + 1) + ",0";
                                     }
                                     else
                                     {
-                                        time1 = tempworkTime.Hours + ",5";
+                                        time1 = (int)tempworkTime.TotalHours + ",5";
                                     }
                                 }
                                 else
                                 {
-                                    time1 = tempworkTime.Hours + ",0";
+                                    time1 = (int)tempworkTime.TotalHours + ",0";
                                 }
                                 _finalresult3.Rows[_finalresult3.Rows.Count - 1]["Duracao"] = time1;
                             }
