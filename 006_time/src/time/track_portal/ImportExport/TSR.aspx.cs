@@ -290,22 +290,21 @@ namespace time.track_portal.ImportExport
                                             // Absence time is rounded to half hours. Zero minutes
                                             // gives ",0", 1–30 minutes gives ",5", and 31–59
                                             // minutes rounds up to the next hour. For example,
-                                            // 2h20 becomes "2,5" and 2h45 becomes "3,0". Hours
-                                            // above 23 spill into days, so sp.Hours drops them.
+                                            // 2h20 becomes "2,5" and 2h45 becomes "3,0".
                                             if (sp.Minutes != 0)
                                             {
                                                 if (sp.Minutes > 30)
                                                 {
-                                                    aux = (sp.Hours + 1).ToString() + ",0";
+                                                    aux = ((int)sp.TotalHours + 1).ToString() + ",0";
                                                 }
                                                 else
                                                 {
-                                                    aux = sp.Hours.ToString() + ",5";
+                                                    aux = ((int)sp.TotalHours).ToString() + ",5";
                                                 }
                                             }
                                             else
                                             {
-                                                aux = sp.Hours.ToString() + ",0";
+                                                aux = ((int)sp.TotalHours).ToString() + ",0";
                                             }
 
                                             _finalresult6.Rows[_finalresult6.Rows.Count - 1]["Duracao"] = aux;
