@@ -269,9 +269,8 @@ namespace time.track_portal.ImportExport
                 generateFileDrarilin(strFileName, (DataTable)ASPxGridView1.DataSource);
 
                 FileInfo oFileInfo = new System.IO.FileInfo(strFileName);
-                // The download window only opens if the file exists. The success alert still shows
-                // even when writing failed inside generateFileDrarilin, because that method logs
-                // errors and does not rethrow them.
+                // The download window only opens if the file exists. A write error inside
+                // generateFileDrarilin is logged and passed on, so the error alert shows instead.
                 if (oFileInfo.Exists)
                 {
                     string strFileUrl = TimeTrackLogic.DownloadsUrl + oFileInfo.Name;
@@ -320,15 +319,17 @@ namespace time.track_portal.ImportExport
                 catch (Exception ex)
                 {
                     time.track.utils.Shared.Log.Error("BuildConfFile1", ex);
+                    objStreamWriter.Close();
+                    throw;
                 }
-                // The writer is closed after the loop even if writing a row threw an exception, so
-                // the lines written before the error are flushed.
+                // The writer is closed after the loop.
                 if (objStreamWriter != null)
                     objStreamWriter.Close();
             }
             catch (Exception ex)
             {
                 time.track.utils.Shared.Log.Error("BuildConfFile1", ex);
+                throw;
             }
         }
     }
