@@ -127,7 +127,8 @@ namespace time.track_portal.ImportExport
                 var serverPath = Server.MapPath("~");
                 // A separator is added only when MapPath did not already end with one.
                 if (!serverPath.EndsWith(@"\")) serverPath += @"\";
-                var dir = serverPath + @"Downloads\";
+                var folder = Guid.NewGuid().ToString("N");
+                var dir = serverPath + @"Downloads\" + folder + @"\";
                 try
                 {
                     // Failures are only logged; the write below surfaces a missing folder through
@@ -139,7 +140,7 @@ namespace time.track_portal.ImportExport
                     Log.Error("", exc);
                 }
 
-                // A fixed file name, so each export overwrites the previous file.
+                // A fixed file name inside a per-export folder, so exports do not overwrite each other.
                 var fileName = "5_contigentes.txt";
 
                 sap.generateFileVacations(dir + fileName, _finalresult28);
@@ -149,7 +150,7 @@ namespace time.track_portal.ImportExport
                 // that did not throw.
                 if (fi.Exists)
                 {
-                    var url = TimeTrackLogic.PortalUrl + "Downloads/" + fi.Name;
+                    var url = TimeTrackLogic.PortalUrl + "Downloads/" + folder + "/" + fi.Name;
                     ScriptManager.RegisterStartupScript(this, GetType(), "OpenWindow", "window.open('" + url + "','_blank');", true);
                 }
                 ShowAlertBox(Resources.Localization.Resx.FileCreatedSuccess, "Success");
