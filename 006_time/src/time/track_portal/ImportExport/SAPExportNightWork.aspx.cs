@@ -141,12 +141,14 @@ namespace time.track_portal.ImportExport
                 {
                     Log.Error("", e);
                 }
-                var fileName = "7_TrabalhoNocturno.txt";
+                var folderName = Guid.NewGuid().ToString("N");
+                Directory.CreateDirectory(filePathNet + folderName);
+                var fileName = folderName + @"\7_TrabalhoNocturno.txt";
                 sap.generateFileNightWork(filePathNet + fileName, _finalresult30);
                 var file = new FileInfo(filePathNet + fileName);
                 if (file.Exists)
                 {
-                    string url = TimeTrackLogic.PortalUrl + "Downloads/" + file.Name;
+                    string url = TimeTrackLogic.PortalUrl + "Downloads/" + folderName + "/" + file.Name;
                     ScriptManager.RegisterStartupScript(this, this.GetType(), "OpenWindow", "window.open('" + url + "','_blank');", true);
                 }
                 ShowAlertBox(Resx.FileCreatedSuccess, "Success");
