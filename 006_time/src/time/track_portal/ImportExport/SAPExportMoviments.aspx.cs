@@ -144,12 +144,14 @@ namespace time.track_portal.ImportExport
                 {
                     Log.Error("", e);
                 }
-                var fileName = "8_marcacoes.txt";
+                var folderName = Guid.NewGuid().ToString("N");
+                Directory.CreateDirectory(filePathNet + folderName);
+                var fileName = folderName + @"\8_marcacoes.txt";
                 sap.generateFileMoviments(filePathNet + fileName, _finalresult31);
                 var file = new FileInfo(filePathNet + fileName);
                 if (file.Exists)
                 {
-                    string url = TimeTrackLogic.PortalUrl + "Downloads/" + file.Name;
+                    string url = TimeTrackLogic.PortalUrl + "Downloads/" + folderName + "/" + file.Name;
                     ScriptManager.RegisterStartupScript(this, this.GetType(), "OpenWindow", "window.open('" + url + "','_blank');", true);
                 }
                 ShowAlertBox(Resx.FileCreatedSuccess, "Success");
