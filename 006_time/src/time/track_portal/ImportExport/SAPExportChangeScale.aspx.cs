@@ -128,7 +128,8 @@ namespace time.track_portal.ImportExport
                 // MapPath may or may not end with a separator, so one is added before the folder
                 // name is appended.
                 if (!serverPath.EndsWith(@"\")) serverPath += @"\";
-                var dir = serverPath + @"Downloads\";
+                var folder = Guid.NewGuid().ToString("N");
+                var dir = serverPath + @"Downloads\" + folder + @"\";
                 try
                 {
                     // Failures here are only logged; if the folder is really missing, the file
@@ -140,8 +141,7 @@ namespace time.track_portal.ImportExport
                     Log.Error("", exc);
                 }
 
-                // A fixed name means each export overwrites the previous file, and concurrent
-                // users share it.
+                // A fixed name inside a per-export folder, so exports do not overwrite each other.
                 var fileName = "2_AltHorario.txt";
 
                 sap.generateFileChangeScale(dir + fileName, _finalresult24);
@@ -153,7 +153,7 @@ namespace time.track_portal.ImportExport
                 {
                     // The URL assumes PortalUrl ends with a slash and that the Downloads folder is
                     // served under the site root.
-                    var url = TimeTrackLogic.PortalUrl + "Downloads/" + fi.Name;
+                    var url = TimeTrackLogic.PortalUrl + "Downloads/" + folder + "/" + fi.Name;
                     ScriptManager.RegisterStartupScript(this, GetType(), "OpenWindow", "window.open('" + url + "','_blank');", true);
                 }
                 ShowAlertBox(Resources.Localization.Resx.FileCreatedSuccess, "Success");
