@@ -125,6 +125,16 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void HomeDashboard_ShowsAMailWhoseMessageHoldsQuotes()
+        {
+            string message = "M" + Guid.NewGuid().ToString("N").Substring(0, 8) + " \"Meeting\" at 10";
+            dl.AddMailBox(Oids.idEmployee.ToString(), "", DateTime.Now, message, false);
+
+            string json = DashboardData(portal.SignedIn(), DateTime.Today);
+            Assert.Contains("\"message\":\"" + message.Replace("\"", "\\\"") + "\"", Source(json, "dataSourceMail"));
+        }
+
+        [Fact]
         public void Warning_MarkedReadByItsEmployee_OnTheirDashboard()
         {
             var employee = MovementPanelsTests.NewEmployee();
