@@ -152,6 +152,7 @@ namespace TimeTrack.Tests
         [InlineData(typeof(PrimaveraTaskManagement), "RH{0};2024-03-13 09:00:00;2;T{0}", "RH{1};2024-03-13 11:30:00;3;T{1}")]
         [InlineData(typeof(SAPExportChangeScale), "{0};RH{0};Emp {0};P{0};Escala {0};20240301;20240331", "{1};RH{1};Emp {1};P{1};Escala {1};20240301;20240331")]
         [InlineData(typeof(SAPExportChangeSchedule), "RH{1};Emp {1};20240314;", "Horario {1};Noite {1}")]
+        [InlineData(typeof(SAPExportChangeSchedule), "RH{0};Emp {0};20240314;Horario {0};Noite {0}", "RH{1};Emp {1};20240314;Horario {1};Noite {1}")]
         [InlineData(typeof(SAPExportExtraHours), "RH{0};Emp {0};20240312;H{0};2.00", "RH{1};Emp {1};20240312;H{1};2.00")]
         [InlineData(typeof(SageForAccountants), "RH{0};20032024;", "RH{1};11032024;S{1};0004.0")]
         [InlineData(typeof(GerhupAbsences), "|11.03.2024|11.03.2024|S{0}||09:00|13:00|||Emp {0}", "|11.03.2024|11.03.2024|S{1}||09:00|13:00|||Emp {1}")]
