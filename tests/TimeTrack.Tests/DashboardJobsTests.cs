@@ -135,6 +135,21 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void HomeDashboard_OfAUserWhoSeesOnlyTheirOwnData_KeepsTheirOwnVacations_ForAnotherEmployeesId()
+        {
+            var ana = MovementPanelsTests.NewEmployee();
+            var month = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
+            Assert.True(db.AddVacationDto(new VacationDto { IdEmployees = ana.IdEmployees, StartDate = month, EndDate = month.AddDays(2), NumberDays = 3, Approved = true, DateOfProccess = DateTime.Now }));
+            var employee = MovementPanelsTests.NewEmployee();
+            string login = MovementPanelsTests.NewUser(employee, "Secret-1", employee.Name.ToLowerInvariant(), onlyIsData: true).Username;
+
+            var browser = new Browser(portal.BaseUrl);
+            portal.SignIn(browser, login, "Secret-1");
+            string vacation = Source(DashboardData(browser, month, ana.IdEmployees.ToString()), "dataSourceVacation");
+            Assert.Contains("{\"label\":\"" + Resx.VacationsMarked + "\",\"value\":\"0\"", vacation);
+        }
+
+        [Fact]
         public void Warning_MarkedReadByItsEmployee_OnTheirDashboard()
         {
             var employee = MovementPanelsTests.NewEmployee();
