@@ -370,6 +370,19 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void ImportTasksTxtAddsTheOneTaskOfAOneLineFile()
+        {
+            int code = 100000 + new Random().Next(800000);
+            var page = Page(typeof(ImportTasksTxt), new EmployeeDto[0], out string downloads);
+            ((ImportTasksTxt)page).ImportTasksTxtFileName = TextFile(code + "|Montagem " + code + "|Linha 1|02:30");
+            ImportFileTests.Click(page, "ASPxButtonConsult_Click");
+            ImportFileTests.Click(page, "ButtonImport_Click");
+
+            Assert.Contains(System.Web.HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.ProcessImportCompleted), ImportFileTests.Toast(page));
+            Assert.Equal("Montagem " + code, logic.DbMethods.getTaskManagementByCode(code.ToString()).Rows[0]["name"]);
+        }
+
+        [Fact]
         public void IntegrationScalesExcelGivesBothEmployeesTheMonthOfSchedules()
         {
             var employees = TwoEmployees(out int number);
