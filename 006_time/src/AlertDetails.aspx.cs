@@ -559,6 +559,13 @@ public partial class AlertDetails : BasePageExtended
     /// </summary>
     protected void ButtonAdd_Click(object sender, EventArgs e)
     {
+        if ((!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsAlertsCreate) && Request.QueryString["idAlerts"] == null) ||
+            (!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsAlertsUpdate) && Request.QueryString["idAlerts"] != null))
+        {
+            ShowAlertBox(Resources.Localization.Resx.YouAreNotAllowedToAccessThisPage, "Warning", TimeTrackLogic.Logic.EmployeeDetails.HomeUrl);
+            return;
+        }
+
         // The checks run in order: name, then type, then employees. Only the first failure is
         // shown.
         if (ASPxTextBoxName.Text.CompareTo(string.Empty) == 0)
