@@ -185,6 +185,13 @@ public partial class ZoneDetails : BasePageExtended
         // loaded.
         bool newZone = Request.QueryString["idZones"] == null;
 
+        if ((!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalZonesCreate) && newZone) ||
+            (!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalZonesUpdate) && !newZone))
+        {
+            ShowAlertBox(Resx.YouAreNotAllowedToAccessThisPage ,"Warning", TimeTrackLogic.Logic.EmployeeDetails.HomeUrl);
+            return;
+        }
+
         // verificar se a zona tem um responsavel
         TreeDto selectionDto = SelectionTree1.GetFocusedNode();
 
