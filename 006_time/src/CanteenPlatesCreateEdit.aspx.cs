@@ -109,6 +109,13 @@ public partial class CanteenPlatesCreateEdit : BasePageExtended
             return;
         }
 
+        if ((!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsAuxiliaryTablesNationalitiesCreate) && id == "-1")
+            || (!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsAuxiliaryTablesNationalitiesUpdate) && id != "-1"))
+        {
+            ShowAlertBox(Resx.YouAreNotAllowedToAccessThisPage, "Warning", TimeTrackLogic.Logic.EmployeeDetails.HomeUrl);
+            return;
+        }
+
         // Falls back to this fixed department id when no tree node is focused. The list page
         // treats this same id as the root that means all departments.
         string idDepartment = "f218c7c4-a0dc-44e6-9b59-e14d0fc546f0";
