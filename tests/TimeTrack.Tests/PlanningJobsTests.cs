@@ -85,6 +85,29 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void ScheduleChange_SavedAgainOrForAnotherDayKeepsOneChangePerDay()
+        {
+            var employee = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
+            string idSchedule = AttendanceJobsTests.NewSchedule(browser);
+            string id = employee.IdEmployees.ToString();
+
+            browser.Get("Schedules/ChangeWorkPlane.aspx");
+            var first = new Dictionary<string, string> { { "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$F", id }, { "ASPxDateEdit1", "12/03/2025" }, { "ctl00$MainContent$ASPxComboBoxNewSchedule", idSchedule } };
+            browser.Post(first, "ASPxButtonConsult");
+            browser.Post(first, "ButtonSave");
+            // Saved again without a new consult: the day's change is updated, not added twice.
+            browser.Post(first, "ButtonSave");
+            Assert.Single(dl.GetEmployeeScheduleChangeFromDate(id, new DateTime(2025, 3, 12)).Rows);
+
+            // The 12th consulted, then the 13th saved: the 12th keeps its change and the 13th gets its own.
+            browser.Post(first, "ASPxButtonConsult");
+            browser.Post(new Dictionary<string, string>(first) { ["ASPxDateEdit1"] = "13/03/2025" }, "ButtonSave");
+            Assert.Equal(idSchedule, dl.GetEmployeeScheduleChangeFromDate(id, new DateTime(2025, 3, 12)).Rows.Cast<DataRow>().Single()["idScheduleAfter"].ToString());
+            Assert.Equal(idSchedule, dl.GetEmployeeScheduleChangeFromDate(id, new DateTime(2025, 3, 13)).Rows.Cast<DataRow>().Single()["idScheduleAfter"].ToString());
+        }
+
+        [Fact]
         public void Swap_BetweenTwoEmployeesRequestedInThePortal()
         {
             var first = MovementPanelsTests.NewEmployee();
