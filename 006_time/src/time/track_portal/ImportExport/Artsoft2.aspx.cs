@@ -398,7 +398,7 @@ namespace time.track_portal.ImportExport
 
                 //******** HARD CODED ***********//
 
-                String _filename = "GRHEVP_" + System.DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + ".ASC";
+                String _filename = "GRHEVP_" + System.DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + "_" + Guid.NewGuid().ToString("N") + ".ASC";
 
                 // Options 1 and 2 prefix the file name with the localized type label, with spaces
                 // removed for overtime. Option 0 keeps the bare name.
