@@ -255,6 +255,29 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void DepartmentListSaveKeepsTheRootDepartmentsOwnName()
+        {
+            var db = new DataLayer.DataLayerDtos(PortalFixture.Connection, "");
+            var root = db.GetDepartmentDto(Oids.idDepartment);
+            string before = root.Name;
+            root.Name = Unique("Root ");
+            Assert.True(db.UpdateDepartmentDto(root));
+            try
+            {
+                // The tree shows the company's name on the root; a save with no edit leaves the root's own name.
+                var browser = portal.SignedIn();
+                browser.Get("Configurations/DepartmentList.aspx");
+                browser.Post(new Dictionary<string, string>(), "ButtonSave");
+                Assert.Equal(root.Name, db.GetDepartmentDto(Oids.idDepartment).Name);
+            }
+            finally
+            {
+                root.Name = before;
+                db.UpdateDepartmentDto(root);
+            }
+        }
+
+        [Fact]
         public void LookupTableRowIsAddedEditedAndDeletedThroughItsGrid()
         {
             var browser = portal.SignedIn();
