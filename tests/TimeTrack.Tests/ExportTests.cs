@@ -372,10 +372,10 @@ namespace TimeTrack.Tests
         }
 
         /// <summary>Presses consult and create file on the export page for the employee and period; returns the page and the folder the file went to.</summary>
-        System.Web.UI.Page Export(Type pageType, EmployeeDto employee, DateTime start, DateTime end, out string downloads)
+        System.Web.UI.Page Export(Type pageType, EmployeeDto employee, DateTime start, DateTime end, out string downloads, string into = null)
         {
             var page = (System.Web.UI.Page)typeof(ImportFileTests).GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Single(m => m.Name == "NewPage").MakeGenericMethod(pageType).Invoke(null, new object[] { logic });
-            downloads = Path.Combine(Path.GetTempPath(), "timetrack-downloads-" + Guid.NewGuid().ToString("N"));
+            downloads = into ?? Path.Combine(Path.GetTempPath(), "timetrack-downloads-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(downloads);
             var timeTrack = (TimeLogic.TimeTrack)page.Session["timeTrackLogic"];
             timeTrack.DownloadsPath = downloads;
@@ -417,6 +417,21 @@ namespace TimeTrack.Tests
             Assert.Contains(System.Web.HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.FileCreatedSuccess), ImportFileTests.Toast(page));
             string file = Assert.Single(Directory.GetFiles(downloads));
             Assert.Contains(string.Format(line, number), File.ReadAllText(file, Latin1));
+        }
+
+        [Fact]
+        public void MovementsCsvExportsMadeInOneMinuteKeepTheirOwnFiles()
+        {
+            int number = 50000 + new Random().Next(40000);
+            var first = EmployeeWithRecords(number);
+            var second = EmployeeWithRecords(number + 1);
+
+            Export(typeof(ExportMovementsCsv), first, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31), out string downloads);
+            Export(typeof(ExportMovementsCsv), second, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31), out _, downloads);
+
+            var files = Directory.GetFiles(downloads);
+            Assert.Equal(2, files.Length);
+            Assert.Contains(files, f => File.ReadAllText(f, Latin1).Contains("\n\"" + number + ","));
         }
 
         [Fact]
