@@ -152,5 +152,49 @@ namespace TimeTrack.Tests
             }
             finally { SetParameters(old); }
         }
+
+        [Fact]
+        public void Vacations_ADayAlreadyBookedOrAbsentIsRefused_AndABookedDayCanStillBeEdited()
+        {
+            var old = SetParameters(new Dictionary<string, string> { { "vacationsDays", "22" } });
+            try
+            {
+                int year = DateTime.Now.Year;
+                var employee = MovementPanelsTests.NewEmployee();
+                var browser = new Browser(portal.BaseUrl);
+                portal.SignIn(browser);
+                AttendanceJobsTests.GiveScheduleForMonth(employee, NewSchedule(browser), year, 7);
+                var tuesday = new DateTime(year, 7, 8);
+                while (tuesday.DayOfWeek != DayOfWeek.Tuesday) tuesday = tuesday.AddDays(1);
+                var reason = new ReasonDto { Name = Unique("Consulta ") };
+                Assert.True(db.AddReasonDto(reason));
+                Assert.True(db.AddAbsenceDto(new AbsenceDto { IdEmployees = employee.IdEmployees, Reason = reason.IdReasons, StartDate = tuesday.AddDays(1).AddHours(9), EndDate = tuesday.AddDays(1).AddHours(18), NumberDays = 1, Approved = true, DateOfProccess = DateTime.Now }));
+
+                // The same day booked twice, then a day with an absence: one vacation row, for the first booking only.
+                portal.SignIn(browser);
+                foreach (var (day, refusal) in new[] { (tuesday, ""), (tuesday, Resx.ThereAreAlreadyHolidaysInThisTimePeriodForTheEmployeeNumber), (tuesday.AddDays(1), Resx.ThereAreFaultsInThisTimePeriodForTheEmployeeNumber) })
+                {
+                    browser.Get("Schedules/EditVacations.aspx");
+                    browser.Post(new Dictionary<string, string>(), "ButtonNew");
+                    browser.Get("Schedules/PanelAddVacations.aspx");
+                    browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$S", employee.IdEmployees.ToString() }, { "ASPxDateEdit1", day.ToString("dd/MM/yyyy") }, { "ASPxDateEdit2", day.ToString("dd/MM/yyyy") }, { "ctl00$MainContent$ASPxComboBoxType", FullDay } }, "ButtonSave");
+                    if (refusal != "") Assert.Contains(HttpUtility.JavaScriptStringEncode(refusal + " " + employee.Number), browser.Html);
+                }
+                var vacation = dl.getEmployeeVacationsByPeriod(employee.IdEmployees.ToString(), tuesday.AddDays(-1), tuesday.AddDays(3)).Rows.Cast<DataRow>().Single();
+                Assert.Equal(tuesday, Convert.ToDateTime(vacation["startDate"]));
+
+                // Its edit (EditVacations' Edit) keeps the day and takes the new description.
+                var page = ImportFileTests.NewPage<PanelAddVacations>(ImportFileTests.SignedInLogic(cs));
+                page.idVacationsTreatment = vacation["idVacations"].ToString();
+                ImportFileTests.SelectInTree(page, employee);
+                ImportFileTests.Field<DevExpress.Web.ASPxDateEdit>(page, "ASPxDateEdit1").Date = tuesday;
+                ImportFileTests.Field<DevExpress.Web.ASPxDateEdit>(page, "ASPxDateEdit2").Date = tuesday;
+                ImportFileTests.Field<DevExpress.Web.ASPxTextBox>(page, "ASPxTextBoxDescription").Text = "moved";
+                ImportFileTests.Click(page, "ButtonAdd_Click");
+                Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.HaveBeenUpdatedSuccesfully), ImportFileTests.Toast(page));
+                Assert.Equal("moved", dl.getEmployeeVacationsByPeriod(employee.IdEmployees.ToString(), tuesday, tuesday).Rows.Cast<DataRow>().Single()["description"].ToString());
+            }
+            finally { SetParameters(old); }
+        }
     }
 }
