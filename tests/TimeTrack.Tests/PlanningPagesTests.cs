@@ -80,6 +80,34 @@ namespace TimeTrack.Tests
             string quoted = "'" + employee.IdEmployees + "'";
             Assert.Equal(id, dl.GetSchedulesChanges(quoted, day, day.AddDays(1), 2).Rows.Cast<DataRow>().Single()["idSchedulesChange"].ToString());
         }
+
+        [Fact]
+        public void MonthlyPlan_TwoSavesOfTheNewPlanPanelAddTwoPlans_AndANewPlanCanThenBeEdited()
+        {
+            var db = new DataLayer.DataLayerDtos(PortalFixture.Connection, "");
+            string first = "Plano " + Guid.NewGuid().ToString("N").Substring(0, 8), second = first + " B";
+            var browser = portal.SignedIn();
+            browser.Get("Schedules/PanelEditMonthPlane.aspx");
+            browser.Post(new Dictionary<string, string>(), "ButtonNew");
+            browser.Get("Schedules/PanelAddMonthScale.aspx");
+            foreach (string name in new[] { first, second })
+            {
+                browser.Post(new Dictionary<string, string> { { "ASPxTextBox1", name }, { "ASPxCheckBoxAtive", "true" }, { "ASPxCheckBoxAvailable", "true" } }, "ButtonSave");
+                Assert.Contains(HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.MonthlyPlanSuccessfullyAdded), browser.Html);
+            }
+            var plan = db.GetAllProfileDto().Single(p => p.Name == first);
+            Assert.Single(db.GetAllProfileDto(), p => p.Name == second);
+
+            // The first plan's Edit in the list, in the same session, saves its new name on it.
+            browser.Get("Schedules/PanelEditMonthPlane.aspx");
+            var row = System.Text.RegularExpressions.Regex.Matches(browser.Html, @"<tr[^>]*>(.*?)</tr>", System.Text.RegularExpressions.RegexOptions.Singleline).Cast<System.Text.RegularExpressions.Match>().Single(m => m.Value.Contains(">" + first + "<"));
+            string edit = System.Text.RegularExpressions.Regex.Match(row.Value, @"name=""([^""]*ImageEditProfile)""").Groups[1].Value;
+            browser.Post(new Dictionary<string, string> { { edit + ".x", "1" }, { edit + ".y", "1" } });
+            browser.Get("Schedules/PanelAddMonthScale.aspx");
+            browser.Post(new Dictionary<string, string> { { "ASPxTextBox1", first + " C" } }, "ButtonSave");
+            Assert.Contains(HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.MonthlyPlanSuccessfullyChanged), browser.Html);
+            Assert.Equal(first + " C", db.GetAllProfileDto().Single(p => p.IdProfile == plan.IdProfile).Name);
+        }
     }
 
     /// <summary>
