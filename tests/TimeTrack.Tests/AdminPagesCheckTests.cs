@@ -83,6 +83,24 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void ProfilesOpenInTwoTabs_TheFirstTabsSaveRenamesItsOwnRole()
+        {
+            var first = new RoleDto { Name = NewName("R") };
+            var second = new RoleDto { Name = NewName("R") };
+            Assert.True(db.AddRoleDto(first) && db.AddRoleDto(second));
+            // Signed in after: the roles are loaded at sign-in.
+            var browser = portal.SignedIn();
+            string firstTab = browser.Get("Users/Profile.aspx?idRoles=" + first.IdRoles);
+            browser.Get("Users/Profile.aspx?idRoles=" + second.IdRoles);
+
+            // Back in the first tab (its page as it was shown), the new name and Save.
+            typeof(Browser).GetProperty("Html").SetValue(browser, firstTab);
+            browser.Post(new Dictionary<string, string> { { "TextBoxName", first.Name + " renamed" } }, "ButtonAdd");
+            Assert.Equal(first.Name + " renamed", db.GetRoleDto(first.IdRoles).Name);
+            Assert.Equal(second.Name, db.GetRoleDto(second.IdRoles).Name);
+        }
+
+        [Fact]
         public void PlateTypeEditedInTheList_IsSavedUnderItsNewName()
         {
             string name = NewName("PT");
