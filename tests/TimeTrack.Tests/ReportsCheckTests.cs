@@ -83,6 +83,19 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void SummaryEmployees_EachScheduleOfThePeriodHasItsRow()
+        {
+            var employee = MovementPanelsTests.NewEmployee("Resumo ");
+            var planned = NewSchedule("Plano");
+            var changed = NewSchedule("Mudado");
+            AttendanceJobsTests.GiveScheduleForMonth(employee, planned.IdSchedules.ToString(), 2026, 9);
+            Assert.NotEqual("-1", dl.addSchedulesChanges(new DateTime(2026, 9, 2), employee.IdEmployees.ToString(), changed.IdSchedules.ToString(), planned.IdSchedules.ToString(), "", 1));
+            string html = Report("Employees/ReportSummaryEmployees.aspx", new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "01/09/2026" }, { "ASPxDateEdit2", "03/09/2026" } });
+            Assert.Contains(planned.Name, html);
+            Assert.Contains(changed.Name, html);
+        }
+
+        [Fact]
         public void WeekReport_DaysAreHeadedMondayFirstAsTheColumns()
         {
             var employee = MovementPanelsTests.NewEmployee("Semana ");
