@@ -553,6 +553,7 @@ namespace time.track.logic
         {
             try
             {
+                listAbsencesOfDay = listAbsencesOfDay?.Where(a => a.Reason != null).ToList();
                 if (listAbsencesOfDay != null && listAbsencesOfDay.Count > 0)
                 {
                     bool ok = false;
