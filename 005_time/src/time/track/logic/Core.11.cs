@@ -489,9 +489,11 @@ namespace time.track.logic
         public AbsenceWithReasonDto GetCurrentAbsence(List<AbsenceWithReasonDto> listAbsencesOfDay, DateTime mov)
         {
             // Returns the first absence in list order that has started by mov, not the latest one,
-            // and ignores its end. A null list throws.
+            // and ignores its end. An absence with no reason is skipped. A null list throws.
             foreach (AbsenceWithReasonDto p in listAbsencesOfDay)
             {
+                if (p.Reason == null)
+                    continue;
                 if (mov >= p.Absence.StartDate)
                 {
                     return p;
