@@ -176,9 +176,9 @@ namespace time.track.logic
                         double numberDays = SharedUtils.GetDouble(vacations.Rows[0]["numberDays"], 0.0);
                         if (numberDays >= 1)
                         {
-                            _logic.DbMethods.delEmployeeVacations(idEmployees.ToString(), idVacationsToDelete);
+                            int response = _logic.DbMethods.delEmployeeVacations(idEmployees.ToString(), idVacationsToDelete);
                             DataTable resume = _logic.DbMethods.GetEmployeeYearVacationsResume(idEmployees.ToString(), startDateAux.Year);
-                            if (resume != null && resume.Rows.Count > 0)
+                            if (resume != null && resume.Rows.Count > 0 && response != -1)
                             {
                                 _logic.DbMethods.UpdateVacationsResume(resume.Rows[0]["idVacationsResume"].ToString(), idEmployees.ToString(), startDateAux.Year, SharedUtils.GetDouble(resume.Rows[0]["total"], 0.0), SharedUtils.GetDouble(resume.Rows[0]["used"], 0.0) - numberDays, SharedUtils.GetDouble(resume.Rows[0]["older"], 0.0), resume.Rows[0]["code"].ToString(), resume.Rows[0]["notes"].ToString());
                             }
