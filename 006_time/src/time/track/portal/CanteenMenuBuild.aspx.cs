@@ -160,8 +160,8 @@ namespace time.track.portal {
 
         public ArrayList GetWeeks(DateTime month, DayOfWeek startOfWeek) {
             DateTime firstDate = new DateTime(month.Year, month.Month, 1);
-            int correction = ((int)startOfWeek) - ((int)month.DayOfWeek);
-            correction %= 7;   // if on Sunday then gives 1 i.e. Sun-Mon
+            int correction = ((int)startOfWeek) - ((int)month.DayOfWeek) - 7;
+            correction %= 7;   // if on Sunday then gives -6 i.e. the Monday before
             DateTime start = firstDate.AddDays(correction);
 
             ArrayList weeks = new ArrayList();
