@@ -110,6 +110,24 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void CanteenMenuBuild_ListsTheWeeksReservationBooksForAMonthStartingOnSunday()
+        {
+            // A month of this year whose 1st is a Sunday: the weeks planned are the weeks booked, and the 1st is in one.
+            int year = DateTime.Today.Year;
+            DateTime first = Enumerable.Range(1, 12).Select(m => new DateTime(year, m, 1)).First(d => d.DayOfWeek == DayOfWeek.Sunday);
+            var browser = portal.SignedIn();
+            var weeks = new List<string>();
+            foreach (string page in new[] { "Canteen/CanteenMenuBuild.aspx", "Canteen/CanteenMenuReservation.aspx" })
+            {
+                browser.Get(page);
+                browser.Post(new Dictionary<string, string> { { "ASPxComboBoxYear", year.ToString() }, { "ASPxComboBoxMonth", first.Month.ToString() } }, "ASPxComboBoxMonth");
+                weeks.Add(Regex.Match(browser.Html, @"<select name=""[^""]*ASPxComboBoxWeek""[^>]*>(.*?)</select>", RegexOptions.Singleline).Groups[1].Value.Replace(" selected=\"selected\"", ""));
+            }
+            Assert.Contains(first.AddDays(-6).ToString("yyyy-MM-dd") + " - " + first.ToString("yyyy-MM-dd"), weeks[0]);
+            Assert.Equal(weeks[1], weeks[0]);
+        }
+
+        [Fact]
         public void Canteen_PlateTypePlateWeekMenuReservationAndReport()
         {
             var employee = MovementPanelsTests.NewEmployee();
