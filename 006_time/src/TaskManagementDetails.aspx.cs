@@ -636,10 +636,10 @@ public partial class TaskManagement_TaskManagementDetails : BasePageExtended
                     // new tasks.
                     if (!isNew)
                     {
-                        string descrPT = string.Format(logic.Shared.Rm_GetString("TaskChanged", "PT") + " " + descriptionPT);
-                        string descrEN = string.Format(logic.Shared.Rm_GetString("TaskChanged", "EN") + " " + descriptionEN);
-                        string descrFR = string.Format(logic.Shared.Rm_GetString("TaskChanged", "FR") + " " + descriptionFR);
-                        string descrES = string.Format(logic.Shared.Rm_GetString("TaskChanged", "ES") + " " + descriptionES);
+                        string descrPT = string.Format("{0}", logic.Shared.Rm_GetString("TaskChanged", "PT") + " " + descriptionPT);
+                        string descrEN = string.Format("{0}", logic.Shared.Rm_GetString("TaskChanged", "EN") + " " + descriptionEN);
+                        string descrFR = string.Format("{0}", logic.Shared.Rm_GetString("TaskChanged", "FR") + " " + descriptionFR);
+                        string descrES = string.Format("{0}", logic.Shared.Rm_GetString("TaskChanged", "ES") + " " + descriptionES);
                         // One audit entry carries all four language descriptions. This id string
                         // is used for task changes; the created branch uses a different id.
                         TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b857", descrPT, descrEN, descrFR, descrES, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
@@ -650,10 +650,10 @@ public partial class TaskManagement_TaskManagementDetails : BasePageExtended
                         // This branch needs the profile and unit to have a selected item, which the
                         // required-field checks above ensure. The index type is optional and may
                         // have none.
-                        string descrPT = string.Format(logic.Shared.Rm_GetString("TaskCreated", "PT") + " " + name + " ; " + code + " ; " + active + " ; " + barcode + " ; " + minEmployees + " ; " + maxEmployees + " ; " + nameDevice + " ; " + expectedHours + " ; " + ASPxComboBoxProfile.SelectedItem.Text + " ; " + ASPxComboBoxUnit.SelectedItem.Text + " ; " + ASPxComboBoxIndexType.SelectedItem?.Text + ";" + card);
-                        string descrEN = string.Format(logic.Shared.Rm_GetString("TaskCreated", "EN") + " " + name + " ; " + code + " ; " + active + " ; " + barcode + " ; " + minEmployees + " ; " + maxEmployees + " ; " + nameDevice + " ; " + expectedHours + " ; " + ASPxComboBoxProfile.SelectedItem.Text + " ; " + ASPxComboBoxUnit.SelectedItem.Text + " ; " + ASPxComboBoxIndexType.SelectedItem?.Text + ";" + card);
-                        string descrFR = string.Format(logic.Shared.Rm_GetString("TaskCreated", "FR") + " " + name + " ; " + code + " ; " + active + " ; " + barcode + " ; " + minEmployees + " ; " + maxEmployees + " ; " + nameDevice + " ; " + expectedHours + " ; " + ASPxComboBoxProfile.SelectedItem.Text + " ; " + ASPxComboBoxUnit.SelectedItem.Text + " ; " + ASPxComboBoxIndexType.SelectedItem?.Text + ";" + card);
-                        string descrES = string.Format(logic.Shared.Rm_GetString("TaskCreated", "ES") + " " + name + " ; " + code + " ; " + active + " ; " + barcode + " ; " + minEmployees + " ; " + maxEmployees + " ; " + nameDevice + " ; " + expectedHours + " ; " + ASPxComboBoxProfile.SelectedItem.Text + " ; " + ASPxComboBoxUnit.SelectedItem.Text + " ; " + ASPxComboBoxIndexType.SelectedItem?.Text + ";" + card);
+                        string descrPT = string.Format("{0}", logic.Shared.Rm_GetString("TaskCreated", "PT") + " " + name + " ; " + code + " ; " + active + " ; " + barcode + " ; " + minEmployees + " ; " + maxEmployees + " ; " + nameDevice + " ; " + expectedHours + " ; " + ASPxComboBoxProfile.SelectedItem.Text + " ; " + ASPxComboBoxUnit.SelectedItem.Text + " ; " + ASPxComboBoxIndexType.SelectedItem?.Text + ";" + card);
+                        string descrEN = string.Format("{0}", logic.Shared.Rm_GetString("TaskCreated", "EN") + " " + name + " ; " + code + " ; " + active + " ; " + barcode + " ; " + minEmployees + " ; " + maxEmployees + " ; " + nameDevice + " ; " + expectedHours + " ; " + ASPxComboBoxProfile.SelectedItem.Text + " ; " + ASPxComboBoxUnit.SelectedItem.Text + " ; " + ASPxComboBoxIndexType.SelectedItem?.Text + ";" + card);
+                        string descrFR = string.Format("{0}", logic.Shared.Rm_GetString("TaskCreated", "FR") + " " + name + " ; " + code + " ; " + active + " ; " + barcode + " ; " + minEmployees + " ; " + maxEmployees + " ; " + nameDevice + " ; " + expectedHours + " ; " + ASPxComboBoxProfile.SelectedItem.Text + " ; " + ASPxComboBoxUnit.SelectedItem.Text + " ; " + ASPxComboBoxIndexType.SelectedItem?.Text + ";" + card);
+                        string descrES = string.Format("{0}", logic.Shared.Rm_GetString("TaskCreated", "ES") + " " + name + " ; " + code + " ; " + active + " ; " + barcode + " ; " + minEmployees + " ; " + maxEmployees + " ; " + nameDevice + " ; " + expectedHours + " ; " + ASPxComboBoxProfile.SelectedItem.Text + " ; " + ASPxComboBoxUnit.SelectedItem.Text + " ; " + ASPxComboBoxIndexType.SelectedItem?.Text + ";" + card);
                         TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b855", descrPT, descrEN, descrFR, descrES, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
                         ShowAlertBox(logic.Resources.Localization.Resx.TaskAddedSuccessfully, "Success", "TaskManagementList.aspx");
                     }
