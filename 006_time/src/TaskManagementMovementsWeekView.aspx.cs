@@ -298,8 +298,8 @@ public partial class TaskManagementMovementsWeekView : BasePageExtended
         AdjustHoursForBreaks(employee, workParts.Length, date, ref totalHours);
 
         movs = movsList;
-        // Only the hours part of the TimeSpan is shown, so totals of 24h or more wrap around.
-        hours = totalHours.ToString("hh\\:mm");
+        // The whole hours are shown, so a total of 25h shows as 25:00.
+        hours = ((int)Math.Abs(totalHours.TotalHours)).ToString("00") + ":" + totalHours.ToString("mm");
         tasks = taskList;
         employees = employeeList;
 
