@@ -236,12 +236,11 @@ public partial class TaskManagementMovementsValidation : BasePageExtended
                     }
                 }
 
-                // The "hh" format shows only the hours part of the TimeSpan, so a total of 25h
-                // shows as 01:00.
+                // The whole hours are shown, so a total of 25h shows as 25:00.
                 dtTaskManagementMovementsValidation.Rows.Add(dr["idWorkResume"].ToString(), dr["idEmployees"].ToString(), dr["number"].ToString(), dr["name"].ToString(), dr["department"].ToString(),
                                         Convert.ToDateTime(dr["date"]).ToString("yyyy-MM-dd"),
                                           movs[0], movs[1], movs[2], movs[3], movs[4], movs[5], movs[6], movs[7], movs[8], movs[9],
-                                          tasks, totalHours.ToString("hh\\:mm"),
+                                          tasks, ((int)Math.Abs(totalHours.TotalHours)).ToString("00") + ":" + totalHours.ToString("mm"),
                                           Convert.ToBoolean(dr["validatedForExport"]));
             }
         }
