@@ -419,9 +419,9 @@ namespace time.track_portal.ImportExport
                     textFR, textES, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
 
 
-                // Minute resolution: two exports of the same type in the same minute get the same
-                // name, and the later one overwrites the earlier.
-                string fileName = "PHC_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + ".txt";
+                // The name carries the minute and a unique suffix, so two exports of the same type
+                // in the same minute get different names.
+                string fileName = "PHC_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + "_" + Guid.NewGuid().ToString("N") + ".txt";
 
                 // For "all" (0) no prefix is added.
                 switch (Convert.ToInt32(ASPxRadioButtonList1.Value))
