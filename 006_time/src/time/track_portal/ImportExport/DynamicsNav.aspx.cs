@@ -629,7 +629,7 @@ namespace time.track_portal.ImportExport
                 //--------------------------------------------------
 
 
-                string fileName = "Dynamics" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + ".txt";
+                string fileName = "Dynamics" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + "_" + Guid.NewGuid().ToString("N") + ".txt";
                 // Only extra hours (1) and absences (2) get a name prefix. "All" and night work
                 // keep the plain name.
                 switch (Convert.ToInt32(ASPxRadioButtonList1.Value))
