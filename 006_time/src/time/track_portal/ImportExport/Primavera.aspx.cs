@@ -1070,9 +1070,9 @@ namespace time.track_portal.ImportExport
         {
             try
             {
-                // The timestamp only goes down to the minute, so two exports in the same minute
-                // and mode produce the same file name.
-                string newFileName = "Primavera" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm", null) + ".txt";
+                // The name carries the minute and a unique suffix, so two exports in the same
+                // minute and mode produce different file names.
+                string newFileName = "Primavera" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm", null) + "_" + Guid.NewGuid().ToString("N") + ".txt";
                 // Only Extra Hours (1) and Absences (2) add a prefix to the file name, so All and
                 // Vacations produce the bare name.
                 switch (Convert.ToInt32(ASPxRadioButtonList1.Value))
