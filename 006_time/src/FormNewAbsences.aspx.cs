@@ -493,6 +493,7 @@ public partial class WorkFlow_FormNewAbsences : BasePageExtended {
     }
 
     protected void ASPxGridView1_RowDeleting(object sender, DevExpress.Web.Data.ASPxDataDeletingEventArgs e) {
+        e.Cancel = true;
         try {
             string id = e.Keys["idAbsencesJustification"].ToString();
             if (id != "-1" || id != "") {
