@@ -1159,6 +1159,8 @@ CREATE TABLE [EmployeesContingentValues] (
     [IdEmployees] UNIQUEIDENTIFIER NULL,
     [IdEmployeesContingent] UNIQUEIDENTIFIER NULL,
     [StartDate] DATETIME NULL,
+    [UsedDays] REAL NULL DEFAULT 0,
+    [UsedHours] REAL NULL DEFAULT 0,
     [CreatedAt] DATETIME NULL,
     [UpdatedAt] DATETIME NULL,
     [DeletedAt] DATETIME NULL

@@ -135,6 +135,21 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void HomeDashboard_ShowsAContingentsBalanceAndTheHoursChargedToIt()
+        {
+            var employee = MovementPanelsTests.NewEmployee();
+            var contingent = new ContingentDto { Name = "C" + Guid.NewGuid().ToString("N").Substring(0, 8), DaysOrHours = 0 };
+            Assert.True(db.AddContingentDto(contingent));
+            var value = new EmployeeContingentValueDto { IdContingent = contingent.IdContingent, IdEmployees = employee.IdEmployees, BalanceHours = 40, StartDate = DateTime.Today.AddDays(-1), EndDate = DateTime.Today.AddMonths(1) };
+            Assert.True(db.AddEmployeeContingentValueDto(value));
+            dl.updateEmployeeContingentValues(value.IdEmployeesContingentValues.ToString(), 25.5);
+
+            string contingents = Source(DashboardData(portal.SignedIn(), DateTime.Today, employee.IdEmployees.ToString()), "dataSourceContingents");
+            Assert.Contains("\"name\":\"" + contingent.Name + "\"", contingents);
+            Assert.Contains("\"balance\":\"40:00\",\"balanceUsed\":\"25:30\"", contingents);
+        }
+
+        [Fact]
         public void HomeDashboard_OfAUserWhoSeesOnlyTheirOwnData_KeepsTheirOwnVacations_ForAnotherEmployeesId()
         {
             var ana = MovementPanelsTests.NewEmployee();

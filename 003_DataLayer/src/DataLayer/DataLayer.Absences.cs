@@ -225,21 +225,26 @@ namespace DataLayer
 
         public DataTable getEmployeeContingentValues(string idEmployee)
         {
-            return GetDataTable(@"SELECT ecv.*, c.name FROM EmployeesContingentValues ecv LEFT JOIN Contingent c ON c.idContingent = ecv.idContingent
+            // balance and balanceUsed are filled by the dashboard, as text.
+            return GetDataTable(@"SELECT ecv.*, c.name, c.daysOrHours, '' AS balance, '' AS balanceUsed FROM EmployeesContingentValues ecv LEFT JOIN Contingent c ON c.idContingent = ecv.idContingent
                 WHERE ecv.deletedAt IS NULL AND ecv.idEmployees = @IdEmployees ORDER BY ecv.startDate", new { IdEmployees = G(idEmployee) });
         }
 
         /// <summary>The employee's contingent balances in force on the date.</summary>
         public DataTable getEmployeeContingentValuesByDate(string idEmployee, DateTime date)
         {
-            return GetDataTable(@"SELECT ecv.*, c.name FROM EmployeesContingentValues ecv LEFT JOIN Contingent c ON c.idContingent = ecv.idContingent
+            return GetDataTable(@"SELECT ecv.*, c.name, c.daysOrHours FROM EmployeesContingentValues ecv LEFT JOIN Contingent c ON c.idContingent = ecv.idContingent
                 WHERE ecv.deletedAt IS NULL AND ecv.idEmployees = @IdEmployees AND ecv.startDate <= @Date AND ecv.endDate >= @Date", new { IdEmployees = G(idEmployee), Date = date });
         }
 
-        public void updateEmployeeContingentValues(string idEmployeesContingentValues, double balanceHours)
+        /// <summary>Sets the used days of a days contingent (daysOrHours 1), else its used hours.</summary>
+        public void updateEmployeeContingentValues(string idEmployeesContingentValues, double used)
         {
-            Execute("UPDATE EmployeesContingentValues SET balanceHours = @Balance, updatedAt = @Now WHERE idEmployeesContingentValues = @Id",
-                new { Balance = balanceHours, Now = DateTime.Now, Id = G(idEmployeesContingentValues) });
+            Execute(@"UPDATE EmployeesContingentValues SET
+                usedDays = CASE WHEN (SELECT c.daysOrHours FROM Contingent c WHERE c.idContingent = EmployeesContingentValues.idContingent) = 1 THEN @Used ELSE usedDays END,
+                usedHours = CASE WHEN (SELECT c.daysOrHours FROM Contingent c WHERE c.idContingent = EmployeesContingentValues.idContingent) = 1 THEN usedHours ELSE @Used END,
+                updatedAt = @Now WHERE idEmployeesContingentValues = @Id",
+                new { Used = used, Now = DateTime.Now, Id = G(idEmployeesContingentValues) });
         }
 
         #endregion
