@@ -292,7 +292,7 @@ namespace time.track.logic
                         // level appears in the reason's custom list, and it never goes past 20.
                         // For example, at level 1 with list "1,3", level 2 is absent, so the level
                         // moves to 2 and stops, leaving the request waiting for level 3.
-                        while (!reason.CustomApprovalLevels.Contains((approvalDto.LevelOfApproval + 1).ToString())
+                        while (!reason.CustomApprovalLevels.Split(',').Select(level => level.Trim()).Contains((approvalDto.LevelOfApproval + 1).ToString())
                            && approvalDto.LevelOfApproval < 20)
                         {
                             approvalDto.LevelOfApproval++;
