@@ -178,7 +178,7 @@ namespace time.track.logic
 
                 // Absences block the request only for the type "0". Half days are checked again
                 // once their hours are known.
-                if (alreadyExistsAbsences(idEmployee, startDate, endDate) && idTypeVac == "0")
+                if (alreadyExistsAbsences(idEmployee, startDate, endDate.Date.AddDays(1).AddMinutes(-1)) && idTypeVac == "0")
                 {
                     result = -2;
                     return result;
@@ -592,9 +592,8 @@ namespace time.track.logic
             try
             {
                 // The query covers the whole range on each pass, so the loop only repeats
-                // identical queries until the first hit. An equal start and end never query and
-                // return false.
-                while (startDate < endDate) //For que percorre o intervalo recebido por argumentos
+                // identical queries until the first hit. An equal start and end still query that day.
+                while (startDate <= endDate) //For que percorre o intervalo recebido por argumentos
                 {
                     var dataIntervals = _logic.DbMethods.getEmployeeVacationsByPeriod(idEmp, startDate, endDate);
                     if (dataIntervals != null && dataIntervals.Rows.Count > 0)
