@@ -1969,7 +1969,7 @@ public partial class WorkFlow_Vacations : BasePageExtended
             name = name.Replace("ZZ", code);
         }
 
-        e.Cell.Text = name;
+        e.Cell.Text = HttpUtility.HtmlEncode(name);
 
         int i = accao;
 
