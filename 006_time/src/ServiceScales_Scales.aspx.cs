@@ -548,7 +548,7 @@ public partial class ServiceScales_Scales : BasePageExtended
                             {
                                 e.Cell.BackColor = ColorTranslator.FromHtml(Convert.ToString(rowAbsences[0]["backColor"]));
                                 e.Cell.ForeColor = ColorTranslator.FromHtml(Convert.ToString(rowAbsences[0]["textColor"]));
-                                e.Cell.Text = Convert.ToString(rowAbsences[0]["codereason"]);
+                                e.Cell.Text = System.Web.HttpUtility.HtmlEncode(Convert.ToString(rowAbsences[0]["codereason"]));
                                 isModified = true;
                             }
                             else if (rowVacations != null && rowVacations.Length > 0)
