@@ -108,10 +108,12 @@ public partial class Schedules_ChangeWorkPlane : BasePageExtended
         }
 
         DateTime selectedDate = ASPxDateEdit1.Date;
-        // Both ids are reset before each lookup. A date with no base schedule or no change record
-        // must not keep the ids from an earlier query.
+        // Both ids and the old-schedule fields are reset before each lookup. A date with no base
+        // schedule or no change record must not keep the values from an earlier query.
         sessionIdPrimarySchedule = "0";
         sessionIdSchedulesChange = "0";
+        ASPxTextBoxOldSchedule.Text = string.Empty;
+        tbIdOldSchedule.Text = string.Empty;
         var dbSchedule = TimeTrackLogic.Logic.DbMethods.GetEmployeeScheduleFromDate(selectedIdEmp, selectedDate);
         if (dbSchedule != null && dbSchedule.Rows.Count > 0)
         {
@@ -131,7 +133,7 @@ public partial class Schedules_ChangeWorkPlane : BasePageExtended
         {
             string idSchedule = dbSchedule.Rows[0]["idSchedules"].ToString();
             // Throws if idSchedules is not in Guid format. If the schedule is not in the cached
-            // list, both text boxes keep their previous values.
+            // list, both text boxes stay empty.
             var storedSchedule = TimeTrackLogic.Logic.AuxiliarTables.Schedules.FirstOrDefault(x => x.IdSchedules == new Guid(idSchedule));
             if (storedSchedule != null)
             {
