@@ -860,10 +860,9 @@ public partial class ReportEmployeesWeekSchedules : BasePageExtended
 
         for (int i = 0; i < weeks.Count; i++)
         {
-            // Uses days 1, 8, 15 and so on, which always stay within the month because the loop
-            // runs GetNrWeeksInMonth times. The value is a week-of-year number under the FirstDay
-            // rule with Monday as the first day.
-            DateTime dateTime = new DateTime(year, month, (i * 7) + 1);
+            // Uses days 1, 8, 15 and so on, at most the month's last day. The value is a
+            // week-of-year number under the FirstDay rule with Monday as the first day.
+            DateTime dateTime = new DateTime(year, month, Math.Min((i * 7) + 1, DateTime.DaysInMonth(year, month)));
             int weekNumber = System.Globalization.CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(dateTime, System.Globalization.CalendarWeekRule.FirstDay, DayOfWeek.Monday);
             Week weekSelected = (Week)weeks[i];
             dtWeeks.Rows.Add(weekNumber, weekSelected.WeekIntervalText);
@@ -901,11 +900,11 @@ public partial class ReportEmployeesWeekSchedules : BasePageExtended
     {
         DateTime firstDayOfMonth = new DateTime(month.Year, month.Month, 1);
 
-        // The C# remainder keeps the sign of the left operand, so the offset lies between -6 and 6
+        // The C# remainder keeps the sign of the left operand, so the offset lies between -6 and 0
         // and the first week can begin in the previous month. Example: if the 1st is a Wednesday
-        // (3), then (1 - 3) % 7 = -2 and the first week starts two days earlier, on a Monday. If
-        // the 1st is a Sunday (0), the offset is +1 and the first week starts on the 2nd.
-        int diff2 = ((int)startOfWeek - (int)month.DayOfWeek) % 7;
+        // (3), then (1 - 3 - 7) % 7 = -2 and the first week starts two days earlier, on a Monday.
+        // If the 1st is a Sunday (0), the first week starts six days earlier.
+        int diff2 = ((int)startOfWeek - (int)month.DayOfWeek - 7) % 7;
 
         DateTime start = firstDayOfMonth.AddDays(diff2);
 
@@ -913,9 +912,9 @@ public partial class ReportEmployeesWeekSchedules : BasePageExtended
 
         DateTime beginningOfWeek = start;
 
-        // The week count comes from the month's day count, not from the Monday offset. Consecutive
-        // weeks are always exactly 7 days apart, each running from Monday to Sunday.
-        for (int i = 0; i < GetNrWeeksInMonth(month.Year, month.Month); i++)
+        // The week count is the number of weeks from that Monday that reach into the month.
+        // Consecutive weeks are always exactly 7 days apart, each running from Monday to Sunday.
+        for (int i = 0; i < (DateTime.DaysInMonth(month.Year, month.Month) - diff2 + 6) / 7; i++)
         {
             if (i > 0)
             {
