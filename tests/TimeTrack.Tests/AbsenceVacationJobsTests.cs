@@ -196,5 +196,29 @@ namespace TimeTrack.Tests
             }
             finally { SetParameters(old); }
         }
+
+        [Fact]
+        public void Vacations_OneDayBookedTwiceThroughSaveNewVacations_IsRefusedTheSecondTime()
+        {
+            var old = SetParameters(new Dictionary<string, string> { { "vacationsDays", "22" } });
+            try
+            {
+                int year = DateTime.Now.Year;
+                var employee = MovementPanelsTests.NewEmployee();
+                var browser = new Browser(portal.BaseUrl);
+                portal.SignIn(browser);
+                AttendanceJobsTests.GiveScheduleForMonth(employee, NewSchedule(browser), year, 9);
+                var tuesday = new DateTime(year, 9, 8);
+                while (tuesday.DayOfWeek != DayOfWeek.Tuesday) tuesday = tuesday.AddDays(1);
+
+                // As PanelVacationsCreate books it: a whole day, start and end the same date. The same day again overlaps (-1).
+                var logic = ImportFileTests.SignedInLogic(cs);
+                string id = employee.IdEmployees.ToString();
+                Assert.Equal(1, logic.Core.SaveNewVacations("-1", id, "", tuesday, tuesday, "Create"));
+                Assert.Equal(-1, logic.Core.SaveNewVacations("-1", id, "", tuesday, tuesday, "Create"));
+                Assert.Single(dl.getEmployeeVacationsByPeriod(id, tuesday, tuesday).Rows);
+            }
+            finally { SetParameters(old); }
+        }
     }
 }
