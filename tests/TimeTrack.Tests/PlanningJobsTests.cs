@@ -108,6 +108,29 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void ScheduleChange_ForAnEmployeeWithNoScheduleThatDay_DoesNotKeepTheOldScheduleOfTheEarlierConsult()
+        {
+            var planned = MovementPanelsTests.NewEmployee();
+            var unplanned = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
+            string idPlanned = AttendanceJobsTests.NewSchedule(browser), idNew = AttendanceJobsTests.NewSchedule(browser);
+            AttendanceJobsTests.GiveScheduleForMonth(planned, idPlanned, 2025, 3);
+
+            // The first employee consulted shows his schedule; the second, with none that day, is consulted and then changed.
+            browser = portal.SignedIn();
+            browser.Get("Schedules/ChangeWorkPlane.aspx");
+            browser.Post(new Dictionary<string, string> { { "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$F", planned.IdEmployees.ToString() }, { "ASPxDateEdit1", "12/03/2025" } }, "ASPxButtonConsult");
+            Assert.Equal(idPlanned, System.Text.RegularExpressions.Regex.Match(browser.Html, @"name=""[^""]*tbIdOldSchedule""[^>]*value=""([^""]*)""").Groups[1].Value);
+            var fields = new Dictionary<string, string> { { "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$F", unplanned.IdEmployees.ToString() }, { "ASPxDateEdit1", "12/03/2025" } };
+            browser.Post(fields, "ASPxButtonConsult");
+            browser.Post(new Dictionary<string, string>(fields) { { "ctl00$MainContent$ASPxComboBoxNewSchedule", idNew } }, "ButtonSave");
+            Assert.Contains(HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.ChangeWasSuccessful), browser.Html);
+            var change = dl.GetEmployeeScheduleChangeFromDate(unplanned.IdEmployees.ToString(), new DateTime(2025, 3, 12)).Rows.Cast<DataRow>().Single();
+            Assert.Equal(idNew, change["idScheduleAfter"].ToString());
+            Assert.NotEqual(idPlanned, change["idScheduleBefore"].ToString());
+        }
+
+        [Fact]
         public void Swap_BetweenTwoEmployeesRequestedInThePortal()
         {
             var first = MovementPanelsTests.NewEmployee();
