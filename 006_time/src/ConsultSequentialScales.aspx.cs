@@ -120,10 +120,10 @@ public partial class ConsultSequentialScales : BasePageExtended
 
             // One description per language is stored with the audit entry, each being the
             // localized "SequentialScale" label followed by the schedule name.
-            string ptDescription = string.Format(time.track.logic.Shared.Rm_GetString("SequentialScale", "PT") + " " + scheduleName);
-            string enDescription = string.Format(time.track.logic.Shared.Rm_GetString("SequentialScale", "EN") + " " + scheduleName);
-            string frDescription = string.Format(time.track.logic.Shared.Rm_GetString("SequentialScale", "FR") + " " + scheduleName);
-            string esDescription = string.Format(time.track.logic.Shared.Rm_GetString("SequentialScale", "ES") + " " + scheduleName);
+            string ptDescription = string.Format("{0}", time.track.logic.Shared.Rm_GetString("SequentialScale", "PT") + " " + scheduleName);
+            string enDescription = string.Format("{0}", time.track.logic.Shared.Rm_GetString("SequentialScale", "EN") + " " + scheduleName);
+            string frDescription = string.Format("{0}", time.track.logic.Shared.Rm_GetString("SequentialScale", "FR") + " " + scheduleName);
+            string esDescription = string.Format("{0}", time.track.logic.Shared.Rm_GetString("SequentialScale", "ES") + " " + scheduleName);
 
             TimeTrackLogic.Logic.Core.addSystemAudit(
                 "4a6e396f-1d89-4f5d-b315-097aa408b858",
