@@ -1,5 +1,6 @@
 using DevExpress.Web;
 using System;
+using System.Data;
 using System.Linq;
 using System.Web.UI;
 using time.track.logic;
@@ -108,23 +109,13 @@ public partial class Schedules_ChangeWorkPlane : BasePageExtended
         }
 
         DateTime selectedDate = ASPxDateEdit1.Date;
-        // Both ids and the old-schedule fields are reset before each lookup. A date with no base
-        // schedule or no change record must not keep the values from an earlier query.
-        sessionIdPrimarySchedule = "0";
-        sessionIdSchedulesChange = "0";
+        // The old-schedule fields are reset before each lookup. A date with no base schedule must
+        // not keep the values from an earlier query.
         ASPxTextBoxOldSchedule.Text = string.Empty;
         tbIdOldSchedule.Text = string.Empty;
-        var dbSchedule = TimeTrackLogic.Logic.DbMethods.GetEmployeeScheduleFromDate(selectedIdEmp, selectedDate);
-        if (dbSchedule != null && dbSchedule.Rows.Count > 0)
-        {
-            sessionIdPrimarySchedule = dbSchedule.Rows[0]["idSchedules"].ToString();
-        }
-        var dbScheduleChange = TimeTrackLogic.Logic.DbMethods.GetEmployeeScheduleChangeFromDate(selectedIdEmp, selectedDate);
+        LookUpScheduleIds(selectedIdEmp, selectedDate, out DataTable dbSchedule, out DataTable dbScheduleChange);
         if (dbScheduleChange != null && dbScheduleChange.Rows.Count != 0)
         {
-            // The change record's id is kept so that saving updates this record instead of adding
-            // a second one for the same date.
-            sessionIdSchedulesChange = dbScheduleChange.Rows[0]["idSchedulesChange"].ToString();
             // dbSchedule is replaced by the changed-to schedule. The displayed "old" plan is then
             // the schedule currently in effect, not the base one.
             dbSchedule = TimeTrackLogic.Logic.DbMethods.GetSchedule(dbScheduleChange.Rows[0]["idScheduleAfter"].ToString());
@@ -145,6 +136,28 @@ public partial class Schedules_ChangeWorkPlane : BasePageExtended
             {
                 ShowAlertBox(Resx.TheEmployeeHasNoScheduledForTheSelectedDay, "Warning");
             }
+        }
+    }
+
+    /// <summary>
+    /// Reads the employee's base schedule and change record for the date into
+    /// sessionIdPrimarySchedule and sessionIdSchedulesChange, each "0" when there is none. The
+    /// change record's id is kept so that saving updates this record instead of adding a second
+    /// one for the same date.
+    /// </summary>
+    private void LookUpScheduleIds(string idEmployee, DateTime date, out DataTable dbSchedule, out DataTable dbScheduleChange)
+    {
+        sessionIdPrimarySchedule = "0";
+        sessionIdSchedulesChange = "0";
+        dbSchedule = TimeTrackLogic.Logic.DbMethods.GetEmployeeScheduleFromDate(idEmployee, date);
+        if (dbSchedule != null && dbSchedule.Rows.Count > 0)
+        {
+            sessionIdPrimarySchedule = dbSchedule.Rows[0]["idSchedules"].ToString();
+        }
+        dbScheduleChange = TimeTrackLogic.Logic.DbMethods.GetEmployeeScheduleChangeFromDate(idEmployee, date);
+        if (dbScheduleChange != null && dbScheduleChange.Rows.Count != 0)
+        {
+            sessionIdSchedulesChange = dbScheduleChange.Rows[0]["idSchedulesChange"].ToString();
         }
     }
 
@@ -192,18 +205,7 @@ public partial class Schedules_ChangeWorkPlane : BasePageExtended
         DateTime selectedDate = ASPxDateEdit1.Date;
 
         // The ids are looked up again for the employee and date being saved.
-        sessionIdPrimarySchedule = "0";
-        sessionIdSchedulesChange = "0";
-        var dbSchedule = TimeTrackLogic.Logic.DbMethods.GetEmployeeScheduleFromDate(selectedIdEmp, selectedDate);
-        if (dbSchedule != null && dbSchedule.Rows.Count > 0)
-        {
-            sessionIdPrimarySchedule = dbSchedule.Rows[0]["idSchedules"].ToString();
-        }
-        var dbScheduleChange = TimeTrackLogic.Logic.DbMethods.GetEmployeeScheduleChangeFromDate(selectedIdEmp, selectedDate);
-        if (dbScheduleChange != null && dbScheduleChange.Rows.Count != 0)
-        {
-            sessionIdSchedulesChange = dbScheduleChange.Rows[0]["idSchedulesChange"].ToString();
-        }
+        LookUpScheduleIds(selectedIdEmp, selectedDate, out _, out _);
 
         string oldIdSchedule;
         try
