@@ -65,17 +65,6 @@ public partial class ReportTaskManagementDaySheet : BasePageExtended
         resultHoursPerTaskPerSectors = new DataTable();
     }
 
-    private static TimeSpan ParseTotalHours(string text)
-    {
-        string[] parts = text.Split(':');
-        return new TimeSpan(int.Parse(parts[0]), int.Parse(parts[1]), 0);
-    }
-
-    private static string FormatTotalHours(TimeSpan ts)
-    {
-        return ((int)ts.TotalHours).ToString("00") + ":" + ts.Minutes.ToString("00");
-    }
-
     #endregion Methods
 
 
@@ -182,12 +171,12 @@ public partial class ReportTaskManagementDaySheet : BasePageExtended
                 {
                     // Each total is parsed back from "hh:mm" text and re-formatted, so seconds are
                     // dropped on every merge.
-                    TimeSpan ts = ParseTotalHours(row[0]["totalNormalHours"].ToString());
-                    row[0]["totalNormalHours"] = FormatTotalHours(ts.Add(new TimeSpan(normalHours.Hour, normalHours.Minute, normalHours.Second)));
-                    ts = ParseTotalHours(row[0]["totalExtraHours"].ToString());
-                    row[0]["totalExtraHOurs"] = FormatTotalHours(ts.Add(new TimeSpan(extraHours.Hour, extraHours.Minute, extraHours.Second)));
-                    ts = ParseTotalHours(row[0]["totalDriveHours"].ToString());
-                    row[0]["totalDriveHours"] = FormatTotalHours(ts.Add(new TimeSpan(driveHours.Hour, driveHours.Minute, driveHours.Second)));
+                    TimeSpan ts = SharedUtils.GetTimeSpanFromString(row[0]["totalNormalHours"].ToString());
+                    row[0]["totalNormalHours"] = Utils.TimeSpanToHourFormat(ts.Add(new TimeSpan(normalHours.Hour, normalHours.Minute, normalHours.Second)));
+                    ts = SharedUtils.GetTimeSpanFromString(row[0]["totalExtraHours"].ToString());
+                    row[0]["totalExtraHOurs"] = Utils.TimeSpanToHourFormat(ts.Add(new TimeSpan(extraHours.Hour, extraHours.Minute, extraHours.Second)));
+                    ts = SharedUtils.GetTimeSpanFromString(row[0]["totalDriveHours"].ToString());
+                    row[0]["totalDriveHours"] = Utils.TimeSpanToHourFormat(ts.Add(new TimeSpan(driveHours.Hour, driveHours.Minute, driveHours.Second)));
                     // Observations and employees are appended only when the text is not already
                     // contained, which also skips any value that is a substring of one already
                     // there.

@@ -48,17 +48,6 @@ namespace time.track
             resultHoursPerTaskPerSectors = new DataTable();
         }
 
-        private static TimeSpan ParseHours(string value)
-        {
-            var parts = value.Split(':');
-            return new TimeSpan(int.Parse(parts[0]), int.Parse(parts[1]), 0);
-        }
-
-        private static string FormatHours(TimeSpan value)
-        {
-            return ((int)value.TotalHours).ToString("00") + value.ToString(@"\:mm");
-        }
-
         protected void ButtonGenerateReport_Click(object sender, EventArgs e)
         {
             try
@@ -161,14 +150,14 @@ namespace time.track
                     }
                     else
                     {
-                        var current = ParseHours(drows[0]["totalNormalHours"].ToString());
+                        var current = global::SharedUtils.GetTimeSpanFromString(drows[0]["totalNormalHours"].ToString());
                         // Totals are written as total hours and minutes, so a group summing to
                         // 25:30 shows 25:30.
-                        drows[0]["totalNormalHours"] = FormatHours(current.Add(new TimeSpan(normalHours.Hour, normalHours.Minute, normalHours.Second)));
-                        current = ParseHours(drows[0]["totalExtraHours"].ToString());
-                        drows[0]["totalExtraHOurs"] = FormatHours(current.Add(new TimeSpan(extraHours.Hour, extraHours.Minute, extraHours.Second)));
-                        current = ParseHours(drows[0]["totalDriveHours"].ToString());
-                        drows[0]["totalDriveHours"] = FormatHours(current.Add(new TimeSpan(driveHours.Hour, driveHours.Minute, driveHours.Second)));
+                        drows[0]["totalNormalHours"] = time.track.logic.Utils.TimeSpanToHourFormat(current.Add(new TimeSpan(normalHours.Hour, normalHours.Minute, normalHours.Second)));
+                        current = global::SharedUtils.GetTimeSpanFromString(drows[0]["totalExtraHours"].ToString());
+                        drows[0]["totalExtraHOurs"] = time.track.logic.Utils.TimeSpanToHourFormat(current.Add(new TimeSpan(extraHours.Hour, extraHours.Minute, extraHours.Second)));
+                        current = global::SharedUtils.GetTimeSpanFromString(drows[0]["totalDriveHours"].ToString());
+                        drows[0]["totalDriveHours"] = time.track.logic.Utils.TimeSpanToHourFormat(current.Add(new TimeSpan(driveHours.Hour, driveHours.Minute, driveHours.Second)));
                         // A note or employee is appended only when its text is not already
                         // contained in the group's value, so repeats are skipped, as is any text
                         // that is part of an earlier one.
