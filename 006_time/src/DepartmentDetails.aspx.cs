@@ -22,17 +22,8 @@ public partial class DepartmentDetails : BasePageExtended
                 // repeated in ButtonAdd_Click.
                 var newRecord = Request.QueryString["idDepartment"] == null;
 
-                // Creating needs the create right and editing needs the update right.
-                if ((!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsDepartmentsCreate) &&
-                    newRecord)
-                    || (!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsDepartmentsUpdate) &&
-                    !newRecord))
+                if (!HasRight(newRecord))
                 {
-                    ShowAlertBox(
-                        Resx.YouAreNotAllowedToAccessThisPage, 
-                        "Warning", 
-                        TimeTrackLogic.Logic.EmployeeDetails.HomeUrl
-                    );
                     return;
                 }
 
@@ -94,6 +85,27 @@ public partial class DepartmentDetails : BasePageExtended
             SelectionTree.SetFocusedNode((Guid)departmentDto.IdFather, departmentName);
         }
     }
+    /// <summary>
+    /// Creating needs the create right and editing needs the update right. Without it the alert
+    /// sends the user to their home page and false is returned.
+    /// </summary>
+    private bool HasRight(bool newRecord)
+    {
+        if ((!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsDepartmentsCreate) &&
+            newRecord)
+            || (!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsDepartmentsUpdate) &&
+            !newRecord))
+        {
+            ShowAlertBox(
+                Resx.YouAreNotAllowedToAccessThisPage, 
+                "Warning", 
+                TimeTrackLogic.Logic.EmployeeDetails.HomeUrl
+            );
+            return false;
+        }
+        return true;
+    }
+
     private void loadLanguageResources()
     {
         UpdateBreadcrumbText(Resx.Settings, Resx.Departments);
@@ -116,16 +128,8 @@ public partial class DepartmentDetails : BasePageExtended
 
         var newRecord = Request.QueryString["idDepartment"] == null;
 
-        if ((!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsDepartmentsCreate) &&
-            newRecord)
-            || (!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsDepartmentsUpdate) &&
-            !newRecord))
+        if (!HasRight(newRecord))
         {
-            ShowAlertBox(
-                Resx.YouAreNotAllowedToAccessThisPage,
-                "Warning",
-                TimeTrackLogic.Logic.EmployeeDetails.HomeUrl
-            );
             return;
         }
 
