@@ -240,7 +240,7 @@ public partial class TaskManagementMovementsValidation : BasePageExtended
                 dtTaskManagementMovementsValidation.Rows.Add(dr["idWorkResume"].ToString(), dr["idEmployees"].ToString(), dr["number"].ToString(), dr["name"].ToString(), dr["department"].ToString(),
                                         Convert.ToDateTime(dr["date"]).ToString("yyyy-MM-dd"),
                                           movs[0], movs[1], movs[2], movs[3], movs[4], movs[5], movs[6], movs[7], movs[8], movs[9],
-                                          tasks, ((int)Math.Abs(totalHours.TotalHours)).ToString("00") + ":" + totalHours.ToString("mm"),
+                                          tasks, Utils.TimeSpanToHourFormat(totalHours),
                                           Convert.ToBoolean(dr["validatedForExport"]));
             }
         }

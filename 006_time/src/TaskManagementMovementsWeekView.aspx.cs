@@ -299,7 +299,7 @@ public partial class TaskManagementMovementsWeekView : BasePageExtended
 
         movs = movsList;
         // The whole hours are shown, so a total of 25h shows as 25:00.
-        hours = ((int)Math.Abs(totalHours.TotalHours)).ToString("00") + ":" + totalHours.ToString("mm");
+        hours = Utils.TimeSpanToHourFormat(totalHours);
         tasks = taskList;
         employees = employeeList;
 
