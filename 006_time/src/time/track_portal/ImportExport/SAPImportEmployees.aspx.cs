@@ -431,8 +431,8 @@ namespace time.track_portal.ImportExport
             string fileNamePath = tempPath + "\\" + fileName;
             FileUploadDocument.SaveAs(fileNamePath);
             Label1.Visible = true;
-            // The Import button is enabled even when parsing fails. In that case the session table
-            // keeps whatever a previous upload left in it.
+            // The Import button is enabled here. If parsing fails, it is disabled again and the
+            // session table is cleared.
             ButtonImport.Enabled = true;
 
             try
@@ -445,6 +445,9 @@ namespace time.track_portal.ImportExport
             catch (Exception ex)
             {
                 Shared.Log.Error("Error import employees from SAP: " + ex.Message,ex);
+                dtExcel10 = null;
+                ButtonImport.Enabled = false;
+                ShowAlertBox(Resources.Localization.Resx.ErrorImportingFile, "Error", "");
             }
 
         }
