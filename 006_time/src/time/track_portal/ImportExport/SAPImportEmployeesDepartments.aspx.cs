@@ -131,6 +131,9 @@ namespace time.track_portal.ImportExport
             catch (Exception ex)
             {
                 Shared.Log.Error("Error import employees from SAP: " + ex.Message,ex);
+                dtExcel14 = null;
+                ButtonImport.Enabled = false;
+                ShowAlertBox(Resources.Localization.Resx.ErrorImportingFile, "Error", "");
             }
 
         }
