@@ -67,9 +67,9 @@ namespace time.track_portal.ImportExport
             {
                 LoadInitialData();
 
-                // MapPath may or may not end in a backslash, so one is appended to avoid building
-                // paths like "rootSitetemp".
-                string TempFolder = Server.MapPath("~");
+                // The system temp path lies outside the web root. It may or may not end in a
+                // backslash, so one is appended to avoid building paths like "Temptemp".
+                string TempFolder = System.IO.Path.GetTempPath();
                 if (!TempFolder.EndsWith("\\"))
                 {
                     TempFolder = TempFolder + "\\";
@@ -621,6 +621,17 @@ namespace time.track_portal.ImportExport
             catch (Exception ex)
             {
                 Shared.Log.Error("Error import employees from SAP: " + ex.Message, ex);
+            }
+            finally
+            {
+                try
+                {
+                    System.IO.File.Delete(fileLocation);
+                }
+                catch (Exception ex)
+                {
+                    Shared.Log.Error("", ex);
+                }
             }
         }
     }
