@@ -283,8 +283,7 @@ namespace time.track_portal.ImportExport
             string path = tempPath + "\\" + FileName;
             FileUploadDocument.SaveAs(path);
 
-            // The import button is enabled even when parsing fails. In that case dtExcel15 keeps
-            // the table from the previous upload.
+            // The import button is disabled again and dtExcel15 cleared when parsing fails.
             Label1.Visible = true;
             ButtonImport.Enabled = true;
 
@@ -296,6 +295,9 @@ namespace time.track_portal.ImportExport
             catch (Exception exp)
             {
                 Log.Error("Error import employees from SAP: " + exp.Message, exp);
+                dtExcel15 = null;
+                ButtonImport.Enabled = false;
+                ShowAlertBox(Resources.Localization.Resx.ErrorImportingFile, "Error");
             }
         }
     }
