@@ -122,12 +122,11 @@ public class SendysImport : BasePageExtended
         var dbEmployees = TimeTrackLogic.Logic.DbMethods.getAllEmployeesDetails("4a4ba34f-3395-4544-843c-db227dd9c1fb", true, false);
         for (var i = 0; i < dtExcel7.Rows.Count; i++)
         {
-            var enumber = Convert.ToInt32(dtExcel7.Rows[i]["NumEmp"]);
+            if (!int.TryParse(Convert.ToString(dtExcel7.Rows[i]["NumEmp"]), out var enumber)) continue;
 
             time.track.utils.Shared.Log.Debug("Check employees limit");
             // The number is written into a DataTable.Select filter as a quoted string.
-            // Convert.ToInt32 above throws on a blank or non-numeric NumEmp, which stops the whole
-            // import.
+            // Rows with a blank or non-numeric NumEmp are skipped.
             if (dbEmployees.Select($"number = '{enumber}'").Length == 0) employeesToAdd++;
         }
 
@@ -172,7 +171,7 @@ public class SendysImport : BasePageExtended
         var nradded = 0;
         for (var i = 0; i < dtExcel7.Rows.Count; i++)
         {
-            var enumber = Convert.ToInt32(dtExcel7.Rows[i]["NumEmp"]);
+            if (!int.TryParse(Convert.ToString(dtExcel7.Rows[i]["NumEmp"]), out var enumber)) continue;
             var nomeemp = dtExcel7.Rows[i]["NomeEmp"].ToString();
             var departamento = dtExcel7.Rows[i]["Dep"].ToString();
             var subdep = dtExcel7.Rows[i]["SubDep"].ToString();
