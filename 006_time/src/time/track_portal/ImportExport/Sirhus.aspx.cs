@@ -43,9 +43,9 @@ namespace time.track_portal.ImportExport
             {
                 // On a postback or callback the grid is rebound to the in-memory table whenever it
                 // exists, so the grid keeps rows across round trips without querying again.
-                if (_finalresult8 != null )
+                if (_finalresultForm5 != null )
                 {
-                    ASPxGridView1.DataSource = _finalresult8;
+                    ASPxGridView1.DataSource = _finalresultForm5;
                     ASPxGridView1.DataBind();
                 }
             }
