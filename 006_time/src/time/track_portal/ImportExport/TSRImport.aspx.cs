@@ -606,6 +606,7 @@ namespace time.track_portal.ImportExport
             // Earlier preview rows are cleared so a second preview replaces the grid instead of
             // appending to it.
             dtExcel6.Rows.Clear();
+            using (reader)
             while (reader.Read())
             {
                 if (reader.NodeType == XmlNodeType.Element)
@@ -763,6 +764,7 @@ namespace time.track_portal.ImportExport
             reader.XmlResolver = null;
             int globalId = 0;
             dtExcel5.Rows.Clear();
+            using (reader)
             while (reader.Read())
             {
                 if (reader.NodeType == XmlNodeType.Element)
