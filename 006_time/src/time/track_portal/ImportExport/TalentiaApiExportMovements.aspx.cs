@@ -152,10 +152,13 @@ namespace time.track_portal.ImportExport
                         realDayRH = Convert.ToDateTime(result[0]["date"]);
                     }
 
-                    // The first punch of a new HR day always opens a pair, whether it is an entry
-                    // or an exit.
+                    // The first entry of a new HR day opens a pair; an exit with no open pair is
+                    // skipped.
                     if (lastDayRH != realDayRH)
                     {
+                        if (!SharedUtils.IsEntryMovement(tipoMov, false))
+                            continue;
+
                         lastEntryDate = date;
 
                         lastDayRH = realDayRH;
@@ -174,7 +177,7 @@ namespace time.track_portal.ImportExport
                         else
                         {
                             // An exit closes the pair and resets the state. A second exit that
-                            // follows then opens a new pair, because the reset day differs from
+                            // follows is then skipped, because the reset day differs from
                             // every real day.
                             TalentiaApiExportMovementsList.Rows.Add(lastIdMoviments, row["idMoviments"].ToString(), row["number"].ToString(), row["name"].ToString(), row["depName"].ToString(), lastEntryDate.ToString("yyyy-MM-dd HH:mm:ss"), date.ToString("yyyy-MM-dd HH:mm:ss"));
                             lastEntryDate = new DateTime();
@@ -188,12 +191,6 @@ namespace time.track_portal.ImportExport
 
         private async Task GetDataFromUManAsync()
         {
-            if (string.IsNullOrEmpty(ASPxTextBoxWS.Text) || string.IsNullOrEmpty(ASPxTextBoxLogin.Text) || string.IsNullOrEmpty(ASPxTextBoxPassword.Text))
-            {
-                ShowAlertBox(Resources.Localization.Resx.YouMustFillAllFieldsWithValidValues, "Error");
-                return;
-            }
-
             // Forces TLS 1.2 for the whole process, not only for this request.
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
             TalentiaApi api = new TalentiaApi(TimeTrackLogic.Logic, ASPxTextBoxWS.Text, ASPxTextBoxLogin.Text, ASPxTextBoxPassword.Text);
@@ -222,6 +219,12 @@ namespace time.track_portal.ImportExport
             if (TalentiaApiExportMovementsList == null || TalentiaApiExportMovementsList.Rows.Count == 0)
             {
                 ShowAlertBox(Resources.Localization.Resx.TheTableHasNoData, "Error");
+                return;
+            }
+
+            if (string.IsNullOrEmpty(ASPxTextBoxWS.Text) || string.IsNullOrEmpty(ASPxTextBoxLogin.Text) || string.IsNullOrEmpty(ASPxTextBoxPassword.Text))
+            {
+                ShowAlertBox(Resources.Localization.Resx.YouMustFillAllFieldsWithValidValues, "Error");
                 return;
             }
 
