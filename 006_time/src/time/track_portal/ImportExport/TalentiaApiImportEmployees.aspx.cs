@@ -154,6 +154,7 @@ namespace time.track_portal.ImportExport
                 return;
             }
 
+            bool failed = false;
             try
             {
                 int count = 0;
@@ -212,8 +213,8 @@ namespace time.track_portal.ImportExport
                     }
                     catch (Exception) { }
 
-                    // The employee is marked out of company only when the inactivation date is
-                    // after the current time.
+                    // Saved as the employee's enable flag: true only while the inactivation date is
+                    // after the current time, so a past (or missing) one disables the employee.
                     bool outOfCompany = lastTransferDateTmp > DateTime.Now;
 
                     string idEmployee = "0";
@@ -367,13 +368,16 @@ namespace time.track_portal.ImportExport
             catch (Exception exc)
             {
                 Log.Error("", exc);
+                failed = true;
+                ShowAlertBox(Resources.Localization.Resx.ErrorProcessingInformation, "Error");
             }
 
-            // Runs even after an error, and the completion alert then replaces or follows the
-            // count alert.
+            // Runs even after an error. The completion alert is given only when no error
+            // occurred; ShowAlertBox then keeps the count alert registered before it.
             RefreshEmployeesDepartmentsData(true, true);
 
-            ShowAlertBox(Resources.Localization.Resx.ProcessImportCompleted, "Success");
+            if (!failed)
+                ShowAlertBox(Resources.Localization.Resx.ProcessImportCompleted, "Success");
         }
     }
 }
