@@ -51,9 +51,8 @@ namespace time.track_portal.ImportExport
             }
             else
             {
-                // On postback the grid is rebound from _finalresult4, which is a per-request
-                // field. It is null unless this request already built it, so the grid keeps
-                // showing data only when the same request filled it.
+                // On postback the grid is rebound from _finalresult4, which the session keeps
+                // from the first load and the last consult.
                 if (_finalresult4 != null)
                 {
                     ASPxGridView1.DataSource = _finalresult4;
@@ -80,8 +79,8 @@ namespace time.track_portal.ImportExport
             BuildFinalTable();
         }
 
-        DataTable _finalresult4 = null;
-        DataTable _finalresultForm2 = null;
+        public DataTable _finalresult4 { get { return (DataTable)Session["_finalresult4"]; } set { Session.Add("_finalresult4", value); } }
+        public DataTable _finalresultForm2 { get { return (DataTable)Session["_finalresultForm2"]; } set { Session.Add("_finalresultForm2", value); } }
         /// <summary>
         /// Creates two tables with identical columns. _finalresult4 feeds the grid and the export
         /// file, and _finalresultForm2 holds a copy of each row. The click handlers call Clear on
@@ -123,7 +122,7 @@ namespace time.track_portal.ImportExport
 
             TimeTrackLogic.Logic.EmployeeDetails.StartDateFilters = ASPxDateEdit1.Date;
             TimeTrackLogic.Logic.EmployeeDetails.EndDateFilters = ASPxDateEdit2.Date;
-            // Both tables are emptied so that a second consult in the same request does not add
+            // Both tables are emptied so that a second consult does not add
             // rows on top of the earlier results.
             _finalresult4.Clear();
             _finalresultForm2.Clear();
@@ -300,7 +299,7 @@ namespace time.track_portal.ImportExport
 
 
         /// <summary>
-        /// Export requires at least one row in the grid table from this request; with no rows an
+        /// Export requires at least one row in the grid table from the last consult; with no rows an
         /// error is shown and nothing is written.
         /// </summary>
         protected void ButtonCreate_Click(object sender, EventArgs e)
