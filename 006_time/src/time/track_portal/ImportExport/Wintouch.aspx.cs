@@ -794,7 +794,7 @@ namespace time.track_portal.ImportExport
 
                     // A single-day vacation with a start hour uses end time minus start time. For
                     // example, 09:00 to 13:00 gives 4h.
-                    if (startVacationsDate == endVacationsDate && startVacationsDate.Hour > 0)
+                    if (startVacationsDate.Date == endVacationsDate.Date && Convert.ToDateTime(resF.Rows[i]["startDate"]).Date == endVacationsDate.Date && startVacationsDate.Hour > 0)
                     {
                         TimeSpan timspan2 = new TimeSpan(startVacationsDate.Hour, startVacationsDate.Minute, startVacationsDate.Second);
                         TimeSpan workhoursforday = new TimeSpan(endVacationsDate.Hour, endVacationsDate.Minute, endVacationsDate.Second);
@@ -1046,7 +1046,7 @@ namespace time.track_portal.ImportExport
             }
         }
         /// <summary>
-        /// Returns, in day order, the dates of the month for which IsHoliday is true and which are
+        /// Returns, in day order, the dates of the month for which IsHoliday is false and which are
         /// not Saturday or Sunday. ProcessFinalResultToExportAbsences uses this list as the
         /// sequence of dates to place absences on. An empty list leaves nothing to place them on.
         /// </summary>
@@ -1057,7 +1057,7 @@ namespace time.track_portal.ImportExport
             for (int day = 1; day <= daysInMonth; day++)
             {
                 DateTime dt = new DateTime(year, month, day);
-                if (TimeTrackLogic.Logic.IsHoliday(day, month, year))
+                if (!TimeTrackLogic.Logic.IsHoliday(day, month, year))
                 {
                     // E não é fim de semana
                     if (dt.DayOfWeek != DayOfWeek.Saturday &&
