@@ -111,16 +111,10 @@ namespace time.track_portal.ImportExport
         }
 
         /// <summary>
-        /// Returns without sending when any connection field is empty; the caller cannot tell this
-        /// apart from a successful send.
+        /// Sends the consulted list; the caller has checked that every connection field is filled.
         /// </summary>
         private async Task GetDataFromUManAsync()
         {
-            if (string.IsNullOrEmpty(ASPxTextBoxWS.Text) || string.IsNullOrEmpty(ASPxTextBoxLogin.Text) || string.IsNullOrEmpty(ASPxTextBoxPassword.Text))
-            {
-                this.ShowAlertBox(Resx.YouMustFillAllFieldsWithValidValues, "Error");
-                return;
-            }
             // Sets the protocol for the whole process, not only for this request.
             System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
 
@@ -136,11 +130,16 @@ namespace time.track_portal.ImportExport
                 this.ShowAlertBox(Resx.TheTableHasNoData, "Error");
                 return;
             }
+            if (string.IsNullOrEmpty(ASPxTextBoxWS.Text) || string.IsNullOrEmpty(ASPxTextBoxLogin.Text) || string.IsNullOrEmpty(ASPxTextBoxPassword.Text))
+            {
+                this.ShowAlertBox(Resx.YouMustFillAllFieldsWithValidValues, "Error");
+                return;
+            }
             try
             {
-                // Blocks the request thread until the send completes so any service error reaches
-                // the catch below.
-                GetDataFromUManAsync().GetAwaiter().GetResult();
+                // Runs the send on a pool thread, so its awaits never wait for the request thread,
+                // and blocks until it completes so any service error reaches the catch below.
+                Task.Run(() => GetDataFromUManAsync()).GetAwaiter().GetResult();
                 this.ShowAlertBox(Resx.ProcessImportCompleted, "Success");
             }
             catch (Exception ex)
