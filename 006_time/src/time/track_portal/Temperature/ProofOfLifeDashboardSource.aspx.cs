@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
+using System.Web;
 using System.Web.UI;
 using time.track.utils;
 using logic = time.track.logic;
@@ -111,7 +112,7 @@ namespace time.track_portal.Temperature
                         dateNextProofOfLife = dateTime2.ToString("yyyy-MM-dd");
                     }
 
-                    dataSourceProofOfLife += "{\"Number\": \"" + dtMovs.Rows[i]["rhEmployeeNumber"].ToString() + "\",\"Name\": \"" + dtMovs.Rows[i]["name"].ToString() + "\",\"Department\": \"" + dtMovs.Rows[i]["department"].ToString() + "\",\"DateProofOfLife\": \"" + dateProofOfLife + "\",\"DateNextProofOfLife\": \"" + dateNextProofOfLife + "\",\"Notes\": \"" + dtMovs.Rows[i]["notes"].ToString() + "\", \"Status\": \"" + status + "\", \"divClass\": \"" + divclass + "\" }";
+                    dataSourceProofOfLife += "{\"Number\": \"" + HttpUtility.JavaScriptStringEncode(dtMovs.Rows[i]["rhEmployeeNumber"].ToString()) + "\",\"Name\": \"" + HttpUtility.JavaScriptStringEncode(dtMovs.Rows[i]["name"].ToString()) + "\",\"Department\": \"" + HttpUtility.JavaScriptStringEncode(dtMovs.Rows[i]["department"].ToString()) + "\",\"DateProofOfLife\": \"" + dateProofOfLife + "\",\"DateNextProofOfLife\": \"" + dateNextProofOfLife + "\",\"Notes\": \"" + HttpUtility.JavaScriptStringEncode(dtMovs.Rows[i]["notes"].ToString()) + "\", \"Status\": \"" + status + "\", \"divClass\": \"" + divclass + "\" }";
                 }
 
 
