@@ -607,8 +607,8 @@ namespace time.track_portal.ImportExport
             this.FileUploadDocument.SaveAs(fileLocation);
 
             Label1.Visible = true;
-            // The import button is enabled even if parsing then fails; the previous session table,
-            // if any, stays in place in that case.
+            // The import button is enabled here. If parsing fails, it is disabled again and the
+            // session table is cleared.
             this.ButtonImport.Enabled = true;
 
             try
@@ -621,6 +621,9 @@ namespace time.track_portal.ImportExport
             catch (Exception ex)
             {
                 Shared.Log.Error("Error import employees from SAP: " + ex.Message, ex);
+                this.dtExcel12 = null;
+                this.ButtonImport.Enabled = false;
+                ShowAlertBox(Resources.Localization.Resx.ErrorImportingFile, "Error");
             }
             finally
             {
