@@ -45,7 +45,9 @@ namespace time.track_portal.ImportExport
             {
                 LoadInitialData();
 
-                string path = Server.MapPath("~");
+                // The system temp path lies outside the web root, where an uploaded page could be
+                // served.
+                string path = Path.GetTempPath();
                 if (!path.EndsWith("\\"))
                     path += "\\";
 
@@ -278,8 +280,8 @@ namespace time.track_portal.ImportExport
         protected void UploadFile(object sender, EventArgs e)
         {
             string FileName = Path.GetFileName(FileUploadDocument.FileName);
-            // tempPath is only set on the first GET request. The uploaded file name keeps its
-            // original name, so a later upload with the same name overwrites it.
+            // tempPath is only set on the first GET request. The uploaded file keeps its original
+            // name and is deleted once read.
             string path = tempPath + "\\" + FileName;
             FileUploadDocument.SaveAs(path);
 
@@ -298,6 +300,11 @@ namespace time.track_portal.ImportExport
                 dtExcel15 = null;
                 ButtonImport.Enabled = false;
                 ShowAlertBox(Resources.Localization.Resx.ErrorImportingFile, "Error");
+            }
+            finally
+            {
+                try { File.Delete(path); }
+                catch (Exception ex) { Log.Error("", ex); }
             }
         }
     }
