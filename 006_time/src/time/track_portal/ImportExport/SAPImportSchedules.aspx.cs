@@ -58,7 +58,8 @@ namespace time.track_portal.ImportExport
             {
                 LoadInitialData();
 
-                string TempFolder = Server.MapPath("~");
+                // The system temp path lies outside the web root.
+                string TempFolder = System.IO.Path.GetTempPath();
                 if (!TempFolder.EndsWith("\\"))
                 {
                     TempFolder = TempFolder + "\\";
@@ -163,6 +164,20 @@ namespace time.track_portal.ImportExport
             catch (Exception ex)
             {
                 Shared.Log.Error("Error import employees from SAP: " + ex.Message, ex);
+                this.dtExcel9 = null;
+                this.ButtonImport.Enabled = false;
+                ShowAlertBox(Resources.Localization.Resx.ErrorImportingFile, "Error");
+            }
+            finally
+            {
+                try
+                {
+                    System.IO.File.Delete(fileLocation);
+                }
+                catch (Exception ex)
+                {
+                    Shared.Log.Error("", ex);
+                }
             }
         }
     }
