@@ -33,7 +33,8 @@ namespace time.track_portal.ImportExport
             {
                 LoadInitialData();
 
-                string sPath = Server.MapPath("~");
+                // The system temp path lies outside the web root.
+                string sPath = Path.GetTempPath();
                 if (!sPath.EndsWith(@"\"))
                 {
                     sPath = sPath + @"\";
@@ -133,6 +134,17 @@ namespace time.track_portal.ImportExport
                 ButtonImport.Enabled = false;
                 ASPxGridView1.Visible = false;
                 ShowAlertBox(Resx.ErrorImportingFile, "Error");
+            }
+            finally
+            {
+                try
+                {
+                    File.Delete(pathFile);
+                }
+                catch (Exception e1)
+                {
+                    Log.Error("", e1);
+                }
             }
         }
     }
