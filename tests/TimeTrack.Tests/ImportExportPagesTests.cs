@@ -268,6 +268,46 @@ namespace TimeTrack.Tests
             Assert.Equal(new DateTime(2024, 4, 4), Convert.ToDateTime(logic.DbMethods.getEmployeeVacationsByPeriod(employees[1].IdEmployees.ToString(), new DateTime(2024, 4, 1), new DateTime(2024, 4, 30)).Rows[0]["startDate"]).Date);
         }
 
+        /// <summary>A postback of the page's file box with the file chosen, as upload.js posts it.</summary>
+        class UploadRequest : SiteRequest
+        {
+            readonly byte[] body;
+            public UploadRequest(string site, string name, string text) : base(site) =>
+                body = Latin1.GetBytes("--b\r\nContent-Disposition: form-data; name=\"FileUploadDocument\"; filename=\"" + name + "\"\r\n\r\n" + text + "\r\n--b--\r\n");
+            public override string GetHttpVerbName() => "POST";
+            public override string GetKnownRequestHeader(int index) => index == HeaderContentType ? "multipart/form-data; boundary=b" : index == HeaderContentLength ? body.Length.ToString() : null;
+            public override byte[] GetPreloadedEntityBody() => body;
+            public override bool IsEntireEntityBodyIsPreloaded() => true;
+        }
+
+        /// <summary>A file that fails to parse, loaded after an earlier one: its rows are dropped, Import is off, the error shows; the page deletes the file it saved.</summary>
+        [Theory]
+        [InlineData(typeof(SAPImportEmployees), "dtExcel10", false)]
+        [InlineData(typeof(SAPImportEmployeesDepartments), "dtExcel14", false)]
+        [InlineData(typeof(SAPImportVacations), "dtExcel15", true)]
+        [InlineData(typeof(SAPImportDepartments), "dtExcel13", true)]
+        public void SAPImportOfAFileThatFailsToParseKeepsNoRowsOfTheEarlierFile(Type pageType, string rowsProperty, bool deleted)
+        {
+            var page = (BasePage)Page(pageType, new EmployeeDto[0], out string downloads);
+            // The rows of an earlier upload.
+            pageType.GetProperty(rowsProperty).SetValue(page, new DataTable());
+            page.tempPath = downloads;
+            var old = System.Web.HttpContext.Current;
+            System.Web.HttpContext.Current = new System.Web.HttpContext(new UploadRequest(downloads, "SAP.txt", "RH1"));
+            System.Web.SessionState.SessionStateUtility.AddHttpSessionStateToContext(System.Web.HttpContext.Current, System.Web.SessionState.SessionStateUtility.GetHttpSessionStateFromContext(old));
+            var box = ImportFileTests.Field<System.Web.UI.Control>(page, "FileUploadDocument");
+            box.ID = "FileUploadDocument";
+            box.Page = page;
+            typeof(System.Web.UI.Page).GetField("isPostBack", Flags).SetValue(page, true);
+
+            ImportFileTests.Click(page, "UploadFile");
+
+            Assert.Null(pageType.GetProperty(rowsProperty).GetValue(page));
+            Assert.False(ImportFileTests.Field<DevExpress.Web.ASPxButton>(page, "ButtonImport").Enabled);
+            Assert.Contains(System.Web.HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.ErrorImportingFile), ImportFileTests.Toast(page));
+            if (deleted) Assert.Empty(Directory.GetFiles(downloads));
+        }
+
         [Fact]
         public void GiafImportEmployeesAddsThem()
         {
