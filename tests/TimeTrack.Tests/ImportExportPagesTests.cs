@@ -182,6 +182,18 @@ namespace TimeTrack.Tests
             Assert.Contains(string.Format(second, number, number + 1), text);
         }
 
+        /// <summary>WinGSL's consult is a postback after the first visit: a new page object, whose own tables start empty (the session stays).</summary>
+        [Fact]
+        public void WinGSLConsultsOnAPostbackAfterTheFirstVisit()
+        {
+            var page = Page(typeof(WinGSL), TwoEmployees(out int number), out string downloads);
+            foreach (var field in typeof(WinGSL).GetFields(Flags | BindingFlags.DeclaredOnly).Where(f => f.FieldType == typeof(DataTable)))
+                field.SetValue(page, null);
+            ImportFileTests.Click(page, "ButtonImport_Click");
+            ImportFileTests.Click(page, "ButtonCreate_Click");
+            Assert.Contains(string.Format("{0}202403FS{0}004.0000000000", number), File.ReadAllText(Assert.Single(Directory.GetFiles(downloads)), Latin1));
+        }
+
         /// <summary>The import page with the rows its upload handler reads from the file (what the grid shows), then its import button; returns the toast.</summary>
         string Import(Type pageType, string rowsProperty, Func<System.Web.UI.Page, DataTable> read)
         {
