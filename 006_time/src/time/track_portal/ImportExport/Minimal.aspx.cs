@@ -119,7 +119,7 @@ namespace time.track_portal.ImportExport
             {
                 // The import reads the CSV columns "Efectv", "Nome", "DataAdmissao", "TipoHor" and
                 // "rhEmployeeNumber", which are not the columns set up in LoadInitialData.
-                int numEmployee = Convert.ToInt32(dtExcel8.Rows[i]["Efectv"]);
+                if (!int.TryParse(Convert.ToString(dtExcel8.Rows[i]["Efectv"]), out int numEmployee)) continue;
 
                 DataTable dtEmployee = TimeTrackLogic.Logic.DbMethods.GetEmployeeFromNumber(numEmployee, false);
 
@@ -135,7 +135,7 @@ namespace time.track_portal.ImportExport
 
             for (int i = 0; i < dtExcel8.Rows.Count; i++)
             {
-                int numEmployeeImport = Convert.ToInt32(dtExcel8.Rows[i]["Efectv"]);
+                if (!int.TryParse(Convert.ToString(dtExcel8.Rows[i]["Efectv"]), out int numEmployeeImport)) continue;
                 string rhEmployeeNumber = dtExcel8.Rows[i]["rhEmployeeNumber"].ToString();
                 string name = dtExcel8.Rows[i]["Nome"].ToString();
                 DateTime admissionDate = Convert.ToDateTime(dtExcel8.Rows[i]["DataAdmissao"]);
