@@ -166,6 +166,25 @@ namespace TimeTrack.Tests
             DataTable employee = logic.DbMethods.GetEmployeeFromNumber(9001, false, false);
             Assert.True(employee == null || employee.Rows.Count == 0);
         }
+
+        [Fact]
+        public void Sendys_ALineWithNoNumberDoesNotStopTheImport()
+        {
+            var logic = new Logic("", "", DatabaseFixture.ConnectionString, false, Path.GetTempPath(), "PT", "1.0.0.0", false);
+            logic.Parameters.TimeTrackPermitions = new time.track.logic.Version();
+            var page = ImportFileTests.NewPage<SendysImport>(logic);
+            typeof(TimeLogic.TimeTrack).GetField("<fLicence>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(page.Session["timeTrackLogic"], new time.track.framework.Licence());
+            // A Sendys line whose number field is blank.
+            page.SendysImportFileName = Path.GetTempFileName();
+            File.WriteAllText(page.SendysImportFileName, "1   2024" + new string(' ', 9) + "Sem Numero".PadRight(60) + new string(' ', 57) + "\n");
+            typeof(SendysImport).GetMethod("LoadInitialData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, null);
+            ImportFileTests.Click(page, "ASPxButtonConsult_Click");
+            Assert.Equal("", page.dtExcel7.Rows.Cast<DataRow>().Single()["NumEmp"]);
+            // The import ends with its toast (its result or the licence's refusal), not an exception.
+            ImportFileTests.Click(page, "ButtonImport_Click");
+            Assert.NotEmpty(ImportFileTests.Toast(page));
+        }
     }
 
     /// <summary>
