@@ -162,6 +162,21 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void MinimalCsv_ALineWithNoNumberIsSkipped()
+        {
+            int number = 600000 + new Random().Next(99999);
+            string file = Path.Combine(Path.GetTempPath(), "minimal-" + Guid.NewGuid().ToString("N") + ".csv");
+            File.WriteAllLines(file, new[] { "Efectv;Nome;DataAdmissao;TipoHor;rhEmployeeNumber", "Nº;Nome;Admissão;Horário;Código RH",
+                ";Sem Numero;2024-03-01;T12;RH0", number + ";Ana Minimal;2024-03-01;T12;RH1" });
+            var page = ImportFileTests.NewPage<time.track_portal.ImportExport.Minimal>(logic);
+            page.MinimalFileName = file;
+            ImportFileTests.Click(page, "ASPxButtonConsult_Click");
+            ImportFileTests.Click(page, "ButtonImport_Click");
+            Assert.Contains(" 1 ", ImportFileTests.Toast(page));
+            Assert.Equal("Ana Minimal", logic.DbMethods.GetEmployeeFromNumber(number, false).Rows[0]["name"]);
+        }
+
+        [Fact]
         public void Meta4_WritesTheVacationPeriodsOfTwoEmployees()
         {
             var employees = new[] { "Ana", "Rui" }.Select(n => new EmployeeDto { Name = n + " Meta4", Number = new Random().Next(100000, 999999), IdDepartment = Oids.idDepartment, Enable = true }).ToList();
