@@ -3,6 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Drawing;
 using System.IO;
+using System.Web;
 using System.Web.UI;
 using time.track.utils;
 
@@ -246,7 +247,7 @@ namespace time.track_portal.Telework
                         }
                     }
 
-                    dataSourceMoviments += "{\"ID\": \"" + IdMoviments + "\",\"idEmployee\": \"" + mIdEmployee + "\",\"divMovimentType\": \"" + classDivMovimentType + "\",\"EmployeeClass\": \"" + sEmployeeClass + "\", \"Name\": \"" + name + "\", \"Schedule\": \"" + schedule + "\", \"MovimentType\": \"" + mMovimentTypeName + "\", \"ImageMovimentType\": \"" + sImageMovimentType + "\", \"MovimentDate\": \"" + dateToLongDateStr + "\", \"MovimentHour\": \"" + dateToTimeStr + "\", \"Device\": \"" + teleworkDevice + "\", \"Coordinates\": \"" + coordinates + "\", \"CoordinatesImg\": \"" + coordinatesImg + "\", \"EmployeePhoto\": \"" + employeePhoto + "\", \"LastPhoto\": \"" + lastPhoto + "\", \"LastPhotoURL\": \"" + lastPhotoURL + "\", \"TotalImages\": \"" + mTotalImages + "\", \"TitleTotalImages\": \"Capturas:\" }";
+                    dataSourceMoviments += "{\"ID\": \"" + IdMoviments + "\",\"idEmployee\": \"" + mIdEmployee + "\",\"divMovimentType\": \"" + classDivMovimentType + "\",\"EmployeeClass\": \"" + sEmployeeClass + "\", \"Name\": \"" + HttpUtility.JavaScriptStringEncode(name) + "\", \"Schedule\": \"" + HttpUtility.JavaScriptStringEncode(schedule) + "\", \"MovimentType\": \"" + mMovimentTypeName + "\", \"ImageMovimentType\": \"" + sImageMovimentType + "\", \"MovimentDate\": \"" + dateToLongDateStr + "\", \"MovimentHour\": \"" + dateToTimeStr + "\", \"Device\": \"" + teleworkDevice + "\", \"Coordinates\": \"" + coordinates + "\", \"CoordinatesImg\": \"" + coordinatesImg + "\", \"EmployeePhoto\": \"" + employeePhoto + "\", \"LastPhoto\": \"" + lastPhoto + "\", \"LastPhotoURL\": \"" + lastPhotoURL + "\", \"TotalImages\": \"" + mTotalImages + "\", \"TitleTotalImages\": \"Capturas:\" }";
                 }
             }
         }
