@@ -308,7 +308,7 @@ namespace time.track_portal.Common {
                                         age = "";
                                     }
 
-                                    dataSourceBirthday += "{\"ID\": \"" + idEmployee + "\", \"Name\": \"" + name + "\", \"Department\": \"" + dept + "\", \"MovimentDate\": \"" + date + "\", \"MovimentHour\": \"" + hour + "\", \"Age\": \"" + age + "\", \"EmployeePhoto\": \"" + photo + "\"}";
+                                    dataSourceBirthday += "{\"ID\": \"" + idEmployee + "\", \"Name\": \"" + HttpUtility.JavaScriptStringEncode(name) + "\", \"Department\": \"" + HttpUtility.JavaScriptStringEncode(dept) + "\", \"MovimentDate\": \"" + date + "\", \"MovimentHour\": \"" + hour + "\", \"Age\": \"" + age + "\", \"EmployeePhoto\": \"" + photo + "\"}";
                                 }
                             }
                         }
@@ -641,8 +641,8 @@ namespace time.track_portal.Common {
                     dataSourceMoviments += "{\"ID\": \"" + idMov +
                         "\",\"idEmployee\": \"" + idEmployee +
                         "\",\"divMovimentType\": \"" + classDivMovimentType +
-                        "\", \"Name\": \"" + name +
-                        "\", \"Schedule\": \"" + schedule +
+                        "\", \"Name\": \"" + HttpUtility.JavaScriptStringEncode(name) +
+                        "\", \"Schedule\": \"" + HttpUtility.JavaScriptStringEncode(schedule) +
                         "\", \"MovimentType\": \"" + movimentTypeName +
                         "\", \"ImageMovimentType\": \"" + movImage +
                         "\", \"MovimentDate\": \"" + date +
@@ -1341,10 +1341,10 @@ namespace time.track_portal.Common {
 
                     dataSourceWarnings += "{\"ID\": \"" + idWarning + "\""+
                     ", \"title\": \"" + title + 
-                    "\", \"name\": \"" + name + 
+                    "\", \"name\": \"" + HttpUtility.JavaScriptStringEncode(name) + 
                     "\", \"description\": \"" + desc + 
                     "\", \"publishDate\": \"" + date + 
-                    "\", \"department\": \"" + dept + 
+                    "\", \"department\": \"" + HttpUtility.JavaScriptStringEncode(dept) + 
                     "\", \"docsVisible\": \"" + docsVisible +
                     "\", \"docsDisplay\": \"" + docsDisplay +
                     //employee readed
@@ -1874,7 +1874,7 @@ namespace time.track_portal.Common {
                         + "\", \"idEmployee\": \"" + name 
                         + "\", \"description\": \"" + desc 
                         + "\",\"date\": \"" + Utils.DateTimeToStringOnlyDate(Convert.ToDateTime(dtEmpl.Rows[i]["date"])) 
-                        + "\",\"user\": \"" + user 
+                        + "\",\"user\": \"" + HttpUtility.JavaScriptStringEncode(user) 
                         + "\", \"photo\": \"" + photo 
                         + "\"}";
                 }
@@ -2570,7 +2570,7 @@ namespace time.track_portal.Common {
 
                     string name = e.Employee.Name.Replace("\n", "").Replace("\t", "").Replace("\r", "").Replace("\r\n", "");
 
-                    dataSourceDateTimeDropdown += "{\"ID\": \"" + e.Employee.IdEmployees.ToString() + "\", \"Name\": \"" + name + "\"}";
+                    dataSourceDateTimeDropdown += "{\"ID\": \"" + e.Employee.IdEmployees.ToString() + "\", \"Name\": \"" + HttpUtility.JavaScriptStringEncode(name) + "\"}";
                 }
             }
             catch (Exception ex)
