@@ -194,6 +194,43 @@ namespace TimeTrack.Tests
             Assert.Contains(string.Format("{0}202403FS{0}004.0000000000", number), File.ReadAllText(Assert.Single(Directory.GetFiles(downloads)), Latin1));
         }
 
+        /// <summary>Wintouch's consult and file of the two employees, with the page set by the given step first; the file's text.</summary>
+        string Wintouch(EmployeeDto[] employees, Action<System.Web.UI.Page> set)
+        {
+            var page = Page(typeof(Wintouch), employees, out string downloads);
+            set(page);
+            ImportFileTests.Click(page, "ButtonImport_Click");
+            ImportFileTests.Click(page, "ButtonCreate_Click");
+            return File.ReadAllText(Assert.Single(Directory.GetFiles(downloads)), Latin1);
+        }
+
+        [Fact]
+        public void WintouchExportsAHalfDayVacationInItsHours()
+        {
+            var employees = TwoEmployees(out int number);
+            // A morning off, as PanelAddVacations books a half day: 09:00 to 13:00 of one day.
+            Assert.True(db.AddVacationDto(new VacationDto { IdEmployees = employees[0].IdEmployees, StartDate = new DateTime(2024, 3, 25, 9, 0, 0), EndDate = new DateTime(2024, 3, 25, 13, 0, 0), DateOfProccess = new DateTime(2024, 3, 25), NumberDays = 0.5f, Approved = true, ApprovedBySuperior = true }));
+            string text = Wintouch(employees, page => { });
+            Assert.Matches("F;RH" + number + ";25-03-2024;[^;]*;4;1;", text);
+            Assert.Matches("F;RH" + number + ";21-03-2024;[^;]*;8;1;", text);
+        }
+
+        [Fact]
+        public void WintouchPutsTheAbsencesOnTheChosenMonthsWorkingDays()
+        {
+            var employees = TwoEmployees(out int number);
+            string text = Wintouch(employees, page =>
+            {
+                ImportFileTests.Field<DevExpress.Web.ASPxRadioButtonList>(page, "ASPxRadioButtonList1").SelectedIndex = 2;
+                ImportFileTests.Field<DevExpress.Web.ASPxCheckBox>(page, "ASPxCheckBoxMonthToExport").Checked = true;
+                ImportFileTests.Field<DevExpress.Web.ASPxComboBox>(page, "ASPxComboBoxMonth").SelectedIndex = 2;
+                // The year list ends at the current year (index 10).
+                ImportFileTests.Field<DevExpress.Web.ASPxComboBox>(page, "ASPxComboBoxYear").SelectedIndex = 2034 - DateTime.Now.Year;
+            });
+            // March 2024 starts on a Friday, its first working day.
+            Assert.Contains("F;RH" + number + ";01-03-2024;S" + number + ";4;1;", text);
+        }
+
         /// <summary>The import page with the rows its upload handler reads from the file (what the grid shows), then its import button; returns the toast.</summary>
         string Import(Type pageType, string rowsProperty, Func<System.Web.UI.Page, DataTable> read)
         {
