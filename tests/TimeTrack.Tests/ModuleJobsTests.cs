@@ -160,5 +160,21 @@ namespace TimeTrack.Tests
             Assert.Matches("\\{date: \"" + DateTime.Today.ToString("yyyy-MM-dd") + "\", total: [1-9]", ImportFileTests.Field<string>(page, "dataSourceProofOfLifeLine"));
             Assert.Matches("\\{year: \"" + DateTime.Today.Year + "\", totalPendent: 0, totalSuspended: \\d+, totalSuccess: [1-9]", ImportFileTests.Field<string>(page, "dataSourceProofOfLifeBar"));
         }
+
+        [Fact]
+        public void ProofOfLife_OfAnEmployeeInADepartmentNamedWithQuotes_ReadBackAsData()
+        {
+            var department = new DepartmentDto { Code = Unique("D"), Name = Unique("Dep ") + " \"Norte\"", IdFather = Oids.idDepartment };
+            Assert.True(db.AddDepartmentDto(department));
+            Assert.True(db.AddEmployeeDto(new EmployeeDto { Name = Unique("P"), Number = Number(), IdDepartment = department.IdDepartment, City = Oids.idCity, Enable = true }));
+            var logic = ImportFileTests.SignedInLogic();
+            logic.EmployeeDetails.DepartmentList = logic.Database.GetDepartmentListDtoByUser(logic.EmployeeDetails.User.IdUsers, logic.EmployeeDetails.Role.IsAdmin);
+
+            var page = ImportFileTests.NewPage<time.track_portal.Temperature.ProofOfLifeDashboardSource>(logic);
+            page.updateGraphs();
+
+            var rows = Newtonsoft.Json.Linq.JArray.Parse("[" + ImportFileTests.Field<string>(page, "dataSourceProofOfLife") + "]");
+            Assert.Contains(rows, r => (string)r["Department"] == department.Name);
+        }
     }
 }
