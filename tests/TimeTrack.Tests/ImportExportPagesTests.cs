@@ -445,6 +445,42 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void TalentiaExportPairsNoExitWithAnEarlierExit()
+        {
+            int number = 100000 + new Random().Next(800000);
+            var employee = new EmployeeDto { Number = number, Name = "Emp " + number, RhEmployeeNumber = "RH" + number, IdDepartment = Oids.idDepartment, Enable = true };
+            Assert.True(db.AddEmployeeDto(employee));
+            // Entry 8:00, exit 12:00, then exits at 13:00 and 18:00 (the afternoon entry forgotten).
+            foreach (var (hour, type) in new[] { (8, "47dbbf47-5a16-4c7b-85eb-f85f88e83cce"), (12, "15fdeb65-f005-4af2-bce3-b65007b2044a"), (13, "15fdeb65-f005-4af2-bce3-b65007b2044a"), (18, "15fdeb65-f005-4af2-bce3-b65007b2044a") })
+                Assert.NotEqual("-1", logic.DbMethods.addMoviment(new DateTime(2024, 3, 12, hour, 0, 0), employee.IdEmployees.ToString(), type, "1b427d1e-48e0-43b4-b960-30020af78eaa",
+                    "", logic.EmployeeDetails.User.IdUsers.ToString(), "", "0", "", "", true, true, false, true, 0, true, ""));
+
+            var page = (TalentiaApiExportMovements)Page(typeof(TalentiaApiExportMovements), new[] { employee }, out string downloads);
+            ImportFileTests.Click(page, "ButtonImport_Click");
+
+            Assert.Equal(new[] { "2024-03-12 08:00:00 2024-03-12 12:00:00" }, page.TalentiaApiExportMovementsList.Rows.Cast<DataRow>().Select(r => r["entry"] + " " + r["exit"]));
+        }
+
+        [Fact]
+        public void TalentiaImportStoppedByARowSaysSoAndDisablesAPastInactivation()
+        {
+            int number = 100000 + new Random().Next(800000);
+            var page = (TalentiaApiImportEmployees)Page(typeof(TalentiaApiImportEmployees), new EmployeeDto[0], out string downloads);
+            var rows = new DataTable();
+            foreach (var column in new[] { "id", "number", "name", "gender", "birthdate", "admissionDate", "lastDate" }) rows.Columns.Add(column);
+            // Inactivated in 2001; then a number that is not a number, which stops the import.
+            rows.Rows.Add("P1", number, "Ana Reis", "F", "1990-05-04", "2020-03-01", "2001-01-01");
+            rows.Rows.Add("P2", "X" + number, "Rui Reis", "M", "1985-01-20", "2021-06-15", "2030-12-31");
+            page.TalentiaApiImportEmployeesList = rows;
+            ImportFileTests.Click(page, "ButtonCreate_Click");
+
+            string toast = ImportFileTests.Toast(page);
+            Assert.Contains(System.Web.HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.ErrorProcessingInformation), toast);
+            Assert.DoesNotContain(System.Web.HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.ProcessImportCompleted), toast);
+            Assert.Equal(0, Convert.ToInt32(logic.DbMethods.GetEmployeeFromNumber(number, false, false).Rows[0]["enable"]));
+        }
+
+        [Fact]
         public void ImportTasksTxtAddsTheTasks()
         {
             int code = 100000 + new Random().Next(800000);
