@@ -794,7 +794,7 @@ namespace time.track_portal.ImportExport
 
                     // A single-day vacation with a start hour uses end time minus start time. For
                     // example, 09:00 to 13:00 gives 4h.
-                    if (startVacationsDate.Date == endVacationsDate.Date && Convert.ToDateTime(resF.Rows[i]["startDate"]).Date == endVacationsDate.Date && startVacationsDate.Hour > 0)
+                    if (Convert.ToDateTime(resF.Rows[i]["startDate"]).Date == endVacationsDate.Date && startVacationsDate.Hour > 0)
                     {
                         TimeSpan timspan2 = new TimeSpan(startVacationsDate.Hour, startVacationsDate.Minute, startVacationsDate.Second);
                         TimeSpan workhoursforday = new TimeSpan(endVacationsDate.Hour, endVacationsDate.Minute, endVacationsDate.Second);
