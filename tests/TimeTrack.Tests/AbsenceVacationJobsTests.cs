@@ -153,19 +153,26 @@ namespace TimeTrack.Tests
             finally { SetParameters(old); }
         }
 
+        /// <summary>A new employee given a schedule for the whole of this year's month, and the browser signed in; the month's first Tuesday from the 8th on.</summary>
+        DateTime TuesdayOfAScheduledMonth(int month, out EmployeeDto employee, out Browser browser)
+        {
+            int year = DateTime.Now.Year;
+            employee = MovementPanelsTests.NewEmployee();
+            browser = new Browser(portal.BaseUrl);
+            portal.SignIn(browser);
+            AttendanceJobsTests.GiveScheduleForMonth(employee, NewSchedule(browser), year, month);
+            var tuesday = new DateTime(year, month, 8);
+            while (tuesday.DayOfWeek != DayOfWeek.Tuesday) tuesday = tuesday.AddDays(1);
+            return tuesday;
+        }
+
         [Fact]
         public void Vacations_ADayAlreadyBookedOrAbsentIsRefused_AndABookedDayCanStillBeEdited()
         {
             var old = SetParameters(new Dictionary<string, string> { { "vacationsDays", "22" } });
             try
             {
-                int year = DateTime.Now.Year;
-                var employee = MovementPanelsTests.NewEmployee();
-                var browser = new Browser(portal.BaseUrl);
-                portal.SignIn(browser);
-                AttendanceJobsTests.GiveScheduleForMonth(employee, NewSchedule(browser), year, 7);
-                var tuesday = new DateTime(year, 7, 8);
-                while (tuesday.DayOfWeek != DayOfWeek.Tuesday) tuesday = tuesday.AddDays(1);
+                var tuesday = TuesdayOfAScheduledMonth(7, out var employee, out var browser);
                 var reason = new ReasonDto { Name = Unique("Consulta ") };
                 Assert.True(db.AddReasonDto(reason));
                 Assert.True(db.AddAbsenceDto(new AbsenceDto { IdEmployees = employee.IdEmployees, Reason = reason.IdReasons, StartDate = tuesday.AddDays(1).AddHours(9), EndDate = tuesday.AddDays(1).AddHours(18), NumberDays = 1, Approved = true, DateOfProccess = DateTime.Now }));
@@ -203,13 +210,7 @@ namespace TimeTrack.Tests
             var old = SetParameters(new Dictionary<string, string> { { "vacationsDays", "22" } });
             try
             {
-                int year = DateTime.Now.Year;
-                var employee = MovementPanelsTests.NewEmployee();
-                var browser = new Browser(portal.BaseUrl);
-                portal.SignIn(browser);
-                AttendanceJobsTests.GiveScheduleForMonth(employee, NewSchedule(browser), year, 9);
-                var tuesday = new DateTime(year, 9, 8);
-                while (tuesday.DayOfWeek != DayOfWeek.Tuesday) tuesday = tuesday.AddDays(1);
+                var tuesday = TuesdayOfAScheduledMonth(9, out var employee, out var browser);
 
                 // As PanelVacationsCreate books it: a whole day, start and end the same date. The same day again overlaps (-1).
                 var logic = ImportFileTests.SignedInLogic(cs);

@@ -104,16 +104,23 @@ namespace TimeTrack.Tests
             Assert.Matches("<td>" + employee.Number + "</td><td>" + Regex.Escape(employee.Name) + "</td><td>" + Regex.Escape(device) + "</td><td>" + Regex.Escape(weekly) + "</td><td>" + DateTime.Today.ToString("dd/MM/yyyy") + "</td><td>" + DateTime.Today.AddYears(50).ToString("dd/MM/yyyy") + "</td>", browser.Html);
         }
 
+        /// <summary>A new employee with a new task (TaskManagementDetails sits behind the task module) and an entry at 8:00 and an exit at 12:00 on 6 May 2025,
+        /// as a terminal records them with the task's work code; the task.</summary>
+        TaskManagementDto EmployeeWithTaskClockings(out EmployeeDto employee, out DataLayer.DataLayer dl)
+        {
+            employee = MovementPanelsTests.NewEmployee();
+            var task = new TaskManagementDto { Code = "T" + Guid.NewGuid().ToString("N").Substring(0, 6), Name = Unique("Tarefa"), Active = 1 };
+            Assert.True(db.AddTaskManagementDto(task));
+            dl = new DataLayer.DataLayer("", "", Connection, false);
+            foreach (var clocking in new[] { Tuple.Create(8, EntryWork), Tuple.Create(12, ExitWork) })
+                Assert.NotEqual("-1", dl.addMoviment(new DateTime(2025, 5, 6, clocking.Item1, 0, 0), employee.IdEmployees.ToString(), clocking.Item2, "1b427d1e-48e0-43b4-b960-30020af78eaa", "", "", "", task.Code, "", "", true, true));
+            return task;
+        }
+
         [Fact]
         public void TaskClockings_OfAWorkDay_ListedWithTheirTaskAndHoursThenValidatedForExport()
         {
-            var employee = MovementPanelsTests.NewEmployee();
-            // The task (TaskManagementDetails sits behind the task module) and its clockings, as a terminal records them with the task's work code.
-            var task = new TaskManagementDto { Code = "T" + Guid.NewGuid().ToString("N").Substring(0, 6), Name = Unique("Tarefa"), Active = 1 };
-            Assert.True(db.AddTaskManagementDto(task));
-            var dl = new DataLayer.DataLayer("", "", Connection, false);
-            foreach (var clocking in new[] { Tuple.Create(8, EntryWork), Tuple.Create(12, ExitWork) })
-                Assert.NotEqual("-1", dl.addMoviment(new DateTime(2025, 5, 6, clocking.Item1, 0, 0), employee.IdEmployees.ToString(), clocking.Item2, "1b427d1e-48e0-43b4-b960-30020af78eaa", "", "", "", task.Code, "", "", true, true));
+            var task = EmployeeWithTaskClockings(out var employee, out var dl);
             var browser = new Browser(portal.BaseUrl);
             portal.SignIn(browser);
 
@@ -134,12 +141,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void TaskClockings_OfAWorkDay_ShownInTheirWeekInTheWeekView()
         {
-            var employee = MovementPanelsTests.NewEmployee();
-            var task = new TaskManagementDto { Code = "T" + Guid.NewGuid().ToString("N").Substring(0, 6), Name = Unique("Tarefa"), Active = 1 };
-            Assert.True(db.AddTaskManagementDto(task));
-            var dl = new DataLayer.DataLayer("", "", Connection, false);
-            foreach (var clocking in new[] { Tuple.Create(8, EntryWork), Tuple.Create(12, ExitWork) })
-                Assert.NotEqual("-1", dl.addMoviment(new DateTime(2025, 5, 6, clocking.Item1, 0, 0), employee.IdEmployees.ToString(), clocking.Item2, "1b427d1e-48e0-43b4-b960-30020af78eaa", "", "", "", task.Code, "", "", true, true));
+            var task = EmployeeWithTaskClockings(out var employee, out _);
             var browser = new Browser(portal.BaseUrl);
             portal.SignIn(browser);
 
