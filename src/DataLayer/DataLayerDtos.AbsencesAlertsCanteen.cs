@@ -74,8 +74,7 @@ namespace DataLayer
             // The key column and table name must match the table in the FROM clause above. A
             // mismatch would make UpdateDeleteCustom work with the wrong identifiers. Its boolean
             // result is returned unchanged.
-            var result = GenericRepository.UpdateDeleteCustom(queryUpdate, "idTimeZonesVisitorsSchedules", "TimeZonesVisitorsSchedules", queryGetUpdated);
-            return result;
+            return GenericRepository.UpdateDeleteCustom(queryUpdate, "idTimeZonesVisitorsSchedules", "TimeZonesVisitorsSchedules", queryGetUpdated);
         }
 
         /// <summary>
@@ -112,8 +111,7 @@ namespace DataLayer
 
             // The key column and table name passed here must stay in step with
             // GroupsAccessSchedules in the FROM clause.
-            var result = GenericRepository.UpdateDeleteCustom(queryUpdate, "idGroupsAccessSchedules", "GroupsAccessSchedules", queryGetUpdated);
-            return result;
+            return GenericRepository.UpdateDeleteCustom(queryUpdate, "idGroupsAccessSchedules", "GroupsAccessSchedules", queryGetUpdated);
         }
 
         /// <summary>
@@ -147,8 +145,7 @@ namespace DataLayer
 
             // Identifiers for UpdateDeleteCustom. They must name the EmployeesAccessSchedules key
             // and table used in the fragment.
-            var result = GenericRepository.UpdateDeleteCustom(queryUpdate, "idEmployeesAccessSchedules", "EmployeesAccessSchedules", queryGetUpdated);
-            return result;
+            return GenericRepository.UpdateDeleteCustom(queryUpdate, "idEmployeesAccessSchedules", "EmployeesAccessSchedules", queryGetUpdated);
         }
 
 

@@ -584,17 +584,13 @@ namespace DataLayer
         /// </summary>
         public bool SetDefaultParameters()
         {
-            bool success = false;
-
             // SET DATEFORMAT ymd makes SQL Server read the yyyy-MM-dd literal in year-month-day
             // order.
             string sql = "SET DATEFORMAT ymd " +
                         "UPDATE [Parameters] " +
                         "SET value = defaultValue, updatedAt = '" + SharedUtils.DateTimeNowToString("yyyy-MM-dd HH:mm:ss", false) + "' ";
 
-            success = GenericRepository.UpdateDeleteCustom(sql, "idParameters", "Parameters", "");
-
-            return success;
+            return GenericRepository.UpdateDeleteCustom(sql, "idParameters", "Parameters", "");
         }
 
 

@@ -20,8 +20,7 @@ namespace DataLayer {
                 FROM UsersSectors AS ur 
                 WHERE ur.deletedAt IS NULL AND ur.idUsers = '{idUsers}'";
 
-            var result = GenericRepository.QueryCustom<UserSectorDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<UserSectorDto>(query).ToList();
         }
         public List<UserScaleDto> GetUserScaleListDtoByUser(Guid idUsers) {
             string query = $@"
@@ -30,8 +29,7 @@ namespace DataLayer {
                 FROM UsersScales AS ur 
                 WHERE ur.deletedAt IS NULL AND ur.idUsers = '{idUsers}'";
 
-            var result = GenericRepository.QueryCustom<UserScaleDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<UserScaleDto>(query).ToList();
         }
         public List<UserDepartmentDto> GetUserDepartmentListDtoByUser(Guid idUsers) {
             string query = $@"
@@ -40,8 +38,7 @@ namespace DataLayer {
                 FROM UsersDepartment AS ur 
                 WHERE ur.deletedAt IS NULL AND ur.idUsers = '{idUsers}'";
 
-            var result = GenericRepository.QueryCustom<UserDepartmentDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<UserDepartmentDto>(query).ToList();
         }
         public List<UserCostCenterDto> GetUserCostCenterListDtoByUser(Guid idUsers) {
             string query = $@"
@@ -50,8 +47,7 @@ namespace DataLayer {
                 FROM UsersCostCenter AS ur 
                 WHERE ur.deletedAt IS NULL AND ur.idUsers = '{idUsers}'";
 
-            var result = GenericRepository.QueryCustom<UserCostCenterDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<UserCostCenterDto>(query).ToList();
         }
         public List<UserDeviceDto> GetUserDeviceListDtoByUser(Guid idUsers) {
             string query = $@"
@@ -60,8 +56,7 @@ namespace DataLayer {
                 FROM UsersDevices AS ur 
                 WHERE ur.deletedAt IS NULL AND ur.idUsers = '{idUsers}'";
 
-            var result = GenericRepository.QueryCustom<UserDeviceDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<UserDeviceDto>(query).ToList();
         }
         /// <summary>
         /// The sector and the user link must both be live. The results are sorted by name.
@@ -75,8 +70,7 @@ namespace DataLayer {
                 WHERE s.deletedAt IS NULL AND us.deletedAt IS NULL AND us.idUsers = '{idUsers}'
                 ORDER BY s.name";
 
-            var result = GenericRepository.QueryCustom<SectorDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<SectorDto>(query).ToList();
         }
         public List<ScaleServiceDto> GetScaleServiceListDtoByUser(Guid idUsers) {
             string query = $@"
@@ -87,8 +81,7 @@ namespace DataLayer {
                 WHERE s.deletedAt IS NULL AND us.deletedAt IS NULL AND us.idUsers = '{idUsers}'
                 ORDER BY s.name";
 
-            var result = GenericRepository.QueryCustom<ScaleServiceDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<ScaleServiceDto>(query).ToList();
         }
         public List<ReasonContingentDto> GetReasonContingentListDtoByReason(Guid idReasons) {
             string query = $@"
@@ -97,8 +90,7 @@ namespace DataLayer {
                 FROM ReasonsContingent AS r
                 WHERE r.deletedAt IS NULL AND r.idReasons = '{idReasons}'";
 
-            var result = GenericRepository.QueryCustom<ReasonContingentDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<ReasonContingentDto>(query).ToList();
         }
 
         /// <summary>
@@ -122,8 +114,7 @@ namespace DataLayer {
 
             query += " ORDER BY actionDate";
 
-            var result = GenericRepository.QueryCustom<AuditLogDto>(query, new { StartDate = startDate, EndDate = endDate, ActionFilter = actionFilter }).ToList();
-            return result;
+            return GenericRepository.QueryCustom<AuditLogDto>(query, new { StartDate = startDate, EndDate = endDate, ActionFilter = actionFilter }).ToList();
         }
         /// <summary>
         /// A null or empty list returns an empty list without querying, because an empty IN () is
@@ -141,8 +132,7 @@ namespace DataLayer {
                 WHERE ec.deletedAt IS NULL AND c.deletedAt IS NULL AND ec.idEmployee IN ({idEmployeesList.ListGuidToStringSql()})
                 ORDER BY ec.startDate ";
 
-            var result = GenericRepository.QueryCustom<EmployeeContractDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<EmployeeContractDto>(query).ToList();
         }
 
         public List<EmployeeParameterDto> GetEmployeeParameterListDto(Guid idEmployees) {
@@ -152,8 +142,7 @@ namespace DataLayer {
                 FROM EmployeesParameters ec
                 WHERE ec.deletedAt IS NULL AND ec.idEmployees = '{idEmployees}' ";
 
-            var result = GenericRepository.QueryCustom<EmployeeParameterDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<EmployeeParameterDto>(query).ToList();
         }
 
         public List<EmployeePackageHourDto> GetEmployeePackageHourListDto(Guid idEmployees) {
@@ -163,8 +152,7 @@ namespace DataLayer {
                 FROM EmployeesPackageHours ec
                 WHERE ec.deletedAt IS NULL AND ec.idEmployees = '{idEmployees}' ";
 
-            var result = GenericRepository.QueryCustom<EmployeePackageHourDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<EmployeePackageHourDto>(query).ToList();
         }
 
         public List<EmployeeContractAggregateDto> GetEmployeeContractAggregateListDto(Guid idEmployees) {
@@ -214,8 +202,7 @@ namespace DataLayer {
                     AND m.idEmployee = '{idEmployees}'
                     AND m.date = '{SharedUtils.DateTimeToString(date, "yyyy-MM-dd HH:mm:ss")}'";
 
-            var result = GenericRepository.QueryCustom<MovementDto>(query).FirstOrDefault();
-            return result;
+            return GenericRepository.QueryCustom<MovementDto>(query).FirstOrDefault();
         }
 
         /// <summary>
@@ -230,8 +217,7 @@ namespace DataLayer {
                 WHERE t.deletedAt IS NULL                 
                     AND t.code = @code";
 
-            var result = GenericRepository.QueryCustom<TaskManagementDto>(query, new { code = code ?? string.Empty }).FirstOrDefault();
-            return result;
+            return GenericRepository.QueryCustom<TaskManagementDto>(query, new { code = code ?? string.Empty }).FirstOrDefault();
         }
 
         public List<WorkResumeDto> GetWorkResumeListDto(List<Guid> idEmployeesList, DateTime startDate, DateTime endDate) {
@@ -249,8 +235,7 @@ namespace DataLayer {
                   AND w.date BETWEEN '{SharedUtils.DateTimeToString(startDate, "yyyy-MM-dd HH:mm:ss")}' AND '{SharedUtils.DateTimeToString(endDate, "yyyy-MM-dd HH:mm:ss")}'
                 ORDER BY w.idEmployee, w.date";
 
-            var result = GenericRepository.QueryCustom<WorkResumeDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<WorkResumeDto>(query).ToList();
         }
 
         public List<HourPackageResumeDto> GetHourPackageResumeListDto(List<Guid> idEmployeesList, DateTime startDate, DateTime endDate) {
@@ -266,8 +251,7 @@ namespace DataLayer {
                   AND date BETWEEN '{SharedUtils.DateTimeToString(startDate, "yyyy-MM-dd HH:mm:ss")}' AND '{SharedUtils.DateTimeToString(endDate, "yyyy-MM-dd HH:mm:ss")}'
                 ORDER BY idEmployee, date";
 
-            var result = GenericRepository.QueryCustom<HourPackageResumeDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<HourPackageResumeDto>(query).ToList();
         }
 
         /// <summary>
@@ -291,8 +275,7 @@ namespace DataLayer {
                   {whereDates}
                 ORDER BY idEmployee, date";
 
-            var result = GenericRepository.QueryCustom<HourPackageDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<HourPackageDto>(query).ToList();
         }
 
         public List<HourPackageManualAdjustmentDto> GetHourPackageManualAdjustmentListDto(List<Guid> idEmployeesList, DateTime startDate, DateTime endDate) {
@@ -312,8 +295,7 @@ namespace DataLayer {
                   AND (year < {endDate.Year} OR (year = {endDate.Year} AND month <= {endDate.Month}))
                 ORDER BY idEmployees, year, month";
 
-            var result = GenericRepository.QueryCustom<HourPackageManualAdjustmentDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<HourPackageManualAdjustmentDto>(query).ToList();
         }
 
         /// <summary>
@@ -328,8 +310,7 @@ namespace DataLayer {
                   AND vr.idEmployee = '{idEmployees}'
                   AND vr.year = '{year}'";
 
-            var result = GenericRepository.QueryCustom<VacationResumeDto>(query).FirstOrDefault();
-            return result;
+            return GenericRepository.QueryCustom<VacationResumeDto>(query).FirstOrDefault();
         }
 
         public List<HourPackageResumeDto> GetHourPackageResumeListDtoNotApproved(List<Guid> idEmployeesList, DateTime startDate, DateTime endDate) {
@@ -349,8 +330,7 @@ namespace DataLayer {
                     AND hpr.justificationByEmployee = 1
                 ORDER BY hpr.idEmployee, hpr.date";
 
-            var result = GenericRepository.QueryCustom<HourPackageResumeDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<HourPackageResumeDto>(query).ToList();
         }
 
         public List<TaskManagementEmployeeOrMachineMovementDto> GetTaskManagementEmployeeOrMachineMovementListDtoToClose(List<Guid> idEmployeesList, DateTime startDate, DateTime endDate) {
@@ -369,8 +349,7 @@ namespace DataLayer {
                     AND tmemm.done = 0 
                 ORDER BY tmemm.idEmployees, tmemm.startDate";
 
-            var result = GenericRepository.QueryCustom<TaskManagementEmployeeOrMachineMovementDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<TaskManagementEmployeeOrMachineMovementDto>(query).ToList();
         }
 
         /// <summary>
@@ -389,8 +368,7 @@ namespace DataLayer {
                     AND ec.idEmployees IN ({idEmployeesList.ListGuidToStringSql()})
                 ORDER BY ec.idEmployees, ec.startDate";
 
-            var result = GenericRepository.QueryCustom<EmployeeContingentDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<EmployeeContingentDto>(query).ToList();
         }
 
         public List<EmployeeContingentValueDto> GetEmployeeContingentValueListDto(List<Guid> idEmployeesList) {
@@ -408,8 +386,7 @@ namespace DataLayer {
                     AND ecv.idEmployees IN ({idEmployeesList.ListGuidToStringSql()})
                 ORDER BY ecv.idEmployees, ecv.startDate";
 
-            var result = GenericRepository.QueryCustom<EmployeeContingentValueDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<EmployeeContingentValueDto>(query).ToList();
         }
 
         /// <summary>
@@ -426,8 +403,7 @@ namespace DataLayer {
                 WHERE ecv.deletedAt IS NULL AND ec.deletedAt IS NULL AND c.deletedAt IS NULL 
                     AND ecv.idEmployeesContingent = '{idEmployeesContingent}' ";
 
-            var result = GenericRepository.QueryCustom<EmployeeContingentValueDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<EmployeeContingentValueDto>(query).ToList();
         }
 
         public List<ReasonContingentDto> GetReasonContingentListDtoByContingent(Guid idContingent) {
@@ -438,8 +414,7 @@ namespace DataLayer {
                 WHERE rc.deletedAt IS NULL
                     AND rc.idContingent = '{idContingent}' ";
 
-            var result = GenericRepository.QueryCustom<ReasonContingentDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<ReasonContingentDto>(query).ToList();
         }
 
         public List<EmployeeCostCenterDto> GetEmployeeCostCenterListDto(List<Guid> idEmployeesList) {
@@ -455,8 +430,7 @@ namespace DataLayer {
                     AND ecc.idEmployees IN ({idEmployeesList.ListGuidToStringSql()})
                 ORDER BY ecc.idEmployees ";
 
-            var result = GenericRepository.QueryCustom<EmployeeCostCenterDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<EmployeeCostCenterDto>(query).ToList();
         }
 
         public List<MovementAggregateDto> GetMovementAggregateListDto(List<Guid> idEmployeesList, DateTime startDate, DateTime endDate) {
@@ -534,8 +508,7 @@ namespace DataLayer {
                     {whereEmployees}
                 ORDER BY eaio.idEmployee, eaio.time ";
 
-            var result = GenericRepository.QueryCustom<EmployeeAutomaticInOutDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<EmployeeAutomaticInOutDto>(query).ToList();
         }
 
         public List<EmployeeTypeExtraHourDto> GetEmployeeTypeExtraHourListDto(List<Guid> idEmployeesList) {
@@ -549,8 +522,7 @@ namespace DataLayer {
                 WHERE etee.deletedAt IS NULL AND etee.idEmployees IN ({idEmployeesList.ListGuidToStringSql()})
                 ORDER BY etee.idEmployees, etee.code ";
 
-            var result = GenericRepository.QueryCustom<EmployeeTypeExtraHourDto>(query).ToList();
-            return result;
+            return GenericRepository.QueryCustom<EmployeeTypeExtraHourDto>(query).ToList();
         }
     }
 }

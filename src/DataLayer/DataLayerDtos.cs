@@ -133,9 +133,7 @@ namespace DataLayer
                     AND m.approvedBySuperior = 1
                 ORDER BY m.date ASC";
 
-            var result = GenericRepository.QueryCustom<MovementDto>(sql).ToList();
-
-            return result;
+            return GenericRepository.QueryCustom<MovementDto>(sql).ToList();
         }
         public List<MovementDto> GetMovementListDtoNotApproved(List<Guid> idEmployeesList, DateTime startDate, DateTime endDate)
         {
@@ -155,9 +153,7 @@ namespace DataLayer
                     AND (m.approved = 0 OR m.approvedBySuperior = 0)
                 ORDER BY m.date ASC";
 
-            var result = GenericRepository.QueryCustom<MovementDto>(sql).ToList();
-
-            return result;
+            return GenericRepository.QueryCustom<MovementDto>(sql).ToList();
         }
         public RoleDto GetRoleByUserDto(Guid idUsers)
         {
@@ -189,10 +185,8 @@ namespace DataLayer
                 WHERE ur.deletedAt IS NULL
                   AND ur.idUsers = @IdUsers";
 
-            var result = GenericRepository.QueryCustom<UserRoleDto>(sql, new { IdUsers = idUsers })
+            return GenericRepository.QueryCustom<UserRoleDto>(sql, new { IdUsers = idUsers })
                 .FirstOrDefault();
-
-            return result;
         }
 
         public EmployeePictureDto GetEmployeePictureDtoByEmployee(Guid idEmployees)
@@ -204,9 +198,7 @@ namespace DataLayer
                 WHERE ep.deletedAt IS NULL
                   AND ep.idEmployee = '{idEmployees}'";
 
-            var result = GenericRepository.QueryCustom<EmployeePictureDto>(sql).FirstOrDefault();
-
-            return result;
+            return GenericRepository.QueryCustom<EmployeePictureDto>(sql).FirstOrDefault();
         }
 
         public List<FunctionDto> GetFunctionListDto(Guid idRoles)
@@ -239,8 +231,7 @@ namespace DataLayer
                       AND fr.idRoles = @IdRoles";
                 parameters = new { IdRoles = idRoles };
             }
-            var result = GenericRepository.QueryCustom<FunctionDto>(sql, parameters).ToList();
-            return result;
+            return GenericRepository.QueryCustom<FunctionDto>(sql, parameters).ToList();
         }
 
         public List<EmployeeDto> GetEmployeeListDto(List<Guid> idEmployeesList)
@@ -256,8 +247,7 @@ namespace DataLayer
                 WHERE e.deletedAt IS NULL
                   AND e.idEmployees IN (" + SharedUtils.ListGuidToStringSql(idEmployeesList) + @")
                 ORDER BY e.number";
-            var result = GenericRepository.QueryCustom<EmployeeDto>(sql).ToList();
-            return result;
+            return GenericRepository.QueryCustom<EmployeeDto>(sql).ToList();
         }
         public List<EmployeeDto> GetEmployeeDtoByGroup(Guid idGroup)
         {
@@ -269,8 +259,7 @@ namespace DataLayer
                 WHERE e.deletedAt IS NULL AND ge.deletedAt IS NULL
                   AND ge.idGroups = '{idGroup}'
                 ORDER BY e.number ";
-            var result = GenericRepository.QueryCustom<EmployeeDto>(sql).ToList();
-            return result;
+            return GenericRepository.QueryCustom<EmployeeDto>(sql).ToList();
 
         }
         public List<EmployeeDto> GetEmployeeToApproveListDto(List<Guid> idEmployeesList = null)
@@ -286,8 +275,7 @@ namespace DataLayer
                 WHERE e.deletedAt IS NULL AND typeOfApproval <> 0 
                   " + condition + @"
                 ORDER BY e.number";
-            var result = GenericRepository.QueryCustom<EmployeeDto>(sql).ToList();
-            return result;
+            return GenericRepository.QueryCustom<EmployeeDto>(sql).ToList();
         }
 
         public List<AbsenceDto> GetAbsenceListDto(List<Guid> idEmployeesList, DateTime startDate, DateTime endDate)
@@ -310,8 +298,7 @@ namespace DataLayer
                   )
                 ORDER BY a.idEmployees, a.startDate";
 
-            var result = GenericRepository.QueryCustom<AbsenceDto>(sql).ToList();
-            return result;
+            return GenericRepository.QueryCustom<AbsenceDto>(sql).ToList();
         }
         public List<VacationDto> GetVacationListDto(List<Guid> idEmployeesList, DateTime startDate, DateTime endDate)
         {
@@ -334,8 +321,7 @@ namespace DataLayer
                   AND v.approvedBySuperior = 1
                 ORDER BY v.idEmployees, v.startDate";
 
-            var result = GenericRepository.QueryCustom<VacationDto>(sql).ToList();
-            return result;
+            return GenericRepository.QueryCustom<VacationDto>(sql).ToList();
         }
 
         public List<VacationDto> GetVacationListDtoNotApproved(List<Guid> idEmployeesList, DateTime startDate, DateTime endDate)
@@ -359,8 +345,7 @@ namespace DataLayer
                   AND (v.approved = 0 OR v.approvedBySuperior = 0)
                 ORDER BY v.idEmployees, v.startDate";
 
-            var result = GenericRepository.QueryCustom<VacationDto>(sql).ToList();
-            return result;
+            return GenericRepository.QueryCustom<VacationDto>(sql).ToList();
         }
     }
 }
