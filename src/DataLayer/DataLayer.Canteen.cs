@@ -35,12 +35,12 @@ namespace DataLayer
         }
 
         /// <summary>0 on success, -1 on failure.</summary>
-        public int AddCanteenMenu(string p1, bool p2, bool p3, DateTime dateTime, DateTime dateTime5, bool p6, int dayOfWeekUntilAllowReservation, int p8, int p9)
+        public int AddCanteenMenu(string p1, bool p2, bool p3, DateTime startDate, DateTime endDate, bool p6, int dayOfWeekUntilAllowReservation, int p8, int p9)
         {
             return ZeroOrFail(Execute(@"INSERT INTO CanteenMenu (idCanteenMenu, name, onlyOnePlateType, allowSelectIndividualPlates, startTime, endTime, reservationsNeedToBeInWeekBefore,
                 dayOfWeekUntilAllowReservation, minNumberDaysToMakeReservation, minNumberOfDaysToCancel, createdAt)
                 VALUES (@Id, @Name, @OnlyOne, @Individual, @Start, @End, @WeekBefore, @UntilWeekDay, @MinDaysMake, @MinDaysCancel, @Now)",
-                new { Id = Guid.NewGuid(), Name = p1, OnlyOne = p2, Individual = p3, Start = dateTime, End = dateTime5, WeekBefore = p6, UntilWeekDay = dayOfWeekUntilAllowReservation, MinDaysMake = p8, MinDaysCancel = p9, Now = DateTime.Now }));
+                new { Id = Guid.NewGuid(), Name = p1, OnlyOne = p2, Individual = p3, Start = startDate, End = endDate, WeekBefore = p6, UntilWeekDay = dayOfWeekUntilAllowReservation, MinDaysMake = p8, MinDaysCancel = p9, Now = DateTime.Now }));
         }
 
         /// <summary>Puts the plates in the menu's submenu p4 on the day.</summary>
@@ -98,12 +98,12 @@ namespace DataLayer
         }
 
         /// <summary>0 on success, -1 on failure.</summary>
-        public int EditCanteenMenu(string id, string p2, bool p3, bool p4, DateTime dateTime, DateTime dateTime6, bool p7, int dayOfWeekUntilAllowReservation, int p9, int p10)
+        public int EditCanteenMenu(string id, string p2, bool p3, bool p4, DateTime startDate, DateTime endDate, bool p7, int dayOfWeekUntilAllowReservation, int p9, int p10)
         {
             return ZeroOrFail(Execute(@"UPDATE CanteenMenu SET name = @Name, onlyOnePlateType = @OnlyOne, allowSelectIndividualPlates = @Individual, startTime = @Start, endTime = @End,
                 reservationsNeedToBeInWeekBefore = @WeekBefore, dayOfWeekUntilAllowReservation = @UntilWeekDay, minNumberDaysToMakeReservation = @MinDaysMake,
                 minNumberOfDaysToCancel = @MinDaysCancel, updatedAt = @Now WHERE idCanteenMenu = @Id",
-                new { Name = p2, OnlyOne = p3, Individual = p4, Start = dateTime, End = dateTime6, WeekBefore = p7, UntilWeekDay = dayOfWeekUntilAllowReservation, MinDaysMake = p9, MinDaysCancel = p10, Now = DateTime.Now, Id = G(id) }));
+                new { Name = p2, OnlyOne = p3, Individual = p4, Start = startDate, End = endDate, WeekBefore = p7, UntilWeekDay = dayOfWeekUntilAllowReservation, MinDaysMake = p9, MinDaysCancel = p10, Now = DateTime.Now, Id = G(id) }));
         }
 
         /// <summary>Rows changed, -1 on failure.</summary>

@@ -128,12 +128,12 @@ namespace DataLayer
         }
 
         /// <summary>Adds a break (leaves at exitHour, back at entryHour) to the schedule.</summary>
-        public void addSchedulesBreaks(string idSchedule, string p2, DateTime dtNull, DateTime exitHour, DateTime startPause, DateTime dtNull6, DateTime dtNull7, DateTime dtNull8, DateTime dtNull9, bool p10, bool p11)
+        public void addSchedulesBreaks(string idSchedule, string p2, DateTime duration, DateTime exitHour, DateTime entryHour, DateTime startExitHour, DateTime stopExitHour, DateTime startEntryHour, DateTime stopEntryHour, bool p10, bool p11)
         {
             Guid idBreak = Guid.NewGuid();
             if (Execute(@"INSERT INTO Breaks (idBreaks, idSchedules, breakType, duration, exitHour, entryHour, startExitHour, stopExitHour, startEntryHour, stopEntryHour, proccessTimeAndMovs, countToRemoveLunchHour, createdAt)
                 VALUES (@Id, @IdSchedules, @BreakType, @Duration, @ExitHour, @EntryHour, @StartExitHour, @StopExitHour, @StartEntryHour, @StopEntryHour, @Proccess, @CountToRemove, @Now)",
-                new { Id = idBreak, IdSchedules = G(idSchedule), BreakType = G(p2), Duration = dtNull, ExitHour = exitHour, EntryHour = startPause, StartExitHour = dtNull6, StopExitHour = dtNull7, StartEntryHour = dtNull8, StopEntryHour = dtNull9, Proccess = p10, CountToRemove = p11, Now = DateTime.Now }) > 0)
+                new { Id = idBreak, IdSchedules = G(idSchedule), BreakType = G(p2), Duration = duration, ExitHour = exitHour, EntryHour = entryHour, StartExitHour = startExitHour, StopExitHour = stopExitHour, StartEntryHour = startEntryHour, StopEntryHour = stopEntryHour, Proccess = p10, CountToRemove = p11, Now = DateTime.Now }) > 0)
                 Execute("INSERT INTO SchedulesBreaks (idSchedulesBreaks, idSchedules, idBreaks, createdAt) VALUES (@Id, @IdSchedules, @IdBreaks, @Now)",
                     new { Id = Guid.NewGuid(), IdSchedules = G(idSchedule), IdBreaks = idBreak, Now = DateTime.Now });
         }

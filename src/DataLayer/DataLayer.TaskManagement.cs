@@ -76,17 +76,17 @@ namespace DataLayer
         }
 
         /// <summary>
-        /// Adds the task (idTaskManagement "-1") or rewrites it; p7 is the parent task, p21 the
+        /// Adds the task (idTaskManagement "-1") or rewrites it; idParent is the parent task, p21 the
         /// auxiliary code, idEmployees the employee in charge. The temporary file and reference
         /// arguments after it are passed empty by every caller. Its id, "-1" on failure.
         /// </summary>
-        public string AddOrUpdateTaskManagement(string idTaskManagement, string code, string name, string profile, int active, string taskNumber, string idTaskManagement7, string idMachines, string unit, int minEmployees, int maxEmployees, int idTaskManagementIndexType, double taskManagementIndexValue, string strIdCostCenter, string nameDevice, string observations, DateTime expectedHours, string card, string iconFileName, byte[] iconFileBytes, string p21, string idEmployees, string idEmployeesTmp = "", string nameCompleteFileTmp = "", string reference = "", string name2Reference = "", string extensionReference = "", string nameCompleteFileTmpReference = "", string idEmployeesTmpReference = "", string p30 = "", bool p31 = false)
+        public string AddOrUpdateTaskManagement(string idTaskManagement, string code, string name, string profile, int active, string taskNumber, string idParent, string idMachines, string unit, int minEmployees, int maxEmployees, int idTaskManagementIndexType, double taskManagementIndexValue, string strIdCostCenter, string nameDevice, string observations, DateTime expectedHours, string card, string iconFileName, byte[] iconFileBytes, string p21, string idEmployees, string idEmployeesTmp = "", string nameCompleteFileTmp = "", string reference = "", string name2Reference = "", string extensionReference = "", string nameCompleteFileTmpReference = "", string idEmployeesTmpReference = "", string p30 = "", bool p31 = false)
         {
             bool add = string.IsNullOrEmpty(idTaskManagement) || idTaskManagement == "-1";
             Guid id = add ? Guid.NewGuid() : G(idTaskManagement);
             var param = new
             {
-                Id = id, Code = code, Name = name, IdProfile = GOrNull(profile), Active = active, Barcode = taskNumber, IdParent = GOrNull(idTaskManagement7), IdMachine = GOrNull(idMachines),
+                Id = id, Code = code, Name = name, IdProfile = GOrNull(profile), Active = active, Barcode = taskNumber, IdParent = GOrNull(idParent), IdMachine = GOrNull(idMachines),
                 IdUnits = GOrNull(unit), MinEmployees = minEmployees, MaxEmployees = maxEmployees, IndexType = idTaskManagementIndexType, IndexValue = taskManagementIndexValue,
                 IdCostCenter = GOrNull(strIdCostCenter), NameDevice = nameDevice, Observations = observations, ExpectedHours = expectedHours, Card = card,
                 IconName = iconFileName, IconBytes = (object)iconFileBytes ?? DBNull.Value, CodeAuxiliar = p21, IdEmployees = GOrNull(idEmployees), Now = DateTime.Now
@@ -558,26 +558,26 @@ namespace DataLayer
         /// p4, from p7 to p8; p9 done ("true"), p10 approved, p11 on break, then the extra, break and
         /// drive hours and the observations.
         /// </summary>
-        public void InsertTaskManagementEmployeesOrMachinesMovements(string p1, string id, string p3, string p4, string idEmployees, string idEmployees6, DateTime p7, DateTime p8, string p9, bool p10, bool p11, DateTime dateTime, DateTime dateTime13, DateTime dateTime14, string p15)
+        public void InsertTaskManagementEmployeesOrMachinesMovements(string p1, string idEmployees, string p3, string p4, string idEmployeesThatStarted, string idEmployeesThatFinished, DateTime p7, DateTime p8, string p9, bool p10, bool p11, DateTime extraHours, DateTime breakHours, DateTime driveHours, string p15)
         {
             Execute(@"INSERT INTO TaskManagementEmployeesOrMachinesMovements (idTaskManagementEmployeesOrMachinesMovements, idTaskManagement, idEmployees, idMachines, idSectors,
                 idEmployeesThatStarted, idEmployeesThatFinished, startDate, endDate, done, approved, onBreak, extraHours, breakHours, driveHours, observations, createdAt)
                 VALUES (@Id, @IdTask, @IdEmployees, @IdMachines, @IdSectors, @Started, @Finished, @Start, @End, @Done, @Approved, @OnBreak, @Extra, @Break, @Drive, @Observations, @Now)",
-                new { Id = Guid.NewGuid(), IdTask = G(p1), IdEmployees = GOrNull(id), IdMachines = GOrNull(p3), IdSectors = G(p4), Started = GOrNull(idEmployees), Finished = GOrNull(idEmployees6), Start = p7, End = p8,
-                    Done = string.Equals(p9, "true", StringComparison.OrdinalIgnoreCase), Approved = p10, OnBreak = p11, Extra = dateTime, Break = dateTime13, Drive = dateTime14, Observations = p15 ?? "", Now = DateTime.Now });
+                new { Id = Guid.NewGuid(), IdTask = G(p1), IdEmployees = GOrNull(idEmployees), IdMachines = GOrNull(p3), IdSectors = G(p4), Started = GOrNull(idEmployeesThatStarted), Finished = GOrNull(idEmployeesThatFinished), Start = p7, End = p8,
+                    Done = string.Equals(p9, "true", StringComparison.OrdinalIgnoreCase), Approved = p10, OnBreak = p11, Extra = extraHours, Break = breakHours, Drive = driveHours, Observations = p15 ?? "", Now = DateTime.Now });
         }
 
         /// <summary>
         /// Starts work (p1 "-1") or rewrites it: task p2, employee, machine p4, sector p5, started and
-        /// finished by, from now to now9, p10 done ("true"), on break, approved, the extra, break and
+        /// finished by, from startDate to endDate, p10 done ("true"), on break, approved, the extra, break and
         /// drive hours and the observations.
         /// </summary>
-        public void NewOrUpdateTaskManagementMoviment(string p1, string p2, string idEmployees, string p4, string p5, string idEmployees6, string idEmployees7, DateTime now, DateTime now9, string p10, bool onBreak, object needTaskManagementSectorsMovementsApproval, DateTime p13, DateTime p14, DateTime p15, string p16)
+        public void NewOrUpdateTaskManagementMoviment(string p1, string p2, string idEmployees, string p4, string p5, string idEmployeesThatStarted, string idEmployeesThatFinished, DateTime startDate, DateTime endDate, string p10, bool onBreak, object needTaskManagementSectorsMovementsApproval, DateTime p13, DateTime p14, DateTime p15, string p16)
         {
             var param = new
             {
-                Id = p1 == "-1" ? Guid.NewGuid() : G(p1), IdTask = G(p2), IdEmployees = GOrNull(idEmployees), IdMachines = GOrNull(p4), IdSectors = G(p5), Started = GOrNull(idEmployees6), Finished = GOrNull(idEmployees7),
-                Start = now, End = now9, Done = string.Equals(p10, "true", StringComparison.OrdinalIgnoreCase), OnBreak = onBreak, Approved = Convert.ToBoolean(needTaskManagementSectorsMovementsApproval),
+                Id = p1 == "-1" ? Guid.NewGuid() : G(p1), IdTask = G(p2), IdEmployees = GOrNull(idEmployees), IdMachines = GOrNull(p4), IdSectors = G(p5), Started = GOrNull(idEmployeesThatStarted), Finished = GOrNull(idEmployeesThatFinished),
+                Start = startDate, End = endDate, Done = string.Equals(p10, "true", StringComparison.OrdinalIgnoreCase), OnBreak = onBreak, Approved = Convert.ToBoolean(needTaskManagementSectorsMovementsApproval),
                 Extra = p13, Break = p14, Drive = p15, Observations = p16 ?? "", Now = DateTime.Now
             };
             if (p1 == "-1")
