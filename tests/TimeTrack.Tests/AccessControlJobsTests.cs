@@ -10,7 +10,7 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Issue 13's access-control job through the portal as the administrator (option 0, which checks no
+    /// The access-control job through the portal as the administrator (option 0, which checks no
     /// licence module): an access group and a daily access schedule made in their grids, a weekly schedule
     /// built from it, the group and the weekly schedule given to an employee on a terminal, and the
     /// assignment read back in the consult page.

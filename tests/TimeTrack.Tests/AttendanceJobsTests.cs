@@ -13,7 +13,7 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Issue 11's remaining jobs through the running portal as the administrator: the day's work
+    /// The remaining attendance jobs through the running portal as the administrator: the day's work
     /// resume with a schedule's rules, a data-change request approved, an expense made and approved,
     /// overtime summarised for a period, and the hour bank from behind its module check.
     /// </summary>

@@ -11,7 +11,7 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Issue 11: employees, clockings, approvals, expenses and material requests. The portal's
+    /// Employees, clockings, approvals, expenses and material requests. The portal's
     /// sign-in is not wired into the fixture yet, so the jobs are tried on the project's own code
     /// that the pages call (logic.DbMethods / logic.Database / logic.Core), on the test database.
     /// </summary>
@@ -118,7 +118,7 @@ namespace TimeTrack.Tests
         }
     }
 
-    /// <summary>Issue 11's jobs through the running portal, signed in as the administrator.</summary>
+    /// <summary>The attendance jobs through the running portal, signed in as the administrator.</summary>
     [Collection("portal")]
     public class AttendancePortalTests
     {
@@ -204,7 +204,7 @@ namespace TimeTrack.Tests
             Assert.Equal(1, request.Status);
         }
 
-        // Issue 23: the jobs the views did not reach.
+        // The jobs the views did not reach.
         static string Row(string html, string text) =>
             System.Text.RegularExpressions.Regex.Matches(html, "<tr data-key.*?</tr>", System.Text.RegularExpressions.RegexOptions.Singleline).Cast<System.Text.RegularExpressions.Match>().Select(m => m.Value).First(r => r.Contains(text));
 

@@ -318,7 +318,7 @@ namespace TimeTrack.Tests
             Assert.Equal(reason.Name + " - 02:00", after.AbsenceDescription);
         }
 
-        // Issue 36: each day of an absence over several days is checked for its own holiday, so the holiday between gets none.
+        // Each day of an absence over several days is checked for its own holiday, so the holiday between gets none.
         [Fact]
         public void AbsenceOverSeveralDaysLeavesOutTheHolidayBetween()
         {

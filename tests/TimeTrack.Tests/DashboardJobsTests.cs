@@ -14,8 +14,8 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Issue 13's BI dashboard and the dashboards' data endpoints, through the running portal: DashboardBI checks only
-    /// the sign-in (its module hides only its menu item), and the endpoints check no module. Issue 22's home dashboard:
+    /// The BI dashboard and the dashboards' data endpoints, through the running portal: DashboardBI checks only
+    /// the sign-in (its module hides only its menu item), and the endpoints check no module. The home dashboard:
     /// its page methods, posted as its script posts them.
     /// </summary>
     [Collection("portal")]

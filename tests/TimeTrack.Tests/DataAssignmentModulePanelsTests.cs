@@ -15,7 +15,7 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Issue 29: EmployeesDataAssignment's panels for the types of documents (through the running portal, two employees
+    /// EmployeesDataAssignment's panels for the types of documents (through the running portal, two employees
     /// ticked in the opener) and the tasks (behind the task management module, never licensed: tried from behind the check).
     /// </summary>
     [Collection("portal")]

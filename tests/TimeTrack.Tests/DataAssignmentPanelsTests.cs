@@ -9,7 +9,7 @@ using Xunit;
 
 namespace TimeTrack.Tests
 {
-    /// <summary>Issue 29: EmployeesDataAssignment's panels, through the running portal, signed in as the administrator.</summary>
+    /// <summary>EmployeesDataAssignment's panels, through the running portal, signed in as the administrator.</summary>
     [Collection("portal")]
     public class DataAssignmentPanelsTests
     {

@@ -10,7 +10,7 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Issue 11's employee list through the running portal as the administrator: the employees the
+    /// The employee list through the running portal as the administrator: the employees the
     /// data layer made, active ones by default and the disabled ones behind the inactive checkbox.
     /// </summary>
     [Collection("portal")]

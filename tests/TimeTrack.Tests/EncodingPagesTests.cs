@@ -7,7 +7,7 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Issue 28 item 1: the pages are served as UTF-8 with their charset, so a browser reads a page after a postback
+    /// The pages are served as UTF-8 with their charset, so a browser reads a page after a postback
     /// (which has no meta charset) as UTF-8 and posts its form back as UTF-8.
     /// </summary>
     [Collection("portal")]

@@ -17,7 +17,7 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Issue 15: the SAP files and the payroll/ERP export files. The pages sit behind the export
+    /// The SAP files and the payroll/ERP export files. The pages sit behind the export
     /// module check, which stays refused here, so their jobs are tried from behind it: the
     /// project's own SAP, LogicImportExport, Primavera and GIAF code that the pages call, on the
     /// test database, with records made through the project's data layer.
@@ -337,7 +337,7 @@ namespace TimeTrack.Tests
     }
 
     /// <summary>
-    /// Issue 15: the export pages from behind the export module check. The page class in a request
+    /// The export pages from behind the export module check. The page class in a request
     /// with the administrator's logic, the employee chosen in its selection tree and the period in
     /// its date editors; its consult button and then its create-file button, as a user presses
     /// them; the file it writes into the downloads folder holds the employee's records.

@@ -13,7 +13,7 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Issue 25: the remaining import/export pages from behind the export module check, as
+    /// The remaining import/export pages from behind the export module check, as
     /// ExportPageFileTests does: the page class with the controls its view gives it, the two
     /// employees chosen in its selection tree and March 2024 in its date editors; its consult
     /// button, then the button that writes the file (or imports the rows); the file or rows hold

@@ -22,7 +22,7 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Issue 16: the Safire camera's connector against its stand-in, and the GIAF employee file
+    /// The Safire camera's connector against its stand-in, and the GIAF employee file
     /// reader. The uMan pages are tried with the file imports, from behind the export module check.
     /// </summary>
     public class ImportTests
@@ -188,7 +188,7 @@ namespace TimeTrack.Tests
     }
 
     /// <summary>
-    /// Issue 16: the file imports, tried from behind the export module check: the page class in a
+    /// The file imports, tried from behind the export module check: the page class in a
     /// request with the administrator's logic in its session and the controls its view would give
     /// it; the uploaded file is read by the page's own consult handler and imported by its import
     /// handler, on the test database.

@@ -20,7 +20,7 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Issue 19's pages through the running portal: the employee list's New (refused by the licence's
+    /// The linked detail pages through the running portal: the employee list's New (refused by the licence's
     /// employee limit) and a row's edit, and a qualification made in QualificationsDetails.
     /// </summary>
     [Collection("portal")]
@@ -96,7 +96,7 @@ namespace TimeTrack.Tests
     }
 
     /// <summary>
-    /// Issue 19's licence-gated jobs, tried from behind their check: the page class with the controls its
+    /// The linked detail pages' licence-gated jobs, tried from behind their check: the page class with the controls its
     /// view gives and the administrator's logic, what its save or import runs once the check has passed.
     /// </summary>
     [Collection("Database")]

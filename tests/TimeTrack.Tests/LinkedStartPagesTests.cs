@@ -12,7 +12,7 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Issue 20: the start pages of users without the dashboard (Logic.LoadDetails), also reached from
+    /// The start pages of users without the dashboard (Logic.LoadDetails), also reached from
     /// the approval e-mails and from FormNewAbsences, driven through the running portal.
     /// </summary>
     [Collection("portal")]

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace TimeTrack.Tests
 {
-    /// <summary>Issue 30: list rows that no control reached, through the running portal as the administrator.</summary>
+    /// <summary>List rows that no control reached, through the running portal as the administrator.</summary>
     [Collection("portal")]
     public class ListRowsTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Issue 21: the client side the masters give the pages: SweetAlert2 (npm) for ShowAlertBox, and the
+    /// The client side the masters give the pages: SweetAlert2 (npm) for ShowAlertBox, and the
     /// master's chat panel over Chat/ChatService.asmx, which reaches the signed-in session.
     /// </summary>
     [Collection("portal")]
@@ -70,7 +70,7 @@ namespace TimeTrack.Tests
             Assert.Contains("\"Unread\":0", Call(browserB, "GetUserConversations", "{}"));
         }
 
-        // Issue 28: the panel makes a group of ticked contacts, the others find it in their list, and its participants change.
+        // The panel makes a group of ticked contacts, the others find it in their list, and its participants change.
         [Fact]
         public void Chat_GroupMadeInThePanel_IsListedForTheOthers_AndItsParticipantsChange()
         {

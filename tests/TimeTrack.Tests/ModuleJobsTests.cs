@@ -14,7 +14,7 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Issue 13's module jobs (visitors, sport, temperature: every module reads as not licensed, by design), tried
+    /// The module jobs (visitors, sport, temperature: every module reads as not licensed, by design), tried
     /// from behind the module check: the page class with the controls its view gives, and the handler its button calls.
     /// </summary>
     [Collection("Database")]

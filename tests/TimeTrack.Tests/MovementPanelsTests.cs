@@ -13,7 +13,7 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Issue 29's movement panels through the running portal as the administrator: a clocking's edit
+    /// The movement panels through the running portal as the administrator: a clocking's edit
     /// (EmployeeMovements' New and Edit, ApproveMovimentsAdmin's Edit), and the sectors' task movements
     /// from behind the task module's check.
     /// </summary>

@@ -11,7 +11,7 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Issue 13's jobs run through the portal as the administrator: a device created and listed, an employee
+    /// The operations jobs run through the portal as the administrator: a device created and listed, an employee
     /// sync whose commands the comms page lists, an authentication path, and the canteen's plate type, plate,
     /// week's menu, an employee's reservation and the reservations report.
     /// </summary>

@@ -13,7 +13,7 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Issue 13: canteen, devices and the operational modules. The portal's sign-in is not wired
+    /// Canteen, devices and the operational modules. The portal's sign-in is not wired
     /// into the fixture yet, so the jobs are tried on the project's own data layer that the pages
     /// call (logic.DbMethods / logic.Database), on the test database.
     /// </summary>

@@ -14,8 +14,8 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Issue 14, the report jobs left: a report's rows exported to a file through the running portal; the monthly work resume of a worked day.
-    /// Issue 24, through the portal: Absenteeism of a week with an absence, SGA's schedule of a day, a day's exception listed once.
+    /// The report jobs left: a report's rows exported to a file through the running portal; the monthly work resume of a worked day.
+    /// Through the portal: Absenteeism of a week with an absence, SGA's schedule of a day, a day's exception listed once.
     /// </summary>
     [Collection("portal")]
     public class ReportsJobsTests
@@ -276,7 +276,7 @@ namespace TimeTrack.Tests
     }
 
     /// <summary>
-    /// Issue 14: the task-management reports sit behind their module (never licensed), so their job
+    /// The task-management reports sit behind their module (never licensed), so their job
     /// is run from behind the check: the logic the page "Hours per task" calls, then its report.
     /// </summary>
     [Collection("Database")]

@@ -13,7 +13,7 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Issue 14: the report pages build their data with the project's own logic (DbMethods,
+    /// The report pages build their data with the project's own logic (DbMethods,
     /// Vacations, Absences, Reporting.logicReport*) and hand it to a report class, whose layout the
     /// viewer shows. These tests run that logic on the test database.
     /// </summary>
@@ -97,7 +97,7 @@ namespace TimeTrack.Tests
     }
 
     /// <summary>
-    /// Issue 14 through the running portal: two employees (made through the data layer, as no page
+    /// The report pages through the running portal: two employees (made through the data layer, as no page
     /// of the first commit makes one) chosen in the report pages' department tree, each report
     /// opened for a period and read in the viewer.
     /// </summary>

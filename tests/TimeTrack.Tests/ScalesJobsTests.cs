@@ -148,7 +148,7 @@ namespace TimeTrack.Tests
             }
         }
 
-        // Issue 36: a day deleted in the grid of a stored sequence, then saved, leaves the sequence's day count and its days in step.
+        // A day deleted in the grid of a stored sequence, then saved, leaves the sequence's day count and its days in step.
         [Fact]
         public void SequentialScale_DayDeletedAndSaved_KeepsTheDayCountOfItsDays()
         {

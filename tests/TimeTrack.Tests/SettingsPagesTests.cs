@@ -10,7 +10,7 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Issue 10: settings, users and profiles, alerts, lookup tables, news and warnings. The portal's
+    /// Settings, users and profiles, alerts, lookup tables, news and warnings. The portal's
     /// sign-in is not wired into the fixture yet, so each job is tried on the project's own code that
     /// its page calls (Logic.Parameters, logic.Database, logic.DbMethods), on the test database.
     /// </summary>
@@ -191,7 +191,7 @@ namespace TimeTrack.Tests
     using System.Collections.Generic;
     using System.Text.RegularExpressions;
 
-    /// <summary>Issue 10's jobs through the running portal, signed in as the administrator.</summary>
+    /// <summary>The settings jobs through the running portal, signed in as the administrator.</summary>
     [Collection("portal")]
     public class SettingsPortalTests
     {
@@ -295,7 +295,7 @@ namespace TimeTrack.Tests
             Assert.DoesNotContain(name, browser.Get("AuxiliaryTables/Countries.aspx"));
         }
 
-        // Issue 21 (texts): the grid's column carries the name its caption is keyed on, so the refusal names the field.
+        // The grid's column carries the name its caption is keyed on, so the refusal names the field.
         [Fact]
         public void LookupTableGridRefusesAnEmptyRequiredFieldByItsName()
         {
@@ -319,7 +319,7 @@ namespace TimeTrack.Tests
             Assert.Contains(name, browser.Get("Common/DashboardStack.aspx"));
         }
 
-        // Issue 36: a name with braces is text, not a format string: the news item is saved and confirmed.
+        // A name with braces is text, not a format string: the news item is saved and confirmed.
         [Fact]
         public void NewsItemWithBracesInItsNameIsSavedAndConfirmed()
         {
@@ -349,7 +349,7 @@ namespace TimeTrack.Tests
             Assert.Contains(name, browser.Get("Alerts/AlertList.aspx"));
         }
 
-        // Issue 23: a second new device in one session saves; a device list row opens and deletes its device.
+        // A second new device in one session saves; a device list row opens and deletes its device.
         [Fact]
         public void DeviceIsAddedTwiceInASessionThenOpenedAndDeletedFromTheList()
         {

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace TimeTrack.Tests
 {
-    /// <summary>Issue 30, items 1-7 seen turned right through the running portal.</summary>
+    /// <summary>Wrong results seen turned right through the running portal.</summary>
     [Collection("portal")]
     public class WrongResultsTests
     {
@@ -128,7 +128,7 @@ namespace TimeTrack.Tests
         }
     }
 
-    /// <summary>Issue 30, the jobs behind the export module check (never licensed): the page class with the administrator's logic, as ImportFileTests makes it.</summary>
+    /// <summary>Wrong results behind the export module check (never licensed): the page class with the administrator's logic, as ImportFileTests makes it.</summary>
     [Collection("Database")]
     public class WrongResultsExportTests
     {
