@@ -1,4 +1,4 @@
-// Stands in for a Safire people-counting IP camera, the far side of SafireConnector (part 009).
+// Stands in for a Safire people-counting IP camera, the far side of SafireConnector.
 // It answers on 127.0.0.1 the HTTP calls the connector makes, with XML in the camera's namespace
 // http://www.ipc.com/ver10 and HTTP basic authentication against the login and password it was
 // started with:

@@ -11,7 +11,7 @@ using Xunit;
 namespace TimeTrack.Tests
 {
     /// <summary>
-    /// Rules of part 005 (Logic, Core) that a job rests on, called through the project's own code.
+    /// Rules of Logic and Core that a job rests on, called through the project's own code.
     /// </summary>
     public class CoreTests
     {
