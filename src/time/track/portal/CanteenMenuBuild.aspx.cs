@@ -183,12 +183,12 @@ namespace time.track.portal {
 
         private int GetNrWeeksInMonth(int iYear, int iMonth) {
             DateTime pDate = new DateTime(iYear, iMonth, 1);
-            int iGad = 0;
+            int nrWeeks = 0;
             while (pDate.Month == iMonth) {
-                iGad++;
+                nrWeeks++;
                 pDate = pDate.AddDays(7);
             }
-            return iGad;
+            return nrWeeks;
         }
 
         private void LoadDataComboBoxYear() {

@@ -236,13 +236,13 @@ namespace time.track_portal.ImportExport
                             {
                                 try
                                 {
-                                    double tanant = SharedUtils.GetDouble(temp.Rows[i]["quantity"], 0);
-                                    if (minutesToDeduct > tanant) continue;
-                                    double tanant2 = tanant - minutesToDeduct;
+                                    double quantity = SharedUtils.GetDouble(temp.Rows[i]["quantity"], 0);
+                                    if (minutesToDeduct > quantity) continue;
+                                    double remaining = quantity - minutesToDeduct;
 
-                                    if (tanant2 > 0)
+                                    if (remaining > 0)
                                     {
-                                        _value = string.Format("{0:0.00}", tanant2);
+                                        _value = string.Format("{0:0.00}", remaining);
                                     }
                                     else
                                         continue;

@@ -217,13 +217,13 @@ namespace time.track_portal.ImportExport
                                 {
                                     try
                                     {
-                                        double xxx = SharedUtils.GetDouble(dt.Rows[i]["quantity"], 0);
-                                        if (minToIgnore <= xxx)
+                                        double quantity = SharedUtils.GetDouble(dt.Rows[i]["quantity"], 0);
+                                        if (minToIgnore <= quantity)
                                         {
-                                            double yyy = xxx - minToIgnore;
-                                            if (yyy > 0)
+                                            double remaining = quantity - minToIgnore;
+                                            if (remaining > 0)
                                             {
-                                                duration = String.Format("{0:0.00}", yyy);
+                                                duration = String.Format("{0:0.00}", remaining);
                                             }
                                             else
                                             {

@@ -227,7 +227,7 @@ namespace time.track_portal.ImportExport
 
                 // Holds the last day of the current run, which becomes the end date when the run
                 // is closed.
-                DateTime abcdate = startDate;
+                DateTime endDate = startDate;
                 int days = 0;
 
                 for (int i = 1; i < resV.Rows.Count; i++)
@@ -238,16 +238,16 @@ namespace time.track_portal.ImportExport
 
                     // A gap of one day, a switch between old and current leave, or a new employee
                     // closes the current run.
-                    if (abcdate.Date.AddDays(1) == date.Date && oldVaca == oldVaca2 && idEmployees == idEmpl2)
+                    if (endDate.Date.AddDays(1) == date.Date && oldVaca == oldVaca2 && idEmployees == idEmpl2)
                     {
                         days++;
-                        abcdate = date;
+                        endDate = date;
                     }
                     else
                     {
                         // The closed run is written and the current row opens a new run with its
                         // own employee details.
-                        fixedVacations.Rows.Add(idEmployees, idVacations, startDate, abcdate, observations, number, emplName, depName, days, oldVaca);
+                        fixedVacations.Rows.Add(idEmployees, idVacations, startDate, endDate, observations, number, emplName, depName, days, oldVaca);
                         idEmployees = resV.Rows[i]["idEmployees"].ToString();
                         idVacations = resV.Rows[i]["idVacations"].ToString();
                         startDate = Convert.ToDateTime(resV.Rows[i]["startDate"]);
@@ -257,14 +257,14 @@ namespace time.track_portal.ImportExport
                         depName = resV.Rows[i]["depName"].ToString();
                         oldVaca = Convert.ToBoolean(resV.Rows[i]["old"]);
 
-                        abcdate = startDate;
+                        endDate = startDate;
                         days = 0;
                     }
 
                 }
                 // The last run is never closed inside the loop, so it is written here; one input
                 // row gives one output row with days 0.
-                fixedVacations.Rows.Add(idEmployees, idVacations, startDate, abcdate, observations, number, emplName, depName, days, oldVaca);
+                fixedVacations.Rows.Add(idEmployees, idVacations, startDate, endDate, observations, number, emplName, depName, days, oldVaca);
             }
 
             return fixedVacations;

@@ -301,14 +301,14 @@ namespace time.track_portal.ImportExport
                         int minHoursToExport = 0;
                         try
                         {
-                            DataTable dtSs = TimeTrackLogic.Logic.DbMethods.GetEmployeesParameters(idEmployee);
-                            if (dtSs != null && dtSs.Rows.Count > 0)
+                            DataTable dtParameters = TimeTrackLogic.Logic.DbMethods.GetEmployeesParameters(idEmployee);
+                            if (dtParameters != null && dtParameters.Rows.Count > 0)
                             {
-                                for (int j = 0; j < dtSs.Rows.Count; j++)
+                                for (int j = 0; j < dtParameters.Rows.Count; j++)
                                 {
-                                    if (dtSs.Rows[j]["name"].ToString() == "minExtraHoursToExport")
+                                    if (dtParameters.Rows[j]["name"].ToString() == "minExtraHoursToExport")
                                     {
-                                        minHoursToExport = Convert.ToInt32(dtSs.Rows[j]["value"]);
+                                        minHoursToExport = Convert.ToInt32(dtParameters.Rows[j]["value"]);
                                     }
                                 }
                             }

@@ -251,14 +251,14 @@ namespace time.track_portal.ImportExport
 
                 try
                 {
-                    DataTable dtf2p = TimeTrackLogic.Logic.DbMethods.GetEmployeesParameters(idEmployee);
-                    if (dtf2p != null && dtf2p.Rows.Count > 0)
+                    DataTable dtParameters = TimeTrackLogic.Logic.DbMethods.GetEmployeesParameters(idEmployee);
+                    if (dtParameters != null && dtParameters.Rows.Count > 0)
                     {
-                        for (int s = 0; s < dtf2p.Rows.Count; s++)
+                        for (int s = 0; s < dtParameters.Rows.Count; s++)
                         {
-                            if (dtf2p.Rows[s]["name"].ToString() == "minExtraHoursToExport")
+                            if (dtParameters.Rows[s]["name"].ToString() == "minExtraHoursToExport")
                             {
-                                minExtraHoursToExport = Convert.ToInt32(dtf2p.Rows[s]["value"]);                            
+                                minExtraHoursToExport = Convert.ToInt32(dtParameters.Rows[s]["value"]);                            
                             }
                         }
                     }

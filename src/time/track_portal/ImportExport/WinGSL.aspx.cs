@@ -265,7 +265,7 @@ namespace time.track_portal.ImportExport
             // first row is read only when at least one reason exists.
             foreach (var key in holidays.Keys)
             {
-                double tio = holidays[key];
+                double holidayHours = holidays[key];
 
                 _finalresult4.Rows.Add();
                 _finalresult4.Rows[_finalresult4.Rows.Count - 1]["idColumn"] = count;
@@ -280,7 +280,7 @@ namespace time.track_portal.ImportExport
                 _finalresult4.Rows[_finalresult4.Rows.Count - 1]["month"] = month;
                 _finalresult4.Rows[_finalresult4.Rows.Count - 1]["ref"] = key;
                 _finalresult4.Rows[_finalresult4.Rows.Count - 1]["numFunc"] = Convert.ToInt32(dtFaltasAjustes.Rows[0]["number"]).ToString("#0000");
-                _finalresult4.Rows[_finalresult4.Rows.Count - 1]["nHoras"] = tio.ToString("#000.00");
+                _finalresult4.Rows[_finalresult4.Rows.Count - 1]["nHoras"] = holidayHours.ToString("#000.00");
 
 
                 _finalresultForm2.Rows.Add();
@@ -290,7 +290,7 @@ namespace time.track_portal.ImportExport
                 _finalresultForm2.Rows[_finalresultForm2.Rows.Count - 1]["numFunc"] = Convert.ToInt32(dtFaltasAjustes.Rows[0]["number"]).ToString("#0000");
                 _finalresultForm2.Rows[_finalresultForm2.Rows.Count - 1]["year"] = dateRefDay.Year.ToString();
                 _finalresultForm2.Rows[_finalresultForm2.Rows.Count - 1]["month"] = month;
-                _finalresultForm2.Rows[_finalresultForm2.Rows.Count - 1]["nHoras"] = tio.ToString("#000.00"); ;
+                _finalresultForm2.Rows[_finalresultForm2.Rows.Count - 1]["nHoras"] = holidayHours.ToString("#000.00"); ;
 
                 
                 count++;

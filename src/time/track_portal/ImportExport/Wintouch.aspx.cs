@@ -330,10 +330,10 @@ namespace time.track_portal.ImportExport
                                         }
                                         else
                                         {
-                                            double testeb = duracaoToConvert - minExtraHoursToExport;
-                                            if (testeb > 0)
+                                            double remaining = duracaoToConvert - minExtraHoursToExport;
+                                            if (remaining > 0)
                                             {
-                                                duracao = string.Format("{0:0.00}", testeb);
+                                                duracao = string.Format("{0:0.00}", remaining);
                                             }
                                             else
                                             {
