@@ -198,7 +198,7 @@ namespace time.track_portal.ImportExport
                     catch (Exception)
                     {}
                 }
-                if (cardNumber.ToString() != "" && ASPxCheckBoxSubsAlim.Checked)
+                if (cardNumber != "" && ASPxCheckBoxSubsAlim.Checked)
                 {
                     // Byte-reverses the card number: the decimal value becomes hex, gets
                     // left-padded to an even digit count, and its two-digit pairs are read from

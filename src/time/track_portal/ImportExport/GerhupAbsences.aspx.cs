@@ -35,10 +35,10 @@ namespace time.track_portal.ImportExport
                 ASPxDateEdit1.Date = TimeTrackLogic.Logic.EmployeeDetails.StartDateFilters;
                 ASPxDateEdit2.Date = TimeTrackLogic.Logic.EmployeeDetails.EndDateFilters;
 
-                string ViewPagePT = String.Format((string)time.track.logic.Shared.Rm_GetString("ViewPage", "PT"), (string)time.track.logic.Shared.Rm_GetString("GerhupAbsences", "PT"));
-                string ViewPageEN = String.Format((string)time.track.logic.Shared.Rm_GetString("ViewPage", "EN"), (string)time.track.logic.Shared.Rm_GetString("GerhupAbsences", "EN"));
-                string ViewPageFR = String.Format((string)time.track.logic.Shared.Rm_GetString("ViewPage", "FR"), (string)time.track.logic.Shared.Rm_GetString("GerhupAbsences", "FR"));
-                string ViewPageES = String.Format((string)time.track.logic.Shared.Rm_GetString("ViewPage", "ES"), (string)time.track.logic.Shared.Rm_GetString("GerhupAbsences", "ES"));
+                string ViewPagePT = String.Format(time.track.logic.Shared.Rm_GetString("ViewPage", "PT"), time.track.logic.Shared.Rm_GetString("GerhupAbsences", "PT"));
+                string ViewPageEN = String.Format(time.track.logic.Shared.Rm_GetString("ViewPage", "EN"), time.track.logic.Shared.Rm_GetString("GerhupAbsences", "EN"));
+                string ViewPageFR = String.Format(time.track.logic.Shared.Rm_GetString("ViewPage", "FR"), time.track.logic.Shared.Rm_GetString("GerhupAbsences", "FR"));
+                string ViewPageES = String.Format(time.track.logic.Shared.Rm_GetString("ViewPage", "ES"), time.track.logic.Shared.Rm_GetString("GerhupAbsences", "ES"));
                 TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b859", ViewPagePT, ViewPageEN, ViewPageFR, ViewPageES, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
 
                 LoadInitialData();
@@ -228,23 +228,23 @@ namespace time.track_portal.ImportExport
 
             // The query audit records the selected tree text and both dates as typed, in four
             // languages, whether or not the query succeeded.
-            string ConsultPT = String.Format((string)time.track.logic.Shared.Rm_GetString("ConsultMoviments", "PT"),
-                                                                                                                            (string)time.track.logic.Shared.Rm_GetString("GerhupAbsences", "PT"),
+            string ConsultPT = String.Format(time.track.logic.Shared.Rm_GetString("ConsultMoviments", "PT"),
+                                                                                                                            time.track.logic.Shared.Rm_GetString("GerhupAbsences", "PT"),
                                                                                                                             SelectionTree.DdNodes.Text,
                                                                                                                             ASPxDateEdit1.Text,
                                                                                                                             ASPxDateEdit2.Text);
-            string ConsultEN = String.Format((string)time.track.logic.Shared.Rm_GetString("ConsultMoviments", "EN"),
-                                                                                                                            (string)time.track.logic.Shared.Rm_GetString("GerhupAbsences", "EN"),
+            string ConsultEN = String.Format(time.track.logic.Shared.Rm_GetString("ConsultMoviments", "EN"),
+                                                                                                                            time.track.logic.Shared.Rm_GetString("GerhupAbsences", "EN"),
                                                                                                                             SelectionTree.DdNodes.Text,
                                                                                                                             ASPxDateEdit1.Text,
                                                                                                                             ASPxDateEdit2.Text);
-            string ConsultFR = String.Format((string)time.track.logic.Shared.Rm_GetString("ConsultMoviments", "FR"),
-                                                                                                                            (string)time.track.logic.Shared.Rm_GetString("GerhupAbsences", "FR"),
+            string ConsultFR = String.Format(time.track.logic.Shared.Rm_GetString("ConsultMoviments", "FR"),
+                                                                                                                            time.track.logic.Shared.Rm_GetString("GerhupAbsences", "FR"),
                                                                                                                             SelectionTree.DdNodes.Text,
                                                                                                                             ASPxDateEdit1.Text,
                                                                                                                             ASPxDateEdit2.Text);
-            string ConsultES = String.Format((string)time.track.logic.Shared.Rm_GetString("ConsultMoviments", "ES"),
-                                                                                                                            (string)time.track.logic.Shared.Rm_GetString("GerhupAbsences", "ES"),
+            string ConsultES = String.Format(time.track.logic.Shared.Rm_GetString("ConsultMoviments", "ES"),
+                                                                                                                            time.track.logic.Shared.Rm_GetString("GerhupAbsences", "ES"),
                                                                                                                             SelectionTree.DdNodes.Text,
                                                                                                                             ASPxDateEdit1.Text,
                                                                                                                             ASPxDateEdit2.Text);
@@ -359,10 +359,10 @@ namespace time.track_portal.ImportExport
                     string url = TimeTrackLogic.DownloadsUrl + exportFolder + "/" + fileInfo.Name;
                     ScriptManager.RegisterStartupScript(this, this.GetType(), "OpenWindow", "window.open('" + url + "','_blank');", true);
                 }
-                string ExportFilesIntegrationPT = String.Format((string)time.track.logic.Shared.Rm_GetString("ExportFilesIntegration", "PT"), (string)time.track.logic.Shared.Rm_GetString("GerhupAbsences", "PT"));
-                string ExportFilesIntegrationEN = String.Format((string)time.track.logic.Shared.Rm_GetString("ExportFilesIntegration", "EN"), (string)time.track.logic.Shared.Rm_GetString("GerhupAbsences", "EN"));
-                string ExportFilesIntegrationFR = String.Format((string)time.track.logic.Shared.Rm_GetString("ExportFilesIntegration", "FR"), (string)time.track.logic.Shared.Rm_GetString("GerhupAbsences", "FR"));
-                string ExportFilesIntegrationES = String.Format((string)time.track.logic.Shared.Rm_GetString("ExportFilesIntegration", "ES"), (string)time.track.logic.Shared.Rm_GetString("GerhupAbsences", "ES"));
+                string ExportFilesIntegrationPT = String.Format(time.track.logic.Shared.Rm_GetString("ExportFilesIntegration", "PT"), time.track.logic.Shared.Rm_GetString("GerhupAbsences", "PT"));
+                string ExportFilesIntegrationEN = String.Format(time.track.logic.Shared.Rm_GetString("ExportFilesIntegration", "EN"), time.track.logic.Shared.Rm_GetString("GerhupAbsences", "EN"));
+                string ExportFilesIntegrationFR = String.Format(time.track.logic.Shared.Rm_GetString("ExportFilesIntegration", "FR"), time.track.logic.Shared.Rm_GetString("GerhupAbsences", "FR"));
+                string ExportFilesIntegrationES = String.Format(time.track.logic.Shared.Rm_GetString("ExportFilesIntegration", "ES"), time.track.logic.Shared.Rm_GetString("GerhupAbsences", "ES"));
                 TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b859", ExportFilesIntegrationPT, ExportFilesIntegrationEN, ExportFilesIntegrationFR, ExportFilesIntegrationES, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
 
                 ShowAlertBox(time.track.logic.Resources.Localization.Resx.FileCreatedSuccess, "Success", "");

@@ -693,7 +693,7 @@ namespace time.track_portal.ImportExport
                                                                     name = dt.Rows[0]["name"].ToString();
                                                                 }
 
-                                                                DataTable dtSchedule = TimeTrackLogic.Logic.DbMethods.GetScheduleByName(sessionCode.ToString());
+                                                                DataTable dtSchedule = TimeTrackLogic.Logic.DbMethods.GetScheduleByName(sessionCode);
                                                                 if (dtSchedule != null && dtSchedule.Rows.Count > 0)
                                                                 {
                                                                     idSchedule = dtSchedule.Rows[0]["idSchedules"].ToString();
