@@ -2418,7 +2418,7 @@ namespace time.track_portal.Common {
                 // Convert JSON strings to proper JSON objects
                 JavaScriptSerializer serializer = new JavaScriptSerializer();
 
-                object result = new
+                return new
                 {
                     dataSourceBirthday = string.IsNullOrEmpty(dataSourceBirthday) ? new object[0] : serializer.DeserializeObject("[" + dataSourceBirthday + "]"),
                     dataSourceMoviments = string.IsNullOrEmpty(dataSourceMoviments) ? new object[0] : serializer.DeserializeObject("[" + dataSourceMoviments + "]"),
@@ -2438,7 +2438,6 @@ namespace time.track_portal.Common {
                     dataSourcePerformanceIndicators = string.IsNullOrEmpty(dataSourcePerformanceIndicators) ? null : serializer.DeserializeObject(dataSourcePerformanceIndicators),
                     dataSourceDateTimeDropdown = string.IsNullOrEmpty(dataSourceDateTimeDropdown) ? new object[0] : serializer.DeserializeObject("[" + dataSourceDateTimeDropdown + "]")
                 };
-                return result;
             }
             catch (Exception ex)
             {

@@ -26,8 +26,7 @@ namespace time.track_portal.ImportExport
             get
             {
 
-                string _TSRImportFileName = (string)Session["TSRImportFileName"];
-                return _TSRImportFileName;
+                return (string)Session["TSRImportFileName"];
             }
             set
             {
@@ -40,8 +39,7 @@ namespace time.track_portal.ImportExport
             get
             {
 
-                string _TSRImportFileName = (string)Session["TSRImportFileName1"];
-                return _TSRImportFileName;
+                return (string)Session["TSRImportFileName1"];
             }
             set
             {

@@ -264,8 +264,7 @@ namespace time.track_portal.Telework
 
         private Bitmap Bytes2Bitmap(byte[] bytes)
         {
-            Bitmap img = new Bitmap(new MemoryStream(bytes));
-            return img;
+            return new Bitmap(new MemoryStream(bytes));
         }
 
         private DataTable GetTable(int nrMovs)
