@@ -176,9 +176,9 @@ namespace time.track_portal.ImportExport
                     string email = employee.strEmail;
                     // This stores bitInativo unchanged, so true in this column means the employee
                     // is inactive in the source. The create step negates it before saving.
-                    bool enable = Convert.ToBoolean(employee.bitInativo);
+                    bool inactive = Convert.ToBoolean(employee.bitInativo);
 
-                    finalresult.Rows.Add(code, name, address, postalCode, city, phone, cellphone, email, enable);
+                    finalresult.Rows.Add(code, name, address, postalCode, city, phone, cellphone, email, inactive);
                 }
 
                 ASPxGridView1.DataSource = finalresult;
