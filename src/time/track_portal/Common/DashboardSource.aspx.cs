@@ -697,7 +697,7 @@ namespace time.track_portal.Common {
                     if (i != 0)
                         dataSourceContingents += ", ";
 
-                    if (dtContingents.Rows[i]["daysOrHours"].ToString() == "1")
+                    if (dtContingents.Rows[i]["daysOrHours"].ToString() == ((int)time.track.logic.Enums.DaysOrHours.Days).ToString())
                     {
                         dtContingents.Rows[i]["balance"] = dtContingents.Rows[i]["balanceDays"];
                         dtContingents.Rows[i]["balanceUsed"] = dtContingents.Rows[i]["usedDays"];
