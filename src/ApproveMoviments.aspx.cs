@@ -165,7 +165,7 @@ public partial class ApproveMoviments : BasePageExtended
         }
 
 
-        string idReceiver =  ((object)e.GetValue("idEmployees")).ToString();
+        string idReceiver =  e.GetValue("idEmployees").ToString();
         if(TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool == true)
         {
             buttonApAprove.Visible = false;

@@ -108,7 +108,7 @@ public partial class ConsultSequentialScales : BasePageExtended
             string scheduleName = "";
             // A new page instance is created per request, so the name is looked up in the table
             // kept in session state; scheduleName stays empty if no row matches.
-            DataTable scheduleTable = (sessionSchedules2 as DataTable) ?? sched;
+            DataTable scheduleTable = sessionSchedules2 ?? sched;
             foreach (DataRow dr in scheduleTable.Rows)
             {
                 if (dr["idScheduleSequence"].ToString() == schedSequenceId)

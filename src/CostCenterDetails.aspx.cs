@@ -149,7 +149,7 @@ public partial class AuxiliaryTables_CostCenterDetails : BasePageExtended
 
         #region Validação
         // Stops only direct self-parenting; a cycle through a descendant is not checked.
-        if (costCenterDto.IdCostCenter == (Guid)idParent)
+        if (costCenterDto.IdCostCenter == idParent)
         {
             // A new DTO's IdCostCenter is whatever its constructor sets, so this check is
             // meaningful mainly when editing.

@@ -141,10 +141,10 @@ public partial class DepartmentDetails : BasePageExtended
         TreeDto focusedNode = SelectionTree.GetFocusedNode();
 
         // With no node focused, the department is placed under the root value.
-        var idFather = focusedNode != null ? (Guid) focusedNode.Id : Oids.idDepartment;
+        var idFather = focusedNode != null ? focusedNode.Id : Oids.idDepartment;
 
         // A department cannot be its own parent, so the save stops here.
-        if (departmentDto.IdDepartment == (Guid)idFather)
+        if (departmentDto.IdDepartment == idFather)
         {
             ShowAlertBox("Não é possível um departamento ser pai de ele próprio!", "Warning");
             return;

@@ -124,8 +124,8 @@ public partial class Employees_EmployeeOvertimeSummaryConsult : BasePageExtended
     {
         // Storing the dates here lets LoadInitialData restore the same range the next time the
         // page opens.
-        TimeTrackLogic.Logic.EmployeeDetails.StartDateFilters = (DateTime)ASPxDateEdit1.Date;
-        TimeTrackLogic.Logic.EmployeeDetails.EndDateFilters = (DateTime)ASPxDateEdit2.Date;
+        TimeTrackLogic.Logic.EmployeeDetails.StartDateFilters = ASPxDateEdit1.Date;
+        TimeTrackLogic.Logic.EmployeeDetails.EndDateFilters = ASPxDateEdit2.Date;
 
         string auditPT = string.Format(Shared.Rm_GetString("ConsultMoviments", "PT"),
                                       Shared.Rm_GetString("OvertimeSummary", "PT"),

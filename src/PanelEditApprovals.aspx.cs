@@ -52,31 +52,31 @@ public partial class PanelEditApprovals : BasePageExtended
                 // unbound.
                 if (sessionDataTableApprovals != null)
                 {
-                    ASPxGridView1.DataSource = (DataTable)sessionDataTableApprovals;
+                    ASPxGridView1.DataSource = sessionDataTableApprovals;
                     ASPxGridView1.DataBind();
                 }
 
                 if (sessionDataTableAbsences != null)
                 {
-                    ASPxGridViewAbsences.DataSource = (DataTable)sessionDataTableAbsences;
+                    ASPxGridViewAbsences.DataSource = sessionDataTableAbsences;
                     ASPxGridViewAbsences.DataBind();
                 }
 
                 if (sessionDataTableVacations != null)
                 {
-                    ASPxGridViewVacations.DataSource = (DataTable)sessionDataTableVacations;
+                    ASPxGridViewVacations.DataSource = sessionDataTableVacations;
                     ASPxGridViewVacations.DataBind();
                 }
 
                 if (sessionDataTableExtraHours != null)
                 {
-                    ASPxGridViewExtraHours.DataSource = (DataTable)sessionDataTableExtraHours;
+                    ASPxGridViewExtraHours.DataSource = sessionDataTableExtraHours;
                     ASPxGridViewExtraHours.DataBind();
                 }
 
                 if (sessionDataTablePackageHours != null)
                 {
-                    ASPxGridViewPackageHours.DataSource = (DataTable)sessionDataTablePackageHours;
+                    ASPxGridViewPackageHours.DataSource = sessionDataTablePackageHours;
                     ASPxGridViewPackageHours.DataBind();
                 }
 
@@ -152,7 +152,7 @@ public partial class PanelEditApprovals : BasePageExtended
         if (dtApprovals != null)
         {
             sessionDataTableApprovals = dtApprovals;
-            ASPxGridView1.DataSource = (DataTable)sessionDataTableApprovals;
+            ASPxGridView1.DataSource = sessionDataTableApprovals;
             ASPxGridView1.DataBind();
         }
 
@@ -160,7 +160,7 @@ public partial class PanelEditApprovals : BasePageExtended
         if (dtAbsences != null)
         {
             sessionDataTableAbsences = dtAbsences;
-            ASPxGridViewAbsences.DataSource = (DataTable)sessionDataTableAbsences;
+            ASPxGridViewAbsences.DataSource = sessionDataTableAbsences;
             ASPxGridViewAbsences.DataBind();
         }
 
@@ -169,7 +169,7 @@ public partial class PanelEditApprovals : BasePageExtended
         if (dtVacationsApprove != null)
         {
             sessionDataTableVacations = dtVacationsApprove;
-            ASPxGridViewVacations.DataSource = (DataTable)sessionDataTableVacations;
+            ASPxGridViewVacations.DataSource = sessionDataTableVacations;
             ASPxGridViewVacations.DataBind();
         }
 
@@ -179,7 +179,7 @@ public partial class PanelEditApprovals : BasePageExtended
         if (dtWorkResume != null)
         {
             sessionDataTableExtraHours = dtWorkResume;
-            ASPxGridViewExtraHours.DataSource = (DataTable)sessionDataTableExtraHours;
+            ASPxGridViewExtraHours.DataSource = sessionDataTableExtraHours;
             ASPxGridViewExtraHours.DataBind();
         }
 
@@ -198,7 +198,7 @@ public partial class PanelEditApprovals : BasePageExtended
             }
 
             sessionDataTablePackageHours = dtPackageHours;
-            ASPxGridViewPackageHours.DataSource = (DataTable)sessionDataTablePackageHours;
+            ASPxGridViewPackageHours.DataSource = sessionDataTablePackageHours;
             ASPxGridViewPackageHours.DataBind();
         }
     }

@@ -96,7 +96,7 @@ public partial class TaskManagementMovementsValidation : BasePageExtended
 
         // A DBNull value gives an empty string here, so an unset flag counts as not validated and
         // shows the approve button.
-        if (!string.IsNullOrEmpty(((object)e.GetValue("validatedForExport")).ToString()) && Convert.ToBoolean(e.GetValue("validatedForExport")))
+        if (!string.IsNullOrEmpty(e.GetValue("validatedForExport").ToString()) && Convert.ToBoolean(e.GetValue("validatedForExport")))
         {
             imgSave.Visible = false;
             cleanSave.Visible = true;

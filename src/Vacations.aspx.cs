@@ -1732,7 +1732,7 @@ public partial class WorkFlow_Vacations : BasePageExtended
 
         TimeTrackLogic.Logic.DbMethods.getEmployee(idEmpVacSel);
 
-        if (string.IsNullOrEmpty(((ASPxComboBox)ASPxComboBoxYear).Text))
+        if (string.IsNullOrEmpty(ASPxComboBoxYear.Text))
         {
             return;
         }

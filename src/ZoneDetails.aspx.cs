@@ -80,7 +80,7 @@ public partial class ZoneDetails : BasePageExtended
             ASPxCheckBoxActive.Checked = auxZone.Active;
             if (auxZone.IdEmployees != null)
             {
-                SelectionTree1.SetFocusedNode((Guid)auxZone.IdEmployees);
+                SelectionTree1.SetFocusedNode(auxZone.IdEmployees);
             }
 
             var liaux = TimeTrackLogic.Logic.Database.GetZoneTaskManagementListDtoByZone(idZones);
@@ -387,7 +387,7 @@ public partial class ZoneDetails : BasePageExtended
                 obj.TryGetValue("lat", out lat);
                 obj.TryGetValue("lng", out lng);
 
-                var d = polignosData1.Where(x => x.type == "polygon" && x.coordinates.Where(y => y.coordinates.Equals(((string)lat.ToString().Replace(",", ".") + ", " + lng.ToString().Replace(",", ".")))).Any()).FirstOrDefault();
+                var d = polignosData1.Where(x => x.type == "polygon" && x.coordinates.Where(y => y.coordinates.Equals((lat.ToString().Replace(",", ".") + ", " + lng.ToString().Replace(",", ".")))).Any()).FirstOrDefault();
                 polignosData.Remove(d);
             }
         }
