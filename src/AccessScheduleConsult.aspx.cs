@@ -28,7 +28,7 @@ public partial class AccessScheduleConsult : BasePageExtended
     #region Events
     private void Page_Load(object sender, EventArgs e)
     {
-        option = Request.QueryString["option"] != null ? Request.QueryString["option"].ToString() : "0";
+        option = Request.QueryString["option"] != null ? Request.QueryString["option"] : "0";
         // The query-string option picks both the rights function and the licence flag: "1" is
         // visitors, "2" is sport, and anything else, including a missing value, falls back to
         // access control, which needs no module licence.

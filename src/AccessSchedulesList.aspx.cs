@@ -36,7 +36,7 @@ public partial class AccessSchedulesList : BasePageExtended
         // rather than showing an error.
         try
         {
-            option = Request.QueryString["option"] != null ? Request.QueryString["option"].ToString() : "0";
+            option = Request.QueryString["option"] != null ? Request.QueryString["option"] : "0";
             Guid idFunctionPortal = option == "1" ? Oids.idFunctionsPortalAccessVisitorsDailySchedule : option == "2" ? Oids.idFunctionsPortalAccessSportDailySchedule : Oids.idFunctionsPortalAccessAccessControlDailySchedule;
             // Same option mapping as the other access pages: "1" needs the visitors module, "2"
             // the sport module, and the default path needs no licence.

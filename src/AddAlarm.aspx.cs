@@ -31,7 +31,7 @@ public partial class AddAlarm : BasePageExtended
                 // Without the query parameter the page stays in create mode.
                 if (Request.QueryString["idAlarm"] != null)
                 {
-                    idAlarm = Request.QueryString["idAlarm"].ToString();
+                    idAlarm = Request.QueryString["idAlarm"];
                 }
             }
             catch (Exception exception)

@@ -16,7 +16,7 @@ public partial class News_AddEditNews : BasePageExtended
             {
                 if ((Request.QueryString["idNews"] != null))
                 {
-                    this.idNews = Request.QueryString["idNews"].ToString();
+                    this.idNews = Request.QueryString["idNews"];
                 }
             }
             catch (Exception exc)

@@ -35,7 +35,7 @@ public partial class SequentialScales_AddSequentialScales : BasePageExtended
 
         // A missing query-string value becomes "-1", which the rest of the page treats as creating
         // a new sequence; any other value is the id of the sequence being edited.
-        idSchedule = Request.QueryString["idScheduleSequence"] != null ? Request.QueryString["idScheduleSequence"].ToString() : "-1";
+        idSchedule = Request.QueryString["idScheduleSequence"] != null ? Request.QueryString["idScheduleSequence"] : "-1";
         loadLanguageResources();
         if (!IsCallback && !IsPostBack)
         {

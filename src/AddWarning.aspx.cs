@@ -35,7 +35,7 @@ public partial class Warnings_AddWarning : BasePageExtended
         {
             if (Request.QueryString["idWarning"] != null)
             {
-                idWarning = Request.QueryString["idWarning"].ToString();
+                idWarning = Request.QueryString["idWarning"];
             }
         }
         catch (Exception ex)

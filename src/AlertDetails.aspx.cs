@@ -54,7 +54,7 @@ public partial class AlertDetails : BasePageExtended
             // "-1" stands for a new alert, and both the permission check and the load path branch
             // on it.
             string idAlerts = "-1";
-            try { if (Request.QueryString["idAlerts"] != null) idAlerts = Request.QueryString["idAlerts"].ToString(); }
+            try { if (Request.QueryString["idAlerts"] != null) idAlerts = Request.QueryString["idAlerts"]; }
             catch (Exception ex) { Log.Error("Error getting idAlerts to add data to form: ", ex); idAlerts = "-1"; }
              
             loadLanguageResources();

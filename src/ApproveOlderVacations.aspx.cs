@@ -175,7 +175,7 @@ public partial class ApproveOlderVacations : BasePageExtended
         
         if (!TimeTrackLogic.Logic.EmployeeDetails.User.AutomaticApproval)
         {
-            if (TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString() == id_Employee.ToString())
+            if (TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString() == id_Employee)
                 but.Visible = false;
         }
     }
@@ -314,7 +314,7 @@ this.SelectionTree.DdNodes.Text, ASPxComboBoxYear.SelectedItem.Text);
                     // off, so the success message below still shows even if nothing was approved.
                     if (!TimeTrackLogic.Logic.EmployeeDetails.User.AutomaticApproval)
                     {
-                        if (TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString() == id_Employee.ToString())
+                        if (TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString() == id_Employee)
                             continue;
                     }
 

@@ -29,7 +29,7 @@ public partial class AssignGroupToEmployeesVisitors : BasePageExtended
     #region Events
     private void Page_Load(object sender, EventArgs e)
     {
-        option = Request.QueryString["option"] != null ? Request.QueryString["option"].ToString() : "0";
+        option = Request.QueryString["option"] != null ? Request.QueryString["option"] : "0";
         // Option mapping matches the other pages: "1" visitors, "2" sport, anything else access
         // control with no licence check.
         Guid idFunctionPortal = option == "1" ? Oids.idFunctionsPortalAccessVisitorsAssignGroups : option == "2" ? Oids.idFunctionsPortalAccessSportAssignGroups : Oids.idFunctionsPortalAccessAccessControlAssignGroups;

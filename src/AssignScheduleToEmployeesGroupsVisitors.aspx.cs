@@ -49,7 +49,7 @@ public partial class AssignScheduleToEmployeesGroupsVisitors : BasePageExtended
     /// </summary>
     private void Page_Load(object sender, EventArgs e)
     {
-        option = Request.QueryString["option"] != null ? Request.QueryString["option"].ToString() : "0";
+        option = Request.QueryString["option"] != null ? Request.QueryString["option"] : "0";
 
         Guid selectedFunctionId =
             option == "1" ? Oids.idFunctionsPortalAccessVisitorsAssignSchedules :

@@ -25,7 +25,7 @@ public partial class CanteenPlatesCreateEdit : BasePageExtended
                 // reading it also falls back to "-1".
                 if (Request.QueryString["id"] != null)
                 {
-                    id = Request.QueryString["id"].ToString();
+                    id = Request.QueryString["id"];
                 }
             }
             catch (Exception ex)

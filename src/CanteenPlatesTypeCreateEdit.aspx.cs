@@ -28,7 +28,7 @@ public partial class CanteenPlatesTypeCreateEdit : BasePageExtended
             {
                 if (Request.QueryString["id"] != null)
                 {
-                    id = Request.QueryString["id"].ToString();
+                    id = Request.QueryString["id"];
                 }
             }
             catch (Exception ex)

@@ -129,7 +129,7 @@ public partial class Schedules_ChangeWorkPlane : BasePageExtended
             if (storedSchedule != null)
             {
                 ASPxTextBoxOldSchedule.Text = storedSchedule.Name;
-                tbIdOldSchedule.Text = idSchedule.ToString();
+                tbIdOldSchedule.Text = idSchedule;
             }
             // A warning is shown when the schedule id equals this fixed value.
             if (idSchedule == "0c4ee874-5dfc-4f9d-8b8f-be71e65fb8af")
@@ -210,7 +210,7 @@ public partial class Schedules_ChangeWorkPlane : BasePageExtended
         string oldIdSchedule;
         try
         {
-            oldIdSchedule = (tbIdOldSchedule).Text.ToString();
+            oldIdSchedule = (tbIdOldSchedule).Text;
         }
         catch (Exception)
         {

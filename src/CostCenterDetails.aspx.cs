@@ -37,7 +37,7 @@ public partial class AuxiliaryTables_CostCenterDetails : BasePageExtended
                 if (Request.QueryString["idCostCenter"] != null)
                 {
                     Guid idCostCenter;
-                    if (Guid.TryParse(Request.QueryString["idCostCenter"].ToString(), out idCostCenter))
+                    if (Guid.TryParse(Request.QueryString["idCostCenter"], out idCostCenter))
                     {
                         // Details are read from EmployeeDetails.CostCenterList; an unknown id
                         // gives null, and BindDetails then leaves the form empty.
@@ -139,7 +139,7 @@ public partial class AuxiliaryTables_CostCenterDetails : BasePageExtended
 
         // In edit mode this is the shared list instance, so the field assignments below change
         // memory before the save; an id not in the list gives null and throws on assignment.
-        CostCenterDto costCenterDto = Create == true ? new CostCenterDto() : TimeTrackLogic.Logic.EmployeeDetails.CostCenterList.FirstOrDefault(x => x.IdCostCenter == Guid.Parse(Request.QueryString["idCostCenter"].ToString()));
+        CostCenterDto costCenterDto = Create == true ? new CostCenterDto() : TimeTrackLogic.Logic.EmployeeDetails.CostCenterList.FirstOrDefault(x => x.IdCostCenter == Guid.Parse(Request.QueryString["idCostCenter"]));
 
         //Escolhe o centro de custo pai
         TreeDto treeDto = SelectionTree.GetFocusedNode();

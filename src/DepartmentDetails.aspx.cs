@@ -136,7 +136,7 @@ public partial class DepartmentDetails : BasePageExtended
         // When editing, the cached object from DepartmentList is changed in place before the
         // database update runs.
         var departmentDto = newRecord ? new DepartmentDto() : TimeTrackLogic.Logic.EmployeeDetails.DepartmentList.FirstOrDefault(
-            x => x.IdDepartment == Guid.Parse(Request.QueryString["idDepartment"].ToString()));
+            x => x.IdDepartment == Guid.Parse(Request.QueryString["idDepartment"]));
 
         TreeDto focusedNode = SelectionTree.GetFocusedNode();
 

@@ -289,7 +289,7 @@ public partial class DeviceDetails : BasePageExtended
 
         //get device for update operation if we want to update
         var device = wantToCreate ? new DeviceDto() :
-            TimeTrackLogic.Logic.EmployeeDetails.DeviceList.FirstOrDefault(x => x.IdDevices == Guid.Parse(Request.QueryString["idDevice"].ToString()));
+            TimeTrackLogic.Logic.EmployeeDetails.DeviceList.FirstOrDefault(x => x.IdDevices == Guid.Parse(Request.QueryString["idDevice"]));
 
         device.Name = this.ASPxTextBoxName.Text;
         device.Location = this.ASPxTextBoxLocation.Text;

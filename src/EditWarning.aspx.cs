@@ -69,7 +69,7 @@ public partial class EditWarning : BasePageExtended
         // leaves its caption untranslated and its rights check unapplied.
         for (int i = 0; i < ASPxGridViewWarnings.Columns.Count; i++)
         {
-            if (ASPxGridViewWarnings.Columns[i].GetType().Name.ToString().Equals("GridViewDataTextColumn"))
+            if (ASPxGridViewWarnings.Columns[i].GetType().Name.Equals("GridViewDataTextColumn"))
             {
                 if (((GridViewDataTextColumn)ASPxGridViewWarnings.Columns[i]).Name.Equals("title"))
                 {
@@ -84,7 +84,7 @@ public partial class EditWarning : BasePageExtended
                     ASPxGridViewWarnings.Columns[i].Caption = Resx.Date;
                 }
             }
-            if (ASPxGridViewWarnings.Columns[i].GetType().Name.ToString().Equals("GridViewDataDateColumn"))
+            if (ASPxGridViewWarnings.Columns[i].GetType().Name.Equals("GridViewDataDateColumn"))
             {
                 if (((GridViewDataDateColumn)ASPxGridViewWarnings.Columns[i]).Name.Equals("SeeWarning"))
                 {

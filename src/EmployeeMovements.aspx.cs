@@ -42,7 +42,7 @@ public partial class EmployeeMovements : BasePageExtended
                 DateTime date = Convert.ToDateTime(Request.QueryString["date"]);
                 if (!TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool)
                 {
-                    idEmpWorkRes = Request.QueryString["idEmployee"].ToString();
+                    idEmpWorkRes = Request.QueryString["idEmployee"];
                     monthWorkRes = date.Month;
                     yearWorkRes = date.Year;
                 }

@@ -389,7 +389,7 @@ public partial class EmployeesMonthWorkResume : BasePageExtended
             {
                 // Gives text such as " Reason (3);" for each distinct reason name, in the order
                 // first seen.
-                resultStr = resultStr + " " + justificationsTypes[i].ToString() + " (" + justificationsTypesCount[i].ToString() + ");";
+                resultStr = resultStr + " " + justificationsTypes[i] + " (" + justificationsTypesCount[i].ToString() + ");";
             }
 
             //add to the total time

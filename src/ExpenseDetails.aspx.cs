@@ -184,7 +184,7 @@ public partial class ExpenseDetails : BasePageExtended
 
             // Get Expense
             var new_ = Request.QueryString["id"] == null;
-            var expense = new_ ? new ExpenseDto() : TimeTrackLogic.Logic.Database.GetExpenseDto(Guid.Parse(Request.QueryString["id"].ToString()));
+            var expense = new_ ? new ExpenseDto() : TimeTrackLogic.Logic.Database.GetExpenseDto(Guid.Parse(Request.QueryString["id"]));
 
             expense.IdEmployees = idEmployees;
             expense.Description = ASPxMemoDescription.Text;

@@ -24,7 +24,7 @@ public partial class FormChangePassword : BasePageExtended
                 this.client = "";
                 if (Request.QueryString["client"] != null)
                 {
-                    this.client = Request.QueryString["client"].ToString();
+                    this.client = Request.QueryString["client"];
                 }
                 
                 if(!this.LoadTimeTrack(false, this.client))
@@ -70,7 +70,7 @@ public partial class FormChangePassword : BasePageExtended
                 idUsersPasswordRequestChange = "";
                 if (Request.QueryString["id"] != null)
                 {
-                    idUsersPasswordRequestChange = Request.QueryString["id"].ToString();
+                    idUsersPasswordRequestChange = Request.QueryString["id"];
                 }
                 // A missing id, an unknown id, an already used request and an expired one all stop
                 // here and send the user back to the login page.

@@ -35,7 +35,7 @@ public partial class WorkFlow_FormConsultAbsences : BasePageExtended
             if (Request.QueryString["idEmployee"] != null && Request.QueryString["date"] != null)
             {
                 ASPxDateEdit1.Date = Convert.ToDateTime(Request.QueryString["date"]);
-                var employ = TimeTrackLogic.Logic.EmployeeDetails.EmployeeList.FirstOrDefault(x => x.IdEmployees.ToString() == Request.QueryString["idEmployee"].ToString());
+                var employ = TimeTrackLogic.Logic.EmployeeDetails.EmployeeList.FirstOrDefault(x => x.IdEmployees.ToString() == Request.QueryString["idEmployee"]);
                 if (!TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool && employ != null)
                     SelectionTree.SetCustomSelection(new List<TreeDto> { new TreeDto { Id = employ.IdEmployees, Name = employ.Name } });
             }

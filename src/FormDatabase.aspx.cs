@@ -234,7 +234,7 @@ public class FormDatabase : BasePageExtended
                                 string[] split1 = currentVerion.Split(new char[] { '.' });
                                 long currentVerionDecimal = (int.Parse(split1[0]) * 10000000) + (int.Parse(split1[1]) * 10000) + int.Parse(split1[2]);
 
-                                string[] split2 = databaseVersion.ToString().Split(new char[] { '.' });
+                                string[] split2 = databaseVersion.Split(new char[] { '.' });
                                 long databaseVersionDecimal = (int.Parse(split2[0]) * 10000000) + (int.Parse(split2[1]) * 10000) + int.Parse(split2[2]);
 
                                 if (currentVerionDecimal > databaseVersionDecimal)

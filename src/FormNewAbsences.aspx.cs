@@ -33,7 +33,7 @@ public partial class WorkFlow_FormNewAbsences : BasePageExtended {
         #region Get By Url
 
         try {
-            if (Request.QueryString["idAbsence"] != null) idAbsence = Request.QueryString["idAbsence"].ToString();
+            if (Request.QueryString["idAbsence"] != null) idAbsence = Request.QueryString["idAbsence"];
         }
         catch (Exception exc) {
             time.track.utils.Shared.Log.Error("Error getting idEmployee to add data to form: ", exc);

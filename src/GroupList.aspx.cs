@@ -45,7 +45,7 @@ public partial class GroupList : BasePageExtended
 
         {            
             // "1" visitors, "2" sport, otherwise access control, which needs no licence flag.
-            option = Request.QueryString["option"] != null ? Request.QueryString["option"].ToString() : "0";
+            option = Request.QueryString["option"] != null ? Request.QueryString["option"] : "0";
 
             Guid selectedFunctionId =
                 option == "1" ? Oids.idFunctionsPortalAccessVisitorsGroups :

@@ -25,7 +25,7 @@ public partial class Telework_ListPicturesTelework : BasePageExtended
             {
                 if (Request.QueryString["idMovementTelework"] != null)
                 {
-                    idMovementTelework = Request.QueryString["idMovementTelework"].ToString();
+                    idMovementTelework = Request.QueryString["idMovementTelework"];
                 }
             }
             catch (Exception ex)

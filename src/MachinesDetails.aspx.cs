@@ -27,7 +27,7 @@ public partial class TaskManagement_MachinesDetails : BasePageExtended
                 // Without the idMachines query parameter the id stays "-1", so the page opens as
                 // an empty form for a new machine.
                 if (Request.QueryString["idMachines"] != null)
-                    idMachines = Request.QueryString["idMachines"].ToString();
+                    idMachines = Request.QueryString["idMachines"];
             }
             catch (Exception ex)
             {

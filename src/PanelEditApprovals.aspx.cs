@@ -475,7 +475,7 @@ public partial class PanelEditApprovals : BasePageExtended
     {
         // SendA is a hidden field filled on the client before postback. When it is empty, a
         // default Portuguese justification is stored with the approval.
-        String justification = this.SendA.Value.ToString();
+        String justification = this.SendA.Value;
 
         if (String.IsNullOrEmpty(justification))
         {
@@ -618,7 +618,7 @@ public partial class PanelEditApprovals : BasePageExtended
     /// </summary>
     protected void ASPxButtonDeleteSelectedAbsences_Click(object sender, EventArgs e)
     {
-        String justification = this.SendA.Value.ToString();
+        String justification = this.SendA.Value;
 
         try
         {
@@ -704,7 +704,7 @@ public partial class PanelEditApprovals : BasePageExtended
     /// </summary>
     protected void ASPxButtonApproveSelectedVacations_Click(object sender, EventArgs e)
     {
-        String justification = this.SendB.Value.ToString();
+        String justification = this.SendB.Value;
         try
         {
             List<Object> selectedValues = ASPxGridViewVacations.GetSelectedFieldValues("idVacations");
@@ -826,7 +826,7 @@ public partial class PanelEditApprovals : BasePageExtended
     /// </summary>
     protected void ASPxButtonDeleteSelectedVacations_Click(object sender, EventArgs e)
     {
-        String justification = this.SendB.Value.ToString();
+        String justification = this.SendB.Value;
 
         try
         {

@@ -432,7 +432,7 @@ public partial class ReasonDetails : BasePageExtended
         // For edits, the cached DTO in EmployeeDetails.ReasonList is filled in place, so the
         // cached list reflects the form as soon as GetReasonFromForm runs, even before the
         // database call.
-        ReasonDto reasonDto = pNew ? new ReasonDto() : TimeTrackLogic.Logic.EmployeeDetails.ReasonList.FirstOrDefault(x => x.IdReasons == Guid.Parse(Request.QueryString["idReasons"].ToString()));
+        ReasonDto reasonDto = pNew ? new ReasonDto() : TimeTrackLogic.Logic.EmployeeDetails.ReasonList.FirstOrDefault(x => x.IdReasons == Guid.Parse(Request.QueryString["idReasons"]));
 
         GetReasonFromForm(reasonDto);
 

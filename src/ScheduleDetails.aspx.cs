@@ -468,7 +468,7 @@ public partial class Schedules_ScheduleDetails : BasePageExtended
             // In edit mode the plan being changed is the cached instance from
             // EmployeeDetails.ScheduleList, so its fields are overwritten in place before the
             // database update.
-            ScheduleDto schedule = insertMode ? new ScheduleDto() : TimeTrackLogic.Logic.EmployeeDetails.ScheduleList.FirstOrDefault(x => x.IdSchedules == Guid.Parse(Request.QueryString["idSchedule"].ToString()));
+            ScheduleDto schedule = insertMode ? new ScheduleDto() : TimeTrackLogic.Logic.EmployeeDetails.ScheduleList.FirstOrDefault(x => x.IdSchedules == Guid.Parse(Request.QueryString["idSchedule"]));
 
             schedule.Name = ASPxTextBoxName.Text;
             schedule.MinWorkHours = ASPxTimeEditWorkHours.DateTime;

@@ -36,7 +36,7 @@ public partial class TaskManagement_TaskManagementDetails : BasePageExtended
                 // creating a new task.
                 if (Request.QueryString["idTaskManagement"] != null)
                 {
-                    idTaskManagement = Request.QueryString["idTaskManagement"].ToString();
+                    idTaskManagement = Request.QueryString["idTaskManagement"];
                 }
 
             }

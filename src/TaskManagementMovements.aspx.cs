@@ -52,7 +52,7 @@ public partial class TaskManagement_TaskManagementMovements : BasePageExtended
             // always kept on their own record.
             if (!TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool && Request.QueryString["idEmployee"] != null && Request.QueryString["date"] != null)
             {
-                idEmpWorkRes = Request.QueryString["idEmployee"].ToString();
+                idEmpWorkRes = Request.QueryString["idEmployee"];
                 idDepWorkRes = "623e6c22-5f51-469d-851e-818b95d5bf33";
                 DateTime date = Convert.ToDateTime(Request.QueryString["date"]);
                 monthWorkRes = date.Month;
@@ -61,7 +61,7 @@ public partial class TaskManagement_TaskManagementMovements : BasePageExtended
 
             if (Request.QueryString["emp"] != null)
             {
-                EmployeeId = Request.QueryString["emp"].ToString();
+                EmployeeId = Request.QueryString["emp"];
             }
             if (Request.QueryString["month"] != null)
             {

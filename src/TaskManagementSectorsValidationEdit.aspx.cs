@@ -54,7 +54,7 @@ public partial class TaskManagementSectorsValidationEdit : BasePageExtended
             idTaskManagementSectorsValidationEdit = string.Empty;
             if (Request.QueryString["id"] != null)
             {
-                idTaskManagementSectorsValidationEdit = Request.QueryString["id"].ToString();
+                idTaskManagementSectorsValidationEdit = Request.QueryString["id"];
             }
 
             // A missing or empty id sends the user back to the sector list, because every query

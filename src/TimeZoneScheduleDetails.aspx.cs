@@ -42,7 +42,7 @@ public class TimeZoneScheduleDetails : BasePageExtended
     {
         // The option query value selects the context: "1" visitors, "2" sport, anything else
         // (including absent, which becomes "0") general access control.
-        option = Request.QueryString["option"] != null ? Request.QueryString["option"].ToString() : "0";
+        option = Request.QueryString["option"] != null ? Request.QueryString["option"] : "0";
         Guid idFunction = option == "1" ? Oids.idFunctionsPortalAccessVisitorsWeeklySchedule : option == "2" ? Oids.idFunctionsPortalAccessSportWeekSchedule : Oids.idFunctionsPortalAccessAccessControlWeeklySchedule;
         // For options "1" and "2", access also requires the matching licence module; a missing
         // licence object counts as no module. The default context needs no module.

@@ -37,7 +37,7 @@ public class TimeZoneScheduleList : BasePageExtended
 
     private void Page_Load(object sender, EventArgs e)
     {
-        option = Request.QueryString["option"] != null ? Request.QueryString["option"].ToString() : "0";
+        option = Request.QueryString["option"] != null ? Request.QueryString["option"] : "0";
         Guid idFunction = option == "1" ? Oids.idFunctionsPortalAccessVisitorsWeeklySchedule : option == "2" ? Oids.idFunctionsPortalAccessSportWeekSchedule : Oids.idFunctionsPortalAccessAccessControlWeeklySchedule;
         bool licenceModule = option == "1" ? TimeTrackLogic?.fLicence?.ModuleVisitors ?? false : option == "2" ? TimeTrackLogic?.fLicence?.ModuleSport ?? false : true;
         if (!ValidateUserAccess(idFunction, licenceModule))

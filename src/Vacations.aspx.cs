@@ -77,13 +77,13 @@ public partial class WorkFlow_Vacations : BasePageExtended
                 if (!TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool && Request.QueryString["idEmployee"] != null && Request.QueryString["year"] != null)
                 {
                     //Selecciona o ano vindo da querystring.
-                    ASPxComboBoxYear.SelectedIndex = ASPxComboBoxYear.Items.IndexOfValue(Request.QueryString["year"].ToString());
+                    ASPxComboBoxYear.SelectedIndex = ASPxComboBoxYear.Items.IndexOfValue(Request.QueryString["year"]);
 
                     //Encontra o funcionario selecionado.                                      
-                    var empSel = TimeTrackLogic.Logic.EmployeeDetails.EmployeeList.FirstOrDefault(x => x.IdEmployees.ToString() == Request.QueryString["idEmployee"].ToString());
+                    var empSel = TimeTrackLogic.Logic.EmployeeDetails.EmployeeList.FirstOrDefault(x => x.IdEmployees.ToString() == Request.QueryString["idEmployee"]);
                     if (empSel != null)
                     {
-                        idEmpVacSel = Request.QueryString["idEmployee"].ToString();
+                        idEmpVacSel = Request.QueryString["idEmployee"];
                         IdEmployeesFromConsult = idEmpVacSel;
                         //Coloca o nome do ficioario selecionado na caixa de texto e carrega a grid.
                         SelectionTree.SetFocusedNode(empSel.IdEmployees, empSel.Name);
@@ -298,18 +298,18 @@ public partial class WorkFlow_Vacations : BasePageExtended
     }
     private void LoadVacAndAbsToGrid()
     {
-        List<String> l = new List<string>{ ASPxTextBoxMonth1Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth2Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth3Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth4Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth5Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth6Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth7Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth8Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth9Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth10Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth11Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth12Vacations.Text.ToString()};
+        List<String> l = new List<string>{ ASPxTextBoxMonth1Vacations.Text,
+                                    ASPxTextBoxMonth2Vacations.Text,
+                                    ASPxTextBoxMonth3Vacations.Text,
+                                    ASPxTextBoxMonth4Vacations.Text,
+                                    ASPxTextBoxMonth5Vacations.Text,
+                                    ASPxTextBoxMonth6Vacations.Text,
+                                    ASPxTextBoxMonth7Vacations.Text,
+                                    ASPxTextBoxMonth8Vacations.Text,
+                                    ASPxTextBoxMonth9Vacations.Text,
+                                    ASPxTextBoxMonth10Vacations.Text,
+                                    ASPxTextBoxMonth11Vacations.Text,
+                                    ASPxTextBoxMonth12Vacations.Text};
         DataTable dt = new DataTable();
         dt.Columns.Add("name", typeof(string));
         dt.Columns.Add("day1", typeof(string));
@@ -458,18 +458,18 @@ public partial class WorkFlow_Vacations : BasePageExtended
     private void PaintAbsenses(DateTime init, DateTime end, DataRow dr)
     {
 
-        List<String> l = new List<string>{ ASPxTextBoxMonth1Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth2Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth3Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth4Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth5Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth6Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth7Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth8Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth9Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth10Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth11Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth12Vacations.Text.ToString()};
+        List<String> l = new List<string>{ ASPxTextBoxMonth1Vacations.Text,
+                                    ASPxTextBoxMonth2Vacations.Text,
+                                    ASPxTextBoxMonth3Vacations.Text,
+                                    ASPxTextBoxMonth4Vacations.Text,
+                                    ASPxTextBoxMonth5Vacations.Text,
+                                    ASPxTextBoxMonth6Vacations.Text,
+                                    ASPxTextBoxMonth7Vacations.Text,
+                                    ASPxTextBoxMonth8Vacations.Text,
+                                    ASPxTextBoxMonth9Vacations.Text,
+                                    ASPxTextBoxMonth10Vacations.Text,
+                                    ASPxTextBoxMonth11Vacations.Text,
+                                    ASPxTextBoxMonth12Vacations.Text};
 
         int dia = init.Day;
         int mes = init.Month;
@@ -852,18 +852,18 @@ public partial class WorkFlow_Vacations : BasePageExtended
         List<String> l = new List<string>(); //ano
         double nDays = 0;
 
-        l.Add(ASPxTextBoxMonth1Vacations.Text.ToString());
-        l.Add(ASPxTextBoxMonth2Vacations.Text.ToString());
-        l.Add(ASPxTextBoxMonth3Vacations.Text.ToString());
-        l.Add(ASPxTextBoxMonth4Vacations.Text.ToString());
-        l.Add(ASPxTextBoxMonth5Vacations.Text.ToString());
-        l.Add(ASPxTextBoxMonth6Vacations.Text.ToString());
-        l.Add(ASPxTextBoxMonth7Vacations.Text.ToString());
-        l.Add(ASPxTextBoxMonth8Vacations.Text.ToString());
-        l.Add(ASPxTextBoxMonth9Vacations.Text.ToString());
-        l.Add(ASPxTextBoxMonth10Vacations.Text.ToString());
-        l.Add(ASPxTextBoxMonth11Vacations.Text.ToString());
-        l.Add(ASPxTextBoxMonth12Vacations.Text.ToString());
+        l.Add(ASPxTextBoxMonth1Vacations.Text);
+        l.Add(ASPxTextBoxMonth2Vacations.Text);
+        l.Add(ASPxTextBoxMonth3Vacations.Text);
+        l.Add(ASPxTextBoxMonth4Vacations.Text);
+        l.Add(ASPxTextBoxMonth5Vacations.Text);
+        l.Add(ASPxTextBoxMonth6Vacations.Text);
+        l.Add(ASPxTextBoxMonth7Vacations.Text);
+        l.Add(ASPxTextBoxMonth8Vacations.Text);
+        l.Add(ASPxTextBoxMonth9Vacations.Text);
+        l.Add(ASPxTextBoxMonth10Vacations.Text);
+        l.Add(ASPxTextBoxMonth11Vacations.Text);
+        l.Add(ASPxTextBoxMonth12Vacations.Text);
 
         nDays++;
 
@@ -1083,18 +1083,18 @@ public partial class WorkFlow_Vacations : BasePageExtended
             double Ferias1 = SharedUtils.GetDouble(dt.Rows[0]["total"], 0);
 
             //Pega numa string o mapa de marcações a guardar separado por mês
-            List<String> l = new List<string>{       ASPxTextBoxMonth1Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth2Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth3Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth4Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth5Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth6Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth7Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth8Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth9Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth10Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth11Vacations.Text.ToString(),
-                                    ASPxTextBoxMonth12Vacations.Text.ToString()};
+            List<String> l = new List<string>{       ASPxTextBoxMonth1Vacations.Text,
+                                    ASPxTextBoxMonth2Vacations.Text,
+                                    ASPxTextBoxMonth3Vacations.Text,
+                                    ASPxTextBoxMonth4Vacations.Text,
+                                    ASPxTextBoxMonth5Vacations.Text,
+                                    ASPxTextBoxMonth6Vacations.Text,
+                                    ASPxTextBoxMonth7Vacations.Text,
+                                    ASPxTextBoxMonth8Vacations.Text,
+                                    ASPxTextBoxMonth9Vacations.Text,
+                                    ASPxTextBoxMonth10Vacations.Text,
+                                    ASPxTextBoxMonth11Vacations.Text,
+                                    ASPxTextBoxMonth12Vacations.Text};
 
             int Tot = 0;
             int Totaux = 0;

@@ -55,7 +55,7 @@ public partial class ZoneDetails : BasePageExtended
                 ZonePolygons = new List<Polygons>();
                 // An id that is not a valid Guid leaves the form empty, but a save still treats
                 // the page as an edit because the query string value is present.
-                if (!create && Guid.TryParse(Request.QueryString["idZones"].ToString(), out Guid idParsed))
+                if (!create && Guid.TryParse(Request.QueryString["idZones"], out Guid idParsed))
                     BindDetails(idParsed);
             }
         }
