@@ -199,9 +199,7 @@ public partial class ApproveVacationsAdmin : BasePageExtended
                 try
                 {
                     string name = dr[0]["name"].ToString();
-                    string auditMsg = string.Format(Shared.Rm_GetString("ApprovedHolidaysForEmployee0WithDate1", "PT"), name, dateTeste.ToString("yyyy-MM-dd"));
-
-                    string pageNameAuditoriaPT = auditMsg;
+                    string pageNameAuditoriaPT = string.Format(Shared.Rm_GetString("ApprovedHolidaysForEmployee0WithDate1", "PT"), name, dateTeste.ToString("yyyy-MM-dd"));
                     string pageNameAuditoriaEN = string.Format(Shared.Rm_GetString("ApprovedHolidaysForEmployee0WithDate1", "EN"), name, dateTeste.ToString("yyyy-MM-dd"));
                     string pageNameAuditoriaFR = string.Format(Shared.Rm_GetString("ApprovedHolidaysForEmployee0WithDate1", "FR"), name, dateTeste.ToString("yyyy-MM-dd"));
                     string pageNameAuditoriaES = string.Format(Shared.Rm_GetString("ApprovedHolidaysForEmployee0WithDate1", "ES"), name, dateTeste.ToString("yyyy-MM-dd"));
@@ -245,9 +243,7 @@ public partial class ApproveVacationsAdmin : BasePageExtended
                 {
                     string name = dr[0]["name"].ToString();
                     startDate = Convert.ToDateTime(dr[0]["startDate"]);
-                    string auditMsg = string.Format(Shared.Rm_GetString("EliminatedHolidaysForTheOfficial0WithDate1", "PT"), name, startDate.ToString("yyyy-MM-dd"));
-
-                    string pageNameAuditoriaPT = auditMsg;
+                    string pageNameAuditoriaPT = string.Format(Shared.Rm_GetString("EliminatedHolidaysForTheOfficial0WithDate1", "PT"), name, startDate.ToString("yyyy-MM-dd"));
                     string pageNameAuditoriaEN = string.Format(Shared.Rm_GetString("EliminatedHolidaysForTheOfficial0WithDate1", "EN"), name, startDate.ToString("yyyy-MM-dd"));
                     string pageNameAuditoriaFR = string.Format(Shared.Rm_GetString("EliminatedHolidaysForTheOfficial0WithDate1", "FR"), name, startDate.ToString("yyyy-MM-dd"));
                     string pageNameAuditoriaES = string.Format(Shared.Rm_GetString("EliminatedHolidaysForTheOfficial0WithDate1", "ES"), name, startDate.ToString("yyyy-MM-dd"));
@@ -540,9 +536,7 @@ public partial class ApproveVacationsAdmin : BasePageExtended
                     if (TimeTrackLogic.Logic.Parameters.ParametersDto.AutomaticRecalcData)
                         TimeTrackLogic.Logic.Core.RecalcData(null, idEmployees, dateTeste, dateTeste, false);
 
-                    string auditMsg = string.Format(Shared.Rm_GetString("ApprovedHolidaysForEmployee0WithDate1", "PT"), name, dateTeste.ToString("yyyy-MM-dd"));
-
-                    string pageNameAuditoriaPT = auditMsg;
+                    string pageNameAuditoriaPT = string.Format(Shared.Rm_GetString("ApprovedHolidaysForEmployee0WithDate1", "PT"), name, dateTeste.ToString("yyyy-MM-dd"));
                     string pageNameAuditoriaEN = string.Format(Shared.Rm_GetString("ApprovedHolidaysForEmployee0WithDate1", "EN"), name, dateTeste.ToString("yyyy-MM-dd"));
                     string pageNameAuditoriaFR = string.Format(Shared.Rm_GetString("ApprovedHolidaysForEmployee0WithDate1", "FR"), name, dateTeste.ToString("yyyy-MM-dd"));
                     string pageNameAuditoriaES = string.Format(Shared.Rm_GetString("ApprovedHolidaysForEmployee0WithDate1", "ES"), name, dateTeste.ToString("yyyy-MM-dd"));
@@ -588,9 +582,7 @@ public partial class ApproveVacationsAdmin : BasePageExtended
 
                     string name = dr[0]["name"].ToString();
                     DateTime dateTeste = Convert.ToDateTime(dr[0]["startDate"]);
-                    string auditMsg = string.Format(Shared.Rm_GetString("EliminatedHolidaysForTheOfficial0WithDate1", "PT"), name, dateTeste.ToString("yyyy-MM-dd"));
-
-                    string pageNameAuditoriaPT = auditMsg;
+                    string pageNameAuditoriaPT = string.Format(Shared.Rm_GetString("EliminatedHolidaysForTheOfficial0WithDate1", "PT"), name, dateTeste.ToString("yyyy-MM-dd"));
                     string pageNameAuditoriaEN = string.Format(Shared.Rm_GetString("EliminatedHolidaysForTheOfficial0WithDate1", "EN"), name, dateTeste.ToString("yyyy-MM-dd"));
                     string pageNameAuditoriaFR = string.Format(Shared.Rm_GetString("EliminatedHolidaysForTheOfficial0WithDate1", "FR"), name, dateTeste.ToString("yyyy-MM-dd"));
                     string pageNameAuditoriaES = string.Format(Shared.Rm_GetString("EliminatedHolidaysForTheOfficial0WithDate1", "ES"), name, dateTeste.ToString("yyyy-MM-dd"));

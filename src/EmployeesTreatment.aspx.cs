@@ -485,8 +485,7 @@ public partial class EmployeesTreatment : BasePageExtended
                                     {
                                         for (int i = 0; i < dtHPEmp.Rows.Count; i++)
                                         {
-                                            var switchOn = dtHPEmp.Rows[i]["name"].ToString();
-                                            switch (switchOn)
+                                            switch (dtHPEmp.Rows[i]["name"].ToString())
                                             {
                                                 case "hoursPackageAutomaticallyApproved":
                                                     {

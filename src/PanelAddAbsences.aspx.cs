@@ -297,9 +297,7 @@ public partial class PanelAddAbsences : BasePageExtended {
 
                         if (!TimeTrackLogic.Logic.EmployeeDetails.User.AdminApprovalBool) TimeTrackLogic.Logic.Core.CheckApprovedOrNot("absences", idAbsencesTreatment, TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString(), idEmp, TimeTrackLogic.Logic.EmployeeDetails.User.AutomaticApproval, all, true);
                         if (!Guid.TryParse(idAbsencesTreatment, out Guid idAbsencesTreatment1)) idAbsencesTreatment1 = Guid.Empty;
-                        var dres = TimeTrackLogic.Logic.Core.ProcessAbsencesToDB(Guid.Parse(idEmp), start, end, Guid.Parse(reason), description, true, all, idAbsencesTreatment1, allDaysFollow, documentSource, true, true, out ids, "", "");
-
-                        ArrayList ret = dres;
+                        ArrayList ret = TimeTrackLogic.Logic.Core.ProcessAbsencesToDB(Guid.Parse(idEmp), start, end, Guid.Parse(reason), description, true, all, idAbsencesTreatment1, allDaysFollow, documentSource, true, true, out ids, "", "");
 
                         if (ret.Count == 0) { ShowAlertBox(Resx.AbsencesWereNotAddedToTheEmployeeWithTheNumber + " " + nEmp + "! " + Resx.ThisMayNotHaveSetHoursForTheSDaySInQuestion, "Warning", ""); return; }
                         else if (ret.Contains(-2)) { ShowAlertBox(Resx.NotHaveTheMinimumNumberOfDaysSelectedToUseThisAbsence + " " + nEmp, "Warning", ""); }

@@ -148,8 +148,7 @@ public partial class ReportEmployees : BasePageExtended
         // so 2 comes before 10.
         DataView dv = emplToShow.DefaultView;
         dv.Sort = "number asc";
-        DataTable newDT = dv.ToTable();
-        emplToShow = newDT;
+        emplToShow = dv.ToTable();
 
         report.addReportData(emplToShow, TimeTrackLogic.Logic.EmployeeDetails.User.Username);
 

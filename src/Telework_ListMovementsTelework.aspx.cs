@@ -192,9 +192,8 @@ public partial class Telework_ListMovementsTelework : BasePageExtended
 
     protected void ImageButtonEdit_Command(object sender, CommandEventArgs e)
     {
-        string idMovementTeleWork = e.CommandArgument.ToString();
         // The chosen movement id is stored before the redirect, so the pictures page can read it.
-        idMovementTelework = idMovementTeleWork;
+        idMovementTelework = e.CommandArgument.ToString();
         Response.Redirect("~/Telework/ListPicturesTelework.aspx");
     }
 }
