@@ -323,43 +323,43 @@ public partial class SequentialScales_AddSequentialScales : BasePageExtended
                 // (dtSchedule) and the form. For example, changing only the name adds one
                 // ChangedField entry holding the old and new name. The same comparison is repeated
                 // for each of the four languages, PT, EN, FR and ES.
-                string game_ChangedPT = "",
+                string changedFieldsPT = "",
                     s = "PT";
-                if (dtSchedule.Rows[0]["code"].ToString() != ASPxTextBoxBreakStart.Text) game_ChangedPT += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s), time.track.logic.Shared.Rm_GetString("Code", s), dtSchedule.Rows[0]["code"].ToString(), ASPxTextBoxBreakStart.Text);
-                if (dtSchedule.Rows[0]["name"].ToString() != ASPxTextBoxBreakEnd.Text) game_ChangedPT += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s), time.track.logic.Shared.Rm_GetString("Name", s), dtSchedule.Rows[0]["name"].ToString(), ASPxTextBoxBreakEnd.Text);
+                if (dtSchedule.Rows[0]["code"].ToString() != ASPxTextBoxBreakStart.Text) changedFieldsPT += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s), time.track.logic.Shared.Rm_GetString("Code", s), dtSchedule.Rows[0]["code"].ToString(), ASPxTextBoxBreakStart.Text);
+                if (dtSchedule.Rows[0]["name"].ToString() != ASPxTextBoxBreakEnd.Text) changedFieldsPT += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s), time.track.logic.Shared.Rm_GetString("Name", s), dtSchedule.Rows[0]["name"].ToString(), ASPxTextBoxBreakEnd.Text);
                 // The number of days is compared as text, using the stored value's string form and
                 // the spin editor's text.
-                if (dtSchedule.Rows[0]["numberDays"].ToString() != ASPxSpinEditNumberDays.Text) game_ChangedPT += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s), time.track.logic.Shared.Rm_GetString("NumberOfDays", s), dtSchedule.Rows[0]["numberDays"].ToString(), ASPxSpinEditNumberDays.Text);
-                if (Convert.ToBoolean(dtSchedule.Rows[0]["enable"]) != ASPxCheckBoxAtive.Checked) game_ChangedPT += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s), time.track.logic.Shared.Rm_GetString("ActiveF", s), dtSchedule.Rows[0]["enable"].ToString(), ASPxCheckBoxAtive.Checked.ToString());
+                if (dtSchedule.Rows[0]["numberDays"].ToString() != ASPxSpinEditNumberDays.Text) changedFieldsPT += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s), time.track.logic.Shared.Rm_GetString("NumberOfDays", s), dtSchedule.Rows[0]["numberDays"].ToString(), ASPxSpinEditNumberDays.Text);
+                if (Convert.ToBoolean(dtSchedule.Rows[0]["enable"]) != ASPxCheckBoxAtive.Checked) changedFieldsPT += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s), time.track.logic.Shared.Rm_GetString("ActiveF", s), dtSchedule.Rows[0]["enable"].ToString(), ASPxCheckBoxAtive.Checked.ToString());
 
-                string gameChangedPT = time.track.logic.Shared.Rm_GetString("SequentialScaleChanged", s) + " " + game_ChangedPT;
-                string game_ChangedEN = "",
+                string scaleChangedPT = time.track.logic.Shared.Rm_GetString("SequentialScaleChanged", s) + " " + changedFieldsPT;
+                string changedFieldsEN = "",
                     s1 = "EN";
-                if (dtSchedule.Rows[0]["code"].ToString() != ASPxTextBoxBreakStart.Text) game_ChangedEN += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s1), time.track.logic.Shared.Rm_GetString("Code", s1), dtSchedule.Rows[0]["code"].ToString(), ASPxTextBoxBreakStart.Text);
-                if (dtSchedule.Rows[0]["name"].ToString() != ASPxTextBoxBreakEnd.Text) game_ChangedEN += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s1), time.track.logic.Shared.Rm_GetString("Name", s1), dtSchedule.Rows[0]["name"].ToString(), ASPxTextBoxBreakEnd.Text);
-                if (dtSchedule.Rows[0]["numberDays"].ToString() != ASPxSpinEditNumberDays.Text) game_ChangedEN += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s1), time.track.logic.Shared.Rm_GetString("NumberOfDays", s1), dtSchedule.Rows[0]["numberDays"].ToString(), ASPxSpinEditNumberDays.Text);
-                if (Convert.ToBoolean(dtSchedule.Rows[0]["enable"]) != ASPxCheckBoxAtive.Checked) game_ChangedEN += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s1), time.track.logic.Shared.Rm_GetString("ActiveF", s1), dtSchedule.Rows[0]["enable"].ToString(), ASPxCheckBoxAtive.Checked.ToString());
+                if (dtSchedule.Rows[0]["code"].ToString() != ASPxTextBoxBreakStart.Text) changedFieldsEN += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s1), time.track.logic.Shared.Rm_GetString("Code", s1), dtSchedule.Rows[0]["code"].ToString(), ASPxTextBoxBreakStart.Text);
+                if (dtSchedule.Rows[0]["name"].ToString() != ASPxTextBoxBreakEnd.Text) changedFieldsEN += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s1), time.track.logic.Shared.Rm_GetString("Name", s1), dtSchedule.Rows[0]["name"].ToString(), ASPxTextBoxBreakEnd.Text);
+                if (dtSchedule.Rows[0]["numberDays"].ToString() != ASPxSpinEditNumberDays.Text) changedFieldsEN += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s1), time.track.logic.Shared.Rm_GetString("NumberOfDays", s1), dtSchedule.Rows[0]["numberDays"].ToString(), ASPxSpinEditNumberDays.Text);
+                if (Convert.ToBoolean(dtSchedule.Rows[0]["enable"]) != ASPxCheckBoxAtive.Checked) changedFieldsEN += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s1), time.track.logic.Shared.Rm_GetString("ActiveF", s1), dtSchedule.Rows[0]["enable"].ToString(), ASPxCheckBoxAtive.Checked.ToString());
 
-                string gameChangedEN = time.track.logic.Shared.Rm_GetString("SequentialScaleChanged", s1) + " " + game_ChangedEN;
-                string game_ChangedFR = "",
+                string scaleChangedEN = time.track.logic.Shared.Rm_GetString("SequentialScaleChanged", s1) + " " + changedFieldsEN;
+                string changedFieldsFR = "",
                     s2 = "FR";
-                if (dtSchedule.Rows[0]["code"].ToString() != ASPxTextBoxBreakStart.Text) game_ChangedFR += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s2), time.track.logic.Shared.Rm_GetString("Code", s2), dtSchedule.Rows[0]["code"].ToString(), ASPxTextBoxBreakStart.Text);
-                if (dtSchedule.Rows[0]["name"].ToString() != ASPxTextBoxBreakEnd.Text) game_ChangedFR += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s2), time.track.logic.Shared.Rm_GetString("Name", s2), dtSchedule.Rows[0]["name"].ToString(), ASPxTextBoxBreakEnd.Text);
-                if (dtSchedule.Rows[0]["numberDays"].ToString() != ASPxSpinEditNumberDays.Text) game_ChangedFR += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s2), time.track.logic.Shared.Rm_GetString("NumberOfDays", s2), dtSchedule.Rows[0]["numberDays"].ToString(), ASPxSpinEditNumberDays.Text);
-                if (Convert.ToBoolean(dtSchedule.Rows[0]["enable"]) != ASPxCheckBoxAtive.Checked) game_ChangedFR += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s2), time.track.logic.Shared.Rm_GetString("ActiveF", s2), dtSchedule.Rows[0]["enable"].ToString(), ASPxCheckBoxAtive.Checked.ToString());
+                if (dtSchedule.Rows[0]["code"].ToString() != ASPxTextBoxBreakStart.Text) changedFieldsFR += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s2), time.track.logic.Shared.Rm_GetString("Code", s2), dtSchedule.Rows[0]["code"].ToString(), ASPxTextBoxBreakStart.Text);
+                if (dtSchedule.Rows[0]["name"].ToString() != ASPxTextBoxBreakEnd.Text) changedFieldsFR += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s2), time.track.logic.Shared.Rm_GetString("Name", s2), dtSchedule.Rows[0]["name"].ToString(), ASPxTextBoxBreakEnd.Text);
+                if (dtSchedule.Rows[0]["numberDays"].ToString() != ASPxSpinEditNumberDays.Text) changedFieldsFR += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s2), time.track.logic.Shared.Rm_GetString("NumberOfDays", s2), dtSchedule.Rows[0]["numberDays"].ToString(), ASPxSpinEditNumberDays.Text);
+                if (Convert.ToBoolean(dtSchedule.Rows[0]["enable"]) != ASPxCheckBoxAtive.Checked) changedFieldsFR += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s2), time.track.logic.Shared.Rm_GetString("ActiveF", s2), dtSchedule.Rows[0]["enable"].ToString(), ASPxCheckBoxAtive.Checked.ToString());
 
-                string gameChangedFR = time.track.logic.Shared.Rm_GetString("SequentialScaleChanged", s2) + " " + game_ChangedFR;
-                string game_ChangedES = "",
+                string scaleChangedFR = time.track.logic.Shared.Rm_GetString("SequentialScaleChanged", s2) + " " + changedFieldsFR;
+                string changedFieldsES = "",
                     s3 = "ES";
-                if (dtSchedule.Rows[0]["code"].ToString() != ASPxTextBoxBreakStart.Text) game_ChangedES += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s3), time.track.logic.Shared.Rm_GetString("Code", s3), dtSchedule.Rows[0]["code"].ToString(), ASPxTextBoxBreakStart.Text);
-                if (dtSchedule.Rows[0]["name"].ToString() != ASPxTextBoxBreakEnd.Text) game_ChangedES += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s3), time.track.logic.Shared.Rm_GetString("Name", s3), dtSchedule.Rows[0]["name"].ToString(), ASPxTextBoxBreakEnd.Text);
-                if (dtSchedule.Rows[0]["numberDays"].ToString() != ASPxSpinEditNumberDays.Text) game_ChangedES += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s3), time.track.logic.Shared.Rm_GetString("NumberOfDays", s3), dtSchedule.Rows[0]["numberDays"].ToString(), ASPxSpinEditNumberDays.Text);
-                if (Convert.ToBoolean(dtSchedule.Rows[0]["enable"]) != ASPxCheckBoxAtive.Checked) game_ChangedES += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s3), time.track.logic.Shared.Rm_GetString("ActiveF", s3), dtSchedule.Rows[0]["enable"].ToString(), ASPxCheckBoxAtive.Checked.ToString());
+                if (dtSchedule.Rows[0]["code"].ToString() != ASPxTextBoxBreakStart.Text) changedFieldsES += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s3), time.track.logic.Shared.Rm_GetString("Code", s3), dtSchedule.Rows[0]["code"].ToString(), ASPxTextBoxBreakStart.Text);
+                if (dtSchedule.Rows[0]["name"].ToString() != ASPxTextBoxBreakEnd.Text) changedFieldsES += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s3), time.track.logic.Shared.Rm_GetString("Name", s3), dtSchedule.Rows[0]["name"].ToString(), ASPxTextBoxBreakEnd.Text);
+                if (dtSchedule.Rows[0]["numberDays"].ToString() != ASPxSpinEditNumberDays.Text) changedFieldsES += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s3), time.track.logic.Shared.Rm_GetString("NumberOfDays", s3), dtSchedule.Rows[0]["numberDays"].ToString(), ASPxSpinEditNumberDays.Text);
+                if (Convert.ToBoolean(dtSchedule.Rows[0]["enable"]) != ASPxCheckBoxAtive.Checked) changedFieldsES += string.Format(time.track.logic.Shared.Rm_GetString("ChangedField", s3), time.track.logic.Shared.Rm_GetString("ActiveF", s3), dtSchedule.Rows[0]["enable"].ToString(), ASPxCheckBoxAtive.Checked.ToString());
 
-                string gameChangedES = time.track.logic.Shared.Rm_GetString("SequentialScaleChanged", s3) + " " + game_ChangedES;
+                string scaleChangedES = time.track.logic.Shared.Rm_GetString("SequentialScaleChanged", s3) + " " + changedFieldsES;
                 // All four language texts go into one audit call, together with the current user's
                 // id and the "Portal" origin.
-                TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b857", gameChangedPT, gameChangedEN, gameChangedFR, gameChangedES, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
+                TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b857", scaleChangedPT, scaleChangedEN, scaleChangedFR, scaleChangedES, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
 
                 ShowAlertBox(Resx.CaleSequentialChangedSuccessfully, "Success", "ConsultSequentialScales.aspx");
                 return;

@@ -148,15 +148,15 @@ public partial class PanelAddAbsences : BasePageExtended {
                                 try {
                                     StartPreviousDay = Convert.ToBoolean(dtDay.Rows[0]["startPreviousDay"]);
                                 }
-                                catch (Exception edsa) {
-                                    Shared.Log.Error("Error: startPreviousDay not defined. Use default (false)", edsa);
+                                catch (Exception ex) {
+                                    Shared.Log.Error("Error: startPreviousDay not defined. Use default (false)", ex);
                                 }
 
                                 try {
                                     isento = Convert.ToBoolean(dtDay.Rows[0]["isento"]);
                                 }
-                                catch (Exception edtsa) {
-                                    Shared.Log.Error("Error: startPreviousDay not defined. Use default (false)", edtsa);
+                                catch (Exception ex) {
+                                    Shared.Log.Error("Error: startPreviousDay not defined. Use default (false)", ex);
                                 }
 
                             }
@@ -244,15 +244,15 @@ public partial class PanelAddAbsences : BasePageExtended {
                                 try {
                                     StartPreviousDay = Convert.ToBoolean(dtDay.Rows[0]["startPreviousDay"]);
                                 }
-                                catch (Exception edsa) {
-                                    Shared.Log.Error("Error: startPreviousDay not defined. Use default (false)", edsa);
+                                catch (Exception ex) {
+                                    Shared.Log.Error("Error: startPreviousDay not defined. Use default (false)", ex);
                                 }
 
                                 try {
                                     isento = Convert.ToBoolean(dtDay.Rows[0]["isento"]);
                                 }
-                                catch (Exception edtsa) {
-                                    Shared.Log.Error("Error: startPreviousDay not defined. Use default (false)", edtsa);
+                                catch (Exception ex) {
+                                    Shared.Log.Error("Error: startPreviousDay not defined. Use default (false)", ex);
                                 }
 
                             }
