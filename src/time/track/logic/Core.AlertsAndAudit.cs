@@ -588,7 +588,7 @@ namespace time.track.logic
                             {
                                 if (dtP.Rows[p]["name"].ToString() == "rejectedMovementsOutsideScheduleCreateMovementOnSchedule")
                                 {
-                                    blnRejectedMovementsOutsideScheduleCreateMovementOnSchedule = (bool)global::SharedUtils.GetBool(dtP.Rows[p]["value"], false);
+                                    blnRejectedMovementsOutsideScheduleCreateMovementOnSchedule = global::SharedUtils.GetBool(dtP.Rows[p]["value"], false);
                                 }
                             }
                         }

@@ -453,7 +453,7 @@ namespace time.track.logic
             var hourPackageLastMonthEmployee = hourPackage.FirstOrDefault(x => firstDayLastMonth <= x.Date && x.Date <= lastDayLastMonth);
             if (hourPackageLastMonthEmployee != null)
             {
-                hourPackageLastMonth = (int)hourPackageLastMonthEmployee.Balance;
+                hourPackageLastMonth = hourPackageLastMonthEmployee.Balance;
                 // In January, May and September the carried balance is first capped at
                 // HourPackageMaxQuarterPass, then at HourPackageMaxMonthPass. A cap of zero or
                 // less is ignored. Negative balances are carried in full. For example, 900 carried
@@ -561,7 +561,7 @@ namespace time.track.logic
                 var hourPackageEmployee = hourPackage.FirstOrDefault(x => firstDay <= x.Date && x.Date <= lastDay);
                 if (hourPackageEmployee != null)
                 {
-                    value = (int)hourPackageEmployee.Balance;
+                    value = hourPackageEmployee.Balance;
                 }
                 else
                 {
@@ -574,7 +574,7 @@ namespace time.track.logic
                     var hourPackageLastMonthEmployee = hourPackage.FirstOrDefault(x => firstDayLastMonth <= x.Date && x.Date <= lastDayLastMonth);
                     if (hourPackageLastMonthEmployee != null)
                     {
-                        hourPackageLastMonth = (int)hourPackageLastMonthEmployee.Balance;
+                        hourPackageLastMonth = hourPackageLastMonthEmployee.Balance;
                         if (hourPackageMaxQuarterPass > 0)
                         {
                             if (date.Month == 1 || date.Month == 5 || date.Month == 9) //Transfer even when quarter is updated
