@@ -735,7 +735,7 @@ namespace time.track.logic
                     return breaksInRange.First();
                 }
 
-                var closestBreak = schedule.BreaksList
+                return schedule.BreaksList
                     .Select(br => new
                     {
                         Break = br,
@@ -746,8 +746,6 @@ namespace time.track.logic
                     .ThenBy(x => x.ExitDifference)
                     .Select(x => x.Break)
                     .FirstOrDefault();
-
-                return closestBreak;
             }
         }
         #endregion
