@@ -27,7 +27,7 @@ namespace time.track.logic
 					var adjustFixedPeriod = reason.AdjustFixedPeriod == 1 ? true : false;
 					var separateFixedPeriod = reason.SeparateFixedPeriod;
 					bool discountFromVacations = reason.DiscountFromVacations == 1 ? true : false;
-					bool needContingent = reason.NeedContingent == 1 ? true : false;
+					bool needContingent = reason.NeedContingent == (int)Enums.NeedContingentReason.Yes ? true : false;
 
 					int minDaysUsed = 0;
 
@@ -204,7 +204,7 @@ namespace time.track.logic
 									// and the others charge totalHoursAbsence. For example,
 									// balanceDays 10 and usedDays 8 with 3 days requested gives 11
 									// > 10, so that row is skipped.
-									if (row["daysOrHours"].ToString() == "1")
+									if (row["daysOrHours"].ToString() == ((int)Enums.DaysOrHours.Days).ToString())
 									{
 										int balanceDays = Convert.ToInt32(row["balanceDays"]);
 										int usedDays = Convert.ToInt32(row["usedDays"]);
@@ -282,7 +282,7 @@ namespace time.track.logic
 
 												// On an edit, a day-based row is accepted without
 												// charging anything.
-												if (row["daysOrHours"].ToString() == "1")
+												if (row["daysOrHours"].ToString() == ((int)Enums.DaysOrHours.Days).ToString())
 												{
 													backContingentOk = true;
 													break;
