@@ -27,10 +27,10 @@ namespace DataLayer
                 WHERE m.deletedAt IS NULL ";
 
         /// <summary>
-        /// Adds a movement; returns its new id, "-1" on failure. dataCldr marks it as a time
+        /// Adds a movement; returns its new id, "-1" on failure. addTime marks it as a time
         /// movement, addAccess as an access movement.
         /// </summary>
-        public string addMoviment(DateTime date, string idEmployees, string idMovimentType, string idDevice, string photo, string idUsers, string justification, string workCode, string latitude, string longitude, bool approved, bool dataCldr, bool addAccess = false, bool approvedBySuperior = true, int insertType = 0, bool manualyClassified = false, string idZones = "")
+        public string addMoviment(DateTime date, string idEmployees, string idMovimentType, string idDevice, string photo, string idUsers, string justification, string workCode, string latitude, string longitude, bool approved, bool addTime, bool addAccess = false, bool approvedBySuperior = true, int insertType = 0, bool manualyClassified = false, string idZones = "")
         {
             Guid id = Guid.NewGuid();
             double lat, lon;
@@ -44,7 +44,7 @@ namespace DataLayer
                     IdUser = GOrNull(idUsers), Justification = justification ?? "", WorkCode = workCode ?? "",
                     Latitude = double.TryParse(latitude, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out lat) ? (object)lat : DBNull.Value,
                     Longitude = double.TryParse(longitude, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out lon) ? (object)lon : DBNull.Value,
-                    Approved = approved, ApprovedBySuperior = approvedBySuperior, IsTime = dataCldr, IsAccess = addAccess, InsertType = insertType,
+                    Approved = approved, ApprovedBySuperior = approvedBySuperior, IsTime = addTime, IsAccess = addAccess, InsertType = insertType,
                     Manual = manualyClassified, IdZones = GOrNull(idZones), Now = DateTime.Now
                 });
             return result > 0 ? id.ToString() : "-1";

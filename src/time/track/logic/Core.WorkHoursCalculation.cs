@@ -547,7 +547,7 @@ namespace time.track.logic
                         {
                             _logic.DbMethods.addMoviment(date, idEmployee, "15fdeb65-f005-4af2-bce3-b65007b2044a",
                                 "1b427d1e-48e0-43b4-b960-30020af78eaa", String.Empty, _logic.EmployeeDetails.User.IdUsers.ToString(),
-                                "Saída automática de horário", "0", "", "", true, dataCldr: true);
+                                "Saída automática de horário", "0", "", "", true, addTime: true);
                             Log.Debug((_logic.UseCloud ? _logic.ClientId + " " : "") + "ApplicationCore (automaticOutEmployee) - automatic schedule out moviment added for employee (" +
                                        idEmployee + ")!");
                         }
@@ -583,7 +583,7 @@ namespace time.track.logic
                                     {
                                         _logic.DbMethods.addMoviment(date, idEmployee, "414bd01e-d4f4-4873-a2f2-30b748b36440",
                                         "1b427d1e-48e0-43b4-b960-30020af78eaa", "", "4a4ba34f-3395-4544-843c-db227dd9c1fb",
-                                        "Fecho de tarefa automático com movimento de assiduidade", lastWorkCode, "", "", true, dataCldr: true);
+                                        "Fecho de tarefa automático com movimento de assiduidade", lastWorkCode, "", "", true, addTime: true);
                                     }
                                 }
                             }
@@ -592,7 +592,7 @@ namespace time.track.logic
                     #endregion
 
                     _logic.DbMethods.addMoviment(schedule.ExitHourDate, idEmployee, "15fdeb65-f005-4af2-bce3-b65007b2044a",
-                        "1b427d1e-48e0-43b4-b960-30020af78eaa", String.Empty, _logic.EmployeeDetails.User.IdUsers.ToString(), "Saída automática de horário", "0", "", "", true, dataCldr: true);
+                        "1b427d1e-48e0-43b4-b960-30020af78eaa", String.Empty, _logic.EmployeeDetails.User.IdUsers.ToString(), "Saída automática de horário", "0", "", "", true, addTime: true);
                     Log.Debug((_logic.UseCloud ? _logic.ClientId + " " : "") + "ApplicationCore (automaticOutEmployee) - automatic schedule out moviment added for employee (" + idEmployee + ")!");
                 }
             }
@@ -628,7 +628,7 @@ namespace time.track.logic
                         {
                             _logic.DbMethods.addMoviment(date, idEmployees.ToString(), "15fdeb65-f005-4af2-bce3-b65007b2044a",
                                 "1b427d1e-48e0-43b4-b960-30020af78eaa", String.Empty, _logic.EmployeeDetails.User.IdUsers.ToString(),
-                                "Saída automática de horário", "0", "", "", true, dataCldr: true);
+                                "Saída automática de horário", "0", "", "", true, addTime: true);
                             Log.Debug((_logic.UseCloud ? _logic.ClientId + " " : "") + "ApplicationCore (automaticOutEmployee) - automatic schedule out moviment added for employee (" + idEmployees + ")!");
                         }
                     }
@@ -659,7 +659,7 @@ namespace time.track.logic
                                     {
                                         _logic.DbMethods.addMoviment(date, idEmployees.ToString(), "414bd01e-d4f4-4873-a2f2-30b748b36440",
                                         "1b427d1e-48e0-43b4-b960-30020af78eaa", "", "4a4ba34f-3395-4544-843c-db227dd9c1fb",
-                                        "Fecho de tarefa automático com movimento de assiduidade", lastWorkCode, "", "", true, dataCldr: true);
+                                        "Fecho de tarefa automático com movimento de assiduidade", lastWorkCode, "", "", true, addTime: true);
                                     }
                                 }
                             }
@@ -668,7 +668,7 @@ namespace time.track.logic
                     #endregion
 
                     _logic.DbMethods.addMoviment(schedule.ExitHourDate, idEmployees.ToString(), "15fdeb65-f005-4af2-bce3-b65007b2044a",
-                        "1b427d1e-48e0-43b4-b960-30020af78eaa", String.Empty, _logic.EmployeeDetails.User.IdUsers.ToString(), "Saída automática de horário", "0", "", "", true, dataCldr: true);
+                        "1b427d1e-48e0-43b4-b960-30020af78eaa", String.Empty, _logic.EmployeeDetails.User.IdUsers.ToString(), "Saída automática de horário", "0", "", "", true, addTime: true);
                     Log.Debug((_logic.UseCloud ? _logic.ClientId + " " : "") + "ApplicationCore (automaticOutEmployee) - automatic schedule out moviment added for employee (" + idEmployees + ")!");
                 }
             }
