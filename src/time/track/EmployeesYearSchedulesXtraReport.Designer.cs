@@ -233,7 +233,7 @@ namespace time.track
             Detail.Controls.Add(xrTable3);
             PageFooter.Controls.Add(xrPageInfo);
             Bands.AddRange(new Band[] { TopMargin, PageHeader, GroupHeader1, Detail, GroupFooter1, PageFooter, BottomMargin });
-            DataSourceRowChanged += EmployeesWeekSchedulesXtraReport_DataSourceRowChanged;
+            DataSourceRowChanged += EmployeesYearSchedulesXtraReport_DataSourceRowChanged;
         }
     }
 }

@@ -10,7 +10,7 @@ namespace time.track
 {
     public partial class EmployeesYearSchedulesXtraReport : XtraReport
     {
-        private void EmployeesWeekSchedulesXtraReport_DataSourceRowChanged(object sender, DataSourceRowEventArgs e)
+        private void EmployeesYearSchedulesXtraReport_DataSourceRowChanged(object sender, DataSourceRowEventArgs e)
         {
             try
             {
