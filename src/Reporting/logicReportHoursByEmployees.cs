@@ -264,10 +264,10 @@ namespace Reporting
                                 // shows as 02:30.
                                 string auxTime = auxTs.ToString("hh\\:mm");
                                 
-                                string taskCode = wCode.ToString();
+                                string taskCode = wCode;
                                 // Shows the task name when a task exists for this code; otherwise
                                 // the raw code is shown.
-                                var taskMan = pLogic.DbMethods.getTaskManagementByCode(wCode.ToString());
+                                var taskMan = pLogic.DbMethods.getTaskManagementByCode(wCode);
                                 if(taskMan != null && taskMan.Rows.Count > 0)
                                 {
                                     taskCode = taskMan.Rows[0]["name"].ToString();
@@ -275,7 +275,7 @@ namespace Reporting
 
                                 // The ten punch strings fill movEntry1 to movExit5 in order. The
                                 // last column, extraInfo, receives the task name or code.
-                                result.Rows.Add(idEmpl.ToString(), number, name, dep, Utils.DateTimeToStringToShowToUser(date), weekDayName, mov1, mov2, mov3, mov4,
+                                result.Rows.Add(idEmpl, number, name, dep, Utils.DateTimeToStringToShowToUser(date), weekDayName, mov1, mov2, mov3, mov4,
                                        mov5, mov6, mov7, mov8, mov9, mov10, auxTime, taskCode);
                                  
                             }

@@ -56,11 +56,11 @@ namespace SafireConnector
         {
             // Usar valores do app.config se disponíveis
             string configServerIp = ConfigurationManager.AppSettings["externalServerIp"] != null
-                ? ConfigurationManager.AppSettings["externalServerIp"].ToString()
+                ? ConfigurationManager.AppSettings["externalServerIp"]
                 : string.Empty;
 
             string configServerPort = ConfigurationManager.AppSettings["externalServerPort"] != null
-                ? ConfigurationManager.AppSettings["externalServerPort"].ToString()
+                ? ConfigurationManager.AppSettings["externalServerPort"]
                 : string.Empty;
 
             // The app.config keys externalServerIp and externalServerPort override the constructor

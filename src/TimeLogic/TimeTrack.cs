@@ -91,7 +91,7 @@ namespace TimeLogic
                 // empty.
                 if (ConfigurationManager.AppSettings["PortalURL"] != null && !string.IsNullOrEmpty(ConfigurationManager.AppSettings["PortalURL"]))
                 {
-                    PortalUrl = ConfigurationManager.AppSettings["PortalURL"].ToString();
+                    PortalUrl = ConfigurationManager.AppSettings["PortalURL"];
                 }
                 else
                 {

@@ -46,7 +46,7 @@ namespace time.track
 
             loadLanguageResources();
 
-            idMaterialRequest = Request.QueryString["idMaterialRequest"] != null ? Request.QueryString["idMaterialRequest"].ToString() : "-1";
+            idMaterialRequest = Request.QueryString["idMaterialRequest"] != null ? Request.QueryString["idMaterialRequest"] : "-1";
 
             if (!IsCallback && !this.IsPostBack)
             {
