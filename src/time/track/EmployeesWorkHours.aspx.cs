@@ -132,7 +132,7 @@ namespace time.track
 
                     var idEmployee = TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees;
 
-                    doSomething(idEmployee.ToString(), 0);
+                    FillEmployeeWorkDays(idEmployee.ToString(), 0);
                 }
                 else
                 {
@@ -172,7 +172,7 @@ namespace time.track
                             idEmployee = result.Rows[i]["id"].ToString();
                         }
                         
-                        doSomething(idEmployee, i);
+                        FillEmployeeWorkDays(idEmployee, i);
                     }
                 }
             }
@@ -187,7 +187,7 @@ namespace time.track
             return 1;
         }
 
-        void doSomething(string idEmployee, int i)
+        void FillEmployeeWorkDays(string idEmployee, int i)
         {
             try
             {

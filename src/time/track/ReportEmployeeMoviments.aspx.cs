@@ -86,7 +86,7 @@ namespace time.track
                 result?.Rows.Clear();
                 result = new DataTable();
 
-                // The column order must match the positional Rows.Add in doSomething.
+                // The column order must match the positional Rows.Add in AddEmployeeMovements.
                 result.Columns.Add("idEmployee", typeof(string));
                 result.Columns.Add("number", typeof(int));
                 result.Columns.Add("name", typeof(string));
@@ -105,14 +105,14 @@ namespace time.track
 
                 if (TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool)
                 {
-                    doSomething(TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString());
+                    AddEmployeeMovements(TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString());
                 }
                 else
                 {
                     for (int i = 0; i < employeesReport.Rows.Count; i++)
                     {
                         string idEmployee = employeesReport.Rows[i]["idEmployees"].ToString();
-                        doSomething(idEmployee);
+                        AddEmployeeMovements(idEmployee);
                     }
                 }
             }
@@ -126,7 +126,7 @@ namespace time.track
         /// Appends one employee's movements in the chosen range to result. A failure for one
         /// employee is logged and the loop moves on to the next employee.
         /// </summary>
-        private void doSomething(string idEmployee)
+        private void AddEmployeeMovements(string idEmployee)
         {
             try
             {

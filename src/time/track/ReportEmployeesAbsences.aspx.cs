@@ -122,7 +122,7 @@ namespace time.track
                     idEmployee = TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees;
                     // Row index 0 is passed because the results are written into the first row of
                     // the copied table.
-                    doSomething(idEmployee.ToString(), 0);
+                    FillEmployeeAbsences(idEmployee.ToString(), 0);
                 }
                 else
                 {
@@ -351,7 +351,7 @@ namespace time.track
         /// Fills row i for one employee. Unjustified cells are set rather than appended, so the
         /// unjustified pass must run before the justified and vacation passes, which append.
         /// </summary>
-        private void doSomething(string idEmployee, int i)
+        private void FillEmployeeAbsences(string idEmployee, int i)
         {
             try
             {

@@ -105,14 +105,14 @@ namespace time.track
                 {
                     // A user limited to their own data only ever gets their own movements,
                     // whatever employee list is held.
-                    doSomething(TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString());
+                    AddEmployeeTaskMovements(TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString());
                 }
                 else
                 {
                     for (int j = 0; j < employeesReport.Rows.Count; j++)
                     {
                         string idEmployee = employeesReport.Rows[j]["idEmployees"].ToString();
-                        doSomething(idEmployee);
+                        AddEmployeeTaskMovements(idEmployee);
                     }
                 }
             }
@@ -122,7 +122,7 @@ namespace time.track
             }
         }
 
-        private void doSomething(string idEmployee)
+        private void AddEmployeeTaskMovements(string idEmployee)
         {
             try
             {
