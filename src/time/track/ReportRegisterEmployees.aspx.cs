@@ -95,9 +95,8 @@ namespace time.track
             {
                 if (TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool)
                 {
-                    // Into the "name" column despite its variable name.
                     Int32 intEnrollNumber = TimeTrackLogic.Logic.EmployeeDetails.Employee.Number;
-                    string idEmployee = TimeTrackLogic.Logic.EmployeeDetails.Employee.Name;
+                    string employeeName = TimeTrackLogic.Logic.EmployeeDetails.Employee.Name;
 
                     string idEmployees = "0";
                     string idDepartmentEmployee = "0";
@@ -131,7 +130,7 @@ namespace time.track
                         passw = true;
                     }
 
-                    int counstum = 0;
+                    int customId = 0;
                     // Only the first card row is used when an employee has several.
                     DataTable dtTarjetaEmp = TimeTrackLogic.Logic.DbMethods.GetAllEmployeeCardNumber(idEmployees);
                     if (dtTarjetaEmp != null && dtTarjetaEmp.Rows.Count != 0)
@@ -139,9 +138,9 @@ namespace time.track
                         cardnumber = Convert.ToInt32(dtTarjetaEmp.Rows[0]["number"]);
                         // A null customID becomes 0.
                         if (dtTarjetaEmp.Rows[0]["customID"].Equals(DBNull.Value))
-                            counstum = 0;
+                            customId = 0;
                         else
-                            counstum = Convert.ToInt32(dtTarjetaEmp.Rows[0]["customID"]);
+                            customId = Convert.ToInt32(dtTarjetaEmp.Rows[0]["customID"]);
 
                         // Card numbers -1 (the default when no card row exists) and 0 mean no card
                         // enrolment.
@@ -169,8 +168,8 @@ namespace time.track
                     enable = true;
 
                     // The self-service row uses 0 for both id and idDevice, and privilege stays 0.
-                    result.Rows.Add(0, 0, idEmployees, intEnrollNumber, idEmployee, idDepartmentEmployee, nombreDepartment, privilege
-                  , password, cardnumber, dtHuellaEmpleado, passw, tarjeta, huella, enable, counstum, dtFaceEmployee, face);
+                    result.Rows.Add(0, 0, idEmployees, intEnrollNumber, employeeName, idDepartmentEmployee, nombreDepartment, privilege
+                  , password, cardnumber, dtHuellaEmpleado, passw, tarjeta, huella, enable, customId, dtFaceEmployee, face);
                     
                 }
                 else
@@ -197,7 +196,7 @@ namespace time.track
 
                         bool enable = false;
 
-                        int counstum = 0;
+                        int customId = 0;
                         string idEmployee = ((time.track.logic.Dtos.TreeDto)node.DataItem).Id.ToString();
 
                         int enrollNumber = Convert.ToInt32(dataRow[0]["number"]);
@@ -214,9 +213,9 @@ namespace time.track
                         {
                             cardnumber = Convert.ToInt32(dtTarjetaEmp.Rows[0]["number"]);
                             if (dtTarjetaEmp.Rows[0]["customID"].Equals(DBNull.Value))
-                                counstum = 0;
+                                customId = 0;
                             else
-                                counstum = Convert.ToInt32(dtTarjetaEmp.Rows[0]["customID"]);
+                                customId = Convert.ToInt32(dtTarjetaEmp.Rows[0]["customID"]);
                             
                             if (cardnumber != -1 && cardnumber != 0)
                             {
@@ -242,7 +241,7 @@ namespace time.track
                         consecutivo++;
                         // number, always 0, fills the privilege column.
                         result.Rows.Add(consecutivo, 0, idEmployee, enrollNumber, dataRow[0]["name"].ToString(), idDepartmentEmployee, nombreDepartment, number
-                      , passwordE, cardnumber, dtHuellaEmpleado, password, tarjeta, huella, enable, counstum, dtFaceEmployee, face);
+                      , passwordE, cardnumber, dtHuellaEmpleado, password, tarjeta, huella, enable, customId, dtFaceEmployee, face);
                     }
                 }
 
