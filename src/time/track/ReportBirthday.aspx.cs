@@ -67,8 +67,8 @@ namespace time.track
             // report.
             report.addData(result, ASPxDateEdit1.Date.Date, TimeTrackLogic.Logic.Parameters.ParametersDto.CompanyName, "", TimeTrackLogic.BrandConfig);
             ASPxWebDocumentViewer1.Visible = true;
-            CachedReportSourceWeb WebSourceAlerts = new CachedReportSourceWeb(report);
-            ASPxWebDocumentViewer1.OpenReport(WebSourceAlerts);
+            CachedReportSourceWeb cachedReport = new CachedReportSourceWeb(report);
+            ASPxWebDocumentViewer1.OpenReport(cachedReport);
             
 
         }

@@ -254,8 +254,8 @@ namespace time.track
 
                             bool isHalfDay = false;
                             bool approved = false;
-                            string vacationId = string.Empty;
-                            string vacationDescription = string.Empty;
+                            string vacationTextColor = string.Empty;
+                            string vacationBackColor = string.Empty;
                             string reasonName = string.Empty;
                             string reasonTextColor = string.Empty;
                             string reasonColor = string.Empty;
@@ -264,7 +264,7 @@ namespace time.track
                             // Vacation takes precedence over absence, and absence over holiday; a
                             // day gets at most one of these prefixes. The Hashtable marks the day
                             // 1 for vacation, 2 for absence and 0 for holiday.
-                            if (ofVacations.IsOnVacationForDate(arrVactions, start.Date, false, out approved, out vacationId, out vacationDescription, out isHalfDay))
+                            if (ofVacations.IsOnVacationForDate(arrVactions, start.Date, false, out approved, out vacationTextColor, out vacationBackColor, out isHalfDay))
                             {
                                 result2.Rows[i]["gridColumnEmployee" + dayWeek1 + weekCount.ToString()] = isHalfDay ? "F1/2- " : "F- ";
                                 ht.Add(start.Date, 1);
