@@ -142,7 +142,7 @@ namespace Reporting
 
                                     for (int i = 0; i < dict[wCode].Count; i++)
                                     {
-                                        DateTime date = Convert.ToDateTime(dict[wCode][i].date);
+                                        DateTime date = dict[wCode][i].date;
 
                                         string movementType = dict[wCode][i].movementType;
 
