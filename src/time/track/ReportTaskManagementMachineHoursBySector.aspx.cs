@@ -91,7 +91,7 @@ namespace time.track
 
             ASPxListBox ListBox = (ASPxListBox)ASPxDropDownEdit1.FindControl("listBox");
 
-            GetSectors();
+            GetMachines();
             ListBox.Items.Clear();
             ListBox.DataSource = _dtMachines;
 
@@ -101,7 +101,7 @@ namespace time.track
             ListBox.DataBind();
         }
 
-        private void GetSectors()
+        private void GetMachines()
         {
             DataTable dtdata = TimeTrackLogic.Logic.DbMethods.getAllMachinesEnabled();
             // The working table copies only the schema, so the "all" row can be inserted first and
