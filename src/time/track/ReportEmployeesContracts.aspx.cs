@@ -145,7 +145,7 @@ namespace time.track
                         // employee.Name goes into the "name" column despite the local variable's
                         // name.
                         int enrroll = employee.Number;
-                        string idEmployee = employee.Name;
+                        string employeeName = employee.Name;
                         string department = employee.DepartmentName;
 
                         DataTable dt_contracts = TimeTrackLogic.Logic.DbMethods.GetEmployeeExpiredContractsByDate
@@ -158,7 +158,7 @@ namespace time.track
                                 result.Rows.Add(
                                         employee.IdEmployees.ToString(),
                                         enrroll,
-                                        idEmployee,
+                                        employeeName,
                                         department,
                                         dt_contracts.Rows[i]["idContract"].ToString(),
                                         dt_contracts.Rows[i]["name"].ToString(),
