@@ -87,7 +87,7 @@ public class ApproveAbsencesAdmin : BasePageExtended {
             DataTable dtAbsencesTemp;
             foreach (var employee in SelectionTree.GetSelectedNodesReport()) {
                 var idEmployee = employee.IdEmployees;
-                dtAbsencesTemp = doSomething(idEmployee.ToString());
+                dtAbsencesTemp = GetEmployeeAbsencesToApprove(idEmployee.ToString());
                 if (dtAbsencesTemp != null && dtAbsencesTemp.Rows.Count != 0) {
                     // The first non-empty result becomes the accumulator and fixes the schema.
                     // Later employees' rows are imported into it, so every employee's query must
@@ -295,7 +295,7 @@ public class ApproveAbsencesAdmin : BasePageExtended {
         catch (Exception ex) { Log.Error("GetTable erro:" + ex); }
     }
 
-    DataTable doSomething(string idEmployee) => TimeTrackLogic.Logic.DbMethods.GetAbsencesToApproveAdmin(idEmployee);
+    DataTable GetEmployeeAbsencesToApprove(string idEmployee) => TimeTrackLogic.Logic.DbMethods.GetAbsencesToApproveAdmin(idEmployee);
 
     protected void ASPxGridView1_HtmlRowPrepared(object sender, ASPxGridViewTableRowEventArgs e) {
         try {

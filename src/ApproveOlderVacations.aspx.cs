@@ -101,7 +101,7 @@ public partial class ApproveOlderVacations : BasePageExtended
 
             foreach (EmployeeReportDto emp in SelectionTree.GetSelectedNodesReport())
             {
-                var table = doSomething(emp.IdEmployees.ToString());
+                var table = GetEmployeeOlderVacationsToApprove(emp.IdEmployees.ToString());
 
                 if (table != null && table.Rows.Count > 0)
                 {
@@ -137,7 +137,7 @@ public partial class ApproveOlderVacations : BasePageExtended
         return dtOlderVacations;
     }
 
-    private DataTable doSomething(string idEmployee)
+    private DataTable GetEmployeeOlderVacationsToApprove(string idEmployee)
     {
         // The year comes from the combo box value, so a year must be selected before this runs.
         return DbMethods.GetOlderVacationsToApprove(idEmployee, Convert.ToInt32(ASPxComboBoxYear.SelectedItem.Value));

@@ -58,7 +58,7 @@ public partial class ApproveVacationsAdmin : BasePageExtended
         no = Localization.Resx.Cancel;
     }
 
-    private DataTable doSomething(string idEmployee)
+    private DataTable GetEmployeeVacationsToApprove(string idEmployee)
     {
         return TimeTrackLogic.Logic.DbMethods.GetVacationsToApproveAdmin(idEmployee);
     }
@@ -301,7 +301,7 @@ public partial class ApproveVacationsAdmin : BasePageExtended
             foreach (var employeeReport in SelectionTree.GetSelectedNodesReport())
             {
                 Guid idEmployee = employeeReport.IdEmployees;
-                var dtVacationsAdmin1 = doSomething(idEmployee.ToString());
+                var dtVacationsAdmin1 = GetEmployeeVacationsToApprove(idEmployee.ToString());
                 if (dtVacationsAdmin1 != null && dtVacationsAdmin1.Rows.Count > 0)
                 {
                     if (dtVacationsAdmin == null)

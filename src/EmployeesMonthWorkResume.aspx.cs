@@ -136,7 +136,7 @@ public partial class EmployeesMonthWorkResume : BasePageExtended
         try
         {
             result = new DataTable();
-            // The total fields are class members and are reset here, because doSomething only adds
+            // The total fields are class members and are reset here, because AddEmployeeWorkResume only adds
             // to them.
             result.Rows.Clear();
 
@@ -160,7 +160,7 @@ public partial class EmployeesMonthWorkResume : BasePageExtended
             totalVacations = totalMinHours = totalMinMinutes = totalWorkHours = totalWorkMinutes = totalUnjustifiedHours = totalUnjustifiedMinutes = totalJustifiedHours = totalJustifiedMinutes = 0;
 
             if (Logic.EmployeeDetails.Role.OnlyIsDataBool)
-                doSomething(Logic.EmployeeDetails.Employee.IdEmployees.ToString());
+                AddEmployeeWorkResume(Logic.EmployeeDetails.Employee.IdEmployees.ToString());
             else
             {
                 if (SelectionTree.TreeDeps.GetSelectedNodes().Count == 0)
@@ -176,7 +176,7 @@ public partial class EmployeesMonthWorkResume : BasePageExtended
                     // Only ids found in the employee table are processed, which skips tree nodes
                     // that are not employees.
                     if (Logic.Parameters.AllAuxTab.Employees.Select(string.Format("idEmployees = '{0}'", ((time.track.logic.Dtos.TreeDto)node.DataItem).Id.ToString())).Length > 0)
-                        doSomething(((time.track.logic.Dtos.TreeDto)node.DataItem).Id.ToString());
+                        AddEmployeeWorkResume(((time.track.logic.Dtos.TreeDto)node.DataItem).Id.ToString());
                 }
 
             }
@@ -195,7 +195,7 @@ public partial class EmployeesMonthWorkResume : BasePageExtended
     /// hours and absences to the page totals; any failure quietly drops the employee from the
     /// report.
     /// </summary>
-    private void doSomething(string idEmployee)
+    private void AddEmployeeWorkResume(string idEmployee)
     {
         try
         {

@@ -137,11 +137,11 @@ public partial class MedidataVacations : BasePageExtended
 
         foreach (EmployeeReportDto item in temp)
         {
-            doSomething(item.IdEmployees.ToString());
+            AddEmployeeVacations(item.IdEmployees.ToString());
         }
     }
 
-    private void doSomething(string idEmployee)
+    private void AddEmployeeVacations(string idEmployee)
     {
         int idColumn = 0;
         // The start is cut to midnight and the end is pushed to one second before the next

@@ -146,11 +146,11 @@ public partial class MinimalExportMovements : BasePageExtended
 
         foreach (EmployeeReportDto item in temp)
         {
-            doSomething(item.IdEmployees.ToString());
+            AddEmployeeMovements(item.IdEmployees.ToString());
         }
     }
 
-    private void doSomething(string idEmployee)
+    private void AddEmployeeMovements(string idEmployee)
     {
         // The range runs from 00:00:00 on the start day to 23:59:59 on the end day, so every
         // movement on the end day is included.

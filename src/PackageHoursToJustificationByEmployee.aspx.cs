@@ -81,7 +81,7 @@ public partial class PackageHoursToJustificationByEmployee : BasePageExtended
             {
                 var idEmployee = TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees;
 
-                dtPackageHours = doSomething(idEmployee.ToString());
+                dtPackageHours = GetEmployeePackageHours(idEmployee.ToString());
             }
             else
             {
@@ -98,7 +98,7 @@ public partial class PackageHoursToJustificationByEmployee : BasePageExtended
                     // nodes are skipped.
                     if (TimeTrackLogic.Logic.Parameters.AllAuxTab.Employees.Select($"idEmployees = '{((time.track.logic.Dtos.TreeDto)node.DataItem).Id.ToString()}'").Length != 0)
                     {
-                        DataTable tb = doSomething(((time.track.logic.Dtos.TreeDto)node.DataItem).Id.ToString());
+                        DataTable tb = GetEmployeePackageHours(((time.track.logic.Dtos.TreeDto)node.DataItem).Id.ToString());
 
                         // The first non-empty result is copied whole, so its schema, including the
                         // added totalHours column, becomes the table's schema. Later results are
@@ -137,7 +137,7 @@ public partial class PackageHoursToJustificationByEmployee : BasePageExtended
         return dtPackageHours;
     }
 
-    private DataTable doSomething(string idEmployee)
+    private DataTable GetEmployeePackageHours(string idEmployee)
     {
         // Always queries from 2010-01-01 up to the current moment. The totalHours text column is
         // added on the server side of this page, not by the query.

@@ -102,7 +102,7 @@ public partial class PrimaveraTaskManagement : BasePageExtended
         }
     }
 
-    private void doSomething(string idEmployee)
+    private void AddEmployeeTaskMovements(string idEmployee)
     {
         try
         {
@@ -141,7 +141,7 @@ public partial class PrimaveraTaskManagement : BasePageExtended
 
         foreach (EmployeeReportDto item in temp)
         {
-            doSomething(item.IdEmployees.ToString());
+            AddEmployeeTaskMovements(item.IdEmployees.ToString());
         }
     }
 

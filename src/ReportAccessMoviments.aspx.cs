@@ -70,7 +70,7 @@ public partial class ReportAccessMoviments : BasePageExtended
 
         // The query runs only to get the result table's column layout. Its rows are cleared at
         // once and an extraInfo column is appended, so that rows copied per employee in
-        // doSomething fit the same schema.
+        // AddEmployeeAccessMovements fit the same schema.
         result2 = TimeTrackLogic.Logic.DbMethods.GetAccessMovimentsFrominterval("2f890c23-f934-4b95-ad6d-8a7cbda52b22", ASPxDateEdit1.Date, ASPxDateEdit2.Date);
         try
         {
@@ -115,14 +115,14 @@ public partial class ReportAccessMoviments : BasePageExtended
             result2?.Rows.Clear();
             if (TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool)
             {
-                doSomething(TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString());
+                AddEmployeeAccessMovements(TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString());
             }
             else
             {
                 for (int i = 0; i < employeesReport.Rows.Count; i++)
                 {
                     string idEmployee = employeesReport.Rows[i]["idEmployees"].ToString();
-                    doSomething(idEmployee);
+                    AddEmployeeAccessMovements(idEmployee);
                 }
             }
 
@@ -133,7 +133,7 @@ public partial class ReportAccessMoviments : BasePageExtended
         }
     }
 
-    private void doSomething(string idEmployee)
+    private void AddEmployeeAccessMovements(string idEmployee)
     {
         try
         {

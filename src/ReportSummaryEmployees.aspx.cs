@@ -102,7 +102,7 @@ public partial class ReportEmployeesSchedules : BasePageExtended
             // and rhEmployeeNumber.
             if (TimeTrackLogic.Logic.EmployeeDetails.Role.OnlyIsDataBool)
             {
-                doSomething(TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString(),
+                AddEmployeeScheduleRows(TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString(),
                     TimeTrackLogic.Logic.EmployeeDetails.Employee.Number,
                     TimeTrackLogic.Logic.EmployeeDetails.Employee.Name,
                     TimeTrackLogic.Logic.EmployeeDetails.Department.Name,
@@ -113,7 +113,7 @@ public partial class ReportEmployeesSchedules : BasePageExtended
                 for (int i = 0; i < employeesReport.Rows.Count; i++)
                 {
                     string idEmployee = employeesReport.Rows[i]["idEmployees"].ToString();
-                    doSomething(idEmployee,
+                    AddEmployeeScheduleRows(idEmployee,
                         Convert.ToInt32(employeesReport.Rows[i]["number"]),
                         employeesReport.Rows[i]["name"].ToString(),
                         employeesReport.Rows[i]["department"].ToString(),
@@ -131,7 +131,7 @@ public partial class ReportEmployeesSchedules : BasePageExtended
     /// Builds the rows of one employee: one per working schedule met in the period, then one
     /// closing row for days without a schedule.
     /// </summary>
-    private void doSomething(string idEmployee, int emplNumber, string emplName, string department, string rhEmployeeNumber)
+    private void AddEmployeeScheduleRows(string idEmployee, int emplNumber, string emplName, string department, string rhEmployeeNumber)
     {
         try
         {
