@@ -82,7 +82,7 @@ namespace time.track_portal.ImportExport
 
             ASPxLabel3.Text = Localization.ExportType + ":";
             // Item order matters. Indexes 0, 1 and 2 map to the values "0", "1" and "2" tested in
-            // doSomething and in the file-name switch.
+            // AddEmployeeExtraHoursAndAbsences and in the file-name switch.
             ASPxRadioButtonList1.Items[0].Text = Localization.AllM;
             ASPxRadioButtonList1.Items[1].Text = Localization.ExtraHours;
             ASPxRadioButtonList1.Items[2].Text = Localization.Absences;
@@ -167,7 +167,7 @@ namespace time.track_portal.ImportExport
             // for each one.
             foreach (EmployeeReportDto item in this.SelectionTree.GetSelectedNodesReport())
             {
-                doSomething(item.IdEmployees.ToString());
+                AddEmployeeExtraHoursAndAbsences(item.IdEmployees.ToString());
             }
         }
 
@@ -178,7 +178,7 @@ namespace time.track_portal.ImportExport
         /// <summary>
         /// Processes employee data based on selected export type (extra hours or absences)
         /// </summary>
-        private void doSomething(string idEmployee)
+        private void AddEmployeeExtraHoursAndAbsences(string idEmployee)
         {
             bool allM = false;
             // Each block has its own try/catch. A failure in extra hours still lets absences load

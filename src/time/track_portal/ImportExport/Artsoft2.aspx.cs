@@ -144,7 +144,7 @@ namespace time.track_portal.ImportExport
             var sel_empls = SelectionTree.GetSelectedNodesReport();
             foreach (EmployeeReportDto em in sel_empls)
             {
-                doSomething(em.IdEmployees.ToString());
+                AddEmployeeExtraHoursAndAbsences(em.IdEmployees.ToString());
             }
         }
 
@@ -154,7 +154,7 @@ namespace time.track_portal.ImportExport
         /// the export type: "0" gives both, "1" only overtime, "2" only absences. Each half has its
         /// own try, so a failure in overtime is logged and absences are still added.
         /// </summary>
-        private void doSomething(String idEmployee)
+        private void AddEmployeeExtraHoursAndAbsences(String idEmployee)
         {
             bool _showExtra_all = false;
             DataTable result;

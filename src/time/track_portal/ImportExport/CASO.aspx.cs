@@ -137,7 +137,7 @@ namespace time.track_portal.ImportExport
         {
             foreach (EmployeeReportDto data in SelectionTree.GetSelectedNodesReport())
             {
-                doSomething(data.IdEmployees.ToString());
+                AddEmployeeAbsences(data.IdEmployees.ToString());
             }
 
             // This iterates a Clone, which copies only the schema, so Select returns no rows and
@@ -152,7 +152,7 @@ namespace time.track_portal.ImportExport
         /// Adds one grid row per absence of the employee in the chosen range. idColumn restarts at
         /// 0 for each employee, so it is only unique within one employee.
         /// </summary>
-        private void doSomething(string idEmployee)
+        private void AddEmployeeAbsences(string idEmployee)
         {
             //get data
             int idColumn = 0;

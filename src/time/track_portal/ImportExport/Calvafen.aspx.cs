@@ -124,11 +124,11 @@ namespace time.track_portal.ImportExport
             // Rows are appended employee by employee, in the order the selection tree returns
             // them.
             foreach (EmployeeReportDto employee in SelectionTree.GetSelectedNodesReport())
-                doSomething(employee.IdEmployees.ToString());
+                AddEmployeeTaskHours(employee.IdEmployees.ToString());
         }
 
 
-        private void doSomething(string idEmployee)
+        private void AddEmployeeTaskHours(string idEmployee)
         {
             var StartDate = new DateTime(ASPxDateEdit1.Date.Year, ASPxDateEdit1.Date.Month, ASPxDateEdit1.Date.Day, 0, 0, 0);
             // The end date is stretched to 23:59:59 so movements made on the last selected day are

@@ -99,11 +99,11 @@ namespace time.track_portal.ImportExport
         {
             foreach (EmployeeReportDto data in SelectionTree.GetSelectedNodesReport())
             {
-                doSomething(data.IdEmployees.ToString());
+                AddEmployeeHoursAndAbsences(data.IdEmployees.ToString());
             }
         }
 
-        private void doSomething(string idEmployee)
+        private void AddEmployeeHoursAndAbsences(string idEmployee)
         {
             // Index 0 means all types; 1, 2 and 3 select only absences, regular hours or extra
             // hours.

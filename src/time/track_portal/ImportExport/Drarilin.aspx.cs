@@ -132,7 +132,7 @@ namespace time.track_portal.ImportExport
         {
             foreach (var node in SelectionTree.GetSelectedNodesReport())
             {
-                doSomething(node.IdEmployees.ToString());
+                AddEmployeeMovements(node.IdEmployees.ToString());
             }
         }
         public DataTable getMoviments(string idEmployee, DateTime startDate, DateTime endDate)
@@ -171,7 +171,7 @@ namespace time.track_portal.ImportExport
             return movimentsTable; 
         }
 
-        private void doSomething(string idEmployee) {
+        private void AddEmployeeMovements(string idEmployee) {
             // The range covers whole days, from midnight on the start date to 23:59:59 on the end
             // date.
             DateTime startDate = new DateTime(ASPxDateEdit1.Date.Year, ASPxDateEdit1.Date.Month, ASPxDateEdit1.Date.Day, 0, 0, 0);

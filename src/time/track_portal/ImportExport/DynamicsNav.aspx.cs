@@ -156,7 +156,7 @@ namespace time.track_portal.ImportExport
             // selection order.
             foreach (EmployeeReportDto emprep in this.SelectionTree.GetSelectedNodesReport())
             {
-                doSomething(emprep.IdEmployees.ToString());
+                AddEmployeeExtraHoursAbsencesAndNightWork(emprep.IdEmployees.ToString());
             }
         }
 
@@ -165,7 +165,7 @@ namespace time.track_portal.ImportExport
         /// section logs its own failure and carries on, so one failing type doesn't block the
         /// others.
         /// </summary>
-        private void doSomething(string idEmployee)
+        private void AddEmployeeExtraHoursAbsencesAndNightWork(string idEmployee)
         {
             bool allMovements = false;
             DateTime horaInicioPeriodoNoturno = TimeTrackLogic.Logic.Parameters.ParametersDto.ExtraHourNightShift;

@@ -152,11 +152,11 @@ namespace time.track_portal.ImportExport
             // shows rows in that order.
             foreach (var employee in SelectionTree.GetSelectedNodesReport())
             {
-                doSomething(employee.IdEmployees.ToString());
+                AddEmployeeExtraHoursAndAbsences(employee.IdEmployees.ToString());
             }
         }
 
-        private void doSomething(string idEmployee)
+        private void AddEmployeeExtraHoursAndAbsences(string idEmployee)
         {
             bool showALL = false;
             try

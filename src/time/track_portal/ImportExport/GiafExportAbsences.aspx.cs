@@ -148,11 +148,11 @@ namespace time.track_portal.ImportExport
         {
             foreach (EmployeeReportDto id in SelectionTree.GetSelectedNodesReport())
             {
-                doSomething(id.IdEmployees.ToString());
+                AddEmployeeAbsencesAndExtraHours(id.IdEmployees.ToString());
             }
         }
 
-        private void doSomething(string idEmployee)
+        private void AddEmployeeAbsencesAndExtraHours(string idEmployee)
         {
             GIAF GIAF = new GIAF(TimeTrackLogic.Logic);
             string id = idEmployee;

@@ -184,7 +184,7 @@ namespace time.track_portal.ImportExport
         {
             foreach (EmployeeReportDto node in SelectionTree.GetSelectedNodesReport())
             {
-                doSomething(node.IdEmployees.ToString());
+                AddEmployeeExtraHoursAbsencesAndVacations(node.IdEmployees.ToString());
             }
         }
 
@@ -193,7 +193,7 @@ namespace time.track_portal.ImportExport
         /// ASPxRadioButtonList1: "0" means all, "1" overtime, "2" absences, "3" vacations. Each
         /// source has its own try block, so a failure in one still lets the others add their rows.
         /// </summary>
-        private void doSomething(string idEmployee)
+        private void AddEmployeeExtraHoursAbsencesAndVacations(string idEmployee)
         {
             bool isAllFactors = false;
             DataTable res;

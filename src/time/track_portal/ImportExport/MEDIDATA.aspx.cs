@@ -160,11 +160,11 @@ namespace time.track_portal.ImportExport
             {
                 // Each selected employee adds its hour rows first and then its absence rows, in
                 // that order.
-                doSomething(item.IdEmployees.ToString());
+                AddEmployeeHoursAndAbsences(item.IdEmployees.ToString());
             }
         }
 
-        private void doSomething(string idEmployee)
+        private void AddEmployeeHoursAndAbsences(string idEmployee)
         {
             var wdStart         = new DateTime(ASPxDateEdit1.Date.Year, ASPxDateEdit1.Date.Month, ASPxDateEdit1.Date.Day);
             // The end date is pushed to 23:59:59 of the same day so the whole last day is

@@ -157,14 +157,14 @@ namespace time.track_portal.ImportExport
         private void loadData()
         {
             foreach (EmployeeReportDto e in SelectionTree.GetSelectedNodesReport())
-                doSomething(e.IdEmployees.ToString());
+                AddEmployeeVacations(e.IdEmployees.ToString());
         }
 
         /// <summary>
         /// Adds the joined vacation periods of one employee to the accumulated table, one row per
         /// period.
         /// </summary>
-        private void doSomething(string idEmployee)
+        private void AddEmployeeVacations(string idEmployee)
         {
             // The row counter restarts for every employee, so idColumn is unique only within one
             // employee.

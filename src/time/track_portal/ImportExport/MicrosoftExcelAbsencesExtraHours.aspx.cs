@@ -178,12 +178,12 @@ namespace time.track_portal.ImportExport
             // inside and does not stop the others.
             foreach (EmployeeReportDto elem in selEmployees)
             {
-                doSomething(elem.IdEmployees.ToString());
+                AddEmployeeExtraHoursAndAbsences(elem.IdEmployees.ToString());
             }
         }
 
 
-        private void doSomething(string idEmployee)
+        private void AddEmployeeExtraHoursAndAbsences(string idEmployee)
         {
             bool cvExt = false;
             try

@@ -83,7 +83,7 @@ namespace time.track_portal.ImportExport
             PageHeaderLabel.Text = Resx.PhcManagementSoftware;
 
             ASPxLabel3.Text = Resx.ExportType + ":";
-            // Item order must match the values tested in doSomething and BuildConfFile1: 0 = all,
+            // Item order must match the values tested in AddEmployeeExtraHoursAndAbsences and BuildConfFile1: 0 = all,
             // 1 = extra hours, 2 = absences.
             ASPxRadioButtonList1.Items[0].Text = Resx.AllM;
             ASPxRadioButtonList1.Items[1].Text = Resx.ExtraHours;
@@ -102,7 +102,7 @@ namespace time.track_portal.ImportExport
         }
 
         /// <summary>
-        /// Column names are read by doSomething, by the grid and by the file writer. Renaming one
+        /// Column names are read by AddEmployeeExtraHoursAndAbsences, by the grid and by the file writer. Renaming one
         /// means changing all three.
         /// </summary>
         private void BuildFinalTable()
@@ -172,7 +172,7 @@ namespace time.track_portal.ImportExport
 
             foreach (var item in SelectionTree.GetSelectedNodesReport())
             {
-                doSomething(item.IdEmployees.ToString());
+                AddEmployeeExtraHoursAndAbsences(item.IdEmployees.ToString());
             }
 
         }
@@ -181,7 +181,7 @@ namespace time.track_portal.ImportExport
         /// Adds the rows for one employee. Extra hours and absences sit in separate try blocks, so
         /// a failure in one is logged and the other still runs.
         /// </summary>
-        private void doSomething(string idEmployee)
+        private void AddEmployeeExtraHoursAndAbsences(string idEmployee)
         {
             bool includeAll = false;
             try

@@ -98,10 +98,10 @@ namespace time.track_portal.ImportExport
         {
             foreach (var employee in SelectionTree.GetSelectedNodesReport())
             {
-                doSomething(employee.IdEmployees.ToString());
+                AddEmployeeLateOvertimeAndAbsences(employee.IdEmployees.ToString());
             }
         }
-        private void doSomething(string idEmployee)
+        private void AddEmployeeLateOvertimeAndAbsences(string idEmployee)
         {
             // Option 0 turns on all three kinds; options 1, 2 and 3 select absence, late arrival
             // and overtime alone.

@@ -267,11 +267,11 @@ namespace time.track_portal.ImportExport
             // depends on this grouping.
             foreach (var item in this.SelectionTree.GetSelectedNodesReport())
             {
-                doSomething(item.IdEmployees.ToString());
+                AddEmployeeExtraHoursAbsencesAndVacations(item.IdEmployees.ToString());
             }
         }
 
-        private void doSomething(string idEmployee)
+        private void AddEmployeeExtraHoursAbsencesAndVacations(string idEmployee)
         {
             bool allToExport = false;
             try

@@ -54,7 +54,7 @@ namespace time.track_portal.ImportExport
                 return;
 
             loadLanguageResources();
-            // The SAP helper is rebuilt on every request because doSomething and BuildConfFile1
+            // The SAP helper is rebuilt on every request because AddEmployeeAbsences and BuildConfFile1
             // run on postbacks.
             sap = new SAP(TimeTrackLogic.Logic);
 
@@ -122,11 +122,11 @@ namespace time.track_portal.ImportExport
         {
             foreach (EmployeeReportDto id in SelectionTree.GetSelectedNodesReport())
             {
-                doSomething(id.IdEmployees.ToString());
+                AddEmployeeAbsences(id.IdEmployees.ToString());
             }
         }
 
-        private void doSomething(string idEmployee)
+        private void AddEmployeeAbsences(string idEmployee)
         {
             // The end date is extended to 23:59:59 of the last day; the start keeps whatever time
             // of day the editor holds.

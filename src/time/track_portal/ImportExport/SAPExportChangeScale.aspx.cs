@@ -65,7 +65,7 @@ namespace time.track_portal.ImportExport
 
         protected void ButtonImport_Click(object sender, EventArgs e)
         {
-            // Rows are cleared in place rather than the table being dropped, so doSomething then
+            // Rows are cleared in place rather than the table being dropped, so AddEmployeeProfiles then
             // sees an empty table and replaces it with the first employee's copy.
             if (_finalresult24 != null)
                 _finalresult24.Rows.Clear();
@@ -80,11 +80,11 @@ namespace time.track_portal.ImportExport
         {
             foreach (var x in SelectionTree.GetSelectedNodesReport())
             {
-                doSomething(x.IdEmployees.ToString());
+                AddEmployeeProfiles(x.IdEmployees.ToString());
             }
         }
 
-        private void doSomething(string idEmployee)
+        private void AddEmployeeProfiles(string idEmployee)
         {
             DataTable f = TimeTrackLogic.Logic.DbMethods.GetEmployeeAllProfilesSAP(idEmployee);
             if (f != null && f.Rows.Count > 0)

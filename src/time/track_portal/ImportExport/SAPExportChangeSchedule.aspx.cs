@@ -90,11 +90,11 @@ namespace time.track_portal.ImportExport
         {
             foreach (var x in SelectionTree.GetSelectedNodesReport())
             {
-                doSomething(x.IdEmployees.ToString());
+                AddEmployeeScheduleChanges(x.IdEmployees.ToString());
             }
         }
 
-        private void doSomething(string idEmployee)
+        private void AddEmployeeScheduleChanges(string idEmployee)
         {
             // Each call appends this employee's rows to the table, so the rows of every selected
             // employee remain.

@@ -66,7 +66,7 @@ namespace time.track_portal.ImportExport
 
         protected void ButtonImport_Click(object sender, EventArgs e)
         {
-            // Rows are cleared in place so that doSomething reseeds the table from the first
+            // Rows are cleared in place so that AddEmployeeVacationContingents reseeds the table from the first
             // employee's result.
             if (_finalresult28 != null)
                 _finalresult28.Rows.Clear();
@@ -81,11 +81,11 @@ namespace time.track_portal.ImportExport
         {
             foreach (var x in SelectionTree.GetSelectedNodesReport())
             {
-                doSomething(x.IdEmployees.ToString());
+                AddEmployeeVacationContingents(x.IdEmployees.ToString());
             }
         }
 
-        private void doSomething(string idEmployee)
+        private void AddEmployeeVacationContingents(string idEmployee)
         {
             // Only the year of the start date is passed, so any day within the same year gives the
             // same result.

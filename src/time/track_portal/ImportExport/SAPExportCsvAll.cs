@@ -153,10 +153,10 @@ namespace time.track_portal.ImportExport
             for (int i = 0; i < nodes.Count; i++)
             {
                 time.track.logic.Dtos.EmployeeReportDto node2 = nodes[i];
-                doSomething(node2.IdEmployees.ToString());
+                AddEmployeeCsvData(node2.IdEmployees.ToString());
             }
         }
-        private void doSomething(string idEmployee)
+        private void AddEmployeeCsvData(string idEmployee)
         {
             // The end date is moved to 23:59:59 of that day so the whole last day is included. For
             // example, an end of 2024-03-10 becomes 2024-03-10 23:59:59. The start date is passed

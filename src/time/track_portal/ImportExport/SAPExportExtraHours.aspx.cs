@@ -85,11 +85,11 @@ namespace time.track_portal.ImportExport
         {
             foreach (var x in SelectionTree.GetSelectedNodesReport())
             {
-                doSomething(x.IdEmployees.ToString());
+                AddEmployeeClosedDayExtraHours(x.IdEmployees.ToString());
             }
         }
 
-        private void doSomething(string idEmployee)
+        private void AddEmployeeClosedDayExtraHours(string idEmployee)
         {
             // The range is widened to cover the whole end day. For example, end 2024-03-10 becomes
             // 2024-03-10 23:59:59, while start is truncated to midnight.

@@ -59,7 +59,7 @@ namespace time.track_portal.ImportExport
 
         protected void ButtonImport_Click(object sender, EventArgs e)
         {
-            // Rows are cleared in place so that doSomething reseeds the table from the first
+            // Rows are cleared in place so that AddEmployeeIds reseeds the table from the first
             // employee's result.
             if (_finalresult32 != null)
                 _finalresult32.Rows.Clear();
@@ -74,11 +74,11 @@ namespace time.track_portal.ImportExport
         {
             foreach (var x in SelectionTree.GetSelectedNodesReport())
             {
-                doSomething(x.IdEmployees.ToString());
+                AddEmployeeIds(x.IdEmployees.ToString());
             }
         }
 
-        private void doSomething(string idEmployee)
+        private void AddEmployeeIds(string idEmployee)
         {
             DataTable f = sap.getIDs(idEmployee);
             if (f != null && f.Rows.Count > 0)

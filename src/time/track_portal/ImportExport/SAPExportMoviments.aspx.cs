@@ -81,11 +81,11 @@ namespace time.track_portal.ImportExport
         {
             foreach (var selectedNode in SelectionTree.GetSelectedNodesReport())
             {
-                doSomething(selectedNode.IdEmployees.ToString());
+                AddEmployeeMovements(selectedNode.IdEmployees.ToString());
             }
 
         }
-        void doSomething(string idEmployee)
+        void AddEmployeeMovements(string idEmployee)
         {
             DateTime startDate = new DateTime(ASPxDateEdit1.Date.Year, ASPxDateEdit1.Date.Month, ASPxDateEdit1.Date.Day, 0, 0, 0);
             DateTime endDate = new DateTime(ASPxDateEdit2.Date.Year, ASPxDateEdit2.Date.Month, ASPxDateEdit2.Date.Day, 23, 59, 59);

@@ -81,11 +81,11 @@ namespace time.track_portal.ImportExport
         {
             foreach (var selectedNode in SelectionTree.GetSelectedNodesReport())
             {
-                doSomething(selectedNode.IdEmployees.ToString());
+                AddEmployeeNightWork(selectedNode.IdEmployees.ToString());
             }
 
         }
-        void doSomething(string idEmployee)
+        void AddEmployeeNightWork(string idEmployee)
         {
             DataTable result = sap.getNightWork(idEmployee, ASPxDateEdit1.Date, ASPxDateEdit2.Date);
             if (result != null)

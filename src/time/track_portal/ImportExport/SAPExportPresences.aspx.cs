@@ -82,11 +82,11 @@ namespace time.track_portal.ImportExport
         {
             foreach (var selectedNode in SelectionTree.GetSelectedNodesReport())
             {
-                doSomething(selectedNode.IdEmployees.ToString());
+                AddEmployeePresences(selectedNode.IdEmployees.ToString());
             }
 
         }
-        void doSomething(string idEmployee)
+        void AddEmployeePresences(string idEmployee)
         {
             DataTable result = sap.getPresences(idEmployee, ASPxDateEdit1.Date.Date, ASPxDateEdit2.Date.Date.AddDays(1).AddSeconds(-1));
 

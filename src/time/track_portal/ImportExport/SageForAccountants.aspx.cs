@@ -137,11 +137,11 @@ namespace time.track_portal.ImportExport
             // cleared once before this loop, not per employee.
             foreach (time.track.logic.Dtos.EmployeeReportDto ss in SelectionTree.GetSelectedNodesReport())
             {
-                doSomething(ss.IdEmployees.ToString());
+                AddEmployeeExtraHoursAbsencesAndVacations(ss.IdEmployees.ToString());
             }
         }
 
-        private void doSomething(string idEmployee)
+        private void AddEmployeeExtraHoursAbsencesAndVacations(string idEmployee)
         {
             bool hasData = false; //For All Selection
             try

@@ -99,7 +99,7 @@ namespace time.track_portal.ImportExport
 
             _finalresult13.Columns.Add("Horas", typeof(string));
             // The two tables spell these columns differently ("Subs." here, "Sub." in the form
-            // table). The ItemArray copy in doSomething goes by position, so the column order must
+            // table). The ItemArray copy in AddEmployeeAbsences goes by position, so the column order must
             // stay the same in both.
             _finalresult13.Columns.Add("Subs.Alimentacao", typeof(string));
             _finalresult13.Columns.Add("Subs.Turno", typeof(string));
@@ -158,10 +158,10 @@ namespace time.track_portal.ImportExport
             for (int i = 0; i < nodes.Count; i++)
             {
                 time.track.logic.Dtos.EmployeeReportDto node2 = nodes[i];
-                doSomething(node2.IdEmployees.ToString());
+                AddEmployeeAbsences(node2.IdEmployees.ToString());
             }
         }
-        private void doSomething(string idEmployee)
+        private void AddEmployeeAbsences(string idEmployee)
         {
             try
             {

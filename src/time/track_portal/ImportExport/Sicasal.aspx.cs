@@ -143,10 +143,10 @@ public class Sicasal : BasePageExtended
 
     private void loadData()
     {
-        foreach (var t in SelectionTree.GetSelectedNodesReport()) doSomething(t.IdEmployees.ToString());
+        foreach (var t in SelectionTree.GetSelectedNodesReport()) AddEmployeeMovements(t.IdEmployees.ToString());
     }
 
-    private void doSomething(string idEmployee)
+    private void AddEmployeeMovements(string idEmployee)
     {
         // The range covers the whole start day through 23:59:59 on the end day. Any time part in
         // the editors is ignored.

@@ -160,11 +160,11 @@ namespace time.track_portal.ImportExport
             {
                 // Rows for each selected employee are appended in selection order, and within an
                 // employee in this order: meal allowance, overtime, absences, vacations.
-                doSomething(node.IdEmployees.ToString());
+                AddEmployeeExportRows(node.IdEmployees.ToString());
             }
         }
 
-        private void doSomething(string idEmployee)
+        private void AddEmployeeExportRows(string idEmployee)
         {
             // The counter restarts at 0 for every employee, so idColumn values repeat across
             // employees and only order rows within one employee.

@@ -80,7 +80,7 @@ namespace time.track_portal.ImportExport
 
         private void BuildFinalTable()
         {
-            // The column names here are also used as keys by doSomething and BuildConfFile1, so
+            // The column names here are also used as keys by AddEmployeeExtraHoursAndAbsences and BuildConfFile1, so
             // renaming a column means updating those uses as well.
             _finalresult6 = new DataTable();
 
@@ -132,11 +132,11 @@ namespace time.track_portal.ImportExport
             List<EmployeeReportDto> employees = this.SelectionTree.GetSelectedNodesReport();
             foreach (EmployeeReportDto employee in employees)
             {
-                doSomething(employee.IdEmployees.ToString());
+                AddEmployeeExtraHoursAndAbsences(employee.IdEmployees.ToString());
             }
         }
 
-        private void doSomething(string idEmployee)
+        private void AddEmployeeExtraHoursAndAbsences(string idEmployee)
         {
             bool _doBoth = false;
 

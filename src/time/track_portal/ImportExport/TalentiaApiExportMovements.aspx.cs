@@ -112,7 +112,7 @@ namespace time.track_portal.ImportExport
 
             foreach (EmployeeReportDto emp in SelectionTree.GetSelectedNodesReport())
             {
-                doSomething(emp.IdEmployees.ToString());
+                AddEmployeeEntryExitPairs(emp.IdEmployees.ToString());
             }
 
             ASPxGridView1.DataSource = TalentiaApiExportMovementsList;
@@ -122,7 +122,7 @@ namespace time.track_portal.ImportExport
         /// <summary>
         /// Processa os movimentos de um colaborador e agrupa entradas e saídas em registos únicos para exportação.
         /// </summary>
-        private void doSomething(string idEmployee)
+        private void AddEmployeeEntryExitPairs(string idEmployee)
         {
             // The interval runs from the start date at 00:00:00 to the end date at 23:59:59, so
             // both selected days are included. Pairing assumes the rows come in chronological
@@ -198,7 +198,7 @@ namespace time.track_portal.ImportExport
 
             foreach (DataRow row in TalentiaApiExportMovementsList.Rows)
             {
-                // Skips rows without an exit. Rows built by doSomething always have one, so this
+                // Skips rows without an exit. Rows built by AddEmployeeEntryExitPairs always have one, so this
                 // only matters for other data.
                 if (row["exit"].ToString() != "")
                 {

@@ -154,7 +154,7 @@ namespace time.track_portal.ImportExport
 
             foreach (var selectedEmployee in employees)
             {
-                doSomething(selectedEmployee.IdEmployees.ToString());
+                AddEmployeeExtraHoursAndAbsences(selectedEmployee.IdEmployees.ToString());
             }
 
             // Select on the Clone has no rows to return, because Clone copies only the schema.
@@ -172,7 +172,7 @@ namespace time.track_portal.ImportExport
         /// overtime for the range, then one "F" row for each absence reason code. idColumn counts
         /// from 0 for each employee, so it is not unique across employees.
         /// </summary>
-        private void doSomething(string idEmployee)
+        private void AddEmployeeExtraHoursAndAbsences(string idEmployee)
         {
             int count = 0;
             // The end date is widened to the last second of its day, so that movements on the

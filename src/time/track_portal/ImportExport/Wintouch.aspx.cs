@@ -244,7 +244,7 @@ namespace time.track_portal.ImportExport
 
             foreach (time.track.logic.Dtos.EmployeeReportDto drNode1 in listEmployeesSelected)
             {
-                doSomething(drNode1.IdEmployees.ToString());
+                AddEmployeeExtraHoursAbsencesAndVacations(drNode1.IdEmployees.ToString());
             }
 
         }
@@ -254,7 +254,7 @@ namespace time.track_portal.ImportExport
         /// its own try block, so a failure in one of extra hours, absences or vacations is logged
         /// and the other sections still run.
         /// </summary>
-        private void doSomething(string idEmployee)
+        private void AddEmployeeExtraHoursAbsencesAndVacations(string idEmployee)
         {
             bool jump = false;
             //Horas
@@ -1077,7 +1077,7 @@ namespace time.track_portal.ImportExport
         /// GetAvailableWorkDays for the chosen month. It changes only the "Data" column of
         /// _finalresult, so the grid still shows the original dates. Rows are handled in table
         /// order, and the per-employee counters reset each time "Funcionario" changes. Rows of one
-        /// employee therefore need to sit next to each other, as doSomething adds them per
+        /// employee therefore need to sit next to each other, as AddEmployeeExtraHoursAbsencesAndVacations adds them per
         /// employee.
         /// </summary>
         private void ProcessFinalResultToExportAbsences(int month, int year)
