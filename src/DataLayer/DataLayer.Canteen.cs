@@ -35,34 +35,34 @@ namespace DataLayer
         }
 
         /// <summary>0 on success, -1 on failure.</summary>
-        public int AddCanteenMenu(string p1, bool p2, bool p3, DateTime startDate, DateTime endDate, bool p6, int dayOfWeekUntilAllowReservation, int p8, int p9)
+        public int AddCanteenMenu(string name, bool onlyOnePlateType, bool allowSelectIndividualPlates, DateTime startDate, DateTime endDate, bool reservationsNeedToBeInWeekBefore, int dayOfWeekUntilAllowReservation, int minNumberDaysToMakeReservation, int minNumberOfDaysToCancel)
         {
             return ZeroOrFail(Execute(@"INSERT INTO CanteenMenu (idCanteenMenu, name, onlyOnePlateType, allowSelectIndividualPlates, startTime, endTime, reservationsNeedToBeInWeekBefore,
                 dayOfWeekUntilAllowReservation, minNumberDaysToMakeReservation, minNumberOfDaysToCancel, createdAt)
                 VALUES (@Id, @Name, @OnlyOne, @Individual, @Start, @End, @WeekBefore, @UntilWeekDay, @MinDaysMake, @MinDaysCancel, @Now)",
-                new { Id = Guid.NewGuid(), Name = p1, OnlyOne = p2, Individual = p3, Start = startDate, End = endDate, WeekBefore = p6, UntilWeekDay = dayOfWeekUntilAllowReservation, MinDaysMake = p8, MinDaysCancel = p9, Now = DateTime.Now }));
+                new { Id = Guid.NewGuid(), Name = name, OnlyOne = onlyOnePlateType, Individual = allowSelectIndividualPlates, Start = startDate, End = endDate, WeekBefore = reservationsNeedToBeInWeekBefore, UntilWeekDay = dayOfWeekUntilAllowReservation, MinDaysMake = minNumberDaysToMakeReservation, MinDaysCancel = minNumberOfDaysToCancel, Now = DateTime.Now }));
         }
 
-        /// <summary>Puts the plates in the menu's submenu p4 on the day.</summary>
-        public void AddCanteenMenuPlates(string p1, List<string> plates, DateTime selectedDay, int p4)
+        /// <summary>Puts the plates in the menu's submenu submenuNumber on the day.</summary>
+        public void AddCanteenMenuPlates(string idCanteenMenu, List<string> plates, DateTime selectedDay, int submenuNumber)
         {
             foreach (string idPlate in plates)
                 Execute("INSERT INTO CanteenMenuPlates (idCanteenMenuPlates, idCanteenMenu, idCanteenPlates, date, submenuNumber, createdAt) VALUES (@Id, @IdMenu, @IdPlate, @Date, @Submenu, @Now)",
-                    new { Id = Guid.NewGuid(), IdMenu = G(p1), IdPlate = G(idPlate), Date = selectedDay.Date, Submenu = p4, Now = DateTime.Now });
+                    new { Id = Guid.NewGuid(), IdMenu = G(idCanteenMenu), IdPlate = G(idPlate), Date = selectedDay.Date, Submenu = submenuNumber, Now = DateTime.Now });
         }
 
         /// <summary>A plate of the plate type; 0 on success, -1 on failure.</summary>
-        public int AddCanteenPlates(string idDepartment, string p2)
+        public int AddCanteenPlates(string idDepartment, string name)
         {
             return ZeroOrFail(Execute("INSERT INTO CanteenPlates (idCanteenPlates, idCanteenPlatesType, name, createdAt) VALUES (@Id, @IdType, @Name, @Now)",
-                new { Id = Guid.NewGuid(), IdType = GOrNull(idDepartment), Name = p2, Now = DateTime.Now }));
+                new { Id = Guid.NewGuid(), IdType = GOrNull(idDepartment), Name = name, Now = DateTime.Now }));
         }
 
         /// <summary>A plate type under idFather; 0 on success, -1 on failure.</summary>
-        public int AddCanteenPlatesType(string idFather, string p2)
+        public int AddCanteenPlatesType(string idFather, string name)
         {
             return ZeroOrFail(Execute("INSERT INTO CanteenPlatesType (idCanteenPlatesType, idFather, name, createdAt) VALUES (@Id, @IdFather, @Name, @Now)",
-                new { Id = Guid.NewGuid(), IdFather = GOrNull(idFather), Name = p2, Now = DateTime.Now }));
+                new { Id = Guid.NewGuid(), IdFather = GOrNull(idFather), Name = name, Now = DateTime.Now }));
         }
 
         /// <summary>Rows deleted, -1 on failure.</summary>
@@ -78,11 +78,11 @@ namespace DataLayer
         }
 
         /// <summary>Cancels a booking of the day; -2 when the menu's cancel deadline has passed, -1 on failure.</summary>
-        public int DeleteCanteenMenuReservations(string p1, DateTime p2, bool p3, int p4, int p5, DateTime p6)
+        public int DeleteCanteenMenuReservations(string idCanteenMenuReservations, DateTime date, bool reservationsNeedToBeInWeekBefore, int dayOfWeekUntilAllowReservation, int minNumberOfDaysToCancel, DateTime startTime)
         {
-            if (DateTime.Now > CanteenDeadline(p2, p3, p4, p5, p6))
+            if (DateTime.Now > CanteenDeadline(date, reservationsNeedToBeInWeekBefore, dayOfWeekUntilAllowReservation, minNumberOfDaysToCancel, startTime))
                 return -2;
-            return Execute("UPDATE CanteenMenuReservations SET deletedAt = @Now WHERE idCanteenMenuReservations = @Id", new { Now = DateTime.Now, Id = G(p1) });
+            return Execute("UPDATE CanteenMenuReservations SET deletedAt = @Now WHERE idCanteenMenuReservations = @Id", new { Now = DateTime.Now, Id = G(idCanteenMenuReservations) });
         }
 
         /// <summary>Rows deleted, -1 on failure.</summary>
@@ -98,26 +98,26 @@ namespace DataLayer
         }
 
         /// <summary>0 on success, -1 on failure.</summary>
-        public int EditCanteenMenu(string id, string p2, bool p3, bool p4, DateTime startDate, DateTime endDate, bool p7, int dayOfWeekUntilAllowReservation, int p9, int p10)
+        public int EditCanteenMenu(string id, string name, bool onlyOnePlateType, bool allowSelectIndividualPlates, DateTime startDate, DateTime endDate, bool reservationsNeedToBeInWeekBefore, int dayOfWeekUntilAllowReservation, int minNumberDaysToMakeReservation, int minNumberOfDaysToCancel)
         {
             return ZeroOrFail(Execute(@"UPDATE CanteenMenu SET name = @Name, onlyOnePlateType = @OnlyOne, allowSelectIndividualPlates = @Individual, startTime = @Start, endTime = @End,
                 reservationsNeedToBeInWeekBefore = @WeekBefore, dayOfWeekUntilAllowReservation = @UntilWeekDay, minNumberDaysToMakeReservation = @MinDaysMake,
                 minNumberOfDaysToCancel = @MinDaysCancel, updatedAt = @Now WHERE idCanteenMenu = @Id",
-                new { Name = p2, OnlyOne = p3, Individual = p4, Start = startDate, End = endDate, WeekBefore = p7, UntilWeekDay = dayOfWeekUntilAllowReservation, MinDaysMake = p9, MinDaysCancel = p10, Now = DateTime.Now, Id = G(id) }));
+                new { Name = name, OnlyOne = onlyOnePlateType, Individual = allowSelectIndividualPlates, Start = startDate, End = endDate, WeekBefore = reservationsNeedToBeInWeekBefore, UntilWeekDay = dayOfWeekUntilAllowReservation, MinDaysMake = minNumberDaysToMakeReservation, MinDaysCancel = minNumberOfDaysToCancel, Now = DateTime.Now, Id = G(id) }));
         }
 
         /// <summary>Rows changed, -1 on failure.</summary>
-        public int EditCanteenPlates(string id, string idDepartment, string p3)
+        public int EditCanteenPlates(string id, string idDepartment, string name)
         {
             return Execute("UPDATE CanteenPlates SET idCanteenPlatesType = @IdType, name = @Name, updatedAt = @Now WHERE idCanteenPlates = @Id",
-                new { IdType = GOrNull(idDepartment), Name = p3, Now = DateTime.Now, Id = G(id) });
+                new { IdType = GOrNull(idDepartment), Name = name, Now = DateTime.Now, Id = G(id) });
         }
 
         /// <summary>Rows changed, -1 on failure.</summary>
-        public int EditCanteenPlatesType(string id, string idFather, string p3)
+        public int EditCanteenPlatesType(string id, string idFather, string name)
         {
             return Execute("UPDATE CanteenPlatesType SET idFather = @IdFather, name = @Name, updatedAt = @Now WHERE idCanteenPlatesType = @Id",
-                new { IdFather = GOrNull(idFather), Name = p3, Now = DateTime.Now, Id = G(id) });
+                new { IdFather = GOrNull(idFather), Name = name, Now = DateTime.Now, Id = G(id) });
         }
 
         /// <summary>The menu, or every menu when id is ""; weekDay is left empty for the list to fill.</summary>
@@ -130,21 +130,21 @@ namespace DataLayer
         }
 
         /// <summary>The plates of the menu in the interval (id = the menu plate), by day and submenu.</summary>
-        public DataTable GetCanteenMenuPlates(string p1, DateTime startWeek, DateTime stopWeek)
+        public DataTable GetCanteenMenuPlates(string idCanteenMenu, DateTime startWeek, DateTime stopWeek)
         {
-            return GetDataTable(CanteenMenuPlatesSelect + "ORDER BY cmp.date, cmp.submenuNumber, cp.name", new { IdMenu = G(p1), Start = startWeek, End = stopWeek });
+            return GetDataTable(CanteenMenuPlatesSelect + "ORDER BY cmp.date, cmp.submenuNumber, cp.name", new { IdMenu = G(idCanteenMenu), Start = startWeek, End = stopWeek });
         }
 
         /// <summary>
         /// The plates of the menu in the interval with the menu's booking rules, and the employee's
         /// booking of each (idCanteenMenuReservations, reserved).
         /// </summary>
-        public DataTable GetCanteenMenuReservations(string p1, string idEmployee, DateTime startWeek, DateTime stopWeek)
+        public DataTable GetCanteenMenuReservations(string idCanteenMenu, string idEmployee, DateTime startWeek, DateTime stopWeek)
         {
             return GetDataTable(CanteenMenuPlatesSelect.Replace("FROM CanteenMenuPlates cmp",
                 ", cmr.idCanteenMenuReservations, CASE WHEN cmr.idCanteenMenuReservations IS NULL THEN 0 ELSE 1 END AS reserved FROM CanteenMenuPlates cmp" +
                 " LEFT JOIN CanteenMenuReservations cmr ON cmr.idCanteenMenuPlates = cmp.idCanteenMenuPlates AND cmr.deletedAt IS NULL AND cmr.idEmployees = @IdEmployees") +
-                "ORDER BY cmp.date, cmp.submenuNumber, cp.name", new { IdMenu = G(p1), IdEmployees = G(idEmployee), Start = startWeek, End = stopWeek });
+                "ORDER BY cmp.date, cmp.submenuNumber, cp.name", new { IdMenu = G(idCanteenMenu), IdEmployees = G(idEmployee), Start = startWeek, End = stopWeek });
         }
 
         /// <summary>How many of each plate of the menu were booked per day; p4 3 counts only the bookings checked in.</summary>
@@ -195,13 +195,13 @@ namespace DataLayer
         }
 
         /// <summary>
-        /// Books the menu plate p2 of the day for the employee: -2 past the menu's deadline, -3 when
+        /// Books the menu plate idCanteenMenuPlates of the day for the employee: -2 past the menu's deadline, -3 when
         /// onlyOnePlateType and a plate of the same type is booked that day, -4 when individual plates
         /// can't be chosen and the day already has a booking; -1 on failure.
         /// </summary>
-        public int MakeCanteenMenuReservations(string idEmployee, string p2, DateTime p3, bool p4, bool p5, bool p6, int p7, int p8, DateTime p9)
+        public int MakeCanteenMenuReservations(string idEmployee, string idCanteenMenuPlates, DateTime date, bool onlyOnePlateType, bool allowSelectIndividualPlates, bool reservationsNeedToBeInWeekBefore, int dayOfWeekUntilAllowReservation, int minNumberDaysToMakeReservation, DateTime startTime)
         {
-            if (DateTime.Now > CanteenDeadline(p3, p6, p7, p8, p9))
+            if (DateTime.Now > CanteenDeadline(date, reservationsNeedToBeInWeekBefore, dayOfWeekUntilAllowReservation, minNumberDaysToMakeReservation, startTime))
                 return -2;
             DataTable booked = GetDataTable(@"SELECT cp.idCanteenPlatesType
                 FROM CanteenMenuReservations cmr
@@ -209,19 +209,19 @@ namespace DataLayer
                 INNER JOIN CanteenPlates cp ON cp.idCanteenPlates = cmp.idCanteenPlates
                 WHERE cmr.deletedAt IS NULL AND cmr.idEmployees = @IdEmployees AND cmp.date >= @Start AND cmp.date < @End
                 AND cmp.idCanteenMenu = (SELECT idCanteenMenu FROM CanteenMenuPlates WHERE idCanteenMenuPlates = @IdMenuPlate)",
-                new { IdEmployees = G(idEmployee), Start = p3.Date, End = p3.Date.AddDays(1), IdMenuPlate = G(p2) });
-            if (!p5 && booked.Rows.Count > 0)
+                new { IdEmployees = G(idEmployee), Start = date.Date, End = date.Date.AddDays(1), IdMenuPlate = G(idCanteenMenuPlates) });
+            if (!allowSelectIndividualPlates && booked.Rows.Count > 0)
                 return -4;
-            if (p4 && booked.Rows.Count > 0)
+            if (onlyOnePlateType && booked.Rows.Count > 0)
             {
                 object plateType = Scalar("SELECT cp.idCanteenPlatesType FROM CanteenMenuPlates cmp INNER JOIN CanteenPlates cp ON cp.idCanteenPlates = cmp.idCanteenPlates WHERE cmp.idCanteenMenuPlates = @Id",
-                    new { Id = G(p2) });
+                    new { Id = G(idCanteenMenuPlates) });
                 foreach (DataRow row in booked.Rows)
                     if (Equals(row["idCanteenPlatesType"] == DBNull.Value ? null : row["idCanteenPlatesType"], plateType))
                         return -3;
             }
             return ZeroOrFail(Execute("INSERT INTO CanteenMenuReservations (idCanteenMenuReservations, idEmployees, idCanteenMenuPlates, date, checkIn, createdAt) VALUES (@Id, @IdEmployees, @IdMenuPlate, @Date, 0, @Now)",
-                new { Id = Guid.NewGuid(), IdEmployees = G(idEmployee), IdMenuPlate = G(p2), Date = p3.Date, Now = DateTime.Now }));
+                new { Id = Guid.NewGuid(), IdEmployees = G(idEmployee), IdMenuPlate = G(idCanteenMenuPlates), Date = date.Date, Now = DateTime.Now }));
         }
     }
 }
