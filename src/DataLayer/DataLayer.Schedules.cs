@@ -42,18 +42,18 @@ namespace DataLayer
         }
 
         /// <summary>Gives the profile to the employee for the period; 0 on success, -1 on failure.</summary>
-        public int addEmployeeProfile(string idEmployee, string idProfile, DateTime p3, DateTime p4)
+        public int addEmployeeProfile(string idEmployee, string idProfile, DateTime dataInit, DateTime dataEnd)
         {
             return ZeroOrFail(Execute(@"INSERT INTO EmployeeProfile (idEmployeeProfile, idEmployee, idProfile, dataInit, dataEnd, createdAt)
                 VALUES (@Id, @IdEmployee, @IdProfile, @Start, @End, @Now)",
-                new { Id = Guid.NewGuid(), IdEmployee = G(idEmployee), IdProfile = G(idProfile), Start = p3, End = p4, Now = DateTime.Now }));
+                new { Id = Guid.NewGuid(), IdEmployee = G(idEmployee), IdProfile = G(idProfile), Start = dataInit, End = dataEnd, Now = DateTime.Now }));
         }
 
         /// <summary>A month plan (one schedule id per day, 1 … 31); its new id, "-1" on failure.</summary>
-        public string addMonthSchedules(string p1, string p2, string p3, string p4, string p5, string p6, string p7, string p8, string p9, string p10, string p11, string p12, string p13, string p14, string p15, string p16, string p17, string p18, string p19, string p20, string p21, string p22, string p23, string p24, string p25, string p26, string p27, string p28, string p29, string p30, string p31)
+        public string addMonthSchedules(string day1, string day2, string day3, string day4, string day5, string day6, string day7, string day8, string day9, string day10, string day11, string day12, string day13, string day14, string day15, string day16, string day17, string day18, string day19, string day20, string day21, string day22, string day23, string day24, string day25, string day26, string day27, string day28, string day29, string day30, string day31)
         {
             Guid id = Guid.NewGuid();
-            var param = MonthDaysParameters(new[] { p1, p2, p3, p4, p5, p6, p7, p8, p9, p10, p11, p12, p13, p14, p15, p16, p17, p18, p19, p20, p21, p22, p23, p24, p25, p26, p27, p28, p29, p30, p31 });
+            var param = MonthDaysParameters(new[] { day1, day2, day3, day4, day5, day6, day7, day8, day9, day10, day11, day12, day13, day14, day15, day16, day17, day18, day19, day20, day21, day22, day23, day24, day25, day26, day27, day28, day29, day30, day31 });
             param["Id"] = id;
             param["Now"] = DateTime.Now;
             int result = Execute("INSERT INTO MonthSchedules (idMonthSchedules, " + MonthDaysColumns("day{0}") + ", createdAt) VALUES (@Id, " + MonthDaysColumns("@Day{0}") + ", @Now)", param);
@@ -112,12 +112,12 @@ namespace DataLayer
         /// A new daily plan, its fields in the schedule page's order (p11/p12 are not kept: the
         /// schedule has no column for them); its new id, "-1" on failure.
         /// </summary>
-        public string addSchedules(string scheduleName, DateTime workHours, DateTime entryHour, DateTime exitHour, DateTime startEntryHour, DateTime stopEntryHour, DateTime startExitHour, DateTime stopExitHour, bool isIsento, string p10, int p11, int p12, string p13, string p14, bool p15, bool p16, DateTime p17, DateTime p18, bool p19, string p20, DateTime p21, bool p22, DateTime p23, DateTime p24, bool p25, DateTime p26, DateTime p27, DateTime p28, bool p29, bool p30, bool p31, bool p32, DateTime p33, bool p34, DateTime p35, DateTime p36, bool p37)
+        public string addSchedules(string scheduleName, DateTime workHours, DateTime entryHour, DateTime exitHour, DateTime startEntryHour, DateTime stopEntryHour, DateTime startExitHour, DateTime stopExitHour, bool isIsento, string color, int p11, int p12, string abbreviation, string textColor, bool ignoreBreakHours, bool weekSchedule, DateTime minWeekWorkHours, DateTime hourToChangeDay, bool startPreviousDay, string code, DateTime isentoBreakTime, bool fixed1, DateTime fixedStart1, DateTime fixedStop1, bool fixed2, DateTime fixedStart2, DateTime fixedStop2, DateTime notDiscountBreakIfWorkLessThan, bool availableToAllDepartments, bool enabled, bool weeklyComplementaryBreak, bool weeklyRequiredBreak, DateTime toleranceWeekIsento, bool monthIsento, DateTime minMonthWorkHours, DateTime toleranceMonthIsento, bool countAsNightHours)
         {
             try
             {
                 ScheduleDto schedule = new ScheduleDto();
-                SetScheduleFields(schedule, scheduleName, workHours, entryHour, exitHour, startEntryHour, stopEntryHour, startExitHour, stopExitHour, isIsento, p10, p13, p14, p15, p16, p17, p18, p19, p20, p21, p22, p23, p24, p25, p26, p27, p28, p29, p30, p31, p32, p33, p34, p35, p36, p37);
+                SetScheduleFields(schedule, scheduleName, workHours, entryHour, exitHour, startEntryHour, stopEntryHour, startExitHour, stopExitHour, isIsento, color, abbreviation, textColor, ignoreBreakHours, weekSchedule, minWeekWorkHours, hourToChangeDay, startPreviousDay, code, isentoBreakTime, fixed1, fixedStart1, fixedStop1, fixed2, fixedStart2, fixedStop2, notDiscountBreakIfWorkLessThan, availableToAllDepartments, enabled, weeklyComplementaryBreak, weeklyRequiredBreak, toleranceWeekIsento, monthIsento, minMonthWorkHours, toleranceMonthIsento, countAsNightHours);
                 return new DataLayerDtos(ConnectionString, CloudConnectionString).AddScheduleDto(schedule) ? schedule.IdSchedules.ToString() : "-1";
             }
             catch (Exception ex)
@@ -128,23 +128,23 @@ namespace DataLayer
         }
 
         /// <summary>Adds a break (leaves at exitHour, back at entryHour) to the schedule.</summary>
-        public void addSchedulesBreaks(string idSchedule, string p2, DateTime duration, DateTime exitHour, DateTime entryHour, DateTime startExitHour, DateTime stopExitHour, DateTime startEntryHour, DateTime stopEntryHour, bool p10, bool p11)
+        public void addSchedulesBreaks(string idSchedule, string breakType, DateTime duration, DateTime exitHour, DateTime entryHour, DateTime startExitHour, DateTime stopExitHour, DateTime startEntryHour, DateTime stopEntryHour, bool proccessTimeAndMovs, bool countToRemoveLunchHour)
         {
             Guid idBreak = Guid.NewGuid();
             if (Execute(@"INSERT INTO Breaks (idBreaks, idSchedules, breakType, duration, exitHour, entryHour, startExitHour, stopExitHour, startEntryHour, stopEntryHour, proccessTimeAndMovs, countToRemoveLunchHour, createdAt)
                 VALUES (@Id, @IdSchedules, @BreakType, @Duration, @ExitHour, @EntryHour, @StartExitHour, @StopExitHour, @StartEntryHour, @StopEntryHour, @Proccess, @CountToRemove, @Now)",
-                new { Id = idBreak, IdSchedules = G(idSchedule), BreakType = G(p2), Duration = duration, ExitHour = exitHour, EntryHour = entryHour, StartExitHour = startExitHour, StopExitHour = stopExitHour, StartEntryHour = startEntryHour, StopEntryHour = stopEntryHour, Proccess = p10, CountToRemove = p11, Now = DateTime.Now }) > 0)
+                new { Id = idBreak, IdSchedules = G(idSchedule), BreakType = G(breakType), Duration = duration, ExitHour = exitHour, EntryHour = entryHour, StartExitHour = startExitHour, StopExitHour = stopExitHour, StartEntryHour = startEntryHour, StopEntryHour = stopEntryHour, Proccess = proccessTimeAndMovs, CountToRemove = countToRemoveLunchHour, Now = DateTime.Now }) > 0)
                 Execute("INSERT INTO SchedulesBreaks (idSchedulesBreaks, idSchedules, idBreaks, createdAt) VALUES (@Id, @IdSchedules, @IdBreaks, @Now)",
                     new { Id = Guid.NewGuid(), IdSchedules = G(idSchedule), IdBreaks = idBreak, Now = DateTime.Now });
         }
 
         /// <summary>The employee's schedule of a day changed from oldIdSchedule to newIdSchedule; its id, "-1" on failure.</summary>
-        public string addSchedulesChanges(DateTime selectedDate, string selectedIdEmp, string newIdSchedule, string oldIdSchedule, string p5, int confirmed)
+        public string addSchedulesChanges(DateTime selectedDate, string selectedIdEmp, string newIdSchedule, string oldIdSchedule, string comments, int confirmed)
         {
             Guid id = Guid.NewGuid();
             int result = Execute(@"INSERT INTO SchedulesChanges (idSchedulesChange, date, idEmployee, idScheduleAfter, idScheduleBefore, comments, day, month, year, status, createdAt)
                 VALUES (@Id, @Date, @IdEmployee, @After, @Before, @Comments, @Day, @Month, @Year, @Status, @Now)",
-                new { Id = id, Date = selectedDate.Date, IdEmployee = G(selectedIdEmp), After = G(newIdSchedule), Before = G(oldIdSchedule), Comments = p5 ?? "", Day = selectedDate.Day, Month = selectedDate.Month, Year = selectedDate.Year, Status = confirmed, Now = DateTime.Now });
+                new { Id = id, Date = selectedDate.Date, IdEmployee = G(selectedIdEmp), After = G(newIdSchedule), Before = G(oldIdSchedule), Comments = comments ?? "", Day = selectedDate.Day, Month = selectedDate.Month, Year = selectedDate.Year, Status = confirmed, Now = DateTime.Now });
             return result > 0 ? id.ToString() : "-1";
         }
 
@@ -414,10 +414,10 @@ namespace DataLayer
         }
 
         /// <summary>
-        /// The schedule changes of the employees (quoted id list) in the interval; p4 is the status
+        /// The schedule changes of the employees (quoted id list) in the interval; status is the status
         /// shown (0 pending, 1 approved, 2 refused), any other value shows them all.
         /// </summary>
-        public DataTable GetSchedulesChanges(string idEmployeeList, DateTime p2, DateTime p3, int p4)
+        public DataTable GetSchedulesChanges(string idEmployeeList, DateTime startDate, DateTime endDate, int status)
         {
             return GetDataTable(@"SELECT sc.*, e.number, e.name, sb.name AS scheduleBefore, sa.name AS scheduleAfter
                 FROM SchedulesChanges sc
@@ -425,16 +425,16 @@ namespace DataLayer
                 LEFT JOIN Schedules sb ON sb.idSchedules = sc.idScheduleBefore
                 LEFT JOIN Schedules sa ON sa.idSchedules = sc.idScheduleAfter
                 WHERE sc.deletedAt IS NULL AND sc.idEmployee IN (" + InList(idEmployeeList) + ") AND sc.date BETWEEN @Start AND @End" +
-                (p4 >= 0 && p4 <= 2 ? " AND sc.status = @Status" : "") + " ORDER BY sc.date, e.number",
-                new { Start = p2, End = p3, Status = p4 });
+                (status >= 0 && status <= 2 ? " AND sc.status = @Status" : "") + " ORDER BY sc.date, e.number",
+                new { Start = startDate, End = endDate, Status = status });
         }
 
         /// <summary>
-        /// The swap requests made by or aimed at the employees (quoted id list) in the interval; p4 is
+        /// The swap requests made by or aimed at the employees (quoted id list) in the interval; status is
         /// the status shown (0 pending, 1 approved, 2 refused, other = all) and p5 the superior's status
-        /// shown on the same terms (0 with p4 all = all).
+        /// shown on the same terms (0 with status all = all).
         /// </summary>
-        public DataTable GetSchedulesChangesRequests(string idEmployeeList, DateTime p2, DateTime p3, int p4, int p5)
+        public DataTable GetSchedulesChangesRequests(string idEmployeeList, DateTime startDate, DateTime endDate, int status, int p5)
         {
             string ids = InList(idEmployeeList);
             return GetDataTable(@"SELECT r.*, er.number AS numberRequest, er.name AS nameRequest, e1.number AS number1, e1.name AS name1, e2.number AS number2, e2.name AS name2,
@@ -447,8 +447,8 @@ namespace DataLayer
                 LEFT JOIN Schedules s2 ON s2.idSchedules = r.idSchedulesEmployee2
                 WHERE r.deletedAt IS NULL AND r.date BETWEEN @Start AND @End
                 AND (r.idEmployeesRequest IN (" + ids + ") OR r.idEmployeesTarget1 IN (" + ids + ") OR r.idEmployeesTarget2 IN (" + ids + "))" +
-                (p4 >= 0 && p4 <= 2 ? " AND r.status = @Status" : "") + " ORDER BY r.date",
-                new { Start = p2, End = p3, Status = p4 });
+                (status >= 0 && status <= 2 ? " AND r.status = @Status" : "") + " ORDER BY r.date",
+                new { Start = startDate, End = endDate, Status = status });
         }
 
         public DataTable GetScheduleSequence(string id)
@@ -464,11 +464,11 @@ namespace DataLayer
         }
 
         /// <summary>Sets the schedule of one day of a month plan; -1 on failure.</summary>
-        public int SetMonthScheduleIdScheduleInDay(string gid_idMonthScheduleDay, int p2, string idSchedule)
+        public int SetMonthScheduleIdScheduleInDay(string gid_idMonthScheduleDay, int day, string idSchedule)
         {
-            if (p2 < 1 || p2 > 31)
+            if (day < 1 || day > 31)
                 return -1;
-            return Execute("UPDATE MonthSchedules SET day" + p2 + " = @IdSchedule, updatedAt = @Now WHERE idMonthSchedules = @Id",
+            return Execute("UPDATE MonthSchedules SET day" + day + " = @IdSchedule, updatedAt = @Now WHERE idMonthSchedules = @Id",
                 new { IdSchedule = GOrNull(idSchedule), Now = DateTime.Now, Id = G(gid_idMonthScheduleDay) });
         }
 
@@ -480,16 +480,16 @@ namespace DataLayer
         }
 
         /// <summary>Rewrites the 31 days of a month plan.</summary>
-        public void updateMonthSchedules(string idProfileMonthSchedule, string p2, string p3, string p4, string p5, string p6, string p7, string p8, string p9, string p10, string p11, string p12, string p13, string p14, string p15, string p16, string p17, string p18, string p19, string p20, string p21, string p22, string p23, string p24, string p25, string p26, string p27, string p28, string p29, string p30, string p31, string p32)
+        public void updateMonthSchedules(string idProfileMonthSchedule, string day1, string day2, string day3, string day4, string day5, string day6, string day7, string day8, string day9, string day10, string day11, string day12, string day13, string day14, string day15, string day16, string day17, string day18, string day19, string day20, string day21, string day22, string day23, string day24, string day25, string day26, string day27, string day28, string day29, string day30, string day31)
         {
-            var param = MonthDaysParameters(new[] { p2, p3, p4, p5, p6, p7, p8, p9, p10, p11, p12, p13, p14, p15, p16, p17, p18, p19, p20, p21, p22, p23, p24, p25, p26, p27, p28, p29, p30, p31, p32 });
+            var param = MonthDaysParameters(new[] { day1, day2, day3, day4, day5, day6, day7, day8, day9, day10, day11, day12, day13, day14, day15, day16, day17, day18, day19, day20, day21, day22, day23, day24, day25, day26, day27, day28, day29, day30, day31 });
             param["Id"] = G(idProfileMonthSchedule);
             param["Now"] = DateTime.Now;
             Execute("UPDATE MonthSchedules SET " + MonthDaysColumns("day{0} = @Day{0}") + ", updatedAt = @Now WHERE idMonthSchedules = @Id", param);
         }
 
         /// <summary>Rewrites a daily plan, its fields in the same order as addSchedules.</summary>
-        public void UpdateSchedules(string idSchedule, string scheduleName, DateTime workHours, DateTime entryHour, DateTime exitHour, DateTime startEntryHour, DateTime stopEntryHour, DateTime startExitHour, DateTime stopExitHour, bool isIsento, string p11, int p12, int p13, string p14, string p15, bool p16, bool p17, DateTime p18, DateTime p19, bool p20, string p21, DateTime p22, bool p23, DateTime p24, DateTime p25, bool p26, DateTime p27, DateTime p28, DateTime p29, bool p30, bool p31, bool p32, bool p33, DateTime p34, bool p35, DateTime p36, DateTime p37, bool p38)
+        public void UpdateSchedules(string idSchedule, string scheduleName, DateTime workHours, DateTime entryHour, DateTime exitHour, DateTime startEntryHour, DateTime stopEntryHour, DateTime startExitHour, DateTime stopExitHour, bool isIsento, string color, int p12, int p13, string abbreviation, string textColor, bool ignoreBreakHours, bool weekSchedule, DateTime minWeekWorkHours, DateTime hourToChangeDay, bool startPreviousDay, string code, DateTime isentoBreakTime, bool fixed1, DateTime fixedStart1, DateTime fixedStop1, bool fixed2, DateTime fixedStart2, DateTime fixedStop2, DateTime notDiscountBreakIfWorkLessThan, bool availableToAllDepartments, bool enabled, bool weeklyComplementaryBreak, bool weeklyRequiredBreak, DateTime toleranceWeekIsento, bool monthIsento, DateTime minMonthWorkHours, DateTime toleranceMonthIsento, bool countAsNightHours)
         {
             try
             {
@@ -497,7 +497,7 @@ namespace DataLayer
                 ScheduleDto schedule = dtos.GetScheduleDto(G(idSchedule));
                 if (schedule == null)
                     return;
-                SetScheduleFields(schedule, scheduleName, workHours, entryHour, exitHour, startEntryHour, stopEntryHour, startExitHour, stopExitHour, isIsento, p11, p14, p15, p16, p17, p18, p19, p20, p21, p22, p23, p24, p25, p26, p27, p28, p29, p30, p31, p32, p33, p34, p35, p36, p37, p38);
+                SetScheduleFields(schedule, scheduleName, workHours, entryHour, exitHour, startEntryHour, stopEntryHour, startExitHour, stopExitHour, isIsento, color, abbreviation, textColor, ignoreBreakHours, weekSchedule, minWeekWorkHours, hourToChangeDay, startPreviousDay, code, isentoBreakTime, fixed1, fixedStart1, fixedStop1, fixed2, fixedStart2, fixedStop2, notDiscountBreakIfWorkLessThan, availableToAllDepartments, enabled, weeklyComplementaryBreak, weeklyRequiredBreak, toleranceWeekIsento, monthIsento, minMonthWorkHours, toleranceMonthIsento, countAsNightHours);
                 dtos.UpdateScheduleDto(schedule);
             }
             catch (Exception ex)
@@ -507,26 +507,26 @@ namespace DataLayer
         }
 
         /// <summary>0 on success, -1 on failure.</summary>
-        public int UpdateSchedulesChanges(string sessionIdSchedulesChange, DateTime selectedDate, string selectedIdEmp, string newIdSchedule, string oldIdSchedule, string p6, int confirmed)
+        public int UpdateSchedulesChanges(string sessionIdSchedulesChange, DateTime selectedDate, string selectedIdEmp, string newIdSchedule, string oldIdSchedule, string comments, int confirmed)
         {
             return ZeroOrFail(Execute(@"UPDATE SchedulesChanges SET date = @Date, idEmployee = @IdEmployee, idScheduleAfter = @After, idScheduleBefore = @Before, comments = @Comments,
                 day = @Day, month = @Month, year = @Year, status = @Status, updatedAt = @Now WHERE idSchedulesChange = @Id",
-                new { Date = selectedDate.Date, IdEmployee = G(selectedIdEmp), After = G(newIdSchedule), Before = G(oldIdSchedule), Comments = p6 ?? "", Day = selectedDate.Day, Month = selectedDate.Month, Year = selectedDate.Year, Status = confirmed, Now = DateTime.Now, Id = G(sessionIdSchedulesChange) }));
+                new { Date = selectedDate.Date, IdEmployee = G(selectedIdEmp), After = G(newIdSchedule), Before = G(oldIdSchedule), Comments = comments ?? "", Day = selectedDate.Day, Month = selectedDate.Month, Year = selectedDate.Year, Status = confirmed, Now = DateTime.Now, Id = G(sessionIdSchedulesChange) }));
         }
 
-        public void UpdateSchedulesChangesRequestStatus(string id, int p2)
+        public void UpdateSchedulesChangesRequestStatus(string id, int status)
         {
-            Execute("UPDATE SchedulesChangesRequests SET status = @Status, updatedAt = @Now WHERE id = @Id", new { Status = p2, Now = DateTime.Now, Id = G(id) });
+            Execute("UPDATE SchedulesChangesRequests SET status = @Status, updatedAt = @Now WHERE id = @Id", new { Status = status, Now = DateTime.Now, Id = G(id) });
         }
 
-        public void UpdateSchedulesChangesRequestStatusSuperior(string id, int p2)
+        public void UpdateSchedulesChangesRequestStatusSuperior(string id, int statusSuperior)
         {
-            Execute("UPDATE SchedulesChangesRequests SET statusSuperior = @Status, updatedAt = @Now WHERE id = @Id", new { Status = p2, Now = DateTime.Now, Id = G(id) });
+            Execute("UPDATE SchedulesChangesRequests SET statusSuperior = @Status, updatedAt = @Now WHERE id = @Id", new { Status = statusSuperior, Now = DateTime.Now, Id = G(id) });
         }
 
-        public void UpdateSchedulesChangesStatus(string id, int p2)
+        public void UpdateSchedulesChangesStatus(string id, int status)
         {
-            Execute("UPDATE SchedulesChanges SET status = @Status, updatedAt = @Now WHERE idSchedulesChange = @Id", new { Status = p2, Now = DateTime.Now, Id = G(id) });
+            Execute("UPDATE SchedulesChanges SET status = @Status, updatedAt = @Now WHERE idSchedulesChange = @Id", new { Status = status, Now = DateTime.Now, Id = G(id) });
         }
 
         /// <summary>0 on success, -1 on failure.</summary>
