@@ -50,11 +50,11 @@ namespace DataLayer
         }
 
         /// <summary>Adds the machine (idMachines "-1") or rewrites it; its id, "-1" on failure.</summary>
-        public string AddOrUpdateMachines(string idMachines, string code, string name, string price, int p5, string nameDevice, string card, string p8, string iconFileName, object iconFileBytes, bool p11)
+        public string AddOrUpdateMachines(string idMachines, string code, string name, string price, int active, string nameDevice, string card, string serialNumber, string iconFileName, object iconFileBytes, bool canWorkWithoutEmployee)
         {
             bool add = string.IsNullOrEmpty(idMachines) || idMachines == "-1";
             Guid id = add ? Guid.NewGuid() : G(idMachines);
-            var param = new { Id = id, Code = code, Name = name, Price = price, Active = p5, NameDevice = nameDevice, Card = card, SerialNumber = p8, IconName = iconFileName, IconBytes = iconFileBytes ?? DBNull.Value, CanWork = p11, Now = DateTime.Now };
+            var param = new { Id = id, Code = code, Name = name, Price = price, Active = active, NameDevice = nameDevice, Card = card, SerialNumber = serialNumber, IconName = iconFileName, IconBytes = iconFileBytes ?? DBNull.Value, CanWork = canWorkWithoutEmployee, Now = DateTime.Now };
             int result = add
                 ? Execute(@"INSERT INTO Machines (idMachines, code, name, price, active, nameDevice, card, serialNumber, iconName, iconBytes, canWorkWithoutEmployee, createdAt)
                     VALUES (@Id, @Code, @Name, @Price, @Active, @NameDevice, @Card, @SerialNumber, @IconName, @IconBytes, @CanWork, @Now)", param)
@@ -64,11 +64,11 @@ namespace DataLayer
         }
 
         /// <summary>Adds the sector (idSectors "-1" or "") or rewrites it; its id, "-1" on failure.</summary>
-        public string AddOrUpdateSectors(string idSectors, int number, object sector, bool p4, bool p5, string p6)
+        public string AddOrUpdateSectors(string idSectors, int number, object sector, bool active, bool lastSector, string codeEticadata)
         {
             bool add = string.IsNullOrEmpty(idSectors) || idSectors == "-1";
             Guid id = add ? Guid.NewGuid() : G(idSectors);
-            var param = new { Id = id, Number = number, Name = Convert.ToString(sector), Active = p4, LastSector = p5, Code = p6, Now = DateTime.Now };
+            var param = new { Id = id, Number = number, Name = Convert.ToString(sector), Active = active, LastSector = lastSector, Code = codeEticadata, Now = DateTime.Now };
             int result = add
                 ? Execute("INSERT INTO Sectors (idSectors, number, name, active, lastSector, codeEticadata, createdAt) VALUES (@Id, @Number, @Name, @Active, @LastSector, @Code, @Now)", param)
                 : Execute("UPDATE Sectors SET number = @Number, name = @Name, active = @Active, lastSector = @LastSector, codeEticadata = @Code, updatedAt = @Now WHERE idSectors = @Id", param);
@@ -76,11 +76,11 @@ namespace DataLayer
         }
 
         /// <summary>
-        /// Adds the task (idTaskManagement "-1") or rewrites it; idParent is the parent task, p21 the
+        /// Adds the task (idTaskManagement "-1") or rewrites it; idParent is the parent task, codeAuxiliar the
         /// auxiliary code, idEmployees the employee in charge. The temporary file and reference
         /// arguments after it are passed empty by every caller. Its id, "-1" on failure.
         /// </summary>
-        public string AddOrUpdateTaskManagement(string idTaskManagement, string code, string name, string profile, int active, string taskNumber, string idParent, string idMachines, string unit, int minEmployees, int maxEmployees, int idTaskManagementIndexType, double taskManagementIndexValue, string strIdCostCenter, string nameDevice, string observations, DateTime expectedHours, string card, string iconFileName, byte[] iconFileBytes, string p21, string idEmployees, string idEmployeesTmp = "", string nameCompleteFileTmp = "", string reference = "", string name2Reference = "", string extensionReference = "", string nameCompleteFileTmpReference = "", string idEmployeesTmpReference = "", string p30 = "", bool p31 = false)
+        public string AddOrUpdateTaskManagement(string idTaskManagement, string code, string name, string profile, int active, string taskNumber, string idParent, string idMachines, string unit, int minEmployees, int maxEmployees, int idTaskManagementIndexType, double taskManagementIndexValue, string strIdCostCenter, string nameDevice, string observations, DateTime expectedHours, string card, string iconFileName, byte[] iconFileBytes, string codeAuxiliar, string idEmployees, string idEmployeesTmp = "", string nameCompleteFileTmp = "", string reference = "", string name2Reference = "", string extensionReference = "", string nameCompleteFileTmpReference = "", string idEmployeesTmpReference = "", string p30 = "", bool p31 = false)
         {
             bool add = string.IsNullOrEmpty(idTaskManagement) || idTaskManagement == "-1";
             Guid id = add ? Guid.NewGuid() : G(idTaskManagement);
@@ -89,7 +89,7 @@ namespace DataLayer
                 Id = id, Code = code, Name = name, IdProfile = GOrNull(profile), Active = active, Barcode = taskNumber, IdParent = GOrNull(idParent), IdMachine = GOrNull(idMachines),
                 IdUnits = GOrNull(unit), MinEmployees = minEmployees, MaxEmployees = maxEmployees, IndexType = idTaskManagementIndexType, IndexValue = taskManagementIndexValue,
                 IdCostCenter = GOrNull(strIdCostCenter), NameDevice = nameDevice, Observations = observations, ExpectedHours = expectedHours, Card = card,
-                IconName = iconFileName, IconBytes = (object)iconFileBytes ?? DBNull.Value, CodeAuxiliar = p21, IdEmployees = GOrNull(idEmployees), Now = DateTime.Now
+                IconName = iconFileName, IconBytes = (object)iconFileBytes ?? DBNull.Value, CodeAuxiliar = codeAuxiliar, IdEmployees = GOrNull(idEmployees), Now = DateTime.Now
             };
             int result = add
                 ? Execute(@"INSERT INTO TaskManagement (idTaskManagement, code, name, idTaskManagementProfile, active, barcodeNumber, idParent, idMachine, idTaskManagementUnits,
@@ -104,32 +104,32 @@ namespace DataLayer
             return result > 0 ? id.ToString() : "-1";
         }
 
-        /// <summary>The sector idSectors depends on the sector p1.</summary>
-        public void AddSectorsDependent(string p1, string idSectors)
+        /// <summary>The sector idSectors depends on the sector idSectorsMain.</summary>
+        public void AddSectorsDependent(string idSectorsMain, string idSectors)
         {
             Execute("INSERT INTO SectorsDependent (idSectorsDependent, idSectorsMain, idSectorsSecondary, createdAt) VALUES (@Id, @Main, @Secondary, @Now)",
-                new { Id = Guid.NewGuid(), Main = G(p1), Secondary = G(idSectors), Now = DateTime.Now });
+                new { Id = Guid.NewGuid(), Main = G(idSectorsMain), Secondary = G(idSectors), Now = DateTime.Now });
         }
 
-        public void AddSectorsMachines(string idSectors, string p2)
+        public void AddSectorsMachines(string idSectors, string idMachines)
         {
             Execute("INSERT INTO SectorsMachines (idSectorsMachines, idSectors, idMachines, createdAt) VALUES (@Id, @IdSectors, @IdMachines, @Now)",
-                new { Id = Guid.NewGuid(), IdSectors = G(idSectors), IdMachines = G(p2), Now = DateTime.Now });
+                new { Id = Guid.NewGuid(), IdSectors = G(idSectors), IdMachines = G(idMachines), Now = DateTime.Now });
         }
 
-        /// <summary>The task goes through the sector, p3 its place in the order.</summary>
-        public void AddTaskManagementSectors(string idTaskManagement, string idSector, int p3)
+        /// <summary>The task goes through the sector, orderSectors its place in the order.</summary>
+        public void AddTaskManagementSectors(string idTaskManagement, string idSector, int orderSectors)
         {
             Execute(@"INSERT INTO TaskManagementSectors (idTaskManagementSectors, idTaskManagement, idSectors, orderSectors, done, isAvailable, createdAt)
                 VALUES (@Id, @IdTask, @IdSectors, @Order, 0, 1, @Now)",
-                new { Id = Guid.NewGuid(), IdTask = G(idTaskManagement), IdSectors = G(idSector), Order = p3, Now = DateTime.Now });
+                new { Id = Guid.NewGuid(), IdTask = G(idTaskManagement), IdSectors = G(idSector), Order = orderSectors, Now = DateTime.Now });
         }
 
-        /// <summary>True when someone or some machine is still working on the task in the sector (p1).</summary>
-        public bool CheckIfTaskHasOpenMovements(string p1, string p2)
+        /// <summary>True when someone or some machine is still working on the task in the sector (idSectors).</summary>
+        public bool CheckIfTaskHasOpenMovements(string idSectors, string idTaskManagement)
         {
             object count = Scalar("SELECT COUNT(*) FROM TaskManagementEmployeesOrMachinesMovements WHERE deletedAt IS NULL AND done = 0 AND idSectors = @IdSectors AND idTaskManagement = @IdTask",
-                new { IdSectors = G(p1), IdTask = G(p2) });
+                new { IdSectors = G(idSectors), IdTask = G(idTaskManagement) });
             return count != null && Convert.ToInt32(count) > 0;
         }
 
@@ -150,9 +150,9 @@ namespace DataLayer
         }
 
         /// <summary>Sets the task active (1) or not (0); rows changed, -1 on failure.</summary>
-        public int deleteTaskManagement(string id, int p2)
+        public int deleteTaskManagement(string id, int active)
         {
-            return Execute("UPDATE TaskManagement SET active = @Active, updatedAt = @Now WHERE idTaskManagement = @Id", new { Active = p2, Now = DateTime.Now, Id = G(id) });
+            return Execute("UPDATE TaskManagement SET active = @Active, updatedAt = @Now WHERE idTaskManagement = @Id", new { Active = active, Now = DateTime.Now, Id = G(id) });
         }
 
         public void deleteTaskManagementChildrens(string idTaskManagement)
@@ -171,21 +171,21 @@ namespace DataLayer
                 new { Now = DateTime.Now, IdTask = G(idTaskManagement), IdSectors = G(idSector) });
         }
 
-        /// <summary>Marks the task done in the sector (p2).</summary>
-        public void FinishTaskManagementSectors(string p1, string p2)
+        /// <summary>Marks the task done in the sector (idSectors).</summary>
+        public void FinishTaskManagementSectors(string idTaskManagement, string idSectors)
         {
             Execute("UPDATE TaskManagementSectors SET done = 1, updatedAt = @Now WHERE deletedAt IS NULL AND idTaskManagement = @IdTask AND idSectors = @IdSectors",
-                new { Now = DateTime.Now, IdTask = G(p1), IdSectors = G(p2) });
+                new { Now = DateTime.Now, IdTask = G(idTaskManagement), IdSectors = G(idSectors) });
         }
 
-        /// <summary>The employees the user may see (only the enabled ones with p3) that are free to work in the sector.</summary>
-        public DataTable GetAllEmployeesByUserAndSector(string idUsers, string p2, bool p3)
+        /// <summary>The employees the user may see (only the enabled ones with onlyEnabled) that are free to work in the sector.</summary>
+        public DataTable GetAllEmployeesByUserAndSector(string idUsers, string idSectors, bool onlyEnabled)
         {
             return GetDataTable(@"SELECT e.idEmployees, e.number, e.name, e.idDepartment FROM Employees e
-                WHERE e.deletedAt IS NULL" + (p3 ? " AND e.enable = 1" : "") + " AND " + UserEmployeesCondition("e") + @"
+                WHERE e.deletedAt IS NULL" + (onlyEnabled ? " AND e.enable = 1" : "") + " AND " + UserEmployeesCondition("e") + @"
                 AND e.idEmployees NOT IN (SELECT tmm.idEmployees FROM TaskManagementEmployeesOrMachinesMovements tmm
                     WHERE tmm.deletedAt IS NULL AND tmm.done = 0 AND tmm.idEmployees IS NOT NULL AND tmm.idSectors <> @IdSectors)
-                ORDER BY e.number", new { IdUsers = G(idUsers), IdRolesAdmin = time.track.logic.Oids.idRolesAdmin, IdSectors = G(p2) });
+                ORDER BY e.number", new { IdUsers = G(idUsers), IdRolesAdmin = time.track.logic.Oids.idRolesAdmin, IdSectors = G(idSectors) });
         }
 
         public DataTable getAllMachines()
@@ -199,17 +199,17 @@ namespace DataLayer
         }
 
         /// <summary>
-        /// The tasks: p1 a parent ("" = top tasks), p2 also the children, the user's (idUsers) tasks
+        /// The tasks: idParent a parent ("" = top tasks), p2 also the children, the user's (idUsers) tasks
         /// unless p4 (all), p5 only the active ones, p6 only those with a barcode.
         /// </summary>
-        public DataTable getAllTaskManagement(string p1, bool p2, string idUsers, bool p4, bool p5 = false, bool p6 = false)
+        public DataTable getAllTaskManagement(string idParent, bool p2, string idUsers, bool p4, bool p5 = false, bool p6 = false)
         {
             string sql = @"SELECT tm.*, CONCAT(tm.code, ' - ', tm.name) AS codeName, tmp.name AS profile, tmu.name AS unit, cc.name AS costCenter FROM TaskManagement tm
                 LEFT JOIN TaskManagementProfile tmp ON tmp.idTaskManagementProfile = tm.idTaskManagementProfile
                 LEFT JOIN TaskManagementUnits tmu ON tmu.idTaskManagementUnits = tm.idTaskManagementUnits
                 LEFT JOIN CostCenter cc ON cc.idCostCenter = tm.idCostCenter
                 WHERE tm.deletedAt IS NULL";
-            if (!string.IsNullOrEmpty(p1))
+            if (!string.IsNullOrEmpty(idParent))
                 sql += " AND tm.idParent = @IdParent";
             else if (!p2)
                 sql += " AND tm.idParent IS NULL";
@@ -219,7 +219,7 @@ namespace DataLayer
                 sql += " AND tm.active = 1";
             if (p6)
                 sql += " AND tm.barcodeNumber <> ''";
-            return GetDataTable(sql + " ORDER BY tm.code", new { IdParent = G(p1), IdUsers = G(idUsers) });
+            return GetDataTable(sql + " ORDER BY tm.code", new { IdParent = G(idParent), IdUsers = G(idUsers) });
         }
 
         /// <summary>The enabled employees (of the department, or the one employee) not working on any task now.</summary>
@@ -235,10 +235,10 @@ namespace DataLayer
         }
 
         /// <summary>The employees' (quoted id list) work on tasks started in the interval, with minutes and cost.</summary>
-        public DataTable GetEmployeeSector(string nodesCodes, DateTime p2, DateTime p3)
+        public DataTable GetEmployeeSector(string nodesCodes, DateTime startDate, DateTime endDate)
         {
             return WithMinutes(GetDataTable(TaskWorkSelect + "AND tmm.idEmployees IN (" + InList(nodesCodes) + ") AND tmm.startDate BETWEEN @Start AND @End ORDER BY e.number, tmm.startDate",
-                new { Start = p2, End = p3 }));
+                new { Start = startDate, End = endDate }));
         }
 
         /// <summary>The employee's running work, and the machines' he started, to close on his clocking.</summary>
@@ -262,11 +262,11 @@ namespace DataLayer
                 new { IdEmployees = G(idEmployees), IdTask = G(idTaskManagement) });
         }
 
-        /// <summary>The last p1 time clockings of the interval that carry no task yet, newest first.</summary>
-        public DataTable GetLastMovimentsExclusiveOfTaskdevices(int p1, DateTime p2, DateTime movementDate)
+        /// <summary>The last maxRows time clockings of the interval that carry no task yet, newest first.</summary>
+        public DataTable GetLastMovimentsExclusiveOfTaskdevices(int maxRows, DateTime startDate, DateTime movementDate)
         {
             return Take(GetDataTable(MovementSelect + "AND m.isTimeMoviment = 1 AND (m.workCode IS NULL OR m.workCode = '' OR m.workCode = '0') AND m.date BETWEEN @Start AND @End ORDER BY m.date DESC",
-                new { Start = p2, End = movementDate }), p1);
+                new { Start = startDate, End = movementDate }), maxRows);
         }
 
         public DataTable getMachineById(string idMachines)
@@ -275,12 +275,12 @@ namespace DataLayer
         }
 
         /// <summary>The active machines of the sector not working on any task now.</summary>
-        public DataTable GetMachinesBySectorAvailable(string p1)
+        public DataTable GetMachinesBySectorAvailable(string idSectors)
         {
             return GetDataTable(@"SELECT mc.* FROM Machines mc INNER JOIN SectorsMachines sm ON sm.idMachines = mc.idMachines AND sm.deletedAt IS NULL
                 WHERE mc.deletedAt IS NULL AND mc.active = 1 AND sm.idSectors = @IdSectors
                 AND mc.idMachines NOT IN (SELECT tmm.idMachines FROM TaskManagementEmployeesOrMachinesMovements tmm WHERE tmm.deletedAt IS NULL AND tmm.done = 0 AND tmm.idMachines IS NOT NULL)
-                ORDER BY mc.name", new { IdSectors = G(p1) });
+                ORDER BY mc.name", new { IdSectors = G(idSectors) });
         }
 
         /// <summary>The machines in no sector but this one.</summary>
@@ -291,25 +291,25 @@ namespace DataLayer
                 new { IdSectors = G(idSectors) });
         }
 
-        /// <summary>The machines the employee started on the task (p2) in the sector (p3) that are on a break.</summary>
-        public DataTable GetMachinesOnBreakByEmployees(string idEmployees, string p2, string p3)
+        /// <summary>The machines the employee started on the task (idTaskManagement) in the sector (idSectors) that are on a break.</summary>
+        public DataTable GetMachinesOnBreakByEmployees(string idEmployees, string idTaskManagement, string idSectors)
         {
             return GetDataTable(TaskWorkSelect + @"AND tmm.idMachines IS NOT NULL AND tmm.done = 0 AND tmm.onBreak = 1 AND tmm.idEmployeesThatStarted = @IdEmployees
-                AND tmm.idTaskManagement = @IdTask AND tmm.idSectors = @IdSectors", new { IdEmployees = G(idEmployees), IdTask = G(p2), IdSectors = G(p3) });
+                AND tmm.idTaskManagement = @IdTask AND tmm.idSectors = @IdSectors", new { IdEmployees = G(idEmployees), IdTask = G(idTaskManagement), IdSectors = G(idSectors) });
         }
 
         /// <summary>The machine's work on tasks started in the interval, with minutes and cost.</summary>
-        public DataTable GetMachinesSector(string idMachine, DateTime startDate, DateTime p3)
+        public DataTable GetMachinesSector(string idMachine, DateTime startDate, DateTime endDate)
         {
             return WithMinutes(GetDataTable(TaskWorkSelect + "AND tmm.idMachines = @IdMachines AND tmm.startDate BETWEEN @Start AND @End ORDER BY tmm.startDate",
-                new { IdMachines = G(idMachine), Start = startDate, End = p3 }));
+                new { IdMachines = G(idMachine), Start = startDate, End = endDate }));
         }
 
-        /// <summary>The machines the employee started on the task (p2) in the sector (p3) that are still running.</summary>
-        public DataTable GetMachinesStartedByEmployees(string idEmployees, string p2, string p3)
+        /// <summary>The machines the employee started on the task (idTaskManagement) in the sector (idSectors) that are still running.</summary>
+        public DataTable GetMachinesStartedByEmployees(string idEmployees, string idTaskManagement, string idSectors)
         {
             return GetDataTable(TaskWorkSelect + @"AND tmm.idMachines IS NOT NULL AND tmm.done = 0 AND tmm.onBreak = 0 AND tmm.idEmployeesThatStarted = @IdEmployees
-                AND tmm.idTaskManagement = @IdTask AND tmm.idSectors = @IdSectors", new { IdEmployees = G(idEmployees), IdTask = G(p2), IdSectors = G(p3) });
+                AND tmm.idTaskManagement = @IdTask AND tmm.idSectors = @IdSectors", new { IdEmployees = G(idEmployees), IdTask = G(idTaskManagement), IdSectors = G(idSectors) });
         }
 
         /// <summary>The sectors: those of the machine, the one numbered, or all (number &lt;= 0).</summary>
@@ -360,10 +360,10 @@ namespace DataLayer
         }
 
         /// <summary>The minutes worked per sector (quoted id list) in the interval; p4 counts the machines' work too.</summary>
-        public DataTable GetSectorTime(string nodesCodes, DateTime p2, DateTime p3, bool p4)
+        public DataTable GetSectorTime(string nodesCodes, DateTime startDate, DateTime endDate, bool p4)
         {
             DataTable work = WithMinutes(GetDataTable(TaskWorkSelect + "AND tmm.idSectors IN (" + InList(nodesCodes) + ") AND tmm.startDate BETWEEN @Start AND @End" +
-                (p4 ? "" : " AND tmm.idEmployees IS NOT NULL"), new { Start = p2, End = p3 }));
+                (p4 ? "" : " AND tmm.idEmployees IS NOT NULL"), new { Start = startDate, End = endDate }));
             DataTable result = new DataTable();
             result.Columns.Add("idSectors", typeof(string));
             result.Columns.Add("name", typeof(string));
@@ -381,11 +381,11 @@ namespace DataLayer
         }
 
         /// <summary>The work in the interval on the tasks, sectors or employees chosen (one quoted id list), with minutes and cost.</summary>
-        public DataTable GetTaskDetailsWithSectors(string nodesCodes, DateTime p2, DateTime p3)
+        public DataTable GetTaskDetailsWithSectors(string nodesCodes, DateTime startDate, DateTime endDate)
         {
             string ids = InList(nodesCodes);
             return WithMinutes(GetDataTable(TaskWorkSelect + "AND (tmm.idTaskManagement IN (" + ids + ") OR tmm.idSectors IN (" + ids + ") OR tmm.idEmployees IN (" + ids + @"))
-                AND tmm.startDate BETWEEN @Start AND @End ORDER BY tm.code, s.number, tmm.startDate", new { Start = p2, End = p3 }));
+                AND tmm.startDate BETWEEN @Start AND @End ORDER BY tm.code, s.number, tmm.startDate", new { Start = startDate, End = endDate }));
         }
 
         public DataTable getTaskManagementByBarcodeNumber(string taskNumber)
@@ -496,10 +496,10 @@ namespace DataLayer
         }
 
         /// <summary>
-        /// The work in the sector p1 of the departments' (list) or the listed employees (id = the work), with
+        /// The work in the sector idSectors of the departments' (list) or the listed employees (id = the work), with
         /// the task; p4 also the finished work, p5 also the tasks done in the sector.
         /// </summary>
-        public DataTable GetTaskManagementSectorsGridInformation(string p1, string idDepartment, string idEmployees, bool p4, bool p5)
+        public DataTable GetTaskManagementSectorsGridInformation(string idSectors, string idDepartment, string idEmployees, bool p4, bool p5)
         {
             string sql = TaskWorkSelect.Replace("SELECT tmm.*", "SELECT tmm.idTaskManagementEmployeesOrMachinesMovements AS id, tmm.*, tms.done AS sectorDone")
                 .Replace("LEFT JOIN Sectors s", "LEFT JOIN TaskManagementSectors tms ON tms.idTaskManagement = tmm.idTaskManagement AND tms.idSectors = tmm.idSectors AND tms.deletedAt IS NULL LEFT JOIN Sectors s") +
@@ -512,7 +512,7 @@ namespace DataLayer
                 sql += " AND tmm.done = 0";
             if (!p5)
                 sql += " AND (tms.done IS NULL OR tms.done = 0)";
-            return WithMinutes(GetDataTable(sql + " ORDER BY tmm.startDate", new { IdSectors = G(p1), IdDepartment = G(idDepartment) }));
+            return WithMinutes(GetDataTable(sql + " ORDER BY tmm.startDate", new { IdSectors = G(idSectors), IdDepartment = G(idDepartment) }));
         }
 
         /// <summary>The tasks with finished work to validate: p1 also the approved work, p2 also the running work; hasTasksToApprove while some work waits.</summary>
@@ -524,19 +524,19 @@ namespace DataLayer
                 (p1 ? "" : " AND tmm.approved = 0") + (p2 ? "" : " AND tmm.done = 1") + ") ORDER BY tm.code");
         }
 
-        /// <summary>The task readings of the card readers not yet handled (imported below p1), of the reader p2 ("" = all).</summary>
-        public DataTable GetTaskMoviments(int p1, string p2)
+        /// <summary>The task readings of the card readers not yet handled (imported below the imported given), of the reader ip ("" = all).</summary>
+        public DataTable GetTaskMoviments(int imported, string ip)
         {
             return GetDataTable("SELECT * FROM TaskManagementMoviments WHERE deletedAt IS NULL AND (imported IS NULL OR imported < @Imported)" +
-                (string.IsNullOrEmpty(p2) ? "" : " AND ip = @Ip") + " ORDER BY date", new { Imported = p1, Ip = p2 });
+                (string.IsNullOrEmpty(ip) ? "" : " AND ip = @Ip") + " ORDER BY date", new { Imported = imported, Ip = ip });
         }
 
         /// <summary>The open tasks that go through the sector.</summary>
-        public DataTable GetTasksInSector(string p1)
+        public DataTable GetTasksInSector(string idSectors)
         {
             return GetDataTable(@"SELECT tm.idTaskManagement, tm.code, tm.name, tms.orderSectors FROM TaskManagementSectors tms
                 INNER JOIN TaskManagement tm ON tm.idTaskManagement = tms.idTaskManagement AND tm.deletedAt IS NULL AND tm.active = 1
-                WHERE tms.deletedAt IS NULL AND tms.done = 0 AND tms.idSectors = @IdSectors ORDER BY tm.code", new { IdSectors = G(p1) });
+                WHERE tms.deletedAt IS NULL AND tms.done = 0 AND tms.idSectors = @IdSectors ORDER BY tm.code", new { IdSectors = G(idSectors) });
         }
 
         /// <summary>The sectors the user is given (idSectors, name …).</summary>
@@ -554,33 +554,33 @@ namespace DataLayer
         }
 
         /// <summary>
-        /// Records work on the task p1 by the employee (idEmployees) or the machine (p3) in the sector
-        /// p4, from p7 to p8; p9 done ("true"), p10 approved, p11 on break, then the extra, break and
+        /// Records work on the task idTaskManagement by the employee (idEmployees) or the machine (idMachines) in the sector
+        /// idSectors, from startDate to endDate; done ("true"), approved, onBreak, then the extra, break and
         /// drive hours and the observations.
         /// </summary>
-        public void InsertTaskManagementEmployeesOrMachinesMovements(string p1, string idEmployees, string p3, string p4, string idEmployeesThatStarted, string idEmployeesThatFinished, DateTime p7, DateTime p8, string p9, bool p10, bool p11, DateTime extraHours, DateTime breakHours, DateTime driveHours, string p15)
+        public void InsertTaskManagementEmployeesOrMachinesMovements(string idTaskManagement, string idEmployees, string idMachines, string idSectors, string idEmployeesThatStarted, string idEmployeesThatFinished, DateTime startDate, DateTime endDate, string done, bool approved, bool onBreak, DateTime extraHours, DateTime breakHours, DateTime driveHours, string observations)
         {
             Execute(@"INSERT INTO TaskManagementEmployeesOrMachinesMovements (idTaskManagementEmployeesOrMachinesMovements, idTaskManagement, idEmployees, idMachines, idSectors,
                 idEmployeesThatStarted, idEmployeesThatFinished, startDate, endDate, done, approved, onBreak, extraHours, breakHours, driveHours, observations, createdAt)
                 VALUES (@Id, @IdTask, @IdEmployees, @IdMachines, @IdSectors, @Started, @Finished, @Start, @End, @Done, @Approved, @OnBreak, @Extra, @Break, @Drive, @Observations, @Now)",
-                new { Id = Guid.NewGuid(), IdTask = G(p1), IdEmployees = GOrNull(idEmployees), IdMachines = GOrNull(p3), IdSectors = G(p4), Started = GOrNull(idEmployeesThatStarted), Finished = GOrNull(idEmployeesThatFinished), Start = p7, End = p8,
-                    Done = string.Equals(p9, "true", StringComparison.OrdinalIgnoreCase), Approved = p10, OnBreak = p11, Extra = extraHours, Break = breakHours, Drive = driveHours, Observations = p15 ?? "", Now = DateTime.Now });
+                new { Id = Guid.NewGuid(), IdTask = G(idTaskManagement), IdEmployees = GOrNull(idEmployees), IdMachines = GOrNull(idMachines), IdSectors = G(idSectors), Started = GOrNull(idEmployeesThatStarted), Finished = GOrNull(idEmployeesThatFinished), Start = startDate, End = endDate,
+                    Done = string.Equals(done, "true", StringComparison.OrdinalIgnoreCase), Approved = approved, OnBreak = onBreak, Extra = extraHours, Break = breakHours, Drive = driveHours, Observations = observations ?? "", Now = DateTime.Now });
         }
 
         /// <summary>
-        /// Starts work (p1 "-1") or rewrites it: task p2, employee, machine p4, sector p5, started and
-        /// finished by, from startDate to endDate, p10 done ("true"), on break, approved, the extra, break and
+        /// Starts work (idTaskManagementEmployeesOrMachinesMovements "-1") or rewrites it: task idTaskManagement, employee, machine idMachines, sector idSectors, started and
+        /// finished by, from startDate to endDate, done ("true"), on break, approved, the extra, break and
         /// drive hours and the observations.
         /// </summary>
-        public void NewOrUpdateTaskManagementMoviment(string p1, string p2, string idEmployees, string p4, string p5, string idEmployeesThatStarted, string idEmployeesThatFinished, DateTime startDate, DateTime endDate, string p10, bool onBreak, object needTaskManagementSectorsMovementsApproval, DateTime p13, DateTime p14, DateTime p15, string p16)
+        public void NewOrUpdateTaskManagementMoviment(string idTaskManagementEmployeesOrMachinesMovements, string idTaskManagement, string idEmployees, string idMachines, string idSectors, string idEmployeesThatStarted, string idEmployeesThatFinished, DateTime startDate, DateTime endDate, string done, bool onBreak, object needTaskManagementSectorsMovementsApproval, DateTime extraHours, DateTime breakHours, DateTime driveHours, string observations)
         {
             var param = new
             {
-                Id = p1 == "-1" ? Guid.NewGuid() : G(p1), IdTask = G(p2), IdEmployees = GOrNull(idEmployees), IdMachines = GOrNull(p4), IdSectors = G(p5), Started = GOrNull(idEmployeesThatStarted), Finished = GOrNull(idEmployeesThatFinished),
-                Start = startDate, End = endDate, Done = string.Equals(p10, "true", StringComparison.OrdinalIgnoreCase), OnBreak = onBreak, Approved = Convert.ToBoolean(needTaskManagementSectorsMovementsApproval),
-                Extra = p13, Break = p14, Drive = p15, Observations = p16 ?? "", Now = DateTime.Now
+                Id = idTaskManagementEmployeesOrMachinesMovements == "-1" ? Guid.NewGuid() : G(idTaskManagementEmployeesOrMachinesMovements), IdTask = G(idTaskManagement), IdEmployees = GOrNull(idEmployees), IdMachines = GOrNull(idMachines), IdSectors = G(idSectors), Started = GOrNull(idEmployeesThatStarted), Finished = GOrNull(idEmployeesThatFinished),
+                Start = startDate, End = endDate, Done = string.Equals(done, "true", StringComparison.OrdinalIgnoreCase), OnBreak = onBreak, Approved = Convert.ToBoolean(needTaskManagementSectorsMovementsApproval),
+                Extra = extraHours, Break = breakHours, Drive = driveHours, Observations = observations ?? "", Now = DateTime.Now
             };
-            if (p1 == "-1")
+            if (idTaskManagementEmployeesOrMachinesMovements == "-1")
                 Execute(@"INSERT INTO TaskManagementEmployeesOrMachinesMovements (idTaskManagementEmployeesOrMachinesMovements, idTaskManagement, idEmployees, idMachines, idSectors,
                     idEmployeesThatStarted, idEmployeesThatFinished, startDate, endDate, done, onBreak, approved, extraHours, breakHours, driveHours, observations, createdAt)
                     VALUES (@Id, @IdTask, @IdEmployees, @IdMachines, @IdSectors, @Started, @Finished, @Start, @End, @Done, @OnBreak, @Approved, @Extra, @Break, @Drive, @Observations, @Now)", param);
@@ -592,35 +592,35 @@ namespace DataLayer
         }
 
         /// <summary>Rows changed, -1 on failure.</summary>
-        public int UpdateSectorsActiveState(string idSector, bool p2)
+        public int UpdateSectorsActiveState(string idSector, bool active)
         {
-            return Execute("UPDATE Sectors SET active = @Active, updatedAt = @Now WHERE idSectors = @Id", new { Active = p2, Now = DateTime.Now, Id = G(idSector) });
+            return Execute("UPDATE Sectors SET active = @Active, updatedAt = @Now WHERE idSectors = @Id", new { Active = active, Now = DateTime.Now, Id = G(idSector) });
         }
 
-        public void UpdateTaskManagementEmployeesOrMachinesMovementsApproved(string commandArgument, bool p2)
+        public void UpdateTaskManagementEmployeesOrMachinesMovementsApproved(string commandArgument, bool approved)
         {
             Execute("UPDATE TaskManagementEmployeesOrMachinesMovements SET approved = @Approved, updatedAt = @Now WHERE idTaskManagementEmployeesOrMachinesMovements = @Id",
-                new { Approved = p2, Now = DateTime.Now, Id = G(commandArgument) });
+                new { Approved = approved, Now = DateTime.Now, Id = G(commandArgument) });
         }
 
-        /// <summary>Ends the work at the date, finished by the employee; p4 is its on-break state after.</summary>
-        public void UpdateTaskManagementEmployeesOrMachinesMovementsDone(string idTaskManagementEmployeesOrMachines, string idEmployees, DateTime now, bool p4)
+        /// <summary>Ends the work at the date, finished by the employee; onBreak is its on-break state after.</summary>
+        public void UpdateTaskManagementEmployeesOrMachinesMovementsDone(string idTaskManagementEmployeesOrMachines, string idEmployees, DateTime now, bool onBreak)
         {
             Execute(@"UPDATE TaskManagementEmployeesOrMachinesMovements SET done = 1, endDate = @End, idEmployeesThatFinished = @Finished, onBreak = @OnBreak, updatedAt = @Now
                 WHERE idTaskManagementEmployeesOrMachinesMovements = @Id",
-                new { End = now, Finished = GOrNull(idEmployees), OnBreak = p4, Now = DateTime.Now, Id = G(idTaskManagementEmployeesOrMachines) });
+                new { End = now, Finished = GOrNull(idEmployees), OnBreak = onBreak, Now = DateTime.Now, Id = G(idTaskManagementEmployeesOrMachines) });
         }
 
-        public void UpdateTaskManagementEmployeesOrMachinesMovementsNormalHours(string p1, DateTime normalHours)
+        public void UpdateTaskManagementEmployeesOrMachinesMovementsNormalHours(string idTaskManagementEmployeesOrMachinesMovements, DateTime normalHours)
         {
             Execute("UPDATE TaskManagementEmployeesOrMachinesMovements SET normalHours = @NormalHours, updatedAt = @Now WHERE idTaskManagementEmployeesOrMachinesMovements = @Id",
-                new { NormalHours = normalHours, Now = DateTime.Now, Id = G(p1) });
+                new { NormalHours = normalHours, Now = DateTime.Now, Id = G(idTaskManagementEmployeesOrMachinesMovements) });
         }
 
-        public void UpdateTaskManagementEmployeesOrMachinesMovementsOnBreak(string p1, bool p2)
+        public void UpdateTaskManagementEmployeesOrMachinesMovementsOnBreak(string idTaskManagementEmployeesOrMachinesMovements, bool onBreak)
         {
             Execute("UPDATE TaskManagementEmployeesOrMachinesMovements SET onBreak = @OnBreak, updatedAt = @Now WHERE idTaskManagementEmployeesOrMachinesMovements = @Id",
-                new { OnBreak = p2, Now = DateTime.Now, Id = G(p1) });
+                new { OnBreak = onBreak, Now = DateTime.Now, Id = G(idTaskManagementEmployeesOrMachinesMovements) });
         }
 
         public void UpdateTaskManagementEmployeesOrMachinesMovementsValidation(string idTaskManagementEmployeesOrMachinesMovements, DateTime startDate, DateTime endDate, DateTime normalHours, DateTime extraHours, DateTime breakHours, DateTime driveHours, string observations, bool approved)
@@ -630,16 +630,16 @@ namespace DataLayer
                 new { Start = startDate, End = endDate, Normal = normalHours, Extra = extraHours, Break = breakHours, Drive = driveHours, Observations = observations, Approved = approved, Now = DateTime.Now, Id = G(idTaskManagementEmployeesOrMachinesMovements) });
         }
 
-        /// <summary>Marks a card reader's task reading handled (p2: 1 done, 2 failed).</summary>
-        public void UpdateTaskManagementMoviments(string idTaskManagementMoviments, int p2)
+        /// <summary>Marks a card reader's task reading handled (imported: 1 done, 2 failed).</summary>
+        public void UpdateTaskManagementMoviments(string idTaskManagementMoviments, int imported)
         {
-            Execute("UPDATE TaskManagementMoviments SET imported = @Imported, updatedAt = @Now WHERE idTaskManagementMoviments = @Id", new { Imported = p2, Now = DateTime.Now, Id = G(idTaskManagementMoviments) });
+            Execute("UPDATE TaskManagementMoviments SET imported = @Imported, updatedAt = @Now WHERE idTaskManagementMoviments = @Id", new { Imported = imported, Now = DateTime.Now, Id = G(idTaskManagementMoviments) });
         }
 
         /// <summary>Sets a task's sector (its TaskManagementSectors id) done or not; rows changed, -1 on failure.</summary>
-        public int UpdateTaskManagementSectorsDone(string p1, bool p2)
+        public int UpdateTaskManagementSectorsDone(string idTaskManagementSectors, bool done)
         {
-            return Execute("UPDATE TaskManagementSectors SET done = @Done, updatedAt = @Now WHERE idTaskManagementSectors = @Id", new { Done = p2, Now = DateTime.Now, Id = G(p1) });
+            return Execute("UPDATE TaskManagementSectors SET done = @Done, updatedAt = @Now WHERE idTaskManagementSectors = @Id", new { Done = done, Now = DateTime.Now, Id = G(idTaskManagementSectors) });
         }
     }
 }
