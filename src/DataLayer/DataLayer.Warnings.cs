@@ -11,19 +11,19 @@ namespace DataLayer
         private const string WarningSelect = @"SELECT w.*, e.name FROM Warnings w LEFT JOIN Employees e ON e.idEmployees = w.idEmployees WHERE w.deletedAt IS NULL ";
 
         /// <summary>Queues an e-mail of an employee's alert (idEmployeesAlerts; all zeros when none).</summary>
-        public void AddAlertsEmail(string p1, string sendtoemail, string strEmployeeEmailSubject, string strEmployeeEmailBody, string p5, bool p6, bool p7, bool p8)
+        public void AddAlertsEmail(string idEmployeesAlerts, string sendtoemail, string strEmployeeEmailSubject, string strEmployeeEmailBody, string attachment, bool sended, bool error, bool mergeEmailsIntoOne)
         {
             Execute(@"INSERT INTO AlertsEmail (idAlertsEmail, idEmployeesAlerts, sendTo, subject, body, attachment, sended, error, mergeEmailsIntoOne, date, createdAt)
                 VALUES (@Id, @IdEmployeesAlerts, @SendTo, @Subject, @Body, @Attachment, @Sended, @Error, @Merge, @Now, @Now)",
-                new { Id = Guid.NewGuid(), IdEmployeesAlerts = G(p1), SendTo = sendtoemail, Subject = strEmployeeEmailSubject, Body = strEmployeeEmailBody, Attachment = p5 ?? "", Sended = p6, Error = p7, Merge = p8, Now = DateTime.Now });
+                new { Id = Guid.NewGuid(), IdEmployeesAlerts = G(idEmployeesAlerts), SendTo = sendtoemail, Subject = strEmployeeEmailSubject, Body = strEmployeeEmailBody, Attachment = attachment ?? "", Sended = sended, Error = error, Merge = mergeEmailsIntoOne, Now = DateTime.Now });
         }
 
         /// <summary>Queues an SMS of an employee's alert.</summary>
-        public void AddAlertsSMS(string p1, string sendtomobile, string strEmployeeEmailBody, bool p4)
+        public void AddAlertsSMS(string idEmployeesAlerts, string sendtomobile, string strEmployeeEmailBody, bool sended)
         {
             Execute(@"INSERT INTO AlertsSMS (idAlertsSMS, idEmployeesAlerts, sendTo, message, sended, date, createdAt)
                 VALUES (@Id, @IdEmployeesAlerts, @SendTo, @Message, @Sended, @Now, @Now)",
-                new { Id = Guid.NewGuid(), IdEmployeesAlerts = G(p1), SendTo = sendtomobile, Message = strEmployeeEmailBody, Sended = p4, Now = DateTime.Now });
+                new { Id = Guid.NewGuid(), IdEmployeesAlerts = G(idEmployeesAlerts), SendTo = sendtomobile, Message = strEmployeeEmailBody, Sended = sended, Now = DateTime.Now });
         }
 
         /// <summary>Puts a message in the employee's mailbox; sendEmail marks it to be mailed too.</summary>
@@ -34,21 +34,21 @@ namespace DataLayer
                 new { Id = Guid.NewGuid(), IdEmployees = G(idEmployee), IdAlertsType = GOrNull(idAlertsType), Date = occurrenceDate, Message = message, SendEmail = sendEmail, Now = DateTime.Now });
         }
 
-        /// <summary>A news item shown from p4 to p5; its id, "-1" on failure.</summary>
-        public string addNews(string p1, string html, string p3, DateTime p4, DateTime p5)
+        /// <summary>A news item shown from start to stop; its id, "-1" on failure.</summary>
+        public string addNews(string name, string html, string idNewsType, DateTime start, DateTime stop)
         {
             Guid id = Guid.NewGuid();
             int result = Execute("INSERT INTO News (idNews, name, description, idNewsType, start, stop, createdAt) VALUES (@Id, @Name, @Description, @IdNewsType, @Start, @Stop, @Now)",
-                new { Id = id, Name = p1, Description = html, IdNewsType = GOrNull(p3), Start = p4, Stop = p5, Now = DateTime.Now });
+                new { Id = id, Name = name, Description = html, IdNewsType = GOrNull(idNewsType), Start = start, Stop = stop, Now = DateTime.Now });
             return result > 0 ? id.ToString() : "-1";
         }
 
         /// <summary>Adds the alarm (idAlarm "-1") or rewrites it; its id, "-1" on failure.</summary>
-        public string AddOrUpdateAlarm(string idAlarm, string p2, string p3, DateTime p4, int p5, int p6, string daysChecked, int p8, bool p9, string devices, int p11)
+        public string AddOrUpdateAlarm(string idAlarm, string name, string time, DateTime date, int active, int repeat, string daysChecked, int secondsToPlay, bool allDevices, string devices, int relay)
         {
             bool add = idAlarm == "-1";
             Guid id = add ? Guid.NewGuid() : G(idAlarm);
-            var param = new { Id = id, Name = p2, Time = p3, Date = p4, Active = p5, Repeat = p6, DaysToRepeat = daysChecked, SecondsToPlay = p8, AllDevices = p9, Devices = devices, Relay = p11, Now = DateTime.Now };
+            var param = new { Id = id, Name = name, Time = time, Date = date, Active = active, Repeat = repeat, DaysToRepeat = daysChecked, SecondsToPlay = secondsToPlay, AllDevices = allDevices, Devices = devices, Relay = relay, Now = DateTime.Now };
             int result = add
                 ? Execute(@"INSERT INTO Alarms (idAlarms, name, time, date, active, repeat, daysToRepeat, secondsToPlay, allDevices, devices, relay, createdAt)
                     VALUES (@Id, @Name, @Time, @Date, @Active, @Repeat, @DaysToRepeat, @SecondsToPlay, @AllDevices, @Devices, @Relay, @Now)", param)
@@ -58,11 +58,11 @@ namespace DataLayer
         }
 
         /// <summary>Attaches a document to the warning, with one read/download row per employee (column idEmployees).</summary>
-        public void addWarningsDocuments(string p1, byte[] bytes, string idWarning, DataTable dtEmployees)
+        public void addWarningsDocuments(string documentName, byte[] bytes, string idWarning, DataTable dtEmployees)
         {
             Guid idDocument = Guid.NewGuid();
             if (Execute("INSERT INTO WarningsDocuments (idWarningsDocuments, idWarnings, documentBytes, documentName, createdAt) VALUES (@Id, @IdWarnings, @Bytes, @Name, @Now)",
-                new { Id = idDocument, IdWarnings = G(idWarning), Bytes = bytes, Name = p1, Now = DateTime.Now }) <= 0 || dtEmployees == null)
+                new { Id = idDocument, IdWarnings = G(idWarning), Bytes = bytes, Name = documentName, Now = DateTime.Now }) <= 0 || dtEmployees == null)
                 return;
             foreach (DataRow row in dtEmployees.Rows)
                 Execute(@"INSERT INTO WarningsDocumentsEmployees (idWarningsDocumentsEmployees, idWarningsDocuments, idEmployees, readed, downloaded, createdAt)
@@ -71,10 +71,10 @@ namespace DataLayer
         }
 
         /// <summary>0 on success, -1 on failure.</summary>
-        public int changeNews(string idNews, string p2, string html, string p4, DateTime p5, DateTime p6)
+        public int changeNews(string idNews, string name, string html, string idNewsType, DateTime start, DateTime stop)
         {
             return ZeroOrFail(Execute("UPDATE News SET name = @Name, description = @Description, idNewsType = @IdNewsType, start = @Start, stop = @Stop, updatedAt = @Now WHERE idNews = @Id",
-                new { Name = p2, Description = html, IdNewsType = GOrNull(p4), Start = p5, Stop = p6, Now = DateTime.Now, Id = G(idNews) }));
+                new { Name = name, Description = html, IdNewsType = GOrNull(idNewsType), Start = start, Stop = stop, Now = DateTime.Now, Id = G(idNews) }));
         }
 
         /// <summary>0 on success, -1 on failure.</summary>
@@ -115,14 +115,14 @@ namespace DataLayer
         }
 
         /// <summary>The alert e-mails queued for the employees (quoted id list) in the interval.</summary>
-        public DataTable GetEmailsSentByEmployeesAndDate(string listEmployees, DateTime p2, DateTime p3)
+        public DataTable GetEmailsSentByEmployeesAndDate(string listEmployees, DateTime startDate, DateTime endDate)
         {
             return GetDataTable(@"SELECT ae.*, e.idEmployees, e.number, e.name
                 FROM AlertsEmail ae
                 INNER JOIN EmployeesAlerts ea ON ea.idEmployeesAlerts = ae.idEmployeesAlerts
                 INNER JOIN Employees e ON e.idEmployees = ea.idEmployees
                 WHERE ae.deletedAt IS NULL AND ae.date BETWEEN @Start AND @End AND e.idEmployees IN (" + InList(listEmployees) + @")
-                ORDER BY ae.date, e.number", new { Start = p2, End = p3 });
+                ORDER BY ae.date, e.number", new { Start = startDate, End = endDate });
         }
 
         /// <summary>The active alerts of the type the employee is given, with the alert's settings and templates.</summary>
@@ -171,21 +171,21 @@ namespace DataLayer
             return GetDataTable(WarningSelect + "AND w.idWarnings = @Id", new { Id = G(id) });
         }
 
-        /// <summary>The last p2 warnings published by the date.</summary>
-        public DataTable GetWarningsByDate(DateTime now, int p2)
+        /// <summary>The last maxRows warnings published by the date.</summary>
+        public DataTable GetWarningsByDate(DateTime now, int maxRows)
         {
-            return Take(GetDataTable(WarningSelect + "AND w.publishDate <= @Now ORDER BY w.publishDate DESC", new { Now = now }), p2);
+            return Take(GetDataTable(WarningSelect + "AND w.publishDate <= @Now ORDER BY w.publishDate DESC", new { Now = now }), maxRows);
         }
 
-        /// <summary>The last p3 warnings published by the date to the employee, with its reading (idEmployeeWarnings, readed).</summary>
-        public DataTable GetWarningsByDateAndEmployee(DateTime now, string idEmployees, int p3)
+        /// <summary>The last maxRows warnings published by the date to the employee, with its reading (idEmployeeWarnings, readed).</summary>
+        public DataTable GetWarningsByDateAndEmployee(DateTime now, string idEmployees, int maxRows)
         {
             return Take(GetDataTable(@"SELECT w.*, e.name, ew.idEmployeesWarnings AS idEmployeeWarnings, ew.readed
                 FROM Warnings w
                 INNER JOIN EmployeesWarnings ew ON ew.idWarnings = w.idWarnings AND ew.deletedAt IS NULL
                 LEFT JOIN Employees e ON e.idEmployees = w.idEmployees
                 WHERE w.deletedAt IS NULL AND w.publishDate <= @Now AND ew.idEmployees = @IdEmployees ORDER BY w.publishDate DESC",
-                new { Now = now, IdEmployees = G(idEmployees) }), p3);
+                new { Now = now, IdEmployees = G(idEmployees) }), maxRows);
         }
 
         /// <summary>The warnings the employee wrote.</summary>
@@ -219,7 +219,7 @@ namespace DataLayer
         /// Who read and downloaded the documents of the warnings (quoted id list), for the employees
         /// (quoted id list), of the warnings published in the interval.
         /// </summary>
-        public DataTable GetWarningsDocumentsEmployeesByWarnings(string idWarnings, string employeeList, DateTime p3, DateTime p4)
+        public DataTable GetWarningsDocumentsEmployeesByWarnings(string idWarnings, string employeeList, DateTime startDate, DateTime endDate)
         {
             return GetDataTable(@"SELECT wde.idWarningsDocumentsEmployees AS id, wde.readed, wde.readDate, wde.downloaded, wde.downloaded AS download, wde.downloadDate,
                 w.idWarnings, w.title, w.publishDate, wd.documentName, e.idEmployees, e.number, e.name
@@ -229,7 +229,7 @@ namespace DataLayer
                 INNER JOIN Employees e ON e.idEmployees = wde.idEmployees
                 WHERE wde.deletedAt IS NULL AND w.idWarnings IN (" + InList(idWarnings) + ") AND e.idEmployees IN (" + InList(employeeList) + @")
                 AND w.publishDate BETWEEN @Start AND @End ORDER BY w.publishDate, wd.documentName, e.number",
-                new { Start = p3, End = p4 });
+                new { Start = startDate, End = endDate });
         }
 
         /// <summary>Adds the employees (column idEmployees) to the warning, the ones it has already kept.</summary>
@@ -247,12 +247,12 @@ namespace DataLayer
             }
         }
 
-        /// <summary>A warning written by idEmployees, published on p3, sent to the employees; its id, "-1" on failure.</summary>
-        public string InsertWarningAndEmployeeDeps(object p1, object p2, DateTime p3, DateTime now, DataTable dtEmployees, string idEmployees)
+        /// <summary>A warning written by idEmployees, published on publishDate, sent to the employees; its id, "-1" on failure.</summary>
+        public string InsertWarningAndEmployeeDeps(object title, object description, DateTime publishDate, DateTime now, DataTable dtEmployees, string idEmployees)
         {
             Guid id = Guid.NewGuid();
             if (Execute("INSERT INTO Warnings (idWarnings, title, description, publishDate, idEmployees, createdAt) VALUES (@Id, @Title, @Description, @PublishDate, @IdEmployees, @Now)",
-                new { Id = id, Title = Convert.ToString(p1), Description = Convert.ToString(p2), PublishDate = p3, IdEmployees = GOrNull(idEmployees), Now = now }) <= 0)
+                new { Id = id, Title = Convert.ToString(title), Description = Convert.ToString(description), PublishDate = publishDate, IdEmployees = GOrNull(idEmployees), Now = now }) <= 0)
                 return "-1";
             AddWarningEmployees(id, dtEmployees, new HashSet<Guid>());
             return id.ToString();
@@ -267,11 +267,11 @@ namespace DataLayer
         /// Rewrites the warning and sends it to exactly the employees of the table (the ones kept keep
         /// their reading); -1 on failure.
         /// </summary>
-        public int UpdateWarningDeps(string idWarning, object p2, object p3, DateTime p4, DataTable dtEmployees)
+        public int UpdateWarningDeps(string idWarning, object title, object description, DateTime publishDate, DataTable dtEmployees)
         {
             Guid id = G(idWarning);
             int result = Execute("UPDATE Warnings SET title = @Title, description = @Description, publishDate = @PublishDate, updatedAt = @Now WHERE idWarnings = @Id",
-                new { Title = Convert.ToString(p2), Description = Convert.ToString(p3), PublishDate = p4, Now = DateTime.Now, Id = id });
+                new { Title = Convert.ToString(title), Description = Convert.ToString(description), PublishDate = publishDate, Now = DateTime.Now, Id = id });
             if (result < 0)
                 return -1;
             var wanted = new HashSet<Guid>(dtEmployees == null ? new Guid[0] : dtEmployees.Rows.Cast<DataRow>().Select(r => G(r["idEmployees"].ToString())));
