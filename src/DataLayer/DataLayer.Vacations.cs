@@ -231,17 +231,17 @@ namespace DataLayer
                 new { IdEmployee = G(idEmployee), Year = year });
         }
 
-        public void AddVacationsResume(string idEmployee, int year, double total, int used, double older, string p6, string notes, bool olderApproved)
+        public void AddVacationsResume(string idEmployee, int year, double total, int used, double older, string code, string notes, bool olderApproved)
         {
             Execute(@"INSERT INTO VacationsResume (idVacationsResume, idEmployee, year, total, used, older, olderApproved, code, notes, manualyClassified, createdAt)
                 VALUES (@Id, @IdEmployee, @Year, @Total, @Used, @Older, @OlderApproved, @Code, @Notes, 0, @Now)",
-                new { Id = Guid.NewGuid(), IdEmployee = G(idEmployee), Year = year, Total = total, Used = (double)used, Older = older, OlderApproved = olderApproved, Code = p6 ?? "", Notes = notes ?? "", Now = DateTime.Now });
+                new { Id = Guid.NewGuid(), IdEmployee = G(idEmployee), Year = year, Total = total, Used = (double)used, Older = older, OlderApproved = olderApproved, Code = code ?? "", Notes = notes ?? "", Now = DateTime.Now });
         }
 
-        public void UpdateVacationsResume(string idVacationsResume, string idEmployee, int year, double total, double used, double older, string p7, string notes)
+        public void UpdateVacationsResume(string idVacationsResume, string idEmployee, int year, double total, double used, double older, string code, string notes)
         {
             Execute("UPDATE VacationsResume SET idEmployee = @IdEmployee, year = @Year, total = @Total, used = @Used, older = @Older, code = @Code, notes = @Notes, updatedAt = @Now WHERE idVacationsResume = @Id",
-                new { IdEmployee = G(idEmployee), Year = year, Total = total, Used = used, Older = older, Code = p7 ?? "", Notes = notes ?? "", Now = DateTime.Now, Id = G(idVacationsResume) });
+                new { IdEmployee = G(idEmployee), Year = year, Total = total, Used = used, Older = older, Code = code ?? "", Notes = notes ?? "", Now = DateTime.Now, Id = G(idVacationsResume) });
         }
 
         public void UpdateVacationsResumeOlderApproved(string idVacationsResume, bool approved)
