@@ -52,10 +52,10 @@ namespace DataLayer
         }
 
         /// <summary>A plate of the plate type; 0 on success, -1 on failure.</summary>
-        public int AddCanteenPlates(string idDepartment, string name)
+        public int AddCanteenPlates(string idCanteenPlatesType, string name)
         {
             return ZeroOrFail(Execute("INSERT INTO CanteenPlates (idCanteenPlates, idCanteenPlatesType, name, createdAt) VALUES (@Id, @IdType, @Name, @Now)",
-                new { Id = Guid.NewGuid(), IdType = GOrNull(idDepartment), Name = name, Now = DateTime.Now }));
+                new { Id = Guid.NewGuid(), IdType = GOrNull(idCanteenPlatesType), Name = name, Now = DateTime.Now }));
         }
 
         /// <summary>A plate type under idFather; 0 on success, -1 on failure.</summary>
@@ -107,10 +107,10 @@ namespace DataLayer
         }
 
         /// <summary>Rows changed, -1 on failure.</summary>
-        public int EditCanteenPlates(string id, string idDepartment, string name)
+        public int EditCanteenPlates(string id, string idCanteenPlatesType, string name)
         {
             return Execute("UPDATE CanteenPlates SET idCanteenPlatesType = @IdType, name = @Name, updatedAt = @Now WHERE idCanteenPlates = @Id",
-                new { IdType = GOrNull(idDepartment), Name = name, Now = DateTime.Now, Id = G(id) });
+                new { IdType = GOrNull(idCanteenPlatesType), Name = name, Now = DateTime.Now, Id = G(id) });
         }
 
         /// <summary>Rows changed, -1 on failure.</summary>
