@@ -524,7 +524,7 @@ namespace DataLayer
                 (p1 ? "" : " AND tmm.approved = 0") + (p2 ? "" : " AND tmm.done = 1") + ") ORDER BY tm.code");
         }
 
-        /// <summary>The task readings of the card readers not yet handled (imported below the imported given), of the reader ip ("" = all).</summary>
+        /// <summary>The task readings of the card readers not yet handled (imported below the given imported value), of the reader at ip ("" = all).</summary>
         public DataTable GetTaskMoviments(int imported, string ip)
         {
             return GetDataTable("SELECT * FROM TaskManagementMoviments WHERE deletedAt IS NULL AND (imported IS NULL OR imported < @Imported)" +
