@@ -130,6 +130,12 @@ public partial class DepartmentList : BasePageExtended
 
     protected void ButtonSave_Click(object sender, EventArgs e)
     {
+        if (!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalConfigurationsDepartmentsUpdate))
+        {
+            ShowAlertBox(Resx.YouAreNotAllowedToAccessThisPage, "Warning", TimeTrackLogic.Logic.EmployeeDetails.HomeUrl);
+            return;
+        }
+
         Dictionary<Guid, DepartmentDto> editedDictionary = DepartmentsList.ToDictionary(x => x.IdDepartment);
         List<DepartmentDto> forDeletion = TimeTrackLogic.Logic.EmployeeDetails.DepartmentList.Where(o => o.IdDepartment != time.track.logic.Oids.idDepartment && !editedDictionary.ContainsKey(o.IdDepartment)).ToList();
         List<DepartmentDto> forUpdate = TimeTrackLogic.Logic.AuxiliarTables.Departments

@@ -72,6 +72,22 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void DepartmentDeletedInTheListByAUserWithOnlyTheReadRight_IsKept()
+        {
+            var department = new DepartmentDto { Name = NewName("D"), IdFather = Oids.idDepartment };
+            Assert.True(db.AddDepartmentDto(department));
+            var user = NewUser(Oids.idFunctionstimetrackPortalConfigurationsDepartmentsRead);
+            Assert.True(db.AddUserDepartmentDto(new UserDepartmentDto { IdUsers = user.IdUsers, IdDepartment = department.IdDepartment }));
+            var browser = portal.SignedIn(user.Username, "Secret-1");
+            browser.Get("Configurations/DepartmentList.aspx");
+
+            // The row's Delete, then the page's Save, which writes the tree.
+            browser.Post(new Dictionary<string, string> { { "__EVENTARGUMENT", "Delete:" + department.IdDepartment } }, "ASPxTreeList1");
+            browser.Post(new Dictionary<string, string>(), "ButtonSave");
+            Assert.Null(db.GetDepartmentDto(department.IdDepartment).DeletedAt);
+        }
+
+        [Fact]
         public void UserSavedWithoutANewPassword_StillSignsInWithTheOldOne()
         {
             var user = NewUser(Oids.idFunctionstimetrackPortalDashboard);
