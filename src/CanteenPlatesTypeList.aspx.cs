@@ -144,6 +144,12 @@ public partial class CanteenPlatesTypeList : BasePageExtended
     [System.Web.Script.Services.ScriptMethod]
     public static int DeleteDepartment(string id)
     {
+        var timeTrackLogic = (TimeLogic.TimeTrack)System.Web.HttpContext.Current.Session["timeTrackLogic"];
+        if (timeTrackLogic?.Logic?.EmployeeDetails == null)
+        {
+            return 0;
+        }
+
         CanteenPlatesTypeList dep = new CanteenPlatesTypeList();
         return dep.deleteCanteenPlatesType(id);
     }

@@ -162,6 +162,21 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void PlateType_NotDeletedThroughThePageMethodWithoutASignIn()
+        {
+            var dl = new DataLayer.DataLayer("", "", Connection, false);
+            string type = "Sobremesas " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            Assert.Equal(0, dl.AddCanteenPlatesType("f218c7c4-a0dc-44e6-9b59-e14d0fc546f0", type));
+            string key = dl.GetCanteenPlatesType().Rows.Cast<DataRow>().Single(r => r["name"].ToString() == type)["id"].ToString();
+
+            // A browser that opened the sign-in page (which loads the program into its session) and did not sign in.
+            var browser = new Browser(portal.BaseUrl);
+            browser.Get("Common/FormLogin.aspx");
+            browser.PostJson("Canteen/CanteenPlatesTypeList.aspx/DeleteDepartment", "{\"id\":\"" + key + "\"}");
+            Assert.Equal(1, dl.GetCanteenPlatesType(key).Rows.Count);
+        }
+
+        [Fact]
         public void Zone_AreaEnteredByHandSavedWithTheZone()
         {
             string name = "Zona " + Guid.NewGuid().ToString("N").Substring(0, 6);
