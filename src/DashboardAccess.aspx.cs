@@ -253,7 +253,8 @@ public class Common_DashboardAccess : BasePageExtended
     {
         Common_DashboardAccess dash = new Common_DashboardAccess();
 
-        dash.UpdateDocumentoRead(id, 0);
+        if (IsSignedInEmployeesRow("WarningsDocumentsEmployees", "idWarningsDocumentsEmployees", id))
+            dash.UpdateDocumentoRead(id, 0);
 
         return id;
     }
@@ -267,7 +268,8 @@ public class Common_DashboardAccess : BasePageExtended
         Common_DashboardAccess dash = new Common_DashboardAccess();
 
 
-        dash.UpdateDocumentoRead(id, 1);
+        if (IsSignedInEmployeesRow("WarningsDocumentsEmployees", "idWarningsDocumentsEmployees", id))
+            dash.UpdateDocumentoRead(id, 1);
 
         return id;
     }
@@ -278,9 +280,24 @@ public class Common_DashboardAccess : BasePageExtended
         Common_DashboardAccess dash = new Common_DashboardAccess();
 
 
-        dash.UpdateDocumentoRead(id, 2);
+        if (IsSignedInEmployeesRow("EmployeesWarnings", "idEmployeesWarnings", id))
+            dash.UpdateDocumentoRead(id, 2);
 
         return id;
+    }
+
+    /// <summary>
+    /// True when the row of the table (key column keyColumn) is the signed-in employee's: the dashboard
+    /// shows them only their own documents, warnings and mail to mark.
+    /// </summary>
+    private static bool IsSignedInEmployeesRow(string table, string keyColumn, string id)
+    {
+        var timeTrackLogic = (TimeLogic.TimeTrack)System.Web.HttpContext.Current.Session["timeTrackLogic"];
+        Guid idRow;
+        if (timeTrackLogic?.Logic?.EmployeeDetails?.Employee == null || !Guid.TryParse(id, out idRow))
+            return false;
+        return timeTrackLogic.Logic.Database.GenericRepository.QueryScalar<Guid?>("SELECT idEmployees FROM " + table + " WHERE " + keyColumn + " = @Id", new { Id = idRow })
+            == timeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees;
     }
 
     public void UpdateDocumentoRead(string id, int type)
@@ -310,7 +327,8 @@ public class Common_DashboardAccess : BasePageExtended
     {
         Common_DashboardAccess dash = new Common_DashboardAccess();
 
-        dash.UpdateMailBoxReaded(id);
+        if (IsSignedInEmployeesRow("MailBox", "idMailBox", id))
+            dash.UpdateMailBoxReaded(id);
 
         return id;
     }

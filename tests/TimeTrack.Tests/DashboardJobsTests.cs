@@ -186,5 +186,40 @@ namespace TimeTrack.Tests
             warning = Regex.Match(Source(DashboardData(browser, DateTime.Today), "dataSourceWarnings"), "{\"ID\":\"" + idWarning + "\".*?}").Value;
             Assert.Contains("\"warningReadedClass\":\"WarningConfirmReadGreen\"", warning);
         }
+
+        [Fact]
+        public void DashboardAccess_MarksOnlyTheSignedInEmployeesOwnWarningDocumentAndMail()
+        {
+            var ana = MovementPanelsTests.NewEmployee();
+            var rui = MovementPanelsTests.NewEmployee();
+            string login = MovementPanelsTests.NewUser(ana, "Secret-1", ana.Name.ToLowerInvariant()).Username;
+            var to = new DataTable();
+            to.Columns.Add("idEmployees", typeof(string));
+            to.Rows.Add(ana.IdEmployees.ToString());
+            to.Rows.Add(rui.IdEmployees.ToString());
+            string idWarning = dl.InsertWarningAndEmployeeDeps("W", "Body", DateTime.Now.AddMinutes(-1), DateTime.Now, to, Oids.idEmployee.ToString());
+            dl.addWarningsDocuments("doc.txt", new byte[] { 1 }, idWarning, to);
+            string idDocument = dl.getWarningsDocumentsByWarning(idWarning).Rows[0]["idWarningsDocuments"].ToString();
+            Func<EmployeeDto, string> warningOf = e => dl.GetEmployeesByWarning(idWarning).Rows.Cast<DataRow>().Single(r => (Guid)r["idEmployees"] == e.IdEmployees)["idEmployeesWarnings"].ToString();
+            Func<EmployeeDto, DataRow> documentOf = e => dl.GetWarningsDocumentsEmployees(idDocument, e.IdEmployees.ToString()).Rows[0];
+            dl.AddMailBox(rui.IdEmployees.ToString(), "", DateTime.Now, "M", false);
+            string ruiMail = dl.GetMailBox(rui.IdEmployees.ToString(), true).Rows[0]["idMailBox"].ToString();
+
+            var browser = new Browser(portal.BaseUrl);
+            portal.SignIn(browser, login, "Secret-1");
+            foreach (var call in new[] { "WarningReadedClicked:" + warningOf(rui), "WarningReadedClicked:" + warningOf(ana), "DocReadedClicked:" + documentOf(rui)["id"],
+                "DocDownloadClicked:" + documentOf(rui)["id"], "MailApproveClicked:" + ruiMail })
+            {
+                var r = browser.PostJson("Common/DashboardAccess.aspx/" + call.Split(':')[0], "{\"id\":\"" + call.Split(':')[1] + "\"}");
+                Assert.True(r.IsSuccessStatusCode, call);
+            }
+
+            // Ana's own warning is marked read; Rui's warning, document and mail stay as they were.
+            Assert.Equal(1, Convert.ToInt32(dl.GetWarningsByDateAndEmployee(DateTime.Now, ana.IdEmployees.ToString(), -1).Rows.Cast<DataRow>().Single(r => r["idWarnings"].ToString() == idWarning)["readed"]));
+            Assert.Equal(0, Convert.ToInt32(dl.GetWarningsByDateAndEmployee(DateTime.Now, rui.IdEmployees.ToString(), -1).Rows.Cast<DataRow>().Single(r => r["idWarnings"].ToString() == idWarning)["readed"]));
+            Assert.Equal(0, Convert.ToInt32(documentOf(rui)["readed"]));
+            Assert.Equal(0, Convert.ToInt32(documentOf(rui)["downloaded"]));
+            Assert.Equal(0, Convert.ToInt32(dl.GetMailBox(rui.IdEmployees.ToString(), true).Rows[0]["readed"]));
+        }
     }
 }
