@@ -1222,14 +1222,23 @@ public partial class ServiceScales_Scales : BasePageExtended
     [WebMethod]
     public static bool DelAllScalesFromEmployeeDate(string idEmp, DateTime day)
     {
+        if (!HasScalesModule()) return false;
         ServiceScales_Scales itv = new ServiceScales_Scales();
         return itv.DelScale(idEmp, day);
     }
     [WebMethod]
     public static string SetScaleFromEmployeeDate(string indexRow, string indexColumn, string idSchedules)
     {
+        if (!HasScalesModule()) return "-1";
         ServiceScales_Scales itv = new ServiceScales_Scales();
         return itv.SaveScale(indexRow, indexColumn, idSchedules);
+    }
+
+    /// <summary>The page's own access check (Page_Load): a signed-in user, and a cloud installation or the scales module.</summary>
+    private static bool HasScalesModule()
+    {
+        var timeTrackLogic = (TimeLogic.TimeTrack)System.Web.HttpContext.Current.Session["timeTrackLogic"];
+        return timeTrackLogic?.Logic?.EmployeeDetails != null && (timeTrackLogic.IsCloud() || timeTrackLogic.fLicence?.ModuleScalesServices == true);
     }
 
     public string SaveScale(string indexRow, string indexColumn, string idSchedules)

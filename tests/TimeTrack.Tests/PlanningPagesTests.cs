@@ -60,6 +60,21 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void ScalesPageMethod_DeletesNoScaleWithoutItsModule()
+        {
+            var dl = new DataLayer.DataLayer("", "", PortalFixture.Connection, false);
+            var employee = MovementPanelsTests.NewEmployee("Scale ");
+            var day = new DateTime(2027, 3, 10);
+            dl.SetScaleFromEmployeeDate(employee.IdEmployees.ToString(), Oids.idSchedules.ToString(), Guid.NewGuid().ToString(), day);
+
+            var r = portal.SignedIn().PostJson("ServiceScales/Scales.aspx/DelAllScalesFromEmployeeDate", "{\"idEmp\":\"" + employee.IdEmployees + "\",\"day\":\"2027-03-10\"}");
+
+            Assert.True(r.IsSuccessStatusCode);
+            Assert.Equal("{\"d\":false}", r.Content.ReadAsStringAsync().Result);
+            Assert.Single(dl.GetScalesFromEmployeeBetweenDate(employee.IdEmployees.ToString(), day, day.AddDays(1)).Rows);
+        }
+
+        [Fact]
         public void ScheduleChange_RefusedFromItsRowInTheList()
         {
             string connection = PortalFixture.Connection;
