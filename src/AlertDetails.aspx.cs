@@ -668,6 +668,7 @@ public partial class AlertDetails : BasePageExtended
             AlertDtoDetails.IdAlertType == Oids.idAlertsTypeMonthFaults ||
             AlertDtoDetails.IdAlertType == Oids.idAlertsTypeYearExtraHours ||
             AlertDtoDetails.IdAlertType == Oids.idAlertsTypeYearFaults ||
+            AlertDtoDetails.IdAlertType == Oids.idAlertsTypeMonthLate ||
             AlertDtoDetails.IdAlertType == Oids.idAlertsTypeReactivation ||
             AlertDtoDetails.IdAlertType == Oids.idAlertsTypeMonthlyPayment ||
             AlertDtoDetails.IdAlertType == Oids.idAlertsTypeUntrainedDays ||

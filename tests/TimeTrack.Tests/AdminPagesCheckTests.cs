@@ -164,6 +164,22 @@ namespace TimeTrack.Tests
             Assert.True(alert.MergeEmailsIntoOne);
         }
 
+        // A monthly-lates alert keeps the threshold typed in its properties box, as the other threshold types do, and opens with it.
+        [Fact]
+        public void AlertOfMonthlyLatesSaved_KeepsItsThresholdAndOpensWithIt()
+        {
+            MovementPanelsTests.NewEmployee();
+            string name = NewName("AL");
+            var browser = portal.SignedIn();
+            browser.Get("Alerts/AlertDetails.aspx");
+            browser.Post(new Dictionary<string, string> { { "ASPxComboBoxType", Oids.idAlertsTypeMonthLate.ToString() } }, "ASPxComboBoxType");
+            browser.Post(new Dictionary<string, string> { { "ASPxTextBoxName", name }, { "ASPxSpinProperties", "3" } }, "ButtonSave");
+
+            var alert = db.GetAllAlertDto().Single(a => a.Name == name);
+            Assert.Equal("3", alert.Properties);
+            Assert.Matches(@"name=""[^""]*\$ASPxSpinProperties""[^>]*value=""3""", browser.Get("Alerts/AlertDetails.aspx?idAlerts=" + alert.IdAlerts));
+        }
+
         [Fact]
         public void AlarmOpened_ShowsItsDevicesTicked()
         {
