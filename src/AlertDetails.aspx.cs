@@ -866,7 +866,7 @@ public partial class AlertDetails : BasePageExtended
             ASPxTextBoxSubjectSuperior.Text = "Funcionário %employeeName% atingiu o limite de faltas mensais";
             ASPxMemoBodySuperior.Text = "Informamos que o funcionário %employeeName%, com número %employeeNumber% atingiu o limite de faltas mensais estabelecido.";
         }
-        else if (idAlertsType == Oids.idAlertsTypeMonthExtraHours)
+        else if (idAlertsType == Oids.idAlertsTypeLateLimite)
         {
             ASPxCheckBoxSendEmployees.Checked = true;
             ASPxTextBoxSubjectEmployee.Text = "Atingiu o limite de atrasos mensais";
@@ -876,7 +876,7 @@ public partial class AlertDetails : BasePageExtended
             ASPxTextBoxSubjectSuperior.Text = "Funcionário %employeeName% atingiu o limite de atrasos mensais";
             ASPxMemoBodySuperior.Text = "Informamos que o funcionário %employeeName%, com número %employeeNumber% atingiu o limite de atrasos mensais estabelecido.";
         }
-        else if (idAlertsType == Oids.idAlertsTypeLateLimite)
+        else if (idAlertsType == Oids.idAlertsTypeMonthExtraHours)
         {
             ASPxCheckBoxSendEmployees.Checked = true;
             ASPxTextBoxSubjectEmployee.Text = "Atingiu o limite de horas extra mensais";

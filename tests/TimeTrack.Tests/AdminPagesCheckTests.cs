@@ -180,6 +180,18 @@ namespace TimeTrack.Tests
             Assert.Matches(@"name=""[^""]*\$ASPxSpinProperties""[^>]*value=""3""", browser.Get("Alerts/AlertDetails.aspx?idAlerts=" + alert.IdAlerts));
         }
 
+        // A new alert's templates are prefilled with its own type's wording: extra hours for the monthly extra hours, lates for the late limit.
+        [Fact]
+        public void AlertNewOfMonthlyExtraHoursOrLateLimit_IsPrefilledWithItsOwnWording()
+        {
+            var browser = portal.SignedIn();
+            browser.Get("Alerts/AlertDetails.aspx");
+            browser.Post(new Dictionary<string, string> { { "ASPxComboBoxType", Oids.idAlertsTypeMonthExtraHours.ToString() } }, "ASPxComboBoxType");
+            Assert.Contains("Atingiu o limite de horas extra mensais", browser.Html);
+            browser.Post(new Dictionary<string, string> { { "ASPxComboBoxType", Oids.idAlertsTypeLateLimite.ToString() } }, "ASPxComboBoxType");
+            Assert.Contains("Atingiu o limite de atrasos mensais", browser.Html);
+        }
+
         [Fact]
         public void AlarmOpened_ShowsItsDevicesTicked()
         {
