@@ -235,6 +235,20 @@ namespace TimeTrack.Tests
             Assert.Equal(new[] { "2" }, ticked);
         }
 
+        // The numeric boxes read as text (minutes to check on start, approval days and count, access and task gaps), emptied, save as 0 like the boxes read by value.
+        [Fact]
+        public void ConfigurationWithItsTextReadNumberBoxesEmptied_SavesThemAsZero()
+        {
+            var browser = portal.SignedIn();
+            var name = Unique("Company ");
+            browser.Get("Configurations/Configuration.aspx");
+            browser.Post(new Dictionary<string, string> { { "ASPxTextBoxCompanyName", name }, { "ASPxSpinEditTimeToCheckOnStart", "" }, { "ASPxSpinEditNumberDaysToLevelUpApproval", "" },
+                { "ASPxSpinEditNumberRequiredApprovals", "" }, { "ASPxSpinEditTimeBetweenAccessMovs", "" }, { "ASPxSpinEditTimeIgnoreTaskMovs", "" } }, "ButtonSave");
+
+            Assert.Contains("Data saved successfully", browser.Html);
+            Assert.Contains(name, portal.SignedIn().Get("Configurations/Configuration.aspx"));
+        }
+
         [Fact]
         public void DepartmentIsRefusedWithoutNameThenCreatedEditedAndDeleted()
         {

@@ -231,8 +231,7 @@ using time.track.logic;
             newParams.IgnoreHolidays = ASPxCheckBoxIgnoreHolidays.Checked;
             newParams.AutomaticOutOnDayEnd = ASPxCheckBoxAutomaticOutOnDayEnd.Checked;
             newParams.HiddeExtraHoursOnDayWithSchedule = ASPxCheckBoxHiddeExtraHours.Checked;
-            // Spin values read through Value become 0 when null. Fields read through Text instead
-            // rely on the control always posting a number.
+            // Spin values read through Value become 0 when null, so an emptied box is saved as 0.
             newParams.TimeBetweenMovs = Convert.ToInt32(ASPxSpinEditTimeBetweenMovs.Value);
             newParams.MinTimeForExtraHours = minTimeForExtraHours;
             newParams.AlwaysDiscountLateTime = ASPxCheckBoxAlwaysDiscountLateTime.Checked;
@@ -240,7 +239,7 @@ using time.track.logic;
             // window.
             newParams.ExtraHourNightShift = ASPxTimeEditStartNightExtraHours.DateTime;
             newParams.ExtraHourNightShiftEnd = ASPxTimeEditEndNightExtraHours.DateTime;
-            newParams.TimeToCheckOnStart = Convert.ToInt32(ASPxSpinEditTimeToCheckOnStart.Text);
+            newParams.TimeToCheckOnStart = Convert.ToInt32(ASPxSpinEditTimeToCheckOnStart.Value);
             newParams.RoundParamExtraHours = ASPxCheckBoxRoundParamExtraHours.Checked;
             newParams.IpServer = ASPxTextBoxIpServer.Text;
             newParams.AutomaticAnalyseMovs = ASPxCheckBoxAutoAnaliseMovs.Checked;
@@ -272,9 +271,9 @@ using time.track.logic;
             newParams.DoNotCountExtraHoursBefore = ASPxTimeEditDoNotCountExtraHoursBefore.DateTime;
             newParams.ExtraHoursSundayFullTime = ASPxCheckBoxExtraHoursSundayFullTime.Checked;
             newParams.ApprovalByLevels = ASPxCheckBoxApprovalByLevels.Checked;
-            newParams.NumberDaysRaiseApprovalLevel = Convert.ToInt32(ASPxSpinEditNumberDaysToLevelUpApproval.Text);
+            newParams.NumberDaysRaiseApprovalLevel = Convert.ToInt32(ASPxSpinEditNumberDaysToLevelUpApproval.Value);
             newParams.RequiredNumberOfApprovals = ASPxCheckBoxRequiredNumberOfApprovals.Checked;
-            newParams.NumberOfApprovals = Convert.ToInt32(ASPxSpinEditNumberRequiredApprovals.Text);
+            newParams.NumberOfApprovals = Convert.ToInt32(ASPxSpinEditNumberRequiredApprovals.Value);
             newParams.ApprovalVacationsRequired = ASPxCheckBoxApprovalVacationsRequired.Checked;
             newParams.ApprovalAbsencesRequired = ASPxCheckBoxApprovalAbsencesRequired.Checked;
             newParams.ApprovalMovimentsRequired = ASPxCheckBoxApprovalMovimentsRequired.Checked;
@@ -282,13 +281,13 @@ using time.track.logic;
             newParams.ApprovalNewEmployeesRequired = ASPxCheckBoxApprovalNewEmployeesRequired.Checked;
             newParams.ApprovalEditEmployeesRequired = ASPxCheckBoxApprovalEditEmployeesRequired.Checked;
             newParams.ApprovalDeleteEmployeesRequired = ASPxCheckBoxApprovalDeleteEmployeesRequired.Checked;
-            newParams.TimeBetweenAccessMovs = Convert.ToInt32(ASPxSpinEditTimeBetweenAccessMovs.Text);
+            newParams.TimeBetweenAccessMovs = Convert.ToInt32(ASPxSpinEditTimeBetweenAccessMovs.Value);
             newParams.AutomaticApproveSystemFaults = ASPxCheckBoxAutomaticApproveSystemFaults.Checked;
             newParams.WorkHoursOnlyInScheduleTime = ASPxCheckBoxWorkHoursOnlyInScheduleTime.Checked;
             newParams.ApprovalLevelUp = ASPxCheckBoxApprovalLevelUp.Checked;
             newParams.AbsenceInNotApprove = ASPxCheckBoxAbsenceInNotApprove.Checked;
             newParams.AccessTimeMovimentWithWorkCode = ASPxCheckBoxAccessTimeMovimentWithWorkCode.Checked;
-            newParams.TimeIgnoreTaskMovs = Convert.ToInt32(ASPxSpinEditTimeIgnoreTaskMovs.Text);
+            newParams.TimeIgnoreTaskMovs = Convert.ToInt32(ASPxSpinEditTimeIgnoreTaskMovs.Value);
             newParams.AutomaticCloseTask = ASPxCheckBoxAutomaticCloseTask.Checked;
             newParams.FullEffectiveHours = ASPxCheckBoxFullEffectiveHours.Checked;
             newParams.IgnoreMovimentsDateGreaterThanToday = ASPxCheckBoxIgnoreMovimentsDateGreaterThanToday.Checked;
