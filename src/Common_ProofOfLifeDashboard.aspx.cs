@@ -108,7 +108,8 @@ public class Common_ProofOfLifeDashboard : BasePageExtended
     public static string DocDownloadClicked(string id)
     {
         var page = new Common_ProofOfLifeDashboard();
-        page.UpdateDocumentoRead(id, 0);
+        if (Common_DashboardAccess.IsSignedInEmployeesRow("WarningsDocumentsEmployees", "idWarningsDocumentsEmployees", id))
+            page.UpdateDocumentoRead(id, 0);
         return id;
     }
 
@@ -116,7 +117,8 @@ public class Common_ProofOfLifeDashboard : BasePageExtended
     public static string DocReadedClicked(string id)
     {
         var page = new Common_ProofOfLifeDashboard();
-        page.UpdateDocumentoRead(id, 1);
+        if (Common_DashboardAccess.IsSignedInEmployeesRow("WarningsDocumentsEmployees", "idWarningsDocumentsEmployees", id))
+            page.UpdateDocumentoRead(id, 1);
         return id;
     }
 

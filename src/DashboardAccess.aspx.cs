@@ -290,7 +290,7 @@ public class Common_DashboardAccess : BasePageExtended
     /// True when the row of the table (key column keyColumn) is the signed-in employee's: the dashboard
     /// shows them only their own documents, warnings and mail to mark.
     /// </summary>
-    private static bool IsSignedInEmployeesRow(string table, string keyColumn, string id)
+    internal static bool IsSignedInEmployeesRow(string table, string keyColumn, string id)
     {
         var timeTrackLogic = (TimeLogic.TimeTrack)System.Web.HttpContext.Current.Session["timeTrackLogic"];
         Guid idRow;

@@ -253,7 +253,8 @@ public class Common_DashboardStack : BasePageExtended
     {
         Common_DashboardStack dash = new Common_DashboardStack();
 
-        dash.UpdateDocumentoRead(id, 0);
+        if (Common_DashboardAccess.IsSignedInEmployeesRow("WarningsDocumentsEmployees", "idWarningsDocumentsEmployees", id))
+            dash.UpdateDocumentoRead(id, 0);
 
         return id;
     }
@@ -267,7 +268,8 @@ public class Common_DashboardStack : BasePageExtended
         Common_DashboardStack dash = new Common_DashboardStack();
 
 
-        dash.UpdateDocumentoRead(id, 1);
+        if (Common_DashboardAccess.IsSignedInEmployeesRow("WarningsDocumentsEmployees", "idWarningsDocumentsEmployees", id))
+            dash.UpdateDocumentoRead(id, 1);
 
         return id;
     }
@@ -278,7 +280,8 @@ public class Common_DashboardStack : BasePageExtended
         Common_DashboardStack dash = new Common_DashboardStack();
 
 
-        dash.UpdateDocumentoRead(id, 2);
+        if (Common_DashboardAccess.IsSignedInEmployeesRow("EmployeesWarnings", "idEmployeesWarnings", id))
+            dash.UpdateDocumentoRead(id, 2);
 
         return id;
     }
@@ -310,7 +313,8 @@ public class Common_DashboardStack : BasePageExtended
     {
         Common_DashboardStack dash = new Common_DashboardStack();
 
-        dash.UpdateMailBoxReaded(id);
+        if (Common_DashboardAccess.IsSignedInEmployeesRow("MailBox", "idMailBox", id))
+            dash.UpdateMailBoxReaded(id);
 
         return id;
     }

@@ -187,8 +187,10 @@ namespace TimeTrack.Tests
             Assert.Contains("\"warningReadedClass\":\"WarningConfirmReadGreen\"", warning);
         }
 
-        [Fact]
-        public void DashboardAccess_MarksOnlyTheSignedInEmployeesOwnWarningDocumentAndMail()
+        [Theory]
+        [InlineData("Common/DashboardAccess.aspx")]
+        [InlineData("Common/DashboardStack.aspx")]
+        public void Dashboard_MarksOnlyTheSignedInEmployeesOwnWarningDocumentAndMail(string dashboard)
         {
             var ana = MovementPanelsTests.NewEmployee();
             var rui = MovementPanelsTests.NewEmployee();
@@ -210,7 +212,7 @@ namespace TimeTrack.Tests
             foreach (var call in new[] { "WarningReadedClicked:" + warningOf(rui), "WarningReadedClicked:" + warningOf(ana), "DocReadedClicked:" + documentOf(rui)["id"],
                 "DocDownloadClicked:" + documentOf(rui)["id"], "MailApproveClicked:" + ruiMail })
             {
-                var r = browser.PostJson("Common/DashboardAccess.aspx/" + call.Split(':')[0], "{\"id\":\"" + call.Split(':')[1] + "\"}");
+                var r = browser.PostJson(dashboard + "/" + call.Split(':')[0], "{\"id\":\"" + call.Split(':')[1] + "\"}");
                 Assert.True(r.IsSuccessStatusCode, call);
             }
 
