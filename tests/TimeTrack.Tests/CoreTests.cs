@@ -278,6 +278,41 @@ namespace TimeTrack.Tests
             Assert.False(resume.Fault);
         }
 
+        // A clocking (attState 0 entry, 1 exit) handed on as NewMoviment hands it without automatic analysis, from a
+        // terminal the database doesn't hold (AddMovement reads a held one's allMovsTimeAndAccess, which Devices lacks here);
+        // the employee's clockings of the day after it.
+        List<MovementDto> NewClocking(Logic logic, EmployeeDto employee, DateTime at, int attState)
+        {
+            string id = employee.IdEmployees.ToString();
+            var schedule = logic.Core.GetScheduleFromMovementDate(employee.IdEmployees, at);
+            var last = logic.DbMethods.GetLastTimeMovementFromInterval(1, id, schedule.StartOfDay, at.AddSeconds(-1));
+            Assert.True((bool)typeof(Core).GetMethod("ProccessManualMovements", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(logic.Core, new object[] { schedule, false, false, id, at, last, false, employee.Name, Guid.NewGuid().ToString(), "0", -1, attState, employee.Number, null }));
+            return db.GetMovementListDto(new List<Guid> { employee.IdEmployees }, at.Date, at.Date.AddDays(1));
+        }
+
+        // With the schedule's fixed hours, an exit in the exit window (17:55-20:00) after an entry in its window,
+        // an entry before the entry window (07:00) or a break exit is stored at the schedule's exit hour.
+        [Theory]
+        [InlineData(9, 10, "47dbbf47-5a16-4c7b-85eb-f85f88e83cce")]
+        [InlineData(6, 30, "47dbbf47-5a16-4c7b-85eb-f85f88e83cce")]
+        [InlineData(13, 0, "0570cc01-35b1-4060-a64b-dc047fcb5276")]
+        public void ExitInTheExitWindowWithFixedHoursIsStoredAtTheExitHour(int hour, int minute, string earlierType)
+        {
+            var logic = SignInAdministrator();
+            var day = new DateTime(2024, 3, 18);
+            var employee = AddEmployee();
+            AddEmployeeWithSchedule(logic, employee, day);
+            Assert.NotEqual("-1", logic.DbMethods.addMoviment(day.AddHours(hour).AddMinutes(minute), employee.IdEmployees.ToString(), earlierType, Oids.idDevices.ToString(), "", Oids.idUsers.ToString(), "", "0", "", "", true, true, false, true));
+            logic = SignInAdministrator();
+            logic.Parameters.ParametersDto.ScheduleEntryAndExitHourFixed = true;
+
+            var exit = NewClocking(logic, employee, day.AddHours(18).AddMinutes(30), 1).Last();
+
+            Assert.Equal(day.AddHours(18), exit.Date);
+            Assert.Equal(Oids.idMovimentsTypeExitWork, exit.MovimentType);
+        }
+
         [Fact]
         public void AbsenceOverPartOfADayCoversItsMissingTime()
         {

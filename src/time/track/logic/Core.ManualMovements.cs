@@ -2401,11 +2401,11 @@ namespace time.track.logic
                                         else
                                         {
                                             Shared.Log.Debug((_logic.ClientId != "" ? _logic.ClientId + " " : "") + "scheduleOUT");
-                                            AddMovement(schedule.EntryHourDate, idEmployees, nameEmployee,
+                                            AddMovement(schedule.ExitHourDate, idEmployees, nameEmployee,
                                                 schedule.IdSchedules.ToString(), "15fdeb65-f005-4af2-bce3-b65007b2044a",
                                                 idDevice,
                                                 String.Empty, "Employee -" + nameEmployee + " Schedule OUT on date: " +
-                                                              schedule.EntryHourDate
+                                                              schedule.ExitHourDate
                                                 , workCode, tnaEvent,
                                                 reasonDto);
                                         }
@@ -2449,11 +2449,11 @@ namespace time.track.logic
                                         else
                                         {
                                             Shared.Log.Debug((_logic.ClientId != "" ? _logic.ClientId + " " : "") + "scheduleOUT");
-                                            AddMovement(schedule.EntryHourDate, idEmployees, nameEmployee,
+                                            AddMovement(schedule.ExitHourDate, idEmployees, nameEmployee,
                                                     schedule.IdSchedules.ToString(), "15fdeb65-f005-4af2-bce3-b65007b2044a",
                                                     idDevice,
                                                     String.Empty, "Employee -" + nameEmployee + " Schedule OUT on date: " +
-                                                                  schedule.EntryHourDate
+                                                                  schedule.ExitHourDate
                                                     , workCode, tnaEvent,
                                                     reasonDto);
                                         }
@@ -2645,10 +2645,10 @@ namespace time.track.logic
                                     else
                                     {
                                         Shared.Log.Debug((_logic.ClientId != "" ? _logic.ClientId + " " : "") + "scheduleOUT");
-                                        AddMovement(schedule.EntryHourDate, idEmployees, nameEmployee,
+                                        AddMovement(schedule.ExitHourDate, idEmployees, nameEmployee,
                                                 schedule.IdSchedules.ToString(), "15fdeb65-f005-4af2-bce3-b65007b2044a", idDevice,
                                                 String.Empty, "Employee -" + nameEmployee + " schedule OUT on date: " +
-                                                              schedule.EntryHourDate
+                                                              schedule.ExitHourDate
                                                 , workCode, tnaEvent,
                                                 reasonDto);
                                     }
