@@ -313,6 +313,23 @@ namespace TimeTrack.Tests
             Assert.Equal(Oids.idMovimentsTypeExitWork, exit.MovimentType);
         }
 
+        // Without fixed hours, an entry after an exit in the exit window is extra time at the clocked time.
+        [Fact]
+        public void EntryAfterAnExitInTheExitWindowIsExtraTimeWithoutFixedHours()
+        {
+            var logic = SignInAdministrator();
+            var day = new DateTime(2024, 3, 19);
+            var employee = AddEmployee();
+            AddEmployeeWithSchedule(logic, employee, day);
+            Clock(logic, employee, day.AddHours(9), day.AddHours(18));
+            logic = SignInAdministrator();
+
+            var entry = NewClocking(logic, employee, day.AddHours(18).AddMinutes(30), 0).Last();
+
+            Assert.Equal(day.AddHours(18).AddMinutes(30), entry.Date);
+            Assert.Equal(Oids.idMovimentsTypeEntryExtraHours, entry.MovimentType);
+        }
+
         [Fact]
         public void AbsenceOverPartOfADayCoversItsMissingTime()
         {

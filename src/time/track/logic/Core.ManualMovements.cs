@@ -1332,8 +1332,8 @@ namespace time.track.logic
                             }
                             // The outcome depends on whether the earlier exit was itself stamped
                             // inside the exit window. Inside the window with the fixed-hour
-                            // parameter set, the event is flag-typed extra time. Inside the window
-                            // with the parameter cleared, it is rejected with the -1 log. An
+                            // parameter cleared, the event is flag-typed extra time. Inside the
+                            // window with the parameter set, it is rejected with the -1 log. An
                             // earlier exit outside the window, such as a 12:30 break exit before
                             // an event at 17:45, always gives flag-typed extra time.
                             if (typeOfMoviment == "15fdeb65-f005-4af2-bce3-b65007b2044a"
@@ -1345,7 +1345,7 @@ namespace time.track.logic
                                     dateOfMoviment <= schedule.StopExitHourDate)
                                 {
                                     // MOVIMENT IS ALREADY BETWEEN REAL OUT INTERNAL
-                                    if (_logic.Parameters.ParametersDto.ScheduleEntryAndExitHourFixed)
+                                    if (!_logic.Parameters.ParametersDto.ScheduleEntryAndExitHourFixed)
                                     {
                                         //EXTRA HOURS OUT
                                         if (update)
