@@ -149,6 +149,7 @@ namespace TimeTrack.Tests
         [InlineData(typeof(MedidataVacations), "{0}|2024/03/20|2024/03/21|2.0|", "{1}|2024/03/20|2024/03/21|2.0|")]
         [InlineData(typeof(MinimalExportMovements), "RH{0};2024-03-12;08:00:00;X;;2024-03-1208:00:00;PD;2024-03-12", "RH{1};2024-03-12;18:00:00;X;;2024-03-1218:00:00;PD;2024-03-12")]
         [InlineData(typeof(Phc), "RH{0} Emp {0}            2024-03-11 01 0000000040", "RH{1} Emp {1}            2024-03-11 01 0000000040")]
+        [InlineData(typeof(Phc), "RH{0} Emp {0}            2024-03-12 02 0000000020", "RH{1} Emp {1}            2024-03-11 01 0000000040")]
         [InlineData(typeof(PrimaveraTaskManagement), "RH{0};2024-03-13 09:00:00;2;T{0}", "RH{1};2024-03-13 11:30:00;3;T{1}")]
         [InlineData(typeof(SAPExportChangeScale), "{0};RH{0};Emp {0};P{0};Escala {0};20240301;20240331", "{1};RH{1};Emp {1};P{1};Escala {1};20240301;20240331")]
         [InlineData(typeof(SAPExportChangeSchedule), "RH{1};Emp {1};20240314;", "Horario {1};Noite {1}")]

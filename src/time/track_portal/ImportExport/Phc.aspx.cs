@@ -272,9 +272,9 @@ namespace time.track_portal.ImportExport
                             double quantity = 0;
                             try
                             {
-                                // Rounded to one decimal, then written with two: 1.47 becomes 1.5,
-                                // shown as "1.50". Small values such as 0.04 round to 0 and are
-                                // dropped below.
+                                // Rounded to one decimal and written with one, as the absences
+                                // below: 1.47 becomes 1.5, shown as "1.5". Small values such as
+                                // 0.04 round to 0 and are dropped below.
                                 quantity = Math.Round(SharedUtils.GetDouble(qnt, 0), 1);
                             }
                             catch (Exception ex)
@@ -306,7 +306,7 @@ namespace time.track_portal.ImportExport
                                 // "02" marks overtime, and "01" below marks an absence, in the
                                 // file's type field.
                                 _finalresult2.Rows[_finalresult2.Rows.Count - 1]["type"] = "02";
-                                _finalresult2.Rows[_finalresult2.Rows.Count - 1]["quantity"] = quantity.ToString("0.00");
+                                _finalresult2.Rows[_finalresult2.Rows.Count - 1]["quantity"] = quantity.ToString("0.0");
                                 _finalresult2.Rows[_finalresult2.Rows.Count - 1]["factor"] = factor.ToString("0.000000");
                                 _finalresult2.Rows[_finalresult2.Rows.Count - 1]["code"] = extraHoursList.Rows[i]["code"];
                                 _finalresult2.Rows[_finalresult2.Rows.Count - 1]["codeDepartment"] = extraHoursList.Rows[i]["departmentCode"];
@@ -501,8 +501,8 @@ namespace time.track_portal.ImportExport
                         csvLine += " ";
 
                         // Both separators are removed, so only the digits remain, left-padded to
-                        // 10: "1.50" becomes "0000000150", and "3,0" becomes "30" and then
-                        // "0000000030".
+                        // 10: the quantity in tenths of an hour, "1.5" becomes "0000000015", and
+                        // "3,0" becomes "30" and then "0000000030".
                         string quantity = csvrows.Rows[i]["quantity"].ToString().Replace(",", "").Replace(".", "");
                         while (quantity.Length< 10)
                         {
