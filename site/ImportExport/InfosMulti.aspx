@@ -13,6 +13,6 @@
     <dx:ASPxDateEdit ID="ASPxDateEdit2" runat="server" />
     <dx:ASPxLabel ID="ASPxLabel4" runat="server" />
     <dx:ASPxTextBox ID="ASPxTextBox1" runat="server" />
-    <dx:ASPxGridView ID="ASPxGridView1" runat="server" />
+    <dx:ASPxGridView ID="ASPxGridView1" runat="server"><Columns><dx:GridViewDataTextColumn FieldName="numberEmp" /><dx:GridViewDataTextColumn FieldName="deviceName" /><dx:GridViewDataTextColumn FieldName="movName" /><dx:GridViewDataTextColumn FieldName="date" /></Columns></dx:ASPxGridView>
     <dx:ASPxButton ID="ButtonCreate" runat="server" OnClick="ButtonCreate_Click" />
 </asp:Content>

@@ -419,6 +419,26 @@ namespace TimeTrack.Tests
             Assert.Contains(string.Format(line, number), File.ReadAllText(file, Latin1));
         }
 
+        // InfosMulti's DATOS.M: a line a clocking, "@", the device's number as a letter (1 is A), "0", B1 entry or B2 exit,
+        // "1", yyMMddHHmm, seven zeros, the company ("00" when empty) and the employee's number.
+        [Fact]
+        public void InfosMultiFileHoldsTheClockingsWithTheirDeviceAndType()
+        {
+            int number = 50000 + new Random().Next(40000);
+            var employee = new EmployeeDto { Number = number, Name = "Exp " + number };
+            Assert.True(db.AddEmployeeDto(employee));
+            var device = new DeviceDto { Name = "Multi " + number, Number = 1, Enable = true, IsTimeDevice = true };
+            Assert.True(db.AddDeviceDto(device));
+            foreach (var (date, type) in new[] { (new DateTime(2024, 3, 12, 8, 0, 0), "47dbbf47-5a16-4c7b-85eb-f85f88e83cce"), (new DateTime(2024, 3, 12, 17, 0, 0), "15fdeb65-f005-4af2-bce3-b65007b2044a") })
+                Assert.NotEqual("-1", logic.DbMethods.addMoviment(date, employee.IdEmployees.ToString(), type, device.IdDevices.ToString(),
+                    "", logic.EmployeeDetails.User.IdUsers.ToString(), "", "0", "", "", true, true, false, true, 0, true, ""));
+
+            var page = Export(typeof(InfosMulti), employee, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31), out string downloads);
+
+            Assert.Contains(System.Web.HttpUtility.JavaScriptStringEncode(time.track.logic.Resources.Localization.Resx.FileCreatedSuccess), ImportFileTests.Toast(page));
+            Assert.Equal(new[] { "@A0B112403120800000000000" + number, "@A0B212403121700000000000" + number }, File.ReadAllLines(Path.Combine(downloads, "DATOS.M")));
+        }
+
         [Fact]
         public void MovementsCsvExportsMadeInOneMinuteKeepTheirOwnFiles()
         {

@@ -76,12 +76,16 @@ namespace time.track_portal.ImportExport
             BuildFinalTable();
         }
         private void BuildFinalTable() {
-            // Both tables share the same four text columns, so grid rows hold values as strings.
+            // Both tables share the same four text columns the grid shows, so grid rows hold values
+            // as strings. _finalresult11 also keeps the device number and the movement type the
+            // file is written from.
             _finalresult11 = new DataTable();
             _finalresult11.Columns.Add("numberEmp", typeof(string));
             _finalresult11.Columns.Add("deviceName", typeof(string));
             _finalresult11.Columns.Add("movName", typeof(string));
             _finalresult11.Columns.Add("date", typeof(string));
+            _finalresult11.Columns.Add("deviceNumber", typeof(string));
+            _finalresult11.Columns.Add("movimentType", typeof(string));
 
             _finalresultForm8 = new DataTable();
             _finalresultForm8.Columns.Add("numberEmp", typeof(string));
@@ -140,6 +144,8 @@ namespace time.track_portal.ImportExport
                     r["deviceName"] = row["deviceName"];
                     r["movName"] = row["mtName"];
                     r["date"] = row["date"];
+                    r["deviceNumber"] = row["deviceNumber"];
+                    r["movimentType"] = row["movimentType"];
 
                     // Add to the table
                     _finalresult11.Rows.Add(r);
@@ -247,7 +253,7 @@ namespace time.track_portal.ImportExport
                         // The number must parse as an integer. It is padded to at least five
                         // digits, so 42 becomes "00042", while longer numbers keep all their
                         // digits.
-                        int aux2 = Convert.ToInt32(mydatatable.Rows[i]["number"]);
+                        int aux2 = Convert.ToInt32(mydatatable.Rows[i]["numberEmp"]);
                         rowToWrite.Append(aux2.ToString("#00000"));
 
                         // WriteLine ends each record with the platform newline, which is CRLF on
