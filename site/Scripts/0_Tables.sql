@@ -673,13 +673,14 @@ CREATE TABLE [DeviceRestrictTimeZone] (
 
 CREATE TABLE [Devices] (
     [IdDevices] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    [AllMovsTimeAndAccess] BIT NULL DEFAULT 0,
     [AnvizMode] INT NULL,
     [CommunicationLogin] NVARCHAR(MAX) NULL,
     [CommunicationPassword] NVARCHAR(MAX) NULL,
     [DeleteMovimentsAfterImport] BIT NULL,
     [DeviceTimeZone] INT NULL,
     [Enable] BIT NULL,
-    [ExclusiveTaskDevice] BIT NULL,
+    [ExclusiveTaskDevice] BIT NULL DEFAULT 0,
     [FleetActive] BIT NULL,
     [FleetImei] NVARCHAR(MAX) NULL,
     [FleetPassword] NVARCHAR(MAX) NULL,

@@ -278,16 +278,10 @@ namespace TimeTrack.Tests
             Assert.False(resume.Fault);
         }
 
-        // A clocking (attState 0 entry, 1 exit) handed on as NewMoviment hands it without automatic analysis, from a
-        // terminal the database doesn't hold (AddMovement reads a held one's allMovsTimeAndAccess, which Devices lacks here);
-        // the employee's clockings of the day after it.
+        // A clocking (attState 0 entry, 1 exit) from the portal's terminal, as NewMoviment takes it; the employee's clockings of the day after it.
         List<MovementDto> NewClocking(Logic logic, EmployeeDto employee, DateTime at, int attState)
         {
-            string id = employee.IdEmployees.ToString();
-            var schedule = logic.Core.GetScheduleFromMovementDate(employee.IdEmployees, at);
-            var last = logic.DbMethods.GetLastTimeMovementFromInterval(1, id, schedule.StartOfDay, at.AddSeconds(-1));
-            Assert.True((bool)typeof(Core).GetMethod("ProccessManualMovements", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .Invoke(logic.Core, new object[] { schedule, false, false, id, at, last, false, employee.Name, Guid.NewGuid().ToString(), "0", -1, attState, employee.Number, null }));
+            Assert.True(logic.Core.NewMoviment(Oids.idDevices.ToString(), 0, at, employee.Number, attState, false, "", false, -1, employee.IdEmployees.ToString(), employee.Name));
             return db.GetMovementListDto(new List<Guid> { employee.IdEmployees }, at.Date, at.Date.AddDays(1));
         }
 
