@@ -151,8 +151,6 @@ public partial class Employees_EmployeeOvertimeSummaryDetails : BasePageExtended
                 this.ASPxDateEdit1.Date.Date, 
                 this.ASPxDateEdit2.Date.Date.AddDays(1).AddSeconds(-1), false);
 
-            string _loggedUser = "2f890c23-f934-4b95-ad6d-8a7cbda52b22";
-
 
             foreach (DataRow dr in dtFields.Rows)
             {
@@ -170,7 +168,7 @@ public partial class Employees_EmployeeOvertimeSummaryDetails : BasePageExtended
                 var fundament = dr["fundament"].ToString();
                 var validationObs = dr["validationObs"].ToString();
                 
-                workRes2.Rows.Add(_loggedUser, idWorkResume, idWorkResumeExtraHours, employeeNumber,
+                workRes2.Rows.Add(idEmployee, idWorkResume, idWorkResumeExtraHours, employeeNumber,
                     employeeName, departmentName, extraStart, extraEnd, time.track.logic.Utils.TimeSpanToHourFormat(TimeSpan.FromMinutes(hourFtime)),extraHoursApproved,compensation,fundament,validationObs, SharedUtils.GetBool(dr["closed"], false));
             }
 

@@ -246,6 +246,31 @@ namespace TimeTrack.Tests
             Assert.Contains("02:00", row);
         }
 
+        // The employee's overtime period of 10/04/2025 18:00-19:00 (approved), consulted on EmployeeOvertimeSummaryDetails.
+        string OvertimeDetailsConsulted(Browser browser, EmployeeDto employee)
+        {
+            var day = new DateTime(2025, 4, 10);
+            var resume = new WorkResumeDto { IdEmployee = employee.IdEmployees, Date = day, StartOfDay = day, EndOfDay = day.AddDays(1).AddSeconds(-1) };
+            Assert.True(db.AddWorkResumeDto(resume));
+            dl.AddWorkResumeExtraHours(resume.IdWorkResume.ToString(), day.AddHours(18), day.AddHours(19), new DateTime(2000, 1, 1, 1, 0, 0), true);
+            browser.Get("Employees/EmployeeOvertimeSummaryDetails.aspx");
+            browser.Post(new Dictionary<string, string> { { Tree, employee.IdEmployees.ToString() }, { "ASPxDateEdit1", "01/04/2025" }, { "ASPxDateEdit2", "30/04/2025" } }, "ASPxButtonConsult");
+            Assert.Contains(employee.Name, browser.Html);
+            return dl.GetWorkResumeExtraHoursDetails(resume.IdWorkResume.ToString()).Rows[0]["idWorkResumeExtraHours"].ToString();
+        }
+
+        [Fact]
+        public void OvertimeSummaryDetails_SaveTracksTheApprovedPeriodForItsEmployee()
+        {
+            var employee = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
+            string idPeriod = OvertimeDetailsConsulted(browser, employee);
+
+            browser.Post(new Dictionary<string, string>(), "ASPxButtonSave");
+            Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.DataSavedSuccessfully), browser.Html);
+            Assert.Equal(employee.IdEmployees.ToString(), dl.getTrackingRequestsByIdGeneral(idPeriod).Rows[0]["idEmployeesRequest"].ToString());
+        }
+
         [Fact]
         public void PackageHours_RefusedByItsModule_ApprovedAndDiscardedFromBehindTheCheck()
         {
