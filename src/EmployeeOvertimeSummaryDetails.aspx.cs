@@ -172,6 +172,8 @@ public partial class Employees_EmployeeOvertimeSummaryDetails : BasePageExtended
                     employeeName, departmentName, extraStart, extraEnd, time.track.logic.Utils.TimeSpanToHourFormat(TimeSpan.FromMinutes(hourFtime)),extraHoursApproved,compensation,fundament,validationObs, SharedUtils.GetBool(dr["closed"], false));
             }
 
+            // The rows as loaded, before any edit: Save compares the edited rows against them for the audit.
+            workRes2Original = workRes2.Copy();
 
             ASPxGridViewSequentialScales.DataSource = workRes2;
             ASPxGridViewSequentialScales.DataBind();
@@ -263,7 +265,7 @@ public partial class Employees_EmployeeOvertimeSummaryDetails : BasePageExtended
 
                     try
                     {
-                        var foundRows = workRes2.Select(string.Format("idWorkResumeExtraHours = '{0}'", idWorkResumeExtraHours));
+                        var foundRows = workRes2Original.Select(string.Format("idWorkResumeExtraHours = '{0}'", idWorkResumeExtraHours));
                         if (foundRows.Length > 0)
                         {
                             string auditRegPT = "";
@@ -274,7 +276,7 @@ public partial class Employees_EmployeeOvertimeSummaryDetails : BasePageExtended
                             bool extraHoursAproved = false;
                             try
                             {
-                                extraHoursAproved = Convert.ToBoolean(foundRows[0]["extraHoursAproved"]);
+                                extraHoursAproved = Convert.ToBoolean(foundRows[0]["extraHoursApproved"]);
                             }
                             catch { extraHoursAproved = false; }
                             string validationOldObs = foundRows[0]["validationObs"].ToString();

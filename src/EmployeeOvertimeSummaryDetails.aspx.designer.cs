@@ -33,6 +33,11 @@ public partial class Employees_EmployeeOvertimeSummaryDetails
         get { return (DataTable)Session["workRes2"]; }
         set { Session["workRes2"] = value; }
     }
+    protected DataTable workRes2Original
+    {
+        get { return (DataTable)Session["workRes2Original"]; }
+        set { Session["workRes2Original"] = value; }
+    }
     protected bool selectAll2
     {
         get { return (bool?)Session["selectAll2"] ?? false; }

@@ -272,6 +272,33 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void OvertimeSummaryDetails_SaveAuditsTheEditedCompensation()
+        {
+            var employee = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
+            OvertimeDetailsConsulted(browser, employee);
+            string compensation = "Folga " + Guid.NewGuid().ToString("N").Substring(0, 6);
+
+            browser.Post(new Dictionary<string, string> { { "__EVENTARGUMENT", "Edit:0" } }, "ASPxGridViewSequentialScales");
+            browser.Post(new Dictionary<string, string> { { "ASPxGridViewSequentialScales$E7", compensation }, { "__EVENTARGUMENT", "Update" } }, "ASPxGridViewSequentialScales");
+            browser.Post(new Dictionary<string, string>(), "ASPxButtonSave");
+            Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.DataSavedSuccessfully), browser.Html);
+            Assert.Contains(db.GetAllSystemAuditDto(), a => a.DescriptionPT.Contains(compensation));
+        }
+
+        [Fact]
+        public void OvertimeSummaryDetails_SaveWithoutEditsAuditsNoChange()
+        {
+            var employee = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
+            OvertimeDetailsConsulted(browser, employee);
+
+            browser.Post(new Dictionary<string, string>(), "ASPxButtonSave");
+            Assert.Contains(HttpUtility.JavaScriptStringEncode(Resx.DataSavedSuccessfully), browser.Html);
+            Assert.DoesNotContain(db.GetAllSystemAuditDto(), a => a.DescriptionPT.Contains(employee.Number + " - " + employee.Name));
+        }
+
+        [Fact]
         public void PackageHours_RefusedByItsModule_ApprovedAndDiscardedFromBehindTheCheck()
         {
             var employee = MovementPanelsTests.NewEmployee();
