@@ -46,12 +46,12 @@ public partial class EmployeesDeviceComms : BasePageExtended
             //add vieww audit
             AddViewPageAudit("Comms");
 
-            //load initial data
-            loadInitialData();
-
             // Both dates start on today, so the first search covers a single whole day.
             ASPxDateEdit1.Date = DateTime.Now;
             ASPxDateEdit2.Date = DateTime.Now;
+
+            //load initial data
+            loadInitialData();
         }
 
         // movs stays null until a search runs, so the grid is not bound before then.

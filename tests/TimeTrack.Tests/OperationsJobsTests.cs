@@ -73,6 +73,17 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void Comms_FirstViewListsTodaysPortalCommands()
+        {
+            // A command queued today that names the portal's device, as the first view's query asks for.
+            string task = Unique("Tarefa " + Oids.idDevices);
+            dl.AddWorkCodeToDevice("77", task, "", Oids.idDevices.ToString(), "");
+            var browser = portal.SignedIn();
+            browser.Get("Devices/EmployeesDeviceComms.aspx");
+            Assert.Contains(task, browser.Html);
+        }
+
+        [Fact]
         public void AuthenticationPath_WithAControlTerminalSavedAndListed()
         {
             var browser = portal.SignedIn();
