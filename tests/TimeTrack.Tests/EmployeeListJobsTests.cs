@@ -56,9 +56,26 @@ namespace TimeTrack.Tests
             // With the inactive employees listed, the row's button activates the employee.
             var keys = Regex.Matches(grid, @"<tr data-key=""([^""]*)""").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
             int index = keys.IndexOf(disabled.IdEmployees.ToString());
-            browser.Post(new Dictionary<string, string> { { Tree, Oids.idDepartment.ToString() }, { "__EVENTARGUMENT", "Custom:" + index + ":processOnServerCustomButtonDisable" } }, "ASPxGridView1");
+            browser.Post(new Dictionary<string, string> { { Tree, Oids.idDepartment.ToString() }, { "__EVENTARGUMENT", "Custom:" + index + ":processOnServerCustomButtonEnable" } }, "ASPxGridView1");
             Assert.True(db.GetEmployeeDto(disabled.IdEmployees).Enable);
             Assert.DoesNotContain(disabled.Name, Grid(browser.Html));
+        }
+
+        [Fact]
+        public void List_RowsOfInactiveEmployeesOfferTheEnableButton_ActiveOnesTheDisableButton()
+        {
+            var disabled = MovementPanelsTests.NewEmployee(enable: false);
+            var browser = portal.SignedIn();
+            browser.Get("Employees/EmployeeList.aspx");
+            var grid = Grid(browser.Html);
+            Assert.Contains("data-button-id=\"processOnServerCustomButtonDisable\"", grid);
+            Assert.DoesNotContain("data-button-id=\"processOnServerCustomButtonEnable\"", grid);
+
+            browser.Post(new Dictionary<string, string> { { Tree, Oids.idDepartment.ToString() }, { "ASPxCheckBoxDisable", "on" } }, "ASPxCheckBoxDisable");
+            grid = Grid(browser.Html);
+            Assert.Contains(disabled.Name, grid);
+            Assert.Contains("data-button-id=\"processOnServerCustomButtonEnable\"", grid);
+            Assert.DoesNotContain("data-button-id=\"processOnServerCustomButtonDisable\"", grid);
         }
     }
 }

@@ -189,11 +189,11 @@ namespace time.track.portal
 
                 if (e.ButtonID == "processOnServerCustomButtonEnable")
                 {
-                    e.Visible = show ? DefaultBoolean.False : DefaultBoolean.True;
+                    e.Visible = show ? DefaultBoolean.True : DefaultBoolean.False;
                 }
                 else if (e.ButtonID == "processOnServerCustomButtonDisable")
                 {
-                    e.Visible = show ? DefaultBoolean.True : DefaultBoolean.False;
+                    e.Visible = show ? DefaultBoolean.False : DefaultBoolean.True;
                 }
             }
             catch (Exception ex)
