@@ -141,13 +141,10 @@ public partial class SelectionTree : System.Web.UI.UserControl
             }});
         ";
 
-        // The script is registered only on the first request; later postbacks rely on the
-        // attachEventHandlers hooks for DOMContentLoaded and the AJAX endRequest to reattach the
-        // handlers.
-        if (!IsPostBack)
-        {
-            ScriptManager.RegisterStartupScript(this, GetType(), "TreeUpdateScript_" + ID, script, true);
-        }
+        // The script is registered on every request: a full postback renders the page anew and
+        // needs it again; the attachEventHandlers hooks for DOMContentLoaded and the AJAX
+        // endRequest reattach the handlers.
+        ScriptManager.RegisterStartupScript(this, GetType(), "TreeUpdateScript_" + ID, script, true);
     }
 
 

@@ -77,5 +77,16 @@ namespace TimeTrack.Tests
             Assert.Contains("data-button-id=\"processOnServerCustomButtonEnable\"", grid);
             Assert.DoesNotContain("data-button-id=\"processOnServerCustomButtonDisable\"", grid);
         }
+
+        [Fact]
+        public void SelectionTree_ItsTextUpdateScriptIsRenderedAgainAfterAFullPostback()
+        {
+            // The tree's CloseUp calls UpdateText_<its ID>, so every full render of the page needs the function.
+            var browser = portal.SignedIn();
+            browser.Get("Employees/EmployeeList.aspx");
+            Assert.Contains("function UpdateText_SelectionTree(value)", browser.Html);
+            browser.Post(new Dictionary<string, string> { { Tree, Oids.idDepartment.ToString() } }, "ASPxButtonConsult");
+            Assert.Contains("function UpdateText_SelectionTree(value)", browser.Html);
+        }
     }
 }
