@@ -59,27 +59,29 @@ namespace TimeTrack.Tests
             Assert.DoesNotContain("Delete", row);
         }
 
-        [Fact]
-        public void DepartmentsOfAUserGivenOnlyASubDepartment_AreListed()
+        // DepartmentList opened by a new user holding only the departments read right and given only the new sub-department.
+        Browser DepartmentListOfAReadOnlyUser(out DepartmentDto department)
         {
-            var department = new DepartmentDto { Name = NewName("D"), IdFather = Oids.idDepartment };
+            department = new DepartmentDto { Name = NewName("D"), IdFather = Oids.idDepartment };
             Assert.True(db.AddDepartmentDto(department));
             var user = NewUser(Oids.idFunctionstimetrackPortalConfigurationsDepartmentsRead);
             Assert.True(db.AddUserDepartmentDto(new UserDepartmentDto { IdUsers = user.IdUsers, IdDepartment = department.IdDepartment }));
             var browser = portal.SignedIn(user.Username, "Secret-1");
             browser.Get("Configurations/DepartmentList.aspx");
+            return browser;
+        }
+
+        [Fact]
+        public void DepartmentsOfAUserGivenOnlyASubDepartment_AreListed()
+        {
+            var browser = DepartmentListOfAReadOnlyUser(out var department);
             Assert.Contains("<td>" + department.Name + "</td>", browser.Html);
         }
 
         [Fact]
         public void DepartmentDeletedInTheListByAUserWithOnlyTheReadRight_IsKept()
         {
-            var department = new DepartmentDto { Name = NewName("D"), IdFather = Oids.idDepartment };
-            Assert.True(db.AddDepartmentDto(department));
-            var user = NewUser(Oids.idFunctionstimetrackPortalConfigurationsDepartmentsRead);
-            Assert.True(db.AddUserDepartmentDto(new UserDepartmentDto { IdUsers = user.IdUsers, IdDepartment = department.IdDepartment }));
-            var browser = portal.SignedIn(user.Username, "Secret-1");
-            browser.Get("Configurations/DepartmentList.aspx");
+            var browser = DepartmentListOfAReadOnlyUser(out var department);
 
             // The row's Delete, then the page's Save, which writes the tree.
             browser.Post(new Dictionary<string, string> { { "__EVENTARGUMENT", "Delete:" + department.IdDepartment } }, "ASPxTreeList1");

@@ -235,7 +235,7 @@ namespace TimeTrack.Tests
             Assert.Equal(new[] { "2" }, ticked);
         }
 
-        // The numeric boxes read as text (minutes to check on start, approval days and count, access and task gaps), emptied, save as 0 like the boxes read by value.
+        // The five numeric boxes once read as text (minutes to check on start, approval days and count, access and task gaps), emptied, save as 0 like the page's other boxes.
         [Fact]
         public void ConfigurationWithItsTextReadNumberBoxesEmptied_SavesThemAsZero()
         {
