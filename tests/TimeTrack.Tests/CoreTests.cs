@@ -307,6 +307,23 @@ namespace TimeTrack.Tests
             Assert.Equal(Oids.idMovimentsTypeExitWork, exit.MovimentType);
         }
 
+        // Without fixed hours, an exit in the exit window after an extra-time exit before it is the schedule exit at the clocked time.
+        [Fact]
+        public void ExitInTheExitWindowAfterAnEarlierExtraTimeExitKeepsItsTimeWithoutFixedHours()
+        {
+            var logic = SignInAdministrator();
+            var day = new DateTime(2024, 3, 20);
+            var employee = AddEmployee();
+            AddEmployeeWithSchedule(logic, employee, day);
+            Assert.NotEqual("-1", logic.DbMethods.addMoviment(day.AddHours(12), employee.IdEmployees.ToString(), Oids.idMovimentsTypeExitExtraHours.ToString(), Oids.idDevices.ToString(), "", Oids.idUsers.ToString(), "", "0", "", "", true, true, false, true));
+            logic = SignInAdministrator();
+
+            var exit = NewClocking(logic, employee, day.AddHours(18).AddMinutes(30), 1).Last();
+
+            Assert.Equal(day.AddHours(18).AddMinutes(30), exit.Date);
+            Assert.Equal(Oids.idMovimentsTypeExitWork, exit.MovimentType);
+        }
+
         // Without fixed hours, an entry after an exit in the exit window is extra time at the clocked time.
         [Fact]
         public void EntryAfterAnExitInTheExitWindowIsExtraTimeWithoutFixedHours()

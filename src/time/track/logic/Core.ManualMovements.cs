@@ -2614,12 +2614,12 @@ namespace time.track.logic
                                         else
                                         {
                                             Shared.Log.Debug((_logic.ClientId != "" ? _logic.ClientId + " " : "") + "scheduleOUT");
-                                            AddMovement(schedule.ExitHourDate,
+                                            AddMovement(movementDate,
                                                 idEmployees, nameEmployee,
                                                 schedule.IdSchedules.ToString(),
                                                 "15fdeb65-f005-4af2-bce3-b65007b2044a", idDevice,
                                                 String.Empty, "Employee -" + nameEmployee +
-                                                              " schedule OUT on date: " + schedule.ExitHourDate
+                                                              " schedule OUT on date: " + movementDate
                                                 , workCode, tnaEvent,
                                                 reasonDto);
                                         }
