@@ -341,6 +341,21 @@ namespace TimeTrack.Tests
             Assert.Equal(Oids.idMovimentsTypeEntryExtraHours, entry.MovimentType);
         }
 
+        // With only a second-hour percentage, 90 extra minutes credit the first hour as it is and 30 minutes at 150%.
+        [Fact]
+        public void PackageHoursCountTheFirstHourWhenOnlyTheSecondHourHasAPercentage()
+        {
+            var logic = SignInAdministrator();
+            var day = new DateTime(2024, 3, 11);
+            var employee = AddEmployee();
+            logic.Parameters.ParametersDto.UseHourPackage = true;
+            var parameters = new EmployeeParameterSettings { HoursPackage = true, HourPackageDayToUse = "1234567", HourPackageDayToUseNegative = "", HourPackageSecondHourPercentage = 150 };
+
+            logic.Core.ResumePackageHours(day, employee, new ScheduleDto(), new WorkResumeDto { ExtraHoursTimeSpan = TimeSpan.FromMinutes(90) }, parameters, null);
+
+            Assert.Equal(105, (int)db.GetHourPackageResumeListDto(new List<Guid> { employee.IdEmployees }, day, day.AddDays(1).AddSeconds(-1)).Single().Total);
+        }
+
         [Fact]
         public void AbsenceOverPartOfADayCoversItsMissingTime()
         {

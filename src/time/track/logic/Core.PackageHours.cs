@@ -566,8 +566,8 @@ namespace time.track.logic
                                     // 150/175/200 percent: the third tier gets 30*200/100=60, the
                                     // second 60*175/100=105, the first 60*150/100=90, total 255. A
                                     // tier with a zero percentage leaves its minutes to the tier
-                                    // below. Minutes left in the first hour add nothing when the
-                                    // first-hour percentage is zero.
+                                    // below. Minutes left in the first hour count as they are when
+                                    // the first-hour percentage is zero.
                                     if (valueToUpdate > 120 && employeeParameters.HourPackageThirdHourPercentage > 0)
                                     {
                                         valueToUpdateTH = valueToUpdate - 120;
@@ -586,11 +586,12 @@ namespace time.track.logic
                                         valueToUpdateSH = valueToUpdateSH * employeeParameters.HourPackageSecondHourPercentage / 100;
                                     }
 
-                                    if (valueToUpdate > 0 && employeeParameters.HourPackageFirstHourPercentage > 0)
+                                    if (valueToUpdate > 0)
                                     {
                                         valueToUpdateFH = valueToUpdate;
 
-                                        valueToUpdateFH = valueToUpdateFH * employeeParameters.HourPackageFirstHourPercentage / 100;
+                                        if (employeeParameters.HourPackageFirstHourPercentage > 0)
+                                            valueToUpdateFH = valueToUpdateFH * employeeParameters.HourPackageFirstHourPercentage / 100;
                                     }
                                     valueToUpdate = valueToUpdateFH + valueToUpdateSH + valueToUpdateTH;
                                 }
