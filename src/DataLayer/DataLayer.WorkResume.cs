@@ -9,8 +9,8 @@ namespace DataLayer
 {
     public partial class DataLayer
     {
-        /// <summary>A day's work resume with its employee (idEmployees, number, name/emplName, rhEmployeeNumber, photo), department (depName/department) and schedule (schedule, idSchedules, entryHour, exitHour).</summary>
-        private const string WorkResumeSelect = @"SELECT w.*, w.idEmployee AS idEmployees, e.number, e.name, e.name AS emplName, e.rhEmployeeNumber, e.photo, e.numberProfessionalSituation,
+        /// <summary>A day's work resume with its employee (idEmployees, number, name/emplName, rhEmployeeNumber, photo, removeLunchHour, removeLunchHourWithoutMoviments), department (depName/department) and schedule (schedule, idSchedules, entryHour, exitHour).</summary>
+        private const string WorkResumeSelect = @"SELECT w.*, w.idEmployee AS idEmployees, e.number, e.name, e.name AS emplName, e.rhEmployeeNumber, e.photo, e.numberProfessionalSituation, e.removeLunchHour, e.removeLunchHourWithoutMoviments,
                     d.name AS depName, d.name AS department, s.name AS schedule, s.idSchedules, s.entryHour, s.exitHour
                 FROM WorkResume w
                 INNER JOIN Employees e ON e.idEmployees = w.idEmployee

@@ -202,8 +202,8 @@ namespace Reporting
                                 try
                                 {
                                     // Applies only when the day has exactly two qualifying punches
-                                    // in total. Reading the lunch flags may throw when the columns
-                                    // are missing or null; that is logged and treated as false.
+                                    // in total. Reading the lunch flags may throw when a flag is
+                                    // null; that is logged and treated as false.
                                     if (movements == 2)
                                     {
                                         bool removeLunchHour = false;

@@ -312,5 +312,25 @@ namespace TimeTrack.Tests
             Assert.Contains("2024-11-04", html);
             Assert.Contains("03:30", html);
         }
+
+        [Fact]
+        public void HoursByEmployees_TwoTaskClockingsOfAnEmployeeWhoseLunchIsRemoved_LoseTheUntakenBreak()
+        {
+            var logic = new Logic("", "", DatabaseFixture.ConnectionString, false, Path.GetTempPath(), "PT", "1.0.0.0", false);
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var employee = new EmployeeDto { Number = new Random().Next(100000, 999999), Name = "Lara Almoço " + tag, RemoveLunchHour = 1 };
+            Assert.True(db.AddEmployeeDto(employee));
+            var schedule = new ScheduleDto { Name = "Horário " + tag, Enabled = true };
+            Assert.True(db.AddScheduleDto(schedule));
+            // The day on the schedule expects a 1-hour break, none taken; the task started at 09:00 and stopped at 18:00.
+            var day = new DateTime(2024, 11, 5);
+            Assert.True(db.AddWorkResumeDto(new WorkResumeDto { IdEmployee = employee.IdEmployees, IdSchedule = schedule.IdSchedules, Date = day, StartOfDay = day, EndOfDay = day.AddDays(1).AddSeconds(-1), ExpectedBreakHoursTimeSpan = TimeSpan.FromHours(1), BreakHoursTimeSpan = TimeSpan.Zero }));
+            foreach (var (hour, type) in new[] { (9, "84d060d0-e5a8-45f9-b867-5f3553d9418c"), (18, "414bd01e-d4f4-4873-a2f2-30b748b36440") })
+                Assert.NotEqual("-1", logic.DbMethods.addMoviment(day.AddHours(hour), employee.IdEmployees.ToString(), type, "", "", "", "", tag, "", "", true, true));
+
+            DataTable result = null, employees = null;
+            Reporting.logicReportHoursByEmployees.ConsultData(logic, new System.Collections.ArrayList { employee.IdEmployees.ToString() }, day, day.AddDays(1).AddSeconds(-1), ref result, ref employees);
+            Assert.Equal("08:00", Assert.Single(result.Rows.Cast<DataRow>())["efectiveHours"]);
+        }
     }
 }
