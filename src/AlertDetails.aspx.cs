@@ -21,19 +21,28 @@ public partial class AlertDetails : BasePageExtended
 {
     public AlertDto AlertDtoDetails
     {
-        // The edited alert lives in Session under a fixed key, so it survives postbacks. Because
-        // the key is the same for every page, a second alert opened in the same session replaces
-        // it.
-        get { return (AlertDto)Session["AlertDtoDetails"]; }
-        set { Session.Add("AlertDtoDetails", value); }
+        // The edited alert lives in Session, so it survives postbacks. Each page instance uses its
+        // own slot, keyed through view state, so a second alert opened in another tab of the same
+        // session does not replace it.
+        get { return (AlertDto)Session[PageSessionKey("AlertDtoDetails")]; }
+        set { Session.Add(PageSessionKey("AlertDtoDetails"), value); }
     }
 
     public List<EmployeeAlertDto> EmployeeAlertList
     {
-        // This list is also session-held under a fixed key. It is written only by BindDetails,
-        // which runs when an existing alert is opened.
-        get { return (List<EmployeeAlertDto>)Session["EmployeeAlertList"]; }
-        set { Session.Add("EmployeeAlertList", value); }
+        // This list is also session-held in the page instance's own slot. It is written only by
+        // BindDetails, which runs when an existing alert is opened.
+        get { return (List<EmployeeAlertDto>)Session[PageSessionKey("EmployeeAlertList")]; }
+        set { Session.Add(PageSessionKey("EmployeeAlertList"), value); }
+    }
+
+    private string PageSessionKey(string name)
+    {
+        if (ViewState["AlertSessionKey"] == null)
+        {
+            ViewState["AlertSessionKey"] = Guid.NewGuid().ToString();
+        }
+        return name + "_" + ViewState["AlertSessionKey"];
     }
 
     /// <summary>

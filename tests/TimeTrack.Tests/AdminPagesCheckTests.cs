@@ -195,6 +195,23 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void AlertsOpenInTwoTabs_TheFirstTabsSaveUpdatesItsOwnAlert()
+        {
+            var alerts = new[] { NewName("AL"), NewName("AL") }.Select(n => new AlertDto { Name = n, IdAlertType = Oids.idAlertsTypeLate, Time = "08:00", Date = DateTime.Today }).ToArray();
+            foreach (var alert in alerts)
+                Assert.True(db.AddAlertDto(alert) && db.AddEmployeeAlertDto(new EmployeeAlertDto { IdAlerts = alert.IdAlerts, IdEmployees = MovementPanelsTests.NewEmployee().IdEmployees, LastProcess = DateTime.Today }));
+            var browser = portal.SignedIn();
+            string firstTab = browser.Get("Alerts/AlertDetails.aspx?idAlerts=" + alerts[0].IdAlerts);
+            browser.Get("Alerts/AlertDetails.aspx?idAlerts=" + alerts[1].IdAlerts);
+
+            // Back in the first tab (its page as it was shown), the new name and Save.
+            typeof(Browser).GetProperty("Html").SetValue(browser, firstTab);
+            browser.Post(new Dictionary<string, string> { { "ASPxTextBoxName", alerts[0].Name + " renamed" } }, "ButtonSave");
+            Assert.Equal(alerts[0].Name + " renamed", db.GetAlertDto(alerts[0].IdAlerts).Name);
+            Assert.Equal(alerts[1].Name, db.GetAlertDto(alerts[1].IdAlerts).Name);
+        }
+
+        [Fact]
         public void AlarmOpened_ShowsItsDevicesTicked()
         {
             var device = new DeviceDto { Name = NewName("DV"), Number = new Random().Next(1000, 9999), Enable = true };
