@@ -429,6 +429,15 @@ public partial class Warnings_AddWarning : BasePageExtended
             if (idWarning != "-1" && idWarning != "")
             {
                 TimeTrackLogic.Logic.DbMethods.deleteWarningsDocuments(idWarning);
+                // The row leaves the grid; one uploaded on this page and not yet saved is only its temporary file, which goes too.
+                DataRow row = dtWarningFiles.AsEnumerable().FirstOrDefault(r => r["idWarningsDocuments"].ToString() == idWarning);
+                if (row != null)
+                {
+                    if (row.RowState == DataRowState.Added)
+                        File.Delete(tempPath + "\\" + Path.GetFileName(row["documentName"].ToString()));
+                    dtWarningFiles.Rows.Remove(row);
+                    BindGridView();
+                }
             }
         }
         catch (Exception ex)

@@ -363,6 +363,23 @@ namespace TimeTrack.Tests
             Assert.Contains(name, browser.Get("Alerts/AlertList.aspx"));
         }
 
+        // A file uploaded for a new warning and deleted from its grid leaves the grid and is not saved with the warning.
+        [Fact]
+        public void WarningNewWithAnUploadDeletedFromItsGrid_IsSavedWithoutIt()
+        {
+            var employee = MovementPanelsTests.NewEmployee();
+            var browser = portal.SignedIn();
+            browser.Get("Warnings/AddWarning.aspx");
+            typeof(Browser).GetProperty("Html").SetValue(browser, browser.PostFile("memo.txt", new byte[] { 1, 2, 3 }));
+            var delete = Regex.Match(Row(browser.Html, "memo.txt"), @"name=""([^""]*ImageButtonDelete)""").Groups[1].Value;
+            Assert.DoesNotContain("memo.txt", browser.Post(new Dictionary<string, string> { { delete + ".x", "1" }, { delete + ".y", "1" } }));
+
+            browser.Post(new Dictionary<string, string> { { "ASPxTextBoxTitle", "Memo" }, { "ASPxMemo1", "Body" }, { "ctl00$MainContent$SelectionTree$ddNodes$TreeDeps$S", employee.IdEmployees.ToString() } }, "ButtonSave");
+            var dl = new DataLayer.DataLayer("", "", PortalFixture.Connection, false);
+            var warning = dl.GetWarningsByDateAndEmployee(DateTime.Now, employee.IdEmployees.ToString(), 1).Rows[0]["idWarnings"].ToString();
+            Assert.Equal(0, dl.getWarningsDocumentsByWarning(warning).Rows.Count);
+        }
+
         // A second new device in one session saves; a device list row opens and deletes its device.
         [Fact]
         public void DeviceIsAddedTwiceInASessionThenOpenedAndDeletedFromTheList()
