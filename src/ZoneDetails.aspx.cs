@@ -213,8 +213,9 @@ public partial class ZoneDetails : BasePageExtended
             var existingData = TimeTrackLogic.Logic.Database.GetZoneGeofenceListDtoByZone(zoneDto.IdZones) ?? new List<ZoneGeofenceDto>();
             // Flattens each session polygon into one row per coordinate point, all sharing the
             // polygon's IdPolygons, type and radius. A polygon with five points gives five rows; a
-            // circle gives one.
-            var parsedData = ZonePolygons.SelectMany(polygon => polygon.coordinates.Select(coord => new ZoneGeofenceDto
+            // circle gives one. A session that never loaded this page (one signed in anew since it
+            // was opened) holds no list, and then the zone's stored areas are kept as they are.
+            var parsedData = ZonePolygons == null ? existingData : ZonePolygons.SelectMany(polygon => polygon.coordinates.Select(coord => new ZoneGeofenceDto
             {
                 IdPolygons = polygon.idPolygons,
                 IdZones = zoneDto.IdZones,

@@ -189,5 +189,23 @@ namespace TimeTrack.Tests
             var zone = db.GetAllZoneDto().Single(z => z.Name == name);
             Assert.Equal(new[] { "38.7, -9.1", "38.71, -9.1", "38.71, -9.11" }, db.GetZoneGeofenceListDtoByZone(zone.IdZones).Select(g => g.Coordinates).OrderBy(c => c).ToArray());
         }
+
+        // A zone page opened before signing out and in again (a new session, which holds no areas of the page): Save confirms and keeps the zone's area.
+        [Fact]
+        public void Zone_SavedFromAPageOpenedBeforeSigningInAgain_ConfirmsAndKeepsItsArea()
+        {
+            var db = new DataLayerDtos(Connection, "");
+            var zone = new ZoneDto { Name = "Zona " + Guid.NewGuid().ToString("N").Substring(0, 6) };
+            Assert.True(db.AddZoneDto(zone) && db.AddZoneGeofenceDto(new ZoneGeofenceDto { IdZones = zone.IdZones, Type = "polygon", Coordinates = "38.7, -9.1" }));
+            var browser = portal.SignedIn();
+            string page = browser.Get("Zones/ZoneDetails.aspx?idZones=" + zone.IdZones);
+            browser.Get("Common/Logout.aspx");
+            portal.SignIn(browser);
+            browser.Get("Zones/ZoneList.aspx");
+
+            typeof(Browser).GetProperty("Html").SetValue(browser, page);
+            Assert.Contains("Zones updating success", browser.Post(new Dictionary<string, string>(), "ButtonSave"));
+            Assert.Equal("38.7, -9.1", Assert.Single(db.GetZoneGeofenceListDtoByZone(zone.IdZones)).Coordinates);
+        }
     }
 }
