@@ -79,6 +79,31 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void InactiveEmployeeActivatedByAUserWhoseRemovalsNeedApproval_StaysInactiveWhileTheRequestIsPending()
+        {
+            // Removals need two approvals, and the administrator role's new user is no approval administrator.
+            var values = new Dictionary<string, string> { { "approvalDeleteEmployeesRequired", "True" }, { "requiredNumberOfApprovals", "True" }, { "numberOfApprovals", "2" } };
+            var parameters = db.GetAllParameterDto().Where(p => values.ContainsKey(p.Name)).ToList();
+            var old = parameters.ToDictionary(p => p.Name, p => p.Value);
+            parameters.ForEach(p => { p.Value = values[p.Name]; Assert.True(db.UpdateParameterDto(p)); });
+            try
+            {
+                var disabled = MovementPanelsTests.NewEmployee(enable: false);
+                var user = MovementPanelsTests.NewUser(MovementPanelsTests.NewEmployee(), "Secret-1", role: Oids.idRolesAdmin);
+                var browser = portal.SignedIn(user.Username, "Secret-1");
+                browser.Get("Employees/EmployeeList.aspx");
+                browser.Post(new Dictionary<string, string> { { Tree, Oids.idDepartment.ToString() }, { "ASPxCheckBoxDisable", "on" } }, "ASPxCheckBoxDisable");
+                int index = Regex.Matches(Grid(browser.Html), @"<tr data-key=""([^""]*)""").Cast<Match>().Select(m => m.Groups[1].Value).ToList().IndexOf(disabled.IdEmployees.ToString());
+                browser.Post(new Dictionary<string, string> { { Tree, Oids.idDepartment.ToString() }, { "__EVENTARGUMENT", "Custom:" + index + ":processOnServerCustomButtonEnable" } }, "ASPxGridView1");
+
+                var saved = db.GetEmployeeDto(disabled.IdEmployees);
+                Assert.Equal(3, saved.TypeOfApproval);
+                Assert.False(saved.Enable);
+            }
+            finally { parameters.ForEach(p => { p.Value = old[p.Name]; db.UpdateParameterDto(p); }); }
+        }
+
+        [Fact]
         public void SelectionTree_ItsTextUpdateScriptIsRenderedAgainAfterAFullPostback()
         {
             // The tree's CloseUp calls UpdateText_<its ID>, so every full render of the page needs the function.

@@ -231,11 +231,12 @@ namespace time.track.portal
                 }
                 else
                 {
-                    // This step runs when approval is still required. The record stays enabled and
-                    // is marked with approval type 3. The actual change is filed as a pending
-                    // "deleteEmployee" approval request instead of being applied.
+                    // This step runs when approval is still required. The record keeps its state
+                    // (an active one stays enabled, an inactive one disabled) and is marked with
+                    // approval type 3. The actual change is filed as a pending "deleteEmployee"
+                    // approval request instead of being applied.
                     employee.Employee.TypeOfApproval = 3;
-                    employee.Employee.Enable = true;
+                    employee.Employee.Enable = !disable;
 
                     TimeTrackLogic.Logic.Database.UpdateEmployeeDto(employee.Employee);
                     // The affected employee's id is passed both as the subject and as the target.
