@@ -106,8 +106,9 @@ public partial class ApproveEmployees : BasePageExtended
                 }
                 else
                 {
-                    // New employees become enabled; deletions disable the employee and do not
-                    // remove the row.
+                    // New employees become enabled; a type 3 request (removal or activation) turns
+                    // the employee to the opposite of the state it was held in while pending, and
+                    // does not remove the row.
                     if (employee.TypeOfApproval == (int)time.track.logic.Enums.ApprovalEmployeeType.New)
                     {
                         employee.TypeOfApproval = (int)time.track.logic.Enums.ApprovalEmployeeType.Confirmed;
@@ -130,7 +131,7 @@ public partial class ApproveEmployees : BasePageExtended
                     else if (employee.TypeOfApproval == (int)time.track.logic.Enums.ApprovalEmployeeType.Delete)
                     {
                         employee.TypeOfApproval = (int)time.track.logic.Enums.ApprovalEmployeeType.Confirmed;
-                        employee.Employee.Enable = false;
+                        employee.Employee.Enable = !employee.Employee.Enable;
                         TimeTrackLogic.Logic.Database.UpdateEmployeeDto(employee.Employee);
                     }
                     else if (employee.TypeOfApproval == (int)time.track.logic.Enums.ApprovalEmployeeType.Under)
@@ -164,8 +165,8 @@ public partial class ApproveEmployees : BasePageExtended
                 string idFunction = "newEmployee";
                 if (employee.TypeOfApproval == 2) idFunction = "editEmployee";
                 else if (employee.TypeOfApproval == 3 || employee.TypeOfApproval == 4) idFunction = "deleteEmployee";
-                // Refusing a new or edited record deletes the pending record; refusing a removal
-                // keeps the employee enabled and confirmed.
+                // Refusing a new or edited record deletes the pending record; refusing a type 3
+                // request (removal or activation) keeps the employee as it was held and confirmed.
                 if (employee.TypeOfApproval == (int)time.track.logic.Enums.ApprovalEmployeeType.New)
                 {
                     TimeTrackLogic.Logic.Database.DeleteEmployeeDto(idEmployee);
@@ -177,7 +178,6 @@ public partial class ApproveEmployees : BasePageExtended
                 else if (employee.TypeOfApproval == (int)time.track.logic.Enums.ApprovalEmployeeType.Delete)
                 {
                     employee.TypeOfApproval = (int)time.track.logic.Enums.ApprovalEmployeeType.Confirmed;
-                    employee.Employee.Enable = true;
                     TimeTrackLogic.Logic.Database.UpdateEmployeeDto(employee.Employee);
                 }
                 else if (employee.TypeOfApproval == (int)time.track.logic.Enums.ApprovalEmployeeType.Under)

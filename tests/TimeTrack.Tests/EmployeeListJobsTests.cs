@@ -79,7 +79,7 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
-        public void InactiveEmployeeActivatedByAUserWhoseRemovalsNeedApproval_StaysInactiveWhileTheRequestIsPending()
+        public void InactiveEmployeeActivatedByAUserWhoseRemovalsNeedApproval_StaysInactiveUntilTheRequestIsApproved()
         {
             // Removals need two approvals, and the administrator role's new user is no approval administrator.
             var values = new Dictionary<string, string> { { "approvalDeleteEmployeesRequired", "True" }, { "requiredNumberOfApprovals", "True" }, { "numberOfApprovals", "2" } };
@@ -99,6 +99,16 @@ namespace TimeTrack.Tests
                 var saved = db.GetEmployeeDto(disabled.IdEmployees);
                 Assert.Equal(3, saved.TypeOfApproval);
                 Assert.False(saved.Enable);
+
+                // With one approval needed now, the administrator's on ApproveEmployees is final: the activation takes effect.
+                var number = parameters.Single(p => p.Name == "numberOfApprovals");
+                number.Value = "1";
+                Assert.True(db.UpdateParameterDto(number));
+                var admin = portal.SignedIn();
+                admin.Get("Employees/ApproveEmployees.aspx");
+                string button = Regex.Match(admin.Html, @"<tr data-key=""" + disabled.IdEmployees + @""">.*?name=""([^""]*\$ButtonAprovar)""", RegexOptions.Singleline).Groups[1].Value;
+                admin.Post(new Dictionary<string, string> { { button + ".x", "1" }, { button + ".y", "1" } });
+                Assert.True(db.GetEmployeeDto(disabled.IdEmployees).Enable);
             }
             finally { parameters.ForEach(p => { p.Value = old[p.Name]; db.UpdateParameterDto(p); }); }
         }
