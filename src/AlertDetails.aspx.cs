@@ -36,15 +36,6 @@ public partial class AlertDetails : BasePageExtended
         set { Session.Add(PageSessionKey("EmployeeAlertList"), value); }
     }
 
-    private string PageSessionKey(string name)
-    {
-        if (ViewState["AlertSessionKey"] == null)
-        {
-            ViewState["AlertSessionKey"] = Guid.NewGuid().ToString();
-        }
-        return name + "_" + ViewState["AlertSessionKey"];
-    }
-
     /// <summary>
     /// This is rebuilt on every request from the template list, as "Name - Value" entries joined by
     /// "&lt;br/&gt;". For example, two templates give "A - x&lt;br/&gt;B - y".

@@ -57,6 +57,19 @@ public class BasePage : Page
         set { Session["employeesReport"] = value; }
     }
 
+    /// <summary>
+    /// The session key of name for this page instance alone, kept through view state, so the same page
+    /// open in two tabs of one session keeps two slots.
+    /// </summary>
+    protected string PageSessionKey(string name)
+    {
+        if (ViewState["PageSessionKey"] == null)
+        {
+            ViewState["PageSessionKey"] = Guid.NewGuid().ToString();
+        }
+        return name + "_" + ViewState["PageSessionKey"];
+    }
+
     #endregion
 
     #region Logic shortcuts

@@ -28,15 +28,6 @@ public partial class Profile : BasePageExtended
         set { Session[PageSessionKey("RoleOfProfile")] = value; }
     }
 
-    private string PageSessionKey(string name)
-    {
-        if (ViewState["ProfileSessionKey"] == null)
-        {
-            ViewState["ProfileSessionKey"] = Guid.NewGuid().ToString();
-        }
-        return name + "_" + ViewState["ProfileSessionKey"];
-    }
-
     /// <summary>
     /// Only filled by BindProfile, so it stays unset for a brand-new profile; the update branch of
     /// Save reads it and relies on an edit having loaded it.
