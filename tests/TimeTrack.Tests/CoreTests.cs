@@ -287,11 +287,13 @@ namespace TimeTrack.Tests
 
         // With the schedule's fixed hours, an exit in the exit window (17:55-20:00) after an entry in its window,
         // an entry before the entry window (07:00) or a break exit is stored at the schedule's exit hour.
+        // Without them, one after an extra-time exit before the window is the schedule exit at the clocked time.
         [Theory]
-        [InlineData(9, 10, "47dbbf47-5a16-4c7b-85eb-f85f88e83cce")]
-        [InlineData(6, 30, "47dbbf47-5a16-4c7b-85eb-f85f88e83cce")]
-        [InlineData(13, 0, "0570cc01-35b1-4060-a64b-dc047fcb5276")]
-        public void ExitInTheExitWindowWithFixedHoursIsStoredAtTheExitHour(int hour, int minute, string earlierType)
+        [InlineData(9, 10, "47dbbf47-5a16-4c7b-85eb-f85f88e83cce", true)]
+        [InlineData(6, 30, "47dbbf47-5a16-4c7b-85eb-f85f88e83cce", true)]
+        [InlineData(13, 0, "0570cc01-35b1-4060-a64b-dc047fcb5276", true)]
+        [InlineData(12, 0, "537680e4-965b-4464-a75d-9571fca36bb5", false)]
+        public void ExitInTheExitWindowIsStoredAtTheExitHourWithFixedHoursElseAtItsClockedTime(int hour, int minute, string earlierType, bool fixedHours)
         {
             var logic = SignInAdministrator();
             var day = new DateTime(2024, 3, 18);
@@ -299,28 +301,11 @@ namespace TimeTrack.Tests
             AddEmployeeWithSchedule(logic, employee, day);
             Assert.NotEqual("-1", logic.DbMethods.addMoviment(day.AddHours(hour).AddMinutes(minute), employee.IdEmployees.ToString(), earlierType, Oids.idDevices.ToString(), "", Oids.idUsers.ToString(), "", "0", "", "", true, true, false, true));
             logic = SignInAdministrator();
-            logic.Parameters.ParametersDto.ScheduleEntryAndExitHourFixed = true;
+            logic.Parameters.ParametersDto.ScheduleEntryAndExitHourFixed = fixedHours;
 
             var exit = NewClocking(logic, employee, day.AddHours(18).AddMinutes(30), 1).Last();
 
-            Assert.Equal(day.AddHours(18), exit.Date);
-            Assert.Equal(Oids.idMovimentsTypeExitWork, exit.MovimentType);
-        }
-
-        // Without fixed hours, an exit in the exit window after an extra-time exit before it is the schedule exit at the clocked time.
-        [Fact]
-        public void ExitInTheExitWindowAfterAnEarlierExtraTimeExitKeepsItsTimeWithoutFixedHours()
-        {
-            var logic = SignInAdministrator();
-            var day = new DateTime(2024, 3, 20);
-            var employee = AddEmployee();
-            AddEmployeeWithSchedule(logic, employee, day);
-            Assert.NotEqual("-1", logic.DbMethods.addMoviment(day.AddHours(12), employee.IdEmployees.ToString(), Oids.idMovimentsTypeExitExtraHours.ToString(), Oids.idDevices.ToString(), "", Oids.idUsers.ToString(), "", "0", "", "", true, true, false, true));
-            logic = SignInAdministrator();
-
-            var exit = NewClocking(logic, employee, day.AddHours(18).AddMinutes(30), 1).Last();
-
-            Assert.Equal(day.AddHours(18).AddMinutes(30), exit.Date);
+            Assert.Equal(fixedHours ? day.AddHours(18) : day.AddHours(18).AddMinutes(30), exit.Date);
             Assert.Equal(Oids.idMovimentsTypeExitWork, exit.MovimentType);
         }
 
